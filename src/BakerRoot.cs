@@ -1,0 +1,116 @@
+using UnityEngine;
+
+/// <summary>
+/// Bakes the skeletons at a fixed 60 fps for m_secondsToBake seconds, saves the result, then
+/// replays it. States run Playing, Done, Written, Testing.
+/// </summary>
+public class BakerRoot : MonoBehaviour {
+    public int m_secondsToBake = 10;
+    public Skeleton[] m_skeletons;
+    enum State {
+        kPlaying,
+        kDone,
+        kWritten,
+        kTesting,
+    };
+
+    State m_state;
+
+    bool m_useStreaming = false;
+    float m_time;
+
+    float m_frame;
+
+    ZAssetPackager.SceneBaker m_baker = new ZAssetPackager.SceneBaker();
+    ZAssetPackager.StreamedSequencePlayer m_streamPlayer = new ZAssetPackager.StreamedSequencePlayer();
+    private void Start() {
+        m_streamPlayer.Init();
+        ZAssetPackager.BakedSequencePlayer player = GetComponent<ZAssetPackager.BakedSequencePlayer>();
+
+        m_baker.StartBakeScene("J:/tmp/TestBakedAnim");
+        for (int i = 0; i < m_skeletons.Length; ++i) {
+            Skeleton skeleton = m_skeletons[i];
+            skeleton.UpdateBoneList(true);
+
+            // Only skeletons the baker accepts, meaning any return other than -1, are added to the
+            // player and frozen.
+            if (m_baker.AddObject(skeleton) != -1) {
+                player.AddObject(skeleton);
+
+                // turn off automatic animation?
+                Animation kontroller = skeleton.gameObject.GetComponent<Animation>();
+
+                foreach (AnimationState state in kontroller) {
+                    // Speed 0 stops Unity advancing the clips, so Update sets each frame's time
+                    // exactly.
+                    state.speed = 0;
+                }
+            }
+        }
+
+    }
+    private void Update() {
+        if (m_state == State.kPlaying) {
+            if (m_time < m_secondsToBake) {
+
+                // Set the animation time of all animations to frame
+                for (int i = 0; i < m_skeletons.Length; ++i) {
+                    Skeleton skeleton = m_skeletons[i];
+                    Animation kontroller = skeleton.gameObject.GetComponent<Animation>();
+
+                    foreach (AnimationState state in kontroller) {
+                        state.time = m_time;
+                    }
+
+                }
+                // Time comes from the frame count, not from deltaTime, so the bake is independent
+                // of the real frame rate. With the default of 10 seconds, that is 600 frames.
+                m_frame += 1;
+                m_time = m_frame * (1 / 60f);
+            } else {
+                m_state = State.kDone;
+            }
+        }
+        if ((m_state == State.kTesting) && m_useStreaming) {
+            m_time += Time.deltaTime;
+            m_frame = Mathf.Floor(m_time * 60);
+
+        }
+    }
+    /// <summary>
+    /// Runs after Update has posed the skeletons, so BakeFrame captures this frame's pose.
+    /// </summary>
+    private void LateUpdate() {
+        if (m_state == State.kPlaying) {
+
+            m_baker.BakeFrame();
+        } else if (m_state == State.kDone) {
+            m_baker.SaveBakedScene();
+
+            m_state = State.kWritten;
+        } else if (m_state == State.kWritten) {
+            ZAssetPackager.BakedSequencePlayer player = GetComponent<ZAssetPackager.BakedSequencePlayer>();
+
+            if (m_useStreaming == false) {
+                player.ActivateSequence("J:/tmp/TestBakedAnim.bin");
+            } else {
+                m_streamPlayer.ActivateSequence("J:/tmp/TestBakedAnim.str.bin");
+                m_frame = 0;
+            }
+            m_state = State.kTesting;
+
+        } else if ((m_state == State.kTesting) && m_useStreaming) {
+            m_streamPlayer.Update();
+            float t = m_streamPlayer.SetSequenceTime(m_time);
+            // A return of -1 from SetSequenceTime restarts playback from the beginning, so the
+            // streamed sequence loops.
+            if (t == -1) {
+                m_frame = 0;
+                m_time = 0;
+
+
+            }
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class DataGameObject : MonoBehaviour , IAssetModificationProcessable
+{
+	public bool ps_looping;
+
+	public float ps_duration = 1.0f;
+
+	/// <summary>
+	/// Empty: processing this asset makes no change.
+	/// </summary>
+	public void ModifyAsset()
+	{
+	}
+}

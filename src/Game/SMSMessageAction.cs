@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace Game
+{
+    public class                   SMSMessageAction : SceneAction
+    {
+        #region Members
+
+        // Serialized members go here.
+
+        // Non-serialized members go here.
+        private SMSConversation    m_smsParent;
+
+        #endregion
+        #region Methods
+        // Accessor methods go here.
+        public string              sender { get; set; }
+        public string              content { get; set; }
+
+
+        /// <summary>
+        /// The ancestor conversation is looked up on first access and then cached. A null result is
+        /// not cached, so the lookup repeats.
+        /// </summary>
+        public SMSConversation      SMSParent
+        {
+            get
+            {
+                if( m_smsParent == null )
+                {
+                    m_smsParent = this.GetAncestorOfType< SMSConversation >();
+                }
+                return m_smsParent;
+            }
+        }
+        // Invocation methods and coroutines go here.
+        // Implemented abstract methods go here.
+        public override bool       Trigger()
+        {
+            // Add the message to the journal
+            if( WindowManager.Singleton.IsWindowOpen( "JournalWindow" ) )
+            {
+                JournalWindow           journal = WindowManager.Singleton.GetWindow< JournalWindow >( "JournalWindow" );
+                ( (JournalMessagesTab)( journal.m_tabs[ 4 ] ) ).AddMessage( this );
+            }
+            else
+            {
+                BurnerSMSWindow          burnerPhone = WindowManager.Singleton.GetWindow< BurnerSMSWindow >( "BurnerSMSWindow" );
+                burnerPhone.AddMessage( this );
+            }
+
+            // Delivery is immediate, so the action reports success and completion at once.
+            return true;
+        }
+
+        public override bool       IsComplete()
+        {
+            return true;
+        }
+
+        public override void       PostLoad( Transform parent )
+        {
+            base.PostLoad( parent );
+        }
+
+        // Custom methods go here.
+
+        #endregion
+    }
+}

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+using GameDataEditor;
+
+
+namespace Game.SceneNodes
+{
+    public class                                                    LevelExitNode : Graph.Nodes.GraphNode
+    {
+        #region Members
+
+        /// <summary>
+        /// Set on entry: true only when another scene project follows in the same level. In that
+        /// case the graph carries on instead of ending the level.
+        /// </summary>
+        bool                                                        m_foundNext;
+        // Serialized members go here.
+
+        #endregion
+        #region Methods
+
+        // Accessor methods go here.
+
+        public string                                               NextLevelKey { get; set; }
+        public bool                                                 EndOfEpisode { get; set; }
+
+        private LevelData                                           m_nextLevel;
+        [Graph.HideInEditor]
+        public LevelData                                            NextLevel
+        {
+            // Resolved once from NextLevelKey and cached, so changing the key afterwards does not
+            // change the level used.
+            get
+            {
+                if( m_nextLevel == null )
+                { 
+					m_nextLevel = GameManager.Instance.m_gameDataManager.GetLevel( NextLevelKey ); 
+                }
+                return m_nextLevel;
+            }
+        }
+
+        /// <summary>
+        /// Only starts a preload when the level exists and can be loaded; otherwise it does
+        /// nothing.
+        /// </summary>
+        public void                                                 PreLoad()
+        {
+			if( NextLevel != null && NextLevel.CanLoad() )
+            {
+				GameManager.Instance.m_levelManager.StartPreloadLevel( NextLevel );
+            }
+        }
+        
+        // Invocation methods and coroutines go here.
+        // Implemented abstract methods go here.
+        protected override bool OnEnter()
+        {
+            m_foundNext = GetNext() != null;
+            // No following scene project means the level itself is over. What happens next depends
+            // on the game mode and on EndOfEpisode.
+            if ( !m_foundNext )
+            {
+                if ( GameManager.Instance.m_gameModeManager.collectableMode )
+                {
+                    // In collectable mode the screen goes black and the player returns to scene
+                    // select, with no level or episode progress recorded.
+                    GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+                    GameManager.Instance.StartCoroutine( ReturnToSceneSelect() );
+                }
+                else
+                {
+                    LevelTracker.FinishCurrentLevel();
+
+                    if ( EndOfEpisode )
+                    {
+                        // The achievement key is built from the episode number, e.g. episode 2
+                        // gives "EndOfEpisode2".
+                        Achievements.SetAchievementProgress( "EndOfEpisode"
+                                                           + GameManager.Instance.m_gameDataManager.currentEpisodeNumber.ToString() );
+                        // Finishing episode 3 also grants the cumulative achievement for episodes
+                        // 1 to 3.
+                        if ( GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 3 )
+                        {
+                            Achievements.SetAchievementProgress( "CompleteEps123" );
+                        }
+                        Analytics.LogEpisodeFinished();
+                        GameManager.Instance.m_gameStateManager.FinishCurrentEpisode(
+                            GameManager.Instance.m_gameDataManager.currentEpisodeNumber );
+                        EpisodeUnlocks.SetCompletedEpisodesFromCurrent();
+                        GameManager.Instance.m_gameStateManager.SetFloatValue( "f_episodesCompleted",
+                                                                              GameManager.Instance.m_gameDataManager
+                                                                                  .currentEpisodeNumber );
+                        // The current level is unloaded before the end-of-episode window opens, so
+                        // that window must not depend on level content.
+                        GameManager.Instance.m_levelManager.UnloadCurrentLevel( false );
+                        WindowManager.Singleton.OpenWindow( "EndOfEpisodeWindow", false );
+                    }
+                    else
+                    {
+                        if( NextLevel != null && NextLevel.CanLoad() ) 
+                        {
+							GameManager.Instance.m_overrideBlackScreen = false;
+							// The current scene is recorded before the switch, so state saved
+							// during the load already points at the new level.
+							GameManager.Instance.m_gameDataManager.SetCurrentScene( NextLevelKey );
+							GameManager.Instance.m_levelManager.SwitchToLevel( NextLevel, true );
+
+							// Each level change adds 0.05 to the progress value, e.g. 0.40 becomes
+							// 0.45. The value is not capped here.
+							GameManager.Instance.m_gameStateManager.SetFloatValue(
+								"f_progress",
+								(0.05f) + GameManager.Instance.m_gameStateManager.GetFloatValue( "f_progress", 0.0f ) );
+                        }
+                        else
+                        {
+                            // With no loadable next level, timelines are stopped and the pause
+                            // window opens over a black screen, so play cannot continue.
+                            TimelineManager.UpdateTimelines( TimelineGamePlayState.Stop, -1f, false );
+                            if( GameManager.Instance != null )
+                            {
+                                GameManager.Instance.m_overrideBlackScreen = true;
+                                WindowManager.Singleton.OpenWindow( "PauseWindow", false );
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // So they don't start talking during loads
+                CinematicCamera.m_sceneTransition = true;
+            }
+            return base.OnEnter();
+        }
+
+        /// <summary>
+        /// The screen is re-darkened every frame until the main menu UI bundle reports loaded, so
+        /// no half-loaded menu shows through.
+        /// </summary>
+        private IEnumerator ReturnToSceneSelect()
+        {
+            GameManager.Instance.m_dawnUI.LoadMainMenuUI();
+            if( UIBundleLoader.Instance.BundleStatus( "mainmenuui" ) != UIBundleLoader.BundleTypes.eUIBundleStatus.kLoaded )
+            {
+                while( UIBundleLoader.Instance.BundleStatus( "mainmenuui" ) != UIBundleLoader.BundleTypes.eUIBundleStatus.kLoaded )
+                {
+                    GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+                    yield return null;
+                }
+            }
+            else
+            {
+                // Waits one frame even when the bundle is already loaded, so the menu load started
+                // above gets a frame before the return.
+                yield return null;
+            }
+
+            GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+            GameManager.Instance.ReturnToSpecificMenu( GameManager.eReturnToMenuOptions.kSceneSelect, true );
+        }
+
+        public override bool                    ShouldExit()
+        {
+            return m_foundNext;
+        }
+
+        // Custom methods go here.
+        protected override void                 OnExit()
+        {
+
+        }
+
+        /// <summary>
+        /// Returns the entry of the scene project directly after this one in the current level's
+        /// list. If that project is missing, has no graph or is marked to be ignored, it falls back
+        /// to the base next node and does not search further ahead.
+        /// </summary>
+        public override Graph.Nodes.GraphNode     GetNext( bool skipCheck )
+        {
+
+            // Override to continue into the next scene project
+            if(    containingGraph != null 
+                && GameManager.Instance.m_levelManager != null
+                && GameManager.Instance.m_levelManager.CurrentLoadedLevel != null )
+            {
+                SceneProject      thisSceneProject = containingGraph.GetAncestorOfType< SceneProject >();
+                if( thisSceneProject != null )
+                {
+                    for( int i = 0; i < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
+                    {
+                        SceneProject      sceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
+                        if(    sceneProject != null 
+                            && sceneProject == thisSceneProject )
+                        {
+                            if( i + 1 < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count )
+                            {
+                                SceneProject  nextSceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i + 1 ];
+                                if(    nextSceneProject != null 
+                                    && nextSceneProject.SceneGraph != null 
+                                    && !nextSceneProject.ignoreInProjectTraversal )
+                                {
+                                    return nextSceneProject.SceneGraph.graphEntry;
+                                }
+                            }
+                            break;
+                        }
+                    }
+                }
+            }
+
+            return base.GetNext( skipCheck );
+        }
+
+        #endregion
+    }
+}

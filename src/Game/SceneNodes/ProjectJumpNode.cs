@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+using GameDataEditor;
+
+namespace Game.SceneNodes
+{
+    public class        ProjectJumpNode : Graph.Nodes.GraphNode
+    {
+        #region Members
+
+        bool            m_foundProject;
+        // Serialized members go here.
+
+        #endregion
+        #region Methods
+        // Accessor methods go here.
+        public string   ProjectNameKey { get; set; }
+        public bool     SkipCheckpoint { get; set; }
+
+        // Invocation methods and coroutines go here.
+        // Implemented abstract methods go here.
+        public override bool                SkipNode()
+        {
+            // Always skipped. OnNodeSkipped runs OnEnter, so the jump, trigger clearing and
+            // checkpoint flag still take effect.
+            return true;
+        }
+
+        /// <summary>
+        /// Matching is case-insensitive and the first project in list order wins. This may be the
+        /// project that contains this node.
+        /// </summary>
+        public override Graph.Nodes.GraphNode     GetNext( bool skipCheck )
+        {
+            // Override to find the project node matching the name given in the inspector
+            if(    containingGraph != null 
+                && GameManager.Instance.m_levelManager != null
+                && GameManager.Instance.m_levelManager.CurrentLoadedLevel != null )
+            {
+                SceneProject      thisSceneProject = containingGraph.GetAncestorOfType< SceneProject >();
+                if( thisSceneProject != null )
+                {
+                    for( int i = 0; i < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
+                    {
+                        SceneProject      sceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
+                        if(    sceneProject != null 
+                            && sceneProject.nodeName.Equals( ProjectNameKey, StringComparison.OrdinalIgnoreCase ) )
+                        {
+                            return sceneProject.SceneGraph.graphEntry;
+                        }
+                    }
+                }
+            }
+
+            return base.GetNext( skipCheck );
+        }
+
+        public override bool                ShouldExit()
+        {
+            return m_foundProject;
+        }
+
+        public override void                OnNodeSkipped()
+        {
+            base.OnNodeSkipped();
+            OnEnter();
+        }
+
+        protected override bool             OnEnter()
+        {
+            m_foundProject = GetNext() != null;
+            // Failing to find the project is only logged; ShouldExit then stays false and the
+            // graph does not jump.
+            if( !m_foundProject )
+            {
+                Logging.Log.ErrorMsg( "Could not find project in level bundle matching key: " 
+                                                + ProjectNameKey );
+            }
+            else
+            {
+                // So they don't start talking during loads
+                CinematicCamera.m_sceneTransition = true;
+            }
+
+            // All triggers are cleared whether or not the target project was found.
+            TriggerManager.RemoveAllTriggers();
+
+            if( SkipCheckpoint )
+            {
+                // Special case when going from cutscene to cutscene. This
+                // will stop the creation of a checkpoint in between so we don't
+                // crash when going straight from prologue to main cutscene.
+                CheckpointManager.s_skipCheckpointLogic = true;
+            }
+
+            return base.OnEnter();
+        }
+
+        // Custom methods go here.
+        protected override void             OnExit()
+        {
+        }
+
+        #endregion
+    }
+}

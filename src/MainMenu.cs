@@ -1,0 +1,463 @@
+using System;
+using UnityEngine;
+using OSuite;
+
+
+/// <summary>
+/// Main menu controller: news ticker, server and online-account checks, and the submenu windows.
+/// </summary>
+public class MainMenu : MonoBehaviour
+{
+	public UIPanelWidget m_scrollingPanel;
+	public TweenResetter m_scrollingTweenReset;
+	public TweenPosition m_scrollingTween;
+	public UILabel m_scrollingLabel;
+	public UILabel m_versionLabel;
+	public UILabel m_profileLabel;
+	public UILabel m_saveSlotLabel;
+	public UITable m_topRightTable;
+	public ButtonTable m_buttons;
+	public MenuButton m_exitButton;
+	public MenuButton m_seAccountBtn;
+	public OnlineAccountUI m_seAccountUI;
+	public OptionsBar m_options;
+	public MainMenuWindow m_window;
+	/// <summary>
+	/// Only one of key or literal text is active; each setter clears the other.
+	/// </summary>
+	private static string s_scrollingTextKey = "INFOCAST_DEFAULT";
+	private static string s_scrollingText = string.Empty;
+	private bool m_serverStatusChecked;
+	private bool m_serverCheckPending;
+	private float m_scrollSecondsPerPixel = 0.008f;
+	private bool m_serverOnline = true;
+	private DateTime m_lastServerCheck = new DateTime(0L);
+	private TimeSpan m_serverCheckInterval = new TimeSpan(0, 5, 0);
+
+	public static string ScrollingTextKey
+	{
+		get
+		{
+			return MainMenu.s_scrollingTextKey;
+		}
+		set
+		{
+			MainMenu.s_scrollingTextKey = value;
+			MainMenu.s_scrollingText = string.Empty;
+			MainMenu.UpdateScrollingText();
+		}
+	}
+
+	public static string ScrollingText
+	{
+		get
+		{
+			return MainMenu.s_scrollingText;
+		}
+		set
+		{
+			MainMenu.s_scrollingText = value;
+			MainMenu.s_scrollingTextKey = string.Empty;
+			MainMenu.UpdateScrollingText();
+		}
+	}
+
+	public static void UpdateScrollingText()
+	{
+		MainMenuWindow window = WindowManager.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
+		if (window != null)
+		{
+			window.m_mainMenu.UpdateScrollingTextInternal();
+		}
+	}
+
+	public void UpdateScrollingTextInternal()
+	{
+		this.m_scrollingLabel.text = MainMenu.ScrollingText;
+		// The key is cleared first so that setting it again is seen as a change and the label
+		// refreshes.
+		this.m_scrollingLabel.textKey = string.Empty;
+		this.m_scrollingLabel.textKey = MainMenu.ScrollingTextKey;
+	}
+
+	public void Awake()
+	{
+		this.m_exitButton.gameObject.SetActive(true);
+	}
+
+	public void Start()
+	{
+		if (GameController.Instance.m_networkManager != null)
+		{
+			GameController.Instance.m_networkManager.AddConnectionStateChangedDelegate(new NetworkManagerBase.ConnectionStateChanged(this.HandleConnectionStateChanged));
+		}
+	}
+
+	public void Setup()
+	{
+		if (SoundManager.Singleton)
+		{
+			SoundManager.Singleton.startAllSounds();
+			if (!SoundManager.Singleton.isSoundPlaying(GameSettings3D.GetCurrentMenuMusic()))
+			{
+				GameSettings3D.s_menuMusicTokenID = SoundManager.Singleton.PlaySound(GameSettings3D.GetCurrentMenuMusic(), ref GameSettings3D.s_menuMusicToken, GameSettings3D.s_menuMusicTokenID, 0L, 0.3f, false);
+			}
+			if (!SoundManager.Singleton.isSoundPlaying(GameSettings3D.GetCurrentAmbientSound()))
+			{
+				GameSettings3D.s_menuAmbienceTokenID = SoundManager.Singleton.PlaySound(GameSettings3D.GetCurrentAmbientSound(), ref GameSettings3D.s_menuAmbienceToken, GameSettings3D.s_menuAmbienceTokenID, 0L, 0.5f, false);
+			}
+		}
+		// Forces a new server check when last seen offline or when more than 5 minutes have
+		// passed.
+		if (!this.m_serverOnline || DateTime.Now - this.m_lastServerCheck > this.m_serverCheckInterval)
+		{
+			this.m_serverStatusChecked = false;
+		}
+		this.CheckServerOnline();
+		this.ResetView();
+		this.UseDefaultInfoCastText(!GameSettings.HasValidUser());
+		this.NextNews();
+		this.m_versionLabel.text = GameController.GAME_VERSION;
+		if (GameController.Instance != null && !GameController.Instance.IsAllowDebugOptions())
+		{
+			this.m_versionLabel.gameObject.SetActive(false);
+		}
+		else
+		{
+			this.m_versionLabel.gameObject.SetActive(true);
+		}
+		// Slots are zero-based, but the localisation keys are numbered from 1.
+		this.m_saveSlotLabel.text = Localization.Get("SETTINGS_UI_SAVEGAME_" + (GameController.Instance.m_gameStateManager.currentSlot + 1));
+		this.SetOptions(false, false, true, false, "GLOBAL_UI_SELECT", true);
+		this.m_options.SetVisible(3, false, true);
+		this.m_options.m_buttons[2].m_hideOnPC = true;
+		this.m_options.m_buttons[2].SetVisible(true);
+		base.gameObject.SetActive(true);
+		this.m_topRightTable.Reposition();
+		this.m_window.UpdateProfileName();
+		this.UpdateScrollingTextInternal();
+	}
+
+	public void Reopen()
+	{
+		if (WindowManager.Singleton.CurrentWindow != this.m_window)
+		{
+			this.SetMenuVisible(false);
+		}
+		else if (this.m_seAccountUI.gameObject.activeInHierarchy)
+		{
+			this.SetMenuVisible(false);
+		}
+		else
+		{
+			this.ResetView();
+		}
+		this.m_buttons.RepositionTable();
+		this.UpdateScrollingTextInternal();
+	}
+
+	private void SetMenuVisible(bool visible)
+	{
+		this.m_buttons.gameObject.SetActive(visible);
+		this.m_window.m_titleImage.SetActive(visible);
+	}
+
+	public void SetupEpisodeSelect()
+	{
+		this.SetMenuVisible(false);
+		SceneSelectionWindow window = WindowManager.Singleton.GetWindow<SceneSelectionWindow>("SceneSelectionWindow");
+		window.OpenWindow(false);
+	}
+
+	public void OpenEpisodeSelect()
+	{
+		SceneSelectionWindow window = WindowManager.Singleton.GetWindow<SceneSelectionWindow>("SceneSelectionWindow");
+		if (window != null)
+		{
+			this.SetMenuVisible(false);
+			window.OpenWindow(false);
+			window.OpenEpisodeSelect();
+		}
+	}
+
+	public void OpenSettings()
+	{
+		this.SetMenuVisible(false);
+		WindowManager.Singleton.OpenWindow("SettingsWindow", false);
+		this.HideOptions();
+	}
+
+	public void OpenExtras()
+	{
+		this.SetMenuVisible(false);
+		WindowManager.Singleton.OpenWindow("ExtrasWindow", false);
+		this.SetOptions(false, false, true, false, "GLOBAL_UI_SELECT", true);
+	}
+
+	public void BuyMoreLIS()
+	{
+		UIManager.Singleton.EnablePopup("Unavailable", "This functionality is not ready yet.", "OK", string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+	}
+
+	public void LanriTixAccount()
+	{
+		this.m_serverStatusChecked = false;
+		this.CheckServerOnline();
+		if (GameController.Instance.m_networkManager != null)
+		{
+			if (GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+			{
+				// A popup blocks the account screen when disconnected or signed out; the
+				// disconnect popup returns to the menu on close.
+				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+				return;
+			}
+			if (AuthenticationManager.Instance.PlayerAccount == null || !AuthenticationManager.Instance.PlayerAccount.IsSignedIn())
+			{
+				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("MAINMENU_UI_SEA_ERROR").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), null, eGameInput.kMenuSelect);
+				return;
+			}
+		}
+		this.SetMenuVisible(false);
+		this.m_seAccountUI.Setup();
+		this.m_options.m_buttons[2].m_hideOnPC = false;
+		this.m_options.m_buttons[2].m_checkButtons = true;
+		this.SetOptions(false, false, true, false, "MAINMENU_CODE_ACCEPT", true);
+	}
+
+	private void OnDisconnectPopupClosed()
+	{
+		// Backs out only if the connection is still down or the account screen is open.
+		if (GameController.Instance.m_networkManager != null && (GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected || this.m_seAccountUI.gameObject.activeSelf))
+		{
+			this.BackPressed();
+		}
+	}
+
+	public void HandleConnectionStateChanged(NetworkManagerBase.NetworkState state)
+	{
+		// Any connection change invalidates the cached server status so the check below runs
+		// again.
+		this.m_serverStatusChecked = false;
+		if (state != NetworkManagerBase.NetworkState.kConnected)
+		{
+			if (!GameSettings.BlockNetworkFunctionality)
+			{
+				MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString());
+			}
+			else
+			{
+				MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+			}
+			UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+		}
+		else if (GameSettings.BlockNetworkFunctionality)
+		{
+			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+		}
+		else
+		{
+			InfoCast.GetScrollText(true);
+		}
+		this.CheckServerOnline();
+	}
+
+	public void UseDefaultInfoCastText(bool useDefault)
+	{
+		if (useDefault)
+		{
+			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+		}
+		else if (GameController.Instance.m_networkManager != null && GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+		{
+			MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString());
+		}
+		else
+		{
+			InfoCast.GetScrollText(true);
+		}
+	}
+
+	public void SetLanriTixButtonEnable(bool enable)
+	{
+		if (this.m_seAccountBtn != null && this.m_buttons != null)
+		{
+			// The button needs the caller's enable flag, network not blocked, a connected state
+			// and a valid user. This dereferences m_networkManager without a null check.
+			this.m_seAccountBtn.gameObject.SetActive(enable && !GameSettings.BlockNetworkFunctionality && GameController.Instance.m_networkManager.CurrentNetworkState == NetworkManagerBase.NetworkState.kConnected && GameSettings.HasValidUser());
+			this.m_buttons.RepositionTable();
+		}
+	}
+
+	public void ExitGame()
+	{
+		if (Localization.s_useLocalization)
+		{
+			UIManager.Singleton.EnableLocalizedPopup("GLOBAL_CODE_QUIT", "GLOBAL_CODE_QUITMSG", "GLOBAL_CODE_CONFIRM", "GLOBAL_CODE_CANCEL", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+		}
+		else
+		{
+			UIManager.Singleton.EnablePopup("Quit?", "Quit game?", "Confirm", "Cancel", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+		}
+		this.HideOptions();
+	}
+
+	public void CancelQuit()
+	{
+		this.HideOptions();
+	}
+
+	public void ConfirmQuit()
+	{
+		Application.Quit();
+	}
+
+	public void SelectPressed()
+	{
+		if (GameController.Instance.m_networkManager != null && GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+		{
+			return;
+		}
+		if (this.m_seAccountUI.gameObject.activeInHierarchy)
+		{
+			this.m_seAccountUI.AcceptPressed();
+		}
+	}
+
+	public void PreviousPressed()
+	{
+	}
+
+	public void NextPressed()
+	{
+	}
+
+	public void BackPressed()
+	{
+		if (WindowManager.Singleton.IsWindowOpen("SettingsWindow"))
+		{
+			WindowManager.Singleton.GetWindow("SettingsWindow").Back();
+		}
+		else if (WindowManager.Singleton.IsWindowOpen("ExtrasWindow"))
+		{
+			WindowManager.Singleton.GetWindow("ExtrasWindow").Back();
+		}
+		else if (this.m_seAccountUI.gameObject.activeInHierarchy)
+		{
+			this.Setup();
+		}
+	}
+
+	public void ExitPressed()
+	{
+		WindowManager.Singleton.CloseAllWindows();
+		WindowManager.Singleton.OpenWindow("MainMenuWindow", false);
+	}
+
+	public void NextNews()
+	{
+		if (!string.IsNullOrEmpty(this.m_scrollingLabel.text))
+		{
+			this.m_scrollingPanel.gameObject.SetActive(true);
+			// Scrolls from the start until the label has fully left the panel, with a 5 px margin.
+			// Duration is 0.008 s per pixel, so panel 800 plus label 1200 takes 16 s.
+			this.m_scrollingTween.to.x = this.m_scrollingTween.from.x - this.m_scrollingPanel.width - this.m_scrollingLabel.width - 5f;
+			this.m_scrollingTween.duration = (this.m_scrollingLabel.width + this.m_scrollingPanel.width) * this.m_scrollSecondsPerPixel;
+			this.m_scrollingTweenReset.ResetTween(true);
+		}
+		else
+		{
+			this.m_scrollingPanel.gameObject.SetActive(false);
+		}
+	}
+
+	public void ShowOptions()
+	{
+		this.m_options.Show();
+	}
+
+	/// <summary>
+	/// Button 3 is always shown, and only the last SetVisible call passes true for its third
+	/// argument.
+	/// </summary>
+	public void SetOptions(bool showButton0 = false, bool showButton1 = false, bool showButton2 = false, bool showButton4 = false, string selectTextKey = "GLOBAL_UI_SELECT", bool show = true)
+	{
+		if (show)
+		{
+			this.m_options.Show();
+		}
+		this.m_options.SetVisible(0, showButton0, false);
+		this.m_options.SetVisible(1, showButton1, false);
+		this.m_options.SetVisible(2, showButton2, false);
+		this.m_options.m_buttons[2].m_label.textKey = selectTextKey;
+		this.m_options.SetVisible(3, true, false);
+		this.m_options.SetVisible(4, showButton4, true);
+	}
+
+	public void HideOptions()
+	{
+		this.m_options.Hide();
+	}
+
+	public void SetControlType()
+	{
+		this.m_seAccountUI.SetControlType();
+	}
+
+	public void UpdateAcceptingInput(bool acceptingInput)
+	{
+		this.m_buttons.UpdateAcceptingInput(acceptingInput);
+		this.m_seAccountUI.UpdateAcceptingInput(acceptingInput);
+		this.m_options.UpdateAcceptingInput(acceptingInput);
+	}
+
+	public void ResetView()
+	{
+		this.m_profileLabel.gameObject.SetActive(false);
+		this.m_scrollingTweenReset.EnableTween(false);
+		this.SetMenuVisible(true);
+		this.m_seAccountUI.gameObject.SetActive(false);
+		base.gameObject.SetActive(true);
+	}
+
+	private void CheckServerOnline()
+	{
+		// At most one request is in flight, and none is sent while a result is still cached.
+		if (this.m_serverCheckPending || this.m_serverStatusChecked)
+		{
+			return;
+		}
+		this.m_serverCheckPending = true;
+		ServerManager.ServerOnline(new Action<ResponseContext>(this.OnServerOnlineResponse));
+	}
+
+	private void OnServerOnlineResponse(ResponseContext response)
+	{
+		bool online = ServerManager.ProcessServerOnlineResponse(response);
+		this.m_serverCheckPending = false;
+		this.m_serverStatusChecked = true;
+		this.m_lastServerCheck = DateTime.Now;
+		if (!online)
+		{
+			// The popup appears only on a change from online to offline and never over another
+			// popup.
+			if (this.m_serverOnline && !UIManager.Singleton.IsPopupActive())
+			{
+				if (this.m_seAccountUI.gameObject.activeSelf)
+				{
+					UIManager.Singleton.EnablePopup("Title", Localization.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), Localization.Get("GLOBAL_CODE_OKAY"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+				}
+				else
+				{
+					UIManager.Singleton.EnablePopup("Title", Localization.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), Localization.Get("GLOBAL_CODE_OKAY"), string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+				}
+			}
+			this.SetLanriTixButtonEnable(false);
+		}
+		else
+		{
+			this.SetLanriTixButtonEnable(true);
+		}
+		this.m_serverOnline = online;
+	}
+}

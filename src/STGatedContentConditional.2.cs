@@ -1,0 +1,64 @@
+using StateMachine;
+using Utilities;
+using GameModes;
+
+public class STGatedContentConditional : STConditionalBase
+{
+    public string flag { get; set; }
+
+    protected override bool InternalEvaluateThis(GameStateModel model)
+    {
+        if (model == null)
+        {
+            DebugLog.ErrorMsg("Error in STGatedContentConditional->Evaluate(), GameStateModel was null when passed.");
+            return false;
+        }
+
+        // convert to lower and trim
+        var flagMatch = flag.ToLowerInvariant().Trim();
+
+        switch (flagMatch)
+        {
+            case "ambient_audio_not_active":
+                return IsAmbientAudioNotActive();
+        }
+
+        // Unknown flags gate the content off.
+        return false;
+    }
+
+    /// <summary>
+    /// True unless freeroam's current hint ambient is an audio triggerable or a priority ambient is
+    /// playing; with no GameManager it reports true.
+    /// </summary>
+    private bool IsAmbientAudioNotActive()
+    {
+        if (GameManager.Instance != null)
+        {
+            if (GameManager.Instance.m_graphManager != null)
+            {
+                FreeroamMode freeroamMode = GameManager.Instance.m_graphManager.currentMode as FreeroamMode;
+                if (freeroamMode != null)
+                {
+                    if (HintAmbient.CurrentHintAmbient != null)
+                    {
+                        if (HintAmbient.CurrentHintAmbient.CheckCurrentTriggerableType<AmbientAudioTriggerable>())
+                        {
+                            return false;
+                        }
+                    }
+                }
+            }
+
+            if (GameManager.Instance.m_ambientManager != null)
+            {
+                if (GameManager.Instance.m_ambientManager.CurrentPriorityAmbient != null)
+                {
+                    return false;
+                }
+            }
+        }
+
+        return true;
+    }
+}

@@ -1,0 +1,65 @@
+using StateMachine;
+using Utilities;
+
+// Show Commands share the common trait of firing off an event callback.  The only difference?  The event that's fired off and registered.
+public class STShowCommand : STCommandBase
+{
+	public string dataScriptName { get; set; }
+    public enum eStoryGroupType
+    {
+		kOther,
+		kJournal,
+		kOpenJournal,
+		kPoster,
+		kSMS,
+		kCharBio,
+		kVideo,
+    };
+
+    public eStoryGroupType groupType { get; set; }
+
+    public bool hideNotification { get; set; }
+
+    public override void Do(GameStateModel model)
+	{
+		// Nothing is fired without a script name, so an empty name only logs a warning whatever
+		// the group type.
+		if(!string.IsNullOrEmpty(dataScriptName)) {
+			switch(groupType) {
+				case eStoryGroupType.kJournal:
+					JournalData.JournalPageUnlocked(dataScriptName);
+				break;
+				case eStoryGroupType.kOpenJournal:
+					GameManager.Instance.m_dawnUI.OpenJournal(dataScriptName);
+				break;
+				// Posters are accepted but do nothing here.
+				case eStoryGroupType.kPoster:
+				break;
+				case eStoryGroupType.kSMS:
+					GameManager.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
+				break;
+				case eStoryGroupType.kCharBio:
+					CharacterBios.CharBioUnlocked(dataScriptName);
+				break;
+				case eStoryGroupType.kVideo:
+					string movieName = dataScriptName;
+					MovieWindow movieWindow = UIWindowManager.Singleton.GetWindow<MovieWindow>("MovieWindow");
+					System.Collections.Generic.Queue<MoviePlayer.CriMoviePeram> movieQueue = new System.Collections.Generic.Queue<MoviePlayer.CriMoviePeram>();
+					// Fade in and out of 3 seconds each, both through opaque black.
+					MoviePlayer.CriMoviePeram movieParams = new MoviePlayer.CriMoviePeram(movieName, 3f, 3f, new UnityEngine.Color32(0, 0, 0, 255),
+						new UnityEngine.Color32(0, 0, 0, 255), MovieController.CriPlayParams.DefaultPerams());
+
+					movieQueue.Enqueue(movieParams);
+					movieWindow.PlayMovie(movieQueue, false, true);
+				break;
+				// kOther and any unlisted group fall back to the SMS notification.
+				default:
+					GameManager.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
+				break;
+			}
+		} else {
+			DebugLog.WarningMsg("STShowCommand.Do - Has no dataScriptName to fire off.");
+		}
+		
+	}
+}

@@ -1,0 +1,28 @@
+using StateMachine;
+using Utilities;
+
+// Determines visibility through GameStateModel flags.
+public class STSingleUseConditional : STConditionalBase
+{
+	public string flag { get; set; }
+
+	protected override bool InternalEvaluateThis(GameStateModel model)
+	{
+		if (model == null)
+		{
+			DebugLog.ErrorMsg("Error in STSingleUseConditional->Evaluate(), GameStateModel was null when passed");
+			return false;
+		}
+
+		// Passes until the flag is set, so the content shows only once.
+		return !(model.GetFlag(flag));
+	}
+
+	public override void Consume()
+	{
+		base.Consume();
+
+		// Writes to the current model rather than the one passed to evaluation.
+		GameManager.Instance.m_gameStateManager.GetCurrentModel().SetFlag(flag, true);
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Playback state of a timeline during gameplay.
+/// </summary>
+public enum TimelineGamePlayState
+{
+    Play,
+    Stop,
+    Pause
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TobiiURLOpener : MonoBehaviour
+{
+    public void OpenTobiiURL()
+    {
+        // Opens in the system's default browser.
+        Application.OpenURL("http://www.tobiigaming.com/discover");
+    }
+}

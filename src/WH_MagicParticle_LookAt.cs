@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Billboards the object by matching the camera's orientation instead of pointing at the camera's
+/// position.
+/// </summary>
+public class WH_MagicParticle_LookAt : MonoBehaviour
+{
+    void Update()
+    {
+        if (WH_GameCamera.main != null)
+            transform.LookAt(transform.position + (WH_GameCamera.main.transform.rotation * Vector3.forward), WH_GameCamera.main.transform.rotation * Vector3.up);
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+/// <summary>
+/// Loops a list of mixtape songs while the jukebox window is active, logging how long each one
+/// played.
+/// </summary>
+public class ZenJukebox
+{
+	public bool isPlaying
+	{
+		get
+		{
+			return m_zenning;
+		}
+	}
+
+	public void PreStart()
+	{
+		if (AudioManager.Singleton)
+		{
+			AudioManager.Singleton.PauseAllSounds();
+			AudioManager.Singleton.loadAll("E1Mixtape");
+			AudioManager.Singleton.loadAll("E2Mixtape");
+			AudioManager.Singleton.loadAll("E3Mixtape");
+			AudioManager.Singleton.loadAll("E4Mixtape");
+		}
+	}
+
+	public void Start(List<Narrative.SongInfo> songs)
+	{
+		if (UIManager.Singleton == null)
+		{
+			return;
+		}
+		ZenJukeboxWindow window = UIManager.Singleton.GetWindow<ZenJukeboxWindow>("ZenJukeboxWindow");
+		// Starts only if the window has already entered zen mode.
+		if (window == null || !window.m_zenning)
+		{
+			return;
+		}
+		m_zenning = true;
+		m_songs.Clear();
+		m_songs.AddRange(songs);
+		// PlayNextSong adds one before use, so the first song is index 0.
+		m_songIndex = -1;
+		m_songTimer = null;
+		PlayNextSong();
+	}
+
+	public void PlayNextSong()
+	{
+		// Logs the song that is ending before the index moves on; the first call only starts the
+		// stopwatch.
+		LogSongTime(false);
+		m_songIndex++;
+		// Wraps to the start so the list loops. An empty list fails on the index below.
+		if (m_songIndex == m_songs.Count)
+		{
+			m_songIndex = 0;
+		}
+		m_playParams = new AudioManager.CriPlayParams(m_songs[m_songIndex].cueName, m_songs[m_songIndex].sheetName, null, AudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty);
+		m_voiceId = AudioManager.Singleton.PlaySound(m_playParams, ref m_soundInstance, m_voiceId);
+		if (m_soundInstance == null)
+		{
+			m_playFailed = true;
+		}
+		else
+		{
+			m_playFailed = false;
+		}
+	}
+
+	public void Update()
+	{
+		if (m_zenning && !GameManager.Instance.Paused)
+		{
+			// A missing voice means the song finished or never played, so the next one starts.
+			if (m_soundInstance == null || m_soundInstance.GetVoice(m_voiceId) == null)
+			{
+				PlayNextSong();
+			}
+			else if (m_soundInstance.GetVoice(m_voiceId).isPaused())
+			{
+				AudioManager.Singleton.UnpauseSound(ref m_soundInstance, m_voiceId);
+				// The stopwatch is stopped while paused so logged time covers only listening.
+				if (m_songTimer != null)
+				{
+					m_songTimer.Start();
+				}
+			}
+		}
+		else if (GameManager.Instance.Paused)
+		{
+			AudioManager.Singleton.PauseSound(ref m_soundInstance, m_voiceId);
+			if (m_songTimer != null)
+			{
+				m_songTimer.Stop();
+			}
+		}
+	}
+
+	public void Stop()
+	{
+		LogSongTime(true);
+		m_songs.Clear();
+		m_zenning = false;
+		if ((bool)AudioManager.Singleton)
+		{
+			AudioManager.Singleton.unloadAll();
+			AudioManager.Singleton.UnpauseAllSounds();
+		}
+	}
+
+	private void LogSongTime(bool stopping)
+	{
+		// A failed play leaves the stopwatch untouched, so its time is not logged for that song.
+		if (m_playFailed)
+		{
+			return;
+		}
+		if (stopping)
+		{
+			if (m_songTimer != null && m_songIndex >= 0 && m_songIndex < m_songs.Count)
+			{
+				Analytics.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
+			}
+			if (m_songTimer != null)
+			{
+				m_songTimer.Stop();
+			}
+			m_songTimer = null;
+		}
+		else if (m_songTimer != null)
+		{
+			if (m_songIndex >= 0 && m_songIndex < m_songs.Count)
+			{
+				Analytics.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
+			}
+			// Reset stops the stopwatch as well, so a song after a successful one is not timed.
+			m_songTimer.Reset();
+		}
+		else
+		{
+			m_songTimer = System.Diagnostics.Stopwatch.StartNew();
+		}
+	}
+
+	private int m_songIndex;
+
+	private AudioManager.CriPlayParams m_playParams;
+
+	private AudioManager.SoundInstance m_soundInstance;
+
+	private uint m_voiceId;
+
+	public bool m_zenning;
+
+	private List<Narrative.SongInfo> m_songs = new List<Narrative.SongInfo>();
+
+	private System.Diagnostics.Stopwatch m_songTimer;
+
+	private bool m_playFailed;
+}

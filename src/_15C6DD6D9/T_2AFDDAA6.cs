@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace _15C6DD6D9 {
+	/// <summary>
+	/// Camera look-at event with a target, offset and spring; SetLookAt currently does nothing.
+	/// </summary>
+	public class T_2AFDDAA6 : _169E4A3E.T_7EEB648C {
+		private Vector3 m_offset = Vector3.zero;
+
+		public T_2AFDDAA6() : base() {
+		}
+		
+		[_169E4A3E.T_F7663028]
+		public _169E4A3E.T_4B84CB26 lookAtObject { get; set; }
+		public Vector3 offset {
+			get { return m_offset; }
+			set { m_offset = value; }
+		}
+		public float springMagnitude { get; set; }
+
+		public void SetLookAt(float time) {
+			if( lookAtObject != null ) {
+			}
+		}
+
+	}
+}

@@ -1,0 +1,32 @@
+using _169E4A3E;
+using UnityEngine;
+using _15C6DD6D9;
+
+namespace _15C6DD6D9
+{
+    /// <summary>
+    /// While the time is inside this action, it sets the normalized time on the current target
+    /// every update.
+    /// </summary>
+    public class T_443419F3 : T_7EEB648C
+    {
+        private float m_normalizedTime;
+
+        public float normalizedTime
+        {
+            get { return m_normalizedTime; }
+            // The value is clamped to the range 0 to 1, so out-of-range input is stored as 0 or 1.
+            set { m_normalizedTime = Mathf.Clamp01(value); }
+        }
+
+        protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo)
+        {
+            base.UpdateTime(timelineInfo);
+
+            if(_1A93291DB(timelineInfo.CurrentTime) == false) //in time
+                return;
+
+            T_49B4EEC9.SetNTimeOnCurrent(normalizedTime);
+        }
+    }
+}

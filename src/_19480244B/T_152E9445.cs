@@ -1,0 +1,32 @@
+using _15C6DD6D9;
+using _169E4A3E;
+using UnityEngine;
+
+namespace _19480244B
+{
+	public class T_152E9445 : T_7EEB648C
+	{
+		public enum MotionType
+		{
+			kAbsolute,
+			kRelative
+		}
+
+		/// <summary>
+		/// Defaults to kAbsolute when not set.
+		/// </summary>
+		private MotionType m_motionType;
+
+		public MotionType motionType
+		{
+			get
+			{
+				return m_motionType;
+			}
+			set
+			{
+				m_motionType = value;
+			}
+		}
+	}
+}

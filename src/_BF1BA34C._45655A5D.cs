@@ -1,0 +1,119 @@
+using UnityEngine;
+
+public class ScreenSizeSettings : MonoBehaviour
+{
+  public MenuSlider m_scalingSlider;
+  public VideoSettingsMenu m_VideoSettings;
+  public MenuTextLabel m_directions;
+  public MenuTextLabel m_applyIconLabel;
+  public MenuTable m_applyTable;
+  private const float kMaxCameraScale = 1f;
+  private const float kMinCameraScale = 0.6f;
+  private const string kScreenSizeCodePC = "SCREEN_SIZE_CODE_PC";
+  private const string kScreenSizeCodeConsole = "SCREEN_SIZE_CODE_CONSOLE";
+  private float m_currentCameraScale = 1f;
+
+  public float currentCameraScale
+  {
+    get
+    {
+      return this.m_currentCameraScale;
+    }
+    private set
+    {
+      this.m_currentCameraScale = value;
+    }
+  }
+
+  public void Load()
+  {
+    float scale = GameSettings.Video.GetScale();
+    // Maps the scale range 0.6..1 onto 0..1, so a scale of 0.8 gives 0.5. It uses the current
+    // field, not the loaded scale, which is assigned after.
+    this.m_scalingSlider.value = (this.m_currentCameraScale - kMinCameraScale) / (kMaxCameraScale - kMinCameraScale);
+    this.currentCameraScale = scale;
+  }
+
+  private void OnEnable()
+  {
+    this.SetControlType();
+  }
+
+  public void Update()
+  {
+    // Either select or back applies and closes the panel.
+    if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, false, true) == eInputState.kDown || GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
+      this.ApplyPressed();
+  }
+
+  public void SetControlType()
+  {
+    if (MenuInputScheme.CurrentScheme == UIInputCamera.ControlScheme.Mouse)
+    {
+      this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_PC");
+      this.m_applyIconLabel.text = string.Empty;
+    }
+    else if (MenuInputScheme.CurrentScheme == UIInputCamera.ControlScheme.Controller)
+    {
+      // The selection is moved to the slider only when the panel is visible, so a scheme change
+      // does not steal focus from another menu.
+      if (this.gameObject.activeInHierarchy)
+        UIInputCamera.selectedObject = this.m_scalingSlider.gameObject;
+      switch (GameManager.Instance.m_inputManager.GetControlType())
+      {
+        case eControlType.kXboxOne:
+        case eControlType.kXbox360:
+          this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_CONSOLE");
+          // The placeholder in the localized text is swapped for the platform's button glyph tag.
+          this.m_directions.text = this.m_directions.text.Replace("[BUTTON1]", "[XL]");
+          this.m_applyIconLabel.text = "[XAD]/[XAR]";
+          break;
+        case eControlType.kPS4:
+        case eControlType.kPS3:
+          this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_CONSOLE");
+          this.m_directions.text = this.m_directions.text.Replace("[BUTTON1]", "[PL]");
+          this.m_applyIconLabel.text = "[PAD]/[PAR]";
+          break;
+      }
+    }
+    this.m_applyTable.Reposition();
+  }
+
+  public void SetUp()
+  {
+    this.Load();
+    // A NaN scale is replaced with the default, and that default is not written to GameSettings
+    // here.
+    if (!float.IsNaN(this.m_currentCameraScale))
+      GameSettings.Video.SetScale(this.m_currentCameraScale);
+    else
+      this.m_currentCameraScale = s_defaultCameraScale;
+    this.m_scalingSlider.value = (this.m_currentCameraScale - kMinCameraScale) / (kMaxCameraScale - kMinCameraScale);
+    UIInputCamera.selectedObject = this.m_scalingSlider.gameObject;
+    this.gameObject.SetActive(true);
+  }
+
+  public void ScaleToSliderPosition()
+  {
+    float num = this.m_scalingSlider.value;
+    // This is the inverse of the mapping in Load: a slider value of 0.5 gives a scale of 0.8.
+    this.m_currentCameraScale = Mathf.Lerp(0.6f, 1f, num);
+    GameSettings.Video.SetScale(this.m_currentCameraScale);
+  }
+
+  public void ApplyPressed()
+  {
+    this.m_VideoSettings.Back();
+    // The panel is closed first, then prior settings are recorded, then the file is saved to disk.
+    this.m_VideoSettings.m_advanced.UpdatePriorSettings();
+    SettingsFile.Save();
+  }
+
+  public void ResetToDefault()
+  {
+    this.m_scalingSlider.value = 1f;
+    this.ScaleToSliderPosition();
+  }
+
+  private static float s_defaultCameraScale = 1f;
+}

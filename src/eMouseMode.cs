@@ -1,0 +1,12 @@
+/// <summary>
+/// Mouse Data 
+/// </summary>
+public enum eMouseMode
+{
+	/// <summary>
+	/// Press, hold or release.
+	/// </summary>
+	kPress,
+	kHold,
+	kUp
+}
