@@ -16,7 +16,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	public Entry CurrentPriorityAmbient
+	public _15C6DD6D9.T_311FD922 CurrentPriorityAmbient
 	{
 		get
 		{
@@ -28,11 +28,11 @@ public class AmbientPlaybackManager
 
 	private bool _mIsRunningPriorityAmbient;
 
-	private Entry _mPreviousPriorityAmbient;
+	private _15C6DD6D9.T_311FD922 _mPreviousPriorityAmbient;
 	private GameMode _mRestoreTriggersMode;
-	private readonly List<Entry> _mAmbients = new List<Entry>();
-	private readonly Dictionary<GameMode, List<Entry>> _mAmbientsByMode = new Dictionary<GameMode, List<Entry>>();
-	private List<Entry> _mQueuedAmbients = new List<Entry>();
+	private readonly List<_15C6DD6D9.T_311FD922> _mAmbients = new List<_15C6DD6D9.T_311FD922>();
+	private readonly Dictionary<GameMode, List<_15C6DD6D9.T_311FD922>> _mAmbientsByMode = new Dictionary<GameMode, List<_15C6DD6D9.T_311FD922>>();
+	private List<_15C6DD6D9.T_311FD922> _mQueuedAmbients = new List<_15C6DD6D9.T_311FD922>();
 
 	public void PurgeAllAmbients()
 	{
@@ -50,11 +50,11 @@ public class AmbientPlaybackManager
 		_mIsRunningPriorityAmbient = false;
 	}
 
-	public void HandleEntryObjectForMode(Entry entry_object, GameMode mode, bool play_canceling_current_priority=false)
+	public void HandleEntryObjectForMode(_15C6DD6D9.T_311FD922 entry_object, GameMode mode, bool play_canceling_current_priority=false)
 	{
 		if (!_mAmbientsByMode.ContainsKey(mode))
 		{
-			_mAmbientsByMode.Add(mode, new List<Entry>());
+			_mAmbientsByMode.Add(mode, new List<_15C6DD6D9.T_311FD922>());
 		}
 
 		if (!_mAmbientsByMode[mode].Contains(entry_object))
@@ -71,13 +71,13 @@ public class AmbientPlaybackManager
 		ProcessEntryObject(_mAmbientsByMode[mode], entry_object, play_canceling_current_priority);
 	}
 
-	public void HandleGenericEntryObject(Entry entry_object, bool play_canceling_current_priority = false, GameMode mode = null)
+	public void HandleGenericEntryObject(_15C6DD6D9.T_311FD922 entry_object, bool play_canceling_current_priority = false, GameMode mode = null)
 	{
 		if (mode != null)
 		{
 			if (!_mAmbientsByMode.ContainsKey(mode))
 			{
-				_mAmbientsByMode.Add(mode, new List<Entry>());
+				_mAmbientsByMode.Add(mode, new List<_15C6DD6D9.T_311FD922>());
 			}
 
 			// This adds without a Contains check, so a repeated call lists the entry twice for the
@@ -97,7 +97,7 @@ public class AmbientPlaybackManager
 		ProcessEntryObject(_mAmbients, entry_object, play_canceling_current_priority);
 	}
 
-	protected void ProcessEntryObject(List<Entry> ambient_list, Entry entry_object, bool play_canceling_current_priority = false)
+	protected void ProcessEntryObject(List<_15C6DD6D9.T_311FD922> ambient_list, _15C6DD6D9.T_311FD922 entry_object, bool play_canceling_current_priority = false)
 	{
 		// Queued entries are not started here; they are resumed in bulk when the priority entry
 		// finishes.
@@ -195,7 +195,7 @@ public class AmbientPlaybackManager
 		_mPreviousPriorityAmbient = null;
 	}
 
-	public void RemoveFromTriggerOnFinished(Entry remove)
+	public void RemoveFromTriggerOnFinished(_15C6DD6D9.T_311FD922 remove)
 	{
 		_mQueuedAmbients.Remove(remove);
 
@@ -247,7 +247,7 @@ public class AmbientPlaybackManager
 	}
 
 
-	public void PauseTriggeredObjectsForMode(GameMode mode, Entry exclude = null)
+	public void PauseTriggeredObjectsForMode(GameMode mode, _15C6DD6D9.T_311FD922 exclude = null)
 	{
 		if (!_mAmbientsByMode.ContainsKey(mode))
 		{
@@ -257,7 +257,7 @@ public class AmbientPlaybackManager
 		PauseTriggeredObjectsForMode(_mAmbientsByMode[mode], exclude);
 	}
 
-	protected void PauseTriggeredObjectsForMode(List<Entry> ambient_list, Entry exclude = null)
+	protected void PauseTriggeredObjectsForMode(List<_15C6DD6D9.T_311FD922> ambient_list, _15C6DD6D9.T_311FD922 exclude = null)
 	{
 		for (int i = 0; i < ambient_list.Count; i++)
 		{
@@ -309,7 +309,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	protected void ResumeTriggeredObjectsForMode(List<Entry> ambient_list)
+	protected void ResumeTriggeredObjectsForMode(List<_15C6DD6D9.T_311FD922> ambient_list)
 	{
 		for (int i = 0; i < ambient_list.Count; i++)
 		{
@@ -320,7 +320,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	public void EntryObjectStopped(Entry finished_entry)
+	public void EntryObjectStopped(_15C6DD6D9.T_311FD922 finished_entry)
 	{
 		foreach (var kvp in _mAmbientsByMode)
 		{
@@ -356,7 +356,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	public void EnsureAttachedToMode(Entry ambient_object, GameMode mode)
+	public void EnsureAttachedToMode(_15C6DD6D9.T_311FD922 ambient_object, GameMode mode)
 	{
 		if (_mAmbientsByMode.ContainsKey(mode))
 		{
@@ -367,7 +367,7 @@ public class AmbientPlaybackManager
 		}
 		else
 		{
-			_mAmbientsByMode.Add(mode, new List<Entry> { ambient_object });
+			_mAmbientsByMode.Add(mode, new List<_15C6DD6D9.T_311FD922> { ambient_object });
 		}
 
 		if (!_mAmbients.Contains(ambient_object))

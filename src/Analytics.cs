@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameData;
 using OSuite;
 
-public class DawnWelsalor : AnalyticsBase
+public class DawnWelsalor : Welsalor
 {
     private const string PlatformSteam = "Steam";
     private const string PlatformXbox = "xbox";
@@ -20,16 +19,16 @@ public class DawnWelsalor : AnalyticsBase
     /// s_lastLanguage starts at the current language, so the first GetScrollText call for that
     /// language does nothing unless forced.
     /// </summary>
-    protected override void InitializeInternal()
+    protected override void InitAnalyticPlatformsInternal()
     {
-        AnalyticsSession.Initialize();
+        OLSManager.Initialize();
         s_attributes = new Dictionary<string, string>();
         s_metrics = new Dictionary<string, double>();
         s_initialized = true;
         friendsChoices = new Dictionary<string, Dictionary<string, bool>>();
         ChoiceDescriptions.Init();
 
-        GameManager.Instance.m_gameStateManager.OnValueChange += ChoiceAnalytics.OnValueChanged;
+        T_A6E913D1.Instance.m_gameStateManager.OnValueChange += AnalyticsOnlineSuite.OnValueChanged;
         s_lastLanguage = LocalizationManager.s_language;
     }
 
@@ -77,11 +76,11 @@ public class DawnWelsalor : AnalyticsBase
         return true;
     }
 
-    protected override void HandlePause(bool isPaused)
+    protected override void ApplicationPauseInternal(bool isPaused)
     {
     }
 
-    protected override void HandleFocus(bool hasFocus)
+    protected override void ApplicationFocusInternal(bool hasFocus)
     {
     }
 
@@ -119,15 +118,15 @@ public class DawnWelsalor : AnalyticsBase
 
     public static void GetScrollText(bool forceRefresh)
     {
-        if(PlatformConfig.BlockNetworkFunctionality)
+        if(T_745393DF.BlockNetworkFunctionality)
         {
             return;
         }
 
         LanguageCode languageCode = LocalizationManager.s_language;
-        if (GameManager.Instance.m_networkManager.CurrentNetworkState == GameNetworkManager.NetworkState.Offline)
+        if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == GameNetworkManager.NetworkState.Offline)
         {
-            InfoCastDisplay.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", PlatformStrings.GetNetworkString());
+            MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             return;
         }
 
@@ -140,28 +139,28 @@ public class DawnWelsalor : AnalyticsBase
             // the enum name as the key.
             if (languageCode == LanguageCode.PT)
             {
-                infoCastValue = GameManager.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("pt-BR", string.Empty);
+                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("pt-BR", string.Empty);
             }
             else if (languageCode == LanguageCode.ES_MX)
             {
-                infoCastValue = GameManager.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("es-MX", string.Empty);
+                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("es-MX", string.Empty);
             }
             else if (languageCode == LanguageCode.ZH_HANS)
             {
-                infoCastValue = GameManager.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("zh-Hans", string.Empty);
+                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("zh-Hans", string.Empty);
             }
             else
             {
-                infoCastValue = GameManager.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(languageCode.ToString(), string.Empty);
+                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(languageCode.ToString(), string.Empty);
             }
             
             if (string.IsNullOrEmpty(infoCastValue))
             {
-                InfoCastDisplay.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", PlatformStrings.GetNetworkString());
+                MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             }
             else
             {
-                InfoCastDisplay.ScrollingText = infoCastValue;
+                MainMenu.ScrollingText = infoCastValue;
             }
 
             return;
@@ -187,7 +186,7 @@ public class DawnWelsalor : AnalyticsBase
             try
             {
                 OSuite.SvcOp svcOp = new OSuite.SvcOp("GetTodaysInfocast", del);
-                svcOp.AddParameter("i16_episode", GameManager.Instance.m_gameDataManager.currentEpisodeNumber.ToString());
+                svcOp.AddParameter("i16_episode", T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber.ToString());
                 if (languageCode == LanguageCode.PT)
                 {
                     svcOp.AddParameter("s_locale", "pt-BR");
@@ -213,7 +212,7 @@ public class DawnWelsalor : AnalyticsBase
             {
                 Debug.LogError("DawnWelsalor.GetScrollText failed due to an exception: " + ex.Message);
                 Debug.LogError(ex.StackTrace);
-                InfoCastDisplay.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", PlatformStrings.GetNetworkString());
+                MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             }
         }
     }
@@ -231,9 +230,9 @@ public class DawnWelsalor : AnalyticsBase
             // Line breaks are stripped so the text scrolls as a single line.
             string text = response.Body[0]["data"]["message"]["data"]["text"].ToString().Replace("\n", string.Empty).Replace("\r", string.Empty);
             string infoCastLocale = response.Body[0]["data"]["message"]["locale"].ToString();
-            InfoCastDisplay.ScrollingText = text;
+            MainMenu.ScrollingText = text;
 
-            string infoCastCachedLanguageValue = GameManager.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(infoCastLocale, string.Empty);
+            string infoCastCachedLanguageValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(infoCastLocale, string.Empty);
 
             // Cache Values if need to
             if (!infoCastCachedLanguageValue.Equals(text))
@@ -267,35 +266,35 @@ public class DawnWelsalor : AnalyticsBase
             // Locales outside this list are dropped without being cached.
             if (infoCastLocale.Equals("en"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("en", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("en", text);
             }
             else if (infoCastLocale.Equals("fr"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("fr", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("fr", text);
             }
             else if (infoCastLocale.Equals("de"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("de", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("de", text);
             }
             else if (infoCastLocale.Equals("it"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("it", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("it", text);
             }
             else if (infoCastLocale.Equals("es"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("es", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("es", text);
             }
             else if (infoCastLocale.Equals("es-MX"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("es-MX", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("es-MX", text);
             }
             else if (infoCastLocale.Equals("pt_BR"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("pt-BR", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("pt-BR", text);
             }
             else if (infoCastLocale.Equals("zh-Hans"))
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("zh-Hans", text);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().ModifyAddInfoCastValue("zh-Hans", text);
             }
         }
         catch (Exception ex)
@@ -314,17 +313,17 @@ public class DawnWelsalor : AnalyticsBase
         bool hasMajorChanged = false;
         bool hasMinorChanged = false;
 
-        if (GameManager.Instance != null && GameManager.Instance.m_levelManager != null && GameManager.Instance.m_gameDataManager != null && GameManager.Instance.m_gameStateManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_levelManager != null && T_A6E913D1.Instance.m_gameDataManager != null && T_A6E913D1.Instance.m_gameStateManager != null)
         {
-            LevelData levelData = GameManager.Instance.m_gameDataManager.GetLevelObjectFromLoadLevel(GameManager.Instance.m_levelManager.CurrentLoadedLevel);
+            JALVEVIA.T_D81BBCF4 levelData = T_A6E913D1.Instance.m_gameDataManager.GetLevelObjectFromLoadLevel(T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel);
             if (levelData != null)
             {
                 foreach (AnalyticFallbackObject fallback in levelData.analyticFallbackObjects)
                 {
-                    if (GameManager.Instance.m_gameStateManager.EvaluateConditional(fallback.fallbackCondition) &&
+                    if (T_A6E913D1.Instance.m_gameStateManager.EvaluateConditional(fallback.fallbackCondition) &&
                         !string.IsNullOrEmpty(fallback.fallbackVariable))
                     {
-                        GameStateModel model = GameManager.Instance.m_gameStateManager.GetCurrentModel();
+                        GameStateModel model = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
                         if (model != null)
                         {
                             if (fallback.isMajorChoice)
@@ -349,11 +348,11 @@ public class DawnWelsalor : AnalyticsBase
         // Choices are logged once after the loop, and only for the kind that actually changed.
         if (hasMajorChanged)
         {
-            ChoiceAnalytics.LogMajorChoices();
+            AnalyticsOnlineSuite.LogMajorChoices();
         }
         if (hasMinorChanged)
         {
-            ChoiceAnalytics.LogMinorChoices();
+            AnalyticsOnlineSuite.LogMinorChoices();
         }
     }
 }
@@ -432,11 +431,11 @@ public class ChoiceDescriptions
     /// </summary>
     public static Dictionary<string, string[]> GetCurrentMajorChoicesDict()
     {
-        if(GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 1)
+        if(T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 1)
         {
             return m_e1MajorChoices;
         }
-        else if(GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 2)
+        else if(T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 2)
         {
             return m_e2MajorChoices;
         }
@@ -449,11 +448,11 @@ public class ChoiceDescriptions
     /// </summary>
     public static Dictionary<string, string[]> GetCurrentMinorChoicesDict()
     {
-        if (GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 1)
+        if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 1)
         {
             return m_e1MinorChoices;
         }
-        else if (GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 2)
+        else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 2)
         {
             return m_e2MinorChoices;
         }

@@ -20,23 +20,23 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	/// don't want automatically and logs those that matter.
 	/// </summary>
 	/// <param name="_sender">Sender.</param>
-	public static void OnValueChanged( GSCVariable _sender )
+	public static void OnValueChanged( Core.StoryData.StoryValue _sender )
 	{
 		// Changes made in collectable mode are not recorded as choices.
-		if( A.Instance.m_gameModeManager.collectableMode ) return;
+		if( T_A6E913D1.Instance.m_gameModeManager.collectableMode ) return;
 		GameStateVariableModel model = _sender as GameStateVariableModel;
-		if( model != null && A.Instance.m_levelManager.CurrentLoadedLevel != null  )
+		if( model != null && T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null  )
 		{
 			// Look in Major Choice Dictionary
-			if(  ChoiceLists.GetCurrentMajorChoicesDict().ContainsKey( model.Name().ToUpper() ) )
+			if(  ChoiceDescriptions.GetCurrentMajorChoicesDict().ContainsKey( model.Name().ToUpper() ) )
 			{
-				A.Instance.m_gameStateManager.GetCurrentModel().AddMajorChoice( model.Name().ToUpper() );
+				T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().AddMajorChoice( model.Name().ToUpper() );
 				LogMajorChoices();
 			}
 			// Look in Minor Choice Dictionary
-			else if( ChoiceLists.GetCurrentMinorChoicesDict().ContainsKey( model.Name().ToUpper() ) )
+			else if( ChoiceDescriptions.GetCurrentMinorChoicesDict().ContainsKey( model.Name().ToUpper() ) )
 			{
-				A.Instance.m_gameStateManager.GetCurrentModel().AddMinorChoice( model.Name().ToUpper() );
+				T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().AddMinorChoice( model.Name().ToUpper() );
 				LogMinorChoices();
 			}
 		}
@@ -57,66 +57,66 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	public static void LogSessionStart( bool _tutorialSkipped, bool _demoMode )
 	{
 		// Log DLC and extra Episode purchases
-		if( A.Instance.m_dlcManager != null && A.Instance.m_gameDataManager.outfits != null && A.Instance.m_gameDataManager.episodes != null )
+		if( T_A6E913D1.Instance.m_dlcManager != null && T_A6E913D1.Instance.m_gameDataManager.outfits != null && T_A6E913D1.Instance.m_gameDataManager.episodes != null )
 		{
 			// Log DLC purchases
-			foreach( Outfits outfit in A.Instance.m_gameDataManager.outfits )
+			foreach( Outfits outfit in T_A6E913D1.Instance.m_gameDataManager.outfits )
 			{
 				if( outfit.dlc )
 				{
-					DlcManager.ContentState state = A.Instance.m_dlcManager.CheckStateOfContent( outfit.GetOutfitProductID(), false );
+					T_4A7785DA.ContentState state = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent( outfit.GetOutfitProductID(), false );
 					// Whitespace is stripped so the metric key has no spaces, e.g. "Outfit A"
 					// becomes b_dlc_OutfitA.
 					string outfitName = Regex.Replace( outfit.nodeName, @"\s+", "" );
 					
-					if( state == DlcManager.ContentState.Available || state == DlcManager.ContentState.Purchased )
+					if( state == T_4A7785DA.ContentState.Installed || state == T_4A7785DA.ContentState.Purchased )
 					{
-						OD.AddMetricToEventLog( "b_dlc_" + outfitName, 1 );
+						DawnWelsalor.AddMetricToEventLog( "b_dlc_" + outfitName, 1 );
 					}
 					else
 					{
-						OD.AddMetricToEventLog( "b_dlc_" + outfitName, 0 );
+						DawnWelsalor.AddMetricToEventLog( "b_dlc_" + outfitName, 0 );
 					}
 				}
 			}
 			
 			// Log Episode Purchases
-			foreach( Episodes episode in A.Instance.m_gameDataManager.episodes )
+			foreach( Episodes episode in T_A6E913D1.Instance.m_gameDataManager.episodes )
 			{
-				DlcManager.ContentState state = A.Instance.m_dlcManager.CheckStateOfContent( episode.GetEpisodeProductID(), false );
+				T_4A7785DA.ContentState state = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent( episode.GetEpisodeProductID(), false );
 				string episodeName = Regex.Replace( episode.nodeName, @"\s+", "" );
 				
 				// E1 is always reported as owned, whatever its content state.
-				if( state == DlcManager.ContentState.Available || state == DlcManager.ContentState.Purchased || episodeName.Equals( "E1" ) )
+				if( state == T_4A7785DA.ContentState.Installed || state == T_4A7785DA.ContentState.Purchased || episodeName.Equals( "E1" ) )
 				{
-					OD.AddMetricToEventLog( "b_dlc_" + episodeName, 1 );
+					DawnWelsalor.AddMetricToEventLog( "b_dlc_" + episodeName, 1 );
 				}
 				else
 				{
-					OD.AddMetricToEventLog( "b_dlc_" + episodeName, 0 );
+					DawnWelsalor.AddMetricToEventLog( "b_dlc_" + episodeName, 0 );
 				}
 			}
 		}
 		
 		// Log Season Pass Purchase
-		DlcManager.ContentState seasonPassState = DlcManager.ContentState.Unknown;
-		if( A.Instance.m_dlcManager != null )
+		T_4A7785DA.ContentState seasonPassState = T_4A7785DA.ContentState.Unknown;
+		if( T_A6E913D1.Instance.m_dlcManager != null )
 		{
-			seasonPassState = A.Instance.m_dlcManager.CheckStateOfContent( A.Instance.m_dlcManager.GetSeasonPassID(false), true );
+			seasonPassState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent( T_A6E913D1.Instance.m_dlcManager.GetSeasonPassID(false), true );
 		}
 		// Anything other than Available or Purchased, including Unknown when there is no DLC
 		// manager, reports 0.
-		if( seasonPassState == DlcManager.ContentState.Available || seasonPassState == DlcManager.ContentState.Purchased )
+		if( seasonPassState == T_4A7785DA.ContentState.Installed || seasonPassState == T_4A7785DA.ContentState.Purchased )
 		{
-			OD.AddMetricToEventLog( "b_SP", 1 );
+			DawnWelsalor.AddMetricToEventLog( "b_SP", 1 );
 		}
 		else
 		{
-			OD.AddMetricToEventLog( "b_SP", 0 );
+			DawnWelsalor.AddMetricToEventLog( "b_SP", 0 );
 		}
 		
 		// Log if this is a demo version
-		OD.AddMetricToEventLog( "b_Demo", ( _demoMode ) ? 1 : 0 );
+		DawnWelsalor.AddMetricToEventLog( "b_Demo", ( _demoMode ) ? 1 : 0 );
 
 		m_sessionStart = true;
 		SetDefaultParameters(string.Empty);
@@ -141,12 +141,12 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		// major choice dictionary. They are positions, not choice ids, so reordering the
 		// dictionary changes which choice each slot means.
 		int counter = 1;
-		foreach(KeyValuePair<string, string[]> key in ChoiceLists.GetCurrentMajorChoicesDict())
+		foreach(KeyValuePair<string, string[]> key in ChoiceDescriptions.GetCurrentMajorChoicesDict())
 		{
-			if( A.Instance.m_gameStateManager.GetCurrentModel().HasMajorChoice(key.Key) )
+			if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().HasMajorChoice(key.Key) )
 			{
 				string[] valueArr;
-				ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(key.Key, out valueArr);
+				ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(key.Key, out valueArr);
 				// The loop body always breaks on its first pass, so it acts as a single check that
 				// runs only when valArr has elements. An empty option array writes no s_choice for
 				// that position.
@@ -155,30 +155,30 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 					// Major value mapping: 0 or 1 selects option 0, 2 selects option 1, 3 selects
 					// option 2, and 4 selects option 3. A value with no matching option logs
 					// "null".
-					if( ( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 0 ||
-					    A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 1 ) &&  valueArr.Length > 0 )
+					if( ( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 0 ||
+					    T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 1 ) &&  valueArr.Length > 0 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 2 &&  valueArr.Length > 1 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 2 &&  valueArr.Length > 1 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 3 && valueArr.Length > 2 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 3 && valueArr.Length > 2 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[2]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[2]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 4 && valueArr.Length > 3 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 4 && valueArr.Length > 3 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[3]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[3]);
 						break;
 					}
 					else
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, "null");
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, "null");
 						break;
 					}
 				}
@@ -187,7 +187,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 			{
 				// A choice the player has not made yet still takes its slot number, so later slots
 				// keep their positions.
-				OD.AddAttributeToEventLog("s_choice" + counter, "null");
+				DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, "null");
 			}
 			counter++;
 		}
@@ -196,9 +196,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		LogEvent("majorChoices");
 
 		// Every choice log also pushes the full major and minor lists to the online profile.
-		if (A.Instance != null && A.Instance.m_gameStateManager != null) {
-			A.Instance.m_gameStateManager.GetCurrentModel().GetMajorChoiceListCopy(ref m_currMajorChoices);
-			A.Instance.m_gameStateManager.GetCurrentModel().GetMinorChoiceListCopy(ref m_currMinorChoices);
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null) {
+			T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetMajorChoiceListCopy(ref m_currMajorChoices);
+			T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetMinorChoiceListCopy(ref m_currMinorChoices);
 			SendChoicesToServer (m_currMajorChoices, m_currMinorChoices);
 		}
 	}
@@ -209,51 +209,51 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	public static void LogMinorChoices()
 	{
 		int counter = 1;
-		foreach(KeyValuePair<string, string[]> key in ChoiceLists.GetCurrentMinorChoicesDict())
+		foreach(KeyValuePair<string, string[]> key in ChoiceDescriptions.GetCurrentMinorChoicesDict())
 		{
-			if( A.Instance.m_gameStateManager.GetCurrentModel().HasMinorChoice(key.Key) )
+			if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().HasMinorChoice(key.Key) )
 			{
 				string[] valueArr;
-				ChoiceLists.GetCurrentMinorChoicesDict().TryGetValue(key.Key, out valueArr);
+				ChoiceDescriptions.GetCurrentMinorChoicesDict().TryGetValue(key.Key, out valueArr);
 				for( int i = 0; i < valueArr.Length; ++i )
 				{
 					// Minor value mapping starts at 1: values 1 to 5 select options 0 to 4. A
 					// value of 0 logs "null" here, although SendChoicesToServer treats 0 like 1.
-					if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 1 && valueArr.Length > 0 )
+					if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 1 && valueArr.Length > 0 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 2 && valueArr.Length > 1 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 2 && valueArr.Length > 1 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 3 && valueArr.Length > 2 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 3 && valueArr.Length > 2 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[2]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[2]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 4 && valueArr.Length > 3 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 4 && valueArr.Length > 3 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[3]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[3]);
 						break;
 					}
-					else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 5 && valueArr.Length > 4 )
+					else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key.Key) == 5 && valueArr.Length > 4 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[4]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[4]);
 						break;
 					}
 					else
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, "null");
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, "null");
 						break;
 					}
 				}
 			}
 			else
 			{
-				OD.AddAttributeToEventLog("s_choice" + counter, "null");
+				DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, "null");
 			}
 			counter++;
 		}
@@ -261,9 +261,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		SetDefaultParameters(string.Empty);
 		LogEvent("minorChoices");
 
-		if (A.Instance != null && A.Instance.m_gameStateManager != null) {
-			A.Instance.m_gameStateManager.GetCurrentModel().GetMajorChoiceListCopy(ref m_currMajorChoices);
-			A.Instance.m_gameStateManager.GetCurrentModel().GetMinorChoiceListCopy(ref m_currMinorChoices);
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null) {
+			T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetMajorChoiceListCopy(ref m_currMajorChoices);
+			T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetMinorChoiceListCopy(ref m_currMinorChoices);
 			SendChoicesToServer (m_currMajorChoices, m_currMinorChoices);
 		}
 	}
@@ -274,49 +274,49 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	public static void LogEpisodeFinished()
 	{
 		int counter = 1;
-		foreach( string key in ChoiceLists.GetCurrentMajorChoicesDict().Keys )
+		foreach( string key in ChoiceDescriptions.GetCurrentMajorChoicesDict().Keys )
 		{
 			string[] valueArr;
-			if( ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(key, out valueArr) )
+			if( ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(key, out valueArr) )
 			{
 				// Unlike LogMajorChoices, this writes s_majorN keys, does not check
 				// HasMajorChoice, and writes nothing for an unmatched value. Value 0 therefore
 				// reports option 0 here.
-				if( ( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 0 ||
-					A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 1 ) && valueArr.Length > 0 )
+				if( ( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 0 ||
+					T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 1 ) && valueArr.Length > 0 )
 				{
-					OD.AddAttributeToEventLog("s_major" + counter, valueArr[0]);
+					DawnWelsalor.AddAttributeToEventLog("s_major" + counter, valueArr[0]);
 				}
-				else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 2 && valueArr.Length > 1 )
+				else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 2 && valueArr.Length > 1 )
 				{
-					OD.AddAttributeToEventLog("s_major" + counter, valueArr[1]);
+					DawnWelsalor.AddAttributeToEventLog("s_major" + counter, valueArr[1]);
 				}
-				else if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 3 && valueArr.Length > 2 )
+				else if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 3 && valueArr.Length > 2 )
 				{
-					OD.AddAttributeToEventLog("s_major" + counter, valueArr[2]);
+					DawnWelsalor.AddAttributeToEventLog("s_major" + counter, valueArr[2]);
 				}
 			}
 			counter++;
 		}
 
-		if( A.Instance != null && A.Instance.m_gameStateManager != null )
+		if( T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null )
 		{
-			OD.AddMetricToEventLog("i32_Thints", A.Instance.m_gameStateManager.GetFloatValue("i32_Thints", 0.0f));
-			OD.AddMetricToEventLog("i32_Tbacktalk", A.Instance.m_gameStateManager.GetFloatValue("i32_Tbacktalk", 0.0f));
-			OD.AddMetricToEventLog("i32_Tnpcs", A.Instance.m_gameStateManager.GetFloatValue("i32_Tnpcs", 0.0f));
-			OD.AddMetricToEventLog("i32_Tgraffiti", A.Instance.m_gameStateManager.GetFloatValue("i32_Tgraffiti", 0.0f));
+			DawnWelsalor.AddMetricToEventLog("i32_Thints", T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Thints", 0.0f));
+			DawnWelsalor.AddMetricToEventLog("i32_Tbacktalk", T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tbacktalk", 0.0f));
+			DawnWelsalor.AddMetricToEventLog("i32_Tnpcs", T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tnpcs", 0.0f));
+			DawnWelsalor.AddMetricToEventLog("i32_Tgraffiti", T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tgraffiti", 0.0f));
 			// Unlike the other totals, this one comes from the model value rather than a float
 			// value.
-			OD.AddMetricToEventLog("i32_Trachel_intimacy", A.Instance.m_gameStateManager.GetCurrentModel().GetVal("Intimacy_counter"));
-			OD.AddMetricToEventLog("i32_Tachievements", A.Instance.m_gameStateManager.GetFloatValue("i32_Tachievements", 0.0f));
+			DawnWelsalor.AddMetricToEventLog("i32_Trachel_intimacy", T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal("Intimacy_counter"));
+			DawnWelsalor.AddMetricToEventLog("i32_Tachievements", T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tachievements", 0.0f));
 		}
 
 		// Reset this values, they don't have to acummulate through episodes. Add new metrics to this list
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_Thints", 0.0f );
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_Tbacktalk", 0.0f );
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_Tnpcs", 0.0f );
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_Tgraffiti", 0.0f );
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_Tachievements", 0.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_Thints", 0.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_Tbacktalk", 0.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_Tnpcs", 0.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_Tgraffiti", 0.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_Tachievements", 0.0f );
 		
 		m_endOfEpisode = true;
 		
@@ -326,8 +326,8 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		// The counter is read after the episodeFinished event is sent, so that event reports the
 		// current playthrough. For example, a first completion reports 1 (the default) and then
 		// stores 2.
-		float currTimes = A.Instance.m_gameStateManager.GetFloatValue( "i32_playthrough" +  A.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f );
-		A.Instance.m_gameStateManager.SetFloatValue( "i32_playthrough" +  A.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f + currTimes );
+		float currTimes = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue( "i32_playthrough" +  T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f );
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "i32_playthrough" +  T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f + currTimes );
 	}
 	
 	/// <summary>
@@ -336,29 +336,29 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	public static void LogEpisodeSkipped( List<Save.Slot> _slots )
 	{
 		int counter = 1;
-		foreach( string key in ChoiceLists.GetCurrentMajorChoicesDict().Keys )
+		foreach( string key in ChoiceDescriptions.GetCurrentMajorChoicesDict().Keys )
 		{
-			if( A.Instance.m_gameStateManager.GetCurrentModel().HasMajorChoice(key) )
+			if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().HasMajorChoice(key) )
 			{
 				string[] valueArr;
-				if( ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(key, out valueArr) )
+				if( ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(key, out valueArr) )
 				{
 					// Skipped episodes use a two-way mapping: value 1 selects option 1 and
 					// anything else selects option 0. valArr must have at least two entries when
 					// the value is 1.
-					if( A.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 1 )
+					if( T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(key) == 1 )
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[1]);
 					}
 					else
 					{
-						OD.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
+						DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, valueArr[0]);
 					}
 				}
 			}
 			else
 			{
-				OD.AddAttributeToEventLog("s_choice" + counter, "null");
+				DawnWelsalor.AddAttributeToEventLog("s_choice" + counter, "null");
 			}
 			counter++;
 		}
@@ -382,24 +382,24 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	                               int _checkpointNpcs, int _checkpointGraffiti, int _checkpointBacktalk,
 	                               string _checkpointOutfit, string _name)
 	{	
-		if(A.Instance.m_gameModeManager.collectableMode) return;
+		if(T_A6E913D1.Instance.m_gameModeManager.collectableMode) return;
 		
-		OD.AddMetricToEventLog ("i32_snumber", _checkpointSnumber);
+		DawnWelsalor.AddMetricToEventLog ("i32_snumber", _checkpointSnumber);
 		
-		OD.AddMetricToEventLog ("i32_tboundary", _checkpointTboundary);
+		DawnWelsalor.AddMetricToEventLog ("i32_tboundary", _checkpointTboundary);
 		
-		OD.AddMetricToEventLog ("i32_hints", _checkpointHints);
+		DawnWelsalor.AddMetricToEventLog ("i32_hints", _checkpointHints);
 		
-		OD.AddMetricToEventLog ("i32_npcs", _checkpointNpcs);
+		DawnWelsalor.AddMetricToEventLog ("i32_npcs", _checkpointNpcs);
 		
-		OD.AddMetricToEventLog ("i32_graffiti", _checkpointGraffiti);
+		DawnWelsalor.AddMetricToEventLog ("i32_graffiti", _checkpointGraffiti);
 		
-		OD.AddMetricToEventLog ("i32_backtalk", _checkpointBacktalk);
+		DawnWelsalor.AddMetricToEventLog ("i32_backtalk", _checkpointBacktalk);
 		
-		OD.AddAttributeToEventLog ("s_outfit", _checkpointOutfit);
+		DawnWelsalor.AddAttributeToEventLog ("s_outfit", _checkpointOutfit);
 		
 		// The key is upper-cased here, while LogEpisodeFinished passes it as written.
-		OD.AddMetricToEventLog ("i32_rachel_intimacy", A.Instance.m_gameStateManager.GetCurrentModel().GetVal("Intimacy_counter".ToUpper()));
+		DawnWelsalor.AddMetricToEventLog ("i32_rachel_intimacy", T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal("Intimacy_counter".ToUpper()));
 		
 		SetDefaultParameters(_name);
 		LogEvent("boundary");
@@ -412,87 +412,87 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	{
 		// m_currentHeaderSlots must hold at least three entries. Each slot is tested in order:
 		// missing, then "Just Started", then not completed, and finally completed.
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[0] == null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[0] == null )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot1_state", "Not Available");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot1_state", "Not Available");
 		}
-		else if( A.Instance.m_saveManager.m_currentHeaderSlots[0].currentEpisode.Equals("Just Started") )
+		else if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[0].currentEpisode.Equals("Just Started") )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot1_state", "Unplayed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot1_state", "Unplayed");
 		}
-		else if( !A.Instance.m_saveManager.m_currentHeaderSlots[0].HasCurrentEpisodeBeenCompleted() )
+		else if( !T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[0].HasCurrentEpisodeBeenCompleted() )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot1_state", "In Progress");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot1_state", "In Progress");
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_saveslot1_state", "Completed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot1_state", "Completed");
 		}
 		
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[1] == null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[1] == null )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot2_state", "Not Available");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot2_state", "Not Available");
 		}
-		else if( A.Instance.m_saveManager.m_currentHeaderSlots[1].currentEpisode.Equals("Just Started") )
+		else if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[1].currentEpisode.Equals("Just Started") )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot2_state", "Unplayed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot2_state", "Unplayed");
 		}
-		else if( !A.Instance.m_saveManager.m_currentHeaderSlots[1].HasCurrentEpisodeBeenCompleted() )
+		else if( !T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[1].HasCurrentEpisodeBeenCompleted() )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot2_state", "In Progress");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot2_state", "In Progress");
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_saveslot2_state", "Completed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot2_state", "Completed");
 		}
 		
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[2] == null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[2] == null )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot3_state", "Not Available");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot3_state", "Not Available");
 		}
-		else if( A.Instance.m_saveManager.m_currentHeaderSlots[2].currentEpisode.Equals("Just Started") )
+		else if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[2].currentEpisode.Equals("Just Started") )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot3_state", "Unplayed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot3_state", "Unplayed");
 		}
-		else if( !A.Instance.m_saveManager.m_currentHeaderSlots[2].HasCurrentEpisodeBeenCompleted() )
+		else if( !T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[2].HasCurrentEpisodeBeenCompleted() )
 		{
-			OD.AddAttributeToEventLog ("s_saveslot3_state", "In Progress");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot3_state", "In Progress");
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_saveslot3_state", "Completed");
+			DawnWelsalor.AddAttributeToEventLog ("s_saveslot3_state", "Completed");
 		}
 		
 		// Log the last scenes per save slot
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[0] != null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[0] != null )
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss1", A.Instance.m_saveManager.m_currentHeaderSlots[0].currentScene);
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss1", T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[0].currentScene);
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss1", "null");
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss1", "null");
 		}
 		
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[1] != null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[1] != null )
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss2", A.Instance.m_saveManager.m_currentHeaderSlots[1].currentScene);
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss2", T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[1].currentScene);
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss2", "null");
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss2", "null");
 		}
 		
-		if( A.Instance.m_saveManager.m_currentHeaderSlots[2] != null )
+		if( T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[2] != null )
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss3", A.Instance.m_saveManager.m_currentHeaderSlots[2].currentScene);
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss3", T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[2].currentScene);
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_lb_ss3", "null");
+			DawnWelsalor.AddAttributeToEventLog ("s_lb_ss3", "null");
 		}
 		
 		// Log the last save slot used
-		OD.AddAttributeToEventLog ("s_lss_used", "" + A.Instance.m_gameStateManager.currentSlot);
+		DawnWelsalor.AddAttributeToEventLog ("s_lss_used", "" + T_A6E913D1.Instance.m_gameStateManager.currentSlot);
 		
 		// Makes the following SetDefaultParameters call report s_episode as "null" for go_to_shop.
 		m_squareAccountLinked = true;
@@ -512,15 +512,15 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	/// <param name="_time">Time.</param>
 	public static void LogBacktalk(string _backtalkSequence, int _attempts, int _responses, bool _success, float _time)
 	{		
-		OD.AddAttributeToEventLog ("s_backtalksequence", _backtalkSequence);
+		DawnWelsalor.AddAttributeToEventLog ("s_backtalksequence", _backtalkSequence);
 		
-		OD.AddMetricToEventLog ("i32_attempt", _attempts);
+		DawnWelsalor.AddMetricToEventLog ("i32_attempt", _attempts);
 		
-		OD.AddMetricToEventLog ("i32_replies", _responses);
+		DawnWelsalor.AddMetricToEventLog ("i32_replies", _responses);
 
-		OD.AddMetricToEventLog ("b_success", ( _success ) ? 1 : 0 );
+		DawnWelsalor.AddMetricToEventLog ("b_success", ( _success ) ? 1 : 0 );
 		
-		OD.AddMetricToEventLog ("i32_duration", _time );
+		DawnWelsalor.AddMetricToEventLog ("i32_duration", _time );
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("backtalk");
@@ -533,7 +533,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	/// <param name="_outfit">Outfit.</param>
 	public static void LogCustomization(string _outfit)
 	{
-		OD.AddAttributeToEventLog ("s_outfit", _outfit);
+		DawnWelsalor.AddAttributeToEventLog ("s_outfit", _outfit);
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("customize");
@@ -545,7 +545,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	/// <param name="_graffiti">Graffiti.</param>
 	public static void LogGraffiti(string _graffiti)
 	{
-		OD.AddAttributeToEventLog ("s_graffiti", _graffiti);
+		DawnWelsalor.AddAttributeToEventLog ("s_graffiti", _graffiti);
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("graffiti");
@@ -561,15 +561,15 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	{
 		if( _sms )
 		{
-			OD.AddMetricToEventLog ("b_diary_sms", 1);
+			DawnWelsalor.AddMetricToEventLog ("b_diary_sms", 1);
 		}
 		else
 		{
-			OD.AddMetricToEventLog ("b_diary_sms", 0);
+			DawnWelsalor.AddMetricToEventLog ("b_diary_sms", 0);
 		}
 
-		OD.AddMetricToEventLog ("i32_pages", _pages );
-		OD.AddMetricToEventLog ("i32_time", _time );
+		DawnWelsalor.AddMetricToEventLog ("i32_pages", _pages );
+		DawnWelsalor.AddMetricToEventLog ("i32_time", _time );
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("diary_sms");
@@ -581,7 +581,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	/// <param name="_achievementId">Achievement identifier.</param>
 	public static void LogAchievement(string _achievementId)
 	{
-		OD.AddAttributeToEventLog ("s_achievement_id", _achievementId);
+		DawnWelsalor.AddAttributeToEventLog ("s_achievement_id", _achievementId);
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("achievement_get");
@@ -594,11 +594,11 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	{
 		if( _squareAccountLinked )
 		{
-			OD.AddMetricToEventLog ("b_squareAccountLinked", 1);
+			DawnWelsalor.AddMetricToEventLog ("b_squareAccountLinked", 1);
 		}
 		else
 		{
-			OD.AddMetricToEventLog ("b_squareAccountLinked", 0);
+			DawnWelsalor.AddMetricToEventLog ("b_squareAccountLinked", 0);
 		}
 		
 		SetDefaultParameters(string.Empty);
@@ -607,8 +607,8 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	
 	public static void LogZenJukebox(string _mixtapeName, int _duration)
 	{
-		OD.AddAttributeToEventLog ("s_mixtape_name", _mixtapeName);
-		OD.AddMetricToEventLog ("i32_mixtape_duration", _duration);
+		DawnWelsalor.AddAttributeToEventLog ("s_mixtape_name", _mixtapeName);
+		DawnWelsalor.AddMetricToEventLog ("i32_mixtape_duration", _duration);
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("mixtape_listened");
@@ -631,15 +631,15 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		
 		string screenResolution = Screen.currentResolution.width + "x" + Screen.currentResolution.height;
 
-		OD.AddAttributeToEventLog ("s_osVersion", osVersion);
+		DawnWelsalor.AddAttributeToEventLog ("s_osVersion", osVersion);
 		
-		OD.AddAttributeToEventLog ("s_gpu", gpu);
+		DawnWelsalor.AddAttributeToEventLog ("s_gpu", gpu);
 		
-		OD.AddAttributeToEventLog ("s_cpu", cpu);
+		DawnWelsalor.AddAttributeToEventLog ("s_cpu", cpu);
 		
-		OD.AddAttributeToEventLog ("s_memory", memory);
+		DawnWelsalor.AddAttributeToEventLog ("s_memory", memory);
 
-		OD.AddAttributeToEventLog ("s_screenResolution", screenResolution);
+		DawnWelsalor.AddAttributeToEventLog ("s_screenResolution", screenResolution);
 		
 		SetDefaultParameters(string.Empty);
 		LogEvent("user_hardware");
@@ -650,27 +650,27 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	static void SetDefaultParameters(string _name = "")
 	{
 		// Invariant: Time stamp and current episode needed for all analytics
-		OD.AddAttributeToEventLog ("d_localtime", System.DateTime.Now.ToString( "yyyy-MM-dd HH:mm:ss" ));
+		DawnWelsalor.AddAttributeToEventLog ("d_localtime", System.DateTime.Now.ToString( "yyyy-MM-dd HH:mm:ss" ));
 		
 		// The static flags are one-shot. m_sessionStart, set by LogSessionStart, suppresses
 		// s_episode for exactly one event and is then cleared. m_squareAccountLinked, set by
 		// LogGoToShop, forces s_episode to "null" for one event and is then cleared. Setting
 		// either flag anywhere other than right before SetDefaultParameters would change the next,
 		// unrelated event.
-		if( A.Instance != null && A.Instance.m_gameDataManager != null && !m_squareAccountLinked && !m_sessionStart )
+		if( T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null && !m_squareAccountLinked && !m_sessionStart )
 		{
-			if( A.Instance.m_gameDataManager.currentEpisodeNumber >= 1 )
+			if( T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber >= 1 )
 			{
-				OD.AddAttributeToEventLog ("s_episode", "Episode " + A.Instance.m_gameDataManager.currentEpisodeNumber );
+				DawnWelsalor.AddAttributeToEventLog ("s_episode", "Episode " + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber );
 			}
 			else
 			{
-				OD.AddAttributeToEventLog ("s_episode", "null");
+				DawnWelsalor.AddAttributeToEventLog ("s_episode", "null");
 			}
 		}
 		else if( !m_sessionStart )
 		{
-			OD.AddAttributeToEventLog ("s_episode", "null");
+			DawnWelsalor.AddAttributeToEventLog ("s_episode", "null");
 			m_squareAccountLinked = false;
 		}
 		else
@@ -682,53 +682,53 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		{
 			// m_endOfEpisode is set by LogEpisodeFinished and consumed here, so only the
 			// episodeFinished event gets the "End of Episode N" boundary id.
-			OD.AddAttributeToEventLog ("s_lastboundaryid", "End of Episode " + A.Instance.m_gameDataManager.currentEpisodeNumber);
+			DawnWelsalor.AddAttributeToEventLog ("s_lastboundaryid", "End of Episode " + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber);
 			m_endOfEpisode = false;
 		}
-		else if( A.Instance != null && A.Instance.m_gameStateManager != null && A.Instance.m_gameStateManager.GetCurrentModel().HasCurrentCheckpoint(false) )
+		else if( T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null && T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().HasCurrentCheckpoint(false) )
 		{
 			// An explicit name (passed only by LogBoundary) takes precedence over the stored last
 			// checkpoint identifier.
 			if( !string.IsNullOrEmpty(_name) )
 			{
-				OD.AddAttributeToEventLog ("s_lastboundaryid", _name);
+				DawnWelsalor.AddAttributeToEventLog ("s_lastboundaryid", _name);
 			}
-			else if( !string.IsNullOrEmpty(A.Instance.m_gameStateManager.GetLastCheckpointIdentifier()) )
+			else if( !string.IsNullOrEmpty(T_A6E913D1.Instance.m_gameStateManager.GetLastCheckpointIdentifier()) )
 			{
-				OD.AddAttributeToEventLog ("s_lastboundaryid", A.Instance.m_gameStateManager.GetLastCheckpointIdentifier());
+				DawnWelsalor.AddAttributeToEventLog ("s_lastboundaryid", T_A6E913D1.Instance.m_gameStateManager.GetLastCheckpointIdentifier());
 			}
 			else
 			{
-				OD.AddAttributeToEventLog ("s_lastboundaryid", "null checkpoint");
+				DawnWelsalor.AddAttributeToEventLog ("s_lastboundaryid", "null checkpoint");
 			}
 		}
 		else
 		{
-			OD.AddAttributeToEventLog ("s_lastboundaryid", "No checkpoint defined yet");
+			DawnWelsalor.AddAttributeToEventLog ("s_lastboundaryid", "No checkpoint defined yet");
 		}
 		
 		// An episode number of -1 means there is no episode, so i32_playthrough is left out. The
 		// 1.0 default makes a never-finished episode report playthrough 1.
-		if( A.Instance.m_gameDataManager.currentEpisodeNumber != -1 )
+		if( T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber != -1 )
 		{
-			float episodePlayThrough = A.Instance.m_gameStateManager.GetFloatValue("i32_playthrough" + A.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f);
+			float episodePlayThrough = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_playthrough" + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber, 1.0f);
 
-			OD.AddMetricToEventLog ("i32_playthrough", episodePlayThrough);
+			DawnWelsalor.AddMetricToEventLog ("i32_playthrough", episodePlayThrough);
 		}
 
-		OD.AddMetricToEventLog ("i32_stime_ingame", A.Instance.m_gameStateManager.GetCurrentModel().GetTimeInGame());
+		DawnWelsalor.AddMetricToEventLog ("i32_stime_ingame", T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetTimeInGame());
 		
-		if( A.Instance != null && A.Instance.m_gameStateManager != null )
+		if( T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null )
 		{
 			// currentSlot is zero-based and the logged slot number is one-based; for example, slot
 			// index 2 is reported as 3.
-			OD.AddMetricToEventLog ("i32_saveslot", A.Instance.m_gameStateManager.currentSlot + 1);
+			DawnWelsalor.AddMetricToEventLog ("i32_saveslot", T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1);
 		}
 	}
 
 	static void LogEvent(string _eventName)
 	{
-		A.Instance.m_analytics.LogEvent(_eventName);
+		T_A6E913D1.Instance.m_analytics.LogEvent(_eventName);
 	}
 	#endregion
 	
@@ -752,7 +752,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	
 	public static void InitPlayerFriends()
 	{
-		if (UserInfo.s_currentUser != null && UserInfo.s_currentUser.m_friendsList != null &&
+		if (T_745393DF.s_currentUser != null && T_745393DF.s_currentUser.m_friendsList != null &&
 			OSuite.AuthenticationManager.Instance != null && OSuite.AuthenticationManager.Instance.PlayerAccount != null &&
 			OSuite.AuthenticationManager.Instance.PlayerAccount.IsSignedIn())
 		{
@@ -760,7 +760,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 			m_svcOp.AddParameter("s_uid", OSuite.AuthenticationManager.Instance.PlayerAccount.GetUID());
 
 			// The friends list is posted as a JSON body, not as a parameter.
-			string jsonFriends = JsonConvert.SerializeObject(UserInfo.s_currentUser.m_friendsList);
+			string jsonFriends = JsonConvert.SerializeObject(T_745393DF.s_currentUser.m_friendsList);
 			m_svcOp.SetPostBody(jsonFriends);
 			m_svcOp.Execute();
 		}
@@ -781,20 +781,20 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 			// becomes a key: the selected option is true and the rest are false. For example,
 			// value 2 with options [A,B,C] gives {B:true, A:false, C:false}.
 			m_choices = new Choices();
-			m_choices.episode = A.Instance.m_gameDataManager.currentEpisodeNumber;
-			m_choices.save = A.Instance.m_gameStateManager.currentSlot + 1;
+			m_choices.episode = T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber;
+			m_choices.save = T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1;
 			m_choices.statFinal = false;
 
 			// Only episodes 1 to 4 get a choice dictionary. For any other episode, only episode,
 			// save and statFinal are sent.
-			if (A.Instance.m_gameDataManager.currentEpisodeNumber == 1) {
+			if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 1) {
 				m_choices.E1 = new Dictionary<string, bool>();
 
 				foreach (string k in _currMajor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1) 
 						{
@@ -821,9 +821,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				
 				foreach (string k in _currMinor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						// Minor choices here treat 0 the same as 1, mapping to option 0. A value
 						// above the handled range adds nothing.
@@ -857,14 +857,14 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 						}
 					}
 				}
-			}else if (A.Instance.m_gameDataManager.currentEpisodeNumber == 2) {
+			}else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 2) {
 				m_choices.E2 = new Dictionary<string, bool>();
 				
 				foreach (string k in _currMajor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1) 
 						{
@@ -889,9 +889,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				
 				foreach (string k in _currMinor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1)
 						{
@@ -923,14 +923,14 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 						}
 					}
 				}
-			}else if (A.Instance.m_gameDataManager.currentEpisodeNumber == 3) {
+			}else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 3) {
 				m_choices.E3 = new Dictionary<string, bool>();
 				
 				foreach (string k in _currMajor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1) 
 						{
@@ -955,9 +955,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				
 				foreach (string k in _currMinor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1)
 						{
@@ -1001,14 +1001,14 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 						}
 					}
 				}
-			}else if (A.Instance.m_gameDataManager.currentEpisodeNumber == 4) {
+			}else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4) {
 				m_choices.E4 = new Dictionary<string, bool>();
 				
 				foreach (string k in _currMajor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMajorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1) 
 						{
@@ -1033,9 +1033,9 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				
 				foreach (string k in _currMinor)
 				{
-					var val = A.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
+					var val = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(k);
 					string[] valArr;
-					ChoiceLists.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
+					ChoiceDescriptions.GetCurrentMinorChoicesDict().TryGetValue(k, out valArr);
 					if (valArr != null) {
 						if (val == 0 || val == 1)
 						{
@@ -1093,7 +1093,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		{
 			// Earlier friends' results are cleared before the new request, so the callback fills a
 			// fresh collection.
-			if (OD.friendsChoices != null) OD.friendsChoices.Clear();
+			if (DawnWelsalor.friendsChoices != null) DawnWelsalor.friendsChoices.Clear();
 			m_svcOp = new OSuite.SvcOp("GetFriendsProfileStats", callback);
 			m_svcOp.AddParameter("s_uid", OSuite.AuthenticationManager.Instance.PlayerAccount.GetUID());
 			m_svcOp.AddParameter("i16_episode", _episode.ToString());
@@ -1120,7 +1120,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		}
 		// The friends wait starts whatever the profile creation result was, including a null
 		// response.
-		A.Instance.StartCoroutine(CR_WaitForFriends());
+		T_A6E913D1.Instance.StartCoroutine(CR_WaitForFriends());
 	}
 
 	private static void OnSetUserProfileFriends(OSuite.ResponseContext _response)
@@ -1176,8 +1176,8 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				// as having no choices.
 				c = (Hashtable)d;
 				d1 = (Hashtable)c["d"];
-				e1 = (Hashtable)d1["c_ep_" + A.Instance.m_gameDataManager.currentEpisodeNumber.ToString()];
-				current = (Hashtable)e1["c_save_" + (A.Instance.m_gameStateManager.currentSlot + 1).ToString()];
+				e1 = (Hashtable)d1["c_ep_" + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber.ToString()];
+				current = (Hashtable)e1["c_save_" + (T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1).ToString()];
 				faMajorChoices = (Hashtable)current["c_facts"];
 			}
 			catch
@@ -1209,7 +1209,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 				}
 				// Results are keyed by the OS-UID response header. A UID that is already present
 				// makes Add throw.
-				OD.friendsChoices.Add (_response.Headers["OS-UID"], choices);
+				DawnWelsalor.friendsChoices.Add (_response.Headers["OS-UID"], choices);
 			}
 		}
 	}
@@ -1218,7 +1218,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 	{
 		// Polls once a second until OD allows reporting, then sends sessionStart followed by user
 		// hardware.
-		while( !OD.ShouldReportEventToOnlineSuite(string.Empty) )
+		while( !DawnWelsalor.ShouldReportEventToOnlineSuite(string.Empty) )
 		{
 			yield return new WaitForSeconds(1);
 		}
@@ -1234,7 +1234,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		// The loop polls once a second for up to 60 attempts, about a minute, until the user has
 		// friends and is signed in. Friends are registered only if m_hasFriends is true once the
 		// wait ends.
-		while ((UserInfo.s_currentUser.m_hasFriends == false || OSuite.AuthenticationManager.Instance == null || 
+		while ((T_745393DF.s_currentUser.m_hasFriends == false || OSuite.AuthenticationManager.Instance == null || 
 				OSuite.AuthenticationManager.Instance.PlayerAccount == null || 
 				!OSuite.AuthenticationManager.Instance.PlayerAccount.IsSignedIn())
 		       && attempts > 0)
@@ -1243,7 +1243,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 			yield return new WaitForSeconds(1);
 		}
 		
-		if (UserInfo.s_currentUser.m_hasFriends)
+		if (T_745393DF.s_currentUser.m_hasFriends)
 			InitPlayerFriends();
 	}
 	#endregion

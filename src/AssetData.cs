@@ -121,7 +121,7 @@ public class AssetData
 	    We don't include specifier for extensions or making this asset an
 	    Prefab/Texture/etc. That's for the person invoking ResourceManager.
 	 */
-	public void CreateFrom(ResourceManager.AssetPath info)
+	public void CreateFrom(T_317B260D.LoadRequest info)
 	{
 		m_assetPathStr = info.m_assetPathStr;
 		m_instantiated = null;
@@ -180,7 +180,7 @@ public class AssetData
 		}
 
 		// ".et.bytes" files skip the binary path and are read as JSON text below.
-		if(m_assetPathStr.EndsWith(ResourceManager.PROTOBUF_POSTFIX) || m_assetPathStr.EndsWith("bytes"))
+		if(m_assetPathStr.EndsWith(T_317B260D.PROTOBUF_POSTFIX) || m_assetPathStr.EndsWith("bytes"))
 		{
 			if(!m_assetPathStr.EndsWith(".et.bytes"))
 			{
@@ -200,7 +200,7 @@ public class AssetData
 				{
 					// The asset is released once read, so a second Deserialize call returns null.
 					m_asset = null;
-					return TempDeserializer.DeserializeFromBytes(asset_bytes);
+					return T_E1035FC4.DeserializeFromBytes(asset_bytes);
 				}
 
 				// A bytes path whose asset is neither TextAsset nor byte[] returns null without
@@ -249,7 +249,7 @@ public class AssetData
 
 		if(asset_bytes != null)
 		{
-			return TempDeserializer.DeserializeFromBytes(asset_bytes);
+			return T_E1035FC4.DeserializeFromBytes(asset_bytes);
 		}
 
 		return null;

@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class BacktalkManager
 {
-	public Narrative.Nodes.BacktalkNode CurrentBTNode
+	public Narrative.Flow.CustomizationNode CurrentBTNode
 	{
 		get
 		{
@@ -233,7 +233,7 @@ public class BacktalkManager
 				{
 					return true;
 				}
-				Dialog.Nodes.ChoiceNode choiceNode = GameManager.Instance.m_graphManager.CurrentGraphNode as Dialog.Nodes.ChoiceNode;
+				_15C6DD6D9._14FDF87F1.T_74A043F9 choiceNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as _15C6DD6D9._14FDF87F1.T_74A043F9;
 				return choiceNode != null && choiceNode.m_choiceMade != null;
 			}
 			return false;
@@ -248,7 +248,7 @@ public class BacktalkManager
 		}
 		if (m_tutorialWindow == null)
 		{
-			m_tutorialWindow = UIManager.Singleton.GetWindow<BTTutorialWindow>("BTTutorialWindow");
+			m_tutorialWindow = UIManager.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		}
 	}
 
@@ -301,7 +301,7 @@ public class BacktalkManager
 
 	public void Update()
 	{
-		if (GameManager.Instance.Paused)
+		if (T_A6E913D1.Instance.Paused)
 		{
 			return;
 		}
@@ -315,7 +315,7 @@ public class BacktalkManager
 					m_choicesVisible.Update(Time.deltaTime);
 					if (m_choicesVisible.Running)
 					{
-						CurrentValue -= GameManager.Instance.m_backtalkManager.DrainRate * Time.deltaTime;
+						CurrentValue -= T_A6E913D1.Instance.m_backtalkManager.DrainRate * Time.deltaTime;
 					}
 					break;
 				case 3:
@@ -344,7 +344,7 @@ public class BacktalkManager
 				default:
 					if (m_targetDirection == 0)
 					{
-						CurrentValue -= GameManager.Instance.m_backtalkManager.DrainRate * Time.deltaTime;
+						CurrentValue -= T_A6E913D1.Instance.m_backtalkManager.DrainRate * Time.deltaTime;
 					}
 					else
 					{
@@ -358,9 +358,9 @@ public class BacktalkManager
 			}
 			m_dialogWindow.UpdateBacktalk();
 		}
-		else if (InBacktalk && GameManager.Instance.m_graphManager.NextNode == null && GameManager.Instance.m_graphManager.ExitQueued == false && !(GameManager.Instance.m_graphManager.CurrentGraphNode is Dialog.Nodes.ChoiceNode))
+		else if (InBacktalk && T_A6E913D1.Instance.m_graphManager.NextNode == null && T_A6E913D1.Instance.m_graphManager.ExitQueued == false && !(T_A6E913D1.Instance.m_graphManager.CurrentGraphNode is _15C6DD6D9._14FDF87F1.T_74A043F9))
 		{
-			GameManager.Instance.m_graphManager.NextNode = m_currentBTNode.backtalk.BacktalkEnd;
+			T_A6E913D1.Instance.m_graphManager.NextNode = m_currentBTNode.backtalk.BacktalkEnd;
 		}
 	}
 
@@ -373,13 +373,13 @@ public class BacktalkManager
 		}
 	}
 
-	public void ChoiceMade(Dialog.Choice choice)
+	public void ChoiceMade(_15C6DD6D9.T_5B75ACD9 choice)
 	{
 		if (!BacktalkRunning || choice == null)
 		{
 			return;
 		}
-		Dialog.Nodes.ChoiceNode nextOfType = GameManager.Instance.m_graphManager.GetNextOfType<Dialog.Nodes.ChoiceNode>();
+		_15C6DD6D9._14FDF87F1.T_74A043F9 nextOfType = T_A6E913D1.Instance.m_graphManager.GetNextOfType<_15C6DD6D9._14FDF87F1.T_74A043F9>();
 		// Ignores choices that do not belong to the upcoming choice node.
 		if (nextOfType != null && nextOfType.dialogChoice.m_choices.Contains(choice))
 		{
@@ -423,7 +423,7 @@ public class BacktalkManager
 
 	private void Interrupt()
 	{
-		Dialog.Nodes.ChoiceNode nextOfType = GameManager.Instance.m_graphManager.GetNextOfType<Dialog.Nodes.ChoiceNode>();
+		_15C6DD6D9._14FDF87F1.T_74A043F9 nextOfType = T_A6E913D1.Instance.m_graphManager.GetNextOfType<_15C6DD6D9._14FDF87F1.T_74A043F9>();
 		if (nextOfType == null || nextOfType.dialogChoice == null || !nextOfType.dialogChoice.m_choices.Contains(m_choice))
 		{
 			return;
@@ -489,9 +489,9 @@ public class BacktalkManager
 		}
 		// Leaves the current node if it is not yet the choice node; otherwise records the choice
 		// on it.
-		if (GameManager.Instance.m_graphManager.CurrentGraphNode != nextOfType)
+		if (T_A6E913D1.Instance.m_graphManager.CurrentGraphNode != nextOfType)
 		{
-			GameManager.Instance.m_graphManager.SetNextAndExitCurrent(nextOfType);
+			T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(nextOfType);
 		}
 		else
 		{
@@ -546,14 +546,14 @@ public class BacktalkManager
 
 	public void BacktalkEnded(bool succeeded)
 	{
-		float totalValue = GameManager.Instance.m_gameStateManager.GetFloatValue(Opponent, 0f);
+		float totalValue = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(Opponent, 0f);
 		// Counts fights against this opponent; the count is keyed by the opponent name, which is
 		// empty when none is set.
-		GameManager.Instance.m_gameStateManager.SetFloatValue(Opponent, 1f + totalValue);
-		Analytics.LogBacktalk(Opponent, (int)(totalValue + 1f), m_choiceCount, succeeded, (int)m_elapsedMs);
-		GameManager.Instance.m_gameStateManager.GetCurrentModel().m_backtalkSinceLastBoundary++;
-		totalValue = GameManager.Instance.m_gameStateManager.GetFloatValue("i32_Tbacktalk", 0f);
-		GameManager.Instance.m_gameStateManager.SetFloatValue("i32_Tbacktalk", 1f + totalValue);
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(Opponent, 1f + totalValue);
+		AnalyticsOnlineSuite.LogBacktalk(Opponent, (int)(totalValue + 1f), m_choiceCount, succeeded, (int)m_elapsedMs);
+		T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().m_backtalkSinceLastBoundary++;
+		totalValue = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tbacktalk", 0f);
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue("i32_Tbacktalk", 1f + totalValue);
 		// Marked before the window and graph calls so BacktalkRunning is already false if they
 		// reenter this manager.
 		m_ended = true;
@@ -565,13 +565,13 @@ public class BacktalkManager
 			// afterwards.
 			if (m_choice == null)
 			{
-				if (GameManager.Instance.m_graphManager.CurrentGraphNode is Dialog.Nodes.ChoiceNode)
+				if (T_A6E913D1.Instance.m_graphManager.CurrentGraphNode is _15C6DD6D9._14FDF87F1.T_74A043F9)
 				{
-					GameManager.Instance.m_graphManager.SetNextAndExitCurrent(m_currentBTNode.backtalk.BacktalkEnd);
+					T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(m_currentBTNode.backtalk.BacktalkEnd);
 				}
 				else
 				{
-					GameManager.Instance.m_graphManager.NextNode = m_currentBTNode.backtalk.BacktalkEnd;
+					T_A6E913D1.Instance.m_graphManager.NextNode = m_currentBTNode.backtalk.BacktalkEnd;
 				}
 			}
 		}
@@ -636,7 +636,7 @@ public class BacktalkManager
 
 	public bool m_canInterrupt;
 
-	public Dialog.Choice m_choice;
+	public _15C6DD6D9.T_5B75ACD9 m_choice;
 
 	public float m_valuePerPoint;
 
@@ -652,7 +652,7 @@ public class BacktalkManager
 
 	private DialogWindow m_dialogWindow;
 
-	private BTTutorialWindow m_tutorialWindow;
+	private TutorialWindow m_tutorialWindow;
 
 	private float m_targetValue;
 
@@ -662,11 +662,11 @@ public class BacktalkManager
 
 	private float m_elapsedMs;
 
-	private List<Narrative.BacktalkResponse> m_backtalkValues = new List<Narrative.BacktalkResponse>();
+	private List<JALVEVIA.T_B5C3F8AC> m_backtalkValues = new List<JALVEVIA.T_B5C3F8AC>();
 
 	private bool m_timedOut;
 
-	private Narrative.Nodes.BacktalkNode m_currentBTNode;
+	private Narrative.Flow.CustomizationNode m_currentBTNode;
 
 	private float m_currentValue;
 }

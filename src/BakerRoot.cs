@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BakerRoot : MonoBehaviour {
     public int m_secondsToBake = 10;
-    public Skeleton[] m_skeletons;
+    public T_FBE2EFC2[] m_skeletons;
     enum State {
         kPlaying,
         kDone,
@@ -21,15 +21,15 @@ public class BakerRoot : MonoBehaviour {
 
     float m_frame;
 
-    ZAssetPackager.SceneBaker m_baker = new ZAssetPackager.SceneBaker();
-    ZAssetPackager.StreamedSequencePlayer m_streamPlayer = new ZAssetPackager.StreamedSequencePlayer();
+    _18B699770.T_34C28110 m_baker = new _18B699770.T_34C28110();
+    _18B699770.T_6BE98BF m_streamPlayer = new _18B699770.T_6BE98BF();
     private void Start() {
         m_streamPlayer.Init();
-        ZAssetPackager.BakedSequencePlayer player = GetComponent<ZAssetPackager.BakedSequencePlayer>();
+        _18B699770.T_38770746 player = GetComponent<_18B699770.T_38770746>();
 
         m_baker.StartBakeScene("J:/tmp/TestBakedAnim");
         for (int i = 0; i < m_skeletons.Length; ++i) {
-            Skeleton skeleton = m_skeletons[i];
+            T_FBE2EFC2 skeleton = m_skeletons[i];
             skeleton.UpdateBoneList(true);
 
             // Only skeletons the baker accepts, meaning any return other than -1, are added to the
@@ -55,7 +55,7 @@ public class BakerRoot : MonoBehaviour {
 
                 // Set the animation time of all animations to frame
                 for (int i = 0; i < m_skeletons.Length; ++i) {
-                    Skeleton skeleton = m_skeletons[i];
+                    T_FBE2EFC2 skeleton = m_skeletons[i];
                     Animation kontroller = skeleton.gameObject.GetComponent<Animation>();
 
                     foreach (AnimationState state in kontroller) {
@@ -89,7 +89,7 @@ public class BakerRoot : MonoBehaviour {
 
             m_state = State.kWritten;
         } else if (m_state == State.kWritten) {
-            ZAssetPackager.BakedSequencePlayer player = GetComponent<ZAssetPackager.BakedSequencePlayer>();
+            _18B699770.T_38770746 player = GetComponent<_18B699770.T_38770746>();
 
             if (m_useStreaming == false) {
                 player.ActivateSequence("J:/tmp/TestBakedAnim.bin");

@@ -85,12 +85,12 @@ public class CameraAspectRatio : MonoBehaviour
         // width is 0.75 at x 0.125.
         if (scale < 1)
         {
-            if (T_EBF865AC.s_instance != null && T_EBF865AC.s_instance.m_storyTellerBaseCamera != null)
+            if (PrototyperClient.s_instance != null && PrototyperClient.s_instance.m_storyTellerBaseCamera != null)
             {
-                T_421B9CDF.SetCameraViewRect(T_EBF865AC.s_instance.m_storyTellerBaseCamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
+                T_421B9CDF.SetCameraViewRect(PrototyperClient.s_instance.m_storyTellerBaseCamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
             }
 
-            T_421B9CDF.SetCameraViewRect(T_34182F31.MainUICamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
+            T_421B9CDF.SetCameraViewRect(MainCameraUtility.MainUICamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
             if (T_D90B5C2A.mainCamera != null)
                 T_421B9CDF.SetCameraViewRect(T_D90B5C2A.mainCamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
             if (T_7240AD8F.s_uiCamera3D != null)
@@ -99,30 +99,30 @@ public class CameraAspectRatio : MonoBehaviour
         else
         {
             scale = 1.0f / scale;
-            if (T_EBF865AC.s_instance != null && T_EBF865AC.s_instance.m_storyTellerBaseCamera != null)
+            if (PrototyperClient.s_instance != null && PrototyperClient.s_instance.m_storyTellerBaseCamera != null)
             {
-                T_421B9CDF.SetCameraViewRect(T_EBF865AC.s_instance.m_storyTellerBaseCamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
+                T_421B9CDF.SetCameraViewRect(PrototyperClient.s_instance.m_storyTellerBaseCamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
             }
 
-            T_421B9CDF.SetCameraViewRect(T_34182F31.MainUICamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
+            T_421B9CDF.SetCameraViewRect(MainCameraUtility.MainUICamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
             if (T_D90B5C2A.mainCamera != null)
                 T_421B9CDF.SetCameraViewRect(T_D90B5C2A.mainCamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
             if (T_7240AD8F.s_uiCamera3D != null)
                 T_421B9CDF.SetCameraViewRect(T_7240AD8F.s_uiCamera3D, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
         }
 
-        if (T_EBF865AC.s_instance != null && T_EBF865AC.s_instance.camMgr != null)
+        if (PrototyperClient.s_instance != null && PrototyperClient.s_instance.camMgr != null)
         {
-            Camera t = T_EBF865AC.s_instance.camMgr.pipCamera;
+            Camera t = PrototyperClient.s_instance.camMgr.pipCamera;
             if (t != null)
             {
                 // PiP is 30% of the main UI rect in each direction, pinned to its top-right corner
                 // with a 0.01 margin. It must run after the main UI rect is set above.
                 t.rect = new Rect(
-                    T_34182F31.MainUICamera.rect.x + T_34182F31.MainUICamera.rect.width - (T_34182F31.MainUICamera.rect.width * m_pipScale + m_pipMargin),
-                    T_34182F31.MainUICamera.rect.y + T_34182F31.MainUICamera.rect.height - (T_34182F31.MainUICamera.rect.height * m_pipScale + m_pipMargin),
-                    T_34182F31.MainUICamera.rect.width * m_pipScale,
-                    T_34182F31.MainUICamera.rect.height * m_pipScale);
+                    MainCameraUtility.MainUICamera.rect.x + MainCameraUtility.MainUICamera.rect.width - (MainCameraUtility.MainUICamera.rect.width * m_pipScale + m_pipMargin),
+                    MainCameraUtility.MainUICamera.rect.y + MainCameraUtility.MainUICamera.rect.height - (MainCameraUtility.MainUICamera.rect.height * m_pipScale + m_pipMargin),
+                    MainCameraUtility.MainUICamera.rect.width * m_pipScale,
+                    MainCameraUtility.MainUICamera.rect.height * m_pipScale);
             }
         }
 

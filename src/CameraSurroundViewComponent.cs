@@ -31,23 +31,23 @@ public class CameraSurroundViewComponent : MonoBehaviour
         if (enable)
         {
             T_421B9CDF.SurroundViewFOVPercent = s_instance.m_surroundViewFovPercent;
-            T_35BF8C49 cam = T_EBF865AC.s_instance.camMgr.GetActiveCamera();
+            CameraTimelineObject cam = PrototyperClient.s_instance.camMgr.GetActiveCamera();
             if (cam != null)
             {
                 // Marking focalLength changed makes ApplyValues pick up the new FOV percent.
                 cam.PropertyChanged("focalLength");
-                cam.ApplyValues(T_34182F31.main);
+                cam.ApplyValues(MainCameraUtility.main);
             }
             s_instance.surroundViewBox.SetActive(true);
         }
         else
         {
             T_421B9CDF.SurroundViewFOVPercent = 1.0f;
-            T_35BF8C49 cam = T_EBF865AC.s_instance.camMgr.GetActiveCamera();
+            CameraTimelineObject cam = PrototyperClient.s_instance.camMgr.GetActiveCamera();
             if (cam != null)
             {
                 cam.PropertyChanged("focalLength");
-                cam.ApplyValues(T_34182F31.main);
+                cam.ApplyValues(MainCameraUtility.main);
             }
             s_instance.surroundViewBox.SetActive(false);
         }

@@ -26,9 +26,9 @@ public class ChoiceStatsPanel : MonoBehaviour
 
 	public void SetFriendPercent(string tag, string percent)
 	{
-		foreach (ChoiceStatsGroup group in this.m_choices)
+		foreach (MainMenuChoiceSuccessWidget group in this.m_choices)
 		{
-			foreach (ChoiceStatsOption option in group.m_options)
+			foreach (T_80D0C1C9 option in group.m_options)
 			{
 				// Every option with a matching tag is updated, so a tag shared by several groups
 				// sets them all.
@@ -53,9 +53,9 @@ public class ChoiceStatsPanel : MonoBehaviour
 
 	public void SetWorldPercent(string tag, string percent)
 	{
-		foreach (ChoiceStatsGroup group in this.m_choices)
+		foreach (MainMenuChoiceSuccessWidget group in this.m_choices)
 		{
-			foreach (ChoiceStatsOption option in group.m_options)
+			foreach (T_80D0C1C9 option in group.m_options)
 			{
 				if (option.m_tag.Equals(tag))
 				{
@@ -89,5 +89,5 @@ public class ChoiceStatsPanel : MonoBehaviour
 		}
 	}
 
-	public ChoiceStatsGroup[] m_choices;
+	public MainMenuChoiceSuccessWidget[] m_choices;
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HotSpotLogic;
 
 /// <summary>
 /// Floating label and arrow anchored to a hotspot's world point, faded by the tween when shown or
@@ -10,7 +9,7 @@ public class ChoiceWidget : PooledObject
 	public UIWidget m_widget;
 	public WorldAnchor m_anchor;
 	public UILabel m_name;
-	public UIJitter m_nameJitter;
+	public T_46F34931 m_nameJitter;
 	public UISprite m_arrow;
 	public UISpriteAnimation m_arrowAnim;
 	public TweenResetter m_tweenResetter;
@@ -20,7 +19,7 @@ public class ChoiceWidget : PooledObject
 	private float m_visibleAlpha;
 	protected bool m_hidden;
 	private EventDelegate m_releaseDelegate;
-	private HotSpot m_hotSpot;
+	private ST_Hotspot m_hotSpot;
 	private float m_screenAlpha = 1f;
 	private float m_alphaVelocity;
 	private Quaternion m_savedCameraRotation;
@@ -53,16 +52,16 @@ public class ChoiceWidget : PooledObject
 		}
 	}
 
-	public void SetHotSpot(HotSpot hotSpot, bool instant = false)
+	public void SetHotSpot(ST_Hotspot hotSpot, bool instant = false)
 	{
 		// Boundary verbs never get a label; the widget is hidden and none of the setup below runs.
 		if (hotSpot != null && hotSpot.m_hotspotObj != null)
 		{
-			HotSpotObject hotSpotObject = (HotSpotObject)hotSpot.m_hotspotObj.GetChild(typeof(HotSpotObject));
+			_15C6DD6D9.T_6160F3EF hotSpotObject = (_15C6DD6D9.T_6160F3EF)hotSpot.m_hotspotObj.GetChild(typeof(_15C6DD6D9.T_6160F3EF));
 
 			if (hotSpotObject != null)
 			{
-				if (hotSpotObject.storyVerb != null && hotSpotObject.storyVerb.flags == StoryVerb.StoryVerbFlag.kBoundary)
+				if (hotSpotObject.storyVerb != null && hotSpotObject.storyVerb.flags == Core.StoryData.StoryVerb.StoryVerbFlag.kBoundary)
 				{
 					Visible(false, false);
 					return;
@@ -264,9 +263,9 @@ public class ChoiceWidget : PooledObject
 		{
 			this.m_savedCameraRotation = UIManager.s_uiCamera3D.transform.rotation;
 			this.m_savedCameraPosition = UIManager.s_uiCamera3D.transform.position;
-			if (CameraManager.main != null)
+			if (MainCameraUtility.main != null)
 			{
-				ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(CameraManager.main, ref this.m_extendedCamera, ref this.m_extendedView);
+				ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref this.m_extendedCamera, ref this.m_extendedView);
 				if (this.m_extendedView != null)
 				{
 					UIManager.s_uiCamera3D.transform.position = this.m_extendedView.CameraWithExtendedView.transform.position;
@@ -280,8 +279,8 @@ public class ChoiceWidget : PooledObject
 			return false;
 		}
 		// Uses CameraManager.main without a null check; a missing main camera would throw here.
-		Vector3 screenPoint = CameraManager.main.WorldToScreenPoint(this.m_anchor.m_anchorObj.transform.position);
-		Vector3 viewportPoint = CameraManager.main.ScreenToViewportPoint(screenPoint);
+		Vector3 screenPoint = MainCameraUtility.main.WorldToScreenPoint(this.m_anchor.m_anchorObj.transform.position);
+		Vector3 viewportPoint = MainCameraUtility.main.ScreenToViewportPoint(screenPoint);
 		if (viewportPoint.x > 0f && viewportPoint.y > 0f && viewportPoint.x < 1f && viewportPoint.y < 1f)
 		{
 			float edge = ChoiceWidget.s_edgeFadeSize;

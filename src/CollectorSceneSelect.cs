@@ -7,16 +7,16 @@ using System;
 /// </summary>
 public class CollectorSceneSelect : UI_Button
 {
-    public UI_Texture m_locationImage;
+    public UITexture m_locationImage;
     public GameObject m_graffiti;
-    public UI_Label m_graffitiProgress;
-    public CollectorMainMenu m_window;
+    public UILabel m_graffitiProgress;
+    public EpisodeSelectWindow m_window;
 
     public UI_Tween3[] m_selectionTweens;
 
-    private RST_CollectorGameDataManager.SceneData currentData;
+    private JALVEVIA.T_D81BBCF4 currentData;
 
-    public RST_CollectorGameDataManager.SceneData CurrentData
+    public JALVEVIA.T_D81BBCF4 CurrentData
     {
         get { return currentData; }
     }
@@ -37,7 +37,7 @@ public class CollectorSceneSelect : UI_Button
     }
 
     // Sets the data for the object.
-    public void Setup(RST_CollectorGameDataManager.SceneData _data)
+    public void Setup(JALVEVIA.T_D81BBCF4 _data)
     {
         currentData = _data;
 
@@ -132,7 +132,7 @@ public class CollectorSceneSelect : UI_Button
     {
         // With debug options, acceptance toggles the debug collector flag instead of always
         // enabling collectible mode.
-        if (RST_GameManager.Instance.IsAllowDebugOptions())
+        if (T_A6E913D1.Instance.IsAllowDebugOptions())
         {
             CollectorModeConfirmed(!m_window.m_debugCollectorsMode);
         }
@@ -155,13 +155,13 @@ public class CollectorSceneSelect : UI_Button
                 m_window.CloseWindow();
                 C_OptionsGUIController.Singleton.CloseWindow("MainMenuWindow");
 
-                RST_GameManager.Instance.m_gameModeManager.collectableMode = _set;
+                T_A6E913D1.Instance.m_gameModeManager.collectableMode = _set;
 
                 // Outside collectible mode, a checkpoint from a different scene is cleared so the
                 // game does not resume there; the check ignores case.
                 if (_set == false)
                 {
-                    GameStateModel model = RST_GameManager.Instance.m_gameStateManager.GetCurrentModel();
+                    GameStateModel model = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
                     if (model != null && currentData.nodeName.Equals(model.GetCurrentCheckpointScene(false), StringComparison.OrdinalIgnoreCase) == false)
                     {
                         if (model.IsInE4())
@@ -175,18 +175,18 @@ public class CollectorSceneSelect : UI_Button
                     }
                 }
 
-                RST_GameManager.Instance.m_gameDataManager.currentScene = currentData;
+                T_A6E913D1.Instance.m_gameDataManager.currentScene = currentData;
 
                 // An existing checkpoint for this scene is loaded before the level switch so the
                 // level starts from it.
-                if (RST_GameManager.Instance.m_gameStateManager.CurrentModelHasCheckpoint(currentData.nodeName) == true)
+                if (T_A6E913D1.Instance.m_gameStateManager.CurrentModelHasCheckpoint(currentData.nodeName) == true)
                 {
-                    RST_GameManager.Instance.m_gameStateManager.LoadSceneCheckpoint(currentData.nodeName);
+                    T_A6E913D1.Instance.m_gameStateManager.LoadSceneCheckpoint(currentData.nodeName);
                 }
 
-                RST_GameManager.Instance.m_levelManager.SwitchToLevel(currentData.loadLevel, true, () =>
+                T_A6E913D1.Instance.m_levelManager.SwitchToLevel(currentData.loadLevel, true, () =>
                 {
-                    PresenceManager.SetCurrentUserPresence(PresenceManager.eUserPresenceEntries.PlayingLevelString);
+                    T_745393DF.SetCurrentUserPresence(T_745393DF.eUserPresenceEntries.PlayingLevelString);
                 }, false);
             }
         }

@@ -22,18 +22,18 @@ public class CollectorZenPlaylist : MonoBehaviour
         kBack
     }
 
-    public UI_OptionsMenu m_buttons;
+    public T_51AF6A60 m_buttons;
 
     public RST_SongButton m_song;
-    public UI_Table m_table;
-    public NGUIOptions m_options;
+    public UITable m_table;
+    public MenuButtonBar m_options;
 
-    public UI_ScrollView2 m_scrollView;
+    public UIDraggablePanel m_scrollView;
 
-    public CollectorOptionsMenu m_window;
+    public ZenLevelJukeboxWindow m_window;
 
-    public UI_Arrow m_arrowUp;
-    public UI_Arrow m_arrowDown;
+    public PanelInputHandler m_arrowUp;
+    public PanelInputHandler m_arrowDown;
 
     bool m_init = false;
 
@@ -89,7 +89,7 @@ public class CollectorZenPlaylist : MonoBehaviour
             // applies when nothing is picked up.
             if (m_selectedSong != null)
             {
-                if (RST_GameManager.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateUp, 1f, 1f, 1f) > kArrowRepeatDelay)
+                if (T_A6E913D1.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateUp, 1f, 1f, 1f) > kArrowRepeatDelay)
                 {
                     // A stopped timer lets the first press act at once; afterwards the move
                     // repeats only when the hold delay elapses.
@@ -99,7 +99,7 @@ public class CollectorZenPlaylist : MonoBehaviour
                         m_arrowButtonTimer.Restart();
                     }
                 }
-                else if (RST_GameManager.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateDown, -1f, -1f, -1f) < -kArrowRepeatDelay)
+                else if (T_A6E913D1.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateDown, -1f, -1f, -1f) < -kArrowRepeatDelay)
                 {
                     if (m_arrowButtonTimer.IsElapsed || m_arrowButtonTimer.Running == false)
                     {
@@ -113,7 +113,7 @@ public class CollectorZenPlaylist : MonoBehaviour
                     m_arrowButtonTimer.Reset();
                 }
             }
-            else if (RST_GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true) == eInputState.kDown)
+            else if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true) == eInputState.kDown)
             {
                 // Select the song.
                 if (m_buttons.SelectedButton != null)
@@ -208,7 +208,7 @@ public class CollectorZenPlaylist : MonoBehaviour
         UpdateSheetName(curEpisode);
 
         ClearSongObjects();
-        List<RST_CollectorGameDataManager.SongData> songs = RST_GameManager.Instance.m_gameDataManager.songs;
+        List<JALVEVIA.T_FDC26BEF> songs = T_A6E913D1.Instance.m_gameDataManager.songs;
 
         for (int i = 0; i < songs.Count; i++)
         {
@@ -233,7 +233,7 @@ public class CollectorZenPlaylist : MonoBehaviour
             // Add new song.
             RST_SongButton obj = m_songObjectPool.GetObject().GetComponent<RST_SongButton>();
             // Setup receives the index into the full song table, not the index within this sheet.
-            obj.Setup(i, RST_GameManager.Instance.m_gameDataManager.songs[i]);
+            obj.Setup(i, T_A6E913D1.Instance.m_gameDataManager.songs[i]);
 
             obj.transform.localRotation = Quaternion.identity;
             obj.transform.localScale = Vector3.one;
@@ -345,24 +345,24 @@ public class CollectorZenPlaylist : MonoBehaviour
     public static int GetLastEpisodeInstalled()
     {
         int result = 1;
-        if (RST_GameManager.Instance != null
-             && RST_GameManager.Instance.m_gameDataManager != null
-             && RST_GameManager.Instance.m_gameDataManager.episodes != null)
+        if (T_A6E913D1.Instance != null
+             && T_A6E913D1.Instance.m_gameDataManager != null
+             && T_A6E913D1.Instance.m_gameDataManager.episodes != null)
         {
-            for (int i = 0; i < RST_GameManager.Instance.m_gameDataManager.episodes.Count; i++)
+            for (int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; i++)
             {
-                EpisodePlaythroughModel.eEpisodePlayState state = RST_GameManager.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(RST_GameManager.Instance.m_gameDataManager.episodes[i].nodeName);
+                EpisodePlaythroughModel.eEpisodePlayState state = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(T_A6E913D1.Instance.m_gameDataManager.episodes[i].nodeName);
                 // Without a DLC manager every episode counts as installed.
-                DLC_Manager.ContentState contentState = DLC_Manager.ContentState.Installed;
+                T_4A7785DA.ContentState contentState = T_4A7785DA.ContentState.Installed;
 
-                if (RST_GameManager.Instance.m_dlcManager != null)
-                    contentState = RST_GameManager.Instance.m_dlcManager.CheckStateOfContent(RST_GameManager.Instance.m_gameDataManager.episodes[i].GetEpisodeProductID(), false);
+                if (T_A6E913D1.Instance.m_dlcManager != null)
+                    contentState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(T_A6E913D1.Instance.m_gameDataManager.episodes[i].GetEpisodeProductID(), false);
 
                 if (state != EpisodePlaythroughModel.eEpisodePlayState.kUnavailable
-                    && result < RST_GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber
-                    && contentState == DLC_Manager.ContentState.Installed)
+                    && result < T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber
+                    && contentState == T_4A7785DA.ContentState.Installed)
                 {
-                    result = RST_GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber;
+                    result = T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber;
                 }
             }
         }
@@ -378,25 +378,25 @@ public class CollectorZenPlaylist : MonoBehaviour
     {
         int result = 1;
 
-        if (RST_GameManager.Instance != null
-             && RST_GameManager.Instance.m_gameDataManager != null
-             && RST_GameManager.Instance.m_gameDataManager.episodes != null)
+        if (T_A6E913D1.Instance != null
+             && T_A6E913D1.Instance.m_gameDataManager != null
+             && T_A6E913D1.Instance.m_gameDataManager.episodes != null)
         {
-            for (int i = 0; i < RST_GameManager.Instance.m_gameDataManager.episodes.Count; i++)
+            for (int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; i++)
             {
-                EpisodePlaythroughModel.eEpisodePlayState state = RST_GameManager.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(RST_GameManager.Instance.m_gameDataManager.episodes[i].nodeName);
+                EpisodePlaythroughModel.eEpisodePlayState state = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(T_A6E913D1.Instance.m_gameDataManager.episodes[i].nodeName);
                 if (state == EpisodePlaythroughModel.eEpisodePlayState.kInProgress
                     || state == EpisodePlaythroughModel.eEpisodePlayState.kFinished)
                 {
-                    if (result <= RST_GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber)
+                    if (result <= T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber)
                     {
                         if (state == EpisodePlaythroughModel.eEpisodePlayState.kInProgress)
                         {
-                            return RST_GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber;
+                            return T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber;
                         }
                         else
                         {
-                            result = RST_GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber;
+                            result = T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber;
                         }
                     }
                 }
@@ -555,12 +555,12 @@ public class CollectorZenPlaylist : MonoBehaviour
         temp.Removed();
     }
 
-    public void ScrollUpPressed(UI_Arrow button)
+    public void ScrollUpPressed(PanelInputHandler button)
     {
         OnPan(this.gameObject, kTranslateUp);
     }
 
-    public void ScrollDownPressed(UI_Arrow button)
+    public void ScrollDownPressed(PanelInputHandler button)
     {
         OnPan(this.gameObject, -kTranslateUp);
     }
@@ -624,14 +624,14 @@ public class CollectorZenPlaylist : MonoBehaviour
 
         data = data.TrimEnd(new char[] { ',' });
 
-        RST_PlayerPrefsManager.WriteString(kPlayListKey, data);
-        RST_PlayerPrefsManager.Save();
+        T_4374D5FF.WriteString(kPlayListKey, data);
+        T_4374D5FF.Save();
     }
 
     // Load the playlist.
     public void LoadPlaylist()
     {
-        string data = RST_PlayerPrefsManager.ReadString(kPlayListKey, string.Empty);
+        string data = T_4374D5FF.ReadString(kPlayListKey, string.Empty);
 
         // Split always yields at least one element, even for an empty string, so the SelectAll
         // branch below is never reached.

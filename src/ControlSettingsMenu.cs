@@ -32,10 +32,10 @@ public class ControlSettingsMenu : MonoBehaviour
 
 	public void LoadControlSettings()
 	{
-		int num = GameOptions.Controls.GetVibration();
-		int num2 = GameOptions.Controls.GetInvertX();
-		int num3 = GameOptions.Controls.GetInvertY();
-		float num4 = GameOptions.Controls.GetLookSensitivity();
+		int num = Opt_GraphicsPrefs.Controls.GetVibration();
+		int num2 = Opt_GraphicsPrefs.Controls.GetInvertX();
+		int num3 = Opt_GraphicsPrefs.Controls.GetInvertY();
+		float num4 = Opt_GraphicsPrefs.Controls.GetLookSensitivity();
 		// Only changed widgets are set, avoiding change callbacks that would write the loaded
 		// values straight back.
 		if (this.m_InvertX.CurrentOption != num2)
@@ -60,22 +60,22 @@ public class ControlSettingsMenu : MonoBehaviour
 
 	private void OnVibrationChange(int value)
 	{
-		GameOptions.Controls.SetVibration(value);
+		Opt_GraphicsPrefs.Controls.SetVibration(value);
 	}
 
 	private void OnInvertXChanged(int value)
 	{
-		GameOptions.Controls.SetInvertX(value);
+		Opt_GraphicsPrefs.Controls.SetInvertX(value);
 	}
 
 	private void OnInvertYChanged(int value)
 	{
-		GameOptions.Controls.SetInvertY(value);
+		Opt_GraphicsPrefs.Controls.SetInvertY(value);
 	}
 
 	public void OnMouseSensitivityChange(float value)
 	{
-		GameOptions.Controls.SetLookSensitivity(ControlSettingsMenu.Sensitivity(value));
+		Opt_GraphicsPrefs.Controls.SetLookSensitivity(ControlSettingsMenu.Sensitivity(value));
 	}
 
 	public void SetControlType()
@@ -147,15 +147,15 @@ public class ControlSettingsMenu : MonoBehaviour
 
 	public const float c_max = 3f;
 
-	public MenuButtonList m_buttons;
+	public T_51AF6A60 m_buttons;
 
-	public KeyBindings m_keybindings;
+	public T_7D601BE m_keybindings;
 
-	public CycleMenu m_Vibration;
+	public MenuOptionSelector m_Vibration;
 
-	public CycleMenu m_InvertX;
+	public MenuOptionSelector m_InvertX;
 
-	public CycleMenu m_InvertY;
+	public MenuOptionSelector m_InvertY;
 
 	public SliderButton m_Sensitivity;
 

@@ -64,11 +64,11 @@ public class CriAudioEmitter : MonoBehaviour
 
 	private bool m_stopRequested;
 
-	private CriAudioManager.SoundToken m_token3D;
+	private CriAudioManager.PlayToken m_token3D;
 
 	private CriAudioManager.CriPlayParams m_params3D;
 
-	private CriAudioManager.SoundToken m_token2D;
+	private CriAudioManager.PlayToken m_token2D;
 
 	private CriAudioManager.CriPlayParams m_params2D;
 
@@ -221,7 +221,7 @@ public class CriAudioEmitter : MonoBehaviour
 
 	private void Update3DSource()
 	{
-		CriAudioVoice voice = m_token3D.GetVoice(m_soundId3D);
+		CriSoundInstance voice = m_token3D.GetVoice(m_soundId3D);
 		if (voice != null)
 		{
 			voice.source3D.SetConeParameter(voice.Info3d.coneInsideAngle, voice.Info3d.coneOutsideAngle, m_outSideConeVol);
@@ -291,7 +291,7 @@ public class CriAudioEmitter : MonoBehaviour
 		// its sound attached.
 		if (m_sync3DSourceWithEmitter && m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null)
 		{
-			CriAudioVoice voice = m_token3D.GetVoice(m_soundId3D);
+			CriSoundInstance voice = m_token3D.GetVoice(m_soundId3D);
 			if (voice.Info3d.maxAttenuationDistance > 0f)
 			{
 				voice.source3D.SetMinMaxDistance(m_minAttenuationDistance, m_maxAttenuationDistance);
@@ -329,7 +329,7 @@ public class CriAudioEmitter : MonoBehaviour
 			{
 				// Already playing both halves counts as success, so repeated calls from the
 				// distance loop don't restart the cue.
-				if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null && !CriAudioVoice.isDonePlaying(m_token2D.GetVoice(m_soundId2D)) && !CriAudioVoice.isDonePlaying(m_token3D.GetVoice(m_soundId3D)))
+				if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null && !CriSoundInstance.isDonePlaying(m_token2D.GetVoice(m_soundId2D)) && !CriSoundInstance.isDonePlaying(m_token3D.GetVoice(m_soundId3D)))
 				{
 					return true;
 				}
@@ -394,7 +394,7 @@ public class CriAudioEmitter : MonoBehaviour
 			// only; the other voice is freed.
 			if (m_maxAttenuationDistance > 0f)
 			{
-				if (m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null && !CriAudioVoice.isDonePlaying(m_token3D.GetVoice(m_soundId3D)))
+				if (m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null && !CriSoundInstance.isDonePlaying(m_token3D.GetVoice(m_soundId3D)))
 				{
 					return true;
 				}
@@ -423,7 +423,7 @@ public class CriAudioEmitter : MonoBehaviour
 			}
 			else
 			{
-				if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && !CriAudioVoice.isDonePlaying(m_token2D.GetVoice(m_soundId2D)))
+				if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && !CriSoundInstance.isDonePlaying(m_token2D.GetVoice(m_soundId2D)))
 				{
 					return true;
 				}
@@ -483,7 +483,7 @@ public class CriAudioEmitter : MonoBehaviour
 		}
 	}
 
-	private void FreeToken(ref CriAudioManager.SoundToken token, uint soundId)
+	private void FreeToken(ref CriAudioManager.PlayToken token, uint soundId)
 	{
 		CriAudioManager.FreeToken(ref token, soundId);
 	}
@@ -524,7 +524,7 @@ public class CriAudioEmitter : MonoBehaviour
 		}
 	}
 
-	public bool contains(CriAudioVoice voice)
+	public bool contains(CriSoundInstance voice)
 	{
 		if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && m_token2D.GetVoice(m_soundId2D) == voice)
 		{

@@ -4,7 +4,7 @@ using UnityEngine;
 public class CriAudioEmitterGate : MonoBehaviour
 {
 	[SerializeField]
-	private AudioGateCondition m_gate;
+	private ExpressionEval m_gate;
 
 	private List<CriAudioEmitterGate> m_siblingGates;
 

@@ -69,10 +69,10 @@ public class CriAudioManager : MonoBehaviour
 
 
 
-	private System.Collections.Generic.List<CriAudioVoice> m_activeVoices = null;		// all the audio sources
+	private System.Collections.Generic.List<CriSoundInstance> m_activeVoices = null;		// all the audio sources
 	private System.Collections.Generic.List<PlayToken> m_activeTokens = null;		// PlayToken containers
-    private System.Collections.Generic.List<CriAudioVoice> m_exemptVoices = null;      // List of audio voices that are exempt from being stopped during cutscenes
-	private System.Collections.Generic.Queue<CriAudioVoice> m_voicePool = null;	// pool of voices for reuse
+    private System.Collections.Generic.List<CriSoundInstance> m_exemptVoices = null;      // List of audio voices that are exempt from being stopped during cutscenes
+	private System.Collections.Generic.Queue<CriSoundInstance> m_voicePool = null;	// pool of voices for reuse
     private System.Collections.Generic.Queue<PlayToken> m_tokenPool = null;	// pool of tokens for reuse
 	private List<CriAudioEmitter> m_stoppedEmitters = null;											// vo that has been stopped due to lack of avaliable voices
 
@@ -260,14 +260,14 @@ public class CriAudioManager : MonoBehaviour
 
 	public class PlayToken
 	{
-		private CriAudioVoice m_voice;
+		private CriSoundInstance m_voice;
 		private uint m_token;
 
 		public PlayToken()
 		{
 		}
 
-		public CriAudioVoice GetVoice(uint token)
+		public CriSoundInstance GetVoice(uint token)
 		{
 			if (m_voice != null && token == m_token)
 			{
@@ -276,7 +276,7 @@ public class CriAudioManager : MonoBehaviour
 			return null;
 		}
 
-		public void SetVoice(CriAudioVoice voice, uint token)
+		public void SetVoice(CriSoundInstance voice, uint token)
 		{
 			m_voice = voice;
 			m_token = token;
@@ -291,7 +291,7 @@ public class CriAudioManager : MonoBehaviour
 			return null;
 		}
 
-		public CriAudioVoice getManagerVoice { get { return m_voice; } }
+		public CriSoundInstance getManagerVoice { get { return m_voice; } }
 	};
 
 
@@ -338,7 +338,7 @@ public class CriAudioManager : MonoBehaviour
 
 			// During cutscenes ambient VO stays at zero. OnGameModeChanged restores it when the
 			// cutscene ends.
-			if(AppShell.Instance.m_gameModeManager.CurrentMode != eGameMode.kCutscene)
+			if(T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kCutscene)
 			{
 				CriAtomExCategory.SetVolume(AMBIENT_VO, m_voicesVolume * m_masterVolume);
 			}
@@ -384,10 +384,10 @@ public class CriAudioManager : MonoBehaviour
 			return;
 		}
 
-		if (AppShell.Instance != null &&
-			AppShell.Instance.m_eventManager != null)
+		if (T_A6E913D1.Instance != null &&
+			T_A6E913D1.Instance.m_eventManager != null)
 		{
-			AppShell.Instance.m_eventManager.RegisterCallback(EXEMPT_AUDIO_EVENT, OnExemptAudio);
+			T_A6E913D1.Instance.m_eventManager.RegisterCallback(EXEMPT_AUDIO_EVENT, OnExemptAudio);
 		}
 
 		s_singleton = this;
@@ -395,26 +395,26 @@ public class CriAudioManager : MonoBehaviour
 		SetDefaults();
 
 		// Initialize audio voice queue & the list of audio voices
-        m_voicePool = new System.Collections.Generic.Queue<CriAudioVoice>(s_numVoices);
-		m_activeVoices = new System.Collections.Generic.List<CriAudioVoice>(s_numVoices);
+        m_voicePool = new System.Collections.Generic.Queue<CriSoundInstance>(s_numVoices);
+		m_activeVoices = new System.Collections.Generic.List<CriSoundInstance>(s_numVoices);
 
         m_tokenPool = new System.Collections.Generic.Queue<PlayToken>(s_numVoices);
         m_activeTokens = new List<PlayToken>(s_numVoices);
 
-        m_exemptVoices = new List<CriAudioVoice>();
+        m_exemptVoices = new List<CriSoundInstance>();
         m_stoppedEmitters = new List<CriAudioEmitter>();
 
 		m_voiceHolder = new GameObject();
 		m_voiceHolder.name = "CriAudioManagerVoices";
 
 		// we dont want this going away
-		AppShell.MoveObjectToEntryScene(m_voiceHolder, true);
+		T_A6E913D1.MoveObjectToEntryScene(m_voiceHolder, true);
 
         // Voices and tokens are created up front so playback never instantiates objects. The pools
         // start with s_numVoices of each.
         for (uint i = 0; i < s_numVoices; i++)
         {
-            CriAudioVoice voice = CreateVoice();
+            CriSoundInstance voice = CreateVoice();
             PlayToken token = CreateToken();
 
             m_tokenPool.Enqueue(token);
@@ -429,17 +429,17 @@ public class CriAudioManager : MonoBehaviour
 		return token;
 	}
 
-	private CriAudioVoice CreateVoice()
+	private CriSoundInstance CreateVoice()
 	{
-		CriAudioVoice voice;
+		CriSoundInstance voice;
 		var voiceObject = new GameObject("AudioVoice");
 
-		voice = ScriptableObject.CreateInstance<CriAudioVoice>();
+		voice = ScriptableObject.CreateInstance<CriSoundInstance>();
 		voice.AudioSource = voiceObject.AddComponent<CriAtomSource>();
 		voice.Init();
 
 		// we dont want this going away
-		AppShell.MoveObjectToEntryScene(voiceObject, true);
+		T_A6E913D1.MoveObjectToEntryScene(voiceObject, true);
 
 		// Move it to the voice store
 		voiceObject.transform.parent = m_voiceHolder.transform;
@@ -461,11 +461,11 @@ public class CriAudioManager : MonoBehaviour
 
 		m_activeVoices = null;
 
-		if (AppShell.Instance != null)
+		if (T_A6E913D1.Instance != null)
 		{
-			if (AppShell.Instance.m_eventManager != null)
+			if (T_A6E913D1.Instance.m_eventManager != null)
 			{
-				AppShell.Instance.m_eventManager.RemoveCallback(EXEMPT_AUDIO_EVENT, OnExemptAudio);
+				T_A6E913D1.Instance.m_eventManager.RemoveCallback(EXEMPT_AUDIO_EVENT, OnExemptAudio);
 			}
 		}
 
@@ -518,10 +518,10 @@ public class CriAudioManager : MonoBehaviour
     /// Initializes and loads the audio settings and speakers, etc.
     /// </summary>
     {
-		if (AppShell.Instance != null &&
-			AppShell.Instance.m_gameModeManager != null)
+		if (T_A6E913D1.Instance != null &&
+			T_A6E913D1.Instance.m_gameModeManager != null)
 		{
-			AppShell.Instance.m_gameModeManager.RegisterOnModeChanged(OnGameModeChanged);
+			T_A6E913D1.Instance.m_gameModeManager.RegisterOnModeChanged(OnGameModeChanged);
 		}
 
 		FindAudioFolders();
@@ -612,7 +612,7 @@ public class CriAudioManager : MonoBehaviour
 			}
 
 			//get the listener from the camers it should be isseted on there.
-			Camera mainCamera = CameraManager.main;
+			Camera mainCamera = MainCameraUtility.main;
 			if (mainCamera == null)
 			{
 				DebugLog.ErrorMsg("There is no camera to attach a CriAtomListener to");
@@ -658,7 +658,7 @@ public class CriAudioManager : MonoBehaviour
 			}
 
             // remove completed voices from the list and return them to the store
-			if (CriAudioVoice.isDonePlaying(m_activeVoices[i]) && !m_activeVoices[i].m_isActive)
+			if (CriSoundInstance.isDonePlaying(m_activeVoices[i]) && !m_activeVoices[i].m_isActive)
             {
 
 				if (m_exemptVoices.Contains(m_activeVoices[i]))
@@ -681,15 +681,15 @@ public class CriAudioManager : MonoBehaviour
 		Vector3 listenerPosition = m_cameraListenerPosition;
 		Vector3 listenerForward = Vector3.forward;
 		Vector3 listenerUp = Vector3.up;
-		if (CameraManager.main != null)
+		if (MainCameraUtility.main != null)
 		{
 			// position
-			listenerPosition = CameraManager.main.transform.position;
-			if (AppShell.Instance && AppShell.Instance.m_gameModeManager != null)
+			listenerPosition = MainCameraUtility.main.transform.position;
+			if (T_A6E913D1.Instance && T_A6E913D1.Instance.m_gameModeManager != null)
 			{
 				// Free roam always hears from the character when one is registered. Other modes do
 				// so only in Character camera mode.
-				if (AppShell.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam)
+				if (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam)
 				{
 					// if we arrive here then we're doing Free Roam mode,
 					// which uses the Player character's transform instead.
@@ -716,12 +716,12 @@ public class CriAudioManager : MonoBehaviour
 			m_cameraListenerPosition = listenerPosition;
 			// The forward offset goes only into the stored property. The native listener below
 			// gets the unshifted position.
-			m_cameraListenerPosition += CameraManager.main.transform.forward * m_cameraListenerOffset;			
+			m_cameraListenerPosition += MainCameraUtility.main.transform.forward * m_cameraListenerOffset;			
 
 			//orientation
 			//we are using what the camera is set to
-			listenerForward = CameraManager.main.transform.forward;
-			listenerUp = CameraManager.main.transform.up;
+			listenerForward = MainCameraUtility.main.transform.forward;
+			listenerUp = MainCameraUtility.main.transform.up;
 		}
 
 		// each frame, update sound world
@@ -878,7 +878,7 @@ registerCharatcerListener(Transform characterTransform)
         {
             // Voices already stopping do not count as playing.
             if (m_activeVoices[i].cueInfo.name == playParams.ClipName &&
-				m_activeVoices[i].PlayState != CriAudioVoice.ePlayStatus.kStopping)
+				m_activeVoices[i].PlayState != CriSoundInstance.ePlayStatus.kStopping)
             {
                 return true;
             }
@@ -923,11 +923,11 @@ registerCharatcerListener(Transform characterTransform)
 		float time = startTime > 0.0f ? startTime : 0.0f;
 
 		// restart ambience
-		if(AmbientRoom.s_playingRooms != null)
+		if(CriEmitterRoom.s_playingRooms != null)
 		{
-			for(int index = 0; index < AmbientRoom.s_playingRooms.Count; ++index)
+			for(int index = 0; index < CriEmitterRoom.s_playingRooms.Count; ++index)
 			{
-				AmbientRoom room = AmbientRoom.s_playingRooms[index];
+				CriEmitterRoom room = CriEmitterRoom.s_playingRooms[index];
 				room.StopRoom();
 				room.PlayRoom((long)(time * 1000.0f));
 			}
@@ -975,7 +975,7 @@ registerCharatcerListener(Transform characterTransform)
 			playParams.ClipName = audioInfo.name;
 
 			// Try and find an opened up voice in the store
-			CriAudioVoice voice = null;
+			CriSoundInstance voice = null;
 			// Play gives the caller no token, so its voice is tracked only in the active list and
 			// is freed by Update once done.
 			if(m_voicePool.Count == 0)
@@ -1078,7 +1078,7 @@ registerCharatcerListener(Transform characterTransform)
 		if(audioInfo.valid == true)//out of this over this is a success
 		{
 			playToken = m_tokenPool.Dequeue();
-			CriAudioVoice voice = m_voicePool.Dequeue();
+			CriSoundInstance voice = m_voicePool.Dequeue();
 			if (voice == null)
 			{
 				voice = CreateVoice();
@@ -1118,14 +1118,14 @@ registerCharatcerListener(Transform characterTransform)
                 // if we've been passed an actual clip
                 if (playParams.AudioClip != null)
                 {
-                    AppShell.Instance.m_dawnUI.SetSubtitle(playToken, playbackToken);
+                    T_A6E913D1.Instance.m_dawnUI.SetSubtitle(playToken, playbackToken);
                 }
 
 
 				// Exempt cues started during a level load begin paused, as does every sound while
 				// m_startPaused is set.
 				if (m_startPaused == true ||
-					(AppShell.Instance.m_levelManager.LoadInProgress == true &&
+					(T_A6E913D1.Instance.m_levelManager.LoadInProgress == true &&
 					 IsExemptCue(playParams.ClipName) == true))
 				{
 					voice.Pause(playbackToken);
@@ -1289,7 +1289,7 @@ registerCharatcerListener(Transform characterTransform)
 		}
 	}
 
-	private CriAudioVoice SetupVoice(uint token, CriPlayParams playParams, CriAudioVoice voice)
+	private CriSoundInstance SetupVoice(uint token, CriPlayParams playParams, CriSoundInstance voice)
 	{
 		voice.setNewValues(token, playParams);
 		return voice;
@@ -1312,7 +1312,7 @@ registerCharatcerListener(Transform characterTransform)
     }
 
 	private bool
-	IsGlobalCue(CriAudioVoice voice)
+	IsGlobalCue(CriSoundInstance voice)
     {
 		if(voice == null)
 		{
@@ -1445,7 +1445,7 @@ registerCharatcerListener(Transform characterTransform)
 	/// </summary>
 	/// <param name="voice">Voice to free.</param>
 	public void 
-	FreeAudioVoice(CriAudioVoice voice)
+	FreeAudioVoice(CriSoundInstance voice)
     {
 		if(voice == null)
 		{
@@ -1613,7 +1613,7 @@ registerCharatcerListener(Transform characterTransform)
 	private bool 
 	FreeLowerPriorityVoice(CriAudioManager.CriPlayParams playParams)
 	{
-		CriAudioVoice voice = null;
+		CriSoundInstance voice = null;
 		// Walks priority levels from Low down to just below the requested one, looking for a
 		// playing voice with a priority value above that level. High is 0 and Low is 2. A High
 		// request checks level 2, then level 1, where any Low voice qualifies. A Medium request
@@ -2337,8 +2337,8 @@ registerCharatcerListener(Transform characterTransform)
 			//we couldnt find a new directory to open in the audio folders
 			//so open the directory using the DLC manager path
 			if (loadedCueSheets == false &&
-				AppShell.Instance != null &&
-				AppShell.Instance.m_dlcManager != null &&
+				T_A6E913D1.Instance != null &&
+				T_A6E913D1.Instance.m_dlcManager != null &&
 				m_dlcCueSheets.TryGetValue(projectName.ToLowerInvariant(), out dlcCueSheets))
 			{
 				// Iterates backwards so entries whose package fails to mount can be removed
@@ -2346,7 +2346,7 @@ registerCharatcerListener(Transform characterTransform)
 				for (int i = dlcCueSheets.Count - 1; i >= 0; i--)
 				{
 					// full path of the directory the bank is in
-					string mountPath = AppShell.Instance.m_dlcManager.MountPackageFromName(dlcCueSheets[i]);
+					string mountPath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(dlcCueSheets[i]);
 
 					if (!string.IsNullOrEmpty(mountPath))
 					{
@@ -2583,7 +2583,7 @@ registerCharatcerListener(Transform characterTransform)
 		}
 	}
 
-	public void SetCueNextBlock(CriAudioVoice voice, int blockIndex = -1)
+	public void SetCueNextBlock(CriSoundInstance voice, int blockIndex = -1)
 	{
 		// if we didn't specify a block, just do a normal next cut
 		if (blockIndex < 0)
@@ -2614,7 +2614,7 @@ registerCharatcerListener(Transform characterTransform)
 	// PRIVATE FUNCTIONS
 
 	private static int 
-	GetNextBlockIndex(CriAudioVoice voice)
+	GetNextBlockIndex(CriSoundInstance voice)
 	{
 		int currentIndex = voice.playback.GetCurrentBlockIndex();
 		// Advances one block but never past the last. For example, with 3 blocks and current index

@@ -16,7 +16,7 @@ public class CriEmitterRoom : MonoBehaviour
     public float m_fadeInTime = 1.0f;
     public float m_fadeOutTime = 1.0f;
 
-    List<T_AB358B9F> m_emitters;
+    List<CriAudioEmitter> m_emitters;
     public static List<CriEmitterRoom> s_emitterRooms;
 
     public static List<CriEmitterRoom> s_playingRooms;
@@ -25,7 +25,7 @@ public class CriEmitterRoom : MonoBehaviour
     void Start()
     {
         //Some checks parent cannot be a child or child cannot be a parent
-        if (GetComponentInParent<T_AB358B9F>() != null)
+        if (GetComponentInParent<CriAudioEmitter>() != null)
         {
             T_EF48DC26.WarningMsg("Cannot have emitters as a parent Destroying... " + gameObject.name);
             // Destroy only takes effect after this frame, so the rest of Start still runs for this
@@ -43,11 +43,11 @@ public class CriEmitterRoom : MonoBehaviour
         }
 
         //Collect all child emitters into a list
-        if (GetComponentInChildren<T_AB358B9F>() != null)
+        if (GetComponentInChildren<CriAudioEmitter>() != null)
         {
             // Snapshot taken once at Start; emitters added under the room later are never
             // controlled by it.
-            m_emitters = new List<T_AB358B9F>(GetComponentsInChildren<T_AB358B9F>()); // Get all emitters
+            m_emitters = new List<CriAudioEmitter>(GetComponentsInChildren<CriAudioEmitter>()); // Get all emitters
 
             // Both static lists are created lazily by the first room that has emitters, so they
             // stay null until then.

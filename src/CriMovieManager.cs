@@ -8,7 +8,7 @@ using DebugTools;
 public class CriMovieManager : MonoBehaviour {
 
 	private  bool m_initialised;
-	private  AudioManager.SoundHandle m_audioHandle;
+	private  CriAudioManager.PlayToken m_audioHandle;
 	private  uint m_audioId;
 	private  Queue<CriManaMovieMaterial> m_freePlayers;
 	private  Queue<CriManaMovieMaterial> m_preparedPlayers;
@@ -30,7 +30,7 @@ public class CriMovieManager : MonoBehaviour {
 	private CriMoviePeram m_previousMovie;
 	private CriManaMovieMaterial m_currentPlayer;
 	
-	private  SubtitleWindow m_subtitleWindow;
+	private  T_2F0DA2D9 m_subtitleWindow;
 	private  bool m_paused;
 	private  bool m_screenFaded;
 	private  bool m_playingEp3Ending;
@@ -69,7 +69,7 @@ public class CriMovieManager : MonoBehaviour {
 			m_subtitle = value;
 			if (WindowManager.Singleton != null) { 
 				if (m_subtitleWindow == null) {
-					m_subtitleWindow = WindowManager.Singleton.GetWindow<SubtitleWindow>("SubtitleWindow");
+					m_subtitleWindow = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 				}
 				if (m_subtitleWindow != null) {
 					m_subtitleWindow.ForceOverrideSubtitle = m_subtitle;
@@ -90,13 +90,13 @@ public class CriMovieManager : MonoBehaviour {
 	/// called so the change takes effect straight away.
 	/// </summary>
 	private void OnApplicationFocus(bool hasFocus) {
-		DebugLog.Msg("Gained Outside Define setting volume " + AudioManager.Singleton.MovieVolume);
+		DebugLog.Msg("Gained Outside Define setting volume " + CriAudioManager.Singleton.MovieVolume);
 		if (hasFocus) {
 			if (CurrentPlayer == null) {
 				return;
 			}
-			CurrentPlayer.player.SetVolume(AudioManager.Singleton.MovieVolume);
-			DebugLog.Msg("Gained Focus setting volume " + AudioManager.Singleton.MovieVolume);
+			CurrentPlayer.player.SetVolume(CriAudioManager.Singleton.MovieVolume);
+			DebugLog.Msg("Gained Focus setting volume " + CriAudioManager.Singleton.MovieVolume);
 			CurrentPlayer.player.Update();
 		}
 		else {
@@ -224,12 +224,12 @@ public class CriMovieManager : MonoBehaviour {
 			}
 			else {
 				m_screenFaded = true;
-				GameManager.Instance.m_dawnUI.UpdateFade(1f, Color.black);
+				T_A6E913D1.Instance.m_dawnUI.UpdateFade(1f, Color.black);
 			}
 			UpdateLayout();
 		}
 		else if (m_screenFaded) {
-			GameManager.Instance.m_dawnUI.UpdateFade(0f, Color.black);
+			T_A6E913D1.Instance.m_dawnUI.UpdateFade(0f, Color.black);
 			m_screenFaded = false;
 		}
 	}
@@ -250,8 +250,8 @@ public class CriMovieManager : MonoBehaviour {
 				}
 				if (CurrentPlayer.player.status == Player.Status.Ready) {
 					UpdateLayout();
-					if (AudioManager.Singleton) {
-						CurrentPlayer.player.SetVolume(AudioManager.Singleton.MovieVolume);
+					if (CriAudioManager.Singleton) {
+						CurrentPlayer.player.SetVolume(CriAudioManager.Singleton.MovieVolume);
 					}
 					CurrentPlayer.player.Start();
 					m_foregroundTween.SetDirection(true);
@@ -262,17 +262,17 @@ public class CriMovieManager : MonoBehaviour {
 					m_renderer.enabled = true;
 					// If a voice is still playing, it carries on across clips. A new cue starts
 					// only when the clip asks for a different, non-empty cue name.
-					if (m_audioHandle != null && !CriVoice.isDonePlaying(m_audioHandle.GetVoice(m_audioId))) {
+					if (m_audioHandle != null && !CriSoundInstance.isDonePlaying(m_audioHandle.GetVoice(m_audioId))) {
 						if (m_audioHandle.GetVoice(m_audioId).cueInfo.name != m_currentMovie.AudioPerams.ClipName) {
 							if (!string.IsNullOrEmpty(m_currentMovie.AudioPerams.ClipName)) {
-								AudioManager.SoundHandle newHandle = null;
-								m_audioId = AudioManager.Singleton.PlaySound(m_currentMovie.AudioPerams, ref newHandle, m_audioId);
+								CriAudioManager.PlayToken newHandle = null;
+								m_audioId = CriAudioManager.Singleton.PlaySound(m_currentMovie.AudioPerams, ref newHandle, m_audioId);
 								m_audioHandle = newHandle;
 							}
 						}
 					}
 					else if (!string.IsNullOrEmpty(m_currentMovie.AudioPerams.ClipName)) {
-						m_audioId = AudioManager.Singleton.PlaySound(m_currentMovie.AudioPerams, ref m_audioHandle, m_audioId);
+						m_audioId = CriAudioManager.Singleton.PlaySound(m_currentMovie.AudioPerams, ref m_audioHandle, m_audioId);
 					}
 				}
 				if (CurrentPlayer.player.status == Player.Status.Playing) {
@@ -343,7 +343,7 @@ public class CriMovieManager : MonoBehaviour {
 			OnMovieFinished();
 		}
 		Close();
-		EndOfEpisodeWindow endOfEpisodeWindow = WindowManager.Singleton.GetWindow<EndOfEpisodeWindow>("EndOfEpisodeWindow");
+		T_C3DBAF42 endOfEpisodeWindow = WindowManager.Singleton.GetWindow<T_C3DBAF42>("EndOfEpisodeWindow");
 		if (endOfEpisodeWindow) {
 			endOfEpisodeWindow.Open();
 			endOfEpisodeWindow.Episode3Ending(m_audioHandle, m_audioId);
@@ -352,15 +352,15 @@ public class CriMovieManager : MonoBehaviour {
 		if (m_movieQueue != null) {
 			m_movieQueue.Clear();
 		}
-		if (GameManager.Instance) {
-			GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kVideo, false);
+		if (T_A6E913D1.Instance) {
+			T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kVideo, false);
 		}
 		m_playingEp3Ending = false;
 	}
 
 	private void FinishPlayback() {
-		GameCamera.main.enabled = true;
-		AudioManager.Singleton.RestartAmbience();
+		MainCameraUtility.main.enabled = true;
+		CriAudioManager.Singleton.RestartAmbience();
 		// The Episode 3 path skips Reset and hands the live sound handle to the end-of-episode
 		// window, so its audio keeps playing.
 		if(m_playingEp3Ending){
@@ -375,15 +375,15 @@ public class CriMovieManager : MonoBehaviour {
 		if (m_audioHandle != null) {
 			m_audioHandle.GetVoice(m_audioId).Stop(m_audioId);
 		}
-		if (AudioManager.Singleton) {
-			AudioManager.Singleton.UnpauseAllSounds();
+		if (CriAudioManager.Singleton) {
+			CriAudioManager.Singleton.UnpauseAllSounds();
 		}
 		m_playing = false;
 		if (m_movieQueue != null) {
 			m_movieQueue.Clear();
 		}
-		if (GameManager.Instance) {
-			GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kVideo, false);
+		if (T_A6E913D1.Instance) {
+			T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kVideo, false);
 		}
 		m_playing = false;
 	}
@@ -409,9 +409,9 @@ public class CriMovieManager : MonoBehaviour {
 		private float m_fadeOutTime;
 		private Color32 m_inColor;
 		private Color32 m_outColor;
-		private AudioManager.CriPlayParams m_audioParams;
+		private CriAudioManager.CriPlayParams m_audioParams;
 
-		public CriMoviePeram(string video, float fadeInTime, float fadeOutTime, Color32 inColor, Color32 outColor, AudioManager.CriPlayParams audioParams) {
+		public CriMoviePeram(string video, float fadeInTime, float fadeOutTime, Color32 inColor, Color32 outColor, CriAudioManager.CriPlayParams audioParams) {
 			this.m_video = video;
 			this.m_fadeInTime = fadeInTime;
 			this.m_fadeOutTime = fadeOutTime;
@@ -420,7 +420,7 @@ public class CriMovieManager : MonoBehaviour {
 			this.m_audioParams = audioParams;
 		}
 
-		public AudioManager.CriPlayParams AudioPerams {
+		public CriAudioManager.CriPlayParams AudioPerams {
             get
             {
 				return m_audioParams;
@@ -513,9 +513,9 @@ public class CriMovieManager : MonoBehaviour {
 			m_foregroundTween.SetDirection(true);
 			m_foregroundTween.ResetToBeginning();
 			m_foregroundTween.enabled = false;
-			GameManager.Instance.m_dawnUI.UpdateFade(1f, Color.black);
+			T_A6E913D1.Instance.m_dawnUI.UpdateFade(1f, Color.black);
 			m_screenFaded = true;
-			GameCamera.main.enabled = false;
+			MainCameraUtility.main.enabled = false;
 			return true;
 		}
 		DebugLog.ErrorMsg("CriMovieManager.PlayQuad: Failed to play movie, file does not exist or could not be found.");
@@ -531,17 +531,17 @@ public class CriMovieManager : MonoBehaviour {
 		if (!SetFiles(Player.SetMode.New)) {
 			return false;
 		}
-		if (GameManager.Instance) {
+		if (T_A6E913D1.Instance) {
 			// Pauses the game only if it is not already paused, so an existing pause cause is not
 			// overridden.
-			if (!GameManager.Instance.Paused) {
-				GameManager.Instance.PauseGame(true, GameManager.ePauseCause.kVideo, false);
+			if (!T_A6E913D1.Instance.Paused) {
+				T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kVideo, false);
 			}
-			if (AudioManager.Singleton) {
+			if (CriAudioManager.Singleton) {
 				// Every sound is paused, then the exempt sounds are resumed so they keep playing
 				// during the movie.
-				AudioManager.Singleton.PauseAllSounds(true, false);
-				AudioManager.Singleton.UnpauseAllExempt();
+				CriAudioManager.Singleton.PauseAllSounds(true, false);
+				CriAudioManager.Singleton.UnpauseAllExempt();
 			}
 		}
 		m_playing = true;
@@ -635,8 +635,8 @@ public class CriMovieManager : MonoBehaviour {
 		if (!string.IsNullOrEmpty(streamingPath)) {
 			return streamingPath;
 		}
-		if (GameManager.Instance != null && GameManager.Instance.m_dlcManager != null) {
-			string packagePath = GameManager.Instance.m_dlcManager.MountPackageFromName(fileName);
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_dlcManager != null) {
+			string packagePath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(fileName);
 			if (!string.IsNullOrEmpty(packagePath)) {
 				// The DLC mount path and the file name are joined with a backslash.
 				return packagePath + "\\" + fileName;
@@ -670,14 +670,14 @@ public class CriMovieManager : MonoBehaviour {
 		}
 		// Volume and exempt and cue pausing are applied on every call. Only the player's own pause
 		// below waits for a real state change while Playing.
-		if (AudioManager.Singleton) {
-			CurrentPlayer.player.SetVolume(AudioManager.Singleton.MovieVolume);
+		if (CriAudioManager.Singleton) {
+			CurrentPlayer.player.SetVolume(CriAudioManager.Singleton.MovieVolume);
 			CurrentPlayer.player.Update();
 			if (pause) {
-				AudioManager.Singleton.PauseAllExempt();
+				CriAudioManager.Singleton.PauseAllExempt();
 			}
 			else {
-				AudioManager.Singleton.UnpauseAllExempt();
+				CriAudioManager.Singleton.UnpauseAllExempt();
 			}
 		}
 
@@ -728,7 +728,7 @@ public class CriMovieManager : MonoBehaviour {
 		m_playing = false;
 		WindowManager.Singleton.CloseWindow("MovieWindow");
 		if (m_screenFaded) {
-			GameManager.Instance.m_dawnUI.UpdateFade(0f, Color.black);
+			T_A6E913D1.Instance.m_dawnUI.UpdateFade(0f, Color.black);
 			m_screenFaded = false;
 		}
 	}

@@ -30,12 +30,12 @@ public class CriSoundInstance : ScriptableObject
 
     public CriAtomExPlayback playback { get; set; }
 
-    public T_29D30053.CueInfo cueInfo { get; set; }
+    public CriAtomEx.CueInfo cueInfo { get; set; }
 
     #endregion
 	
 	#region 3DSound
-	public T_29D30053.CuePos3dInfo Info3d { get; set; }
+	public CriAtomEx.CuePos3dInfo Info3d { get; set; }
 	private CriSoundInstance.eFadeDirection m_fadeDirection = eFadeDirection.kFadeDown;
 	
 	#endregion
@@ -87,11 +87,11 @@ public class CriSoundInstance : ScriptableObject
     public string Selector { get; private set; }
     public string Label { get; private set; }
 
-    public T_E8819104.ePriorityLevel m_priority = T_E8819104.ePriorityLevel.Low;
+    public CriAudioManager.ePriorityLevel m_priority = CriAudioManager.ePriorityLevel.Low;
 
 
     private static uint s_tokenCounter = 0;
-    public _15C6DD6D9.T_8074424F audioClip
+    public DialogNodes.MediaAssetNode audioClip
     {
         get;
         private set;
@@ -127,12 +127,12 @@ public class CriSoundInstance : ScriptableObject
             AudioSource.player.Set3dSource(source3D);
         }
 
-        AudioSource.loop = T_E8819104.Singleton.DefLoop;
-        AudioSource.player.SetCuePriority(T_E8819104.Singleton.DefPriority);
-        AudioSource.volume = T_E8819104.Singleton.DefVolume;
-        AudioSource.pitch = T_E8819104.Singleton.DefPitch;
+        AudioSource.loop = CriAudioManager.Singleton.DefLoop;
+        AudioSource.player.SetCuePriority(CriAudioManager.Singleton.DefPriority);
+        AudioSource.volume = CriAudioManager.Singleton.DefVolume;
+        AudioSource.pitch = CriAudioManager.Singleton.DefPitch;
         AudioSource.cueName = string.Empty;
-        AudioSource.player.SetVoiceControlMethod(T_29D30053.VoiceControlMethod.PreferFirst);
+        AudioSource.player.SetVoiceControlMethod(CriAtomEx.VoiceControlMethod.PreferFirst);
 
         LoopCount = 0;
 
@@ -147,7 +147,7 @@ public class CriSoundInstance : ScriptableObject
         Selector = string.Empty;
         Label = string.Empty;
         nextBlockIndex = -1;
-        m_priority = T_E8819104.ePriorityLevel.Low;
+        m_priority = CriAudioManager.ePriorityLevel.Low;
         audioClip = null;
     }
 
@@ -231,7 +231,7 @@ public class CriSoundInstance : ScriptableObject
         playback = AudioSource.Play();
         m_isActive = true;
 
-        cueInfo = T_E8819104.GetCueInfo(AudioSource.cueSheet, AudioSource.cueName);
+        cueInfo = CriAudioManager.GetCueInfo(AudioSource.cueSheet, AudioSource.cueName);
 
 		Info3d=cueInfo.pos3dInfo;
 
@@ -572,7 +572,7 @@ public class CriSoundInstance : ScriptableObject
 
                     StartPlayback(0.3f);
                 }
-                else if (T_E8819104.IsExemptCue(cueInfo.name) == false)
+                else if (CriAudioManager.IsExemptCue(cueInfo.name) == false)
                 {
                     Manager_Stop();
                 }
@@ -611,7 +611,7 @@ public class CriSoundInstance : ScriptableObject
                 return;
             }
 
-            T_29D30053.AisacControlInfo[] list = temp.GetUsableAisacControlList(cueInfo.name);
+            CriAtomEx.AisacControlInfo[] list = temp.GetUsableAisacControlList(cueInfo.name);
 
             for (int i = 0; i < list.Length; i++)
             {
@@ -630,7 +630,7 @@ public class CriSoundInstance : ScriptableObject
     /// Loads a new cue and its settings into this handle. When the cue is unknown, only a warning
     /// is logged and the earlier setup stays.
     /// </summary>
-    public void setNewValues(uint token, T_E8819104.CriPlayParams playParams)
+    public void setNewValues(uint token, CriAudioManager.CriPlayParams playParams)
     {
         if (isValid(token) == true)
         {
@@ -639,7 +639,7 @@ public class CriSoundInstance : ScriptableObject
                 return;
             }
 
-            T_E8819104.CriAudioInfo temp = T_E8819104.Singleton.Exists(playParams.ClipName, playParams.cueSheet);
+            CriAudioManager.CriAudioInfo temp = CriAudioManager.Singleton.Exists(playParams.ClipName, playParams.cueSheet);
 
             if (temp.valid)
             {
@@ -648,7 +648,7 @@ public class CriSoundInstance : ScriptableObject
                 audioClip = playParams.AudioClip;
                 T_AC397823 temp2 = T_D64D8004.GetAcb(playParams.cueSheet);
 
-                cueInfo = T_E8819104.GetCueInfo(playParams.cueSheet, playParams.ClipName);
+                cueInfo = CriAudioManager.GetCueInfo(playParams.cueSheet, playParams.ClipName);
                 playParams.ClipID = cueInfo.id;
 
                 AudioSource.gameObject.SetActive(true);
@@ -668,15 +668,15 @@ public class CriSoundInstance : ScriptableObject
                 // Maps the priority level to both cue and voice priority: High 2, Medium 1, Low 0.
                 switch (m_priority)
                 {
-                    case T_E8819104.ePriorityLevel.High:
+                    case CriAudioManager.ePriorityLevel.High:
                         AudioSource.player.SetCuePriority(2);
                         AudioSource.player.SetVoicePriority(2);
                         break;
-                    case T_E8819104.ePriorityLevel.Medium:
+                    case CriAudioManager.ePriorityLevel.Medium:
                         AudioSource.player.SetCuePriority(1);
                         AudioSource.player.SetVoicePriority(1);
                         break;
-                    case T_E8819104.ePriorityLevel.Low:
+                    case CriAudioManager.ePriorityLevel.Low:
                         AudioSource.player.SetCuePriority(0);
                         AudioSource.player.SetVoicePriority(0);
                         break;
@@ -684,7 +684,7 @@ public class CriSoundInstance : ScriptableObject
 
                 AudioSource.gameObject.transform.localPosition = Vector3.zero;
 
-                T_29D30053.CueInfo temp3 = cueInfo;
+                CriAtomEx.CueInfo temp3 = cueInfo;
                 // Cues with no attenuation distance always play without 3D positioning, whatever
                 // the caller asked for.
                 if (temp3.pos3dInfo.maxAttenuationDistance == 0)
@@ -698,7 +698,7 @@ public class CriSoundInstance : ScriptableObject
 
                 if (!string.IsNullOrEmpty(playParams.AisacName))
                 {
-                    T_29D30053.AisacControlInfo[] taisalist = temp2.GetUsableAisacControlList(cueInfo.name);
+                    CriAtomEx.AisacControlInfo[] taisalist = temp2.GetUsableAisacControlList(cueInfo.name);
                     for (int l = 0; l < taisalist.Length; l++)
                     {
                         if (taisalist[l].name == playParams.AisacName)

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(CustomizationCollider))]
-public class CustomizationObject : UISelectableObject
+public class CustomizationObject : T_A8FCC1F5
 {
     [HideInInspector]
     public int m_Index;
@@ -45,9 +45,9 @@ public class CustomizationObject : UISelectableObject
             return true;
         }
         
-        if (GameManager.Instance != null && GameManager.Instance.m_gameDataManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
         {
-            return GameManager.Instance.m_gameDataManager.HasOutfit(m_outfitVariable);
+            return T_A6E913D1.Instance.m_gameDataManager.HasOutfit(m_outfitVariable);
         } else
         {
             return true;
@@ -60,11 +60,11 @@ public class CustomizationObject : UISelectableObject
     /// </summary>
     public bool ShouldHighlight()
     {
-        if (GameManager.Instance != null && GameManager.Instance.m_gameDataManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
         {
             for (int i = 0; i < 4; ++i)
             {
-                if(GameManager.Instance.m_gameDataManager.HasOutfit(DLCChoiceVariables[i]))
+                if(T_A6E913D1.Instance.m_gameDataManager.HasOutfit(DLCChoiceVariables[i]))
                 {
                     return true;
                 }
@@ -75,7 +75,7 @@ public class CustomizationObject : UISelectableObject
                 return false;
             }
 
-            return GameManager.Instance.m_gameDataManager.HasOutfit(m_outfitVariable);
+            return T_A6E913D1.Instance.m_gameDataManager.HasOutfit(m_outfitVariable);
         }
         else
         {

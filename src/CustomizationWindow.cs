@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Narrative.Flow;
-using Dialog.Flow;
 using Utilities;
 
 /// <summary>
@@ -16,19 +15,19 @@ public class CustomizationWindow : BaseWindow
     public NGUISelectable m_backButton;
     public NGUISelectable m_selectButton;
     public NGUISelectable m_doneButton;
-    public NGUITable m_buttonTable;
+    public UITable m_buttonTable;
     public HoverEffect m_hoverEffect;
 
     //Private Variables
     private CustomizationContainer m_container;
-    private CustomizationContainerNode m_currentNode;
+    private JALVEVIA._14FDF87F1.T_425E4DF5 m_currentNode;
     /// <summary>
     /// True while the player is browsing outfits; false once a pick has sent them to the mirror. It
     /// drives which of select, back and the hover label are visible.
     /// </summary>
     private bool m_returningFromMirror = true;
     private int m_currentIndex;
-    private FollowCamera m_followCamera;
+    private T_884A92DB m_followCamera;
 
     private List<CustomizationObject> CustomizableNodes = new List<CustomizationObject>();
 
@@ -80,13 +79,13 @@ public class CustomizationWindow : BaseWindow
 
     public override void OnOpen () {
         base.OnOpen ();
-        InputSchemeManager.onSchemeChange += UpdateUIButtons;
-        UserStatusManager.UpdateSEMStatusForUserChange (true, false);
+        UICamera.onSchemeChange += UpdateUIButtons;
+        OLSManager.UpdateSEMStatusForUserChange (true, false);
     }
 
     public void UpdateUIButtons () {
-        switch (GlobalFunctions.CurrentScheme) {
-            case InputSchemeManager.ControlScheme.Mouse:
+        switch (T_408CFC35.CurrentScheme) {
+            case UICamera.ControlScheme.Mouse:
                 m_backButton.SetControlType ();
                 m_backButton.gameObject.SetActive (!m_returningFromMirror && !m_hidingUI);
 
@@ -94,7 +93,7 @@ public class CustomizationWindow : BaseWindow
                 m_doneButton.SetControlType();
                 break;
 
-            case InputSchemeManager.ControlScheme.Controller:
+            case UICamera.ControlScheme.Controller:
                 m_selectButton.SetControlType();
                 m_backButton.SetControlType();
                 m_doneButton.SetControlType();
@@ -146,7 +145,7 @@ public class CustomizationWindow : BaseWindow
             UnhideUI();
             // The current graph node is assumed to be a CustomizationContainerNode. The cast gives
             // null otherwise, and the next line then throws.
-            m_currentNode = GameManager.Instance.m_graphManager.CurrentGraphNode as CustomizationContainerNode;
+            m_currentNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as JALVEVIA._14FDF87F1.T_425E4DF5;
             m_currentNode.ResetInternalValues();
             m_returningFromMirror = true;
             m_container = container;
@@ -178,7 +177,7 @@ public class CustomizationWindow : BaseWindow
 
         // Read after the setup branches, so it overrides the int.MinValue that
         // FindAllCustomizedNodes writes on first setup.
-        m_mirroredOutfitID = GameManager.Instance.m_gameDataManager.GetCurrentOutfitID();
+        m_mirroredOutfitID = T_A6E913D1.Instance.m_gameDataManager.GetCurrentOutfitID();
     }
 
     /// <summary>
@@ -190,10 +189,10 @@ public class CustomizationWindow : BaseWindow
         {
             return;
         }
-        m_followCamera = GameManager.Instance.m_followCamera;
-        if (m_followCamera == null && GameManager.Instance.m_followCamera != null)
+        m_followCamera = T_A6E913D1.Instance.m_followCamera;
+        if (m_followCamera == null && T_A6E913D1.Instance.m_followCamera != null)
         {
-            m_followCamera = GameManager.Instance.m_followCamera;
+            m_followCamera = T_A6E913D1.Instance.m_followCamera;
         }
         Dialog.CameraShot newCam = m_currentNode.FreeLookCam;
 
@@ -209,8 +208,8 @@ public class CustomizationWindow : BaseWindow
             m_currentNode.ReverseLinearControls, 
             m_currentNode.FlattenLinearControls);
         m_followCamera.m_camera.focalLength = m_currentNode.FreeLookCam.focalLength;
-        SandboxManager.s_instance.camMgr.ActivateCamera(m_followCamera.m_camera);
-        m_followCamera.SetDrivableValues(m_currentNode.MouseSensitivityOverride, m_currentNode.JoystickSensitivityOverride, m_currentNode.MomentumCarrythroughOverride, GameManager.Instance.m_followCamera.m_camMomentumMax);
+        PrototyperClient.s_instance.camMgr.ActivateCamera(m_followCamera.m_camera);
+        m_followCamera.SetDrivableValues(m_currentNode.MouseSensitivityOverride, m_currentNode.JoystickSensitivityOverride, m_currentNode.MomentumCarrythroughOverride, T_A6E913D1.Instance.m_followCamera.m_camMomentumMax);
 
     }
 
@@ -226,7 +225,7 @@ public class CustomizationWindow : BaseWindow
         CustomizationObject[] children = m_container.gameObject.GetComponentsInChildren<CustomizationObject>(true);
         for (int i = 0; i < children.Length; ++i)
         {
-            Dialog.Flow.Choice dlcChoiceObject = null;
+            _15C6DD6D9._14FDF87F1.T_74A043F9 dlcChoiceObject = null;
             // Only indices 0..2 map to a dialog choice. Any other value gives null, so a bonus
             // item with that index is dropped by CanShowDLCItem.
             switch (children[i].DLCDialogChoiceObjectIndex)
@@ -326,9 +325,9 @@ public class CustomizationWindow : BaseWindow
             {
                 outfitName = c_dlcOutfitGroupNameKey;
             }
-            else if (GameManager.Instance != null && GameManager.Instance.m_gameDataManager != null)
+            else if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
             {
-                outfitName = GameManager.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
+                outfitName = T_A6E913D1.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
             }
             m_hoverEffect.gameObject.SetActive(true);
             m_hoverEffect.Initialize (CustomizableNodes[m_currentIndex].m_AnchorObj, outfitName, outfitName, eUIPivot.kBottomRight);
@@ -378,7 +377,7 @@ public class CustomizationWindow : BaseWindow
             // Only three dialog choice slots exist on the node.
             if (choiceIndex >= 0 && choiceIndex < 3)
             {
-                Dialog.Flow.Choice dlcChoiceObject = null;
+                _15C6DD6D9._14FDF87F1.T_74A043F9 dlcChoiceObject = null;
                 if (m_currentNode != null)
                 {
                     switch (choiceIndex)
@@ -410,9 +409,9 @@ public class CustomizationWindow : BaseWindow
                     m_hidingUI = true;
                     m_hoverEffect.ClearHoverObject();
                     UpdateUIButtons();
-                    GameManager.Instance.m_graphManager.SetNextAndExitCurrent(dlcChoiceObject);
+                    T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(dlcChoiceObject);
                     // Blocks camera interaction until OnDLCSelect or OnDLCReturn releases it.
-                    GameManager.Instance.m_followCamera.m_isInteractionBlocked = true;
+                    T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked = true;
                     // Makes the next CheckForFurthestChild play the chosen effect when the
                     // highlight moves.
                     m_bWasChosenThisFrame = true;
@@ -430,8 +429,8 @@ public class CustomizationWindow : BaseWindow
         else
         {
             m_hidingUI = true;
-            GameManager.Instance.m_followCamera.m_isCustomizationFreeLook = false;
-            GameManager.Instance.m_followCamera.SetDrivenCam(null);
+            T_A6E913D1.Instance.m_followCamera.m_isCustomizationFreeLook = false;
+            T_A6E913D1.Instance.m_followCamera.SetDrivenCam(null);
             m_returningFromMirror = false;
             CustomizableNodes[m_currentIndex].UISelect (false);
             if (m_DLCOcclusionAreas.ContainsKey (m_currentIndex))
@@ -444,20 +443,20 @@ public class CustomizationWindow : BaseWindow
             m_currentNode.m_bIsAtMirror = true;
             // Compared by item name rather than ID, so two variables with the same name count as
             // the outfit already worn and play the mirror sequence.
-            if (GameManager.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable).Equals(GameManager.Instance.m_gameDataManager.GetOutfitItemName(m_mirroredOutfitID)))
+            if (T_A6E913D1.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable).Equals(T_A6E913D1.Instance.m_gameDataManager.GetOutfitItemName(m_mirroredOutfitID)))
             {
-                GameManager.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.sequenceToMirror);
+                T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.sequenceToMirror);
             } else
             {
-                GameManager.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.sequenceChanging);
-                GameManager.Instance.m_gameDataManager.SwapOutfits(CustomizableNodes[m_currentIndex].m_outfitVariable, false);
+                T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.sequenceChanging);
+                T_A6E913D1.Instance.m_gameDataManager.SwapOutfits(CustomizableNodes[m_currentIndex].m_outfitVariable, false);
             }
             m_mirroredOutfitID = CustomizableNodes[m_currentIndex].m_outfitVariable;
 
         }
         if (UIManager.Singleton != null)
         {
-            TutorialWindow tutorial = UIManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow");
+            T_64B68373 tutorial = UIManager.Singleton.GetWindow<T_64B68373>("TutorialWindow");
             if (tutorial != null)
             {
                 tutorial.SetInteracting (true, false);
@@ -469,16 +468,16 @@ public class CustomizationWindow : BaseWindow
     /// True only if at least one choice not in the down slot is unconditional or has a condition
     /// that currently holds. The down choice never counts.
     /// </summary>
-    private bool CanShowDLCItem(Choice dlcChoiceObject)
+    private bool CanShowDLCItem(_15C6DD6D9._14FDF87F1.T_74A043F9 dlcChoiceObject)
     {
         if (dlcChoiceObject != null && dlcChoiceObject.dialogChoice != null)
         {
             bool foundValidChoice = false;
             for (int i = 0; i < dlcChoiceObject.dialogChoice.m_choices.Count; ++i)
             {
-                if (dlcChoiceObject.dialogChoice.m_choices[i].preferredChoice != Dialog.ChoiceEntry.eChoicePositions.kDown)
+                if (dlcChoiceObject.dialogChoice.m_choices[i].preferredChoice != _15C6DD6D9.T_5B75ACD9.eChoicePositions.kDown)
                 {
-                    if (dlcChoiceObject.dialogChoice.m_choices[i].conditional == null || GameManager.Instance.m_gameStateManager.EvaluateConditional(dlcChoiceObject.dialogChoice.m_choices[i].conditional))
+                    if (dlcChoiceObject.dialogChoice.m_choices[i].conditional == null || T_A6E913D1.Instance.m_gameStateManager.EvaluateConditional(dlcChoiceObject.dialogChoice.m_choices[i].conditional))
                     {
                         foundValidChoice = true;
                     }
@@ -494,7 +493,7 @@ public class CustomizationWindow : BaseWindow
         UnhideUI();
         CheckForFurthestChild();
 
-        GameManager.Instance.m_followCamera.m_isInteractionBlocked = false;
+        T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked = false;
         m_currentIndex = -1;
     }
     /// <summary>
@@ -508,7 +507,7 @@ public class CustomizationWindow : BaseWindow
             return true;
         }
         s_DLCOutfitSelect = false;
-        GameManager.Instance.m_followCamera.m_isInteractionBlocked = false;
+        T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked = false;
 
         // CustomizationObject.Awake pads the list to four, so this branch mainly catches longer
         // lists.
@@ -522,8 +521,8 @@ public class CustomizationWindow : BaseWindow
             return true;
         }
         m_hidingUI = true;
-        GameManager.Instance.m_followCamera.m_isCustomizationFreeLook = false;
-        GameManager.Instance.m_followCamera.SetDrivenCam(null);
+        T_A6E913D1.Instance.m_followCamera.m_isCustomizationFreeLook = false;
+        T_A6E913D1.Instance.m_followCamera.SetDrivenCam(null);
         m_returningFromMirror = false;
         CustomizableNodes[m_currentIndex].UISelect(false);
         if (m_DLCOcclusionAreas.ContainsKey(m_currentIndex))
@@ -536,15 +535,15 @@ public class CustomizationWindow : BaseWindow
         m_currentNode.m_bIsAtMirror = true;
         if (s_DLCOutfitValue == m_mirroredOutfitID)
         {
-            GameManager.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceToMirror);
+            T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceToMirror);
         }
         else
         {
-            GameManager.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceChanging);
+            T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceChanging);
             // Overwrites the item's own outfit variable with the resolved choice, so later name
             // lookups and analytics use the bonus outfit.
             CustomizableNodes[m_currentIndex].m_outfitVariable = s_DLCOutfitValue;
-            GameManager.Instance.m_gameDataManager.SwapOutfits(s_DLCOutfitValue, false);
+            T_A6E913D1.Instance.m_gameDataManager.SwapOutfits(s_DLCOutfitValue, false);
         }
         m_mirroredOutfitID = s_DLCOutfitValue;
 
@@ -561,26 +560,26 @@ public class CustomizationWindow : BaseWindow
         if(s_DLCOutfitSelect && m_currentNode != null)
         {
             // Bonus picks write the resolved dialog outfit to the story variable.
-            GameManager.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", s_DLCOutfitValue, false);
+            T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", s_DLCOutfitValue, false);
             if (CustomizableNodes[m_currentIndex] != null)
             {
-                m_lastCustomization = GameManager.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
+                m_lastCustomization = T_A6E913D1.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
             }
         }
         else
         {
             // When the swapped outfit differs from the highlighted item, the story variable takes
             // the game data's current outfit.
-            if (GameManager.Instance.m_gameDataManager.currentOutfitObject.variableValue != CustomizableNodes[m_currentIndex].m_outfitVariable)
+            if (T_A6E913D1.Instance.m_gameDataManager.currentOutfitObject.variableValue != CustomizableNodes[m_currentIndex].m_outfitVariable)
             {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", GameManager.Instance.m_gameDataManager.currentOutfitObject.variableValue, false);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", T_A6E913D1.Instance.m_gameDataManager.currentOutfitObject.variableValue, false);
             }
             else {
-                GameManager.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", CustomizableNodes[m_currentIndex].m_outfitVariable, false);
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetValue("chloe_outfit", CustomizableNodes[m_currentIndex].m_outfitVariable, false);
             }
             if(CustomizableNodes[m_currentIndex] != null)
             {
-                m_lastCustomization = GameManager.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
+                m_lastCustomization = T_A6E913D1.Instance.m_gameDataManager.GetOutfitItemName(CustomizableNodes[m_currentIndex].m_outfitVariable);
             }
         }
 
@@ -602,20 +601,20 @@ public class CustomizationWindow : BaseWindow
         m_currentIndex = -1;
         m_hidingUI = true;
         UpdateUIButtons();
-        GameManager.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceBackFromMirror);
+        T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(m_currentNode.sequenceBackFromMirror);
     }
 
     public void Update()
     {
         // manipulate transform
-        if (GameCamera.main != null && GameManager.Instance.m_followCamera != null)
+        if (MainCameraUtility.main != null && T_A6E913D1.Instance.m_followCamera != null)
         {
             // set
-            pauseRotation = GameCamera.main.transform.rotation;
-            pausePosition = GameCamera.main.transform.transform.position;
+            pauseRotation = MainCameraUtility.main.transform.rotation;
+            pausePosition = MainCameraUtility.main.transform.transform.position;
 
-            ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(GameCamera.main, ref m_gazeDetectCam, ref m_viewExtension);
-            if (m_viewExtension != null && EyeTracking.Status.IsWorldInteractionAvailable())
+            ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref m_gazeDetectCam, ref m_viewExtension);
+            if (m_viewExtension != null && Opt_GraphicsPrefs.EyeTracking.IsWorldInteractionAvailable())
             {
                 var gazePoint = Tobii.Gaming.TobiiAPI.GetGazePoint();
                 if (gazePoint.IsRecent())
@@ -626,8 +625,8 @@ public class CustomizationWindow : BaseWindow
                     Ray ray = m_viewExtension.CameraWithExtendedView.ViewportPointToRay(gazePointVector);
                     Quaternion gazeRot = Quaternion.LookRotation(ray.direction);
 
-                    GameCamera.main.transform.position = m_viewExtension.CameraWithExtendedView.transform.position;
-                    GameCamera.main.transform.rotation = gazeRot;
+                    MainCameraUtility.main.transform.position = m_viewExtension.CameraWithExtendedView.transform.position;
+                    MainCameraUtility.main.transform.rotation = gazeRot;
 
                 }
             }
@@ -636,17 +635,17 @@ public class CustomizationWindow : BaseWindow
         {
             if (!s_DLCOutfitSelect)
             {
-                switch (InputSchemeManager.currentScheme)
+                switch (UICamera.currentScheme)
                 {
-                    case InputSchemeManager.ControlScheme.Mouse:
-                        if (m_returningFromMirror && GameManager.Instance.m_inputManager.GetInputState(eGameInput.kActionDown, true, true, true) == eInputState.kDown)
+                    case UICamera.ControlScheme.Mouse:
+                        if (m_returningFromMirror && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kActionDown, true, true, true) == eInputState.kDown)
                         {
                             OnSelect();
                         }
                         break;
                     default:
                         // Select only counts when interact is not pressed in the same frame.
-                        if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, true, true) == eInputState.kDown && GameManager.Instance.m_inputManager.GetInputState(eGameInput.kInteract, true, true, true) != eInputState.kDown)
+                        if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, true, true) == eInputState.kDown && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kInteract, true, true, true) != eInputState.kDown)
                         {
                             if (!m_returningFromMirror)
                             {
@@ -657,7 +656,7 @@ public class CustomizationWindow : BaseWindow
                                 OnSelect();
                             }
                         }
-                        else if (!m_returningFromMirror && GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
+                        else if (!m_returningFromMirror && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
                         {
                             OnDone(false);
                         }
@@ -673,8 +672,8 @@ public class CustomizationWindow : BaseWindow
         
         // Restores the transform saved at the top. If the top block did not run, this writes back
         // values saved in an earlier frame, and it throws if GameCamera.main is null.
-        GameCamera.main.transform.rotation = this.pauseRotation;
-        GameCamera.main.transform.position = this.pausePosition;
+        MainCameraUtility.main.transform.rotation = this.pauseRotation;
+        MainCameraUtility.main.transform.position = this.pausePosition;
     }
 
     private void CheckForFurthestChild()
@@ -692,9 +691,9 @@ public class CustomizationWindow : BaseWindow
                 {
                     continue;
                 }
-                Vector3 normal = CustomizableNodes[i].gameObject.transform.position - GameCamera.main.transform.position;
+                Vector3 normal = CustomizableNodes[i].gameObject.transform.position - MainCameraUtility.main.transform.position;
                 normal.Normalize();
-                float dot = Vector3.Dot(GameCamera.main.transform.forward, normal);
+                float dot = Vector3.Dot(MainCameraUtility.main.transform.forward, normal);
                 if (dot > nearCheck)
                 {
                     nearCheck = dot;
@@ -731,7 +730,7 @@ public class CustomizationWindow : BaseWindow
     /// </summary>
     private void DoMouseRaycast()
     {
-        Ray ray = GameCamera.main.ScreenPointToRay(GameManager.Instance.m_inputManager.GetMousePosition());
+        Ray ray = MainCameraUtility.main.ScreenPointToRay(T_A6E913D1.Instance.m_inputManager.GetMousePosition());
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 100, 1 << LayerMask.NameToLayer("Environment")))
         {
@@ -741,7 +740,7 @@ public class CustomizationWindow : BaseWindow
                 int lastindex = m_currentIndex;
                 m_currentIndex = item.m_Index;
                 ReturnColor(lastindex);
-                if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, true, true) == eInputState.kUp)
+                if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, true, true) == eInputState.kUp)
                 {
                     OnSelect();
                 }
@@ -757,7 +756,7 @@ public class CustomizationWindow : BaseWindow
     {
         if(!debugReset)
         {
-            AnalyticsManager.LogCustomization(m_lastCustomization);
+            AnalyticsOnlineSuite.LogCustomization(m_lastCustomization);
         }
         m_hidingUI = true;
         UpdateUIButtons();
@@ -772,7 +771,7 @@ public class CustomizationWindow : BaseWindow
             m_currentNode.ResetInternalValues();
         }
         
-        this.m_followCamera = GameManager.Instance.m_followCamera;
+        this.m_followCamera = T_A6E913D1.Instance.m_followCamera;
         m_followCamera.m_isCustomizationFreeLook = false;
         // A limit of -Vector4.one is handed back to the follow camera when the wardrobe's aim
         // limits are dropped.
@@ -795,7 +794,7 @@ public class CustomizationWindow : BaseWindow
             // closes.
             if(m_currentNode.m_bIsAtMirror)
             {
-                GameManager.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.GetNext (false));        
+                T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent (m_currentNode.GetNext (false));        
             }
         }
         Back();
@@ -826,6 +825,6 @@ public class CustomizationWindow : BaseWindow
 
     private void OnDestroy ()
     {
-        InputSchemeManager.onSchemeChange -= UpdateUIButtons;
+        UICamera.onSchemeChange -= UpdateUIButtons;
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DataGameObject : MonoBehaviour , IAssetModificationProcessable
+public class DataGameObject : MonoBehaviour , ST_IAssetModificationProcessable
 {
 	public bool ps_looping;
 
@@ -9,7 +9,7 @@ public class DataGameObject : MonoBehaviour , IAssetModificationProcessable
 	/// <summary>
 	/// Empty: processing this asset makes no change.
 	/// </summary>
-	public void ModifyAsset()
+	public void ProcessAssetModification()
 	{
 	}
 }

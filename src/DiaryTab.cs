@@ -6,7 +6,7 @@ using System;
 /// Diary journal tab: pages through unlocked journal entries, or only the current scene's entries
 /// while in a dream scene.
 /// </summary>
-public class DiaryTab : JournalTab {
+public class DiaryTab : T_87122939 {
 	public UILabel m_pageNum;
 
 	List<JournalPage> m_journalPages = new List<JournalPage>();
@@ -22,9 +22,9 @@ public class DiaryTab : JournalTab {
 	{
 		get
 		{
-			if (GameManager.Instance.m_gameDataManager.currentScene != null)
+			if (T_A6E913D1.Instance.m_gameDataManager.currentScene != null)
 			{
-				return m_dreamScenes.Contains(GameManager.Instance.m_gameDataManager.GetCurrentSceneName());
+				return m_dreamScenes.Contains(T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName());
 			}
 			return false;
 		}
@@ -67,15 +67,15 @@ public class DiaryTab : JournalTab {
 
 	void LoadJournalFiles(string dialogPath, string dataPath)
 	{
-		GraphData.DataProject dialogProject = DataLoader.LoadDataProject(dialogPath, true);
-		GraphData.DataProject dataProject = DataLoader.LoadDataProject(dataPath, true);
+		GraphData.DataProject dialogProject = GameDataManager.LoadDataProject(dialogPath, true);
+		GraphData.DataProject dataProject = GameDataManager.LoadDataProject(dataPath, true);
 		if (dataProject != null)
 		{
 			for (int i = 0; i < dataProject.m_children.Count; i++)
 			{
-				if (dataProject.m_children[i] is GraphNodes.JournalNode)
+				if (dataProject.m_children[i] is _15C6DD6D9.T_6483A877)
 				{
-					GraphNodes.JournalNode journalNode = dataProject.m_children[i] as GraphNodes.JournalNode;
+					_15C6DD6D9.T_6483A877 journalNode = dataProject.m_children[i] as _15C6DD6D9.T_6483A877;
 					// Keys are lowercased. Dictionary.Add throws on a node name already loaded
 					// from an earlier file.
 					s_journalData.Add(journalNode.nodeName.ToLowerInvariant(), journalNode);
@@ -129,7 +129,7 @@ public class DiaryTab : JournalTab {
 				if (m_visiblePages[i].Data.nodeName.Equals(dataScriptName, StringComparison.OrdinalIgnoreCase))
 				{
 					m_currentPage = i;
-					GameManager.Instance.m_gameStateManager.SetFloatValue(PageStateKey, i);
+					T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(PageStateKey, i);
 					break;
 				}
 			}
@@ -155,17 +155,17 @@ public class DiaryTab : JournalTab {
 			{
 				m_visiblePages[m_currentPage].ResetPage();
 				GraphData.ModeNode freeRoamMode = null;
-				if (GameManager.Instance.m_graphManager.currentMode is GraphNodes.FreeRoamModeNode)
+				if (T_A6E913D1.Instance.m_graphManager.currentMode is _15C6DD6D9.T_A0855345)
 				{
-					freeRoamMode = GameManager.Instance.m_graphManager.currentMode;
+					freeRoamMode = T_A6E913D1.Instance.m_graphManager.currentMode;
 				}
-				GameManager.Instance.m_ambientManager.HandleGenericEntryObject(m_visiblePages[m_currentPage].Data, true, freeRoamMode);
+				T_A6E913D1.Instance.m_ambientManager.HandleGenericEntryObject(m_visiblePages[m_currentPage].Data, true, freeRoamMode);
 			}
 			m_visiblePages[m_currentPage].gameObject.SetActive(true);
 			// Dream scene pages are neither saved as the current page nor marked seen.
 			if (!IsInDreamScene)
 			{
-				GameManager.Instance.m_gameStateManager.SetFloatValue(PageStateKey, m_currentPage);
+				T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(PageStateKey, m_currentPage);
 				m_visiblePages[m_currentPage].Data.Seen = true;
 			}
 			UpdateUnread();
@@ -193,7 +193,7 @@ public class DiaryTab : JournalTab {
 		// unread non-dream entries do.
 		if (IsInDreamScene)
 		{
-			foreach (KeyValuePair<string, GraphNodes.JournalNode> entry in s_journalData)
+			foreach (KeyValuePair<string, _15C6DD6D9.T_6483A877> entry in s_journalData)
 			{
 				if (!string.IsNullOrEmpty(entry.Value.dreamScene) && !entry.Value.Seen)
 				{
@@ -203,7 +203,7 @@ public class DiaryTab : JournalTab {
 			}
 			return;
 		}
-		foreach (KeyValuePair<string, GraphNodes.JournalNode> entry in s_journalData)
+		foreach (KeyValuePair<string, _15C6DD6D9.T_6483A877> entry in s_journalData)
 		{
 			if (string.IsNullOrEmpty(entry.Value.dreamScene) && entry.Value.ShouldShow && !entry.Value.Seen)
 			{
@@ -245,7 +245,7 @@ public class DiaryTab : JournalTab {
 		base.AddPage(page);
 		if (s_journalData.ContainsKey(page.name))
 		{
-			GraphNodes.JournalNode journalNode = s_journalData[page.name];
+			_15C6DD6D9.T_6483A877 journalNode = s_journalData[page.name];
 			page.Setup(journalNode);
 			if (string.IsNullOrEmpty(journalNode.dreamScene))
 			{
@@ -265,7 +265,7 @@ public class DiaryTab : JournalTab {
 		m_dreamPages.Sort((JournalPage first, JournalPage second) => first.name.CompareTo(second.name));
 	}
 
-	public override void TextTriggered(GraphNodes.EntryNode node, string textKey, string text)
+	public override void TextTriggered(_15C6DD6D9.T_311FD922 node, string textKey, string text)
 	{
 		base.TextTriggered(node, textKey, text);
 		// Assumes m_currentPage is a valid index into m_visiblePages.
@@ -275,11 +275,11 @@ public class DiaryTab : JournalTab {
 		}
 	}
 
-	public static Dictionary<string, GraphNodes.JournalNode> s_journalData = new Dictionary<string, GraphNodes.JournalNode>();
+	public static Dictionary<string, _15C6DD6D9.T_6483A877> s_journalData = new Dictionary<string, _15C6DD6D9.T_6483A877>();
 
 	public static void JournalPageUnlocked(string pageName)
 	{
-		foreach (KeyValuePair<string, GraphNodes.JournalNode> entry in s_journalData)
+		foreach (KeyValuePair<string, _15C6DD6D9.T_6483A877> entry in s_journalData)
 		{
 			// Unlocks only the first entry whose name matches ignoring case.
 			if (entry.Value.nodeName.ToLowerInvariant().Equals(pageName.ToLowerInvariant()))
@@ -295,10 +295,10 @@ public class DiaryTab : JournalTab {
 		m_visiblePages.Clear();
 		if (IsInDreamScene)
 		{
-			string currentSceneName = GameManager.Instance.m_gameDataManager.GetCurrentSceneName();
+			string currentSceneName = T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName();
 			for (int i = 0; i < m_dreamPages.Count; i++)
 			{
-				GraphNodes.JournalNode journalNode = m_dreamPages[i].Data as GraphNodes.JournalNode;
+				_15C6DD6D9.T_6483A877 journalNode = m_dreamPages[i].Data as _15C6DD6D9.T_6483A877;
 				if (!string.IsNullOrEmpty(journalNode.dreamScene) && journalNode.dreamScene.ToLowerInvariant().Equals(currentSceneName))
 				{
 					m_visiblePages.Add(m_dreamPages[i]);
@@ -309,7 +309,7 @@ public class DiaryTab : JournalTab {
 		{
 			for (int j = 0; j < m_journalPages.Count; j++)
 			{
-				GraphNodes.JournalNode journalNode = m_journalPages[j].Data as GraphNodes.JournalNode;
+				_15C6DD6D9.T_6483A877 journalNode = m_journalPages[j].Data as _15C6DD6D9.T_6483A877;
 				if (string.IsNullOrEmpty(journalNode.dreamScene) && journalNode.ShouldShow)
 				{
 					m_visiblePages.Add(m_journalPages[j]);
@@ -337,31 +337,31 @@ public class DiaryTab : JournalTab {
 			m_currentPage = 0;
 			return;
 		}
-		int currentEpisodeNumber = GameManager.Instance.m_gameDataManager.currentEpisodeNumber;
-		int savedEpisode = (int)GameManager.Instance.m_gameStateManager.GetFloatValue(EpisodeStateKey, 0f);
+		int currentEpisodeNumber = T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber;
+		int savedEpisode = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(EpisodeStateKey, 0f);
 		// Episodes beyond the table keep the saved page; m_currentEpisode is then equal to the
 		// array length, which is not a valid index.
 		if (currentEpisodeNumber >= m_episodeFirstPage.Length)
 		{
 			m_currentEpisode = m_episodeFirstPage.Length;
-			m_currentPage = (int)GameManager.Instance.m_gameStateManager.GetFloatValue(PageStateKey, 0f);
+			m_currentPage = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(PageStateKey, 0f);
 		}
 		else if (savedEpisode == currentEpisodeNumber)
 		{
 			m_currentEpisode = savedEpisode;
-			m_currentPage = (int)GameManager.Instance.m_gameStateManager.GetFloatValue(PageStateKey, 0f);
+			m_currentPage = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(PageStateKey, 0f);
 		}
 		else
 		{
 			// New episode: record it and jump to that episode's first page.
-			GameManager.Instance.m_gameStateManager.SetFloatValue(EpisodeStateKey, currentEpisodeNumber);
+			T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(EpisodeStateKey, currentEpisodeNumber);
 			m_currentEpisode = currentEpisodeNumber;
 			if (m_currentEpisode < 0 || m_currentEpisode > m_episodeFirstPage.Length)
 			{
 				m_currentEpisode = 0;
 			}
 			m_currentPage = m_episodeFirstPage[m_currentEpisode];
-			GameManager.Instance.m_gameStateManager.SetFloatValue(PageStateKey, m_currentPage);
+			T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(PageStateKey, m_currentPage);
 		}
 	}
 }

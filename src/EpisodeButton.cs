@@ -11,7 +11,7 @@ public class EpisodeButton : UIMenuButton {
 	
 	public TweenGroup[] m_selectionTweens;
 
-	public EpisodeDatabase.Episode m_data;
+	public JALVEVIA.T_3502BF5D m_data;
 
 	public override void Awake()
 	{
@@ -35,7 +35,7 @@ public class EpisodeButton : UIMenuButton {
 	/// A null episode hides the button; a selected button also refreshes the window's episode
 	/// details.
 	/// </summary>
-	public void Setup(EpisodeDatabase.Episode episode)
+	public void Setup(JALVEVIA.T_3502BF5D episode)
 	{
 		m_data = episode;
 		if (m_data != null)

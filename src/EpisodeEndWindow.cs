@@ -5,7 +5,7 @@ using UnityEngine;
 public class EpisodeEndWindow : GUIWindow
 {
 	// SerializeField Variables /////////////////////////////////////////
-	public ButtonList m_buttons;
+	public T_51AF6A60 m_buttons;
 	public string[] m_movieDirectories;							// Longer Versions
 	public int m_movieIndex = 0;
 	
@@ -15,14 +15,14 @@ public class EpisodeEndWindow : GUIWindow
 	{
 		// Subscribed only while enabled so a trailer ending after the window closes cannot re-show
 		// its buttons.
-		CriMovieControllerForEventVideo.OnMovieFinished += MovieFinished;
+		CriMovieManager.OnMovieFinished += MovieFinished;
 		
 		base.OnEnable ();
 	}
 	
 	public override void OnDisable ()
 	{
-		CriMovieControllerForEventVideo.OnMovieFinished -= MovieFinished;
+		CriMovieManager.OnMovieFinished -= MovieFinished;
 		
 		base.OnDisable ();
 	}
@@ -67,8 +67,8 @@ public class EpisodeEndWindow : GUIWindow
 			if(m_movieDirectories[m_movieIndex] != null)
 			{
 				MovieWindow movieWindow = WindowManager.Singleton.GetWindow<MovieWindow>("MovieWindow");
-				Queue<CriMovieControllerForEventVideo.CriMoviePeram> moviePeram = new Queue<CriMovieControllerForEventVideo.CriMoviePeram>();
-				CriMovieControllerForEventVideo.CriMoviePeram newPeram = new CriMovieControllerForEventVideo.CriMoviePeram(m_movieDirectories[m_movieIndex], 3, 3, new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 255), CriAtomEx.CriPlayParams.DefaultPerams());
+				Queue<CriMovieManager.CriMoviePeram> moviePeram = new Queue<CriMovieManager.CriMoviePeram>();
+				CriMovieManager.CriMoviePeram newPeram = new CriMovieManager.CriMoviePeram(m_movieDirectories[m_movieIndex], 3, 3, new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 255), CriAtomEx.CriPlayParams.DefaultPerams());
 				
 				moviePeram.Enqueue(newPeram);
 				

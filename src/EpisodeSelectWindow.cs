@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameContent;
 
 /// <summary>
 /// Drives three mutually exclusive panels (episode picker, scene picker, restart-slot list) over a
@@ -10,12 +9,12 @@ using GameContent;
 public class EpisodeSelectWindow : MenuWindow
 {
 	// SerializeFields
-	public EpisodeSelect m_episodeSelect;									// Episode Selection
-	public SceneSelect m_sceneSelect;										// Scene Selection
+	public T_4145FB7E m_episodeSelect;									// Episode Selection
+	public T_41D528F1 m_sceneSelect;										// Scene Selection
 	public UITexture m_keyArtBG;											// KeyArt Backdrop
 	public UILabel m_episodeTitle;											// Title of current episode
-	public ButtonList m_restartSlots;										// Restart slot choice menu
-	public OptionsBar m_options;											// Episode Select Options
+	public T_51AF6A60 m_restartSlots;										// Restart slot choice menu
+	public MenuButtonBar m_options;											// Episode Select Options
 
 	public bool m_debugCollectorsMode = false;								// for development/debug purposes only
 	
@@ -28,15 +27,15 @@ public class EpisodeSelectWindow : MenuWindow
 	private List<CheckpointModel> m_checkpointListCopy = new List<CheckpointModel>();
 	private List<EpisodePlaythroughModel> m_episodeListCopy = new List<EpisodePlaythroughModel>();
 
-	private EpisodeData m_episode;
+	private JALVEVIA.T_3502BF5D m_episode;
 
 	// Properties /////////////////////////////////////////////////////////////////////////
-	public EpisodeData CurrentEpisode { get { return m_episode; } }
+	public JALVEVIA.T_3502BF5D CurrentEpisode { get { return m_episode; } }
 
 	public override void Awake()
 	{
 		base.Awake();
-		ControlScheme.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 	}
 	
@@ -46,7 +45,7 @@ public class EpisodeSelectWindow : MenuWindow
 		
 		m_mainMenu = WindowManager.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		m_debugCollectorsMode = false;
-		GameStateManager.s_blockReloading = false;
+		T_E7AEA2C5.s_blockReloading = false;
 
 		SetupEpisodeSelect();
 	}
@@ -66,7 +65,7 @@ public class EpisodeSelectWindow : MenuWindow
 	}
 	
 	// Changes data for which episode is being shown and keyart
-	public void SetEpisode(EpisodeData episode)
+	public void SetEpisode(JALVEVIA.T_3502BF5D episode)
 	{
 		// The episode is left unchanged while scene select or the restart list is showing, so the
 		// episode those panels act on stays fixed.
@@ -111,20 +110,20 @@ public class EpisodeSelectWindow : MenuWindow
 		m_episodeSelect.InitEpisodes();
 
 		// Set Episode to proper Start Card
-		if(Globals.Instance.m_gameDataManager.episodes != null)
+		if(T_A6E913D1.Instance.m_gameDataManager.episodes != null)
 		{
 			// Starts at the episode count, so if every episode is finished the picker lands on the
 			// count itself, capped at 3 below when that count is 4.
-			int episodeNum = Globals.Instance.m_gameDataManager.episodes.Count;
+			int episodeNum = T_A6E913D1.Instance.m_gameDataManager.episodes.Count;
 			
-			for(int i = Globals.Instance.m_gameDataManager.episodes.Count - 1; i >= 0; i--)
+			for(int i = T_A6E913D1.Instance.m_gameDataManager.episodes.Count - 1; i >= 0; i--)
 			{
-				EpisodePlaythroughModel.eEpisodePlayState checkState = Globals.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(Globals.Instance.m_gameDataManager.episodes[i].nodeName);
+				EpisodePlaythroughModel.eEpisodePlayState checkState = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(T_A6E913D1.Instance.m_gameDataManager.episodes[i].nodeName);
 
 				if(checkState != EpisodePlaythroughModel.eEpisodePlayState.kFinished)
 				{
-					if(episodeNum > Globals.Instance.m_gameDataManager.episodes[i].episodeNumber)
-						episodeNum = Globals.Instance.m_gameDataManager.episodes[i].episodeNumber;
+					if(episodeNum > T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber)
+						episodeNum = T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber;
 				}
 			}
 			
@@ -161,7 +160,7 @@ public class EpisodeSelectWindow : MenuWindow
 		ShowOptions();
 	}
 
-	public void UpdateTexture(EpisodeData episode)
+	public void UpdateTexture(JALVEVIA.T_3502BF5D episode)
 	{
 		if(  m_episode == episode)
 		{
@@ -172,7 +171,7 @@ public class EpisodeSelectWindow : MenuWindow
 			m_episodeSelect.UpdateTexture(episode);
 	}
 
-	public void UpdateTexture(SceneData scene)
+	public void UpdateTexture(JALVEVIA.T_D81BBCF4 scene)
 	{
 		if(m_sceneSelect.gameObject.activeInHierarchy)
 			m_sceneSelect.UpdateTexture(scene);
@@ -185,7 +184,7 @@ public class EpisodeSelectWindow : MenuWindow
 	/// </summary>
 	public void OpenRestartMenu()
 	{
-		switch(Globals.Instance.m_gameStateManager.currentSlot)
+		switch(T_A6E913D1.Instance.m_gameStateManager.currentSlot)
 		{
 		case 0: 
 			m_restartSlots.m_buttons[1].m_label.textKey = "SCENESELECTION_CODE_RESTARTSLOT2";
@@ -205,10 +204,10 @@ public class EpisodeSelectWindow : MenuWindow
 		}
 
 		// Episode 4 skips the slot choice and restarts straight into the current slot.
-		if(Globals.Instance.m_gameDataManager.currentEpisodeNumber == 4)
+		if(T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4)
 			RestartSlot1Pressed();
 		else
-			Globals.Instance.StartCoroutine(ShowRestartSlots());
+			T_A6E913D1.Instance.StartCoroutine(ShowRestartSlots());
 	}
 
 	IEnumerator ShowRestartSlots(bool nextFrame = false)
@@ -226,13 +225,13 @@ public class EpisodeSelectWindow : MenuWindow
 	
 	public void RestartSlot1Pressed()
 	{
-		m_slotChoice = Globals.Instance.m_gameStateManager.currentSlot;
+		m_slotChoice = T_A6E913D1.Instance.m_gameStateManager.currentSlot;
 		ConfirmRestart();
 	}
 	
 	public void RestartSlot2Pressed()
 	{
-		switch(Globals.Instance.m_gameStateManager.currentSlot)
+		switch(T_A6E913D1.Instance.m_gameStateManager.currentSlot)
 		{
 		case 0:
 			m_slotChoice = 1;
@@ -249,7 +248,7 @@ public class EpisodeSelectWindow : MenuWindow
 	
 	public void RestartSlot3Pressed()
 	{
-		switch(Globals.Instance.m_gameStateManager.currentSlot)
+		switch(T_A6E913D1.Instance.m_gameStateManager.currentSlot)
 		{
 		case 0:
 		case 1:
@@ -287,13 +286,13 @@ public class EpisodeSelectWindow : MenuWindow
 	public void RestartConfirmed()
 	{
 		// Must run before the clear so every removal lands in the chosen slot's model.
-		Globals.Instance.m_gameStateManager.SetCurrentSaveSlot(m_slotChoice);
+		T_A6E913D1.Instance.m_gameStateManager.SetCurrentSaveSlot(m_slotChoice);
 		// Key is per episode, e.g. episode 3 reads "i32_playthrough3", defaulting to 1.
-		float playthrough = Globals.Instance.m_gameStateManager.GetFloatValue("i32_playthrough" + Globals.Instance.m_gameDataManager.currentEpisodeNumber, 1 );
+		float playthrough = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_playthrough" + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber, 1 );
 		// Reseting E4 Clears All Flags.. store it here
 
 		ClearFlagsAfterCurrent();
-		Globals.Instance.m_gameStateManager.SetFloatValue("i32_playthrough" + Globals.Instance.m_gameDataManager.currentEpisodeNumber, playthrough);
+		T_A6E913D1.Instance.m_gameStateManager.SetFloatValue("i32_playthrough" + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber, playthrough);
 	}
 
 	public void RestartCanceled()
@@ -310,12 +309,12 @@ public class EpisodeSelectWindow : MenuWindow
 	/// </summary>
 	void ClearFlagsAfterCurrent()
 	{
-		if(Globals.Instance.m_gameStateManager.GetCurrentModel() != null)
+		if(T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel() != null)
 		{
-			EpisodeData currentEpisode = Globals.Instance.m_gameDataManager.currentEpisode;
+			JALVEVIA.T_3502BF5D currentEpisode = T_A6E913D1.Instance.m_gameDataManager.currentEpisode;
 			if(currentEpisode != null)
 			{			
-				GameStateModel model = Globals.Instance.m_gameStateManager.GetCurrentModel();
+				GameStateModel model = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
 				int episodeToRestart = currentEpisode.episodeNumber;
 
 				model.GetCheckpointListCopy(ref m_checkpointListCopy);
@@ -376,7 +375,7 @@ public class EpisodeSelectWindow : MenuWindow
 				// Remove Properties
 				if(currentEpisode.episodeNumber == 4)
 				{
-					Globals.Instance.m_gameStateManager.PerformSoftReset();
+					T_A6E913D1.Instance.m_gameStateManager.PerformSoftReset();
 					
 					List<string> foundChoices = new List<string>();
 					
@@ -384,7 +383,7 @@ public class EpisodeSelectWindow : MenuWindow
 					// this indexed loop would skip the element that shifts into the freed index.
 					for(int i = 0; i < model.majorChoiceVariables.Count; i++)
 					{
-						if(ChoiceTables.m_e4MajorChoices != null && ChoiceTables.m_e4MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
+						if(ChoiceDescriptions.m_e4MajorChoices != null && ChoiceDescriptions.m_e4MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.majorChoiceVariables[i]);
 						}
@@ -399,7 +398,7 @@ public class EpisodeSelectWindow : MenuWindow
 					
 					for(int i = 0; i < model.minorChoiceVariables.Count; i++)
 					{
-						if(ChoiceTables.m_e4MinorChoices != null && ChoiceTables.m_e4MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
+						if(ChoiceDescriptions.m_e4MinorChoices != null && ChoiceDescriptions.m_e4MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.minorChoiceVariables[i]);
 						}
@@ -421,13 +420,13 @@ public class EpisodeSelectWindow : MenuWindow
 
 					model.SetE4CurrentCheckpoint(null);
 
-					Globals.Instance.m_gameDataManager.currentEpisode = currentEpisode;
+					T_A6E913D1.Instance.m_gameDataManager.currentEpisode = currentEpisode;
 				}
 				else
 				{
 					if(currentEpisode.episodeNumber == 1)
 					{
-						Globals.Instance.m_gameStateManager.PerformSoftReset();
+						T_A6E913D1.Instance.m_gameStateManager.PerformSoftReset();
 					}
 					else
 					{
@@ -445,18 +444,18 @@ public class EpisodeSelectWindow : MenuWindow
 						// The else-if order with <= means restarting episode 2 strips episode 2
 						// and 3 choice tables but keeps episode 1's; restarting 1 strips all
 						// three.
-						if(currentEpisode.episodeNumber <= 1 && ChoiceTables.m_e1MajorChoices != null
-							&& ChoiceTables.m_e1MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
+						if(currentEpisode.episodeNumber <= 1 && ChoiceDescriptions.m_e1MajorChoices != null
+							&& ChoiceDescriptions.m_e1MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.majorChoiceVariables[i]);
 						}
-						else if(currentEpisode.episodeNumber <= 2 && ChoiceTables.m_e2MajorChoices != null
-							&& ChoiceTables.m_e2MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
+						else if(currentEpisode.episodeNumber <= 2 && ChoiceDescriptions.m_e2MajorChoices != null
+							&& ChoiceDescriptions.m_e2MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.majorChoiceVariables[i]);
 						}
-						else if(currentEpisode.episodeNumber <= 3 && ChoiceTables.m_e3MajorChoices != null
-							&& ChoiceTables.m_e3MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
+						else if(currentEpisode.episodeNumber <= 3 && ChoiceDescriptions.m_e3MajorChoices != null
+							&& ChoiceDescriptions.m_e3MajorChoices.ContainsKey(model.majorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.majorChoiceVariables[i]);
 						}
@@ -472,18 +471,18 @@ public class EpisodeSelectWindow : MenuWindow
 					// Minors Choices
 					for(int i = 0; i < model.minorChoiceVariables.Count; i++)
 					{
-						if(currentEpisode.episodeNumber <= 1 && ChoiceTables.m_e1MinorChoices != null
-							&& ChoiceTables.m_e1MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
+						if(currentEpisode.episodeNumber <= 1 && ChoiceDescriptions.m_e1MinorChoices != null
+							&& ChoiceDescriptions.m_e1MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.minorChoiceVariables[i]);
 						}
-						else if(currentEpisode.episodeNumber <= 2 && ChoiceTables.m_e2MinorChoices != null
-							&& ChoiceTables.m_e2MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
+						else if(currentEpisode.episodeNumber <= 2 && ChoiceDescriptions.m_e2MinorChoices != null
+							&& ChoiceDescriptions.m_e2MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.minorChoiceVariables[i]);
 						}
-						else if(currentEpisode.episodeNumber <= 3 && ChoiceTables.m_e3MinorChoices != null
-							&& ChoiceTables.m_e3MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
+						else if(currentEpisode.episodeNumber <= 3 && ChoiceDescriptions.m_e3MinorChoices != null
+							&& ChoiceDescriptions.m_e3MinorChoices.ContainsKey(model.minorChoiceVariables[i]))
 						{
 							foundChoices.Add(model.minorChoiceVariables[i]);
 						}
@@ -497,9 +496,9 @@ public class EpisodeSelectWindow : MenuWindow
 					foundChoices = null;
 
 					// Clear Graffiti Found
-					for(int i = 0; i < Globals.Instance.m_gameDataManager.episodes.Count; i++)
+					for(int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; i++)
 					{
-						EpisodeData removeFromEpisode = Globals.Instance.m_gameDataManager.episodes[i];
+						JALVEVIA.T_3502BF5D removeFromEpisode = T_A6E913D1.Instance.m_gameDataManager.episodes[i];
 
 						if(removeFromEpisode.episodeNumber >= currentEpisode.episodeNumber)
 						{
@@ -537,13 +536,13 @@ public class EpisodeSelectWindow : MenuWindow
 					}
 
 					// Pushes the rolled-back model into game data before play starts.
-					Globals.Instance.m_gameDataManager.SaveDataLoaded();	// Apply the reset in the game data to be safe
+					T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();	// Apply the reset in the game data to be safe
 	
 					// CurrentModel Clean Up
 					model.SetCurrentCheckpoint(null);
 				}
 				
-				Globals.Instance.m_gameDataManager.currentEpisode = currentEpisode;
+				T_A6E913D1.Instance.m_gameDataManager.currentEpisode = currentEpisode;
 			}
 			else
 				return;
@@ -553,7 +552,7 @@ public class EpisodeSelectWindow : MenuWindow
 
 		m_episodeSelect.PlayPressed();
 		
-		PlayerPrefsManager.Save();
+		T_4374D5FF.Save();
 	}
 
 	public void ShowOptions()
@@ -569,10 +568,10 @@ public class EpisodeSelectWindow : MenuWindow
 		if(choices == true)
 		{
 			EpisodePlaythroughModel.eEpisodePlayState s_state;
-			if(Globals.Instance.m_gameDataManager.episodes != null && Globals.Instance.m_gameDataManager.episodes.Count > 0)
+			if(T_A6E913D1.Instance.m_gameDataManager.episodes != null && T_A6E913D1.Instance.m_gameDataManager.episodes.Count > 0)
 			{
 				// The Choices option appears only once the first episode in the list is finished.
-				s_state = Globals.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(Globals.Instance.m_gameDataManager.episodes[0].nodeName);
+				s_state = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(T_A6E913D1.Instance.m_gameDataManager.episodes[0].nodeName);
 			}
 			else
 			{
@@ -592,9 +591,9 @@ public class EpisodeSelectWindow : MenuWindow
 		if(visible == true)
 		{
 			EpisodePlaythroughModel.eEpisodePlayState s_state;
-			if(Globals.Instance.m_gameDataManager.episodes != null && Globals.Instance.m_gameDataManager.episodes.Count > 0)
+			if(T_A6E913D1.Instance.m_gameDataManager.episodes != null && T_A6E913D1.Instance.m_gameDataManager.episodes.Count > 0)
 			{
-				s_state = Globals.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(Globals.Instance.m_gameDataManager.episodes[0].nodeName);
+				s_state = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByName(T_A6E913D1.Instance.m_gameDataManager.episodes[0].nodeName);
 			}
 			else
 			{
@@ -644,8 +643,8 @@ public class EpisodeSelectWindow : MenuWindow
 			if(m_sceneSelect.Back())
 			{				
 				// Scaling by 0.3 maps episodes 1-3 to page 0 and episode 4 to page 1.
-				m_episodeSelect.SetupPage((int)(Globals.Instance.m_gameDataManager.currentEpisodeNumber * 0.3f));
-				m_episodeSelect.SetEpisode(Globals.Instance.m_gameDataManager.currentEpisodeNumber);
+				m_episodeSelect.SetupPage((int)(T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber * 0.3f));
+				m_episodeSelect.SetEpisode(T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber);
 				SetupEpisodeSelect();
 			}
 		}
@@ -662,6 +661,6 @@ public class EpisodeSelectWindow : MenuWindow
 
 	void OnDestroy()
 	{
-		ControlScheme.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Backup manager for bonus-episode saves; it keeps at most _12AB4599C backups (1) for each slot.
+/// Backup manager for bonus-episode saves; it keeps at most _MaxNumBackups backups (1) for each slot.
 /// </summary>
 public class FarewellBackupManager : GameDataBackupManager
 {
@@ -22,7 +22,7 @@ public class FarewellBackupManager : GameDataBackupManager
 
 	public static T_881EAB14 s_loadedFarewellData;
 
-	protected override string _17B269DC6
+	protected override string _BackupNamePrefix
 	{
 		get
 		{
@@ -30,7 +30,7 @@ public class FarewellBackupManager : GameDataBackupManager
 		}
 	}
 
-	protected override int _12AB4599C
+	protected override int _MaxNumBackups
 	{
 		get
 		{
@@ -82,7 +82,7 @@ public class FarewellBackupManager : GameDataBackupManager
 	{
 		List<GameDataBackupManager.TitleValues> titleValues = new List<GameDataBackupManager.TitleValues>();
 		// An out-of-range slot returns an empty list, not an error.
-		if (slot < 0 || slot >= T_5E38271D.c_numSlots)
+		if (slot < 0 || slot >= GameDataSaveManager.c_numSlots)
 		{
 			return titleValues;
 		}
@@ -102,7 +102,7 @@ public class FarewellBackupManager : GameDataBackupManager
 			List<string> backupNames = new List<string>();
 			for (int i = 0; i < (int)directories.Length; i++)
 			{
-				if (directories[i].Contains(this._17B269DC6))
+				if (directories[i].Contains(this._BackupNamePrefix))
 				{
 					// Strips the base path so the entry holds a name relative to the slot path.
 					directories[i] = directories[i].Replace(T_A6E913D1.Instance.m_saveManager.GenericSlotPath, string.Empty);
@@ -111,7 +111,7 @@ public class FarewellBackupManager : GameDataBackupManager
 			}
 			for (int j = 0; j < backupNames.Count; j++)
 			{
-				GameDataBackupManager.TitleValues titleValue = this._1605B5332(backupNames[j]);
+				GameDataBackupManager.TitleValues titleValue = this._ReadTitleString(backupNames[j]);
 				// Entries with a time value of 0 or less are skipped.
 				if (titleValue.m_slot == slot && titleValue.m_timeValue > 0)
 				{
@@ -127,11 +127,11 @@ public class FarewellBackupManager : GameDataBackupManager
 	{
 		GameDataBackupManager.s_recoveryInProgress = true;
 		T_5B2946BB.s_disallowPausing = true;
-		T_EBF865AC.s_instance.ShowLoading();
+		PrototyperClient.s_instance.ShowLoading();
 		// Stores the slot number through the response enum type; values at or above zero mean the
 		// user accepted recovery for that slot.
-		T_5E38271D.s_failedLoadLastAcceptedSlot = (T_5E38271D.eBackupRecoveryResponse)GameDataBackupManager.s_corruptedSlot;
-		if (GameDataBackupManager.s_corruptedSlot >= 0 && GameDataBackupManager.s_corruptedSlot < T_5E38271D.c_numSlots)
+		GameDataSaveManager.s_failedLoadLastAcceptedSlot = (GameDataSaveManager.eBackupRecoveryResponse)GameDataBackupManager.s_corruptedSlot;
+		if (GameDataBackupManager.s_corruptedSlot >= 0 && GameDataBackupManager.s_corruptedSlot < GameDataSaveManager.c_numSlots)
 		{
 			// Deletes the corrupt bonus save before the backup is restored; when the slot is
 			// active, in-memory episode 4 data is also cleared.
@@ -144,7 +144,7 @@ public class FarewellBackupManager : GameDataBackupManager
 		// When no retrieval starts (no backups, or one already running), recovery fails at once.
 		if (!this.GetLatestBackup(GameDataBackupManager.s_corruptedSlot, new Action<FarewellBackupManager.FarewellBackupData>(this.OnBackupRetrieved)))
 		{
-			this._167982013();
+			this.OnBackupProcedureFailed();
 		}
 	}
 
@@ -152,7 +152,7 @@ public class FarewellBackupManager : GameDataBackupManager
 	{
 		if (!backupData.m_success)
 		{
-			this._167982013();
+			this.OnBackupProcedureFailed();
 		}
 		else
 		{
@@ -161,13 +161,13 @@ public class FarewellBackupManager : GameDataBackupManager
 			{
 				// Unsubscribe before subscribing so repeated recoveries register the completion
 				// handler only once.
-				T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete -= new Action(this._1A8370858);
-				T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete += new Action(this._1A8370858);
+				T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete -= new Action(this.OnBackupRecoverySaveComplete);
+				T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete += new Action(this.OnBackupRecoverySaveComplete);
 			}
 			else
 			{
 				_1A25B0A83.T_EF48DC26.WarningMsg("Backup data was recovered and set to the current model but could not save the recovered data back to the disk");
-				this._167982013();
+				this.OnBackupProcedureFailed();
 			}
 		}
 	}
@@ -180,16 +180,16 @@ public class FarewellBackupManager : GameDataBackupManager
 		GameDataBackupManager.s_recoveryInProgress = false;
 		GameDataBackupManager.s_corruptedSlot = -1;
 		T_EDB11480.PauseSplash(false);
-		T_EBF865AC.s_instance.HideLoading();
+		PrototyperClient.s_instance.HideLoading();
 		T_5B2946BB.s_disallowPausing = false;
-		this._1F0BEE128();
+		this._OnBackupOperationComplete();
 	}
 
 	protected override void UserBackupRecoveryDeny()
 	{
-		T_5E38271D.s_failedLoadLastAcceptedSlot = T_5E38271D.eBackupRecoveryResponse.kDenied;
+		GameDataSaveManager.s_failedLoadLastAcceptedSlot = GameDataSaveManager.eBackupRecoveryResponse.kDenied;
 		T_EDB11480.PauseSplash(false);
-		if (GameDataBackupManager.s_corruptedSlot >= 0 && GameDataBackupManager.s_corruptedSlot < T_5E38271D.c_numSlots)
+		if (GameDataBackupManager.s_corruptedSlot >= 0 && GameDataBackupManager.s_corruptedSlot < GameDataSaveManager.c_numSlots)
 		{
 			T_A6E913D1.Instance.m_saveManager.TrashFarewell(GameDataBackupManager.s_corruptedSlot);
 			if (GameDataBackupManager.s_corruptedSlot == T_A6E913D1.Instance.m_gameStateManager.currentSlot)
@@ -198,7 +198,7 @@ public class FarewellBackupManager : GameDataBackupManager
 				T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kMainMenu);
 			}
 		}
-		this._1F0BEE128();
+		this._OnBackupOperationComplete();
 	}
 
 	/// <summary>
@@ -208,7 +208,7 @@ public class FarewellBackupManager : GameDataBackupManager
 	protected override IEnumerator SaveBackup_CR(int slot)
 	{
 		List<GameDataBackupManager.TitleValues> backupSlotValues = this.GetSaveEntriesForSlot(slot);
-		while (backupSlotValues.Count >= this._12AB4599C)
+		while (backupSlotValues.Count >= this._MaxNumBackups)
 		{
 			T_A6E913D1.Instance.m_saveManager.TrashSlot(backupSlotValues[0].m_name);
 			// Waits for pending save or load callbacks before each trash and save so operations do
@@ -220,7 +220,7 @@ public class FarewellBackupManager : GameDataBackupManager
 			yield return null;
 			backupSlotValues.RemoveAt(0);
 		}
-		string title = this._1C67E411A(slot, -1);
+		string title = this._GetNewBackupName(slot, -1);
 		while (T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback || T_A6E913D1.Instance.m_saveManager.m_waitingForSaveCallback)
 		{
 			yield return null;
@@ -230,7 +230,7 @@ public class FarewellBackupManager : GameDataBackupManager
 		{
 			yield return null;
 		}
-		this._13F472067 = null;
+		this._backupSavingCR = null;
 		bool makeSave = false;
 		int currentSlot = T_A6E913D1.Instance.m_gameStateManager.currentSlot;
 		EpisodePlaythroughModel.eEpisodePlayState currentState = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetEpisodeStateByNumber(4);

@@ -6,7 +6,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class GameDataBackupManager
 {
@@ -148,7 +147,7 @@ public class GameDataBackupManager
 	{
 		List<TitleValues> results = new List<TitleValues>();
 
-		if (inSlot < 0 || inSlot >= T_5E38271D.c_numSlots)
+		if (inSlot < 0 || inSlot >= GameDataSaveManager.c_numSlots)
 		{
 			return results;
 		}
@@ -202,11 +201,11 @@ public class GameDataBackupManager
 		if (s_recoveryInProgress == false)
 		{
 			s_corruptedSlot = in_slot;
-			if (T_5E38271D.s_failedLoadLastAcceptedSlot == T_5E38271D.eBackupRecoveryResponse.kDenied)
+			if (GameDataSaveManager.s_failedLoadLastAcceptedSlot == GameDataSaveManager.eBackupRecoveryResponse.kDenied)
 			{
 				UserBackupRecoveryDeny();
 			}
-			else if (s_corruptedSlot == (int)T_5E38271D.s_failedLoadLastAcceptedSlot)
+			else if (s_corruptedSlot == (int)GameDataSaveManager.s_failedLoadLastAcceptedSlot)
 			{
 				UserBackupRecoveryApprove();
 			}
@@ -229,9 +228,9 @@ public class GameDataBackupManager
 	{
 		s_recoveryInProgress = true;
 		T_5B2946BB.s_disallowPausing = true;
-		T_EBF865AC.s_instance.ShowLoading();
-		T_5E38271D.s_failedLoadLastAcceptedSlot = (T_5E38271D.eBackupRecoveryResponse)s_corruptedSlot;
-		if (s_corruptedSlot >= 0 && s_corruptedSlot < T_5E38271D.c_numSlots)
+		PrototyperClient.s_instance.ShowLoading();
+		GameDataSaveManager.s_failedLoadLastAcceptedSlot = (GameDataSaveManager.eBackupRecoveryResponse)s_corruptedSlot;
+		if (s_corruptedSlot >= 0 && s_corruptedSlot < GameDataSaveManager.c_numSlots)
 		{
 			T_A6E913D1.Instance.m_saveManager.TrashSlot(s_corruptedSlot, true);
 			if (s_corruptedSlot == T_A6E913D1.Instance.m_gameStateManager.currentSlot)
@@ -310,7 +309,7 @@ public class GameDataBackupManager
 		s_recoveryInProgress = false;
 		s_corruptedSlot = -1;
 		T_EDB11480.PauseSplash(false);
-		T_EBF865AC.s_instance.HideLoading();
+		PrototyperClient.s_instance.HideLoading();
 		T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 		T_5B2946BB.s_disallowPausing = false;
 		_OnBackupOperationComplete();
@@ -319,8 +318,8 @@ public class GameDataBackupManager
 	protected virtual void UserBackupRecoveryDeny()
 	{
 		T_EDB11480.PauseSplash(false);
-		T_5E38271D.s_failedLoadLastAcceptedSlot = T_5E38271D.eBackupRecoveryResponse.kDenied;
-		if (s_corruptedSlot >= 0 && s_corruptedSlot < T_5E38271D.c_numSlots)
+		GameDataSaveManager.s_failedLoadLastAcceptedSlot = GameDataSaveManager.eBackupRecoveryResponse.kDenied;
+		if (s_corruptedSlot >= 0 && s_corruptedSlot < GameDataSaveManager.c_numSlots)
 		{
 			T_A6E913D1.Instance.m_saveManager.TrashSlot(s_corruptedSlot, true);
 			if (s_corruptedSlot == T_A6E913D1.Instance.m_gameStateManager.currentSlot)

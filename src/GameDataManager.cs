@@ -96,7 +96,7 @@ public class GameDataManager
 		currentEpisode = m_episodes[0];
 		defaultAnimSet = new T_A657315E();
 		defaultAnimSet.bundleName = "defaultcharanimset.bytes";
-		T_77F956D6.LoadDLCBundle(defaultAnimSet.bundleName, DefAnimSetLoaded, null);
+		SimpleBundleLoader.LoadDLCBundle(defaultAnimSet.bundleName, DefAnimSetLoaded, null);
 		m_episodesLoaded = true;
 		UpdateLoadedState();
 		if (T_A6E913D1.Instance.m_dlcManager != null)
@@ -145,8 +145,8 @@ public class GameDataManager
 				if (Path.EndsWith(T_317B260D.ENCRYPTED_TEXT_POSTFIX))
 				{
 					byte[] sourceBytes = File.ReadAllBytes(Path);
-					T_3EF937CB.DecryptBufferForReading(sourceBytes);
-					result = T_3EF937CB.DecryptBytesToString(sourceBytes);
+					T_3EF937CB.DecryptByteInPlace(sourceBytes);
+					result = T_3EF937CB.DecryptTextFileFromBytes(sourceBytes);
 				}
 				else
 				{
@@ -187,7 +187,7 @@ public class GameDataManager
 			// The episode is reset for every package. This keeps Level and LevelLoc entries of a
 			// non-scene package from matching against the previous package's episode.
 			episode = null;
-			if (installedPackage.Manifest.m_DLCPackageInfo.DlcType == DLCManifest.DLCEntry.DLCEntryType.Scene)
+			if (installedPackage.Manifest.m_DLCPackageInfo.DlcType == DLCManifest.DLCEntry.DLCEntryType.Episode)
 			{
 				for (int j = 0; j < m_episodes.Count; j++)
 				{
@@ -211,7 +211,7 @@ public class GameDataManager
 				T_A6E913D1.BuildVersionString();
 			}
 			// The package is mounted and its files processed before its entries are registered.
-			T_E8819104.Singleton.ProcessAllEBFiles(installedPackage.MountPackage());
+			CriAudioManager.Singleton.ProcessAllEBFiles(installedPackage.MountPackage());
 			using (List<DLCManifest.DLCEntry>.Enumerator enumerator = installedPackage.Manifest.m_DLCEntries.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
@@ -280,10 +280,10 @@ public class GameDataManager
 					{
 						string text = enumerator.Current.TargetObjName.ToLowerInvariant();
 						T_A6E913D1.Instance.m_dlcManager.AddRegisteredFilename(text, installedPackage);
-						if (T_E8819104.Singleton != null)
+						if (CriAudioManager.Singleton != null)
 						{
-							string cueSheetName = T_E8819104.Singleton.PathToSheetName(text, 2);
-							T_E8819104.Singleton.RegisterDLCCueSheet(cueSheetName, enumerator.Current.TargetObjName);
+							string cueSheetName = CriAudioManager.Singleton.PathToSheetName(text, 2);
+							CriAudioManager.Singleton.RegisterDLCCueSheet(cueSheetName, enumerator.Current.TargetObjName);
 						}
 						break;
 					}
@@ -291,29 +291,29 @@ public class GameDataManager
 				}
 			}
 			// Only scene packages go on to reload the per-episode poster voice project.
-			if (installedPackage.Manifest.m_DLCPackageInfo.DlcType != DLCManifest.DLCEntry.DLCEntryType.Scene)
+			if (installedPackage.Manifest.m_DLCPackageInfo.DlcType != DLCManifest.DLCEntry.DLCEntryType.Episode)
 			{
 				continue;
 			}
 			if (installedPackage.Manifest.m_DLCPackageInfo.TargetObjName.Equals("E2", StringComparison.InvariantCultureIgnoreCase))
 			{
-				T_E8819104.Singleton.ClearCurrentProject();
-				T_E8819104.Singleton.loadAll("E2PosterVO", string.Empty, false);
+				CriAudioManager.Singleton.ClearCurrentProject();
+				CriAudioManager.Singleton.loadAll("E2PosterVO", string.Empty, false);
 			}
 			else if (installedPackage.Manifest.m_DLCPackageInfo.TargetObjName.Equals("E3", StringComparison.InvariantCultureIgnoreCase))
 			{
-				T_E8819104.Singleton.ClearCurrentProject();
-				T_E8819104.Singleton.loadAll("E3PosterVO", string.Empty, false);
+				CriAudioManager.Singleton.ClearCurrentProject();
+				CriAudioManager.Singleton.loadAll("E3PosterVO", string.Empty, false);
 			}
 			else if (installedPackage.Manifest.m_DLCPackageInfo.TargetObjName.Equals("E4", StringComparison.InvariantCultureIgnoreCase))
 			{
-				T_E8819104.Singleton.ClearCurrentProject();
-				T_E8819104.Singleton.loadAll("E4PosterVO", string.Empty, false);
+				CriAudioManager.Singleton.ClearCurrentProject();
+				CriAudioManager.Singleton.loadAll("E4PosterVO", string.Empty, false);
 			}
 		}
 		// If the scene selection window is open, it is refreshed so that newly unlocked episodes
 		// show at once.
-		SceneSelectionWindow window = T_E7B3064D.Singleton.GetWindow<SceneSelectionWindow>("SceneSelectionWindow");
+		EpisodeSelectWindow window = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		if (window != null && window.isActiveAndEnabled)
 		{
 			window.m_episodeSelect.SetEpisode(T_A6E913D1.Instance.m_gameDataManager.currentEpisode);
@@ -408,7 +408,7 @@ public class GameDataManager
 			}
 		}
 		currentEpisode = GetCurrentEpisodeFromSave();
-		if (T_A6E913D1.Instance.m_buildTarget != T_A6E913D1.BuildTarget.PatchingSystem)
+		if (T_A6E913D1.Instance.m_buildTarget != T_A6E913D1.eBuildTarget.kPatchingSystem)
 		{
 			LoadCurrentMenu();
 			bool flag = true;
@@ -470,7 +470,7 @@ public class GameDataManager
 				}
 				currentCharacterAsset = new T_A657315E();
 				ResolveCharacterBundleName();
-				T_77F956D6.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
+				SimpleBundleLoader.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
 			}
 		}
 		m_saveDataLoaded = true;
@@ -532,7 +532,7 @@ public class GameDataManager
 				// registration or a save variable.
 				if (obj.nameKey != null && obj.nameKey.Equals("outfit_deluxe5"))
 				{
-					return T_E32F2A84.GetSEMLinkStatus();
+					return OLSManager.GetSEMLinkStatus();
 				}
 				if (obj.dlc && T_A6E913D1.Instance.m_dlcManager != null && !T_A6E913D1.Instance.m_dlcManager.ValidateRegisteredName(obj.bundleName))
 				{
@@ -679,7 +679,7 @@ public class GameDataManager
 			// When false, CharacterBundleLoaded stores the bundle but leaves instantiation to a
 			// later CharLoad call. CharLoad sets the flag back to true.
 			m_instantiateOnLoad = loadImmediately;
-			T_77F956D6.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
+			SimpleBundleLoader.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
 		}
 		else if (obj == null)
 		{
@@ -735,7 +735,7 @@ public class GameDataManager
 			currentCharacterAsset = new T_A657315E();
 			ResolveCharacterBundleName();
 			m_instantiateOnLoad = true;
-			T_77F956D6.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
+			SimpleBundleLoader.LoadDLCBundle(currentCharacterAsset.bundleName, CharacterBundleLoaded, null);
 		}
 		// This instantiates lazily if the bundle finished loading while instantiation was
 		// deferred.
@@ -884,7 +884,7 @@ public class GameDataManager
 		return string.Empty;
 	}
 
-	public T_BC4FDA9D GetLevel(string LevelName)
+	public LevelBundleInfo GetLevel(string LevelName)
 	{
 		JALVEVIA.T_D81BBCF4 level;
 		// Level keys are looked up in lowercase, and only within the current episode.
@@ -904,7 +904,7 @@ public class GameDataManager
 		}
 	}
 
-	public JALVEVIA.T_D81BBCF4 GetLevelObjectFromLoadLevel(T_BC4FDA9D loadLevel)
+	public JALVEVIA.T_D81BBCF4 GetLevelObjectFromLoadLevel(LevelBundleInfo loadLevel)
 	{
 		if (episodes != null)
 		{

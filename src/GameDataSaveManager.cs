@@ -81,8 +81,8 @@ public class GameDataSaveManager
     /// The front entry is the write in progress. _startSaveWorker only peeks at it; finalize or
     /// error handling dequeues it.
     /// </summary>
-    public SaveDataQueue<SaveDataEntry> m_nextSaveOperation = new SaveDataQueue<SaveDataEntry>();
-    public SaveDataQueue<LoadDataEntry> m_nextLoadOperation = new SaveDataQueue<LoadDataEntry>();
+    public SaveDataQueue<T_EC1D4726> m_nextSaveOperation = new SaveDataQueue<T_EC1D4726>();
+    public SaveDataQueue<T_1D70CA13> m_nextLoadOperation = new SaveDataQueue<T_1D70CA13>();
 
     public System.Action notifyWhenSystemReady;
     public System.Action onHeadersLoaded;
@@ -148,12 +148,12 @@ public class GameDataSaveManager
     {
         // This also counts a checkpoint that the game state manager is waiting on, not just a
         // write run by this class.
-        return m_waitingForSaveCallback || GameMaster.Instance.m_gameStateManager.m_waitingForCheckpoint;
+        return m_waitingForSaveCallback || T_A6E913D1.Instance.m_gameStateManager.m_waitingForCheckpoint;
     }
 
     public bool IsProcessingOperation()
     {
-        return m_waitingForSaveCallback || m_waitingForLoadCallback || GameMaster.Instance.m_gameStateManager.m_waitingForCheckpoint;
+        return m_waitingForSaveCallback || m_waitingForLoadCallback || T_A6E913D1.Instance.m_gameStateManager.m_waitingForCheckpoint;
     }
 
     public bool RecentCheckResultedInCorrupt
@@ -173,11 +173,11 @@ public class GameDataSaveManager
     /// </summary>
     public void Initialize()
     {
-        if(GameUserManager.UserFunctionsBlocked() || s_SaveFunctionsBlocked)
+        if(T_745393DF.UserFunctionsBlocked() || s_SaveFunctionsBlocked)
         {
             return;
         }
-        if (GameMaster.Instance == null)
+        if (T_A6E913D1.Instance == null)
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No game master is ready for this initialize!");
             return;
@@ -199,22 +199,22 @@ public class GameDataSaveManager
     /// </summary>
     public void Update()
     {
-        if (GameUserManager.UserFunctionsBlocked() || s_SaveFunctionsBlocked)
+        if (T_745393DF.UserFunctionsBlocked() || s_SaveFunctionsBlocked)
         {
             return;
         }
 
         // Initialize is attempted only once the UI is loaded, so the sign-in request and prompts
         // have something to show on.
-        if (!_bInitialized && GameMaster.Instance.m_UILoaded)
+        if (!_bInitialized && T_A6E913D1.Instance.m_UILoaded)
         {
-            if(GameUserManager.HasValidUser())
+            if(T_745393DF.HasValidUser())
             {
                 Initialize();
             }
-            else if(GameUserManager.s_prevUser == null)
+            else if(T_745393DF.s_prevUser == null)
             {
-                GameUserManager.RequestSignIn(false, false);
+                T_745393DF.RequestSignIn(false, false);
             }
         }
 
@@ -264,7 +264,7 @@ public class GameDataSaveManager
 
         // Corruption prompts and farewell retries wait until no load, save or backup recovery is
         // running, and until this class's last attempt at header recovery is done.
-        if (!m_triedBackupLoadRecovery && !m_waitingForLoadCallback && !m_waitingForSaveCallback && BackupRecoveryManager.s_corruptedSlot == -1 && !BackupRecoveryManager.s_recoveryInProgress)
+        if (!m_triedBackupLoadRecovery && !m_waitingForLoadCallback && !m_waitingForSaveCallback && GameDataBackupManager.s_corruptedSlot == -1 && !GameDataBackupManager.s_recoveryInProgress)
         {
             if (_recentCheckResultedInCorrupt)
             {
@@ -274,11 +274,11 @@ public class GameDataSaveManager
                 {
                     if (_recentCheckResultedInFarewellCorrupt)
                     {
-                        FarewellRecoveryManager.Singleton.PromptUserOfDataCorrpution(_recentCorruptSlot);
+                        FarewellBackupManager.Singleton.PromptUserOfDataCorrpution(_recentCorruptSlot);
                     }
                     else
                     {
-                        BackupRecoveryManager.Singleton.PromptUserOfDataCorrpution(_recentCorruptSlot);
+                        GameDataBackupManager.Singleton.PromptUserOfDataCorrpution(_recentCorruptSlot);
                     }
                     
                     _recentCheckResultedInCorrupt = false;
@@ -287,7 +287,7 @@ public class GameDataSaveManager
                 }
                 else if (_recentCorruptSlot == -1)
                 {
-                    EventNotificationManager.PauseSplash(true);
+                    T_EDB11480.PauseSplash(true);
                     PopupManager.Singleton.EnablePopup("No Title", LocalizationManager.Get("GLOBAL_CODE_PREFSCORRUPTED"), LocalizationManager.Get("GLOBAL_CODE_OKAY"),
                     PromptUserOfPrefsCorruptionResponse, eGameInput.kMenuSelect);                    
 
@@ -360,18 +360,18 @@ public class GameDataSaveManager
     /// </summary>
     protected void PromptUserOfPrefsCorruptionResponse()
     {
-        EventNotificationManager.PauseSplash(false);
-        GamePreferences.Save();
+        T_EDB11480.PauseSplash(false);
+        T_4374D5FF.Save();
         // This is subscribed after Save is called. That works because onSaveOperationsComplete is
         // only invoked from Update, never during Save.
-        onSaveOperationsComplete += GamePreferences.PrefsInitializedOnSave;
+        onSaveOperationsComplete += T_4374D5FF.PrefsInitializedOnSave;
     }
 
     protected void PromptUserOfPrefsExistsMissing()
     {
-        EventNotificationManager.PauseSplash(false);
+        T_EDB11480.PauseSplash(false);
         s_SaveFunctionsBlocked = true;
-        GamePreferences.PrefsInitializedOnLoad();
+        T_4374D5FF.PrefsInitializedOnLoad();
     }
 
     /// <summary>
@@ -389,7 +389,7 @@ public class GameDataSaveManager
         string targetHeaderLocation = _getBackupSlotPath(slot);
         if (slot == -1)
         {
-            _saveableDataCache = GamePreferences.WriteToBuffer();
+            _saveableDataCache = T_4374D5FF.WriteToBuffer();
             _headerCache = null;
             
             targetLocation = _getPrefsSlotPath();
@@ -398,7 +398,7 @@ public class GameDataSaveManager
         else
         {
             GameDataSave header = new GameDataSave();
-            header.stateModel = GameMaster.Instance.m_gameStateManager.GetCurrentModel();
+            header.stateModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
             _headerCache = header.WriteToBuffer();
 
             // When this returns true, the hashing and writing continue in HandleAsyncSerialize.
@@ -406,7 +406,7 @@ public class GameDataSaveManager
             if (AsyncSerializer.Serialize(header.stateModel, HandleAsyncSerialize, false))
             {
                 m_waitingForSaveCallback = true;
-                GameMaster.Instance.m_gameStateManager.GetCurrentModel().LockOutPropertyChanges();
+                T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().LockOutPropertyChanges();
                 _cachedAsyncData = new AsyncSerializeData(_headerCache, targetLocation, targetHeaderLocation, slot);
                 return true;
             }
@@ -422,8 +422,8 @@ public class GameDataSaveManager
         _saveableDataCache = _getHashedArray(_saveableDataCache);
         _headerCache = _getHashedArray(_headerCache);
 
-        SaveDataEntry data = new SaveDataEntry();
-        SaveDataEntry header1 = new SaveDataEntry();
+        T_EC1D4726 data = new T_EC1D4726();
+        T_EC1D4726 header1 = new T_EC1D4726();
 
         data.saveableData = _saveableDataCache;
         data.farewellData = false;
@@ -451,14 +451,14 @@ public class GameDataSaveManager
         }
              
         FarewellData farewell = new FarewellData();
-        farewell.m_stateModel = GameMaster.Instance.m_gameStateManager.GetCurrentModel();
+        farewell.m_stateModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
         _farewellDataCache = farewell.WriteToBuffer();
         
         // "D2" pads the slot number, so slot 1 gives "Bonus01".
         string targetLocation = GetSlotPathGeneric(c_farewellSaveName + slot.ToString("D2",CultureInfo.InvariantCulture));
         _farewellDataCache = _getHashedArray(_farewellDataCache);
 
-        SaveDataEntry data = new SaveDataEntry();
+        T_EC1D4726 data = new T_EC1D4726();
         data.saveableData = _farewellDataCache;
         data.farewellData = true;
         return _performFarewellSaveAtLocation(data, targetLocation, slot);
@@ -492,7 +492,7 @@ public class GameDataSaveManager
             if(!useCache || _farewellDataCache == null)
             {
                 FarewellData farewellData = new FarewellData();
-                farewellData.m_stateModel = GameMaster.Instance.m_gameStateManager.GetCurrentModel();
+                farewellData.m_stateModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
                 _farewellDataCache = _getHashedArray(farewellData.WriteToBuffer());
             }            
         }
@@ -501,7 +501,7 @@ public class GameDataSaveManager
             if (!useCache || _saveableDataCache == null || _headerCache == null)
             {
                 GameDataSave header = new GameDataSave();
-                header.stateModel = GameMaster.Instance.m_gameStateManager.GetCurrentModel();
+                header.stateModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
                 _saveableDataCache = header.stateModel.WriteToBuffer();
                 _headerCache = header.WriteToBuffer();
 
@@ -512,7 +512,7 @@ public class GameDataSaveManager
                 if (AsyncSerializer.Serialize(header.stateModel, HandleAsyncSerialize, false))
                 {
                     m_waitingForSaveCallback = true;
-                    GameMaster.Instance.m_gameStateManager.GetCurrentModel().LockOutPropertyChanges();
+                    T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().LockOutPropertyChanges();
                     _cachedAsyncData = new AsyncSerializeData(_headerCache, targetLocation, targetHeaderLocation, -2);
                     return true;
                 }
@@ -526,7 +526,7 @@ public class GameDataSaveManager
         
         if (farewell)
         {
-            SaveDataEntry fareLoc = new SaveDataEntry();
+            T_EC1D4726 fareLoc = new T_EC1D4726();
 
             fareLoc.farewellData = true;
             fareLoc.saveableData = _farewellDataCache;
@@ -536,8 +536,8 @@ public class GameDataSaveManager
             return _performFarewellSaveAtLocation(fareLoc, targetLocation, -2);
         }
 
-        SaveDataEntry saveEnt = new SaveDataEntry();
-        SaveDataEntry headerEnt = new SaveDataEntry();
+        T_EC1D4726 saveEnt = new T_EC1D4726();
+        T_EC1D4726 headerEnt = new T_EC1D4726();
 
         saveEnt.saveableData = _saveableDataCache;
         headerEnt.saveableData = _headerCache;
@@ -553,7 +553,7 @@ public class GameDataSaveManager
     /// </summary>
     protected void HandleAsyncSerialize(AsyncSerializer.FinishedSerialization fs)
     {
-        GameMaster.Instance.m_gameStateManager.GetCurrentModel().UnLockPropertyChanges();
+        T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().UnLockPropertyChanges();
         if(fs.m_serilizationStatus == AsyncSerializer.eSerializationStatus.kSerialized)
         {
             if (_cachedAsyncData.m_valid)
@@ -562,8 +562,8 @@ public class GameDataSaveManager
                 {
                     _saveableDataCache = _getHashedArray(fs.m_serializedData);
                     _headerCache = _getHashedArray(_cachedAsyncData.m_headerData);
-                    SaveDataEntry saveEnt = new SaveDataEntry();
-                    SaveDataEntry headerEnt = new SaveDataEntry();
+                    T_EC1D4726 saveEnt = new T_EC1D4726();
+                    T_EC1D4726 headerEnt = new T_EC1D4726();
 
                     saveEnt.saveableData = _saveableDataCache;
                     headerEnt.saveableData = _headerCache;
@@ -601,7 +601,7 @@ public class GameDataSaveManager
     /// FileMode.Create truncates an existing file. A null headerLocation (preferences) queues only
     /// the data entry.
     /// </summary>
-    private bool _performSaveAtLocation(SaveDataEntry data, SaveDataEntry headerData, string saveLocation, string headerLocation, int slot)
+    private bool _performSaveAtLocation(T_EC1D4726 data, T_EC1D4726 headerData, string saveLocation, string headerLocation, int slot)
     {
         if(string.IsNullOrEmpty(saveLocation))
         {
@@ -640,7 +640,7 @@ public class GameDataSaveManager
         }
     }
 
-    private bool _performFarewellSaveAtLocation(SaveDataEntry data, string saveLocation, int slot)
+    private bool _performFarewellSaveAtLocation(T_EC1D4726 data, string saveLocation, int slot)
     {
         if (string.IsNullOrEmpty(saveLocation))
         {
@@ -675,7 +675,7 @@ public class GameDataSaveManager
     /// </summary>
     private bool _startSaveWorker()
     {
-        SaveDataEntry current = m_nextSaveOperation.Peek();
+        T_EC1D4726 current = m_nextSaveOperation.Peek();
         if(current == null)
         {
             GameLogger.ErrorMsg("GameDataSaveManager: current entry was null in PerformBaseSave");
@@ -686,7 +686,7 @@ public class GameDataSaveManager
         try
         {
             m_waitingForSaveCallback = true;
-            GameMaster.Instance.StartCoroutine(_DoSaveWork());
+            T_A6E913D1.Instance.StartCoroutine(_DoSaveWork());
             return true;
         }
         catch (System.Exception e)
@@ -740,7 +740,7 @@ public class GameDataSaveManager
                     continue;
                 }
 
-                LoadDataEntry ldEntry = new LoadDataEntry();
+                T_1D70CA13 ldEntry = new T_1D70CA13();
                 ldEntry.saveSlot = i;
                 ldEntry.loadingHeader = true;
                 ldEntry.loadedData = _loadedDataCache;
@@ -787,7 +787,7 @@ public class GameDataSaveManager
         }
         else
         {
-            LoadDataEntry entry = new LoadDataEntry();
+            T_1D70CA13 entry = new T_1D70CA13();
             entry.saveSlot = slot;
             entry.loadingHeader = true;
             entry.loadedData = _loadedDataCache;
@@ -836,7 +836,7 @@ public class GameDataSaveManager
 
         try
         {
-            LoadDataEntry entry = new LoadDataEntry();
+            T_1D70CA13 entry = new T_1D70CA13();
             entry.saveSlot = slot;
             entry.loadingHeader = false;
             entry.loadedData = _loadedDataCache;
@@ -880,13 +880,13 @@ public class GameDataSaveManager
         if (!SlotExists(targetLocation, slot, true))
         {
             Debug.Log("Failed to Load Farewell Data, did not exst");
-            GameMaster.Instance.m_gameStateManager.ClearOutE4Data();
+            T_A6E913D1.Instance.m_gameStateManager.ClearOutE4Data();
             return false;
         }
 
         try
         {
-            LoadDataEntry entry = new LoadDataEntry();
+            T_1D70CA13 entry = new T_1D70CA13();
             entry.saveSlot = slot;
             entry.loadingHeader = false;
             entry.loadingFarewell = true;
@@ -927,7 +927,7 @@ public class GameDataSaveManager
         }
         try
         {
-            LoadDataEntry entry = new LoadDataEntry();
+            T_1D70CA13 entry = new T_1D70CA13();
             entry.saveSlot = -2;
             entry.loadingHeader = false;
             entry.loadingFarewell = farewell;
@@ -950,12 +950,12 @@ public class GameDataSaveManager
     /// </summary>
     private bool _performLoadOperation()
     {
-        LoadDataEntry currEntry = m_nextLoadOperation.Peek();
+        T_1D70CA13 currEntry = m_nextLoadOperation.Peek();
 
         try
         {
             m_waitingForLoadCallback = true;
-            GameMaster.Instance.StartCoroutine(_DoLoadWork());
+            T_A6E913D1.Instance.StartCoroutine(_DoLoadWork());
             return true;
         }
         catch (System.Exception e)
@@ -1348,7 +1348,7 @@ public class GameDataSaveManager
             return true;
         }
 
-        if(!GameUserManager.HasValidUser())
+        if(!T_745393DF.HasValidUser())
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No current valid user for load operation, operation cannot proceed.");
             return true;
@@ -1382,22 +1382,22 @@ public class GameDataSaveManager
             GameLogger.ErrorMsg("GameDataSaveManager: Attempted to save while a load is in progress");
             return true;
         }
-        if (GameMaster.Instance == null)
+        if (T_A6E913D1.Instance == null)
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No Game Master Present! Make sure your game master is loaded");
             return true;
         }
-        if (GameMaster.Instance.m_gameStateManager == null)
+        if (T_A6E913D1.Instance.m_gameStateManager == null)
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No Game State Manager Present! Make sure Game Master initialized correctly");
             return true;
         }
-        if (GameMaster.Instance.m_gameStateManager.GetCurrentModel() == null)
+        if (T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel() == null)
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No GameStateModel is loaded right now, did the file get lost?");
             return true;
         }
-        if(!GameUserManager.HasValidUser())
+        if(!T_745393DF.HasValidUser())
         {
             GameLogger.ErrorMsg("GameDataSaveManager: No current valid user for save operation, save operation cannot proceed.");
             return true;
@@ -1411,7 +1411,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _finalizeSaveOperation()
     {
-        SaveDataEntry current = m_nextSaveOperation.Dequeue();
+        T_EC1D4726 current = m_nextSaveOperation.Dequeue();
         m_waitingForSaveCallback = false;
 
         // we need to cache the data we just wrote to our headers so we can do checks against it later
@@ -1422,7 +1422,7 @@ public class GameDataSaveManager
             m_currentHeaderSlots[current.slot] = GameDataSave.ReadFromBuffer(_removeHash(current.saveableData, true));
             // If the header that was just written can't be read back for the slot currently in
             // play, an empty header stands in, so the slot does not look unused.
-            if(m_currentHeaderSlots[current.slot] == null && current.slot == GameMaster.Instance.m_gameStateManager.currentSlot)
+            if(m_currentHeaderSlots[current.slot] == null && current.slot == T_A6E913D1.Instance.m_gameStateManager.currentSlot)
             {
                 GameDataSave header = new GameDataSave();
                 header.WriteToBuffer();
@@ -1479,7 +1479,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _finalizeLoadOperation()
     {
-        LoadDataEntry current = m_nextLoadOperation.Dequeue();
+        T_1D70CA13 current = m_nextLoadOperation.Dequeue();
 
         current.loadedData = _checkAndUnHashArray(current.loadedData);
 
@@ -1500,7 +1500,7 @@ public class GameDataSaveManager
                     else
                     {
                         GameStateModel model = GameStateModel.ReadFromBuffer(current.loadedData);
-                        GameMaster.Instance.m_gameStateManager.GetCurrentModel().SetFromExisting(model);
+                        T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetFromExisting(model);
                     }
                 }
                 catch(System.Exception e)
@@ -1515,21 +1515,21 @@ public class GameDataSaveManager
             }
             else if (current.saveSlot == -1)
             {
-                GamePreferences.ReadFromBuffer(current.loadedData);
+                T_4374D5FF.ReadFromBuffer(current.loadedData);
             }
             else if (current.saveSlot == -2)
             {
                 if (current.loadingHeader)
                 {
-                    BackupRecoveryManager.s_loadedHeader = GameDataSave.ReadFromBuffer(current.loadedData);
+                    GameDataBackupManager.s_loadedHeader = GameDataSave.ReadFromBuffer(current.loadedData);
                 }
                 else if(current.loadingFarewell)
                 {
-                    FarewellRecoveryManager.s_loadedFarewellData = FarewellData.ReadFromBuffer(current.loadedData);
+                    FarewellBackupManager.s_loadedFarewellData = FarewellData.ReadFromBuffer(current.loadedData);
                 }
                 else
                 {
-                    BackupRecoveryManager.s_loadedGSM = GameStateModel.ReadFromBuffer(current.loadedData);
+                    GameDataBackupManager.s_loadedGSM = GameStateModel.ReadFromBuffer(current.loadedData);
                 }
             }
             else
@@ -1559,7 +1559,7 @@ public class GameDataSaveManager
             // When a farewell load ends the queue, it does not raise onGameDataLoaded.
             if (current.loadingFarewell)
             {
-                GamePreferences.AttemptSaveIfFailed();
+                T_4374D5FF.AttemptSaveIfFailed();
 
             }
             else
@@ -1583,7 +1583,7 @@ public class GameDataSaveManager
     private void _handleLoadCompletionError()
     {
         GameLogger.WarningMsg("Load Failed, Moving on to next load operation");
-        LoadDataEntry current = m_nextLoadOperation.Dequeue();
+        T_1D70CA13 current = m_nextLoadOperation.Dequeue();
         m_waitingForLoadCallback = false;
         Debug.Log("Load Failed, callback set");
         if (!current.loadingHeader && current.saveSlot >= 0)
@@ -1607,7 +1607,7 @@ public class GameDataSaveManager
 
             if(current.loadingFarewell)
             {
-                GamePreferences.AttemptSaveIfFailed();
+                T_4374D5FF.AttemptSaveIfFailed();
             }
             else
             {
@@ -1660,7 +1660,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _DoBackgroundSaveWork(object sender, DoWorkEventArgs e)
     {
-        SaveDataEntry current = m_nextSaveOperation.Peek();
+        T_EC1D4726 current = m_nextSaveOperation.Peek();
         if (current != null && current.fileStream != null && current.saveableData != null)
         {
             try
@@ -1692,7 +1692,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _WriteBackgroundSaveWorkComplete(object sender, RunWorkerCompletedEventArgs e)
     {
-        SaveDataEntry current = m_nextSaveOperation.Peek();
+        T_EC1D4726 current = m_nextSaveOperation.Peek();
         if (current.success)
         {
             _finalizeSaveOperation();
@@ -1712,7 +1712,7 @@ public class GameDataSaveManager
     /// </summary>
     private IEnumerator _DoSaveWork()
     {
-        SaveDataEntry current = m_nextSaveOperation.Peek();
+        T_EC1D4726 current = m_nextSaveOperation.Peek();
         if (current != null && current.fileStream != null && current.saveableData != null)
         {
             System.IAsyncResult result = null;
@@ -1805,7 +1805,7 @@ public class GameDataSaveManager
     /// </summary>
     private IEnumerator _DoLoadWork()
     {
-        LoadDataEntry current = m_nextLoadOperation.Peek();
+        T_1D70CA13 current = m_nextLoadOperation.Peek();
         if (current != null && current.fileStream != null)
         {
             System.IAsyncResult result = null;
@@ -1856,7 +1856,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _DoBackgroundLoadWork(object sender, DoWorkEventArgs e)
     {
-        LoadDataEntry current = m_nextLoadOperation.Peek();
+        T_1D70CA13 current = m_nextLoadOperation.Peek();
         if (current != null && current.fileStream != null)
         {
             try
@@ -1885,7 +1885,7 @@ public class GameDataSaveManager
 
     private void _FinalizeBackgroundLoadWork(object sender, RunWorkerCompletedEventArgs e)
     {
-        LoadDataEntry current = m_nextLoadOperation.Peek();
+        T_1D70CA13 current = m_nextLoadOperation.Peek();
 
         if(current.success)
         {

@@ -2,7 +2,7 @@ using System.IO;
 using _1A25B0A83;
 using _169E4A3E;
 
-public class GameStateItemModel : T_B3312BBE {
+public class GameStateItemModel : Core.StoryData.StoryValue {
 	string m_fixupId = string.Empty;
 
 	public GameStateItemModel() {
@@ -10,12 +10,12 @@ public class GameStateItemModel : T_B3312BBE {
 		currentOwnedBy = null;
 	}
 
-	public GameStateItemModel(T_20DE3741 item) {
+	public GameStateItemModel(Core.StoryData.StoryItem item) {
 		storyItem = item;
 		currentOwnedBy = item.initalOwnedBy;
 	}
 
-	public GameStateItemModel(T_20DE3741 item, T_EE20AC91 owner) {
+	public GameStateItemModel(Core.StoryData.StoryItem item, Core.StoryData.StoryCharacter owner) {
 		storyItem = item;
 		currentOwnedBy = owner;
 	}
@@ -24,22 +24,22 @@ public class GameStateItemModel : T_B3312BBE {
 	/// storyItem and currentOwnedBy are shared references; copies never clone them.
 	/// </summary>
 	[T_F7663028]
-	public T_20DE3741 storyItem {
+	public Core.StoryData.StoryItem storyItem {
 		get;
 		set;
 	}
 
 	[T_F7663028]
-	public T_EE20AC91 currentOwnedBy {
+	public Core.StoryData.StoryCharacter currentOwnedBy {
 		get;
 		set;
 	}
 
-	public GameStateItemModel CreateFromStoryItem(T_20DE3741 item) {
+	public GameStateItemModel CreateFromStoryItem(Core.StoryData.StoryItem item) {
 		return new GameStateItemModel(item);
 	}
 
-	public void CurrentOwnedBySet(T_EE20AC91 owner) {
+	public void CurrentOwnedBySet(Core.StoryData.StoryCharacter owner) {
 		currentOwnedBy = owner;
 	}
 
@@ -107,9 +107,9 @@ public class GameStateItemModel : T_B3312BBE {
 	}
 
 	public void WriteToBuffer(BinaryWriter writer) {
-		T_5E38271D.WriteString(uniqueId, writer);
+		GameDataSaveManager.WriteString(uniqueId, writer);
 		if (storyItem != null) {
-			T_5E38271D.WriteString(storyItem.uniqueId, writer);
+			GameDataSaveManager.WriteString(storyItem.uniqueId, writer);
 		}
 		else {
 			// A null reference is written as an empty string, which ReadFromBuffer reads back as
@@ -118,7 +118,7 @@ public class GameStateItemModel : T_B3312BBE {
 		}
 
 		if (currentOwnedBy != null) {
-			T_5E38271D.WriteString(currentOwnedBy.uniqueId, writer);
+			GameDataSaveManager.WriteString(currentOwnedBy.uniqueId, writer);
 		}
 		else {
 			writer.Write(string.Empty);
@@ -132,7 +132,7 @@ public class GameStateItemModel : T_B3312BBE {
 		if (!string.IsNullOrEmpty(m_fixupId)) {
 			// The id must already be registered, so referenced objects must load before this
 			// record; an unknown id leaves the field null after logging.
-			storyItem = T_FC8F80C9.GetRegisteredObject(m_fixupId) as T_20DE3741;
+			storyItem = T_FC8F80C9.GetRegisteredObject(m_fixupId) as Core.StoryData.StoryItem;
 			if (storyItem == null) {
 				T_EF48DC26.ErrorMsg(string.Format("GameStateItemModel: Failed to fixup pointer {0}", m_fixupId));
 			}
@@ -143,7 +143,7 @@ public class GameStateItemModel : T_B3312BBE {
 
 		m_fixupId = reader.ReadString();
 		if (!string.IsNullOrEmpty(m_fixupId)) {
-			currentOwnedBy = T_FC8F80C9.GetRegisteredObject(m_fixupId) as T_EE20AC91;
+			currentOwnedBy = T_FC8F80C9.GetRegisteredObject(m_fixupId) as Core.StoryData.StoryCharacter;
 			if (currentOwnedBy == null) {
 				T_EF48DC26.ErrorMsg(string.Format("GameStateItemModel: Failed to fixup pointer {0}", m_fixupId));
 			}

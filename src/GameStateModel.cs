@@ -16,7 +16,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 {
     // The full model used for playthroughs in the game
     //  can reset this model to the source data
-    private StoryGameState m_sourceGameState;
+    private Core.StoryData.ExportedStoryGraph m_sourceGameState;
 
     // Variables that we keep track of - just used for analytics
     public float m_timeSinceLastBoundary = 0;
@@ -33,7 +33,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 
     public List<GameStateVariableModel> m_checkpointIgnoreVariables = new List<GameStateVariableModel>();
 
-    AudioManager.CriPlayParams m_infoPlayParams = new AudioManager.CriPlayParams("Inventory", "Global", null, AudioManager.ePriorityLevel.Low, 1.0f, 0, 1.0f, false, null, 0.0f, string.Empty, string.Empty, null);
+    CriAudioManager.CriPlayParams m_infoPlayParams = new CriAudioManager.CriPlayParams("Inventory", "Global", null, CriAudioManager.ePriorityLevel.Low, 1.0f, 0, 1.0f, false, null, 0.0f, string.Empty, string.Empty, null);
 
     public List<GameStateVariableModel> variables { get; set; }
     public List<GameStateItemModel> items { get; set; }
@@ -103,7 +103,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 
     public bool IsInE4()
     {
-        return GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 4;
+        return T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4;
     }
 
     // should only be called when new game is set
@@ -113,7 +113,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     }
 
     // this will read from source and generate more primitive bucket
-    public void Bind(StoryGameState gameState)
+    public void Bind(Core.StoryData.ExportedStoryGraph gameState)
     {
         // If we're trying to modify a locked game state, disregard
         if(IsLocked)
@@ -203,9 +203,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             // Set non-existent triggers
             for (int iter = 0; iter < flags.Count; iter++)
             {
-                if (GameManager.Instance.m_gameStateManager != null)
+                if (T_A6E913D1.Instance.m_gameStateManager != null)
                 {
-                    GameManager.Instance.m_gameStateManager.InternalTriggerFlagChanged(this, flags[iter], false);
+                    T_A6E913D1.Instance.m_gameStateManager.InternalTriggerFlagChanged(this, flags[iter], false);
                 }
             }
             flags.Clear();
@@ -226,13 +226,13 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         SyncStoryObjects(gameState); 
 
         // Create ignore list of items we should not save
-        if (GameManager.Instance.m_gameDataManager.AreEpisodesLoaded)
+        if (T_A6E913D1.Instance.m_gameDataManager.AreEpisodesLoaded)
         {
-            GameManager.Instance.m_gameDataManager.InitIgnoreList();
+            T_A6E913D1.Instance.m_gameDataManager.InitIgnoreList();
         }
         else
         {
-            GameManager.Instance.m_gameDataManager.m_waitingForGraffitiLoad = true;
+            T_A6E913D1.Instance.m_gameDataManager.m_waitingForGraffitiLoad = true;
         }
     }
 
@@ -284,7 +284,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     /// their initial value or owner. Keys are the lower-cased nodeName, so two source nodes that
     /// differ only in case would make Dictionary.Add throw.
     /// </summary>
-    public void SyncStoryObjects(StoryGameState gameState)
+    public void SyncStoryObjects(Core.StoryData.ExportedStoryGraph gameState)
     {
         // If we're trying to modify a locked game state, disregard
         if (IsLocked)
@@ -304,7 +304,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 
         for (int iter = 0; iter < m_sourceGameState.variables.Count; iter++)
         {
-            StoryVariable curSourceVariable = m_sourceGameState.variables[iter];
+            Core.StoryData.StoryVariable curSourceVariable = m_sourceGameState.variables[iter];
             if (curSourceVariable != null)
             {
                 GameStateVariableModel variableModel = null;
@@ -326,16 +326,16 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                     variableModel.CurrentValueSet(curSourceVariable.initialValue);
                 }
 
-                if(variableModel != null && GameManager.Instance.m_gameStateManager != null)
+                if(variableModel != null && T_A6E913D1.Instance.m_gameStateManager != null)
                 {
-                    GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, variableModel);
+                    T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, variableModel);
                 }
             }
         }
 
         for (int iter = 0; iter < m_sourceGameState.items.Count; iter++)
         {
-            StoryItem curSourceItem = m_sourceGameState.items[iter];
+            Core.StoryData.StoryItem curSourceItem = m_sourceGameState.items[iter];
             if (curSourceItem != null)
             {
                 GameStateItemModel itemModel = null;
@@ -351,9 +351,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                         m_itemMap.Add(curSourceItem.nodeName.ToLowerInvariant(), itemModel);
                         // A new item fires the value-changed trigger here and again at the shared
                         // notify below, so listeners get it twice.
-                        if(GameManager.Instance.m_gameStateManager != null)
+                        if(T_A6E913D1.Instance.m_gameStateManager != null)
                         {
-                            GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, itemModel);
+                            T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, itemModel);
                         }
                     }
                 }
@@ -363,9 +363,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                     itemModel.CurrentOwnedBySet(curSourceItem.initalOwnedBy);
                 }
 
-                if (itemModel != null && GameManager.Instance.m_gameStateManager != null)
+                if (itemModel != null && T_A6E913D1.Instance.m_gameStateManager != null)
                 {
-                    GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, itemModel);
+                    T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, itemModel);
                 }
             }
         }
@@ -509,7 +509,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             // Version fixing
             if ((versionFlags & (1 << (int)eVersions.kMultiLocPosters)) == 0)
             {
-                foreach (KeyValuePair<string, PosterData.PosterInfo> kvp in PosterData.s_posterData)
+                foreach (KeyValuePair<string, _15C6DD6D9.T_76D7E5BB> kvp in T_2CD30DA2.s_posterData)
                 {
                     if (!string.IsNullOrEmpty(kvp.Value.location))
                     {
@@ -560,15 +560,15 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             if ((versionFlags & (1 << (int)eVersions.kLowerCasePosters)) == 0)
             {
                 int idx = -1;
-                foreach (KeyValuePair<string, PosterData.PosterInfo> kvp in PosterData.s_posterData)
+                foreach (KeyValuePair<string, _15C6DD6D9.T_76D7E5BB> kvp in T_2CD30DA2.s_posterData)
                 {
-                    for (int j = 0; j < SceneLocationData.s_locations.Count; j++)
+                    for (int j = 0; j < T_724A327F.s_locations.Count; j++)
                     {
-                        string oldName = "Show_Poster" + kvp.Value.GetTextureName() + "_" + SceneLocationData.s_locations[j].Replace(" ", "_");
+                        string oldName = "Show_Poster" + kvp.Value.GetTextureName() + "_" + T_724A327F.s_locations[j].Replace(" ", "_");
                         // Only the texture part is lower-cased. The old and new names can differ
                         // in case alone, and the lookup ignores case, so a name that is already
                         // lower case is still removed and added back.
-                        string newName = "Show_Poster" + kvp.Value.GetTextureName().ToLowerInvariant() + "_" + SceneLocationData.s_locations[j].Replace(" ", "_");
+                        string newName = "Show_Poster" + kvp.Value.GetTextureName().ToLowerInvariant() + "_" + T_724A327F.s_locations[j].Replace(" ", "_");
                         for (int i = 0; i < checkpoints.Count; i++)
                         {
                             idx = -1;
@@ -680,9 +680,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         if (recacheNeeded)
             CacheVariablesAndItems();
 
-        if(EventManager.s_onModelLoadChanged != null)
+        if(Core.StoryData.GameStateManager.s_onModelLoadChanged != null)
         {
-            EventManager.s_onModelLoadChanged();
+            Core.StoryData.GameStateManager.s_onModelLoadChanged();
         }
     }
 
@@ -802,9 +802,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 myItemModel.CurrentOwnedBySet(null);
             }
 
-            if (GameManager.Instance.m_gameStateManager != null)
+            if (T_A6E913D1.Instance.m_gameStateManager != null)
             {
-                GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myItemModel);
+                T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myItemModel);
             }
 
             return prevOwner;
@@ -824,7 +824,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         }
 
         GameStateItemModel myItemModel = m_itemMap[uppReplaceBuffer];
-        StoryCharacter myCharacterModel = GetCharacter(charName);
+        Core.StoryData.StoryCharacter myCharacterModel = GetCharacter(charName);
         if (myItemModel != null)
         {
             // Take the current owner to perform the action
@@ -832,12 +832,12 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             // The pickup sound plays only for textured items given to "chloe" or "max" who did not
             // already hold them. It plays even while locked, so the sound comes before the change
             // is applied. A name that is not a character gives a null myCharacterModel here.
-            if (AudioManager.Singleton && !String.IsNullOrEmpty(myItemModel.storyItem.textureName))
+            if (CriAudioManager.Singleton && !String.IsNullOrEmpty(myItemModel.storyItem.textureName))
             {
                 if ((myCharacterModel.objectName.ToLowerInvariant() == "chloe" && "chloe" != prevOwner.ToLowerInvariant()) ||
                         myCharacterModel.objectName.ToLowerInvariant() == "max" && "max" != prevOwner.ToLowerInvariant())
                 {
-                    AudioManager.Singleton.Play(m_infoPlayParams, 0, -1, false);
+                    CriAudioManager.Singleton.Play(m_infoPlayParams, 0, -1, false);
                 }
             }
 
@@ -855,9 +855,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 myItemModel.CurrentOwnedBySet(myCharacterModel);
             }
 
-            if(GameManager.Instance.m_gameStateManager != null)
+            if(T_A6E913D1.Instance.m_gameStateManager != null)
             {
-                GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myItemModel);
+                T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myItemModel);
             }
 
             return prevOwner;
@@ -899,9 +899,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             currentObjective = theObjective;
         }
 
-        if(GameManager.Instance.m_gameStateManager != null)
+        if(T_A6E913D1.Instance.m_gameStateManager != null)
         {
-            GameManager.Instance.m_gameStateManager.InternalTriggerObjectiveChanged(this);
+            T_A6E913D1.Instance.m_gameStateManager.InternalTriggerObjectiveChanged(this);
         }
     }
     #endregion
@@ -933,9 +933,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                     myVarModel.CurrentValueSet(theValue);
                 }
 
-                if(GameManager.Instance.m_gameStateManager != null && !suppressNotification)
+                if(T_A6E913D1.Instance.m_gameStateManager != null && !suppressNotification)
                 {
-                    GameManager.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myVarModel);
+                    T_A6E913D1.Instance.m_gameStateManager.InternalTriggerValueChanged(this, myVarModel);
                 }
 
                 return theValue;
@@ -1021,9 +1021,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             }
         }
 
-        if(GameManager.Instance.m_gameStateManager != null)
+        if(T_A6E913D1.Instance.m_gameStateManager != null)
         {
-            GameManager.Instance.m_gameStateManager.InternalTriggerFlagChanged(this, theName, status);
+            T_A6E913D1.Instance.m_gameStateManager.InternalTriggerFlagChanged(this, theName, status);
         }
     }
 
@@ -1821,12 +1821,12 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         return false;
     }
 
-    public StoryCharacter GetCharacter(String theName)
+    public Core.StoryData.StoryCharacter GetCharacter(String theName)
     {
         return FindCharacter(theName);
     }
 
-    public StoryCharacter FindCharacter(String theName)
+    public Core.StoryData.StoryCharacter FindCharacter(String theName)
     {
         if (m_sourceGameState == null || m_sourceGameState.characterDictionary == null)
         {
@@ -1859,9 +1859,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     public static GameStateModel ReadFromBuffer(Byte[] theData)
     {
         GameStateModel theModel = null;
-        if (UtilityModels.ValidatePBLData(theData))
+        if (_13CE7116D.T_D5BEB1FC.ValidatePBLData(theData))
         {
-            theModel = ExpansionManager.DeserializeFromBytes(theData) as GameStateModel;
+            theModel = T_E1035FC4.DeserializeFromBytes(theData) as GameStateModel;
             
         }
         else
@@ -1914,7 +1914,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         if (string.IsNullOrEmpty(selectedCheckpoint))
         {
-            GameManager.Instance.m_gameStateManager.m_waitingForCheckpoint = false;
+            T_A6E913D1.Instance.m_gameStateManager.m_waitingForCheckpoint = false;
             return;
         }
         int existingCheckpointIndex = GetCheckpointModelIndex(selectedCheckpoint);
@@ -1939,14 +1939,14 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 
         newModel.goToNext = goToNext;
         String curEpisodeName = null;
-        if (GameManager.Instance.m_gameDataManager != null && GameManager.Instance.m_gameDataManager.currentEpisode != null)
+        if (T_A6E913D1.Instance.m_gameDataManager != null && T_A6E913D1.Instance.m_gameDataManager.currentEpisode != null)
         {
-            curEpisodeName = GameManager.Instance.m_gameDataManager.currentEpisode.nodeName;
+            curEpisodeName = T_A6E913D1.Instance.m_gameDataManager.currentEpisode.nodeName;
         }
         String curSceneName = null;
-        if (GameManager.Instance.m_gameDataManager != null)
+        if (T_A6E913D1.Instance.m_gameDataManager != null)
         {
-            curSceneName = GameManager.Instance.m_gameDataManager.GetCurrentSceneName();
+            curSceneName = T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName();
         }
         // Episode and scene are overwritten only when they differ from the values the checkpoint
         // already has.
@@ -1972,11 +1972,11 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         {
             SetCurrentCheckpoint(newModel);
         }
-        int checkpointNum = CheckpointNameUtility.GetCheckpointNumber(selectedCheckpoint);
+        int checkpointNum = _15C6DD6D9.T_DEAA561E.GetCheckpointNumber(selectedCheckpoint);
         // The elapsed time is truncated to whole seconds. For example, 12.9 is logged as 12.
-        AnalyticssManager.LogBoundary(checkpointNum, (int)m_timeSinceLastBoundary, m_hintsSinceLastBoundary,
+        AnalyticsOnlineSuite.LogBoundary(checkpointNum, (int)m_timeSinceLastBoundary, m_hintsSinceLastBoundary,
             m_npcsTalkedToSinceLastBoundary, m_graffitiSinceLastBoundary, m_backtalkSinceLastBoundary,
-            GameManager.Instance.m_gameDataManager.currentOutfitObject.nameKey,
+            T_A6E913D1.Instance.m_gameDataManager.currentOutfitObject.nameKey,
             selectedCheckpoint);
 
         ResetBoundaryAnalytics();
@@ -2002,9 +2002,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
 
         CheckpointModel newModel = new CheckpointModel(this, selectedCheckpoint, stage);
         String curEpisodeName;
-        if (GameManager.Instance.m_gameDataManager != null && GameManager.Instance.m_gameDataManager.currentEpisode != null)
+        if (T_A6E913D1.Instance.m_gameDataManager != null && T_A6E913D1.Instance.m_gameDataManager.currentEpisode != null)
         {
-            curEpisodeName = GameManager.Instance.m_gameDataManager.currentEpisode.nodeName;
+            curEpisodeName = T_A6E913D1.Instance.m_gameDataManager.currentEpisode.nodeName;
         }
         else
         {
@@ -2025,9 +2025,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         }
 
         String curSceneName;
-        if (GameManager.Instance.m_gameDataManager != null)
+        if (T_A6E913D1.Instance.m_gameDataManager != null)
         {
-            curSceneName = GameManager.Instance.m_gameDataManager.GetCurrentSceneName();
+            curSceneName = T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName();
         }
         else
         {
@@ -2060,10 +2060,10 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             SetCurrentCheckpoint(newMidLevelModel);
         }
 
-        int checkpointNum = CheckpointNameUtility.GetCheckpointNumber(selectedCheckpoint);
-        AnalyticssManager.LogBoundary(checkpointNum, (int)m_timeSinceLastBoundary, m_hintsSinceLastBoundary,
+        int checkpointNum = _15C6DD6D9.T_DEAA561E.GetCheckpointNumber(selectedCheckpoint);
+        AnalyticsOnlineSuite.LogBoundary(checkpointNum, (int)m_timeSinceLastBoundary, m_hintsSinceLastBoundary,
             m_npcsTalkedToSinceLastBoundary, m_graffitiSinceLastBoundary, m_backtalkSinceLastBoundary,
-            GameManager.Instance.m_gameDataManager.currentOutfitObject.nameKey,
+            T_A6E913D1.Instance.m_gameDataManager.currentOutfitObject.nameKey,
             selectedCheckpoint);
 
         ResetBoundaryAnalytics();
@@ -2073,7 +2073,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         // The traversal timer is reset before the empty check, so it resets even when nothing is
         // restored.
-        TraversalRecordingManager.m_totalTraversalTime = 0f;
+        GraphManager.m_totalTraversalTime = 0f;
         if (string.IsNullOrEmpty(stage))
         {
             return;
@@ -2093,13 +2093,13 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         {
             return;
         }
-        TraversalRecordingManager.m_totalTraversalTime = 0f;
+        GraphManager.m_totalTraversalTime = 0f;
         if (!forceSetAll)
         {
             String currentStage = GetCurrentCheckpointScene();
             // A checkpoint from another scene is discarded instead of applied, since its graph
             // data would not match.
-            if (!currentStage.Equals(GameManager.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
+            if (!currentStage.Equals(T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
             {
                 if (IsInE4())
                 {
@@ -2129,7 +2129,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             }
             else
             {
-                GameManager.Instance.m_gameModeManager.SetExecuteModeHeader(true);
+                T_A6E913D1.Instance.m_gameModeManager.SetExecuteModeHeader(true);
                 newModel.stateCheckpoint.ApplyToGameState(this);
             }
         }
@@ -2151,9 +2151,9 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             checkpoint = GetCurrentCheckpoint();
         }
 
-        if (checkpoint == null || GameManager.Instance == null ||
-            GameManager.Instance.m_gameDataManager == null ||
-            GameManager.Instance.m_gameDataManager.currentScene == null)
+        if (checkpoint == null || T_A6E913D1.Instance == null ||
+            T_A6E913D1.Instance.m_gameDataManager == null ||
+            T_A6E913D1.Instance.m_gameDataManager.currentScene == null)
         {
             return null;
         }
@@ -2164,7 +2164,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             return null;
         }
 
-        if (!currentSceneName.Equals(GameManager.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
+        if (!currentSceneName.Equals(T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
         {
             return null;
         }
@@ -2196,7 +2196,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         if (checkpoint != null)
         {
             String currentSceneName = GetCurrentCheckpointScene();
-            if (!currentSceneName.Equals(GameManager.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
+            if (!currentSceneName.Equals(T_A6E913D1.Instance.m_gameDataManager.GetCurrentSceneName(), StringComparison.InvariantCultureIgnoreCase))
             {
                 if (IsInE4())
                 {
@@ -2208,24 +2208,24 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 }
                 return;
             }
-            GameManager.Instance.m_graphManager.TraverseImmediatelyAlongPath(checkpoint.GetVisitedGraphNodes());
+            T_A6E913D1.Instance.m_graphManager.TraverseImmediatelyAlongPath(checkpoint.GetVisitedGraphNodes());
             GraphNode targetGraphNode = checkpoint.GetGraphNodeFromStoredUID();
-            if (targetGraphNode != null && GameManager.Instance.m_graphManager.CurrentGraphNode != targetGraphNode)
+            if (targetGraphNode != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode != targetGraphNode)
             {
-                GameManager.Instance.m_graphManager.SetNextAndExitCurrent(targetGraphNode);
+                T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(targetGraphNode);
             }
             if (checkpoint.goToNext)
             {
-                GameManager.Instance.m_graphManager.SkipNextOrCurrentNode();
+                T_A6E913D1.Instance.m_graphManager.SkipNextOrCurrentNode();
             }
 
             if (checkpoint.hasMidLevelData)
             {
-                GameManager.Instance.m_dawnUI.ResetWindowsForMidLevelCheckpoint();
+                T_A6E913D1.Instance.m_dawnUI.ResetWindowsForMidLevelCheckpoint();
             }
             else
             {
-                GameManager.Instance.m_dawnUI.ResetWindowsForSceneCheckpoint();
+                T_A6E913D1.Instance.m_dawnUI.ResetWindowsForSceneCheckpoint();
             }
         }
     }
@@ -2240,11 +2240,11 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             }
         }
         CycleHeader firstEpisode = null;
-        for (int i = 0; i < GameManager.Instance.m_gameDataManager.episodes.Count; ++i)
+        for (int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; ++i)
         {
-            if (GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber == 1)
+            if (T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber == 1)
             {
-                firstEpisode = GameManager.Instance.m_gameDataManager.episodes[i];
+                firstEpisode = T_A6E913D1.Instance.m_gameDataManager.episodes[i];
                 break;
             }
         }

@@ -58,11 +58,11 @@ public class GameVariableTimelineEvent : T_5CE5BCCD {
         int varString = 0;
         // A numeric name is sent by id; any other non-empty name is sent as text.
         if (Int32.TryParse(m_gameVarName, out varString)) {
-            T_E8819104.SetCriwareGameVariable(varString, m_gameVarValue, m_randomValue);
+            CriAudioManager.SetCriwareGameVariable(varString, m_gameVarValue, m_randomValue);
             return;
         } else if (!String.IsNullOrEmpty(m_gameVarName))
         {
-            T_E8819104.SetCriwareGameVariable(m_gameVarName, m_gameVarValue, m_randomValue);
+            CriAudioManager.SetCriwareGameVariable(m_gameVarName, m_gameVarValue, m_randomValue);
         }
         else // Log an error since we didn't have an active game variable name to be set from the UI.
         {

@@ -79,7 +79,7 @@ public class GraphManager
 				_169E4A3E._165972D5F.T_F21F6473 previousNode = m_currentGraphNode;
 				// Reaching a T_9C232202 node clears the visit history unless coming from a
 				// T_81B3D2BE node.
-				if (node is _15C6DD6D9._14FDF87F1.T_9C232202 && !(m_currentGraphNode is _15C6DD6D9._14FDF87F1.T_81B3D2BE))
+				if (node is _15C6DD6D9._14FDF87F1.T_9C232202 && !(m_currentGraphNode is Game.SceneNodes.ProjectJumpNode))
 				{
 					m_visitedGraphObjects.Clear();
 				}
@@ -164,7 +164,7 @@ public class GraphManager
 					// them 2.5s, so audio stays in step with the timeline.
 					float endTime = sequence.sequenceEndTime;
 					float remaining = endTime - timeline.CurrentTime;
-					T_E8819104.Singleton.AdvanceAllSounds(remaining);
+					CriAudioManager.Singleton.AdvanceAllSounds(remaining);
 					timeline.SetTime(endTime);
 					// Forces a full evaluation so state from the skipped part is applied in this
 					// one update.
@@ -363,11 +363,11 @@ public class GraphManager
 						T_156BDACC timeline = T_14474339.GetTimeline(sequenceNode.sequence);
 						if (timeline != null && !timeline.IsMainTimeline())
 						{
-							_15C6DD6D9.T_FD77464D.s_ForceSampleThisFrame = true;
+							Actors.ActorInstance.s_ForceSampleThisFrame = true;
 							// Setting the previous time one frame before the start and the time
 							// one frame past the end makes the whole range evaluate once.
-							timeline.SetPreviousTime(sequenceNode.sequence.sequenceStartTime - T_EBF865AC.FrameRateInv);
-							timeline.SetTime(sequenceNode.sequence.sequenceEndTime + T_EBF865AC.FrameRateInv);
+							timeline.SetPreviousTime(sequenceNode.sequence.sequenceStartTime - PrototyperClient.FrameRateInv);
+							timeline.SetTime(sequenceNode.sequence.sequenceEndTime + PrototyperClient.FrameRateInv);
 							T_14474339.EndTimeline(timeline, true);
 							m_totalTraversalTime += sequenceNode.sequence.sequenceEndTime - sequenceNode.sequence.sequenceStartTime;
 							T_14474339.PostTimelineUpdatesForTime(0.01f);
@@ -398,7 +398,7 @@ public class GraphManager
 			// stopped it midway.
 			m_visitedGraphObjects.AddRange(path);
 			T_A6E913D1.Instance.m_gameModeManager.SetExecuteModeHeader(executeModeHeader);
-			T_E8819104.Singleton.SetTimeAllSounds(m_totalTraversalTime);
+			CriAudioManager.Singleton.SetTimeAllSounds(m_totalTraversalTime);
 			T_F8FE3E1C freeRoamWindow = T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 			if (freeRoamWindow != null)
 			{
@@ -424,7 +424,7 @@ public class GraphManager
 					_169E4A3E.T_4B84CB26.s_forceFullEvaluate = true;
 					// Stops one frame before the end so the sequence finishes on its own next
 					// frame.
-					float skipTime = sequence.sequenceEndTime - T_EBF865AC.FrameRateInv;
+					float skipTime = sequence.sequenceEndTime - PrototyperClient.FrameRateInv;
 					timeline.SetTime(skipTime);
 					T_14474339.UpdateCurrentTimelinesForFrame();
 					_169E4A3E.T_4B84CB26.s_forceFullEvaluate = false;

@@ -25,15 +25,15 @@ public class HeadPoseMirroring : MonoBehaviour
 	}
     private void LateUpdate()
     {
-		var cameraStatus = GameManager.Instance.m_followCamera 
-			&& GameManager.Instance.m_followCamera.m_isCameraDriver 
-			&& !GameManager.Instance.m_followCamera.m_isInteractionBlocked 
-			&& (GameManager.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || GameManager.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) 
-			&& (!GameManager.Instance.m_followCamera.isFreeroamStart || GameManager.Instance.m_followCamera.m_isFreelook);
-		IsEnabled = ExtendedViewSupport.IsExtendedViewAvailable() && TobiiHost.GetInstance().IsUpdating && !GameManager.Instance.Paused && cameraStatus;
-		if (IsEnabled && GameManager.Instance.m_followCamera.Character != null && !GameManager.Instance.m_followCamera.m_isInteractionBlocked)
+		var cameraStatus = T_A6E913D1.Instance.m_followCamera 
+			&& T_A6E913D1.Instance.m_followCamera.m_isCameraDriver 
+			&& !T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked 
+			&& (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) 
+			&& (!T_A6E913D1.Instance.m_followCamera.isFreeroamStart || T_A6E913D1.Instance.m_followCamera.m_isFreelook);
+		IsEnabled = Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable() && TobiiHost.GetInstance().IsUpdating && !T_A6E913D1.Instance.Paused && cameraStatus;
+		if (IsEnabled && T_A6E913D1.Instance.m_followCamera.Character != null && !T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked)
 		{
-			var thirdPersonCharacterAddon = GameManager.Instance.m_followCamera.Character.GetComponent<ThirdPersonCharacterAddon>();
+			var thirdPersonCharacterAddon = T_A6E913D1.Instance.m_followCamera.Character.GetComponent<ThirdPersonCharacterAddon>();
 			// Restores the head's current local rotation at end of frame, so the Rotate calls
 			// below affect only this frame's render and never accumulate.
 			StartCoroutine(ResetCameraLocal(thirdPersonCharacterAddon.headParentXform.localRotation, thirdPersonCharacterAddon.headParentXform));
@@ -48,15 +48,15 @@ public class HeadPoseMirroring : MonoBehaviour
 			}
 			eGameMode eCurrentMode = eGameMode.kLoading;
 			PlayerCharacter mainCharacter = null;
-			FollowCamera followCamera = null;
-			if (GameManager.Instance != null)
+			T_884A92DB followCamera = null;
+			if (T_A6E913D1.Instance != null)
 			{
-				if (GameManager.Instance.m_gameModeManager != null)
+				if (T_A6E913D1.Instance.m_gameModeManager != null)
 				{
-					eCurrentMode = GameManager.Instance.m_gameModeManager.CurrentMode;
+					eCurrentMode = T_A6E913D1.Instance.m_gameModeManager.CurrentMode;
 				}
-				mainCharacter = GameManager.Instance.m_mainCharacter;
-				followCamera = GameManager.Instance.m_followCamera;
+				mainCharacter = T_A6E913D1.Instance.m_mainCharacter;
+				followCamera = T_A6E913D1.Instance.m_followCamera;
 			}
 			// Weight fades out outside free roam, during idle or walk extras, or with no pose for
 			// DisableTimeout seconds. Stale angles are kept meanwhile.

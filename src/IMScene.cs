@@ -40,9 +40,9 @@ public class IMScene : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        if (m_mainDirectionalLight && m_mainDirectionalLight.shadowResolution != IMGraphicsSettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality)
+        if (m_mainDirectionalLight && m_mainDirectionalLight.shadowResolution != GraphicsQualitySettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality)
         {
-            m_mainDirectionalLight.shadowResolution = IMGraphicsSettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality;
+            m_mainDirectionalLight.shadowResolution = GraphicsQualitySettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality;
         }
 
         if (QualitySettings.shadowDistance != m_shadowDistance)
@@ -89,7 +89,7 @@ public class IMScene : MonoBehaviour
     {
         if (m_mainDirectionalLight)
         {
-            m_mainDirectionalLight.shadowResolution = IMGraphicsSettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality;
+            m_mainDirectionalLight.shadowResolution = GraphicsQualitySettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality;
         }
 
         // Warmup happens once per scene start and is timed under the "ShaderWarmup" profile label.

@@ -3,5 +3,5 @@
 /// </summary>
 public interface IManagedSingleton
 {
-    void SingletonAwake();
+    void ReleaseSingleton();
 }

@@ -43,7 +43,7 @@ public class InputManager{
         }
     }
     protected void InitControllers() {
-        T_D9E8342E.Create();
+        ControllerManager.Create();
     }
     /// <summary>
     /// An explicit control type takes precedence. When none is set, the type comes from the last
@@ -54,7 +54,7 @@ public class InputManager{
             return m_controlType;
         }
         if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Controller) {
-            return T_D9E8342E.Singleton.m_lastControlType;
+            return ControllerManager.Singleton.m_lastControlType;
         }
         return eControlType.kPC;
     }
@@ -69,7 +69,7 @@ public class InputManager{
         // same binding.
         if (checkJoystick) {
             for (int i = 0; i < binding.m_joystick.Count; i++) {
-                eInputState joystickState = T_D9E8342E.Singleton.GetButtonState(binding.m_joystick[i]);
+                eInputState joystickState = ControllerManager.Singleton.GetButtonState(binding.m_joystick[i]);
                 if (joystickState != eInputState.kNone) {
                     return joystickState;
                 }
@@ -128,7 +128,7 @@ public class InputManager{
                 return eInputState.kUp;
             }
         }
-        if (T_C9B30F6A<T_A92D152F>.Instance != null) {
+        if (T_C9B30F6A<MouseManager>.Instance != null) {
             // kNumMouseButtons is the value left over for mouse inputs that are not buttons, such
             // as the position axes.
             eMouseButton mouseButton = eMouseButton.kNumMouseButtons;
@@ -147,10 +147,10 @@ public class InputManager{
                 }
             }
             // The fallback mouse path can report down or held but never kUp.
-            if (T_A92D152F.IsMouseButtonDown(mouseButton)) {
+            if (MouseManager.IsMouseButtonDown(mouseButton)) {
                 return eInputState.kDown;
             }
-            if (T_A92D152F.IsMouseButtonHeld(mouseButton)) {
+            if (MouseManager.IsMouseButtonHeld(mouseButton)) {
                 return eInputState.kHeld;
             }
         }
@@ -188,13 +188,13 @@ public class InputManager{
         // takes Unity's position. After that, Unity's value wins whenever it moves.
         if (m_lastMousePosition != Input.mousePosition) {
             m_lastMousePosition = Input.mousePosition;
-        } else if ((Input.mousePosition == Vector3.zero) && (T_C9B30F6A<T_A92D152F>.Instance != null)) {
-            if (m_lastMousePosition != (Vector3)T_C9B30F6A<T_A92D152F>.Instance.GetMousePosition()) {
-                m_lastMousePosition = (Vector3)T_C9B30F6A<T_A92D152F>.Instance.GetMousePosition();
+        } else if ((Input.mousePosition == Vector3.zero) && (T_C9B30F6A<MouseManager>.Instance != null)) {
+            if (m_lastMousePosition != (Vector3)T_C9B30F6A<MouseManager>.Instance.GetMousePosition()) {
+                m_lastMousePosition = (Vector3)T_C9B30F6A<MouseManager>.Instance.GetMousePosition();
             }
             // Here the fallback position is returned even when it matches the cached value, so the
             // cache is not the source of truth on this path.
-            return (Vector3)T_C9B30F6A<T_A92D152F>.Instance.GetMousePosition();
+            return (Vector3)T_C9B30F6A<MouseManager>.Instance.GetMousePosition();
         }
         return Input.mousePosition;
     }
@@ -206,8 +206,8 @@ public class InputManager{
         // Every joystick axis in the binding is added together, not clamped. Two bound axes both
         // at 0.8 return 1.6.
         for (int i = 0; i < binding.m_joystick.Count; i++) {
-            if (binding.m_joystick[i] != eJoystickKey.kUnknown) {
-                num += T_D9E8342E.Singleton.GetAxis(binding.m_joystick[i]);
+            if (binding.m_joystick[i] != eJoystickKey.kNone) {
+                num += ControllerManager.Singleton.GetAxis(binding.m_joystick[i]);
             }
         }
         for (int j = 0; j < binding.m_mouse.Count; j++) {
@@ -221,10 +221,10 @@ public class InputManager{
                     // or an earlier mouse entry already gave a non-zero sum, the fallback is
                     // skipped. If the sum is zero, the fallback replaces it instead of adding to
                     // it.
-                    if ((num == 0) && (T_C9B30F6A<T_A92D152F>.Instance != null)) {
+                    if ((num == 0) && (T_C9B30F6A<MouseManager>.Instance != null)) {
                         // Fallback deltas are scaled to one tenth. For example, a delta of 20 on x
                         // becomes 2.0 here.
-                        num = T_A92D152F.GetMouseDeltas().x * 0.1f;
+                        num = MouseManager.GetMouseDeltas().x * 0.1f;
                     }
                     break;
                 }
@@ -233,8 +233,8 @@ public class InputManager{
                     if (mouseY != 0) {
                         num += mouseY;
                     }
-                    if ((num == 0) && (T_C9B30F6A<T_A92D152F>.Instance != null)) {
-                        num = T_A92D152F.GetMouseDeltas().y * 0.1f;
+                    if ((num == 0) && (T_C9B30F6A<MouseManager>.Instance != null)) {
+                        num = MouseManager.GetMouseDeltas().y * 0.1f;
                     }
                     break;
                 }

@@ -17,11 +17,11 @@ public class InventorySlotWindow : HudWindow
 	
 	public class InventoryObj
 	{
-		public StoryItem m_item;
+		public Core.StoryData.StoryItem m_item;
 		public Texture m_texture;
 		public TTArchiveWithNames m_bundle;
 		
-		public InventoryObj (StoryItem _item) 
+		public InventoryObj (Core.StoryData.StoryItem _item) 
 		{
 			m_item = _item;
 		}
@@ -74,7 +74,7 @@ public class InventorySlotWindow : HudWindow
 			m_inventoryTextures[i].gameObject.SetActive(false);
 		}
 		
-		TelltaleToolLib.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
+		T_A6E913D1.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
 	}
 
 	public void Update()
@@ -112,9 +112,9 @@ public class InventorySlotWindow : HudWindow
 
 		// Outside episode 4 only items whose owner name contains "chloe" are shown; in episode 4
 		// only those containing "max". The match is a case-insensitive substring.
-		bool needToAdd = ((TelltaleToolLib.Instance.m_gameDataManager.currentEpisodeNumber != 4 && _item.CurrentOwner ().ToLowerInvariant ().Contains ("chloe")) 
+		bool needToAdd = ((T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber != 4 && _item.CurrentOwner ().ToLowerInvariant ().Contains ("chloe")) 
 						  || 
-						  (TelltaleToolLib.Instance.m_gameDataManager.currentEpisodeNumber == 4 && _item.CurrentOwner ().ToLowerInvariant ().Contains ("max")));
+						  (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4 && _item.CurrentOwner ().ToLowerInvariant ().Contains ("max")));
 
 		if (needToAdd)
 		{
@@ -148,13 +148,13 @@ public class InventorySlotWindow : HudWindow
 		
 		string textureName = _item.TextureName;
 		
-		bundle.bundleName = "Inventory/" + textureName + FILE_NAMES.BUNDLE_POSTFIX;
+		bundle.bundleName = "Inventory/" + textureName + T_317B260D.BUNDLE_POSTFIX;
 		
 		// With no texture name nothing is loaded, and the slot stays empty with alpha 0 until a
 		// refresh.
 		if (!string.IsNullOrEmpty(textureName))
 		{
-			TelltaleAssetManager.LoadDLCBundle(bundle.bundleName, InventoryArtLoaded, _item);
+			SimpleBundleLoader.LoadDLCBundle(bundle.bundleName, InventoryArtLoaded, _item);
 		}
 		else
 		{
@@ -192,9 +192,9 @@ public class InventorySlotWindow : HudWindow
 		return true;
 	}
 
-	public void OnVariableChange (BaseVariable variable)
+	public void OnVariableChange (Core.StoryData.StoryValue variable)
 	{
-		if (TelltaleToolLib.Instance.m_levelManager.CurrentLoadedLevel != null && (object)variable is GameStateItemModel)
+		if (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null && (object)variable is GameStateItemModel)
 		{
 			ItemChanged((object)variable as GameStateItemModel);
 		}
@@ -260,9 +260,9 @@ public class InventorySlotWindow : HudWindow
 	{
 		// With no level loaded there is no owner to check, so the list is cleared instead of
 		// rebuilt.
-		if (TelltaleToolLib.Instance.m_levelManager.CurrentLoadedLevel != null)
+		if (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null)
 		{
-			GameStateModel gameStateModel = TelltaleToolLib.Instance.m_gameStateManager.GetCurrentModel();
+			GameStateModel gameStateModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
 			
 			if (gameStateModel != null && gameStateModel.items != null)
 			{

@@ -24,15 +24,15 @@ public class JournalSMSEntry : PooledUIElement
 		}
 	}
 
-	public void Setup(StoryGraph.SMSNode sms, int index, bool playTween = false)
+	public void Setup(Game.SMSMessageAction sms, int index, bool playTween = false)
 	{
 		// Stored before use because sender, ShowMinBG and ShowFullMessage all read m_SMS; calling
 		// them before Setup or after Release throws.
 		this.m_SMS = sms;
-		this.m_contactPic.spriteName = ContactSprites.GetContactSprite(this.m_SMS.sender);
+		this.m_contactPic.spriteName = T_408CFC35.GetContactSprite(this.m_SMS.sender);
 		// The time stamp comes from an optional ActionTextNode child; without one both text and
 		// key are cleared so a reused row shows no stale stamp.
-		StoryGraph.ActionTextNode localization = this.m_SMS.GetChild(typeof(StoryGraph.ActionTextNode)) as StoryGraph.ActionTextNode;
+		_15C6DD6D9.T_8B65263E localization = this.m_SMS.GetChild(typeof(_15C6DD6D9.T_8B65263E)) as _15C6DD6D9.T_8B65263E;
 		if (localization != null)
 		{
 			this.m_timeStamp.text = localization.actionText;
@@ -244,7 +244,7 @@ public class JournalSMSEntry : PooledUIElement
 
 	public NGUITweenGroup m_tween;
 
-	private StoryGraph.SMSNode m_SMS;
+	private Game.SMSMessageAction m_SMS;
 
 	private const int MIN_BG_SIZE = 211;
 

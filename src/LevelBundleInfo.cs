@@ -15,9 +15,9 @@ public class LevelBundleInfo
 	}
 	public eLoadState m_currentLoadState;
 	public bool isStandalone;
-	public T_299FBC5D m_levelAsset;
+	public AssetData m_levelAsset;
 	public Transform m_levelTransform;
-	public T_299FBC5D m_levelLocAsset;
+	public AssetData m_levelLocAsset;
 	public string[] m_graffitiVariables;
 	public List<_15C6DD6D9.T_8BE82202> m_sceneProjects = new List<_15C6DD6D9.T_8BE82202>();
 	public List<_169E4A3E.T_1C4E8E29> m_referencedProjects = new List<_169E4A3E.T_1C4E8E29>();

@@ -15,7 +15,7 @@ public class LightFlicker : MonoBehaviour
 	private void Update()
 	{
 		// Works without a GameManager so the effect runs in scenes that have none.
-		if (GameManager.Instance == null || !GameManager.Instance.Paused)
+		if (T_A6E913D1.Instance == null || !T_A6E913D1.Instance.Paused)
 		{
 			m_flickerTimer -= Time.deltaTime;
 		}

@@ -64,6 +64,7 @@ public class LightmapManager
         renderers = lightmaps.transform.GetComponentsInChildren<MeshRenderer>(true);
 
         var textureIndex = 0;
+        var renumbered = new System.Collections.Generic.HashSet<MeshRenderer>();
         while (textureIndex < textures.Length)
         {
             m_lightmapData[lightmapIndex] = new LightmapData();
@@ -88,11 +89,9 @@ public class LightmapManager
             //iterate through all the rendereres attached to the gameobjects marked as Static like the level tiles
             foreach (MeshRenderer meshRenderer in renderers)
             {
-                // Only this piece's renderers are renumbered, and this works because the target
-                // index never falls below the textureIndex still to be looked at. When earlier
-                // data already exists, renderers that were moved can still be matched again by a
-                // later textureIndex.
-                if (meshRenderer.lightmapIndex == textureIndex)
+                // Only this piece's renderers are renumbered, each once: a renderer already moved
+                // to a later index is not matched again by a later textureIndex.
+                if (meshRenderer.lightmapIndex == textureIndex && renumbered.Add(meshRenderer))
                 {
                     meshRenderer.lightmapIndex = lightmapIndex;
                 }

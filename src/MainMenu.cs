@@ -8,7 +8,7 @@ using OSuite;
 /// </summary>
 public class MainMenu : MonoBehaviour
 {
-	public UIPanelWidget m_scrollingPanel;
+	public T_A8C03557 m_scrollingPanel;
 	public TweenResetter m_scrollingTweenReset;
 	public TweenPosition m_scrollingTween;
 	public UILabel m_scrollingLabel;
@@ -16,11 +16,11 @@ public class MainMenu : MonoBehaviour
 	public UILabel m_profileLabel;
 	public UILabel m_saveSlotLabel;
 	public UITable m_topRightTable;
-	public ButtonTable m_buttons;
+	public T_51AF6A60 m_buttons;
 	public MenuButton m_exitButton;
 	public MenuButton m_seAccountBtn;
 	public OnlineAccountUI m_seAccountUI;
-	public OptionsBar m_options;
+	public MenuButtonBar m_options;
 	public MainMenuWindow m_window;
 	/// <summary>
 	/// Only one of key or literal text is active; each setter clears the other.
@@ -87,24 +87,24 @@ public class MainMenu : MonoBehaviour
 
 	public void Start()
 	{
-		if (GameController.Instance.m_networkManager != null)
+		if (T_A6E913D1.Instance.m_networkManager != null)
 		{
-			GameController.Instance.m_networkManager.AddConnectionStateChangedDelegate(new NetworkManagerBase.ConnectionStateChanged(this.HandleConnectionStateChanged));
+			T_A6E913D1.Instance.m_networkManager.AddConnectionStateChangedDelegate(new NetworkManagerBase.ConnectionStateChanged(this.HandleConnectionStateChanged));
 		}
 	}
 
 	public void Setup()
 	{
-		if (SoundManager.Singleton)
+		if (CriAudioManager.Singleton)
 		{
-			SoundManager.Singleton.startAllSounds();
-			if (!SoundManager.Singleton.isSoundPlaying(GameSettings3D.GetCurrentMenuMusic()))
+			CriAudioManager.Singleton.startAllSounds();
+			if (!CriAudioManager.Singleton.isSoundPlaying(T_408CFC35.GetCurrentMenuMusic()))
 			{
-				GameSettings3D.s_menuMusicTokenID = SoundManager.Singleton.PlaySound(GameSettings3D.GetCurrentMenuMusic(), ref GameSettings3D.s_menuMusicToken, GameSettings3D.s_menuMusicTokenID, 0L, 0.3f, false);
+				T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID, 0L, 0.3f, false);
 			}
-			if (!SoundManager.Singleton.isSoundPlaying(GameSettings3D.GetCurrentAmbientSound()))
+			if (!CriAudioManager.Singleton.isSoundPlaying(T_408CFC35.GetCurrentAmbientSound()))
 			{
-				GameSettings3D.s_menuAmbienceTokenID = SoundManager.Singleton.PlaySound(GameSettings3D.GetCurrentAmbientSound(), ref GameSettings3D.s_menuAmbienceToken, GameSettings3D.s_menuAmbienceTokenID, 0L, 0.5f, false);
+				T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID, 0L, 0.5f, false);
 			}
 		}
 		// Forces a new server check when last seen offline or when more than 5 minutes have
@@ -117,8 +117,8 @@ public class MainMenu : MonoBehaviour
 		this.ResetView();
 		this.UseDefaultInfoCastText(!GameSettings.HasValidUser());
 		this.NextNews();
-		this.m_versionLabel.text = GameController.GAME_VERSION;
-		if (GameController.Instance != null && !GameController.Instance.IsAllowDebugOptions())
+		this.m_versionLabel.text = T_A6E913D1.GAME_VERSION;
+		if (T_A6E913D1.Instance != null && !T_A6E913D1.Instance.IsAllowDebugOptions())
 		{
 			this.m_versionLabel.gameObject.SetActive(false);
 		}
@@ -127,7 +127,7 @@ public class MainMenu : MonoBehaviour
 			this.m_versionLabel.gameObject.SetActive(true);
 		}
 		// Slots are zero-based, but the localisation keys are numbered from 1.
-		this.m_saveSlotLabel.text = Localization.Get("SETTINGS_UI_SAVEGAME_" + (GameController.Instance.m_gameStateManager.currentSlot + 1));
+		this.m_saveSlotLabel.text = Localization.Get("SETTINGS_UI_SAVEGAME_" + (T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1));
 		this.SetOptions(false, false, true, false, "GLOBAL_UI_SELECT", true);
 		this.m_options.SetVisible(3, false, true);
 		this.m_options.m_buttons[2].m_hideOnPC = true;
@@ -165,13 +165,13 @@ public class MainMenu : MonoBehaviour
 	public void SetupEpisodeSelect()
 	{
 		this.SetMenuVisible(false);
-		SceneSelectionWindow window = WindowManager.Singleton.GetWindow<SceneSelectionWindow>("SceneSelectionWindow");
+		EpisodeSelectWindow window = WindowManager.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		window.OpenWindow(false);
 	}
 
 	public void OpenEpisodeSelect()
 	{
-		SceneSelectionWindow window = WindowManager.Singleton.GetWindow<SceneSelectionWindow>("SceneSelectionWindow");
+		EpisodeSelectWindow window = WindowManager.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		if (window != null)
 		{
 			this.SetMenuVisible(false);
@@ -203,18 +203,18 @@ public class MainMenu : MonoBehaviour
 	{
 		this.m_serverStatusChecked = false;
 		this.CheckServerOnline();
-		if (GameController.Instance.m_networkManager != null)
+		if (T_A6E913D1.Instance.m_networkManager != null)
 		{
-			if (GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+			if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
 			{
 				// A popup blocks the account screen when disconnected or signed out; the
 				// disconnect popup returns to the menu on close.
-				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
 				return;
 			}
 			if (AuthenticationManager.Instance.PlayerAccount == null || !AuthenticationManager.Instance.PlayerAccount.IsSignedIn())
 			{
-				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("MAINMENU_UI_SEA_ERROR").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), null, eGameInput.kMenuSelect);
+				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("MAINMENU_UI_SEA_ERROR").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), null, eGameInput.kMenuSelect);
 				return;
 			}
 		}
@@ -228,7 +228,7 @@ public class MainMenu : MonoBehaviour
 	private void OnDisconnectPopupClosed()
 	{
 		// Backs out only if the connection is still down or the account screen is open.
-		if (GameController.Instance.m_networkManager != null && (GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected || this.m_seAccountUI.gameObject.activeSelf))
+		if (T_A6E913D1.Instance.m_networkManager != null && (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online || this.m_seAccountUI.gameObject.activeSelf))
 		{
 			this.BackPressed();
 		}
@@ -239,25 +239,25 @@ public class MainMenu : MonoBehaviour
 		// Any connection change invalidates the cached server status so the check below runs
 		// again.
 		this.m_serverStatusChecked = false;
-		if (state != NetworkManagerBase.NetworkState.kConnected)
+		if (state != NetworkManagerBase.NetworkState.Online)
 		{
-			if (!GameSettings.BlockNetworkFunctionality)
+			if (!T_745393DF.BlockNetworkFunctionality)
 			{
-				MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString());
+				MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
 			}
 			else
 			{
-				MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+				MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 			}
-			UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+			UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
 		}
-		else if (GameSettings.BlockNetworkFunctionality)
+		else if (T_745393DF.BlockNetworkFunctionality)
 		{
-			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
 		else
 		{
-			InfoCast.GetScrollText(true);
+			DawnWelsalor.GetScrollText(true);
 		}
 		this.CheckServerOnline();
 	}
@@ -266,15 +266,15 @@ public class MainMenu : MonoBehaviour
 	{
 		if (useDefault)
 		{
-			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", GameSettings3D.GetNetworkString());
+			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
-		else if (GameController.Instance.m_networkManager != null && GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+		else if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
 		{
-			MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", GameSettings3D.GetNetworkString());
+			MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
 		else
 		{
-			InfoCast.GetScrollText(true);
+			DawnWelsalor.GetScrollText(true);
 		}
 	}
 
@@ -284,7 +284,7 @@ public class MainMenu : MonoBehaviour
 		{
 			// The button needs the caller's enable flag, network not blocked, a connected state
 			// and a valid user. This dereferences m_networkManager without a null check.
-			this.m_seAccountBtn.gameObject.SetActive(enable && !GameSettings.BlockNetworkFunctionality && GameController.Instance.m_networkManager.CurrentNetworkState == NetworkManagerBase.NetworkState.kConnected && GameSettings.HasValidUser());
+			this.m_seAccountBtn.gameObject.SetActive(enable && !T_745393DF.BlockNetworkFunctionality && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == NetworkManagerBase.NetworkState.Online && GameSettings.HasValidUser());
 			this.m_buttons.RepositionTable();
 		}
 	}
@@ -314,7 +314,7 @@ public class MainMenu : MonoBehaviour
 
 	public void SelectPressed()
 	{
-		if (GameController.Instance.m_networkManager != null && GameController.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.kConnected)
+		if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
 		{
 			return;
 		}
@@ -428,12 +428,12 @@ public class MainMenu : MonoBehaviour
 			return;
 		}
 		this.m_serverCheckPending = true;
-		ServerManager.ServerOnline(new Action<ResponseContext>(this.OnServerOnlineResponse));
+		OLSManager.ServerOnline(new Action<ResponseContext>(this.OnServerOnlineResponse));
 	}
 
 	private void OnServerOnlineResponse(ResponseContext response)
 	{
-		bool online = ServerManager.ProcessServerOnlineResponse(response);
+		bool online = OLSManager.ProcessServerOnlineResponse(response);
 		this.m_serverCheckPending = false;
 		this.m_serverStatusChecked = true;
 		this.m_lastServerCheck = DateTime.Now;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class MainMenuAudio : MonoBehaviour
 {
 	//References
-	public ButtonMenu m_buttons;
+	public T_51AF6A60 m_buttons;
 
 	//Volume Stuff
 	public UISlider m_masterVolumeSlider;
@@ -14,10 +14,10 @@ public class MainMenuAudio : MonoBehaviour
 	//Public Functions
 	public void Load()
 	{
-		m_masterVolumeSlider.value = OnlineSuite.AudioModule.GetMasterVolume();
-		m_musicVolumeSlider.value = OnlineSuite.AudioModule.GetMusicVolume();
-		m_voicesVolumeSlider.value = OnlineSuite.AudioModule.GetVoicesVolume();
-		m_sfxVolumeSlider.value = OnlineSuite.AudioModule.GetSFXVolume();
+		m_masterVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetMasterVolume();
+		m_musicVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetMusicVolume();
+		m_voicesVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetVoicesVolume();
+		m_sfxVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetSFXVolume();
 
 		// Pushes the loaded values back to the audio module, unlike Setup which only sets the
 		// sliders.
@@ -28,10 +28,10 @@ public class MainMenuAudio : MonoBehaviour
 	{
 		this.gameObject.SetActive(true);
 
-		m_masterVolumeSlider.value = OnlineSuite.AudioModule.GetMasterVolume();
-		m_musicVolumeSlider.value = OnlineSuite.AudioModule.GetMusicVolume();
-		m_voicesVolumeSlider.value = OnlineSuite.AudioModule.GetVoicesVolume();
-		m_sfxVolumeSlider.value = OnlineSuite.AudioModule.GetSFXVolume();
+		m_masterVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetMasterVolume();
+		m_musicVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetMusicVolume();
+		m_voicesVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetVoicesVolume();
+		m_sfxVolumeSlider.value = Opt_GraphicsPrefs.Audio.GetSFXVolume();
 	}
 
 	public void SetControlType()
@@ -41,22 +41,22 @@ public class MainMenuAudio : MonoBehaviour
 
 	public void MasterVolumeChanged()
 	{
-		OnlineSuite.AudioModule.SetMasterVolume(m_masterVolumeSlider.value);
+		Opt_GraphicsPrefs.Audio.SetMasterVolume(m_masterVolumeSlider.value);
 	}
 
 	public void MusicVolumeChanged()
 	{
-		OnlineSuite.AudioModule.SetMusicVolume(m_musicVolumeSlider.value);
+		Opt_GraphicsPrefs.Audio.SetMusicVolume(m_musicVolumeSlider.value);
 	}
 
 	public void VoicesVolumeChanged()
 	{
-		OnlineSuite.AudioModule.SetVoicesVolume(m_voicesVolumeSlider.value);
+		Opt_GraphicsPrefs.Audio.SetVoicesVolume(m_voicesVolumeSlider.value);
 	}
 
 	public void SFXVolumeChanged()
 	{
-		OnlineSuite.AudioModule.SetSFXVolume(m_sfxVolumeSlider.value);
+		Opt_GraphicsPrefs.Audio.SetSFXVolume(m_sfxVolumeSlider.value);
 	}
 
 	public void ResetToDefaultPressed()

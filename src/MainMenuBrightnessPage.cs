@@ -15,7 +15,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	public UILabel m_applyIconLabel;
 	public Label m_apply;
 	public UITable m_applyTable;
-	public MainMenuVideoSettings m_videoSettings;
+	public T_B690063F m_videoSettings;
 
 	MainMenuBackgroundColor m_backgroundColor;
 	MainMenuAdvancedSettingsPage m_advancedSettingsPage; // cache our reference to MainMenuAdvancedSettingsPage
@@ -51,7 +51,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	{
 		SetControlType();
 
-		m_backgroundColor = SceneCamera.main.GetComponent<MainMenuBackgroundColor>();
+		m_backgroundColor = MainCameraUtility.main.GetComponent<MainMenuBackgroundColor>();
 		if(m_backgroundColor != null)
 		{
 			m_backgroundColor.enabled = true;
@@ -59,7 +59,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 
 		// Cleared before collecting so effects from an earlier visit are not restored twice.
 		m_disabledImageEffects.Clear();
-		ImageEffectBase[] imageEffects = SceneCamera.main.GetComponents<ImageEffectBase>();
+		ImageEffectBase[] imageEffects = MainCameraUtility.main.GetComponents<ImageEffectBase>();
 		if(imageEffects != null)
 		{
 			for(int i = 0; i < imageEffects.Length; ++i)
@@ -73,7 +73,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 		}
 
 		m_blockedPostEffects.Clear();
-		PostProcessingBehaviour postProcessing = SceneCamera.main.GetComponent<PostProcessingBehaviour>();
+		PostProcessingBehaviour postProcessing = MainCameraUtility.main.GetComponent<PostProcessingBehaviour>();
 		// Each enabled effect is blocked rather than disabled, and recorded so ApplyPressed can
 		// unblock exactly these.
 		if(postProcessing != null && postProcessing.profile != null)
@@ -159,29 +159,29 @@ public class MainMenuBrightnessPage : MonoBehaviour
 		}
 
 		//Setup the slider
-		m_brightness = OnlineSuite.BrightnessModule.GetBrightness();
+		m_brightness = Opt_GraphicsPrefs.Universal.GetBrightness();
 		// Maps brightness 0.5 to 2 onto slider 0 to 1; for example 1.0 gives (1 - 0.5) / 1.5 =
 		// 0.333.
 		m_slider.value = (m_brightness - kMinBrightness) / (kMaxBrightness - kMinBrightness);
 
-		GameCamera.s_uiCamera3D.enabled = false; // Turn off the UI camera
-		MainMenuNavigationManager.selectedObject = m_slider.gameObject;
+		T_7240AD8F.s_uiCamera3D.enabled = false; // Turn off the UI camera
+		UICamera.selectedObject = m_slider.gameObject;
 		// Must be matched by the removal in ApplyPressed or UpdateAcceptingInput, or pan events
 		// stack up.
-		MainMenuNavigationManager.onPan += OnPan;
+		UICamera.onPan += OnPan;
 	}
 
 	public void SetControlType()
 	{
-		if(ControlSchemeManager.CurrentScheme == MainMenuNavigationManager.ControlScheme.Mouse)
+		if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse)
 		{
 			m_directions.text = NotificationManager.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_PC");
 			m_applyIconLabel.text = string.Empty;
 		}
-		else if(ControlSchemeManager.CurrentScheme == MainMenuNavigationManager.ControlScheme.Controller)
+		else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 		{
 			string directions = NotificationManager.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_CONSOLE");
-			switch(GameManager.Instance.m_inputManager.GetControlType())
+			switch(T_A6E913D1.Instance.m_inputManager.GetControlType())
 			{
 				case eControlType.kXboxOne:
 				case eControlType.kXbox360:
@@ -214,13 +214,13 @@ public class MainMenuBrightnessPage : MonoBehaviour
 			// pan handler.
 			if(accepting == true)
 			{
-				MainMenuNavigationManager.selectedObject = m_slider.gameObject;
-				MainMenuNavigationManager.onPan += OnPan;
+				UICamera.selectedObject = m_slider.gameObject;
+				UICamera.onPan += OnPan;
 			}
 			else
 			{
-				MainMenuNavigationManager.selectedObject = null;
-				MainMenuNavigationManager.onPan -= OnPan;
+				UICamera.selectedObject = null;
+				UICamera.onPan -= OnPan;
 			}
 		}
 	}
@@ -229,7 +229,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	{
 		// Select or back both apply and close the page; no separate cancel restores the earlier
 		// brightness.
-		if(GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, false, true) == eInputState.kDown || GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
+		if(T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, false, true) == eInputState.kDown || T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
 		{
 			ApplyPressed();
 		}
@@ -240,7 +240,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 		// Inverse of the mapping in Setup; the value is applied at once as the slider moves.
 		m_brightness = Mathf.Lerp(kMinBrightness, kMaxBrightness, m_slider.value);
 
-		OnlineSuite.BrightnessModule.SetBrightness(m_brightness);
+		Opt_GraphicsPrefs.Universal.SetBrightness(m_brightness);
 	}
 
 	public void ApplyPressed()
@@ -257,8 +257,8 @@ public class MainMenuBrightnessPage : MonoBehaviour
 		}
 
 		MainMenuWindow.Singleton.SetAlphaOnCurrentWindows(1.0f, true);
-		GameCamera.s_uiCamera3D.enabled = true; // Re-enable the UI 3d camera
-		MainMenuNavigationManager.onPan -= OnPan;
+		T_7240AD8F.s_uiCamera3D.enabled = true; // Re-enable the UI 3d camera
+		UICamera.onPan -= OnPan;
 
 		for(int i = 0; i < m_disabledImageEffects.Count; ++i)
 		{
@@ -272,7 +272,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 			m_blockedPostEffects[i].blocked = false;
 		}
 		m_blockedPostEffects.Clear();
-		MainMenuSettings.Save();
+		T_4374D5FF.Save();
 	}
 
 	public void ResetToDefault()

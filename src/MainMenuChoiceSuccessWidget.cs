@@ -7,7 +7,7 @@ using UnityEngine;
 public class MainMenuChoiceSuccessWidget : MonoBehaviour
 {
 	public UITexture m_texture;
-	public ChoiceStatOption[] m_options;
+	public T_80D0C1C9[] m_options;
 	public UITable m_optionsTable;
 	public string[] m_variables = new string[]
 	{
@@ -19,7 +19,7 @@ public class MainMenuChoiceSuccessWidget : MonoBehaviour
 		int[] values = new int[this.m_variables.Length];
 		for (int i = 0; i < this.m_variables.Length; i++)
 		{
-			values[i] = GameController.Instance.m_gameStateManager.GetCurrentModel().GetVal(this.m_variables[i]);
+			values[i] = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(this.m_variables[i]);
 		}
 		int total = 0;
 		int maxIndex = 0;

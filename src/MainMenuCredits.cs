@@ -8,11 +8,11 @@ public class MainMenuCredits : MonoBehaviour
     public Label[] m_labels;
     public bool m_bioPage = false;
 
-    CreditsManager.Credit m_credit;
+    T_6025074F.Credit m_credit;
     int m_curTextChooser = 0;
     private bool m_initialized;
 
-    public CreditsManager.Credit Data
+    public T_6025074F.Credit Data
     {
         get { return m_credit; }
     }
@@ -23,7 +23,7 @@ public class MainMenuCredits : MonoBehaviour
     }
 
     //Public Functions
-    public void Setup(CreditsManager.Credit credit)
+    public void Setup(T_6025074F.Credit credit)
     {
         m_credit = credit;
         // Labels are blanked only when the page is not yet filled, so a filled page keeps its text

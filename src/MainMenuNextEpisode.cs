@@ -36,13 +36,13 @@ public class MainMenuNextEpisode : MonoBehaviour
 	public eNextEpisodeMenuState m_state;
 
 	//References
-	public MainMenuMainWindow m_window;
+	public T_C3DBAF42 m_window;
 
 	//Controls
 	public Texture2DFromHTTP m_keyArtBG;
 	public Label m_episodeTitle;
 	public Label m_episodeSubLabel;
-	public ButtonMenu m_buttonMenu;
+	public T_51AF6A60 m_buttonMenu;
 
 	//Internal Data
 	private const float kSecondsUntilStart = 10.0f;
@@ -52,7 +52,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 	/// </summary>
 	private const string kTimerOnlyChild = "[TIMER]";
 	CountdownTimer m_nextEpisodeTimer = new CountdownTimer();
-	public GameData.EpisodeInfo m_nextEpisode = null;
+	public JALVEVIA.T_3502BF5D m_nextEpisode = null;
 
 	//Public Functions
 	public MainMenuNextEpisode()
@@ -63,7 +63,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 	public void Init()
 	{
 		// Unsubscribed in OnDestroy; calling Init twice would subscribe twice.
-		MainMenuNavigationManager.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 
 		SetControlType();
 	}
@@ -76,40 +76,40 @@ public class MainMenuNextEpisode : MonoBehaviour
 		//Get Info We need. State will be chosen automatically
 		m_nextEpisode = null;
 
-		int currentEpisode = GameManager.Instance.m_gameDataManager.currentEpisodeNumber;
-		if (GameManager.Instance.m_gameDataManager.episodes != null)
+		int currentEpisode = T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber;
+		if (T_A6E913D1.Instance.m_gameDataManager.episodes != null)
 		{
 			// Takes the first episode numbered current + 1; if none matches, m_nextEpisode stays
 			// null and the page treats this as the last episode.
-			for (int i = 0; i < GameManager.Instance.m_gameDataManager.episodes.Count; ++i)
+			for (int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; ++i)
 			{
-				if (GameManager.Instance.m_gameDataManager.episodes[i].episodeNumber == currentEpisode + 1)
+				if (T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber == currentEpisode + 1)
 				{
-					m_nextEpisode = GameManager.Instance.m_gameDataManager.episodes[i];
+					m_nextEpisode = T_A6E913D1.Instance.m_gameDataManager.episodes[i];
 					break;
 				}
 			}
 		}
 
-		DLCManager.ContentState nextEpisodeContentState = DLCManager.ContentState.Unknown;
+		T_4A7785DA.ContentState nextEpisodeContentState = T_4A7785DA.ContentState.Unknown;
 
 		if (m_nextEpisode != null)
 		{
 			//Get the state of the next episode. This could become the overriding factor in selecting the next state.
-			nextEpisodeContentState = GameManager.Instance.m_dlcManager.CheckStateOfContent(m_nextEpisode.GetEpisodeProductID(), false);
+			nextEpisodeContentState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(m_nextEpisode.GetEpisodeProductID(), false);
 
 			//Set texture if overriding
 			if (m_keyArtBG != null)
 			{
 				// Episode 4 shows its own key art only when owned; otherwise the first episode's
 				// art is used.
-				if ((m_nextEpisode.episodeNumber != 4) || (m_nextEpisode.episodeNumber == 4 && (nextEpisodeContentState == DLCManager.ContentState.Purchased || nextEpisodeContentState == DLCManager.ContentState.Installed)))
+				if ((m_nextEpisode.episodeNumber != 4) || (m_nextEpisode.episodeNumber == 4 && (nextEpisodeContentState == T_4A7785DA.ContentState.Purchased || nextEpisodeContentState == T_4A7785DA.ContentState.Installed)))
 				{
 					m_keyArtBG.mainTexture = m_nextEpisode.keyArtTexture;
 				}
-				else if (GameManager.Instance.m_gameDataManager != null && GameManager.Instance.m_gameDataManager.episodes.Count > 0)
+				else if (T_A6E913D1.Instance.m_gameDataManager != null && T_A6E913D1.Instance.m_gameDataManager.episodes.Count > 0)
 				{
-					m_keyArtBG.mainTexture = GameManager.Instance.m_gameDataManager.episodes[0].keyArtTexture;
+					m_keyArtBG.mainTexture = T_A6E913D1.Instance.m_gameDataManager.episodes[0].keyArtTexture;
 				}
 
 				if (m_keyArtBG.mainTexture != null)
@@ -117,7 +117,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 					m_keyArtBG.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 					m_keyArtBG.MakePixelPerfect();
 					m_keyArtBG.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
-					m_keyArtBG.height = GameCamera.Singleton.ActiveHeight;
+					m_keyArtBG.height = T_7240AD8F.Singleton.ActiveHeight;
 				}
 			}
 
@@ -135,11 +135,11 @@ public class MainMenuNextEpisode : MonoBehaviour
 		m_state = eNextEpisodeMenuState.kEpNotReleasedState;
 
 		bool isLastEpisode = (m_nextEpisode == null) || (m_nextEpisode.episodeNumber == 4);
-		bool nextEpisodeOwned = nextEpisodeContentState == DLCManager.ContentState.Purchased || nextEpisodeContentState == DLCManager.ContentState.Installed;
+		bool nextEpisodeOwned = nextEpisodeContentState == T_4A7785DA.ContentState.Purchased || nextEpisodeContentState == T_4A7785DA.ContentState.Installed;
 		// Any known state, including Unpurchased, counts as released; only Unknown means not
 		// released.
-		bool nextEpisodeReleased = nextEpisodeContentState != DLCManager.ContentState.Unknown;
-		bool nextEpisodeDownloaded = nextEpisodeContentState == DLCManager.ContentState.Installed;
+		bool nextEpisodeReleased = nextEpisodeContentState != T_4A7785DA.ContentState.Unknown;
+		bool nextEpisodeDownloaded = nextEpisodeContentState == T_4A7785DA.ContentState.Installed;
 
 		// Checked first, so ownership of the final episode only chooses between the two farewell
 		// messages.
@@ -183,26 +183,26 @@ public class MainMenuNextEpisode : MonoBehaviour
 	{
 		bool hasOneSkuDLC = true;
 
-		if(GameManager.Instance.m_dlcManager != null)
+		if(T_A6E913D1.Instance.m_dlcManager != null)
 		{
-			var seasonPassState = GameManager.Instance.m_dlcManager.CheckStateOfContent(GameManager.Instance.m_dlcManager.GetSeasonPassID(false), false);
-			var deluxeState = GameManager.Instance.m_dlcManager.CheckStateOfContent(GameManager.Instance.m_dlcManager.GetDeluxeUpdateID(), false);
+			var seasonPassState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(T_A6E913D1.Instance.m_dlcManager.GetSeasonPassID(false), false);
+			var deluxeState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(T_A6E913D1.Instance.m_dlcManager.GetDeluxeUpdateID(), false);
 			// The season pass button shows only while the deluxe content is still unpurchased, and
 			// is further narrowed below.
-			hasOneSkuDLC = deluxeState == DLCManager.ContentState.Unpurchased;
+			hasOneSkuDLC = deluxeState == T_4A7785DA.ContentState.Unpurchased;
 
 			// With the season pass bought, the button stays only if some DLC outfit other than
 			// outfit_deluxe4 is still unpurchased, or failing that the mixtape is.
-			if(hasOneSkuDLC && seasonPassState == DLCManager.ContentState.Purchased)
+			if(hasOneSkuDLC && seasonPassState == T_4A7785DA.ContentState.Purchased)
 			{
 				// Season pass is bought, check if all outfits and Mixtape are bought too
 				bool allDlcBought = false;
-				foreach(var outfit in GameManager.Instance.m_gameDataManager.outfits)
+				foreach(var outfit in T_A6E913D1.Instance.m_gameDataManager.outfits)
 				{
 					if (outfit.dlc && outfit.nameKey != "outfit_deluxe4")
 					{
-						var state = GameManager.Instance.m_dlcManager.CheckStateOfContent(outfit.GetOutfitProductID(), false);
-						if (state == DLCManager.ContentState.Unpurchased)
+						var state = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(outfit.GetOutfitProductID(), false);
+						if (state == T_4A7785DA.ContentState.Unpurchased)
 						{
 							// Despite its name, true here means an outfit is still unpurchased.
 							allDlcBought = true;
@@ -212,8 +212,8 @@ public class MainMenuNextEpisode : MonoBehaviour
 				}
 				if (!allDlcBought)
 				{
-					var mixtapeState = GameManager.Instance.m_dlcManager.CheckStateOfContent(GameManager.Instance.m_dlcManager.GetMixtapeID(), false);
-					hasOneSkuDLC = mixtapeState == DLCManager.ContentState.Unpurchased;
+					var mixtapeState = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent(T_A6E913D1.Instance.m_dlcManager.GetMixtapeID(), false);
+					hasOneSkuDLC = mixtapeState == T_4A7785DA.ContentState.Unpurchased;
 				}
 			}
 		}
@@ -371,6 +371,6 @@ public class MainMenuNextEpisode : MonoBehaviour
 
 	void OnDestroy()
 	{
-		MainMenuNavigationManager.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 }

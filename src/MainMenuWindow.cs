@@ -25,7 +25,7 @@ public class MainMenuWindow : GUIWindow
 	{
 		base.Awake();
 		
-		ControlScheme.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 		
 		UpdateProfileName();
@@ -46,7 +46,7 @@ public class MainMenuWindow : GUIWindow
 		UpdateAcceptingInput();
 		UpdateProfileName();
 		
-		ScrollingText.GetScrollText(false);
+		DawnWelsalor.GetScrollText(false);
 		
 		if(m_continued == false)
 			OpenTitle();
@@ -78,14 +78,14 @@ public class MainMenuWindow : GUIWindow
 	{
 		// Ignored while a modal is up or sign-in is pending, so repeated presses cannot stack
 		// popups or saves.
-		if(GUIManager.Singleton.IsModalActive() == true || UserUtil.s_requestingSignIn == true)
+		if(GUIManager.Singleton.IsModalActive() == true || T_745393DF.s_requestingSignIn == true)
 			return;
 		
 		m_continued = true;
 		
 		OpenMainMenu();
 		
-		if(UserUtil.HasValidUser() == false &&  UserUtil.UserPromptNeeded())
+		if(T_745393DF.HasValidUser() == false &&  T_745393DF.UserPromptNeeded())
 		{
 			if(Language.s_useLocalization == true)
             {
@@ -101,16 +101,16 @@ public class MainMenuWindow : GUIWindow
             }
             // Without a valid user it still loads the last checkpoint, so play continues without
             // saving.
-            Globals.Instance.m_gameStateManager.LoadLastCheckpoint(true);
+            T_A6E913D1.Instance.m_gameStateManager.LoadLastCheckpoint(true);
 		}
-		else if(Globals.Instance.m_saveManager.m_needsSaveOnTitleScreen == true)
+		else if(T_A6E913D1.Instance.m_saveManager.m_needsSaveOnTitleScreen == true)
 		{
 			// First save path: the handlers are attached around Save so initial save headers are
 			// written once prefs are initialised, and the flag is cleared so this runs once.
-			PlayerPrefsManager.onPrefsInitialized += Scene000Boot.SetupInitialSaveHeaders;
-			PlayerPrefsManager.Save();
-			Globals.Instance.m_saveManager.onSaveOperationsComplete += PlayerPrefsManager.PrefsInitializedOnSave;
-			Globals.Instance.m_saveManager.m_needsSaveOnTitleScreen = false;
+			T_4374D5FF.onPrefsInitialized += RST_MainMenuSavesMenu.SetupInitialSaveHeaders;
+			T_4374D5FF.Save();
+			T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete += T_4374D5FF.PrefsInitializedOnSave;
+			T_A6E913D1.Instance.m_saveManager.m_needsSaveOnTitleScreen = false;
 		}
 		else
 		{
@@ -123,8 +123,8 @@ public class MainMenuWindow : GUIWindow
 				CheckGPU();
 			
 			// Assumes at least one episode exists; an empty list would throw here.
-			Globals.Instance.m_gameDataManager.currentEpisode = Globals.Instance.m_gameDataManager.episodes[0];
-			Globals.Instance.m_gameStateManager.LoadLastCheckpoint(true);
+			T_A6E913D1.Instance.m_gameDataManager.currentEpisode = T_A6E913D1.Instance.m_gameDataManager.episodes[0];
+			T_A6E913D1.Instance.m_gameStateManager.LoadLastCheckpoint(true);
 		}
 		
 		UpdateProfileName();
@@ -212,6 +212,6 @@ public class MainMenuWindow : GUIWindow
 
 	void OnDestroy()
 	{
-		ControlScheme.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 }

@@ -60,7 +60,7 @@ public class MenuLevel
 					// the menu camera.
 					if (s_gameCamera == null)
 					{
-						s_gameCamera = T_34182F31.main;
+						s_gameCamera = MainCameraUtility.main;
 					}
 					GameObject[] rootObjs = s.GetRootGameObjects();
 					for (int i = 0; i < rootObjs.Length; i++)
@@ -72,7 +72,7 @@ public class MenuLevel
 						{
 							listener.enabled = false;
 						}
-						if (rootObjs[i].GetComponent<T_E29491C9>() != null)
+						if (rootObjs[i].GetComponent<IMScene>() != null)
 						{
 							// The root holding T_E29491C9 is taken as the menu root and starts
 							// hidden until Show(true).
@@ -93,7 +93,7 @@ public class MenuLevel
 					{
 						Show(true);
 					}
-					T_1005C221.T_429306B8.ResetAllSettingsFromPrefs();
+					Opt_GraphicsPrefs.Video.ResetAllSettingsFromPrefs();
 					if (s_menuLevelLoaded != null)
 					{
 						s_menuLevelLoaded();
@@ -151,7 +151,7 @@ public class MenuLevel
 			if (menuCamera != null)
 			{
 				menuCamera.gameObject.tag = "MainCamera";
-				T_34182F31.main = menuCamera;
+				MainCameraUtility.main = menuCamera;
 				if (s_gameCamera != null)
 				{
 					s_gameCamera.enabled = false;

@@ -9,14 +9,14 @@ using System.Collections.Generic;
 public class MovieWindow : FullscreenWindow 
 {
     public Material m_movieMaterial;
-    public MoviePlayerParent m_moviePlayerParent;
+    public UIWidget m_moviePlayerParent;
     public MeshRenderer m_renderer;
-    public TelltaleTweener m_foregroundTween;
+    public TweenAlpha m_foregroundTween;
 
     private bool _waitingOnPause = false;
     private bool _disablePause = true;
 	
-	public void PlayEpEnding (Queue<CriwareHelper.CriMoviePeram> _movies, bool _disablePause = true)
+	public void PlayEpEnding (Queue<CriMovieManager.CriMoviePeram> _movies, bool _disablePause = true)
 	{	
 		this._disablePause = _disablePause;
 		// The loading screen is hidden while a movie plays and shown again if playback fails to
@@ -27,13 +27,13 @@ public class MovieWindow : FullscreenWindow
 		
 		OpenWindow();
 
-        MovieHandler.GetFreeManager();
+        T_8693D483.GetFreeManager();
 
         // The game mode is switched to video only when playback actually starts, so a failure
         // leaves the mode unchanged.
-        if (MovieHandler.Current().PlayEp3Ending(_movies))
+        if (T_8693D483.Current().PlayEp3Ending(_movies))
 		{
-			TelltaleToolLib.Instance.m_gameModeManager.SetMode(eGameMode.kVideo);
+			T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kVideo);
 		}
 		else
 		{
@@ -46,7 +46,7 @@ public class MovieWindow : FullscreenWindow
 		}
 	}
 
-    public void PlayMovie(Queue<CriwareHelper.CriMoviePeram> _movies, bool _loop = false, bool _disablePause = true)
+    public void PlayMovie(Queue<CriMovieManager.CriMoviePeram> _movies, bool _loop = false, bool _disablePause = true)
     {
         this._disablePause = _disablePause;
         bool loadingVisible = WindowManager.Singleton.IsWindowOpen("LoadingWindow");
@@ -55,11 +55,11 @@ public class MovieWindow : FullscreenWindow
 
         OpenWindow();
 
-        MovieHandler.GetFreeManager();
+        T_8693D483.GetFreeManager();
 
-        if (MovieHandler.Current().PlayQuad(_movies, _loop))
+        if (T_8693D483.Current().PlayQuad(_movies, _loop))
         {
-            TelltaleToolLib.Instance.m_gameModeManager.SetMode(eGameMode.kVideo);
+            T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kVideo);
         }
         else
         {
@@ -76,16 +76,16 @@ public class MovieWindow : FullscreenWindow
 	{
 		base.Awake ();
         // These statics are set in Awake, so movie playback needs this window to have woken first.
-        MovieHandler.s_movieMaterial = m_movieMaterial;
-        MovieHandler.s_renderer = m_renderer;
-        MovieHandler.s_foregroundTween = m_foregroundTween;
+        T_8693D483.s_movieMaterial = m_movieMaterial;
+        T_8693D483.s_renderer = m_renderer;
+        T_8693D483.s_foregroundTween = m_foregroundTween;
 
         if(m_moviePlayerParent == null)
 		{
-			m_moviePlayerParent = GetComponentInChildren<MoviePlayerParent>(true);
+			m_moviePlayerParent = GetComponentInChildren<UIWidget>(true);
 		}
 
-		MovieHandler.s_moviePlayerParent = m_moviePlayerParent;
+		T_8693D483.s_moviePlayerParent = m_moviePlayerParent;
         m_foregroundTween.enabled = false;
 
     }
@@ -99,20 +99,20 @@ public class MovieWindow : FullscreenWindow
     {
         // With pausing turned off the pause check still runs every frame, passing true.
         if(_disablePause)
-            TelltaleToolLib.Instance.m_dawnUI.CheckForPause(true);
+            T_A6E913D1.Instance.m_dawnUI.CheckForPause(true);
     }
 
     public void PauseMovie(bool _inPause) 
     {
-    	if (MovieHandler.Current() != null)
+    	if (T_8693D483.Current() != null)
     	{
-            MovieHandler.Current().PauseQuad(_inPause);
+            T_8693D483.Current().PauseQuad(_inPause);
     	}
     }
 
 	public bool MovieExists (string _path)
 	{
-		return CriwareHelper.FileExists(_path);
+		return CriMovieManager.FileExists(_path);
 	}
 
 	public override void UpdateAcceptingInput()
@@ -128,9 +128,9 @@ public class MovieWindow : FullscreenWindow
 		base._Close ();
 		// The mode is only restored if it is still video, so a mode set elsewhere after the movie
 		// is not overwritten.
-		if (TelltaleToolLib.Instance.m_gameModeManager.CurrentMode == eGameMode.kVideo)
+		if (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kVideo)
 		{
-			TelltaleToolLib.Instance.m_gameModeManager.SetModeToPrevious();
+			T_A6E913D1.Instance.m_gameModeManager.SetModeToPrevious();
 		}
 	}
 
@@ -138,7 +138,7 @@ public class MovieWindow : FullscreenWindow
     {
         base.ResetWindow();
 
-        MovieHandler.ResetManager();
+        T_8693D483.ResetManager();
 
         if (WindowManager.Singleton.IsWindowOpen(this))
         {

@@ -18,7 +18,7 @@ public class NCDebugMaterialAdjust : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		Vector3 screenPos = GameCamera.main.WorldToScreenPoint(this.transform.position);
+		Vector3 screenPos = MainCameraUtility.main.WorldToScreenPoint(this.transform.position);
 		float zDist = screenPos.z;
 
 		// Maps depth m_fadeDone..m_fadeStart onto 1..0; with 2 and 4, depth 3 gives 0.5, and

@@ -28,7 +28,7 @@ public class NCDistFade : MonoBehaviour
 		if (m_material == null)
 			return;
 
-		var cameraPos = GameCamera.main.transform.position;
+		var cameraPos = MainCameraUtility.main.transform.position;
 
 		float dist = Vector3.Distance(this.transform.position, cameraPos);
 		// Maps distance m_fadeEnd..m_fadeStart onto 0..1; with 1.5 and 8, distance 4.75 gives 0.5.

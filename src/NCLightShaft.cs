@@ -66,8 +66,8 @@ public class NCLightShaft : MonoBehaviour
 			return;
 		}
 
-		Vector3 player = GameCamera.main.transform.position;
-		Vector3 closestPoint = ClosestPointOnSegment(m_pos0.transform.position, m_pos1.transform.position, GameCamera.main.transform.position);
+		Vector3 player = MainCameraUtility.main.transform.position;
+		Vector3 closestPoint = ClosestPointOnSegment(m_pos0.transform.position, m_pos1.transform.position, MainCameraUtility.main.transform.position);
 
 		float dist = Vector3.Distance(closestPoint, player);
 		// Maps distance m_fadeDone..m_fadeStart onto 1..0, so fade is full when close; with 2 and

@@ -119,7 +119,7 @@ public class OLSManager : MonoBehaviour
 
     public static void HandleConnectionStateChanged(NetworkManager.NetworkState state)
     {
-        if(state == NetworkManager.NetworkState.CONNECTED && OnlineSuite.Instance.IsInitialized())
+        if(state == NetworkManager.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
         {
             // This reconnects when there is no account, the account is not signed in, or the
             // player has not been set up yet.
@@ -129,7 +129,7 @@ public class OLSManager : MonoBehaviour
                 ReInitialize();
             }
         }
-        else if(state == NetworkManager.NetworkState.CONNECTED)
+        else if(state == NetworkManager.NetworkState.Online)
         {
             Debug.Log("OLSManager.HandleConnectionStateChanged() - attempting to (re)connect account");
             ReInitialize();
@@ -138,7 +138,7 @@ public class OLSManager : MonoBehaviour
 
     public static void HandleSignInStateChanged(NetworkManager.NetworkState state)
     {
-        if(state == NetworkManager.NetworkState.CONNECTED && OnlineSuite.Instance.IsInitialized())
+        if(state == NetworkManager.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
         {
             if (AuthenticationManager.Instance.PlayerAccount == null || !AuthenticationManager.Instance.PlayerAccount.IsSignedIn() || !s_playerInitialized)
             {
@@ -146,7 +146,7 @@ public class OLSManager : MonoBehaviour
                 ReInitialize();
             }
         }
-        else if(state == NetworkManager.NetworkState.CONNECTED)
+        else if(state == NetworkManager.NetworkState.Online)
         {
             Debug.Log("OLSManager.HandleSignInStateChanged() - attempting to (re)connect account");
             ReInitialize();
@@ -388,7 +388,7 @@ public class OLSManager : MonoBehaviour
 			});
 
             // Scroll text is requested with true only on the first successful initialisation.
-            T_4A9DF98D.GetScrollText(s_firstScrollTextRequest);
+            DawnWelsalor.GetScrollText(s_firstScrollTextRequest);
             s_firstScrollTextRequest = false;
         }
 	}

@@ -49,8 +49,8 @@ public class Opt_GraphicsPrefs
 		public const float c_MSAADefault = 0f;
 		public const float c_LODDefault = 2.0f;
 		public const int c_TextureQualityDefault = 1;
-		public const float c_EffectsQualityDefault = (float)T_8E34015F.QualitySetting.kHigh;
-		public const float c_ShadowQualityDefault = (float)T_8E34015F.QualitySetting.kHigh;
+		public const float c_EffectsQualityDefault = (float)GraphicsQualitySettings.QualitySetting.kHigh;
+		public const float c_ShadowQualityDefault = (float)GraphicsQualitySettings.QualitySetting.kHigh;
 		public const string c_VideoSettingsNameDefault = "High";
 
 		// Reset Functions
@@ -180,11 +180,11 @@ public class Opt_GraphicsPrefs
 			// writes are saved.
 			if (SystemInfo.systemMemorySize > 3 * 1024)
 			{
-				SetTextureQuality((int)T_8E34015F.TextureQualitySetting.kMed);
+				SetTextureQuality((int)GraphicsQualitySettings.TextureQualitySetting.kMed);
 			}
 			else
 			{
-				SetTextureQuality((int)T_8E34015F.TextureQualitySetting.kLow);
+				SetTextureQuality((int)GraphicsQualitySettings.TextureQualitySetting.kLow);
 			}
 		}
 
@@ -514,37 +514,37 @@ public class Opt_GraphicsPrefs
 			{
 				case QualityLevels.kLow:
 				{
-					SetFXAA((int)T_8E34015F.OnOffQualitySetting.kOff, true);
-					SetEffectsQuality((int)T_8E34015F.QualitySetting.kLowest, true);
-					SetShadowQuality((int)T_8E34015F.QualitySetting.kLowest, true);
-					SetVSync((int)T_8E34015F.VSyncPref.kOff);
+					SetFXAA((int)GraphicsQualitySettings.OnOffQualitySetting.kOff, true);
+					SetEffectsQuality((int)GraphicsQualitySettings.QualitySetting.kLowest, true);
+					SetShadowQuality((int)GraphicsQualitySettings.QualitySetting.kLowest, true);
+					SetVSync((int)GraphicsQualitySettings.VSyncPref.kOff);
 					break;
 				}
 
 				case QualityLevels.kMedium:
 				{
-					SetFXAA((int)T_8E34015F.OnOffQualitySetting.kLow, true);
-					SetEffectsQuality((int)T_8E34015F.QualitySetting.kLow, true);
-					SetShadowQuality((int)T_8E34015F.QualitySetting.kLow, true);
-					SetVSync((int)T_8E34015F.VSyncPref.kOn);
+					SetFXAA((int)GraphicsQualitySettings.OnOffQualitySetting.kLow, true);
+					SetEffectsQuality((int)GraphicsQualitySettings.QualitySetting.kLow, true);
+					SetShadowQuality((int)GraphicsQualitySettings.QualitySetting.kLow, true);
+					SetVSync((int)GraphicsQualitySettings.VSyncPref.kOn);
 					break;
 				}
 
 				case QualityLevels.kHigh:
 				{
-					SetFXAA((int)T_8E34015F.OnOffQualitySetting.kHigh, true);
-					SetEffectsQuality((int)T_8E34015F.QualitySetting.kHigh, true);
-					SetShadowQuality((int)T_8E34015F.QualitySetting.kHigh, true);
-					SetVSync((int)T_8E34015F.VSyncPref.kOn);
+					SetFXAA((int)GraphicsQualitySettings.OnOffQualitySetting.kHigh, true);
+					SetEffectsQuality((int)GraphicsQualitySettings.QualitySetting.kHigh, true);
+					SetShadowQuality((int)GraphicsQualitySettings.QualitySetting.kHigh, true);
+					SetVSync((int)GraphicsQualitySettings.VSyncPref.kOn);
 					break;
 				}
 
 				case QualityLevels.kHella:
 				{
-					SetFXAA((int)T_8E34015F.OnOffQualitySetting.kHella, true);
-					SetEffectsQuality((int)T_8E34015F.QualitySetting.kHella, true);
-					SetShadowQuality((int)T_8E34015F.QualitySetting.kHella, true);
-					SetVSync((int)T_8E34015F.VSyncPref.kOn);
+					SetFXAA((int)GraphicsQualitySettings.OnOffQualitySetting.kHella, true);
+					SetEffectsQuality((int)GraphicsQualitySettings.QualitySetting.kHella, true);
+					SetShadowQuality((int)GraphicsQualitySettings.QualitySetting.kHella, true);
+					SetVSync((int)GraphicsQualitySettings.VSyncPref.kOn);
 					break;
 				}
 
@@ -565,18 +565,18 @@ public class Opt_GraphicsPrefs
 			// This matches a preset when AA, effects and shadow share the same numeric value and
 			// the cap is 60 fps. That relies on those enums lining up numerically with
 			// QualityLevels.
-			if( T_8E34015F.s_imGraphicsSettings.aaQuality == (T_8E34015F.OnOffQualitySetting)T_8E34015F.s_imGraphicsSettings.fxQuality &&
-				T_8E34015F.s_imGraphicsSettings.fxQuality == T_8E34015F.s_imGraphicsSettings.shadowQuality &&
+			if( GraphicsQualitySettings.s_imGraphicsSettings.aaQuality == (GraphicsQualitySettings.OnOffQualitySetting)GraphicsQualitySettings.s_imGraphicsSettings.fxQuality &&
+				GraphicsQualitySettings.s_imGraphicsSettings.fxQuality == GraphicsQualitySettings.s_imGraphicsSettings.shadowQuality &&
 				GetActiveVSyncCount() == 1 )
 			{
-				return (QualityLevels)T_8E34015F.s_imGraphicsSettings.shadowQuality;
+				return (QualityLevels)GraphicsQualitySettings.s_imGraphicsSettings.shadowQuality;
 			}
 
 			// The Low preset turns the cap off, so it cannot pass the 60 fps test above and is
 			// recognised separately: AA off, lowest effects and shadows, no cap.
-			if( T_8E34015F.s_imGraphicsSettings.aaQuality == T_8E34015F.OnOffQualitySetting.kOff &&
-				T_8E34015F.s_imGraphicsSettings.fxQuality == T_8E34015F.s_imGraphicsSettings.shadowQuality &&
-				T_8E34015F.s_imGraphicsSettings.fxQuality == T_8E34015F.QualitySetting.kLowest &&
+			if( GraphicsQualitySettings.s_imGraphicsSettings.aaQuality == GraphicsQualitySettings.OnOffQualitySetting.kOff &&
+				GraphicsQualitySettings.s_imGraphicsSettings.fxQuality == GraphicsQualitySettings.s_imGraphicsSettings.shadowQuality &&
+				GraphicsQualitySettings.s_imGraphicsSettings.fxQuality == GraphicsQualitySettings.QualitySetting.kLowest &&
 				GetActiveVSyncCount() == 0 )
 			{
 				return QualityLevels.kLow;
@@ -773,7 +773,7 @@ public class Opt_GraphicsPrefs
 		/// </summary>
 		public static void SetFXAA(int quality, bool save = true)
 		{
-			T_8E34015F.s_imGraphicsSettings.aaQuality = (T_8E34015F.OnOffQualitySetting)quality;
+			GraphicsQualitySettings.s_imGraphicsSettings.aaQuality = (GraphicsQualitySettings.OnOffQualitySetting)quality;
 
 			if (save)
 			{
@@ -789,7 +789,7 @@ public class Opt_GraphicsPrefs
 
 		public static void SetTextureQuality(int quality, bool save = true)
 		{
-			T_8E34015F.s_imGraphicsSettings.m_textureQuality = quality;
+			GraphicsQualitySettings.s_imGraphicsSettings.m_textureQuality = quality;
 
 			if (save)
 			{
@@ -805,7 +805,7 @@ public class Opt_GraphicsPrefs
 
 		public static void SetEffectsQuality(int quality, bool save = true)
 		{
-			T_8E34015F.s_imGraphicsSettings.fxQuality = (T_8E34015F.QualitySetting)quality;
+			GraphicsQualitySettings.s_imGraphicsSettings.fxQuality = (GraphicsQualitySettings.QualitySetting)quality;
 
 			if (save)
 			{
@@ -821,7 +821,7 @@ public class Opt_GraphicsPrefs
 
 		public static void SetShadowQuality(int quality, bool save = true)
 		{
-			T_8E34015F.s_imGraphicsSettings.shadowQuality = (T_8E34015F.QualitySetting)quality;
+			GraphicsQualitySettings.s_imGraphicsSettings.shadowQuality = (GraphicsQualitySettings.QualitySetting)quality;
 
 			if (save)
 			{
@@ -842,11 +842,11 @@ public class Opt_GraphicsPrefs
 			}
 			if (Screen.fullScreen)
 			{
-				T_4374D5FF.WriteNumber(c_DISPLAY_MODE, (int)T_8E34015F.DisplayMode.kFullScreen);
+				T_4374D5FF.WriteNumber(c_DISPLAY_MODE, (int)GraphicsQualitySettings.DisplayMode.kFullScreen);
 			}
 			else
 			{
-				T_4374D5FF.WriteNumber(c_DISPLAY_MODE, (int)T_8E34015F.DisplayMode.kWindowed);
+				T_4374D5FF.WriteNumber(c_DISPLAY_MODE, (int)GraphicsQualitySettings.DisplayMode.kWindowed);
 			}
 
 			if (CanSetVSync())
@@ -856,9 +856,9 @@ public class Opt_GraphicsPrefs
 				T_4374D5FF.WriteNumber(c_VSYNC, GetActiveVSyncCount());
 			}
 
-			T_4374D5FF.WriteNumber(c_FXAA_KEY, (int)T_8E34015F.s_imGraphicsSettings.aaQuality);
-			T_4374D5FF.WriteNumber(c_EFFECTS_QUALITY_KEY, (int)T_8E34015F.s_imGraphicsSettings.fxQuality);
-			T_4374D5FF.WriteNumber(c_SHADOW_QUALITY_KEY, (int)T_8E34015F.s_imGraphicsSettings.shadowQuality);
+			T_4374D5FF.WriteNumber(c_FXAA_KEY, (int)GraphicsQualitySettings.s_imGraphicsSettings.aaQuality);
+			T_4374D5FF.WriteNumber(c_EFFECTS_QUALITY_KEY, (int)GraphicsQualitySettings.s_imGraphicsSettings.fxQuality);
+			T_4374D5FF.WriteNumber(c_SHADOW_QUALITY_KEY, (int)GraphicsQualitySettings.s_imGraphicsSettings.shadowQuality);
 			// The earlier writes are only flushed to storage here.
 			T_4374D5FF.Save();
 		}
@@ -1078,9 +1078,9 @@ public class Opt_GraphicsPrefs
 		/// </summary>
 		public static void SetMasterVolume(float value)
 		{
-			if (T_E8819104.Singleton != null)
+			if (CriAudioManager.Singleton != null)
 			{
-				T_E8819104.Singleton.masterVolume = value;
+				CriAudioManager.Singleton.masterVolume = value;
 			}
 
 			T_4374D5FF.WriteNumber(c_MASTER_VOLUME, value);
@@ -1093,9 +1093,9 @@ public class Opt_GraphicsPrefs
 
 		public static void SetMusicVolume(float value)
 		{
-			if (T_E8819104.Singleton != null)
+			if (CriAudioManager.Singleton != null)
 			{
-				T_E8819104.Singleton.MusicVolume = value;
+				CriAudioManager.Singleton.MusicVolume = value;
 			}
 
 			T_4374D5FF.WriteNumber(c_MUSIC_VOLUME, value);
@@ -1108,9 +1108,9 @@ public class Opt_GraphicsPrefs
 
 		public static void SetVoicesVolume(float value)
 		{
-			if (T_E8819104.Singleton != null)
+			if (CriAudioManager.Singleton != null)
 			{
-				T_E8819104.Singleton.VoicesVolume = value;
+				CriAudioManager.Singleton.VoicesVolume = value;
 			}
 
 			T_4374D5FF.WriteNumber(c_VOICES_VOLUME, value);
@@ -1123,9 +1123,9 @@ public class Opt_GraphicsPrefs
 
 		public static void SetSFXVolume(float value)
 		{
-			if (T_E8819104.Singleton != null)
+			if (CriAudioManager.Singleton != null)
 			{
-				T_E8819104.Singleton.SFXVolume = value;
+				CriAudioManager.Singleton.SFXVolume = value;
 			}
 
 			T_4374D5FF.WriteNumber(c_SFX_VOLUME, value);
@@ -1263,9 +1263,9 @@ public class Opt_GraphicsPrefs
 
 		public static void SetScale( float value )
 		{
-			if (T_DE3910C3.s_instance != null)
+			if (CameraAspectRatio.s_instance != null)
 			{
-				T_DE3910C3.s_instance.setClippingVariance(value);
+				CameraAspectRatio.s_instance.setClippingVariance(value);
 			}
 
 			T_4374D5FF.WriteNumber(c_PLAYER_PREF_SCREEN_SCALE, value);

@@ -122,7 +122,7 @@ public class ProjectManager : IManagedSingleton
     /// The asset is recorded only while a list exists, which is between InitAssetList and
     /// ClearAssetList or after OnProjectAssetLoaded replaces the list.
     /// </summary>
-    public void LoadAsset(ReferencedAsset referencedAsset, LoadedAsset asset)
+    public void LoadAsset(ReferencedAsset referencedAsset, AssetData asset)
     {
         referencedAsset.LoadAsset(asset);
         bool hasList = m_assetList != null;
@@ -173,11 +173,11 @@ public class ProjectManager : IManagedSingleton
             loadParams.m_project = projectPointer;
             loadParams.m_transform = transform;
             loadParams.m_param = param;
-            AssetBundleManager.Singleton.LoadAsset(path, OnProjectAssetLoaded, loadParams, isAssetBundle, fullyPathed, true);
+            T_317B260D.Singleton.LoadAsset(path, OnProjectAssetLoaded, loadParams, isAssetBundle, fullyPathed, true);
         }
     }
 
-    private bool OnReferencedAssetLoaded(LoadedAsset asset, object param)
+    private bool OnReferencedAssetLoaded(AssetData asset, object param)
     {
         bool assetMissing = asset == null;
         if (assetMissing)
@@ -196,7 +196,7 @@ public class ProjectManager : IManagedSingleton
         return false;
     }
 
-    private bool OnProjectAssetLoaded(LoadedAsset asset, object param)
+    private bool OnProjectAssetLoaded(AssetData asset, object param)
     {
         bool assetMissing = asset == null;
         if (assetMissing)
@@ -341,7 +341,7 @@ public class ProjectManager : IManagedSingleton
                         //loaded projects in the OnProjectAssetLoaded callback.
                         if (!string.IsNullOrEmpty(assetName))
                         {
-                            AssetBundleManager.Singleton.LoadAsset(assetName, OnReferencedAssetLoaded, newContext, true, project.m_loadedAsset.m_fullyPathed, true);
+                            T_317B260D.Singleton.LoadAsset(assetName, OnReferencedAssetLoaded, newContext, true, project.m_loadedAsset.m_fullyPathed, true);
                         }
 
                         LoadProjectInternal(projectName, referenceLoadedCallback, project, ref referencePointer, projectParams.m_transform, projectParams.m_param, false, project.m_loadedAsset.m_fullyPathed);
@@ -461,7 +461,7 @@ public class ProjectManager : IManagedSingleton
             newContext.assetName = assetName;
             newContext.projectName = projectName;
             s_awaitingAssets.Add(newContext);
-            AssetBundleManager.Singleton.LoadAsset(assetName, OnReferencedAssetLoaded, newContext, true, rootProject.m_loadedAsset.m_fullyPathed, true);
+            T_317B260D.Singleton.LoadAsset(assetName, OnReferencedAssetLoaded, newContext, true, rootProject.m_loadedAsset.m_fullyPathed, true);
 
             LoadProjectInternal(projectName, OnReferencedProjectLoaded, rootProject, ref referencePointer, null, null, false, rootProject.m_loadedAsset.m_fullyPathed);
         }
@@ -534,7 +534,7 @@ public class ProjectManager : IManagedSingleton
         //NOTE: can pass in the container filename here if it is incorrect btw.
         //      need to search the list of loaded projects for one with that 
         //      container if it exists
-        if (path.Contains(".bytes") && !path.Contains(AssetBundleManager.PROTOBUF_POSTFIX))
+        if (path.Contains(".bytes") && !path.Contains(T_317B260D.PROTOBUF_POSTFIX))
         {
             //lose the postfix and trim the rest
             string strippedName = path.Substring(0, path.LastIndexOf(".bytes"));
@@ -582,7 +582,7 @@ public class ProjectManager : IManagedSingleton
                         string packageName;
                         // Standalone levels name references by nodeName, others by bundleFile.
                         // exportFile is the fallback for either when that is empty.
-                        bool isStandalone = GameManager.Instance.m_levelManager.CurrentLoadedLevel.isStandalone;
+                        bool isStandalone = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.isStandalone;
                         if (isStandalone)
                         {
                             packageName = project.m_referencedProjects[index].nodeName;
@@ -616,14 +616,14 @@ public class ProjectManager : IManagedSingleton
                 bool hasLoadedAsset = project.m_loadedAsset != null;
                 if (hasLoadedAsset)
                 {
-                    AssetBundleManager.Singleton.Unload(project.m_loadedAsset);
+                    T_317B260D.Singleton.Unload(project.m_loadedAsset);
                     project.m_loadedAsset = null;
                 }
                 SerializedObjectManager.DestroyObjects(project);
             }
         }
         // This purge runs on every call, even when nothing was unloaded.
-        TimeEvents.PurgeTimeChangedEventsFromAll();
+        T_14474339.PurgeTimeChangedEventsFromAll();
     }
 
     public void UnloadAll()
@@ -694,7 +694,7 @@ public class ProjectManager : IManagedSingleton
 
         public string assetName { get; set; }
 
-        public LoadedAsset asset { get; set; }
+        public AssetData asset { get; set; }
 
         public string projectName { get; set; }
     }

@@ -17,10 +17,10 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 
 	private static Coroutine s_reTrySetupCoroutine;
 
-	public RST_SaveSlot[] m_saves;	// Buttons.
+	public T_B64094DE[] m_saves;	// Buttons.
 
-	public UI_OptionsMenu m_savesMenu;
-	public RST_OptionsMenu m_window;
+	public T_51AF6A60 m_savesMenu;
+	public T_CCEFA2EA m_window;
 
 	public void Setup()
 	{
@@ -31,45 +31,45 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 		gameObject.SetActive(true);
 
         // Backup-recovery status is reset each time the menu opens so the message can show again.
-        RST_SceneManager.s_failedLoadLastAcceptedSlot = RST_SceneManager.eBackupRecoveryResponse.kNone;
-        RST_BaseSceneController.s_shownBackupRecoveryStatusMessage = false;
+        GameDataSaveManager.s_failedLoadLastAcceptedSlot = GameDataSaveManager.eBackupRecoveryResponse.kNone;
+        GameDataBackupManager.s_shownBackupRecoveryStatusMessage = false;
     }
     
     public static void SetupInitialSaveHeaders()
     {
         // Unsubscribes itself so the prefs-initialized event runs this only once.
-        RST_PlayerPrefsManager.onPrefsInitialized -= SetupInitialSaveHeaders;
+        T_4374D5FF.onPrefsInitialized -= SetupInitialSaveHeaders;
         if (s_savesSetup == eSaveSetupState.kUnInitialized)
         {
             // With save functions blocked, headers are treated as already loaded by invoking the
             // event directly.
-            if (RST_SceneManager.s_SaveFunctionsBlocked == true)
+            if (GameDataSaveManager.s_SaveFunctionsBlocked == true)
             {
-                RST_GameManager.Instance.m_saveManager.onHeadersLoaded += AllSaveHeadersLoaded;
-                RST_GameManager.Instance.m_saveManager.onHeadersLoaded();
+                T_A6E913D1.Instance.m_saveManager.onHeadersLoaded += AllSaveHeadersLoaded;
+                T_A6E913D1.Instance.m_saveManager.onHeadersLoaded();
                 StopReSetupCoroutine();
             }
-            else if (PresenceManager.HasValidUser() == true 
-                && RST_GameManager.Instance.m_saveManager.m_waitingForLoadCallback == false
-                && RST_GameManager.Instance.m_saveManager.LoadAllHeaders() == true)
+            else if (T_745393DF.HasValidUser() == true 
+                && T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback == false
+                && T_A6E913D1.Instance.m_saveManager.LoadAllHeaders() == true)
             {
-                RST_GameManager.Instance.m_saveManager.onHeadersLoaded += AllSaveHeadersLoaded;
+                T_A6E913D1.Instance.m_saveManager.onHeadersLoaded += AllSaveHeadersLoaded;
                 s_savesSetup = eSaveSetupState.kInitializing;
                 StopReSetupCoroutine();
             }
             else if (RST_MainMenuSavesMenu.s_reTrySetupCoroutine == null)
             {
-                s_reTrySetupCoroutine = RST_GameManager.Instance.StartCoroutine(ReTryHeaderSetup());
+                s_reTrySetupCoroutine = T_A6E913D1.Instance.StartCoroutine(ReTryHeaderSetup());
             }
         }
     }
     
     public static void AllSaveHeadersLoaded()
     {
-        RST_GameManager.Instance.m_saveManager.onHeadersLoaded -= AllSaveHeadersLoaded;
+        T_A6E913D1.Instance.m_saveManager.onHeadersLoaded -= AllSaveHeadersLoaded;
 		s_savesSetup = eSaveSetupState.kInitialized;
 
-        RST_OptionsMenu window = C_OptionsGUIController.Singleton.GetWindow<RST_OptionsMenu>("SettingsWindow");
+        T_CCEFA2EA window = C_OptionsGUIController.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
         if (window != null && window.m_saveSelection != null)
         {
 			window.m_saveSelection.Setup();
@@ -90,7 +90,7 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 	{
 		if (s_reTrySetupCoroutine != null)
 		{
-			RST_GameManager.Instance.StopCoroutine(s_reTrySetupCoroutine);
+			T_A6E913D1.Instance.StopCoroutine(s_reTrySetupCoroutine);
             s_reTrySetupCoroutine = null;
 		}
 	}
@@ -115,7 +115,7 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 	public void Update()
 	{
 		// Delete only works while the first window option button is visible and enabled.
-		if (RST_GameManager.Instance.m_inputManager.GetInputState(eGameInput.kDeleteSave, true) == eInputState.kDown
+		if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kDeleteSave, true) == eInputState.kDown
 			&& m_window.m_options.m_buttons[0].isActiveAndEnabled)
 		{
 			DeletePressed();
@@ -177,9 +177,9 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 	{
 		// Back is refused while the current slot is empty; that slot is selected instead and false
 		// is returned.
-		if (m_saves[RST_GameManager.Instance.m_gameStateManager.currentSlot].HasData() == false)
+		if (m_saves[T_A6E913D1.Instance.m_gameStateManager.currentSlot].HasData() == false)
 		{
-			m_saves[RST_GameManager.Instance.m_gameStateManager.currentSlot].SaveSelected();
+			m_saves[T_A6E913D1.Instance.m_gameStateManager.currentSlot].SaveSelected();
 			return false;
 		}
 

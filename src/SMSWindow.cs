@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DialogueSystem;
 
 public class SMSWindow : BaseWindow
 {
@@ -15,18 +14,18 @@ public class SMSWindow : BaseWindow
     #endregion
 
     #region Public Data Members
-    public static SMS s_newSMS = null;
+    public static _15C6DD6D9.T_BFD9C065 s_newSMS = null;
     
-    public UIButton m_arrowUp;
-    public UIButton m_arrowDown;
-    public UIOptions m_options;
+    public PanelInputHandler m_arrowUp;
+    public PanelInputHandler m_arrowDown;
+    public MenuButtonBar m_options;
 
-    public UIMenu m_contactMenu;
+    public T_51AF6A60 m_contactMenu;
     public SMSContactItem m_contact;
     public UIGrid m_contactGrid;
     public UIDraggablePanel m_contactScrollView;
     public GameObject m_messagesParent;
-    public SMSMessageItem m_message;
+    public JournalSMSEntry m_message;
     public UITable m_messageTable;
 
     public UIDraggablePanel m_messageScrollView;
@@ -35,7 +34,7 @@ public class SMSWindow : BaseWindow
     #endregion
 
     #region Private Data Members
-    private List<UIButtonMessage> m_contactButtons = new List<UIButtonMessage>();
+    private List<T_72D90E56> m_contactButtons = new List<T_72D90E56>();
     private List<string> m_buttonNames = new List<string>();
     private List<string> m_contactKeys = new List<string>();
     private List<SMSContactItem> m_newContacts = new List<SMSContactItem>();
@@ -47,14 +46,14 @@ public class SMSWindow : BaseWindow
     private ObjectPool m_contactPool = null;
     private const int kContactPoolSize = 1;
 
-    private List<SMSMessageItem> m_pendingMessages = new List<SMSMessageItem>();
+    private List<JournalSMSEntry> m_pendingMessages = new List<JournalSMSEntry>();
     private float m_contactStartY = 0;
     private ObjectPool m_messagePool = null;
     private const int kMessagePoolSize = 20;
     private Coroutine m_activeMessagesRoutine;
     private int m_messageCount;
     private const float kPanScale = 1.2f;
-    private AudioManager.SoundInstance m_typingSound;
+    private CriAudioManager.PlayToken m_typingSound;
     private uint m_typingPlayingId;
     private const float kTypingDotDelay = 0.6f;
     private const float kInitialMessageDelay = 0.5f;
@@ -95,7 +94,7 @@ public class SMSWindow : BaseWindow
 
         for( int index = 0; index < m_contactMenu.m_buttons.Count; ++index )
         {
-            UIButtonMessage button = m_contactMenu.m_buttons[index] as UIButtonMessage;
+            T_72D90E56 button = m_contactMenu.m_buttons[index] as T_72D90E56;
             if( button != null )
             {
                 m_contactButtons.Add( button );
@@ -113,7 +112,7 @@ public class SMSWindow : BaseWindow
     public override void OnOpen()
     {
         base.OnOpen();
-        GameManager.Instance.PauseAndBlur( true );
+        T_A6E913D1.Instance.PauseAndBlur( true );
 
         UICamera.onPan += OnPan;
         // A queued new SMS opens its thread directly and skips the contact list.
@@ -128,7 +127,7 @@ public class SMSWindow : BaseWindow
         {
             // Back or exit is allowed only once the burner index is above 0. With no stored value,
             // -1 keeps the player in the window.
-            m_canGoBack = ( (int)GameManager.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSIndex", -1 ) > 0 );
+            m_canGoBack = ( (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSIndex", -1 ) > 0 );
             SetupSelection();
         }
     }
@@ -136,7 +135,7 @@ public class SMSWindow : BaseWindow
     public void Update()
     {
         // The journal key closes the window only when ExitPressed allows it through m_canGoBack.
-        if( GameManager.Instance.m_inputManager.GetInputState( eGameInput.kOpenJournal, true, true, true ) == eInputState.kDown )
+        if( T_A6E913D1.Instance.m_inputManager.GetInputState( eGameInput.kOpenJournal, true, true, true ) == eInputState.kDown )
         {
             ExitPressed();
         }
@@ -157,7 +156,7 @@ public class SMSWindow : BaseWindow
         ResetObjects();
 
         //Note: contact is used for the key here, not sender!
-        foreach( var keyValue in SMSManager.s_smsByContact )
+        foreach( var keyValue in T_6BD5080F.s_smsByContact )
         {
             int newSmsCount = 0;
             bool hasUnlocked = false; 
@@ -236,7 +235,7 @@ public class SMSWindow : BaseWindow
         // Back is allowed inside a thread even when the contact list has blocked it.
         m_canGoBack = true;
 
-        if( string.IsNullOrEmpty( m_currentContact ) || !SMSManager.s_smsByContact.ContainsKey( m_currentContact ) )
+        if( string.IsNullOrEmpty( m_currentContact ) || !T_6BD5080F.s_smsByContact.ContainsKey( m_currentContact ) )
         {
             return;
         }
@@ -245,18 +244,18 @@ public class SMSWindow : BaseWindow
         m_pendingMessages.Clear();
 
 
-        int maxOrderIndex = (int)GameManager.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSIndex", 1 );
+        int maxOrderIndex = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSIndex", 1 );
         // The array size comes from the stored burner index, which defaults to 1. If the stored
         // value is 0, the array is empty and only the plot messages are shown.
-        SMS[] ordered = new SMS[maxOrderIndex];
-        List<SMS> plot = new List<SMS>();
-        foreach( var keyValue in SMSManager.s_smsByContact[m_currentContact] )
+        _15C6DD6D9.T_BFD9C065[] ordered = new _15C6DD6D9.T_BFD9C065[maxOrderIndex];
+        List<_15C6DD6D9.T_BFD9C065> plot = new List<_15C6DD6D9.T_BFD9C065>();
+        foreach( var keyValue in T_6BD5080F.s_smsByContact[m_currentContact] )
         {
             if ( keyValue.Value.specialSMS && keyValue.Value.ShouldShow )
             {
                 // Each node's stored slot defaults to -1. A node with no slot, or with a slot
                 // outside the array, is shown only if it is unlocked at start.
-                int index = (int)GameManager.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSOrder_" + keyValue.Value.nodeName.ToLowerInvariant(), -1 );
+                int index = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue( "BurnerSMSOrder_" + keyValue.Value.nodeName.ToLowerInvariant(), -1 );
                 if( 0 <= index && index < ordered.Length )
                 {
                     ordered[index] = keyValue.Value;
@@ -302,9 +301,9 @@ public class SMSWindow : BaseWindow
         {
             m_activeMessagesRoutine = StartCoroutine( CR_ActiveMessages() );
 
-            if( AudioManager.Singleton )
+            if( CriAudioManager.Singleton )
             { 
-                m_typingPlayingId = AudioManager.Singleton.PlaySound( UISounds.s_TypingParams, ref m_typingSound, m_typingPlayingId );
+                m_typingPlayingId = CriAudioManager.Singleton.PlaySound( T_7F8868E.s_TypingParams, ref m_typingSound, m_typingPlayingId );
             }
 
         }
@@ -318,7 +317,7 @@ public class SMSWindow : BaseWindow
         // The contact rows are released only after SetupSpecific has read m_contactKeys, since the
         // selected key comes from them.
         m_contactPool.ReleaseAllObjects();
-        AudioManager.Singleton.Play( UIInputHelper.GetCurrentSelectSound() );
+        CriAudioManager.Singleton.Play( T_408CFC35.GetCurrentSelectSound() );
     }
 
     public override void Back()
@@ -353,7 +352,7 @@ public class SMSWindow : BaseWindow
             m_typingSound.GetVoice( m_typingPlayingId ).Stop( m_typingPlayingId );
         }
 
-        AudioManager.Singleton.Play( UIInputHelper.GetCurrentBackSound() );
+        CriAudioManager.Singleton.Play( T_408CFC35.GetCurrentBackSound() );
     }
 
     public void ExitPressed()
@@ -384,10 +383,10 @@ public class SMSWindow : BaseWindow
         }
     }
 
-    public void AddMessage( SMSLine msg )
+    public void AddMessage( Game.SMSMessageAction msg )
     {
         GameObject obj = m_messagePool.GetGameObject( true );
-        SMSMessageItem message = obj.GetComponent<SMSMessageItem>();
+        JournalSMSEntry message = obj.GetComponent<JournalSMSEntry>();
         // The last argument is true only for the first line of an unseen SMS, checked before that
         // line is added to m_pendingMessages.
         message.Setup( msg, m_messageCount, !msg.SMSParent.Seen && m_pendingMessages.Count == 0 );
@@ -442,15 +441,15 @@ public class SMSWindow : BaseWindow
             PauseTypingSound( true );
 
             m_pendingMessages[index].ShowFullMessage();
-            if( AudioManager.Singleton && m_pendingMessages[index].sender != null )
+            if( CriAudioManager.Singleton && m_pendingMessages[index].sender != null )
             {
                 if( m_pendingMessages[index].sender.ToLowerInvariant().Equals( "chloe" ) )
                 { 
-                    AudioManager.Singleton.Play( UISounds.s_SendPerams );
+                    CriAudioManager.Singleton.Play( T_7F8868E.s_SendPerams );
                 }
                 else
                 {
-                    AudioManager.Singleton.Play( UISounds.s_RecievedPerams );
+                    CriAudioManager.Singleton.Play( T_7F8868E.s_RecievedPerams );
                 }
             }
             
@@ -467,7 +466,7 @@ public class SMSWindow : BaseWindow
             m_typingSound.GetVoice( m_typingPlayingId ).Stop( m_typingPlayingId );
         }
 
-        if( GameManager.Instance.Paused )
+        if( T_A6E913D1.Instance.Paused )
         {
             Time.timeScale = 0.0f;
         }
@@ -506,12 +505,12 @@ public class SMSWindow : BaseWindow
     /// <summary>
     /// While the arrow is held, each call pans by s_scrollAmt, scaled by kPanScale in OnPan.
     /// </summary>
-    public void UpArrowPressed( UIButton button )
+    public void UpArrowPressed( PanelInputHandler button )
     {
         OnPan( gameObject, s_scrollAmt );
     }
 
-    public void UpArrowClicked( UIButton button )
+    public void UpArrowClicked( PanelInputHandler button )
     {
         // A click that ends a hold is ignored, because the hold callback has already panned the
         // view.
@@ -534,12 +533,12 @@ public class SMSWindow : BaseWindow
         }
     }
 
-    public void DownArrowPressed( UIButton button )
+    public void DownArrowPressed( PanelInputHandler button )
     {
         OnPan( gameObject, -s_scrollAmt );
     }
 
-    public void DownArrowClicked( UIButton button )
+    public void DownArrowClicked( PanelInputHandler button )
     {
         if( !button.IsHeld)
         { 
@@ -639,7 +638,7 @@ public class SMSWindow : BaseWindow
 
     public void SetControlType()
     {
-        switch( UIInputHelper.CurrentScheme )
+        switch( T_408CFC35.CurrentScheme )
         {
             case UICamera.ControlScheme.Mouse:
                 break;
@@ -698,7 +697,7 @@ public class SMSWindow : BaseWindow
         // new SMS is queued again.
         s_newSMS = null;
 
-        GameManager.Instance.PauseAndBlur( false );
+        T_A6E913D1.Instance.PauseAndBlur( false );
         Feedback.Controller.Rumble.Stop();
     }
 

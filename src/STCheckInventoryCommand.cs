@@ -2,7 +2,7 @@ using UnityEngine;
 /// <summary>
 /// Checks whether a person holds an item; the operation defaults to kHas.
 /// </summary>
-public class STCheckInventoryCommand : T_D6554573
+public class STCheckInventoryCommand : STConditionalBase
 {
 	public enum eInventoryOp
 	{

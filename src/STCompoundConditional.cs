@@ -1,19 +1,19 @@
 /// <summary>
 /// Joins two conditionals with And or Or, evaluating rhs only when lhs does not decide.
 /// </summary>
-public class STCompoundConditional : T_D6554573
+public class STCompoundConditional : STConditionalBase
 {
 	public enum eCompoundOp
 	{
 		kAnd,
 		kOr
 	}
-	public T_D6554573 lhs 
+	public STConditionalBase lhs 
 	{
 		get;
 		set;
 	}
-	public T_D6554573 rhs 
+	public STConditionalBase rhs 
 	{
 		get;
 		set;

@@ -43,7 +43,7 @@ public class STConditionalCommand : STConditionalBase
 		// upper-case key.
 		if ( model.IgnoreListContainsName( leftVariable ) )
 		{
-			if ( GameManager.Instance.m_gameDataManager.m_graffitiStrings.Contains( leftVariable.ToLowerInvariant() ) )
+			if ( T_A6E913D1.Instance.m_gameDataManager.m_graffitiStrings.Contains( leftVariable.ToLowerInvariant() ) )
 			{
 				// Check to see if it exists first
 				if ( model.HasFloatDictValue( leftVariable.ToUpper() ) )

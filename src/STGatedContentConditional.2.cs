@@ -33,16 +33,16 @@ public class STGatedContentConditional : STConditionalBase
     /// </summary>
     private bool IsAmbientAudioNotActive()
     {
-        if (GameManager.Instance != null)
+        if (T_A6E913D1.Instance != null)
         {
-            if (GameManager.Instance.m_graphManager != null)
+            if (T_A6E913D1.Instance.m_graphManager != null)
             {
-                FreeroamMode freeroamMode = GameManager.Instance.m_graphManager.currentMode as FreeroamMode;
+                FreeroamMode freeroamMode = T_A6E913D1.Instance.m_graphManager.currentMode as FreeroamMode;
                 if (freeroamMode != null)
                 {
-                    if (HintAmbient.CurrentHintAmbient != null)
+                    if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient != null)
                     {
-                        if (HintAmbient.CurrentHintAmbient.CheckCurrentTriggerableType<AmbientAudioTriggerable>())
+                        if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CheckCurrentTriggerableType<AmbientAudioTriggerable>())
                         {
                             return false;
                         }
@@ -50,9 +50,9 @@ public class STGatedContentConditional : STConditionalBase
                 }
             }
 
-            if (GameManager.Instance.m_ambientManager != null)
+            if (T_A6E913D1.Instance.m_ambientManager != null)
             {
-                if (GameManager.Instance.m_ambientManager.CurrentPriorityAmbient != null)
+                if (T_A6E913D1.Instance.m_ambientManager.CurrentPriorityAmbient != null)
                 {
                     return false;
                 }

@@ -2,7 +2,7 @@
 /// True when the named content is registered with the DLC manager, or when an account link is
 /// required and reported.
 /// </summary>
-public class STGatedContentConditional : T_D6554573
+public class STGatedContentConditional : STConditionalBase
 {
 	public string gatedContentName 
 	{
@@ -29,7 +29,7 @@ public class STGatedContentConditional : T_D6554573
 		}
 		if (requiresSquareAccount && !unlocked)
 		{
-			unlocked = T_E32F2A84.GetSEMLinkStatus();
+			unlocked = OLSManager.GetSEMLinkStatus();
 		}
 		return unlocked;
 	}

@@ -53,7 +53,7 @@ public class STGeneralCommand : STCommandBase
 			// Check to see if this is a ModeHeader type
 			if (flags.Contains(c_ModeHeader))
 			{
-				GameManager.Instance.m_gameModeManager.SetExecuteModeHeader(true);
+				T_A6E913D1.Instance.m_gameModeManager.SetExecuteModeHeader(true);
 			}
 			else if (flags.Contains(c_DialogUnlocked))
 			{
@@ -68,11 +68,11 @@ public class STGeneralCommand : STCommandBase
 					}
 				}
 
-				GameManager.Instance.m_dawnUI.NewDialogAvailable(message);
+				T_A6E913D1.Instance.m_dawnUI.NewDialogAvailable(message);
 			}
 			else if (flags.Contains(c_RefreshFreeroam))
 			{
-				ModeGraphNode graphNode = GameManager.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
+				ModeGraphNode graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
 
 				if (graphNode != null)
 				{
@@ -91,7 +91,7 @@ public class STGeneralCommand : STCommandBase
 			}
 			else if (flags.Contains(c_TrigModeHeader))
 			{
-				ModeGraphNode graphNode = GameManager.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
+				ModeGraphNode graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
 
 				if (graphNode != null)
 				{
@@ -107,25 +107,25 @@ public class STGeneralCommand : STCommandBase
 			{
 				if (flags.Contains(c_Journal))
 				{
-					if (GameManager.Instance != null)
+					if (T_A6E913D1.Instance != null)
 					{
 						// Null opens the journal without a specific page.
-						GameManager.Instance.m_dawnUI.OpenJournal(null);
+						T_A6E913D1.Instance.m_dawnUI.OpenJournal(null);
 					}
 				}
 				else if (flags.Contains(c_Phone) || flags.Contains(c_SMS))
 				{
-					if(GameManager.Instance != null)
+					if(T_A6E913D1.Instance != null)
 					{
 						// "burner" selects the burner phone's messages over the journal's SMS
 						// page.
 						if (flags.Contains(c_Burner))
 						{
-							GameManager.Instance.m_dawnUI.OpenBurnerSMS();
+							T_A6E913D1.Instance.m_dawnUI.OpenBurnerSMS();
 						}
 						else
 						{
-							GameManager.Instance.m_dawnUI.OpenJournalToSMS();
+							T_A6E913D1.Instance.m_dawnUI.OpenJournalToSMS();
 						}
 					}
 				}
@@ -133,79 +133,79 @@ public class STGeneralCommand : STCommandBase
 				{
 
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kWalk, TutorialWindow.eCurrentEpisode.kE1);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial2))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kObjective, TutorialWindow.eCurrentEpisode.kE1);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial3))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kCamera, TutorialWindow.eCurrentEpisode.kE2);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCamera, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial4))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kWalk, TutorialWindow.eCurrentEpisode.kE2);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial5))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kObjective, TutorialWindow.eCurrentEpisode.kE2);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial6))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kWalk, TutorialWindow.eCurrentEpisode.kE3);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial7))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kObjective, TutorialWindow.eCurrentEpisode.kE3);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial8))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kRun, TutorialWindow.eCurrentEpisode.kE3);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kRun, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial9))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kCustomizationCamera, TutorialWindow.eCurrentEpisode.kE1);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial10))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kCustomizationCamera, TutorialWindow.eCurrentEpisode.kE2);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial11))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kCustomizationCamera, TutorialWindow.eCurrentEpisode.kE3);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorialTelescope))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kTelescope, TutorialWindow.eCurrentEpisode.kE4);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kTelescope, T_64B68373.eCurrentEpisode.kE4);
 				}
 				else if (flags.Contains(c_LessonTutorialClose))
 				{
 					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow").SetTutorial(TutorialWindow.eCurrentLesson.kCloseWindow, TutorialWindow.eCurrentEpisode.kE4);
+					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCloseWindow, T_64B68373.eCurrentEpisode.kE4);
 				}
 			}
 			else if (flags.Contains(c_MinorChoice))
 			{
-				if (GameManager.Instance != null)
+				if (T_A6E913D1.Instance != null)
 				{
-					GameManager.Instance.m_dawnUI.MinorChoiceMade();
+					T_A6E913D1.Instance.m_dawnUI.MinorChoiceMade();
 				}
 			}
 			else if (flags.Contains(c_SetFlag))
 			{
-				if (GameManager.Instance != null && GameManager.Instance.m_gameStateManager.CurrentModelExists() == true)
+				if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager.CurrentModelExists() == true)
 				{
 					// Expects "setflag name value", e.g. {"setflag","met_bob","true"} sets met_bob
 					// to true; a missing or non-boolean value is silently ignored.
@@ -214,29 +214,29 @@ public class STGeneralCommand : STCommandBase
 
 					if (flagIndex + 2 < flags.Count && bool.TryParse(flags[flagIndex + 2], out result) == true)
 					{
-						GameManager.Instance.m_gameStateManager.GetCurrentModel().SetFlag(flags[flagIndex + 1], result);
+						T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetFlag(flags[flagIndex + 1], result);
 					}
 				}
 			}
 			else if (flags.Contains(c_Show))
 			{
 				if (flags.Contains(c_Burner)) {
-					GameManager.Instance.m_dawnUI.ShowBurnerNotification();
+					T_A6E913D1.Instance.m_dawnUI.ShowBurnerNotification();
 				}
 			}
 			else if (flags.Contains(c_Hide))
 			{
 				if (flags.Contains(c_Burner)) {
-					GameManager.Instance.m_dawnUI.HideBurnerNotification();
+					T_A6E913D1.Instance.m_dawnUI.HideBurnerNotification();
 				}
 			}
 			else if (flags.Contains(c_ResetHintTimer))
 			{
 				// Only a running, unfinished hint ambient whose current triggerable is a hint
 				// timer is resumed.
-				if (HintAmbient.CurrentHintAmbient != null && !HintAmbient.CurrentHintAmbient.isPaused && !HintAmbient.CurrentHintAmbient.Finished)
+				if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient != null && !_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.isPaused && !_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.Finished)
 				{
-					HintTimerTriggerable temp = HintAmbient.CurrentHintAmbient.CurrentTriggerable as HintTimerTriggerable;
+					HintTimerTriggerable temp = _15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CurrentTriggerable as HintTimerTriggerable;
 					if (temp != null) {
 						temp.Resume();
 					}
@@ -265,7 +265,7 @@ public class STGeneralCommand : STCommandBase
 					callbackArgs = builder.ToString();
 				}
 
-				GameManager.Instance.m_eventManager.FireCallbacks(flags[0], callbackArgs);
+				T_A6E913D1.Instance.m_eventManager.FireCallbacks(flags[0], callbackArgs);
 			}
 		}
 		else
@@ -273,7 +273,7 @@ public class STGeneralCommand : STCommandBase
 			// If we're a ModeHeader we'll have null flags, so check and execute
 			if (this is STModeHeader)
 			{
-				GameManager.Instance.m_gameModeManager.SetExecuteModeHeader(true);
+				T_A6E913D1.Instance.m_gameModeManager.SetExecuteModeHeader(true);
 			}
 		}
 	}

@@ -1,7 +1,7 @@
 /// <summary>
 /// Sets, adds to or subtracts from a named game-state value.
 /// </summary>
-public class STModifyValueCommand : T_E9523E3B
+public class STModifyValueCommand : STCommandBase
 {
 	public enum eValueOp
 	{

@@ -2,7 +2,7 @@ using _169E4A3E;
 /// <summary>
 /// Sets the current objective by text key.
 /// </summary>
-public class STSetObjectiveCommand : T_E9523E3B
+public class STSetObjectiveCommand : STCommandBase
 {
 	public string textKey 
 	{

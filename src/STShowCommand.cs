@@ -27,34 +27,34 @@ public class STShowCommand : STCommandBase
 		if(!string.IsNullOrEmpty(dataScriptName)) {
 			switch(groupType) {
 				case eStoryGroupType.kJournal:
-					JournalData.JournalPageUnlocked(dataScriptName);
+					DiaryTab.JournalPageUnlocked(dataScriptName);
 				break;
 				case eStoryGroupType.kOpenJournal:
-					GameManager.Instance.m_dawnUI.OpenJournal(dataScriptName);
+					T_A6E913D1.Instance.m_dawnUI.OpenJournal(dataScriptName);
 				break;
 				// Posters are accepted but do nothing here.
 				case eStoryGroupType.kPoster:
 				break;
 				case eStoryGroupType.kSMS:
-					GameManager.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
+					T_A6E913D1.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
 				break;
 				case eStoryGroupType.kCharBio:
-					CharacterBios.CharBioUnlocked(dataScriptName);
+					T_FA42AEAB.CharBioUnlocked(dataScriptName);
 				break;
 				case eStoryGroupType.kVideo:
 					string movieName = dataScriptName;
 					MovieWindow movieWindow = UIWindowManager.Singleton.GetWindow<MovieWindow>("MovieWindow");
-					System.Collections.Generic.Queue<MoviePlayer.CriMoviePeram> movieQueue = new System.Collections.Generic.Queue<MoviePlayer.CriMoviePeram>();
+					System.Collections.Generic.Queue<CriMovieManager.CriMoviePeram> movieQueue = new System.Collections.Generic.Queue<CriMovieManager.CriMoviePeram>();
 					// Fade in and out of 3 seconds each, both through opaque black.
-					MoviePlayer.CriMoviePeram movieParams = new MoviePlayer.CriMoviePeram(movieName, 3f, 3f, new UnityEngine.Color32(0, 0, 0, 255),
-						new UnityEngine.Color32(0, 0, 0, 255), MovieController.CriPlayParams.DefaultPerams());
+					CriMovieManager.CriMoviePeram movieParams = new CriMovieManager.CriMoviePeram(movieName, 3f, 3f, new UnityEngine.Color32(0, 0, 0, 255),
+						new UnityEngine.Color32(0, 0, 0, 255), CriAudioManager.CriPlayParams.DefaultPerams());
 
 					movieQueue.Enqueue(movieParams);
 					movieWindow.PlayMovie(movieQueue, false, true);
 				break;
 				// kOther and any unlisted group fall back to the SMS notification.
 				default:
-					GameManager.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
+					T_A6E913D1.Instance.m_dawnUI.ShowSMSNotification(dataScriptName, hideNotification);
 				break;
 			}
 		} else {

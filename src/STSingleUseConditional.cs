@@ -23,6 +23,6 @@ public class STSingleUseConditional : STConditionalBase
 		base.Consume();
 
 		// Writes to the current model rather than the one passed to evaluation.
-		GameManager.Instance.m_gameStateManager.GetCurrentModel().SetFlag(flag, true);
+		T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetFlag(flag, true);
 	}
 }

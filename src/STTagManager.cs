@@ -15,7 +15,7 @@ public class STTagManager
 	};
 
 	// We have dictionary that is tag string to tag object and then a list of object that failed to linkup
-	private Dictionary<System.String, List<STTag>> m_tags = new Dictionary<System.String, List<STTag>>();
+	private Dictionary<System.String, List<TagComponent>> m_tags = new Dictionary<System.String, List<TagComponent>>();
 	private List<LinkupFailure> m_linkupFailures = new List<LinkupFailure>();
 
 	// Public functions
@@ -23,7 +23,7 @@ public class STTagManager
 	{
 		if (m_tags == null)
 		{
-			m_tags = new Dictionary<System.String, List<STTag>>();
+			m_tags = new Dictionary<System.String, List<TagComponent>>();
 		}
 
 		// Both containers are emptied here, so any pending failures are dropped.
@@ -41,11 +41,11 @@ public class STTagManager
 	/// Returns false only for a duplicate; failures resolve only when the first tag of a name
 	/// arrives.
 	/// </summary>
-	public bool RegisterTag(STTag tag)
+	public bool RegisterTag(TagComponent tag)
 	{
 		if (!m_tags.ContainsKey(tag.m_friendlyName))
 		{
-			List<STTag> tagList = new List<STTag>();
+			List<TagComponent> tagList = new List<TagComponent>();
 			tagList.Add(tag);
 			m_tags.Add(tag.m_friendlyName, tagList);
 			ResolveLinkupFailures(tag);
@@ -63,7 +63,7 @@ public class STTagManager
 		return false;
 	}
 
-	public bool HasRegisteredTag(STTag tag)
+	public bool HasRegisteredTag(TagComponent tag)
 	{
 		if (m_tags.ContainsKey(tag.m_friendlyName) &&
 			m_tags[tag.m_friendlyName].Contains(tag) == true)
@@ -77,12 +77,12 @@ public class STTagManager
 	/// One tag is returned whatever its active state; among several, the first active one, or null
 	/// if none are.
 	/// </summary>
-	public STTag GetRawTag(System.String tagName)
+	public TagComponent GetRawTag(System.String tagName)
 	{
-		List<STTag> tagList = null;
+		List<TagComponent> tagList = null;
 		m_tags.TryGetValue(tagName, out tagList);
 
-		STTag activeTag = null;
+		TagComponent activeTag = null;
 
 		if (tagList != null)
 		{
@@ -112,7 +112,7 @@ public class STTagManager
 		return activeTag;
 	}
 
-	public void UnRegisterTag(STTag tag)
+	public void UnRegisterTag(TagComponent tag)
 	{
 		if (m_tags.ContainsKey(tag.m_friendlyName))
 		{
@@ -132,7 +132,7 @@ public class STTagManager
 	}
 
 	// This function will be linked from other objects
-	public STTag GetTag(TagLinkReceiver sender, STObjectBase unlinkedObject, System.String tagName)
+	public TagComponent GetTag(TagLinkReceiver sender, STObjectBase unlinkedObject, System.String tagName)
 	{
 		// A known name with no active tag still returns null and is not recorded as a failure.
 		if (m_tags.ContainsKey(tagName))
@@ -156,11 +156,11 @@ public class STTagManager
 		return null;
 	}
 
-	public List<STTag> GetTagsFromPrefix(System.String prefix)
+	public List<TagComponent> GetTagsFromPrefix(System.String prefix)
 	{
-		List<STTag> rawList = new List<STTag>();
+		List<TagComponent> rawList = new List<TagComponent>();
 
-		foreach (KeyValuePair<string, List<STTag>> pair in m_tags)
+		foreach (KeyValuePair<string, List<TagComponent>> pair in m_tags)
 		{
 			if (pair.Key.StartsWith(prefix))
 			{
@@ -173,7 +173,7 @@ public class STTagManager
 	}
 
 	// Private Functions
-	private void ResolveLinkupFailures(STTag tag)
+	private void ResolveLinkupFailures(TagComponent tag)
 	{
 		// Walks backwards so RemoveAt keeps the remaining indices valid.
 		for (System.Int32 i = m_linkupFailures.Count - 1; i >= 0; --i)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using XInputDotNetPure;
 using System;
 using System.Collections;
@@ -8,16 +7,16 @@ using System.Collections.Generic;
 using Log = CoreUtils.Log;
 using CrossApp.GraphEvents.Hotspot;
 
-[RequireComponent(typeof(ST_Tag))]
+[RequireComponent(typeof(TagComponent))]
 [RequireComponent(typeof(Collider))]
 public class ST_Hotspot : MonoBehaviour
 {
-	public List<StoryGraph.VerbInstance> m_activeVerbs = new List<StoryGraph.VerbInstance>();
-	public List<StoryGraph.VerbInstance> m_nonInteractVerbs = new List<StoryGraph.VerbInstance>();
-	public List<StoryGraph.VerbInstance> m_localTriggerVerbs = new List<StoryGraph.VerbInstance>();
-	public ST_Highlight m_highlight;
+	public List<_15C6DD6D9.T_6160F3EF> m_activeVerbs = new List<_15C6DD6D9.T_6160F3EF>();
+	public List<_15C6DD6D9.T_6160F3EF> m_nonInteractVerbs = new List<_15C6DD6D9.T_6160F3EF>();
+	public List<_15C6DD6D9.T_6160F3EF> m_localTriggerVerbs = new List<_15C6DD6D9.T_6160F3EF>();
+	public T_A8FCC1F5 m_highlight;
 	[HideInInspector]
-	public ST_UiName m_nameUI;
+	public ChoiceWidget m_nameUI;
 	
 	public GameObject m_pointAt;
 	public GameObject m_lookAt;
@@ -41,7 +40,7 @@ public class ST_Hotspot : MonoBehaviour
 	
 	[Tooltip("Linking a ParallelHighlight component to this hotspot puts the ParallelHighlight into Send Mode and allows " +
 		"the highlight action of this hotspot to be broadcast to other ParallelHighlight components elsewhere in Unity.")]
-	public ParallelHighlight m_parallelHighlight;
+	public T_FD3AF1C2 m_parallelHighlight;
 
 	/// <summary>
 	/// Used for 360 hotspots where the angle will determine what verb to use when interact is called
@@ -50,14 +49,14 @@ public class ST_Hotspot : MonoBehaviour
 	public float m_RightInteractAngle;
 	public bool usesAngleInteract { get { return m_LeftInteractAngle != m_RightInteractAngle; } }
 
-	public ST_HotspotObject m_hotspotObj;
+	public T_244D769F m_hotspotObj;
 	private Collider m_collider;
 
 	private List<ST_HotspotSubCollider> m_subColliders = new List<ST_HotspotSubCollider>();
 	private bool m_isOnlyTrigger;
 	private bool m_canAddTrigger = false;
 
-	private StoryGraph.VerbInstance m_pendingExitVerb = null;
+	private _15C6DD6D9.T_6160F3EF m_pendingExitVerb = null;
 
 	private List<HotspotContextTriggerBegin> m_contextTriggerEvents = new List<HotspotContextTriggerBegin>();
 	private List<HotspotContextTriggerEnd> m_contextTriggerExitEvents = new List<HotspotContextTriggerEnd>();
@@ -68,8 +67,8 @@ public class ST_Hotspot : MonoBehaviour
 
 	public void Awake()
 	{
-		FreeRoamWindow.OnReady += FreeRoamReady;
-		m_friendlyName = GetComponent<ST_Tag>().m_friendlyName;
+		T_F8FE3E1C.OnReady += FreeRoamReady;
+		m_friendlyName = GetComponent<TagComponent>().m_friendlyName;
 		// A zero or negative override falls back to the 2.0 default.
 		if(m_interactDistanceOverride <= 0.0f)
 		{
@@ -100,11 +99,11 @@ public class ST_Hotspot : MonoBehaviour
 			m_subColliders = new List<ST_HotspotSubCollider>();
 		}
 
-		if(m_hotspotObj != null && GameRoot.Instance.m_graphManager.CurrentGraphNode is StoryGraph.Nodes.FreeRoamGraph)
+		if(m_hotspotObj != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode is _15C6DD6D9._14FDF87F1.T_BBB6DDD9)
 		{
 			// Detach first so the verb lists are cleared and not duplicated when the same object
 			// is attached again.
-			ST_HotspotObject nodeObj = m_hotspotObj;
+			T_244D769F nodeObj = m_hotspotObj;
 			DetachFromHotspotObject();
 			AttachToHotspotObject(nodeObj);
 		}
@@ -112,7 +111,7 @@ public class ST_Hotspot : MonoBehaviour
 		{
 			if (m_collider != null)
             {
-				if (GameRoot.Instance == null || !GameRoot.Instance.IsUnityWalkTestWorld())
+				if (T_A6E913D1.Instance == null || !T_A6E913D1.Instance.IsUnityWalkTestWorld())
                 {
 					// The collider stays off until a hotspot object is attached, except in the
 					// walk test world.
@@ -145,16 +144,16 @@ public class ST_Hotspot : MonoBehaviour
 	/// </summary>
 	private void UpdateTriggerReadiness()
     {
-		if(FreeRoamWindow.s_namePoolReady)
+		if(T_F8FE3E1C.s_namePoolReady)
         {
-			if (m_hotspotObj != null || GameRoot.Instance.IsUnityWalkTestWorld())
+			if (m_hotspotObj != null || T_A6E913D1.Instance.IsUnityWalkTestWorld())
 			{
 				m_canAddTrigger = true;
 				return;
 			}
         }
 		m_canAddTrigger = false;
-		if (m_collider != null && !GameRoot.Instance.IsUnityWalkTestWorld())
+		if (m_collider != null && !T_A6E913D1.Instance.IsUnityWalkTestWorld())
 		{
 			m_collider.enabled = false;
 		}
@@ -181,9 +180,9 @@ public class ST_Hotspot : MonoBehaviour
 
 		if (m_canAddTrigger)
 		{
-			if (!FreeRoamWindow.HasTrigger(this))
+			if (!T_F8FE3E1C.HasTrigger(this))
 			{
-				FreeRoamWindow.AddTrigger(this, false);
+				T_F8FE3E1C.AddTrigger(this, false);
 			}
 		}
 		else
@@ -196,21 +195,21 @@ public class ST_Hotspot : MonoBehaviour
 	{
 		// Retries registration every frame while inside, for a player who entered before the
 		// hotspot was ready.
-		if (!FreeRoamWindow.HasTrigger(this))
+		if (!T_F8FE3E1C.HasTrigger(this))
 		{
 			UpdateTriggerReadiness();
 			if(m_canAddTrigger)
 			{
-				FreeRoamWindow.AddTrigger(this, false);
+				T_F8FE3E1C.AddTrigger(this, false);
 			}
 		}
 	}
 
 	public void OnTriggerExit(Collider other)
 	{
-		if(m_canAddTrigger && FreeRoamWindow.HasTrigger(this))
+		if(m_canAddTrigger && T_F8FE3E1C.HasTrigger(this))
 		{
-			FreeRoamWindow.RemoveTrigger(this, false);
+			T_F8FE3E1C.RemoveTrigger(this, false);
 		}
 		if (m_hotspotObj != null)
 		{
@@ -265,7 +264,7 @@ public class ST_Hotspot : MonoBehaviour
 
 	public void Interact(eInteractMenu menuPosition)
 	{
-		if (GameRoot.Instance.IsUnityWalkTestWorld() || m_isOnlyTrigger)
+		if (T_A6E913D1.Instance.IsUnityWalkTestWorld() || m_isOnlyTrigger)
 		{
 			return;
 		}
@@ -277,7 +276,7 @@ public class ST_Hotspot : MonoBehaviour
 			m_interactEvents.Clear();
 		}
 
-		GameRoot.Instance.m_graphManager.m_continuousPlayMode = true;
+		T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
 		// Only the first verb whose slot matches menuPosition runs. Slots are made unique in
 		// AttachToHotspotObject.
 		for(int i = 0; i < m_activeVerbs.Count; ++i)
@@ -287,11 +286,11 @@ public class ST_Hotspot : MonoBehaviour
 				m_hotspotObj.Interact(m_activeVerbs[i], this, true);
 				if(m_activeVerbs[i].localizationKey == "VERB_SPEAK")
                 {
-					GameRoot.Instance.m_gameStateManager.GetCurrentModel().m_npcsTalkedToSinceLastBoundary++;
+					T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().m_npcsTalkedToSinceLastBoundary++;
 					// Adds one to the persistent "i32_Tnpcs" counter each time a speak verb is
 					// used. For example, 3 becomes 4.
-					float numNPCsTalkedTo = GameRoot.Instance.m_gameStateManager.GetFloatValue("i32_Tnpcs", 0f);
-					GameRoot.Instance.m_gameStateManager.SetFloatValue("i32_Tnpcs", 1.0f + numNPCsTalkedTo);
+					float numNPCsTalkedTo = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tnpcs", 0f);
+					T_A6E913D1.Instance.m_gameStateManager.SetFloatValue("i32_Tnpcs", 1.0f + numNPCsTalkedTo);
 				}
 				return;
 			}
@@ -302,7 +301,7 @@ public class ST_Hotspot : MonoBehaviour
 
 	public bool Interact(string tagName)
 	{
-		if(GameRoot.Instance.IsUnityWalkTestWorld())
+		if(T_A6E913D1.Instance.IsUnityWalkTestWorld())
 		{
 			return false;
 		}
@@ -314,7 +313,7 @@ public class ST_Hotspot : MonoBehaviour
 			m_interactEvents.Clear();
 		}
 
-		GameRoot.Instance.m_graphManager.m_continuousPlayMode = true;
+		T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
 		for (int i = 0; i < m_nonInteractVerbs.Count; ++i)
 		{
 			if(m_nonInteractVerbs[i].tagReference.Equals(tagName))
@@ -332,7 +331,7 @@ public class ST_Hotspot : MonoBehaviour
 
 	public void FinishedPointAtAmbient()
 	{
-		GameRoot.Instance.StartCoroutine(ReleaseAmbientAfterDelay(GameRoot.Instance.m_followCamera.m_ambientLookHoldTime));
+		T_A6E913D1.Instance.StartCoroutine(ReleaseAmbientAfterDelay(T_A6E913D1.Instance.m_followCamera.m_ambientLookHoldTime));
 	}
 
 	private IEnumerator ReleaseAmbientAfterDelay(float delay)
@@ -341,30 +340,30 @@ public class ST_Hotspot : MonoBehaviour
 		// interaction are released.
 		yield return WaitFor.Seconds(delay);
 
-		FreeRoamWindow.s_hideUI = false;
-		GameRoot.Instance.m_followCamera.StopPointingAt(null);
-		GameRoot.Instance.m_followCamera.m_isInteractionBlocked = false;
-		GameRoot.Instance.m_gameModeManager.isDebug = false;
+		T_F8FE3E1C.s_hideUI = false;
+		T_A6E913D1.Instance.m_followCamera.StopPointingAt(null);
+		T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked = false;
+		T_A6E913D1.Instance.m_gameModeManager.isDebug = false;
 
-		StoryGraph.Nodes.FreeRoamGraph freeRoamGraph = GameRoot.Instance.m_graphManager.CurrentGraphNode as StoryGraph.Nodes.FreeRoamGraph;
+		_15C6DD6D9._14FDF87F1.T_BBB6DDD9 freeRoamGraph = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as _15C6DD6D9._14FDF87F1.T_BBB6DDD9;
 		if(freeRoamGraph != null
 			&& freeRoamGraph.freeroamObject != null
-			&& FreeRoamWindow.s_isFreeLook)
+			&& T_F8FE3E1C.s_isFreeLook)
 		{
-			FreeRoamWindow.AddAllTriggers(freeRoamGraph.freeroamObject.GetAssociatedSTHotspots());
+			T_F8FE3E1C.AddAllTriggers(freeRoamGraph.freeroamObject.GetAssociatedSTHotspots());
 		}
 	}
 
 	public void ReleaseAmbientLock()
 	{
 		// Removes and then re-adds this hotspot as a trigger.
-		FreeRoamWindow.RemoveTrigger(this, true);
-		FreeRoamWindow.AddTrigger(this, true);
-		GameRoot.Instance.m_followCamera.m_isInteractionBlocked = false;
-		GameRoot.Instance.m_gameModeManager.isDebug = false;
-		if(GameRoot.Instance.m_followCamera.specificTween == -1)
+		T_F8FE3E1C.RemoveTrigger(this, true);
+		T_F8FE3E1C.AddTrigger(this, true);
+		T_A6E913D1.Instance.m_followCamera.m_isInteractionBlocked = false;
+		T_A6E913D1.Instance.m_gameModeManager.isDebug = false;
+		if(T_A6E913D1.Instance.m_followCamera.specificTween == -1)
 		{
-			GameRoot.Instance.m_followCamera.StopPointingAt(null);
+			T_A6E913D1.Instance.m_followCamera.StopPointingAt(null);
 		}
 	}
 
@@ -392,7 +391,7 @@ public class ST_Hotspot : MonoBehaviour
 		return -1;
 	}
 
-	public void AttachToHotspotObject(ST_HotspotObject hotspotObj)
+	public void AttachToHotspotObject(T_244D769F hotspotObj)
 	{
 		m_hotspotObj = hotspotObj;
 		// Display names are cased by FormatDisplayName. For example, "old_barn door" becomes
@@ -401,13 +400,13 @@ public class ST_Hotspot : MonoBehaviour
 		m_nameKey = hotspotObj.localizationKey;
 		m_localizationSheet = hotspotObj.LocalizationSheet;
 
-		List<StoryGraph.VerbInstance> verbList = new List<StoryGraph.VerbInstance>();
+		List<_15C6DD6D9.T_6160F3EF> verbList = new List<_15C6DD6D9.T_6160F3EF>();
 		hotspotObj.AvailableVerbHelper(hotspotObj, 0, verbList);
 		//populate our trigger-only list and non interact list, remove from regular verb list
 		for (int i = verbList.Count-1; i >= 0; --i)
         {
 			if(verbList[i].storyVerb != null
-				&& (verbList[i].storyVerb.flags & IStoryPersistentData.StoryVerbFlag.kTrigger) != 0)
+				&& (verbList[i].storyVerb.flags & Core.StoryData.StoryVerb.StoryVerbFlag.kTrigger) != 0)
             {
 				//find if there is a hotspot subobject for this trigger verb
 				bool foundSubobject = false;
@@ -452,7 +451,7 @@ public class ST_Hotspot : MonoBehaviour
 			return;
 		}
 
-		StoryGraph.VerbInstance[] usedVerbs = new StoryGraph.VerbInstance[4];
+		_15C6DD6D9.T_6160F3EF[] usedVerbs = new _15C6DD6D9.T_6160F3EF[4];
 		for (int i = 0; i < verbList.Count; ++i)
 		{
 			if(usedVerbs[verbList[i].verbPosition] != null)
@@ -492,11 +491,11 @@ public class ST_Hotspot : MonoBehaviour
 			m_collider.enabled = true;
         }
 
-		if(GameRoot.Instance.IsUnityWalkTestWorld())
+		if(T_A6E913D1.Instance.IsUnityWalkTestWorld())
         {
 			if(m_activeVerbs.Count < 1)
             {
-				StoryGraph.VerbInstance dummyVerb = new StoryGraph.VerbInstance();
+				_15C6DD6D9.T_6160F3EF dummyVerb = new _15C6DD6D9.T_6160F3EF();
 				// In the walk test world a placeholder verb in slot 2 keeps the menu from being
 				// empty.
 				dummyVerb.verbPosition = 2;
@@ -561,24 +560,24 @@ public class ST_Hotspot : MonoBehaviour
 
 	private void FireLocalTrigger()
 	{
-		if (GameRoot.Instance.IsUnityWalkTestWorld()
+		if (T_A6E913D1.Instance.IsUnityWalkTestWorld()
 			|| m_localTriggerVerbs.Count == 0)
 		{
 			return;
 		}
 
-		StoryGraph.Nodes.FreeRoamGraph freeRoamGraph = GameRoot.Instance.m_graphManager.CurrentGraphNode as StoryGraph.Nodes.FreeRoamGraph;
+		_15C6DD6D9._14FDF87F1.T_BBB6DDD9 freeRoamGraph = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as _15C6DD6D9._14FDF87F1.T_BBB6DDD9;
 		if (freeRoamGraph == null)
 		{
 			Log.ErrorMsg("Error in ST_HotspotSubCollider: No freeroamGraph is currently active!");
 			return;
 		}
 
-		GameRoot.Instance.m_graphManager.m_continuousPlayMode = true;
+		T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
 		if (m_localTriggerVerbs.Count > 0)
 		{
 			// Only one local trigger fires per entry, in list order.
-			StoryGraph.VerbInstance trigger = m_localTriggerVerbs[0];
+			_15C6DD6D9.T_6160F3EF trigger = m_localTriggerVerbs[0];
 			m_localTriggerVerbs.RemoveAt(0);
 			m_hotspotObj.Interact(trigger, this, true);
 		}

@@ -5,7 +5,7 @@ using Log = CoreUtils.Log;
 
 //This script is meant to be used on additional colliders within a hotspot.  This allows triggering both interact UI with a small collider (like a scale object around a letter),
 //while using a larger collider (or several colliders) as a 'trigger' volume
-[RequireComponent(typeof(ST_Tag))]
+[RequireComponent(typeof(TagComponent))]
 [RequireComponent(typeof(Collider))]
 public class ST_HotspotSubCollider : MonoBehaviour
 {
@@ -31,13 +31,13 @@ public class ST_HotspotSubCollider : MonoBehaviour
 		}
 
 		m_collider = gameObject.GetComponent<Collider>();
-		if (m_collider != null && !GameRoot.Instance.IsUnityWalkTestWorld())
+		if (m_collider != null && !T_A6E913D1.Instance.IsUnityWalkTestWorld())
         {
 			// It stays off until the owning hotspot finds a matching trigger verb during attach.
 			m_collider.enabled = false; //we'll renable this when the hotspot picks it up
         }
 
-		ST_Tag tag = GetComponent<ST_Tag>();
+		TagComponent tag = GetComponent<TagComponent>();
 		if(tag != null)
 		{
 			m_tagName = tag.m_friendlyName;

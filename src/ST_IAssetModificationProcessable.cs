@@ -6,5 +6,5 @@ public interface ST_IAssetModificationProcessable
     //  ================================================================================
     //  FUNCTIONS
     //  ================================================================================
-    void Asset_OnWillSaveAssets_Event();           //  AssetModificationProcessor
+    void ProcessAssetModification();           //  AssetModificationProcessor
 }

@@ -132,9 +132,9 @@ public class SimpleBundleLoader : MonoBehaviour
 	{
 		bool loadingDLCBundle = false;
 		if (!FileExists(bundleLoc)
-			&& GameRoot.Instance.m_dlcManager != null)
+			&& T_A6E913D1.Instance.m_dlcManager != null)
 		{
-			String bundleFilepath = GameRoot.Instance.m_dlcManager.MountPackageFromName(bundleLoc);
+			String bundleFilepath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(bundleLoc);
 			if (!String.IsNullOrEmpty(bundleFilepath))
 			{
 				// The mounted package path is prefixed to the name, and the path is then treated
@@ -153,9 +153,9 @@ public class SimpleBundleLoader : MonoBehaviour
 			return true;
 
 		if (checkDLC
-			&& GameRoot.Instance.m_dlcManager != null)
+			&& T_A6E913D1.Instance.m_dlcManager != null)
 		{
-			String bundleFilepath = GameRoot.Instance.m_dlcManager.MountPackageFromName(fileLoc);
+			String bundleFilepath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(fileLoc);
 			if (!String.IsNullOrEmpty(bundleFilepath))
 			{
 				fileLoc = bundleFilepath + "//" + fileLoc;

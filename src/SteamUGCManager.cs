@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 /// <summary>
 /// Implementation of ContenManager for Steam (UGC)
 /// </summary>
-public class SteamUGCManager : ContentManager
+public class SteamUGCManager : T_4A7785DA
 {
     private Callback<DlcInstalled_t> _dlcInstalledCallResult;
 
@@ -59,7 +59,7 @@ public class SteamUGCManager : ContentManager
 
 	public override void CheckForDLCChanges()
 	{
-        if (!LoginManager.HasValidUser())
+        if (!T_745393DF.HasValidUser())
         {
             return;
         }
@@ -202,9 +202,9 @@ public class SteamUGCManager : ContentManager
     {
         ContentState cState = ContentState.Unknown;
 
-        if (LoginManager.HasValidUser())
+        if (T_745393DF.HasValidUser())
         {
-            string strname = LoginManager.s_currentUser.m_abstractedUserName;
+            string strname = T_745393DF.s_currentUser.m_abstractedUserName;
             if (string.IsNullOrEmpty(in_contentId))
             {
                 Debug.LogWarning("CheckStateOfContent() for user " + strname + ", ID is null or empty!");
@@ -288,7 +288,7 @@ public class SteamUGCManager : ContentManager
 
     public override void HandleUserChanged()
     {
-        if (LoginManager.HasValidUser())
+        if (T_745393DF.HasValidUser())
         {
             CheckForDLCChanges();
         }

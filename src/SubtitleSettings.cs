@@ -5,13 +5,13 @@ using System.Collections.Generic;
 /// Binds the language, subtitle, subtitle size and overlay options to the stored game settings.
 /// </summary>
 public class SubtitleSettings : MonoBehaviour {
-	public SettingsOption m_languageSetting;
+	public MenuOptionSelector m_languageSetting;
 	
-	public SettingsOption m_subtitleToggle;
+	public MenuOptionSelector m_subtitleToggle;
 	
-	public SettingsOption m_subtitleSize;
+	public MenuOptionSelector m_subtitleSize;
 	
-	public SettingsOption m_overlayToggle;
+	public MenuOptionSelector m_overlayToggle;
 
 	public void SetDefaultValues()
 	{
@@ -44,17 +44,17 @@ public class SubtitleSettings : MonoBehaviour {
 	public void RefreshCurrentValues()
 	{
 		// Options are only set when they differ, so unchanged settings are not touched.
-		int option = GameSettings.Subtitles.GetSubtitlesToggled();
+		int option = Opt_GraphicsPrefs.Subtitles.GetSubtitlesToggled();
 		if (m_subtitleToggle.CurrentOption != option)
 		{
 			m_subtitleToggle.SetCurrentOption(option);
 		}
-		option = GameSettings.Subtitles.GetSubtitleSize();
+		option = Opt_GraphicsPrefs.Subtitles.GetSubtitleSize();
 		if (m_subtitleSize.CurrentOption != option)
 		{
 			m_subtitleSize.SetCurrentOption(option);
 		}
-		option = GameSettings.Subtitles.GetSubtitleOverlayToggled();
+		option = Opt_GraphicsPrefs.Subtitles.GetSubtitleOverlayToggled();
 		if (m_overlayToggle.CurrentOption != option)
 		{
 			m_overlayToggle.SetCurrentOption(option);
@@ -93,7 +93,7 @@ public class SubtitleSettings : MonoBehaviour {
 	public void RefreshTables()
 	{
 		// Both the normal and the dark settings windows are refreshed; either may be absent.
-		SettingsWindow window = WindowManager.Singleton.GetWindow<SettingsWindow>("SettingsWindow");
+		T_CCEFA2EA window = WindowManager.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
 		if (window != null)
 		{
 			if (window.m_audioSettings != null && window.m_audioSettings.m_buttons != null)
@@ -102,7 +102,7 @@ public class SubtitleSettings : MonoBehaviour {
 			}
 			window.m_options.m_table.Reposition();
 		}
-		window = WindowManager.Singleton.GetWindow<SettingsWindow>("DarkSettingsWindow");
+		window = WindowManager.Singleton.GetWindow<T_CCEFA2EA>("DarkSettingsWindow");
 		if (window != null)
 		{
 			if (window.m_audioSettings != null && window.m_audioSettings.m_buttons != null)
@@ -115,16 +115,16 @@ public class SubtitleSettings : MonoBehaviour {
 
 	void OnSubtitleToggleChanged(int option)
 	{
-		GameSettings.Subtitles.SetSubtitlesToggled(option);
+		Opt_GraphicsPrefs.Subtitles.SetSubtitlesToggled(option);
 	}
 
 	void OnSubtitleSizeChanged(int option)
 	{
-		GameSettings.Subtitles.SetSubtitleSize(option);
+		Opt_GraphicsPrefs.Subtitles.SetSubtitleSize(option);
 	}
 
 	void OnOverlayToggleChanged(int option)
 	{
-		GameSettings.Subtitles.SetSubtitleOverlayToggled(option);
+		Opt_GraphicsPrefs.Subtitles.SetSubtitleOverlayToggled(option);
 	}
 }

@@ -272,7 +272,7 @@ public class T_14474339 : MonoBehaviour
 		PostLateTimelineUpdates();
 		T_7BE56BD9.EndProfile("TimelineManager LateUpdate");
 		// The forced-sample flag lasts one frame and is cleared after all late updates.
-		T_FD77464D.s_ForceSampleThisFrame = false;
+		Actors.ActorInstance.s_ForceSampleThisFrame = false;
 	}
 
 	public static void PostLateTimelineUpdates()

@@ -210,7 +210,7 @@ public class T_156BDACC {
 			m_info.CurrentTime = startTime;
 			// Seed the previous time one frame behind the start so the first tick sees a non-zero
 			// step and events at the start time fire.
-			m_info.PreviousTime = m_info.CurrentTime - T_EBF865AC.FrameRateInv;
+			m_info.PreviousTime = m_info.CurrentTime - PrototyperClient.FrameRateInv;
 
 			Loop = loop;
 
@@ -506,11 +506,11 @@ public class T_156BDACC {
 				}
 				var nextNode2 = nextNode as _15C6DD6D9._14FDF87F1.T_F45060BF;
 				if ( nextNode != null && ( (nextNode as _15C6DD6D9._14FDF87F1.T_BBB6DDD9) != null 
-							|| ( nextNode2 != null && nextNode2.sequence.sequenceEndTime - nextNode2.sequence.sequenceStartTime <= 3.0f * T_EBF865AC.FrameRateInv ) ) ) {
-					_15C6DD6D9.T_FD77464D.s_ForceSampleThisFrame = true;
+							|| ( nextNode2 != null && nextNode2.sequence.sequenceEndTime - nextNode2.sequence.sequenceStartTime <= 3.0f * PrototyperClient.FrameRateInv ) ) ) {
+					Actors.ActorInstance.s_ForceSampleThisFrame = true;
 				}
-			} else if ( seq.sequenceEndTime - seq.sequenceStartTime <= 3.0f * T_EBF865AC.FrameRateInv ) { //If the sequence end and start time are less than 3 frames apart, force sampling this frame
-				_15C6DD6D9.T_FD77464D.s_ForceSampleThisFrame = true;
+			} else if ( seq.sequenceEndTime - seq.sequenceStartTime <= 3.0f * PrototyperClient.FrameRateInv ) { //If the sequence end and start time are less than 3 frames apart, force sampling this frame
+				Actors.ActorInstance.s_ForceSampleThisFrame = true;
 			}
 		}
 
@@ -590,7 +590,7 @@ public class T_156BDACC {
 
 		m_timeChangedFunctions.Add( func );
 
-		if( behavior!=null && behavior is _15C6DD6D9.T_FD77464D && (behavior as _15C6DD6D9.T_FD77464D).isMainCharacter ) {
+		if( behavior!=null && behavior is Actors.ActorInstance && (behavior as Actors.ActorInstance).isMainCharacter ) {
 			m_modifiesMainCharacter = true;
 		}
 	}
@@ -598,7 +598,7 @@ public class T_156BDACC {
 	public void UnregisterForTimeChange( TimeChangedFunc func, _169E4A3E.T_4B84CB26 behavior=null ) {
 		if ( m_timeChangedFunctions != null ) {
 			if(m_timeChangedFunctions.Contains(func)) {
-				if(behavior!=null && behavior is _15C6DD6D9.T_FD77464D && (behavior as _15C6DD6D9.T_FD77464D).isMainCharacter) {
+				if(behavior!=null && behavior is Actors.ActorInstance && (behavior as Actors.ActorInstance).isMainCharacter) {
 					m_modifiesMainCharacter = false;
 				}
 			}

@@ -117,7 +117,7 @@ public class T_1A8A2194
                 // The record is listed before the load starts. The completion callback ignores any
                 // record that is no longer listed, so an unload during loading cancels its setup.
                 m_uiBundles.Add(uiBundle); // store the bundle reference in the lock structure.
-                T_77F956D6.LoadDLCBundle(uiBundle.m_bundleObj.bundleName, new T_77F956D6.BundleLoadedCallback(BundleLoadedCallback), uiBundle);
+                SimpleBundleLoader.LoadDLCBundle(uiBundle.m_bundleObj.bundleName, new SimpleBundleLoader.BundleLoadedCallback(BundleLoadedCallback), uiBundle);
             }
             else
             {
@@ -265,7 +265,7 @@ public class T_1A8A2194
         {
             // Tab 0 is told once, after all assets have been processed, so it sees every page from
             // this bundle.
-            journalWindow.m_tabs[0].PagesAdded();
+            ((DiaryTab)journalWindow.m_tabs[0]).PagesAdded();
         }
         if (uiBundle.m_loadedCB != null)
         {

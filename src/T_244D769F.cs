@@ -15,7 +15,7 @@ public class T_244D769F : T_C03E2C0
 	public string LocalizationSheet => m_owningProject is T_1C4E8E29 ? (m_owningProject as T_1C4E8E29).localizationSheet : "global";
 	public string tagReference { get; set; }
 
-	public T_6FD30C1C stHotspot { get; set; }
+	public ST_Hotspot stHotspot { get; set; }
 	private bool _active = true;
 
 	public bool active
@@ -91,7 +91,7 @@ public class T_244D769F : T_C03E2C0
 		}
 	}
 
-	public void Interact(T_6160F3EF verb, T_6FD30C1C stObject, bool incrementNumInteractions = true)
+	public void Interact(T_6160F3EF verb, ST_Hotspot stObject, bool incrementNumInteractions = true)
 	{
 		// Interaction is only valid while the current graph node is a freeroam node.
 		var freeroamNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as T_BBB6DDD9;

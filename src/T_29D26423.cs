@@ -20,7 +20,7 @@ public class T_29D26423 : MonoBehaviour
         if (m_light != null)
         {
             // Logs the starting state so a replay has a baseline before the first toggle.
-            T_CA153DA9.LogEvent(gameObject, new Action<int>(LightRuntimeChangeCB), m_light.enabled ? 1 : 0, null);
+            CheckpointEventLogger.LogEvent(gameObject, new Action<int>(LightRuntimeChangeCB), m_light.enabled ? 1 : 0, null);
         }
     }
     // OnDestroy
@@ -30,7 +30,7 @@ public class T_29D26423 : MonoBehaviour
         {
             T_A6E913D1.Instance.m_eventManager.RemoveCallback("toggle", new T_4E03EF4E.EventCallback(OnToggleEvent));
         }
-        T_CA153DA9.TryRemoveEventLogs(gameObject);
+        CheckpointEventLogger.TryRemoveEventLogs(gameObject);
     }
     // OnToggleEvent
     private void OnToggleEvent(string eventArgs)
@@ -40,7 +40,7 @@ public class T_29D26423 : MonoBehaviour
         if (m_light != null && eventArgs.Equals("lights", StringComparison.OrdinalIgnoreCase))
         {
             m_light.enabled = !m_light.enabled;
-            T_CA153DA9.LogEvent(gameObject, new Action<int>(LightRuntimeChangeCB), m_light.enabled ? 1 : 0, null);
+            CheckpointEventLogger.LogEvent(gameObject, new Action<int>(LightRuntimeChangeCB), m_light.enabled ? 1 : 0, null);
         }
     }
     // LightRuntimeChangeCB

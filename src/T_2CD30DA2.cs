@@ -61,7 +61,7 @@ public class T_2CD30DA2 : T_7D0B406F
     /// <summary>
     /// The options panel to control the visibility of the previous, next and read options
     /// </summary>
-    public T_1FBA79F9 m_options;
+    public MenuButtonBar m_options;
 
     /// <summary>
     /// The object pool to hold the poster entries in the poster window
@@ -120,8 +120,8 @@ public class T_2CD30DA2 : T_7D0B406F
 
     private void LoadPosterData(string dialogPath, string posterPath)
     {
-        T_1C4E8E29 dialogProject = T_36BE1CF4.LoadDataProject(dialogPath, true);
-        T_1C4E8E29 posterProject = T_36BE1CF4.LoadDataProject(posterPath, true);
+        T_1C4E8E29 dialogProject = GameDataManager.LoadDataProject(dialogPath, true);
+        T_1C4E8E29 posterProject = GameDataManager.LoadDataProject(posterPath, true);
         if (posterProject != null)
         {
             for (int i = 0; i < posterProject.m_children.Count; ++i)
@@ -220,7 +220,7 @@ public class T_2CD30DA2 : T_7D0B406F
                 // Bundle names are built as "Posters/" plus the lowercased texture name plus the
                 // shared bundle postfix.
                 m_currentPosters[i].m_bundle.bundleName = "Posters/" + m_currentPosters[i].m_poster.GetTextureName().ToLowerInvariant() + T_317B260D.BUNDLE_POSTFIX;
-                T_77F956D6.LoadDLCBundle(m_currentPosters[i].m_bundle.bundleName, this.PosterArtLoaded, m_currentPosters[i]);
+                SimpleBundleLoader.LoadDLCBundle(m_currentPosters[i].m_bundle.bundleName, this.PosterArtLoaded, m_currentPosters[i]);
 
             }
             else
@@ -385,10 +385,10 @@ public class T_2CD30DA2 : T_7D0B406F
         {
             // Aspect is freed before assigning the texture so the widget takes the texture's size,
             // then locked by height for the resize below.
-            m_displayImage.keepAspectRatio = T_73BC0C17.AspectRatioSource.Free;
+            m_displayImage.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 
             T_531F2DD3.SetUITexture(m_displayImage, m_currentPosters[m_currentIndex].m_texture, true);
-            m_displayImage.keepAspectRatio = T_73BC0C17.AspectRatioSource.BasedOnHeight;
+            m_displayImage.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
             // Height is capped at m_maxImageHeight but never exceeds the texture's own height,
             // with a floor of 2; for example a 400 high texture stays 400 and a 900 high one
             // becomes 593.
@@ -397,7 +397,7 @@ public class T_2CD30DA2 : T_7D0B406F
             // width instead.
             if (m_displayImage.width > m_maxImageWidth)
             {
-                m_displayImage.keepAspectRatio = T_73BC0C17.AspectRatioSource.BasedOnWidth;
+                m_displayImage.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
                 m_displayImage.width = m_maxImageWidth;
             }
         }

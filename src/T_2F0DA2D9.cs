@@ -13,10 +13,10 @@ public class T_2F0DA2D9 : T_A67E7A0
 	public T_D572A3A0 m_fontNormal;
 	public T_D572A3A0 m_fontItalic;
 
-	private Queue<T_E8819104.T_41023B3E> m_possibleSubs = new Queue<T_E8819104.T_41023B3E>();
+	private Queue<CriAudioManager.PlayToken> m_possibleSubs = new Queue<CriAudioManager.PlayToken>();
 	private Queue<uint> m_possibleSubsIDs = new Queue<uint>();
 
-	private T_E8819104.T_41023B3E m_currentVoice;
+	private CriAudioManager.PlayToken m_currentVoice;
 	private uint m_currentVoiceID;
 	private int m_currentLine;
 	private bool m_isSplit;
@@ -44,7 +44,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 
 	private Regex m_newlineRegex = new Regex("(\n|\r|\r\n|\n\r)");
 
-	private _15C6DD6D9.T_82A838F2 CurrentClip
+	private DialogNodes.DialogLineNode CurrentClip
 	{
 		get
 		{
@@ -52,7 +52,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 			{
 				return null;
 			}
-			return m_currentVoice.GetVoice(m_currentVoiceID).audioClip as _15C6DD6D9.T_82A838F2;
+			return m_currentVoice.GetVoice(m_currentVoiceID).audioClip as DialogNodes.DialogLineNode;
 		}
 	}
 
@@ -201,7 +201,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 			string text = string.Empty;
 			if (T_A7F32A9D.s_useLocalization)
 			{
-				_15C6DD6D9.T_82A838F2 clip = CurrentClip;
+				DialogNodes.DialogLineNode clip = CurrentClip;
 				// This casts to a different project type than GetLocalizationSheet does, and clip
 				// is not null-checked here, unlike the non-localized branch.
 				_169E4A3E.T_1C4E8E29 project = clip.m_owningProject as _169E4A3E.T_1C4E8E29;
@@ -218,7 +218,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 			}
 			else
 			{
-				_15C6DD6D9.T_82A838F2 currentClip = CurrentClip;
+				DialogNodes.DialogLineNode currentClip = CurrentClip;
 				if (currentClip != null)
 				{
 					text = CurrentClip.dialogText;
@@ -237,11 +237,11 @@ public class T_2F0DA2D9 : T_A67E7A0
 	public void RefreshSubtitleSettings()
 	{
 		// Stored settings use 1 for on. The size setting is cast straight to the enum.
-		T_2F0DA2D9.s_showSubtitles = (T_1005C221.T_948ABF01.GetSubtitlesToggled() == 1);
+		T_2F0DA2D9.s_showSubtitles = (Opt_GraphicsPrefs.Subtitles.GetSubtitlesToggled() == 1);
 		UpdateShowSubtitles();
-		T_2F0DA2D9.s_subtitleSize = (T_2F0DA2D9.eSubtitleSize)T_1005C221.T_948ABF01.GetSubtitleSize();
+		T_2F0DA2D9.s_subtitleSize = (T_2F0DA2D9.eSubtitleSize)Opt_GraphicsPrefs.Subtitles.GetSubtitleSize();
 		UpdateSubtitleSize();
-		T_2F0DA2D9.s_showSubtitleOverlay = (T_1005C221.T_948ABF01.GetSubtitleOverlayToggled() == 1);
+		T_2F0DA2D9.s_showSubtitleOverlay = (Opt_GraphicsPrefs.Subtitles.GetSubtitleOverlayToggled() == 1);
 		UpdateSubtitleOverlay();
 	}
 
@@ -280,7 +280,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 	}
 
-	public void SetupSubtitle(T_E8819104.T_41023B3E voiceSheet, uint voiceID)
+	public void SetupSubtitle(CriAudioManager.PlayToken voiceSheet, uint voiceID)
 	{
 		if (voiceSheet != null && voiceSheet.GetVoice(voiceID) != null)
 		{
@@ -288,11 +288,11 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 	}
 
-	private void QueueSubtitle(T_E8819104.T_41023B3E voiceSheet, uint voiceID)
+	private void QueueSubtitle(CriAudioManager.PlayToken voiceSheet, uint voiceID)
 	{
-		if (voiceSheet != null && voiceSheet.GetVoice(voiceID) != null && !T_F95A4243.isDonePlaying(voiceSheet.GetVoice(voiceID)))
+		if (voiceSheet != null && voiceSheet.GetVoice(voiceID) != null && !CriSoundInstance.isDonePlaying(voiceSheet.GetVoice(voiceID)))
 		{
-			_15C6DD6D9.T_8074424F audioClip = voiceSheet.GetVoice(voiceID).audioClip;
+			DialogNodes.MediaAssetNode audioClip = voiceSheet.GetVoice(voiceID).audioClip;
 			if (audioClip == null)
 			{
 				return;
@@ -308,7 +308,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 	}
 
-	private string GetLocalizationSheet(_15C6DD6D9.T_82A838F2 clip)
+	private string GetLocalizationSheet(DialogNodes.DialogLineNode clip)
 	{
 		string text = string.Empty;
 		if (clip == null)
@@ -332,7 +332,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		return false;
 	}
 
-	private string GetSubtitleText(_15C6DD6D9.T_82A838F2 clip)
+	private string GetSubtitleText(DialogNodes.DialogLineNode clip)
 	{
 		string text = string.Empty;
 		if (clip == null)
@@ -354,18 +354,18 @@ public class T_2F0DA2D9 : T_A67E7A0
 		return text;
 	}
 
-	private void ShowSubtitle(T_E8819104.T_41023B3E voiceSheet, uint voiceID)
+	private void ShowSubtitle(CriAudioManager.PlayToken voiceSheet, uint voiceID)
 	{
 		if (voiceSheet.GetVoice(voiceID) == null)
 		{
 			return;
 		}
-		_15C6DD6D9.T_82A838F2 clip = voiceSheet.GetVoice(voiceID).audioClip as _15C6DD6D9.T_82A838F2;
+		DialogNodes.DialogLineNode clip = voiceSheet.GetVoice(voiceID).audioClip as DialogNodes.DialogLineNode;
 		if (string.IsNullOrEmpty(m_forceOverrideSubtitle) && clip != null)
 		{
 			// Italic is the default, and only T_F24F8B5F clips use the normal font.
 			T_2F0DA2D9.eFontType fontType = T_2F0DA2D9.eFontType.kItalic;
-			if (clip is _15C6DD6D9.T_F24F8B5F)
+			if (clip is DialogNodes.PrerecordedDialogLineNode)
 			{
 				fontType = T_2F0DA2D9.eFontType.kNormal;
 			}
@@ -444,12 +444,12 @@ public class T_2F0DA2D9 : T_A67E7A0
 	/// </summary>
 	private Vector2 MeasureText(string text)
 	{
-		T_57D0A5F.Overflow overflow = T_57D0A5F.Overflow.ResizeHeight;
+		UILabel.Overflow overflow = UILabel.Overflow.ResizeHeight;
 		T_A243E23D.Overflow overflow2 = T_A243E23D.Overflow.ResizeHeight;
 		if (m_speech.m_localizedLabel != null)
 		{
 			overflow = m_speech.m_localizedLabel.overflowMethod;
-			m_speech.m_localizedLabel.overflowMethod = T_57D0A5F.Overflow.ResizeFreely;
+			m_speech.m_localizedLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
 			m_speech.m_localizedLabel.width = 10000;
 		}
 		overflow2 = m_speech.overflowMethod;
@@ -488,7 +488,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		return vector;
 	}
 
-	private void SplitIntoLines(string text, _15C6DD6D9.T_82A838F2 clip, Vector2 size)
+	private void SplitIntoLines(string text, DialogNodes.DialogLineNode clip, Vector2 size)
 	{
 		m_lines.Clear();
 		m_lineEndTimes.Clear();
@@ -671,7 +671,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 	}
 
-	public T_E8819104.T_41023B3E GetCurrentVoice()
+	public CriAudioManager.PlayToken GetCurrentVoice()
 	{
 		return m_currentVoice;
 	}
@@ -685,11 +685,11 @@ public class T_2F0DA2D9 : T_A67E7A0
 	{
 		// The next queued subtitle is taken only once the current voice is gone or done. Queued
 		// items whose audio already finished are dropped.
-		if (m_currentVoice == null || m_currentVoice.GetVoice(m_currentVoiceID) == null || T_F95A4243.isDonePlaying(m_currentVoice.GetVoice(m_currentVoiceID)))
+		if (m_currentVoice == null || m_currentVoice.GetVoice(m_currentVoiceID) == null || CriSoundInstance.isDonePlaying(m_currentVoice.GetVoice(m_currentVoiceID)))
 		{
 			if (m_possibleSubs.Count > 0)
 			{
-				T_E8819104.T_41023B3E voiceSheet = null;
+				CriAudioManager.PlayToken voiceSheet = null;
 				uint id = 0u;
 				if (m_possibleSubs.Count > 0)
 				{
@@ -699,7 +699,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 				{
 					id = m_possibleSubsIDs.Dequeue();
 				}
-				if (voiceSheet != null && voiceSheet.GetVoice(id) != null && !T_F95A4243.isDonePlaying(voiceSheet.GetVoice(id)))
+				if (voiceSheet != null && voiceSheet.GetVoice(id) != null && !CriSoundInstance.isDonePlaying(voiceSheet.GetVoice(id)))
 				{
 					ShowSubtitle(voiceSheet, id);
 				}
@@ -758,7 +758,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 		m_speech.useFloatSpacing = true;
 		UpdateSubtitlePos();
-		T_7A847831 window = T_E7B3064D.Singleton.GetWindow<T_7A847831>("BTTutorialWindow");
+		TutorialWindow window = T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		if (window != null)
 		{
 			window.UpdateSubtitleSize(this);

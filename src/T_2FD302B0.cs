@@ -34,7 +34,7 @@ public class T_2FD302B0 : T_7D0B406F
     public T_51AF6A60 m_buttons;
     public T_E7B3AC18[] m_locations;
     public T_724A327F m_posters;
-    public T_1FBA79F9 m_options;
+    public MenuButtonBar m_options;
     public T_EEF48696 m_photos;
     private T_3A129DE7 m_navigateTimer = new T_3A129DE7();
     private bool m_selectingLocation;
@@ -42,7 +42,7 @@ public class T_2FD302B0 : T_7D0B406F
     private T_2FD302B0.eFarewellLocation m_currentLocation;
     private int m_posterLocationCount;
     private const float kNavigateRepeatDelay = 0.5f;
-    private T_E8819104.T_41023B3E m_musicPlayback;
+    private CriAudioManager.PlayToken m_musicPlayback;
     private uint m_musicId;
     private const string kSeenMapFlag = "Journal_SeenMap";
     private const string kLastMapLocationKey = "Journal_LastMapLoc";
@@ -66,7 +66,7 @@ public class T_2FD302B0 : T_7D0B406F
         this.m_buttons.m_resetOnEnable = false;
         // Unsubscribed in OnDestroy. Both handlers must stay paired with their removal, or a
         // destroyed window keeps getting callbacks.
-        T_A6E913D1.Instance.m_gameStateManager.OnValueChange += new System.Action<T_B3312BBE>(this.OnVariableChange);
+        T_A6E913D1.Instance.m_gameStateManager.OnValueChange += new System.Action<Core.StoryData.StoryValue>(this.OnVariableChange);
         // Names are stored lower-case so that OnVariableChange can match without regard to case.
         for (int i = 0; i < this.m_photos.m_graffiti.Length; i++)
         {
@@ -78,13 +78,13 @@ public class T_2FD302B0 : T_7D0B406F
     {
         base.OnOpen();
         T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kJournal, false);
-        if (T_E8819104.Singleton)
+        if (CriAudioManager.Singleton)
         {
-            T_E8819104.Singleton.PauseAllSounds(true, false);
+            CriAudioManager.Singleton.PauseAllSounds(true, false);
         }
-        if (T_E8819104.Singleton && T_E8819104.Singleton)
+        if (CriAudioManager.Singleton && CriAudioManager.Singleton)
         {
-            this.m_musicId = T_E8819104.Singleton.PlaySound(new T_E8819104.CriPlayParams("FPauseMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null), ref this.m_musicPlayback, this.m_musicId, 0L, 0.3f, false);
+            this.m_musicId = CriAudioManager.Singleton.PlaySound(new CriAudioManager.CriPlayParams("FPauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null), ref this.m_musicPlayback, this.m_musicId, 0L, 0.3f, false);
         }
         this.ResetWindow();
         // The first opening only shows the whole path with no options. The current location and
@@ -273,7 +273,7 @@ public class T_2FD302B0 : T_7D0B406F
         }
     }
 
-    public void OnVariableChange(T_B3312BBE variable)
+    public void OnVariableChange(Core.StoryData.StoryValue variable)
     {
         if (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null && variable is GameStateVariableModel)
         {
@@ -404,6 +404,6 @@ public class T_2FD302B0 : T_7D0B406F
     private void OnDestroy()
     {
         T_D90B5C2A.onSchemeChange -= new T_D90B5C2A.OnSchemeChange(this.SetControlType);
-        T_A6E913D1.Instance.m_gameStateManager.OnValueChange -= new System.Action<T_B3312BBE>(this.OnVariableChange);
+        T_A6E913D1.Instance.m_gameStateManager.OnValueChange -= new System.Action<Core.StoryData.StoryValue>(this.OnVariableChange);
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System;
 using UnityEngine.SceneManagement;
 using UnityEngine;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Singleton component that queues load requests, runs them one at a time in a coroutine, caches
@@ -93,8 +92,8 @@ public class T_317B260D : MonoBehaviour
     /// The return value decides whether the bundle is unloaded after the callback: true unloads it,
     /// false keeps it.
     /// </summary>
-    public delegate bool AssetLoadedCallback(LoadedAsset _loadedAsset, object _param);
-    PoolManager<LoadedAsset> m_loadedAssetManager = new PoolManager<LoadedAsset>();
+    public delegate bool AssetLoadedCallback(AssetData _loadedAsset, object _param);
+    PoolManager<AssetData> m_loadedAssetManager = new PoolManager<AssetData>();
 
     private PoolManager<LoadRequest> m_loadRequestManager = new PoolManager<LoadRequest>();
     
@@ -110,7 +109,7 @@ public class T_317B260D : MonoBehaviour
     /// Cache keyed by bundle file name without folder or BUNDLE_POSTFIX; Unload removes an entry
     /// only when its reference count reaches zero.
     /// </summary>
-    Dictionary<string, LoadedAsset> m_assetsLoaded = new Dictionary<string, LoadedAsset>();
+    Dictionary<string, AssetData> m_assetsLoaded = new Dictionary<string, AssetData>();
 
 
     public static T_317B260D Singleton { get { return s_instance; } }
@@ -226,7 +225,7 @@ public class T_317B260D : MonoBehaviour
     /// Drops one reference; the asset is only destroyed, pooled and removed from the cache when the
     /// count reaches zero or below.
     /// </summary>
-    public void Unload(LoadedAsset _loadedAsset)
+    public void Unload(AssetData _loadedAsset)
     {
         if (m_quiting)
             return;
@@ -263,9 +262,9 @@ public class T_317B260D : MonoBehaviour
     /// <summary>
     /// The returned asset already holds one reference, owned by the requester.
     /// </summary>
-    LoadedAsset InstantiateLoadedAsset(LoadRequest _loadRequest, AssetBundle _assetBundle, string _assetName)
+    AssetData InstantiateLoadedAsset(LoadRequest _loadRequest, AssetBundle _assetBundle, string _assetName)
     {
-        LoadedAsset loadedAsset = m_loadedAssetManager.ReserveObject();
+        AssetData loadedAsset = m_loadedAssetManager.ReserveObject();
         loadedAsset.Ref();
         loadedAsset.CreateFrom(_loadRequest);
         loadedAsset.m_assetBundle = _assetBundle;
@@ -281,7 +280,7 @@ public class T_317B260D : MonoBehaviour
             // Get the name of the queued item
             LoadRequest queueObj = m_loadRequestFifo.Dequeue();
 
-            LoadedAsset retAsset = null;
+            AssetData retAsset = null;
             int index = queueObj.m_assetPathStr.LastIndexOf("/");
             string assetName = queueObj.m_assetPathStr.Substring(index + 1);
             assetName = assetName.Replace(BUNDLE_POSTFIX, string.Empty);
@@ -543,13 +542,13 @@ public class T_317B260D : MonoBehaviour
 
             // Project callback parameters are pooled by their owner and are returned here after
             // the callback has run.
-            if (queueObj.m_cbParam is T_E714B491.ProjectCallbackParameters)
+            if (queueObj.m_cbParam is ProjectManager.ProjectLoadParams)
             {
-                T_E714B491.ProjectCallbackParameters pcp = queueObj.m_cbParam as T_E714B491.ProjectCallbackParameters;
+                ProjectManager.ProjectLoadParams pcp = queueObj.m_cbParam as ProjectManager.ProjectLoadParams;
                 pcp.m_callback = null;
                 pcp.m_project = null;
 
-                T_E714B491.Singleton.m_projectParamPool.FreeObject(pcp);
+                ProjectManager.Singleton.m_projectParamPool.FreeObject(pcp);
             }
 
             // The request goes back to the pool before the bundle unload below, so nothing after
@@ -582,7 +581,7 @@ public class T_317B260D : MonoBehaviour
     /// </summary>
     /// <param name="_retAsset">Ret asset.</param>
     /// <param name="_assetName">Asset name.</param>
-    public IEnumerator LoadBundleContentsAsync(LoadedAsset _retAsset, string _assetName)
+    public IEnumerator LoadBundleContentsAsync(AssetData _retAsset, string _assetName)
     {
         if (_retAsset != null && _retAsset.m_assetBundle != null)
         {

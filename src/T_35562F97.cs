@@ -8,20 +8,20 @@ using OSuite;
 public class T_35562F97 : T_7D0B406F {
 
 
-    public T_AF816971[] m_majorChoices;
-    public T_AF816971[] m_minorChoices;
+    public ChoiceStatsPanel[] m_majorChoices;
+    public ChoiceStatsPanel[] m_minorChoices;
     public GameObject m_refreshing;
     public T_D186D1CC m_worldIcon;
     public T_D186D1CC m_friendsIcon;
     public T_A243E23D m_episodeTitle;
-    public T_1FBA79F9 m_options;
+    public MenuButtonBar m_options;
     public T_9E2FDFCF m_tabLeftButton;
     public T_EE44F2C4 m_pcLeft;
     public T_9E2FDFCF m_tabRightButton;
     public T_EE44F2C4 m_pcRight;
     public T_A8C03557 m_scrollingPanel;
     public T_2C4BC087 m_scrollingTweenReset;
-    public T_F8687527 m_scrollingTween;
+    public TweenPosition m_scrollingTween;
     public T_A243E23D m_scrollingLabel;
 
 
@@ -350,7 +350,7 @@ public class T_35562F97 : T_7D0B406F {
         }
         m_bMessageRefresh = true;
         m_bLoadingChoices = true;
-        T_E32F2A84.ServerOnline(OnServerOnlineComplete);
+        OLSManager.ServerOnline(OnServerOnlineComplete);
     }
 
     private void OnServerOnlineComplete(ResponseContext _context) {
@@ -360,7 +360,7 @@ public class T_35562F97 : T_7D0B406F {
         if(!m_bMessageRefresh) {
             return;
         }
-        bool check = T_E32F2A84.ProcessServerOnlineResponse(_context);
+        bool check = OLSManager.ProcessServerOnlineResponse(_context);
         if(!check) {
             ConnectionCallback(false, true);
         }
@@ -500,10 +500,10 @@ public class T_35562F97 : T_7D0B406F {
             m_lRefreshes.Sort();
         }
         if(m_bShowWorldChoices) {
-            T_38305457.GetWorldChoices(OnGetWorldChoices, currentEpisode);
+            AnalyticsOnlineSuite.GetWorldChoices(OnGetWorldChoices, currentEpisode);
         }
         else {
-            T_38305457.GetFriendChoices(OnGetFriendChoices, currentEpisode);
+            AnalyticsOnlineSuite.GetFriendChoices(OnGetFriendChoices, currentEpisode);
         }
     }
 
@@ -544,7 +544,7 @@ public class T_35562F97 : T_7D0B406F {
             if(OSuite.AuthenticationManager.Instance.PlayerAccount != null) {
                 _1A25B0A83.T_EF48DC26.ErrorMsg("PlayerAccount.IsSignedIn() == " + OSuite.AuthenticationManager.Instance.PlayerAccount.IsSignedIn());
             }
-            T_38305457.GetFriendChoices(OnGetFriendChoices, currentEpisode);
+            AnalyticsOnlineSuite.GetFriendChoices(OnGetFriendChoices, currentEpisode);
             m_nTriesLeft -= 1;
         }
         else {
@@ -615,7 +615,7 @@ public class T_35562F97 : T_7D0B406F {
             if(OSuite.AuthenticationManager.Instance.PlayerAccount != null) {
                 _1A25B0A83.T_EF48DC26.ErrorMsg("PlayerAccount.IsSignedIn() == " + OSuite.AuthenticationManager.Instance.PlayerAccount.IsSignedIn());
             }
-            T_38305457.GetWorldChoices(OnGetWorldChoices, currentEpisode);
+            AnalyticsOnlineSuite.GetWorldChoices(OnGetWorldChoices, currentEpisode);
             m_nTriesLeft -= 1;
         }
         else {

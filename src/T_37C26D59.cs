@@ -14,7 +14,7 @@ public class T_37C26D59 : MonoBehaviour, ST_IAssetModificationProcessable
     /// </summary>
     public const string c_validShaderPath = "Assets/Published/Resources/Shaders";
 
-    public void _15AED3CA2()
+    public void ProcessAssetModification()
     {
 
     }

@@ -41,7 +41,7 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
     /// </summary>
     public void Read(System.Collections.Generic.List<T_B479CAF0> beats, byte[] data)
     {
-        T_E4B0F715 reader = new T_E4B0F715();
+        FileReadBuffer reader = new FileReadBuffer();
         reader.Setup(data, 0);
 
         int count = (int)reader.ReadFloat();

@@ -13,7 +13,7 @@ public class T_408CFC35
 
 	public const string c_foundMap = "journal_foundmap";
 
-	T_A7F99C25.eCookieChoices m_viewCookie=T_A7F99C25.eCookieChoices.kAccepted;
+	T_A7F99C25.eCookieChoices m_viewCookie=T_A7F99C25.eCookieChoices.kNone;
 	public System.Action CookieChanged;
 	/// <summary>
 	/// Setting the value always raises CookieChanged, even when it is unchanged.
@@ -40,17 +40,17 @@ public class T_408CFC35
 	private const float c_autoPauseTime = 300f;
 	public T_3A129DE7 m_autoPauseTimer = new T_3A129DE7();
 
-	public static T_E8819104.T_41023B3E s_menuAmbienceToken = null;
+	public static CriAudioManager.PlayToken s_menuAmbienceToken = null;
 	public static uint s_menuAmbienceTokenID = 0;
-	public static T_E8819104.T_41023B3E s_menuMusicToken = null;
+	public static CriAudioManager.PlayToken s_menuMusicToken = null;
 	public static uint s_menuMusicTokenID = 0;
 	static T_408CFC35.eMenuSounds s_currentMenuSounds = T_408CFC35.eMenuSounds.kMenu;
 
-	public static List<T_E8819104.CriPlayParams> s_menuAmbienceList;
-	public static List<T_E8819104.CriPlayParams> s_menuMusicList;
-	public static List<T_E8819104.CriPlayParams> s_menuHoverOptionList;
-	public static List<T_E8819104.CriPlayParams> s_menuSelectOptionList;
-	public static List<T_E8819104.CriPlayParams> s_menuBackOptionList;
+	public static List<CriAudioManager.CriPlayParams> s_menuAmbienceList;
+	public static List<CriAudioManager.CriPlayParams> s_menuMusicList;
+	public static List<CriAudioManager.CriPlayParams> s_menuHoverOptionList;
+	public static List<CriAudioManager.CriPlayParams> s_menuSelectOptionList;
+	public static List<CriAudioManager.CriPlayParams> s_menuBackOptionList;
 
 	public const string c_atlasBundle = "uiatlases";
 	public const string c_alwaysLoadedBundle = "otherui";
@@ -166,29 +166,29 @@ public class T_408CFC35
 	{
 		// Hover, select and back lists are indexed by eMenuSounds, so entry 0 belongs to kMenu and
 		// entry 1 to kSMS in each list.
-		s_menuHoverOptionList = new List<T_E8819104.CriPlayParams>();
-		s_menuHoverOptionList.Add(new T_E8819104.CriPlayParams("PC_Switch", "Global", null));
-		s_menuHoverOptionList.Add(new T_E8819104.CriPlayParams("SMS_Switch", "Global", null));
+		s_menuHoverOptionList = new List<CriAudioManager.CriPlayParams>();
+		s_menuHoverOptionList.Add(new CriAudioManager.CriPlayParams("PC_Switch", "Global", null));
+		s_menuHoverOptionList.Add(new CriAudioManager.CriPlayParams("SMS_Switch", "Global", null));
 
-		s_menuAmbienceList = new List<T_E8819104.CriPlayParams>();
-		s_menuAmbienceList.Add(new T_E8819104.CriPlayParams("MenuAmb", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
-		s_menuAmbienceList.Add(new T_E8819104.CriPlayParams("E2MenuAmb", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
-		s_menuAmbienceList.Add(new T_E8819104.CriPlayParams("E3MenuAmb", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
+		s_menuAmbienceList = new List<CriAudioManager.CriPlayParams>();
+		s_menuAmbienceList.Add(new CriAudioManager.CriPlayParams("MenuAmb", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
+		s_menuAmbienceList.Add(new CriAudioManager.CriPlayParams("E2MenuAmb", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
+		s_menuAmbienceList.Add(new CriAudioManager.CriPlayParams("E3MenuAmb", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
 
 		// The order of entries maps to episode number minus one in GetCurrentMenuMusic and
 		// GetCurrentAmbientSound, so reordering changes which episode hears which track.
-		s_menuMusicList = new List<T_E8819104.CriPlayParams>();
-		s_menuMusicList.Add(new T_E8819104.CriPlayParams("Ep1MenuMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
-		s_menuMusicList.Add(new T_E8819104.CriPlayParams("Ep2MenuMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
-		s_menuMusicList.Add(new T_E8819104.CriPlayParams("Ep1MenuMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0));
+		s_menuMusicList = new List<CriAudioManager.CriPlayParams>();
+		s_menuMusicList.Add(new CriAudioManager.CriPlayParams("Ep1MenuMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
+		s_menuMusicList.Add(new CriAudioManager.CriPlayParams("Ep2MenuMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
+		s_menuMusicList.Add(new CriAudioManager.CriPlayParams("Ep1MenuMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0));
 
-		s_menuSelectOptionList = new List<T_E8819104.CriPlayParams>();
-		s_menuSelectOptionList.Add(new T_E8819104.CriPlayParams("Select", "Global", null));
-		s_menuSelectOptionList.Add(new T_E8819104.CriPlayParams("SMS_Select", "Global", null));
+		s_menuSelectOptionList = new List<CriAudioManager.CriPlayParams>();
+		s_menuSelectOptionList.Add(new CriAudioManager.CriPlayParams("Select", "Global", null));
+		s_menuSelectOptionList.Add(new CriAudioManager.CriPlayParams("SMS_Select", "Global", null));
 
-		s_menuBackOptionList = new List<T_E8819104.CriPlayParams>();
-		s_menuBackOptionList.Add(new T_E8819104.CriPlayParams("Back", "Global", null));
-		s_menuBackOptionList.Add(new T_E8819104.CriPlayParams("SMS_Back", "Global", null));
+		s_menuBackOptionList = new List<CriAudioManager.CriPlayParams>();
+		s_menuBackOptionList.Add(new CriAudioManager.CriPlayParams("Back", "Global", null));
+		s_menuBackOptionList.Add(new CriAudioManager.CriPlayParams("SMS_Back", "Global", null));
 	}
 
 	public void CheckMode()
@@ -248,7 +248,7 @@ public class T_408CFC35
 		{
 			if(T_A6E913D1.Instance.m_saveManager == null)
 			{
-				T_A6E913D1.Instance.m_saveManager = new T_5E38271D();
+				T_A6E913D1.Instance.m_saveManager = new GameDataSaveManager();
 			}
 			if(T_A6E913D1.Instance.m_saveManager.IsProcessingSaveOperation())
 			{
@@ -418,9 +418,9 @@ public class T_408CFC35
 
 		T_A6E913D1.Instance.m_levelManager.StartPlayingLevel();
 
-		if(T_E8819104.Singleton != null)
+		if(CriAudioManager.Singleton != null)
 		{
-			T_E8819104.Singleton.RestartAmbience();
+			CriAudioManager.Singleton.RestartAmbience();
 		}
 	}
 
@@ -680,13 +680,13 @@ public class T_408CFC35
 
 			// Music and ambience are started only when not already playing, so re-entering the
 			// menu does not restart a track. The returned IDs are kept for the next call to reuse.
-			if(!T_E8819104.Singleton.isSoundPlaying(GetCurrentMenuMusic()))
+			if(!CriAudioManager.Singleton.isSoundPlaying(GetCurrentMenuMusic()))
 			{
-				s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(GetCurrentMenuMusic(), ref s_menuMusicToken, s_menuMusicTokenID, 0, 0.3f, false);
+				s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(GetCurrentMenuMusic(), ref s_menuMusicToken, s_menuMusicTokenID, 0, 0.3f, false);
 			}
-			if(!T_E8819104.Singleton.isSoundPlaying(GetCurrentAmbientSound()))
+			if(!CriAudioManager.Singleton.isSoundPlaying(GetCurrentAmbientSound()))
 			{
-				s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(GetCurrentAmbientSound(), ref s_menuAmbienceToken, s_menuAmbienceTokenID, 0, 0.5f, false);
+				s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(GetCurrentAmbientSound(), ref s_menuAmbienceToken, s_menuAmbienceTokenID, 0, 0.5f, false);
 			}
 		}
 	}
@@ -705,12 +705,12 @@ public class T_408CFC35
 		}
 	}
 
-	public static T_E8819104.CriPlayParams GetCurrentAmbientSound()
+	public static CriAudioManager.CriPlayParams GetCurrentAmbientSound()
 	{
 		// Falls back to the first entry when there is no game data manager or the current menu has
 		// no episode ancestor. The lookup dereferences the menu returned by GetMenu without a null
 		// check.
-		T_E8819104.CriPlayParams result = s_menuAmbienceList[0];
+		CriAudioManager.CriPlayParams result = s_menuAmbienceList[0];
 		if(T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
 		{
 			T_224FE4D7 menu=T_A6E913D1.Instance.m_gameDataManager.GetMenu();
@@ -738,11 +738,11 @@ public class T_408CFC35
 
 	}
 
-	public static T_E8819104.CriPlayParams GetCurrentMenuMusic()
+	public static CriAudioManager.CriPlayParams GetCurrentMenuMusic()
 	{
 		// Same selection rule as GetCurrentAmbientSound but over the music list. Episode 3 uses
 		// index 2, and an episode number of 0 or less clamps to index 0.
-		T_E8819104.CriPlayParams result = s_menuMusicList[0];
+		CriAudioManager.CriPlayParams result = s_menuMusicList[0];
 		if(T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
 		{
 			T_224FE4D7 menu=T_A6E913D1.Instance.m_gameDataManager.GetMenu();
@@ -766,7 +766,7 @@ public class T_408CFC35
 	}
 
 
-	public static T_E8819104.CriPlayParams GetCurrentHoverSound()
+	public static CriAudioManager.CriPlayParams GetCurrentHoverSound()
 	{
 		// s_currentMenuSounds starts at kMenu (0) and is only changed through the clamp in
 		// SetCurrentMenuSounds, so it stays inside the hover list. These getters throw if called
@@ -774,12 +774,12 @@ public class T_408CFC35
 		return s_menuHoverOptionList[(int)s_currentMenuSounds];
 	}
 
-	public static T_E8819104.CriPlayParams GetCurrentSelectSound()
+	public static CriAudioManager.CriPlayParams GetCurrentSelectSound()
 	{
 		return s_menuSelectOptionList[(int)s_currentMenuSounds];
 	}
 
-	public static T_E8819104.CriPlayParams GetCurrentBackSound()
+	public static CriAudioManager.CriPlayParams GetCurrentBackSound()
 	{
 		return s_menuBackOptionList[(int)s_currentMenuSounds];
 	}
@@ -792,7 +792,7 @@ public class T_408CFC35
 		T_E7B3064D.Singleton.OpenWindow("FreeRoamWindow");
 	}
 
-	public void SetSubtitle(T_E8819104.T_41023B3E token, uint voiceId)
+	public void SetSubtitle(CriAudioManager.PlayToken token, uint voiceId)
 	{
 		// Returns early without touching the subtitle window when there is no token, no voice for
 		// the ID, or no clip.
@@ -801,7 +801,7 @@ public class T_408CFC35
 			return;
 		}
 
-		T_8074424F clip=token.GetVoice(voiceId).audioClip;
+		DialogNodes.MediaAssetNode clip=token.GetVoice(voiceId).audioClip;
 		
 		if(clip == null)
 		{
@@ -852,7 +852,7 @@ public class T_408CFC35
 				journal.ActivateTab(eJournalTab.kSMS);
 			}
 
-			T_E8819104.Singleton.Play(T_7F8868E.s_smsOpenParams, 0, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_smsOpenParams, 0, -1f, false);
 		}
 	}
 
@@ -895,7 +895,7 @@ public class T_408CFC35
 		}
 	}
 
-	public void ShowInteractToLeave(bool show, string text = "", string secondaryText = "", string tertiaryText = "", T_6FD30C1C target = null)
+	public void ShowInteractToLeave(bool show, string text = "", string secondaryText = "", string tertiaryText = "", ST_Hotspot target = null)
 	{
 		T_F8FE3E1C window=T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 
@@ -911,7 +911,7 @@ public class T_408CFC35
 
 	public void ShowBTTutorialStep(JALVEVIA._19184704F.eBTTutorialStep step)
 	{
-		T_7A847831 window=T_E7B3064D.Singleton.GetWindow<T_7A847831>("BTTutorialWindow");
+		TutorialWindow window=T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		if(window != null)
 		{
 			window.ShowStep(step);
@@ -920,7 +920,7 @@ public class T_408CFC35
 
 	public void ShowNextBTTutorialStep()
 	{
-		T_7A847831 window=T_E7B3064D.Singleton.GetWindow<T_7A847831>("BTTutorialWindow");
+		TutorialWindow window=T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		if(window != null)
 		{
 			window.ShowNextStep();
@@ -929,7 +929,7 @@ public class T_408CFC35
 
 	public void EndBTTutorialStep()
 	{
-		T_7A847831 window=T_E7B3064D.Singleton.GetWindow<T_7A847831>("BTTutorialWindow");
+		TutorialWindow window=T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		if(window != null)
 		{
 			window.EndStep();
@@ -938,7 +938,7 @@ public class T_408CFC35
 
 	public void ResetBTTutorial()
 	{
-		T_7A847831 window=T_E7B3064D.Singleton.GetWindow<T_7A847831>("BTTutorialWindow");
+		TutorialWindow window=T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		if(window != null)
 		{
 			window.Restart();
@@ -2025,17 +2025,17 @@ public class T_408CFC35
 	{
 		if(T_745393DF.HasValidUser())
 		{
-			T_6BD00C7B.s_profileLabelText = T_745393DF.s_currentUser.m_abstractedUserName;
-			T_6BD00C7B.s_profileLabelKey = string.Empty;
+			MainMenuWindow.s_profileLabelText = T_745393DF.s_currentUser.m_abstractedUserName;
+			MainMenuWindow.s_profileLabelKey = string.Empty;
 		}
 		else
 		{
 			// The fallback label is paired with a localization key; a signed-in user's name clears
 			// the key so the raw name is shown.
-			T_6BD00C7B.s_profileLabelText = "No Profile Signed In";
-			T_6BD00C7B.s_profileLabelKey = "GLOBAL_CODE_PROFILEMISSINGMSG";
+			MainMenuWindow.s_profileLabelText = "No Profile Signed In";
+			MainMenuWindow.s_profileLabelKey = "GLOBAL_CODE_PROFILEMISSINGMSG";
 		}
-		T_6BD00C7B window = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+		MainMenuWindow window = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		if(window != null)
 		{
 			window.UpdateProfileName();
@@ -2059,7 +2059,7 @@ public class T_408CFC35
 
 	public void ResetWindowsForUserDataChange()
 	{
-		T_63A31627 sceneSelection=T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+		EpisodeSelectWindow sceneSelection=T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		if(sceneSelection != null)
 		{
 			T_3502BF5D episode=T_A6E913D1.Instance.m_gameDataManager.currentEpisode;
@@ -2107,7 +2107,7 @@ public class T_408CFC35
 		m_controllerOpenedPause=false;
 		T_E7B3064D.Singleton.CurrentWindow.HandleControllerUnpause();
 
-		T_6BD00C7B mainMenu=T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+		MainMenuWindow mainMenu=T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		mainMenu.m_titleContinue.gameObject.SetActive(true);
 		
 		T_E7AEA2C5 pauseWindow=T_E7B3064D.Singleton.GetWindow<T_E7AEA2C5>("PauseWindow");
@@ -2207,7 +2207,7 @@ public class T_408CFC35
 		}
 		// Hides the title screen's continue entry while the popup is up; ControllerUnpause shows
 		// it again.
-		T_6BD00C7B mainMenu=T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+		MainMenuWindow mainMenu=T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		mainMenu.m_titleContinue.gameObject.SetActive(false);
 	}
 

@@ -8,9 +8,9 @@ public class T_4145FB7E : MonoBehaviour
 
 	public T_51AF6A60 m_episodeButtons;
 
-	public T_5847B0AC[] m_episodes;
+	public EpisodeButton[] m_episodes;
 
-	public T_63A31627 m_window;
+	public EpisodeSelectWindow m_window;
 
 	public T_A243E23D m_episodeStatus;
 
@@ -18,9 +18,9 @@ public class T_4145FB7E : MonoBehaviour
 
 	public T_9E2FDFCF m_bonusButton;
 
-	public T_16F32CBD m_leftArrow;
+	public PanelInputHandler m_leftArrow;
 
-	public T_16F32CBD m_rightArrow;
+	public PanelInputHandler m_rightArrow;
 
 	/// <summary>
 	/// Starts at -1 so the first SetupPage(0) always differs from it and fills the episode slots.
@@ -35,8 +35,8 @@ public class T_4145FB7E : MonoBehaviour
 		// the arrows share one page state.
 		this.m_episodeButtons.m_navOffTopCB += new Action(this.LeftClicked);
 		this.m_episodeButtons.m_navOffBottomCB += new Action(this.RightClicked);
-		this.m_leftArrow.m_holdCallback = new Action<T_16F32CBD>(this.LeftPressed);
-		this.m_rightArrow.m_holdCallback = new Action<T_16F32CBD>(this.RightPressed);
+		this.m_leftArrow.m_holdCallback = new Action<PanelInputHandler>(this.LeftPressed);
+		this.m_rightArrow.m_holdCallback = new Action<PanelInputHandler>(this.RightPressed);
 	}
 
 	public void Start()
@@ -306,7 +306,7 @@ public class T_4145FB7E : MonoBehaviour
 			{
 				T_7240AD8F.Singleton.EnablePopup("Episode Not Installed", "This episode is not installed. Return to the Steam client to download this DLC.", "Okay", string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
 			}
-			T_38305457.LogGoToShop();
+			AnalyticsOnlineSuite.LogGoToShop();
 		}
 	}
 
@@ -453,7 +453,7 @@ public class T_4145FB7E : MonoBehaviour
 		if (T_745393DF.HasValidUser() && T_A6E913D1.Instance.m_dlcManager != null)
 		{
 			T_A6E913D1.Instance.m_dlcManager.ShowStorePageForContent(T_A6E913D1.Instance.m_dlcManager.GetSeasonPassID(true));
-			T_38305457.LogGoToShop();
+			AnalyticsOnlineSuite.LogGoToShop();
 		}
 	}
 
@@ -463,7 +463,7 @@ public class T_4145FB7E : MonoBehaviour
 		{
 			string text = episode.nodeName;
 			text += ".usm";
-			T_27B78397 window = T_E7B3064D.Singleton.GetWindow<T_27B78397>("MovieWindow");
+			MovieWindow window = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
 			// The trailer file name is the episode node name with ".usm" appended.
 			return window.MovieExists(text);
 		}
@@ -477,9 +477,9 @@ public class T_4145FB7E : MonoBehaviour
 		{
 			string text = this.m_window.CurrentEpisode.nodeName;
 			text += ".usm";
-			T_27B78397 window = T_E7B3064D.Singleton.GetWindow<T_27B78397>("MovieWindow");
-			Queue<T_EF88A416.CriMoviePeram> queue = new Queue<T_EF88A416.CriMoviePeram>();
-			T_EF88A416.CriMoviePeram item = new T_EF88A416.CriMoviePeram(text, 3f, 3f, new Color32(0, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue), T_E8819104.CriPlayParams.DefaultPerams());
+			MovieWindow window = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
+			Queue<CriMovieManager.CriMoviePeram> queue = new Queue<CriMovieManager.CriMoviePeram>();
+			CriMovieManager.CriMoviePeram item = new CriMovieManager.CriMoviePeram(text, 3f, 3f, new Color32(0, 0, 0, byte.MaxValue), new Color32(0, 0, 0, byte.MaxValue), CriAudioManager.CriPlayParams.DefaultPerams());
 			queue.Enqueue(item);
 			window.PlayMovie(queue, true, true);
 		}
@@ -490,7 +490,7 @@ public class T_4145FB7E : MonoBehaviour
 		T_E7B3064D.Singleton.OpenWindow("ChoicesWindow", false);
 	}
 
-	public void EpisodeHighlighted(T_5847B0AC episodeButton, bool highlighted)
+	public void EpisodeHighlighted(EpisodeButton episodeButton, bool highlighted)
 	{
 		if (!highlighted)
 		{
@@ -533,7 +533,7 @@ public class T_4145FB7E : MonoBehaviour
 		return false;
 	}
 
-	public void LeftPressed(T_16F32CBD arrow)
+	public void LeftPressed(PanelInputHandler arrow)
 	{
 	}
 
@@ -548,7 +548,7 @@ public class T_4145FB7E : MonoBehaviour
 		}
 	}
 
-	public void RightPressed(T_16F32CBD arrow)
+	public void RightPressed(PanelInputHandler arrow)
 	{
 	}
 

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 
 public class T_41D528F1 : MonoBehaviour
 {
-	public T_B7D5E671 m_scene;
+	public CollectorSceneSelect m_scene;
 	public T_51AF6A60 m_buttonMenu;
-	public T_63A31627 m_window;
-	public T_16F32CBD m_leftArrow;
-	public T_16F32CBD m_rightArrow;
-	public T_4C047A3B m_sceneGrid;
+	public EpisodeSelectWindow m_window;
+	public PanelInputHandler m_leftArrow;
+	public PanelInputHandler m_rightArrow;
+	public UIGrid m_sceneGrid;
 	public T_2C4BC087 m_sceneSlider;
 	public T_A243E23D m_sceneTitle;
 	public T_A243E23D m_sceneDescription;
@@ -16,8 +16,8 @@ public class T_41D528F1 : MonoBehaviour
 	public List<JALVEVIA.T_D81BBCF4> m_sceneData = new List<JALVEVIA.T_D81BBCF4>();
 
 	private T_6324229 m_scenePool;
-	private List<T_B7D5E671> m_sceneButtons = new List<T_B7D5E671>();
-	private T_B7D5E671 m_highlightedScene;
+	private List<CollectorSceneSelect> m_sceneButtons = new List<CollectorSceneSelect>();
+	private CollectorSceneSelect m_highlightedScene;
 
 	private float m_minGridX;
 	private float m_visibleLeft;
@@ -99,7 +99,7 @@ public class T_41D528F1 : MonoBehaviour
 			// When the pool runs dry, the scene is skipped.
 			if (pooled != null)
 			{
-				T_B7D5E671 component = pooled.GetComponent<T_B7D5E671>();
+				CollectorSceneSelect component = pooled.GetComponent<CollectorSceneSelect>();
 				// Indexed by the button count rather than i, so each button gets the data entry
 				// that matches its position in m_sceneButtons.
 				component.Setup(m_sceneData[m_sceneButtons.Count]);
@@ -157,7 +157,7 @@ public class T_41D528F1 : MonoBehaviour
 		}
 	}
 
-	public void SceneHighlighted(T_B7D5E671 scene, bool skipScroll)
+	public void SceneHighlighted(CollectorSceneSelect scene, bool skipScroll)
 	{
 		m_highlightedScene = scene;
 		m_sceneTitle.text = m_highlightedScene.CurrentData.nameKey;
@@ -171,7 +171,7 @@ public class T_41D528F1 : MonoBehaviour
 			// target moves the grid right so the card sits c_edgeMargin inside that edge.
 			if (scene.transform.localPosition.x - m_sceneGrid.cellWidth * 0.5f < -m_sceneGrid.transform.localPosition.x + m_visibleLeft)
 			{
-				T_F8687527 tween = (T_F8687527)(object)m_sceneSlider.m_tween;
+				TweenPosition tween = (TweenPosition)(object)m_sceneSlider.m_tween;
 				tween.SetStartToCurrentValue();
 				Vector3 to = tween.to;
 				to.x = tween.from.x - (scene.transform.localPosition.x - m_sceneGrid.cellWidth * 0.5f - (-m_sceneGrid.transform.localPosition.x + m_visibleLeft) - c_edgeMargin);
@@ -183,7 +183,7 @@ public class T_41D528F1 : MonoBehaviour
 			}
 			else if (scene.transform.localPosition.x + m_sceneGrid.cellWidth * 0.5f > -m_sceneGrid.transform.localPosition.x + m_visibleRight)
 			{
-				T_F8687527 tween = (T_F8687527)(object)m_sceneSlider.m_tween;
+				TweenPosition tween = (TweenPosition)(object)m_sceneSlider.m_tween;
 				tween.SetStartToCurrentValue();
 				Vector3 to2 = tween.to;
 				to2.x = tween.from.x + (-m_sceneGrid.transform.localPosition.x + m_visibleRight - (scene.transform.localPosition.x + m_sceneGrid.cellWidth * 0.5f) - c_edgeMargin);
@@ -195,7 +195,7 @@ public class T_41D528F1 : MonoBehaviour
 			{
 				// The card is already fully visible, so the tween collapses to the current
 				// position and stops.
-				T_F8687527 tween = (T_F8687527)(object)m_sceneSlider.m_tween;
+				TweenPosition tween = (TweenPosition)(object)m_sceneSlider.m_tween;
 				tween.SetStartToCurrentValue();
 				tween.SetEndToCurrentValue();
 				m_sceneSlider.EnableTween(false);
@@ -203,7 +203,7 @@ public class T_41D528F1 : MonoBehaviour
 		}
 	}
 
-	public void LeftPressed(T_16F32CBD arrow)
+	public void LeftPressed(PanelInputHandler arrow)
 	{
 		// While held, the grid moves 10 units per callback and is clamped at 0, the leftmost
 		// scroll.
@@ -221,7 +221,7 @@ public class T_41D528F1 : MonoBehaviour
 		}
 	}
 
-	public void LeftClicked(T_16F32CBD arrow)
+	public void LeftClicked(PanelInputHandler arrow)
 	{
 		// A click that ends a hold is ignored, so releasing after holding does not add an extra
 		// step.
@@ -229,7 +229,7 @@ public class T_41D528F1 : MonoBehaviour
 		{
 			if (m_sceneGrid.transform.localPosition.x < 0f)
 			{
-				T_F8687527 tween = (T_F8687527)(object)m_sceneSlider.m_tween;
+				TweenPosition tween = (TweenPosition)(object)m_sceneSlider.m_tween;
 				tween.SetStartToCurrentValue();
 				Vector3 to = tween.to;
 				// Steps one cell right unless that would pass 0, in which case it snaps to exactly
@@ -254,7 +254,7 @@ public class T_41D528F1 : MonoBehaviour
 		}
 	}
 
-	public void RightPressed(T_16F32CBD arrow)
+	public void RightPressed(PanelInputHandler arrow)
 	{
 		if (m_sceneGrid.transform.localPosition.x > m_minGridX)
 		{
@@ -270,13 +270,13 @@ public class T_41D528F1 : MonoBehaviour
 		}
 	}
 
-	public void RightClicked(T_16F32CBD arrow)
+	public void RightClicked(PanelInputHandler arrow)
 	{
 		if (!arrow.IsHeld)
 		{
 			if (m_sceneGrid.transform.localPosition.x > m_minGridX)
 			{
-				T_F8687527 tween = (T_F8687527)(object)m_sceneSlider.m_tween;
+				TweenPosition tween = (TweenPosition)(object)m_sceneSlider.m_tween;
 				tween.SetStartToCurrentValue();
 				Vector3 to = tween.to;
 				// Steps one cell left unless that would pass m_minGridX, in which case it snaps to

@@ -373,7 +373,7 @@ public class T_4374D5FF : _169E4A3E.T_78CE2E9C
 		T_4374D5FF loadedPrefs = null;
 		if (_13CE7116D.T_D5BEB1FC.ValidatePBLData(buffer))
 		{
-			loadedPrefs = (_13CE7116D.T_92B7B381.DeserializeFromBytes(buffer) as T_4374D5FF);
+			loadedPrefs = (T_E1035FC4.DeserializeFromBytes(buffer) as T_4374D5FF);
 		}
 		else
 		{

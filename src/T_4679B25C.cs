@@ -275,9 +275,9 @@ public class T_4679B25C : MonoBehaviour
 	{
 		// The buffer is removed and set to null, so the next selection creates it again and
 		// re-adds it to the camera.
-		if (m_viewmodelOutlineCommandBuffer != null && T_34182F31.main != null )
+		if (m_viewmodelOutlineCommandBuffer != null && MainCameraUtility.main != null )
 		{
-			T_34182F31.main.RemoveCommandBuffer(CameraEvent.AfterGBuffer, m_viewmodelOutlineCommandBuffer);
+			MainCameraUtility.main.RemoveCommandBuffer(CameraEvent.AfterGBuffer, m_viewmodelOutlineCommandBuffer);
 			m_viewmodelOutlineCommandBuffer = null;
 		}
 	}
@@ -307,7 +307,7 @@ public class T_4679B25C : MonoBehaviour
 			m_viewmodelOutlineCommandBuffer = new CommandBuffer();
 			m_viewmodelOutlineCommandBuffer.name = "OutlineTransparent";
 	        
-			T_34182F31.main.AddCommandBuffer(CameraEvent.AfterGBuffer, m_viewmodelOutlineCommandBuffer);
+			MainCameraUtility.main.AddCommandBuffer(CameraEvent.AfterGBuffer, m_viewmodelOutlineCommandBuffer);
 		}
 	}
 	

@@ -217,7 +217,7 @@ public abstract class T_4A7785DA
 		foreach (T_4A7785DA.T_D81B11F8 t_d81b11f8 in this.m_mountedNameMappings.Values)
 		{
 			JALVEVIA.T_3502BF5D episode = null;
-			if (t_d81b11f8.Manifest.m_DLCPackageInfo.DlcType == DLCManifest.DLCEntry.DLCEntryType.Mods)
+			if (t_d81b11f8.Manifest.m_DLCPackageInfo.DlcType == DLCManifest.DLCEntry.DLCEntryType.Episode)
 			{
 				for (int index = 0; index < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; ++index)
 				{

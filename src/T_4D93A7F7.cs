@@ -14,6 +14,6 @@ public class T_4D93A7F7 : MonoBehaviour
 		// Copies the field of view every frame, including in edit mode, so the slave camera tracks
 		// zoom changes.
 		if(m_slaveCamera != null)
-			m_slaveCamera.fieldOfView = T_34182F31.main.fieldOfView;
+			m_slaveCamera.fieldOfView = MainCameraUtility.main.fieldOfView;
 	}
 }

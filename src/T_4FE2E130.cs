@@ -232,7 +232,7 @@ public class T_4FE2E130 : MonoBehaviour {
 		finalColor.z = intensity;
 		finalColor.w = intensity;
 		
-		Vector3 worldRight = T_34182F31.main.transform.right;
+		Vector3 worldRight = MainCameraUtility.main.transform.right;
 	
 		// update ribbon params
 		ribbonTime += Time.deltaTime * m_speed;

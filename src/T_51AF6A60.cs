@@ -9,7 +9,7 @@ public class T_51AF6A60 : MonoBehaviour
 	public bool					m_keepSelected  = false;
 	public bool					m_inverse		= false;
 	public List<T_9E2FDFCF>		m_buttons;
-	public T_445E6D95 m_table;
+	public UITable m_table;
 	public bool					m_wraps         = true;
 	public bool					m_acceptSubmit  = true;
 	public bool                 m_resetOnEnable = true;
@@ -62,9 +62,9 @@ public class T_51AF6A60 : MonoBehaviour
 						m_buttons[m_currentIndex].Highlight(true, true);
 					}
 
-					if (T_E8819104.Singleton != null)
+					if (CriAudioManager.Singleton != null)
 					{
-						T_E8819104.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
+						CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
 					}
 
 					break;
@@ -87,7 +87,7 @@ public class T_51AF6A60 : MonoBehaviour
 	{
 		if (m_table == null)
 		{
-			m_table = GetComponent<T_445E6D95>();
+			m_table = GetComponent<UITable>();
 		}
 
 		// Disable table because when we create buttons, we want control over when to reposition the table so that
@@ -324,9 +324,9 @@ public class T_51AF6A60 : MonoBehaviour
 					m_buttons[m_currentIndex].Highlight(true, false);
 				}
 
-				if (T_E8819104.Singleton != null)
+				if (CriAudioManager.Singleton != null)
 				{
-					T_E8819104.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
+					CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
 				}
 
 				m_repeatTimer.Restart();
@@ -378,9 +378,9 @@ public class T_51AF6A60 : MonoBehaviour
 					m_buttons[m_currentIndex].Highlight(true, false);
 				}
 
-				if (T_E8819104.Singleton != null)
+				if (CriAudioManager.Singleton != null)
 				{
-					T_E8819104.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
+					CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
 				}
 
 				m_repeatTimer.Restart();
@@ -449,9 +449,9 @@ public class T_51AF6A60 : MonoBehaviour
 							m_buttons[m_currentIndex].Highlight(true, false, true);
 						}
 
-						if (T_E8819104.Singleton != null)
+						if (CriAudioManager.Singleton != null)
 						{
-							T_E8819104.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
+							CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentHoverSound(), 0L, -1.0f, false);
 						}
 
 						break;

@@ -3,13 +3,13 @@ using UnityEngine;
 public class TutorialTrigger : MonoBehaviour
 {
   public eTriggerType m_triggerType;
-  private TutorialWindow m_tutorialWindow;
+  private T_64B68373 m_tutorialWindow;
 
   private void OnTriggerEnter(Collider other)
   {
     // The window is looked up on every entry rather than cached once, so a trigger placed before
     // the tutorial window exists still works later; if no window is open the hit is dropped.
-    this.m_tutorialWindow = WindowManager.Singleton.GetWindow<TutorialWindow>("TutorialWindow");
+    this.m_tutorialWindow = WindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow");
     if (this.m_tutorialWindow == null)
       return;
     if (this.m_triggerType == eTriggerType.kRun)

@@ -10,8 +10,8 @@ public class MenuOptionSelector : MenuButton
   public bool m_usesRaycastDepth = false;
   [Tooltip("Set to false if the last item in the list shouldn't be normally selectable")]
   public bool m_lastItemSelectable = true;
-  public MenuSprite m_leftArrow;
-  public MenuSprite m_rightArrow;
+  public UISprite m_leftArrow;
+  public UISprite m_rightArrow;
   public string[] m_optionText;
   public string[] m_optionTextKeys;
   public MenuLabel m_titleLabel;
@@ -108,7 +108,7 @@ public class MenuOptionSelector : MenuButton
     // current when a click arrives.
     if (!this.m_acceptingInput || !this.Selected)
       return;
-    if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuNavigateLeft, true, true, true) == eInputState.kDown)
+    if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuNavigateLeft, true, true, true) == eInputState.kDown)
     {
       // A held direction fires once; the debounce is only re-armed when the stick axis returns
       // inside the deadzone.
@@ -117,14 +117,14 @@ public class MenuOptionSelector : MenuButton
       this.LeftPressed();
       this._inputDebounce = false;
     }
-    else if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuNavigateRight, true, true, true) == eInputState.kDown)
+    else if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuNavigateRight, true, true, true) == eInputState.kDown)
     {
       if (!this._inputDebounce)
         return;
       this.RightPressed();
       this._inputDebounce = false;
     }
-    else if (this.m_usesRaycastDepth && GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuClicked, true, true, true) == eInputState.kDown)
+    else if (this.m_usesRaycastDepth && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuClicked, true, true, true) == eInputState.kDown)
     {
       for (int index = 0; index < this._raycastHits.Length; ++index)
       {
@@ -141,7 +141,7 @@ public class MenuOptionSelector : MenuButton
     }
     else
     {
-      float axisAndKeyValue = GameManager.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateX, 1f, 0.0f, 0.0f);
+      float axisAndKeyValue = T_A6E913D1.Instance.m_inputManager.GetAxisAndKeyValue(eGameInput.kMenuNavigateX, 1f, 0.0f, 0.0f);
       // The deadzone is 0.3, so an axis value of -0.2 does nothing, -0.5 steps left, and 0.5 steps
       // right.
       if (axisAndKeyValue < -JOYSTICK_DEADZONE_LIMIT)

@@ -7,7 +7,7 @@ using UnityEngine;
 public class MenuButtonBar : MonoBehaviour
 {
   public MenuButton[] m_buttons;
-  public MenuTable m_table;
+  public UITable m_table;
   private bool m_acceptingInput = true;
   private bool m_show = true;
 
@@ -30,7 +30,7 @@ public class MenuButtonBar : MonoBehaviour
   {
     // Subscribed in Awake and removed in OnDestroy, so prompts follow input-scheme changes even
     // while the bar is inactive.
-    UIInputCamera.onSchemeChange += new UIInputCamera.OnSchemeChange(this.SetControlType);
+    UICamera.onSchemeChange += new UICamera.OnSchemeChange(this.SetControlType);
     this.SetControlType();
     for (int index = 0; index < this.m_buttons.Length; ++index)
       this.m_buttons[index].Init();
@@ -86,6 +86,6 @@ public class MenuButtonBar : MonoBehaviour
 
   private void OnDestroy()
   {
-    UIInputCamera.onSchemeChange -= new UIInputCamera.OnSchemeChange(this.SetControlType);
+    UICamera.onSchemeChange -= new UICamera.OnSchemeChange(this.SetControlType);
   }
 }

@@ -51,7 +51,7 @@ public class T_55EA835B : MonoBehaviour
 		//GL clear is blocked elsewhere
 		if( s_blockMirrorRenders ) return;
 
-		Camera currentCamera = T_34182F31.main;
+		Camera currentCamera = MainCameraUtility.main;
 
 		// Back up some stuff
 		Vector3 pos = transform.position;
@@ -135,7 +135,7 @@ public class T_55EA835B : MonoBehaviour
 		CreateMirrorObjects();
 		// Main camera settings are copied only once, here. Later changes to the main camera are
 		// not followed.
-		UpdateCameraModes (T_34182F31.main, m_reflectionCamera);
+		UpdateCameraModes (MainCameraUtility.main, m_reflectionCamera);
 		if (m_renderer == null)
 		{
 			m_renderer = GetComponent<Renderer>();
@@ -169,7 +169,7 @@ public class T_55EA835B : MonoBehaviour
 		// on.
 		if( m_drawDistance > 0 )
 		{
-			var dist = Vector3.Distance(((Component)T_34182F31.main).transform.position, transform.position);
+			var dist = Vector3.Distance(((Component)MainCameraUtility.main).transform.position, transform.position);
 			((Component)m_reflectionCamera).gameObject.SetActive( dist <= m_drawDistance );
 		}
 	}
@@ -211,10 +211,10 @@ public class T_55EA835B : MonoBehaviour
 		// 2x MSAA is used only on screens taller than 800 px at high or highest fx quality.
 		if (Screen.height > 800)
 		{
-			switch (T_8E34015F.s_imGraphicsSettings.fxQuality)
+			switch (GraphicsQualitySettings.s_imGraphicsSettings.fxQuality)
 			{
-			case T_8E34015F.QualitySetting.kHighest:
-			case T_8E34015F.QualitySetting.kHigh:
+			case GraphicsQualitySettings.QualitySetting.kHighest:
+			case GraphicsQualitySettings.QualitySetting.kHigh:
 				m_renderTexture.antiAliasing = 2;
 				break;
 			}
@@ -231,7 +231,7 @@ public class T_55EA835B : MonoBehaviour
 		go.transform.parent = transform;
 
 		m_reflectionCamera = go.GetComponent<Camera>();
-		var currentCamera = T_34182F31.main;
+		var currentCamera = MainCameraUtility.main;
 		
 		if (currentCamera != null && currentCamera.clearFlags == CameraClearFlags.Skybox)
 		{
@@ -253,7 +253,7 @@ public class T_55EA835B : MonoBehaviour
 		go.hideFlags = HideFlags.DontSave;
 		m_reflectionCamera.targetTexture = m_renderTexture;
 		//Make sure this camera always renders first!
-		m_reflectionCamera.depth = T_34182F31.main.depth - 1;
+		m_reflectionCamera.depth = MainCameraUtility.main.depth - 1;
 		//We get VRAM corruption if this isn't done this way
 		m_reflectionCamera.renderingPath = RenderingPath.Forward;
 		((Component)m_reflectionCamera).gameObject.SetActive(true);

@@ -23,11 +23,11 @@ public class T_5A67CFF9 : MonoBehaviour
 		{
 		case ShadowResolution.kDefault:
 			// Reapplied every frame so changes to the global graphics settings reach this light.
-			light.shadowResolution = T_8E34015F.s_imGraphicsSettings.m_defaultShadowQuality;
+			light.shadowResolution = GraphicsQualitySettings.s_imGraphicsSettings.m_defaultShadowQuality;
 			break;
 		
 		case ShadowResolution.kLower:
-			light.shadowResolution = T_8E34015F.s_imGraphicsSettings.m_lowerShadowQuality;
+			light.shadowResolution = GraphicsQualitySettings.s_imGraphicsSettings.m_lowerShadowQuality;
 			break;
 		}
 	}

@@ -245,50 +245,50 @@ public class T_6025074F : T_7D0B406F {
 
   public void Episode1Selected() {
     if (StartCredits(0) == true) {
-      if (T_E8819104.Singleton != null) {
-        T_E8819104.Singleton.startAllSounds();
-        T_E8819104.Singleton.PauseAllSounds(false, false);
-        T_E8819104.Singleton.loadAll("E1Credits", string.Empty, false);
-        m_playParams = new T_E8819104.CriPlayParams("E1Credits", "E1Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-        m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+      if (CriAudioManager.Singleton != null) {
+        CriAudioManager.Singleton.startAllSounds();
+        CriAudioManager.Singleton.PauseAllSounds(false, false);
+        CriAudioManager.Singleton.loadAll("E1Credits", string.Empty, false);
+        m_playParams = new CriAudioManager.CriPlayParams("E1Credits", "E1Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+        m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
       }
     }
   }
 
   public void Episode2Selected() {
     if (StartCredits(1) == true) {
-      if (T_E8819104.Singleton != null) {
-        T_E8819104.Singleton.startAllSounds();
-        T_E8819104.Singleton.PauseAllSounds(false, false);
-        T_E8819104.Singleton.loadAll("E2Credits", string.Empty, false);
-        m_playParams = new T_E8819104.CriPlayParams("E2Credits", "E2Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-        m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+      if (CriAudioManager.Singleton != null) {
+        CriAudioManager.Singleton.startAllSounds();
+        CriAudioManager.Singleton.PauseAllSounds(false, false);
+        CriAudioManager.Singleton.loadAll("E2Credits", string.Empty, false);
+        m_playParams = new CriAudioManager.CriPlayParams("E2Credits", "E2Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+        m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
       }
     }
   }
 
   public void Episode3Selected() {
     if (StartCredits(2) == true) {
-      if (T_E8819104.Singleton != null) {
-        T_E8819104.Singleton.startAllSounds();
-        T_E8819104.Singleton.PauseAllSounds(false, false);
-        T_E8819104.Singleton.loadAll("E3Credits", string.Empty, false);
-        m_playParams = new T_E8819104.CriPlayParams("E3Credits", "E3Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-        m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+      if (CriAudioManager.Singleton != null) {
+        CriAudioManager.Singleton.startAllSounds();
+        CriAudioManager.Singleton.PauseAllSounds(false, false);
+        CriAudioManager.Singleton.loadAll("E3Credits", string.Empty, false);
+        m_playParams = new CriAudioManager.CriPlayParams("E3Credits", "E3Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+        m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
       }
     }
   }
 
   public void Episode4Selected() {
     if (StartCredits(3) == true) {
-      if (T_E8819104.Singleton != null) {
-        T_E8819104.Singleton.startAllSounds();
-        T_E8819104.Singleton.PauseAllSounds(false, false);
+      if (CriAudioManager.Singleton != null) {
+        CriAudioManager.Singleton.startAllSounds();
+        CriAudioManager.Singleton.PauseAllSounds(false, false);
         // The load name here differs in form from the other episodes' names; the play parameters
         // still use "E4Credits".
-        T_E8819104.Singleton.loadAll("E4_Credits", string.Empty, false);
-        m_playParams = new T_E8819104.CriPlayParams("E4Credits", "E4Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-        m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+        CriAudioManager.Singleton.loadAll("E4_Credits", string.Empty, false);
+        m_playParams = new CriAudioManager.CriPlayParams("E4Credits", "E4Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+        m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
       }
     }
   }
@@ -297,44 +297,44 @@ public class T_6025074F : T_7D0B406F {
   /// When a voice is passed in, it is resumed and the episode music waits for it to finish;
   /// otherwise the music starts at once.
   /// </summary>
-  public void Episode3End(T_E8819104.T_41023B3E soundHandle, uint voiceId) {
+  public void Episode3End(CriAudioManager.PlayToken soundHandle, uint voiceId) {
     if (StartCredits(2) == true) {
-      if (T_E8819104.Singleton != null) {
-        T_E8819104.Singleton.startAllSounds();
-        T_E8819104.Singleton.PauseAllSounds(false, false);
-        T_E8819104.Singleton.loadAll("E3Credits", string.Empty, false);
+      if (CriAudioManager.Singleton != null) {
+        CriAudioManager.Singleton.startAllSounds();
+        CriAudioManager.Singleton.PauseAllSounds(false, false);
+        CriAudioManager.Singleton.loadAll("E3Credits", string.Empty, false);
         if (soundHandle != null && soundHandle.GetVoice(voiceId) != null) {
-          T_F95A4243 voice = soundHandle.GetVoice(voiceId);
+          CriSoundInstance voice = soundHandle.GetVoice(voiceId);
           voice.Unpause(voiceId);
           StartCoroutine(PlayCreditsAfterVoice(voice, voiceId));
         } else {
-          m_playParams = new T_E8819104.CriPlayParams("E3Credits", "E3Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-          m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+          m_playParams = new CriAudioManager.CriPlayParams("E3Credits", "E3Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+          m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
         }
       }
     }
   }
 
-  IEnumerator PlayCreditsAfterVoice(T_F95A4243 voice,uint voiceId){
+  IEnumerator PlayCreditsAfterVoice(CriSoundInstance voice,uint voiceId){
     // Polled once per frame; the music starts only after the voice reports it is done playing.
-    while (T_F95A4243.isDonePlaying(voice) == false) {
+    while (CriSoundInstance.isDonePlaying(voice) == false) {
       yield return null;
     }
-    m_playParams = new T_E8819104.CriPlayParams("E3Credits", "E3Credits", null, T_E8819104.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
-    m_soundId = T_E8819104.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
+    m_playParams = new CriAudioManager.CriPlayParams("E3Credits", "E3Credits", null, CriAudioManager.ePriorityLevel.High, 1.0f, 0, 1.0f, false, null, 0, string.Empty, string.Empty, null);
+    m_soundId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundHandle, m_soundId, 0);
   }
 
   public T_6025074F() {
   }
 
   public Texture m_TestTexture;
-  private T_E8819104.CriPlayParams m_playParams;
-  private T_E8819104.T_41023B3E m_soundHandle;
+  private CriAudioManager.CriPlayParams m_playParams;
+  private CriAudioManager.PlayToken m_soundHandle;
   private uint m_soundId;
   private JALVEVIA.T_7F2FF8AA m_creditsRoot;
   private List<JALVEVIA.T_429B21AA> m_creditEntries;
   private Queue<Credit> m_creditQueue;
-  private struct Credit {
+  public struct Credit {
     public string Header;
     public string Header2;
     public string Title;
@@ -356,10 +356,10 @@ public class T_6025074F : T_7D0B406F {
       // LoadCreditsBundle returning true only means the file exists and a load was requested; the
       // credits themselves arrive later in OnCreditsBundleLoaded.
       string path = creditsPath + T_317B260D.BUNDLE_POSTFIX;
-      if (T_77F956D6.FileExists(path, false, true)) {
+      if (SimpleBundleLoader.FileExists(path, false, true)) {
         m_bundleInfo = new T_A657315E();
         m_bundleInfo.bundleName = path;
-        T_77F956D6.LoadDLCBundle(m_bundleInfo.bundleName, OnCreditsBundleLoaded, null);
+        SimpleBundleLoader.LoadDLCBundle(m_bundleInfo.bundleName, OnCreditsBundleLoaded, null);
         return true;
       }
     return false;
@@ -387,7 +387,7 @@ public class T_6025074F : T_7D0B406F {
     }
 
     if (creditsData != null) {
-      _15C6DD6D9.T_8BE82202 creditsDocument = T_299FBC5D.DeserializeProto(creditsData) as _15C6DD6D9.T_8BE82202;
+      _15C6DD6D9.T_8BE82202 creditsDocument = AssetData.DeserializeProto(creditsData) as _15C6DD6D9.T_8BE82202;
 
       m_creditsRoot = creditsDocument.GetChildRecursive(typeof(JALVEVIA.T_7F2FF8AA)) as JALVEVIA.T_7F2FF8AA;
     }
@@ -615,15 +615,15 @@ public class T_6025074F : T_7D0B406F {
     }
     // Sounds are unpaused before OnDoneScrolling fires so listeners resume with audio running
     // again.
-    T_E8819104.Singleton.UnpauseAllSounds();
+    CriAudioManager.Singleton.UnpauseAllSounds();
     if (OnDoneScrolling != null) {
       OnDoneScrolling();
     }
     // CleanUp unloads the bundle with its textures and destroys the pooled panels; the next start
     // rebuilds both.
     CleanUp();
-    if (T_E8819104.Singleton) {
-      T_E8819104.Singleton.unloadAll();
+    if (CriAudioManager.Singleton) {
+      CriAudioManager.Singleton.unloadAll();
     }
   }
 }

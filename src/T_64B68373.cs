@@ -35,7 +35,7 @@ public class T_64B68373 : T_A67E7A0
 
 	public T_64B68373.eCurrentEpisode m_currentEpisode;
 
-	public T_C811E0CD m_tutorialUI;
+	public ControlsController m_tutorialUI;
 
 	public T_2C4BC087 m_tweenReseter;
 
@@ -278,7 +278,7 @@ public class T_64B68373 : T_A67E7A0
 						this.m_runInputPressed = true;
 						// This repeats the same SetLesson call, which restarts nothing because
 						// kCloseWindow starts no timer.
-						if (this.m_character != null && this.m_character.IsAnimValid(T_7C97EEE2.eCharMoveAnim.kObjectiveLookEnter) && this.m_character.m_animStates[6].time / this.m_character.m_animStates[6].length > 0.65f)
+						if (this.m_character != null && this.m_character.IsAnimValid(CharAnimController.eCharMoveAnim.kObjectiveLookEnter) && this.m_character.m_animStates[6].time / this.m_character.m_animStates[6].length > 0.65f)
 						{
 							this.SetLesson(T_64B68373.eCurrentLesson.kCloseWindow);
 						}

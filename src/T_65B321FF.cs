@@ -8,7 +8,7 @@ using HollowDebug;
 /// </summary>
 public class T_65B321FF : MonoBehaviour {
     //HACK storing a reference to a voice here, these gameobjects are only for 3d sounds. 
-    public T_F95A4243 Voice
+    public CriSoundInstance Voice
     {
         get
         {
@@ -23,7 +23,7 @@ public class T_65B321FF : MonoBehaviour {
             m_Voice = value;
         }
     }
-    T_F95A4243 m_Voice;
+    CriSoundInstance m_Voice;
 
     void OnDestroy()
     {

@@ -7,9 +7,9 @@ using HollowDebug;
 [RequireComponent(typeof(BoxCollider))]
 public class T_6680E267 : MonoBehaviour
 {
-    private T_AB358B9F m_emitter;
+    private CriAudioEmitter m_emitter;
     public string m_cueName = string.Empty;
-    public T_AB358B9F.eCueSheet m_CueSheetName = T_AB358B9F.eCueSheet.Global;
+    public CriAudioEmitter.eCueSheet m_CueSheetName = CriAudioEmitter.eCueSheet.Global;
     private Vector3 m_Offset = new Vector3(0, 0, 0);
     private Vector3 m_Position;
     public bool m_anchor;
@@ -20,7 +20,7 @@ public class T_6680E267 : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        m_emitter = GetComponentInParent<T_AB358B9F>();
+        m_emitter = GetComponentInParent<CriAudioEmitter>();
         GetComponent<Collider>().isTrigger = true;
     }
 

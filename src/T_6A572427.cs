@@ -8,7 +8,7 @@ public class T_6A572427 : MonoBehaviour
 {
     // Var(s)
     private const string AudioVolumeEventName = "audiovolume";
-    private T_AB358B9F m_emitter;
+    private CriAudioEmitter m_emitter;
     // Start
     private void Start()
     {
@@ -23,7 +23,7 @@ public class T_6A572427 : MonoBehaviour
                 " "
             };
         }
-        m_emitter = base.transform.GetComponentInParent<T_AB358B9F>();
+        m_emitter = base.transform.GetComponentInParent<CriAudioEmitter>();
         if (m_emitter == null)
         {
             // Without an emitter the object is deactivated, but the callback registered above
@@ -62,11 +62,11 @@ public class T_6A572427 : MonoBehaviour
             {
                 float num2 = 0f;
                 bool flag2 = float.TryParse(array[2], out num2);
-                if (flag2 && T_E8819104.Singleton)
+                if (flag2 && CriAudioManager.Singleton)
                 {
                     // With no emitter the named sound's volume is set through the singleton, and
                     // the value is passed on without clamping.
-                    T_E8819104.Singleton.SetSoundVolume(array[1], num2);
+                    CriAudioManager.Singleton.SetSoundVolume(array[1], num2);
                 }
             }
         }

@@ -2,25 +2,24 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class T_6BD5080F : T_87122939
 {
 	//Fields
 	public T_EF99895D m_contact;
-	public T_4C047A3B m_contactGrid;
-	public T_6BB4587 m_contactScrollView;
+	public UIGrid m_contactGrid;
+	public UIDraggablePanel m_contactScrollView;
 	
-	public T_AD5CB3F7 m_message;
-	public T_445E6D95 m_messageTable;
-	public T_6BB4587 m_messageScrollView;
-	public T_16F32CBD m_arrowUp;
-	public T_16F32CBD m_arrowDown;
+	public JournalSMSEntry m_message;
+	public UITable m_messageTable;
+	public UIDraggablePanel m_messageScrollView;
+	public PanelInputHandler m_arrowUp;
+	public PanelInputHandler m_arrowDown;
 	
 	private bool _initialized;
 	private T_6324229 _contactPool;
 	private T_6324229 _messagePool;
-	private List<T_AD5CB3F7> _activeMessages = new List<T_AD5CB3F7>();
+	private List<JournalSMSEntry> _activeMessages = new List<JournalSMSEntry>();
 	private List<T_EF99895D> _newContacts = new List<T_EF99895D>();
 	private List<T_EF99895D> _oldContacts = new List<T_EF99895D>();
 	private bool _freshlyActivated = true;
@@ -37,7 +36,7 @@ public class T_6BD5080F : T_87122939
 	private const float c_typingStepDelay = 0.6f;
 	private const float c_initialDelay = 0.5f;
 	private const float c_contactHeight = 111f;
-	private T_E8819104.T_41023B3E _typingSoundGroup;
+	private CriAudioManager.PlayToken _typingSoundGroup;
 	private uint _typingSoundId;
 	public const string c_burnerSMSIndex = "BurnerSMSIndex";
 	public const string c_burnerSMSSeen = "BurnerSMSOrder_";
@@ -96,8 +95,8 @@ public class T_6BD5080F : T_87122939
 	
 	private void LoadSMSProject(string dialogPath, string smsPath)
 	{
-		_169E4A3E.T_1C4E8E29 dialogProject = T_36BE1CF4.LoadDataProject(dialogPath, true);
-		_169E4A3E.T_1C4E8E29 smsProject = T_36BE1CF4.LoadDataProject(smsPath, true);
+		_169E4A3E.T_1C4E8E29 dialogProject = GameDataManager.LoadDataProject(dialogPath, true);
+		_169E4A3E.T_1C4E8E29 smsProject = GameDataManager.LoadDataProject(smsPath, true);
 		
 		if (smsProject != null)
 		{
@@ -301,9 +300,9 @@ public class T_6BD5080F : T_87122939
 		{
 			_activeMessagesRoutine = this.StartCoroutine(CR_ActiveMessages());
 			
-			if (T_E8819104.Singleton)
+			if (CriAudioManager.Singleton)
 			{
-				_typingSoundId = T_E8819104.Singleton.PlaySound(T_7F8868E.s_TypingParams, ref _typingSoundGroup, _typingSoundId, 0L, -1f, false);
+				_typingSoundId = CriAudioManager.Singleton.PlaySound(T_7F8868E.s_TypingParams, ref _typingSoundGroup, _typingSoundId, 0L, -1f, false);
 			}
 		}
 	}
@@ -347,7 +346,7 @@ public class T_6BD5080F : T_87122939
 		_1FFADF57A = m_selection.SelectedButtonIndex;
 		SetupSpecific();
 		_contactPool.ReleaseAllObjects();
-		T_E8819104.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
+		CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
 	}
 	
 	public override void BackInSpecific()
@@ -364,7 +363,7 @@ public class T_6BD5080F : T_87122939
 			_typingSoundGroup.GetVoice(_typingSoundId).Stop(_typingSoundId, -1f);
 		}
 		
-		T_E8819104.Singleton.Play(T_408CFC35.GetCurrentBackSound(), 0L, -1f, false);
+		CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentBackSound(), 0L, -1f, false);
 	}
 	
 	public override void LeftInSpecific()
@@ -407,7 +406,7 @@ public class T_6BD5080F : T_87122939
 				{
 					if (T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(c_burnerSMSSeen + smsName, -1f) < 0f)
 					{
-						T_3FE8D8BE.s_newSMS = current.Value[smsName];
+						SMSWindow.s_newSMS = current.Value[smsName];
 						int num = (int)T_A6E913D1.Instance.m_gameStateManager.GetFloatValue(c_burnerSMSIndex, 0f);
 						T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(c_burnerSMSSeen + smsName, (float)num);
 						T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(c_burnerSMSIndex, num + 1);
@@ -420,10 +419,10 @@ public class T_6BD5080F : T_87122939
 		return null;
 	}
 	
-	public void AddMessage(_15C6DD6D9.T_200B34A4 line)
+	public void AddMessage(Game.SMSMessageAction line)
 	{
 		GameObject gameObject = _messagePool.GetGameObject(true);
-		T_AD5CB3F7 component = gameObject.GetComponent<T_AD5CB3F7>();
+		JournalSMSEntry component = gameObject.GetComponent<JournalSMSEntry>();
 		component.Setup(line, _messageCount, !line.SMSParent.Seen && _activeMessages.Count == 0);
 		gameObject.name = ("TextMessage" + _messageCount.ToString("00"));
 		if (_newSMS == line.SMSParent)
@@ -456,15 +455,15 @@ public class T_6BD5080F : T_87122939
 			yield return T_DAEEFD72.Seconds(c_typingStepDelay);
 			PauseTypingSound(true);
 			_activeMessages[i].ShowFullMessage();
-			if (T_E8819104.Singleton && _activeMessages[i].sender != null)
+			if (CriAudioManager.Singleton && _activeMessages[i].sender != null)
 			{
 				if (_activeMessages[i].sender.ToLowerInvariant().Equals("chloe"))
 				{
-					T_E8819104.Singleton.Play(T_7F8868E.s_SendPerams, 0L, -1f, false);
+					CriAudioManager.Singleton.Play(T_7F8868E.s_SendPerams, 0L, -1f, false);
 				}
 				else
 				{
-					T_E8819104.Singleton.Play(T_7F8868E.s_RecievedPerams, 0L, -1f, false);
+					CriAudioManager.Singleton.Play(T_7F8868E.s_RecievedPerams, 0L, -1f, false);
 				}
 			}
 			
@@ -504,21 +503,21 @@ public class T_6BD5080F : T_87122939
 		m_messageTable.Reposition();
 		if (m_messageScrollView.shouldMoveVertically)
 		{
-			m_messageScrollView.contentPivot = T_73BC0C17.Pivot.Bottom;
+			m_messageScrollView.contentPivot = UIWidget.Pivot.Bottom;
 			m_messageScrollView.ResetPosition();
 			return;
 		}
 		
-		m_messageScrollView.contentPivot = T_73BC0C17.Pivot.Top;
+		m_messageScrollView.contentPivot = UIWidget.Pivot.Top;
 		m_messageScrollView.ResetPosition();
 	}
 	
-	public void UpArrowPressed(T_16F32CBD button)
+	public void UpArrowPressed(PanelInputHandler button)
 	{
 		OnPan(base.gameObject, s_scrollAmt);
 	}
 	
-	public void UpArrowClicked(T_16F32CBD button)
+	public void UpArrowClicked(PanelInputHandler button)
 	{
 		if (!button.IsHeld)
 		{
@@ -539,12 +538,12 @@ public class T_6BD5080F : T_87122939
 		}
 	}
 	
-	public void DownArrowPressed(T_16F32CBD button)
+	public void DownArrowPressed(PanelInputHandler button)
 	{
 		OnPan(base.gameObject, -s_scrollAmt);
 	}
 	
-	public void DownArrowClicked(T_16F32CBD button)
+	public void DownArrowClicked(PanelInputHandler button)
 	{
 		if (!button.IsHeld)
 		{

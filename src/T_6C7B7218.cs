@@ -76,9 +76,9 @@ public class T_6C7B7218 : T_9E2FDFCF
 		this._currentNumber %= 10;
 		this.m_numberLabel.text = this._currentNumber.ToString();
 		
-		if (T_E8819104.Singleton != null)
+		if (CriAudioManager.Singleton != null)
 		{
-			T_E8819104.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
 		}
 	}
 	
@@ -92,9 +92,9 @@ public class T_6C7B7218 : T_9E2FDFCF
 		
 		this.m_numberLabel.text = this._currentNumber.ToString();
 		
-		if (T_E8819104.Singleton != null)
+		if (CriAudioManager.Singleton != null)
 		{
-			T_E8819104.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_408CFC35.GetCurrentSelectSound(), 0L, -1f, false);
 		}
 	}
 	

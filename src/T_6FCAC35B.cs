@@ -22,11 +22,11 @@ public class T_6FCAC35B : MonoBehaviour
 
     public bool m_anchor;
 
-    private T_AB358B9F m_parentEmitter;
+    private CriAudioEmitter m_parentEmitter;
 
     void Start()
     {
-        m_parentEmitter = transform.GetComponentInParent<T_AB358B9F>();
+        m_parentEmitter = transform.GetComponentInParent<CriAudioEmitter>();
 
         if (m_parentEmitter == null)
         {
@@ -98,12 +98,12 @@ public class T_6FCAC35B : MonoBehaviour
         // case and the emitter name with case.
         if ((tokens.Length > 2) && tokens[0].Equals(c_callbackName, StringComparison.OrdinalIgnoreCase))
         {
-            T_AB358B9F emitter = null;
-            for (int i = 0; i < T_AB358B9F.s_emitters.Count; i++)
+            CriAudioEmitter emitter = null;
+            for (int i = 0; i < CriAudioEmitter.s_emitters.Count; i++)
             {
-                if (T_AB358B9F.s_emitters[i].name.Equals(tokens[1]))
+                if (CriAudioEmitter.s_emitters[i].name.Equals(tokens[1]))
                 {
-                    emitter = T_AB358B9F.s_emitters[i];
+                    emitter = CriAudioEmitter.s_emitters[i];
                     break;
                 }
             }

@@ -25,7 +25,7 @@ public class T_70B836DB : UnityEngine.MonoBehaviour
         // reference skips this block.
         if (m_sunSafts == null && m_flareSource!=null)
         {
-            m_sunSafts = T_34182F31.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_53A129E6>();
+            m_sunSafts = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_53A129E6>();
             
             if (m_sunSafts != null)
             {

@@ -6,14 +6,14 @@ public class T_72121E22 : MonoBehaviour
 	public string m_text;
 	public string m_textKey;
 	public string m_textSheet;
-	public T_6FD30C1C m_hotspot;
+	public ST_Hotspot m_hotspot;
 
 	public void Start()
 	{
 		// Falls back to a hotspot on the same object when none is assigned.
 		if (m_hotspot == null)
 		{
-			m_hotspot = GetComponent<T_6FD30C1C>();
+			m_hotspot = GetComponent<ST_Hotspot>();
 		}
 
 		if (m_hotspot == null)

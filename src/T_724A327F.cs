@@ -98,13 +98,13 @@ public class T_724A327F : T_87122939
 			// Free aspect lets SetUITexture apply the raw size, then height is fixed at 570
 			// (capped by texture height) with width following; over 1000 wide it refits by width
 			// instead.
-			m_texture.keepAspectRatio = T_73BC0C17.AspectRatioSource.Free;
+			m_texture.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			T_531F2DD3.SetUITexture(m_texture, m_posters[m_currentPage].m_texture, true);
-			m_texture.keepAspectRatio = T_73BC0C17.AspectRatioSource.BasedOnHeight;
+			m_texture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
 			m_texture.height = Mathf.Clamp(c_posterHeight, 2, m_posters[m_currentPage].m_texture.height);
 			if (m_texture.width > c_maxPosterWidth)
 			{
-				m_texture.keepAspectRatio = T_73BC0C17.AspectRatioSource.BasedOnWidth;
+				m_texture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
 				m_texture.width = c_maxPosterWidth;
 			}
 		}
@@ -166,7 +166,7 @@ public class T_724A327F : T_87122939
 		{
 			m_currentPage--;
 			SetupPage();
-			T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 		}
 	}
 
@@ -176,7 +176,7 @@ public class T_724A327F : T_87122939
 		{
 			m_currentPage++;
 			SetupPage();
-			T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 		}
 	}
 
@@ -239,7 +239,7 @@ public class T_724A327F : T_87122939
 			m_posters[i].m_bundle = new T_A657315E();
 			m_posters[i].m_bundle.bundleName = "Posters/" + m_posters[i].m_poster.GetTextureName().ToLowerInvariant() + T_317B260D.BUNDLE_POSTFIX;
 
-			T_77F956D6.LoadDLCBundle(m_posters[i].m_bundle.bundleName, new T_77F956D6.BundleLoadedCallback(PosterArtLoaded), m_posters[i]);
+			SimpleBundleLoader.LoadDLCBundle(m_posters[i].m_bundle.bundleName, new SimpleBundleLoader.BundleLoadedCallback(PosterArtLoaded), m_posters[i]);
 		}
 	}
 

@@ -100,13 +100,13 @@ public class T_745393DF
 		// Online menu items are disabled when network features are blocked or the state is
 		// anything other than Online.
 		bool flag = BlockNetworkFunctionality || T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != T_4CC5666A.NetworkState.Online;
-		T_6BD00C7B window = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+		MainMenuWindow window = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		if (window != null && window.m_mainMenu != null)
 		{
 			window.m_mainMenu.SetLanriTixButtonEnable(!flag);
 			window.m_mainMenu.UseDefaultInfoCastText(flag);
 		}
-		T_63A31627 window2 = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+		EpisodeSelectWindow window2 = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		if (window2 != null)
 		{
 			window2.SetChoicesVisible(!flag);
@@ -169,16 +169,16 @@ public class T_745393DF
 		ResetCurrentDataUser();
 		if (HasValidUser())
 		{
-			T_E32F2A84.ReInitialize();
+			OLSManager.ReInitialize();
 		}
-		T_E32F2A84.UpdateSEMStatusForUserChange(false, true);
+		OLSManager.UpdateSEMStatusForUserChange(false, true);
 		if (onUserChanged != null)
 		{
 			onUserChanged();
 		}
 		if (!T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().HasInfoCastValue(T_A7F32A9D.s_language.ToString()))
 		{
-			T_4A9DF98D.GetScrollText(true);
+			DawnWelsalor.GetScrollText(true);
 		}
 		// Clears the guard set when the sign-in failed popup was shown, allowing another sign-in
 		// request.
@@ -399,27 +399,27 @@ public class T_745393DF
 		s_waitingForUserRefresh = true;
 		if (m_userFuncBlocked)
 		{
-			T_BF041472.StopReSetupCoroutine();
-			T_BF041472.s_savesSetup = T_BF041472.eSaveSetupState.kUnInitialized;
+			RST_MainMenuSavesMenu.StopReSetupCoroutine();
+			RST_MainMenuSavesMenu.s_savesSetup = RST_MainMenuSavesMenu.eSaveSetupState.kUnInitialized;
 			ResetGameStateAndPrefs();
-			T_5E38271D.s_SaveFunctionsBlocked = true;
+			GameDataSaveManager.s_SaveFunctionsBlocked = true;
 			T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 		}
 		else
 		{
-			T_BF041472.StopReSetupCoroutine();
+			RST_MainMenuSavesMenu.StopReSetupCoroutine();
 			// Unsubscribed before the reset and resubscribed after, so the handler is attached
 			// exactly once.
-			T_4374D5FF.onPrefsInitialized -= T_BF041472.SetupInitialSaveHeaders;
-			T_BF041472.s_savesSetup = T_BF041472.eSaveSetupState.kUnInitialized;
+			T_4374D5FF.onPrefsInitialized -= RST_MainMenuSavesMenu.SetupInitialSaveHeaders;
+			RST_MainMenuSavesMenu.s_savesSetup = RST_MainMenuSavesMenu.eSaveSetupState.kUnInitialized;
 			ResetGameStateAndPrefs();
 			T_A6E913D1.Instance.m_saveManager.PerformFullReset();
-			T_4374D5FF.onPrefsInitialized += T_BF041472.SetupInitialSaveHeaders;
+			T_4374D5FF.onPrefsInitialized += RST_MainMenuSavesMenu.SetupInitialSaveHeaders;
 			SetCurrentUserPresence(eUserPresenceEntries.GameModeString);
 		}
 		if (returnToMenu)
 		{
-			T_6BD00C7B window = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+			MainMenuWindow window = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 			if (window != null)
 			{
 				window.m_continued = false;
@@ -434,26 +434,26 @@ public class T_745393DF
 			if (T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kMainMenu || T_A6E913D1.Instance.m_levelManager.LoadInProgress || s_gameModeChangedDuringPrompt)
 			{
 				s_gameModeChangedDuringPrompt = false;
-				if (T_E8819104.Singleton != null)
+				if (CriAudioManager.Singleton != null)
 				{
-					T_E8819104.Singleton.StopAllSounds(true);
-					T_E8819104.Singleton.startAllSounds();
+					CriAudioManager.Singleton.StopAllSounds(true);
+					CriAudioManager.Singleton.startAllSounds();
 				}
 				T_E7B3064D.Singleton.ClearWindowSet();
 				T_E7B3064D.Singleton.CloseAllWindows();
-				T_6BD00C7B window3 = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+				MainMenuWindow window3 = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 				if (window3 != null)
 				{
 					window3.m_continued = false;
 				}
-				T_EBF865AC.s_instance.ShowLoading();
+				PrototyperClient.s_instance.ShowLoading();
 				T_A6E913D1.Instance.StartCoroutine(ReturnToMainMenu());
 			}
 			else
 			{
 				try
 				{
-					T_EBF865AC.s_instance.ShowLoading();
+					PrototyperClient.s_instance.ShowLoading();
 					if (m_userFuncBlocked)
 					{
 						BeginWaitForMenuLoad();
@@ -462,7 +462,7 @@ public class T_745393DF
 					{
 						// Unblocked users wait for save data to load; the handler removes itself
 						// when it fires.
-						T_36BE1CF4.OnSaveDataLoaded += BeginWaitForMenuLoad;
+						GameDataManager.OnSaveDataLoaded += BeginWaitForMenuLoad;
 					}
 				}
 				catch (Exception ex)
@@ -484,7 +484,7 @@ public class T_745393DF
 
 	public static void BeginWaitForMenuLoad()
 	{
-		T_36BE1CF4.OnSaveDataLoaded -= BeginWaitForMenuLoad;
+		GameDataManager.OnSaveDataLoaded -= BeginWaitForMenuLoad;
 		UserChangedOrInitialized(m_userFuncBlocked);
 		T_A6E913D1.Instance.StartCoroutine(WaitForMenuLoad());
 	}
@@ -493,11 +493,11 @@ public class T_745393DF
 	{
 		// The fixed 1.5 second delay comes before polling for menu unload and pending save work.
 		yield return T_DAEEFD72.Seconds(1.5f);
-		while (T_D6A0E1D2.s_menuLevelUnloaded || T_A6E913D1.Instance.m_saveManager.IsProcessingSaveOperation() || T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback)
+		while (MenuLevel.s_menuLevelUnloaded || T_A6E913D1.Instance.m_saveManager.IsProcessingSaveOperation() || T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback)
 		{
 			yield return null;
 		}
-		T_EBF865AC.s_instance.HideLoading();
+		PrototyperClient.s_instance.HideLoading();
 		// A queued full reset reruns the refresh as a sign-out with functions blocked.
 		if (s_signInChangeNeedsFullMenuReset)
 		{
@@ -560,7 +560,7 @@ public class T_745393DF
 				{
 					T_E7B3064D.Singleton.BringToFront(window);
 				}
-				T_27B78397 window2 = T_E7B3064D.Singleton.GetWindow<T_27B78397>("MovieWindow");
+				MovieWindow window2 = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
 				if (window2 != null && T_E7B3064D.Singleton.IsWindowOpen(window2))
 				{
 					eGameMode currentMode = T_A6E913D1.Instance.m_gameModeManager.CurrentMode;
@@ -654,7 +654,7 @@ public class T_745393DF
 		s_prevUser.CreateFromCurrentUser(s_currentUser);
 		// If the menu level is still unloaded, the refresh waits behind a black screen until it is
 		// back.
-		if (T_D6A0E1D2.s_menuLevelUnloaded)
+		if (MenuLevel.s_menuLevelUnloaded)
 		{
 			T_A6E913D1.Instance.StartCoroutine(RefreshUserInformationWhenMenuLoaded(false, true, true, true));
 		}
@@ -666,7 +666,7 @@ public class T_745393DF
 
 	protected static IEnumerator RefreshUserInformationWhenMenuLoaded(bool continueWithoutUser, bool returnToMenu, bool skipUserRefresh = false, bool userSignedOut = false)
 	{
-		while (T_D6A0E1D2.s_menuLevelUnloaded)
+		while (MenuLevel.s_menuLevelUnloaded)
 		{
 			T_A6E913D1.Instance.m_overrideBlackScreen = true;
 			T_A6E913D1.Instance.m_dawnUI.UpdateFade(1f, Color.black);

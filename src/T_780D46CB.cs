@@ -126,7 +126,7 @@ public class T_780D46CB
 			}
 			if (flag)
 			{
-				T_38305457.InitPlayerFriends();
+				AnalyticsOnlineSuite.InitPlayerFriends();
 			}
 		}
 	}

@@ -18,13 +18,13 @@ public class T_78AE466A : MonoBehaviour
     //Voice and Emitter lists
     private T_748E8319.UsedVoicesInfo m_voiceUsage;
     private T_748E8319.UsedVoicesInfo m_emitterUsage;
-    private T_29D30053.PerformanceInfo m_performance;
+    private CriAtomEx.PerformanceInfo m_performance;
     private T_28CDFED4.CpuUsage m_cpuUsage;
-    private T_F95A4243 m_dynamicVoice;
+    private CriSoundInstance m_dynamicVoice;
     private List<dirInfo> m_chosenDirectory;
     private List<dirInfo> m_availableDirectories;
     private const int m_maxDirectories = 8;
-    private List<T_29D30053.CueInfo> m_cues;
+    private List<CriAtomEx.CueInfo> m_cues;
     private T_26D5C00E m_headroom;
     private bool m_singleEmitter;
 

@@ -1,6 +1,5 @@
 using OnlineSuiteEnums;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityStandardAssets;
 
 
@@ -12,7 +11,7 @@ public class T_7F8868E : T_7D0B406F
 {
     public T_87122939[] m_tabs;
     
-    public T_1FBA79F9 m_options;
+    public MenuButtonBar m_options;
 
     public T_EE44F2C4 m_tabLeftSprite;
     public T_EE44F2C4 m_tabRightSprite;
@@ -25,16 +24,16 @@ public class T_7F8868E : T_7D0B406F
     /// </summary>
     private const float m_holdDelay = 0.5f;
     public const string c_smsDisabledVariable = "sms_disabled";
-    public static T_E8819104.CriPlayParams s_openParams;
-    public static T_E8819104.CriPlayParams s_pageParams;
-    public static T_E8819104.CriPlayParams s_closeParams;
-    public static T_E8819104.CriPlayParams s_smsOpenParams;
-    public static T_E8819104.CriPlayParams s_smsCloseParams;
-    public static T_E8819104.CriPlayParams s_journalMusic;
-    public static T_E8819104.CriPlayParams s_TypingParams;
-    public static T_E8819104.CriPlayParams s_SendPerams;
-    public static T_E8819104.CriPlayParams s_RecievedPerams;
-    public static T_E8819104.T_41023B3E s_journalMusicToken;
+    public static CriAudioManager.CriPlayParams s_openParams;
+    public static CriAudioManager.CriPlayParams s_pageParams;
+    public static CriAudioManager.CriPlayParams s_closeParams;
+    public static CriAudioManager.CriPlayParams s_smsOpenParams;
+    public static CriAudioManager.CriPlayParams s_smsCloseParams;
+    public static CriAudioManager.CriPlayParams s_journalMusic;
+    public static CriAudioManager.CriPlayParams s_TypingParams;
+    public static CriAudioManager.CriPlayParams s_SendPerams;
+    public static CriAudioManager.CriPlayParams s_RecievedPerams;
+    public static CriAudioManager.PlayToken s_journalMusicToken;
     public static uint s_journalMusicTokenID;
 
     private bool m_smsVisited;
@@ -66,15 +65,15 @@ public class T_7F8868E : T_7D0B406F
 
         // Sound parameters are rebuilt into statics on every Awake, so the last awakened
         // instance's values are the ones in use.
-        s_openParams = new T_E8819104.CriPlayParams("UI_Diary_Open", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_closeParams = new T_E8819104.CriPlayParams("UI_Diary_Close", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_pageParams = new T_E8819104.CriPlayParams("UI_Page", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_smsOpenParams = new T_E8819104.CriPlayParams("SMS_Open", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_smsCloseParams = new T_E8819104.CriPlayParams("SMS_Close", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_TypingParams = new T_E8819104.CriPlayParams("SMS_Write", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_SendPerams = new T_E8819104.CriPlayParams("SMS_Send", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_RecievedPerams = new T_E8819104.CriPlayParams("SMS_Receive", "Global", null, T_E8819104.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-        s_journalMusic = new T_E8819104.CriPlayParams("PauseMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_openParams = new CriAudioManager.CriPlayParams("UI_Diary_Open", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_closeParams = new CriAudioManager.CriPlayParams("UI_Diary_Close", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_pageParams = new CriAudioManager.CriPlayParams("UI_Page", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_smsOpenParams = new CriAudioManager.CriPlayParams("SMS_Open", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_smsCloseParams = new CriAudioManager.CriPlayParams("SMS_Close", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_TypingParams = new CriAudioManager.CriPlayParams("SMS_Write", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_SendPerams = new CriAudioManager.CriPlayParams("SMS_Send", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_RecievedPerams = new CriAudioManager.CriPlayParams("SMS_Receive", "Global", null, CriAudioManager.ePriorityLevel.Low, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        s_journalMusic = new CriAudioManager.CriPlayParams("PauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
     }
 
     public override void OnOpen()
@@ -83,8 +82,8 @@ public class T_7F8868E : T_7D0B406F
         m_tabChanges = 1;
         T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kJournal, true);
         // The returned ID is kept so _Close can find and stop the same music voice.
-        if (T_E8819104.Singleton) s_journalMusicTokenID = T_E8819104.Singleton.PlaySound(s_journalMusic, ref s_journalMusicToken, s_journalMusicTokenID, 0L, 0.3f, false);
-        T_E8819104.T_41023B3E token = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
+        if (CriAudioManager.Singleton) s_journalMusicTokenID = CriAudioManager.Singleton.PlaySound(s_journalMusic, ref s_journalMusicToken, s_journalMusicTokenID, 0L, 0.3f, false);
+        CriAudioManager.PlayToken token = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
         uint tokenId = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoiceTokenID;
         // The major-choice voice is paused while the journal is open and unpaused again in _Close.
         if (token != null && token.GetVoice(tokenId) != null) token.GetVoice(tokenId).Pause(tokenId);
@@ -108,12 +107,12 @@ public class T_7F8868E : T_7D0B406F
         {
             if (m_currentTab == 4)
             {
-                T_E8819104.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
+                CriAudioManager.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
                 T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kSMS);
             }
             else
             {
-                T_E8819104.Singleton.Play(s_openParams, 0L, -1f, false);
+                CriAudioManager.Singleton.Play(s_openParams, 0L, -1f, false);
             }
         }
         else
@@ -269,17 +268,17 @@ public class T_7F8868E : T_7D0B406F
         // Going left from SMS lands on 3, so tab 3 plays the SMS close sound.
         if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kSMS);
         }
         else if (m_currentTab == 3)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
     }
 
@@ -302,17 +301,17 @@ public class T_7F8868E : T_7D0B406F
         // Going right wraps from SMS to 0, so tab 0 plays the SMS close sound.
         if (m_currentTab == 0)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kSMS);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
     }
 
@@ -321,12 +320,12 @@ public class T_7F8868E : T_7D0B406F
         m_tabChanges++;
         if(m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
         m_tabs[m_currentTab].DeactivateTab();
         m_currentTab = 0;
@@ -339,12 +338,12 @@ public class T_7F8868E : T_7D0B406F
         m_tabChanges++;
         if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
         ActivateTab(eJournalTab.kPeople);
     }
@@ -354,12 +353,12 @@ public class T_7F8868E : T_7D0B406F
         m_tabChanges++;
         if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
         ActivateTab(eJournalTab.kGraffiti);
     }
@@ -369,12 +368,12 @@ public class T_7F8868E : T_7D0B406F
         m_tabChanges++;
         if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
             T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_pageParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_pageParams, 0L, -1f, false);
         }
         ActivateTab(eJournalTab.kLocations);
     }
@@ -383,7 +382,7 @@ public class T_7F8868E : T_7D0B406F
     {
         m_tabChanges++;
         m_smsVisited = true;
-        T_E8819104.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
+        CriAudioManager.Singleton.Play(s_smsOpenParams, 0L, -1f, false);
         T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kSMS);
         ActivateTab(eJournalTab.kSMS);
     }
@@ -477,25 +476,25 @@ public class T_7F8868E : T_7D0B406F
         base._Close();
         T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kJournal, false);
         if (s_journalMusicToken != null && s_journalMusicToken.GetVoice(s_journalMusicTokenID) != null) s_journalMusicToken.GetVoice(s_journalMusicTokenID).Stop(s_journalMusicTokenID, 0.3f);
-        T_E8819104.T_41023B3E token = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
+        CriAudioManager.PlayToken token = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
         uint tokenId = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoiceTokenID;
         if (token != null && token.GetVoice(tokenId) != null) token.GetVoice(tokenId).Unpause(tokenId);
         // SMS time is logged separately only if SMS was visited, then the total open time is
         // always logged as a non-SMS entry.
         if (m_smsVisited)
         {
-            T_38305457.LogSMS(m_smsVisited, m_tabChanges, (int)m_smsTime);
+            AnalyticsOnlineSuite.LogSMS(m_smsVisited, m_tabChanges, (int)m_smsTime);
         }
-        T_38305457.LogSMS(false, m_tabChanges, (int)m_openTime);
+        AnalyticsOnlineSuite.LogSMS(false, m_tabChanges, (int)m_openTime);
         T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
         // SMS close sound replaces the normal close sound when closing from the SMS tab.
         if (m_currentTab == 4)
         {
-            T_E8819104.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_smsCloseParams, 0L, -1f, false);
         }
         else
         {
-            T_E8819104.Singleton.Play(s_closeParams, 0L, -1f, false);
+            CriAudioManager.Singleton.Play(s_closeParams, 0L, -1f, false);
         }
     }
 

@@ -8,7 +8,7 @@ using HollowDebug;
 [RequireComponent(typeof(BoxCollider))]
 public class T_813F524D : MonoBehaviour
 {
-    private T_AB358B9F m_emitter;
+    private CriAudioEmitter m_emitter;
     public string m_GameSwitchSelector = string.Empty;
     public string m_GameSwitchLabel = string.Empty;
     private Vector3 m_Offset = new Vector3(0, 0, 0);
@@ -20,7 +20,7 @@ public class T_813F524D : MonoBehaviour
     void Start()
     {
         GetComponent<BoxCollider>().isTrigger = true;
-        m_emitter = GetComponentInParent<T_AB358B9F>();
+        m_emitter = GetComponentInParent<CriAudioEmitter>();
 
         if (m_emitter == null)
         {

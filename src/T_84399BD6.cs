@@ -11,7 +11,7 @@ using UnityEngine;
 public class T_84399BD6 : T_7D0B406F
 {
     [Header("Game State")]
-    public T_73BC0C17 m_labelsWidget;
+    public UIWidget m_labelsWidget;
     public T_A243E23D m_stateNameLabel;
     public T_A243E23D m_stateValueLabel;
     public T_A243E23D m_stateInitialLabel;
@@ -19,8 +19,8 @@ public class T_84399BD6 : T_7D0B406F
     public T_A243E23D m_currentEpisodeFilter;
     public T_A243E23D m_currentSceneFilter;
     [Space(15)]
-    public T_4C047A3B m_stateValueGrid;
-    public T_6BB4587 m_stateScrollView;
+    public UIGrid m_stateValueGrid;
+    public UIDraggablePanel m_stateScrollView;
 
     public GameStateModel m_currentModel;
     public Dictionary<string, DebugDataEntry> m_currentEntriesDictionary;
@@ -36,11 +36,11 @@ public class T_84399BD6 : T_7D0B406F
     public T_A243E23D m_timelineTimeLabel;
     public T_EE44F2C4 m_timelineSpriteHighlight;
     public T_EE44F2C4 m_mainCharWarning;
-    public T_5A79B056 m_mainCharWarningTween;
+    public TweenAlpha m_mainCharWarningTween;
 
     [Space(15)]
-    public T_4C047A3B m_timelineValueGrid;
-    public T_6BB4587 m_timelineScrollView;
+    public UIGrid m_timelineValueGrid;
+    public UIDraggablePanel m_timelineScrollView;
 
     private List<DebugTimelineDisplay> m_timelineDisplays;
     private List<T_156BDACC> m_timelinesToView;
@@ -132,8 +132,8 @@ public class T_84399BD6 : T_7D0B406F
             AddEntryFromState(m_currentModel.variables[_indexSA].Name(), m_currentModel.variables[_indexSA].currentValue, m_currentModel.variables[_indexSA].InitialValue());
         }
 
-        T_73BC0C17 _itemSeperator = T_5B6CE053.AddWidget<T_73BC0C17>(m_stateValueGrid.gameObject);
-        _itemSeperator.pivot = T_73BC0C17.Pivot.Top;
+        UIWidget _itemSeperator = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        _itemSeperator.pivot = UIWidget.Pivot.Top;
         // The "A-" prefix sorts after the variable rows, which start with "0", and before item
         // rows named "A0...", so the separator sits between the two groups when sorted by name.
         _itemSeperator.name ="A-00Item Labels";
@@ -276,7 +276,7 @@ public class T_84399BD6 : T_7D0B406F
     }
 
     //Callback used for updating our debug entries when the state value changes, useful for seeing game logic work in real time
-    private void StateChanged(T_B3312BBE _childObj)
+    private void StateChanged(Core.StoryData.StoryValue _childObj)
     {
         GameStateVariableModel _childAsVar = _childObj as GameStateVariableModel;
         if (_childAsVar != null)
@@ -424,8 +424,8 @@ public class T_84399BD6 : T_7D0B406F
         if (_key == null) return;
         if (m_currentEntriesDictionary.ContainsKey(_key) == true) return;
 
-        T_73BC0C17 _labelHolder = T_5B6CE053.AddWidget<T_73BC0C17>(m_stateValueGrid.gameObject);
-        _labelHolder.pivot = T_73BC0C17.Pivot.Top;
+        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        _labelHolder.pivot = UIWidget.Pivot.Top;
         // Named with the zero-based variable index, e.g. "050_Key" for the sixth one. Indices with
         // different digit counts compare as text, so "0100_" sorts before "020_".
         _labelHolder.name = string.Format("0{0}0_{1}", s_variableKeys.Count, _key);
@@ -457,8 +457,8 @@ public class T_84399BD6 : T_7D0B406F
         if (_value == null) _value = "NONE";
         if (m_currentEntriesDictionary.ContainsKey(_key) == true) return;
 
-        T_73BC0C17 _labelHolder = T_5B6CE053.AddWidget<T_73BC0C17>(m_stateValueGrid.gameObject);
-        _labelHolder.pivot = T_73BC0C17.Pivot.Top;
+        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        _labelHolder.pivot = UIWidget.Pivot.Top;
         // Names start with "A0", e.g. "A020_Key", so items sort after variables and the separator.
         _labelHolder.name = string.Format( "A0{0}0_{1}", s_itemKeys.Count, _key);
 
@@ -483,8 +483,8 @@ public class T_84399BD6 : T_7D0B406F
 
     private void MakeTimelineDisplayEntry()
     {
-        T_73BC0C17 _labelHolder = T_5B6CE053.AddWidget<T_73BC0C17>(m_timelineValueGrid.gameObject);
-        _labelHolder.pivot = T_73BC0C17.Pivot.Top;
+        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_timelineValueGrid.gameObject);
+        _labelHolder.pivot = UIWidget.Pivot.Top;
         // With "N2" the number shows two decimals, e.g. 1 gives "Timeline1.00".
         _labelHolder.name = string.Format("Timeline{0}", m_timelineDisplays.Count.ToString("N2"));
 
@@ -511,7 +511,7 @@ public class T_84399BD6 : T_7D0B406F
         _newLabel.height = _oldLabel.height;
         _newLabel.width = _oldLabel.width;
         _newLabel.transform.localPosition = _oldLabel.transform.localPosition;
-        _newLabel.keepAspectRatio = T_73BC0C17.AspectRatioSource.BasedOnHeight;
+        _newLabel.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
         _newLabel.text = _name;
         _newLabel.depth = _oldLabel.depth;
     }

@@ -6,13 +6,13 @@ using UnityEngine;
 public class T_8693D483 : MonoBehaviour
 {
     public static T_8693D483 Instance { get; set; }
-    private T_EF88A416[] m_ArrayMovieManager = new T_EF88A416[1];
+    private CriMovieManager[] m_ArrayMovieManager = new CriMovieManager[1];
     private int m_number = 0;
-    public T_EF88A416 m_currentPlayer;
+    public CriMovieManager m_currentPlayer;
     public static Material s_movieMaterial = null;
-    public static T_73BC0C17 s_moviePlayerParent;
+    public static UIWidget s_moviePlayerParent;
     public static MeshRenderer s_renderer;
-    public static T_5A79B056 s_foregroundTween;
+    public static TweenAlpha s_foregroundTween;
 
     public static void GetFreeManager()
     {
@@ -22,7 +22,7 @@ public class T_8693D483 : MonoBehaviour
         Instance.m_number = Instance.m_number % Instance.m_ArrayMovieManager.Length;
     }
 
-    public static T_EF88A416 Current()
+    public static CriMovieManager Current()
     {
         return Instance.m_currentPlayer;
     }
@@ -47,7 +47,7 @@ public class T_8693D483 : MonoBehaviour
     {
         for (int i = 0; i < m_ArrayMovieManager.Length; ++i)
         {
-            m_ArrayMovieManager[i] = gameObject.AddComponent<T_EF88A416>();
+            m_ArrayMovieManager[i] = gameObject.AddComponent<CriMovieManager>();
             SetMovieManagerVariables(m_ArrayMovieManager[i]);
         }
 
@@ -55,7 +55,7 @@ public class T_8693D483 : MonoBehaviour
         T_E7B3064D.s_uiSceneLoaded -= Init;
     }
 
-    void SetMovieManagerVariables(T_EF88A416 _mm)
+    void SetMovieManagerVariables(CriMovieManager _mm)
     {
         _mm.m_identifier = "movieManager";
         _mm.m_originalMaterial = s_movieMaterial;

@@ -77,7 +77,7 @@ public class T_87122939 : MonoBehaviour
 		SetupSpecific();
 		if (m_numPages > 0)
 		{
-			T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 		}
 	}
 
@@ -88,7 +88,7 @@ public class T_87122939 : MonoBehaviour
 	public virtual void BackInSpecific()
 	{
 		SetupSelection();
-		T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+		CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 	}
 
 	public virtual void LeftInSpecific()
@@ -102,7 +102,7 @@ public class T_87122939 : MonoBehaviour
 				m_currentPage = m_numPages - 1;
 			}
 			SetupPage();
-			T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 		}
 	}
 
@@ -114,7 +114,7 @@ public class T_87122939 : MonoBehaviour
 			// Wraps from last to first, e.g. 3 pages: 2 goes to 0.
 			m_currentPage %= m_numPages;
 			SetupPage();
-			T_E8819104.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
+			CriAudioManager.Singleton.Play(T_7F8868E.s_pageParams, 0L, -1f, false);
 		}
 	}
 

@@ -15,7 +15,7 @@ public class T_884A92DB : MonoBehaviour
 	public bool m_isCameraDriver;
 
 	[NonSerialized]
-	public T_35BF8C49 m_camera;
+	public CameraTimelineObject m_camera;
 
 	[NonSerialized]
 	public float m_targetVelStep = 10f;
@@ -522,7 +522,7 @@ public class T_884A92DB : MonoBehaviour
 		{
 			// The retarget is skipped while the DLC outfit select flag is set, so another
 			// character can stay targeted during that screen.
-			if (m_character != T_A6E913D1.Instance.m_mainCharacter && !T_9806DB88.s_DLCOutfitSelect)
+			if (m_character != T_A6E913D1.Instance.m_mainCharacter && !CustomizationWindow.s_DLCOutfitSelect)
 			{
 				SetTargetPlayer(T_A6E913D1.Instance.m_mainCharacter);
 			}
@@ -840,7 +840,7 @@ public class T_884A92DB : MonoBehaviour
 			{
 				ApplyTransitionValues(1f);
 				m_camera.useDepthOfField = false;
-				m_camera.ApplyValues(T_34182F31.main);
+				m_camera.ApplyValues(MainCameraUtility.main);
 			}
 			m_haltTransitionPreemtively = false;
 		}
@@ -868,7 +868,7 @@ public class T_884A92DB : MonoBehaviour
 					ApplyTransitionValues(1f);
 					m_camera.focalLength = focalLength;
 				}
-				m_camera.ApplyValues(T_34182F31.main);
+				m_camera.ApplyValues(MainCameraUtility.main);
 			}
 			m_initFrameCount++;
 		}
@@ -958,9 +958,9 @@ public class T_884A92DB : MonoBehaviour
 					currentTransitionLerp = m_startTransitionLerp;
 				}
 				ApplyTransitionValues(currentTransitionLerp);
-				m_camera.ApplyValues(T_34182F31.main);
-				((Component)T_34182F31.main).transform.position = m_startTransitionPosition;
-				((Component)T_34182F31.main).transform.rotation = Quaternion.Slerp(m_startTransitionStartRotation, m_startTransitionGoalRotation, currentTransitionLerp);
+				m_camera.ApplyValues(MainCameraUtility.main);
+				((Component)MainCameraUtility.main).transform.position = m_startTransitionPosition;
+				((Component)MainCameraUtility.main).transform.rotation = Quaternion.Slerp(m_startTransitionStartRotation, m_startTransitionGoalRotation, currentTransitionLerp);
 				// Finishing resets the transition settings to their defaults, 0 time and 500 max
 				// speed, for the next start.
 				if (currentTransitionLerp - 0.999f >= 0f)
@@ -979,7 +979,7 @@ public class T_884A92DB : MonoBehaviour
 			else if (specificTween > 0)
 			{
 				m_exitTweenLerp = Mathf.SmoothDamp(m_exitTweenLerp, 1f, ref m_tweenLerpVelocity, m_exitTweenTime / 5f, float.PositiveInfinity, SafeDeltaTime());
-				Quaternion tweenRotation = ((Component)T_34182F31.main).transform.rotation;
+				Quaternion tweenRotation = ((Component)MainCameraUtility.main).transform.rotation;
 				if (specificTween == 1)
 				{
 					tweenRotation = Quaternion.Slerp(m_exitTweenStartOrientation, m_exitTweenGoalOrientation, m_exitTweenLerp);
@@ -1008,32 +1008,32 @@ public class T_884A92DB : MonoBehaviour
 						m_onTweenComplete = null;
 					}
 				}
-				m_camera.ApplyValues(T_34182F31.main);
-				((Component)T_34182F31.main).transform.position = base.transform.position;
-				((Component)T_34182F31.main).transform.up = Vector3.up;
-				((Component)T_34182F31.main).transform.forward = tweenRotation * base.transform.forward;
+				m_camera.ApplyValues(MainCameraUtility.main);
+				((Component)MainCameraUtility.main).transform.position = base.transform.position;
+				((Component)MainCameraUtility.main).transform.up = Vector3.up;
+				((Component)MainCameraUtility.main).transform.forward = tweenRotation * base.transform.forward;
 			}
 			else if (specificTween == -1)
 			{
-				m_camera.ApplyValues(T_34182F31.main);
-				((Component)T_34182F31.main).transform.position = base.transform.position;
-				((Component)T_34182F31.main).transform.up = Vector3.up;
-				((Component)T_34182F31.main).transform.forward = m_exitTweenGoalOrientation * base.transform.forward;
+				m_camera.ApplyValues(MainCameraUtility.main);
+				((Component)MainCameraUtility.main).transform.position = base.transform.position;
+				((Component)MainCameraUtility.main).transform.up = Vector3.up;
+				((Component)MainCameraUtility.main).transform.forward = m_exitTweenGoalOrientation * base.transform.forward;
 			}
 			else
 			{
 				m_cameraStartTransitionTime = 0f;
 				m_cameraStartMaxTransitionSpeed = 500f;
 				m_cameraUseDefaultStartTransition = false;
-				((Component)T_34182F31.main).transform.position = base.transform.position;
-				((Component)T_34182F31.main).transform.rotation = base.transform.rotation;
+				((Component)MainCameraUtility.main).transform.position = base.transform.position;
+				((Component)MainCameraUtility.main).transform.rotation = base.transform.rotation;
 			}
 		}
 		else if (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || m_isCustomizationFreeLook)
 		{
-			T_34182F31.main.nearClipPlane = 0.01f;
-			((Component)T_34182F31.main).transform.position = base.transform.position;
-			((Component)T_34182F31.main).transform.rotation = base.transform.rotation;
+			MainCameraUtility.main.nearClipPlane = 0.01f;
+			((Component)MainCameraUtility.main).transform.position = base.transform.position;
+			((Component)MainCameraUtility.main).transform.rotation = base.transform.rotation;
 		}
 		// The distance is measured to the target raised by the shoulder height. The character mesh
 		// is hidden only in cramped space when the camera is closer than the clip minimum. It is
@@ -1650,12 +1650,12 @@ public class T_884A92DB : MonoBehaviour
 		m_lineLockInvertHorizontal = invertHorizontal;
 		m_lineLockIgnoreVertical = ignoreVertical;
 		Vector3 lineDir = start - end;
-		Vector3 endToCamera = ((Component)T_34182F31.main).transform.position - end;
-		Vector3 cameraToEnd = end - ((Component)T_34182F31.main).transform.position;
-		Vector3 cameraToStart = start - ((Component)T_34182F31.main).transform.position;
+		Vector3 endToCamera = ((Component)MainCameraUtility.main).transform.position - end;
+		Vector3 cameraToEnd = end - ((Component)MainCameraUtility.main).transform.position;
+		Vector3 cameraToStart = start - ((Component)MainCameraUtility.main).transform.position;
 		float lineAngle = Vector3.Angle(cameraToStart, cameraToEnd);
-		float startAngle = Vector3.Angle(((Component)T_34182F31.main).transform.forward, cameraToStart);
-		float endAngle = Vector3.Angle(((Component)T_34182F31.main).transform.forward, cameraToEnd);
+		float startAngle = Vector3.Angle(((Component)MainCameraUtility.main).transform.forward, cameraToStart);
+		float endAngle = Vector3.Angle(((Component)MainCameraUtility.main).transform.forward, cameraToEnd);
 		// The view ray's angle from the end point is estimated by splitting the angle the segment
 		// covers in proportion to the camera's angles to each end.
 		float viewAngle = lineAngle * (endAngle / (endAngle + startAngle));
@@ -1667,8 +1667,8 @@ public class T_884A92DB : MonoBehaviour
 		m_lineLockLerp = (lineDir.magnitude - sideLength) / lineDir.magnitude;
 		m_lineLockLerp = Mathf.Clamp01(m_lineLockLerp);
 		Vector3 linePoint = end + lineDir * (1f - m_lineLockLerp);
-		Vector3 cameraToLinePoint = linePoint - ((Component)T_34182F31.main).transform.position;
-		float offsetAngle = Vector3.Angle(((Component)T_34182F31.main).transform.forward, cameraToLinePoint);
+		Vector3 cameraToLinePoint = linePoint - ((Component)MainCameraUtility.main).transform.position;
+		float offsetAngle = Vector3.Angle(((Component)MainCameraUtility.main).transform.forward, cameraToLinePoint);
 		float offsetLength = Mathf.Tan(offsetAngle * ((float)Math.PI / 180f)) * cameraToLinePoint.magnitude;
 		m_lineLockOffset = Vector3.Cross(lineDir, endToCamera).normalized;
 		// The sideways offset keeps the camera where it currently is, perpendicular to the line.
@@ -1685,7 +1685,7 @@ public class T_884A92DB : MonoBehaviour
 		}
 	}
 
-	public void SetDrivenCam(T_35BF8C49 camera)
+	public void SetDrivenCam(CameraTimelineObject camera)
 	{
 		// The outgoing driven camera keeps the main camera's current pose. A null camera stops
 		// driving.
@@ -1693,8 +1693,8 @@ public class T_884A92DB : MonoBehaviour
 		{
 			if (m_camera != null)
 			{
-				m_camera.localPosition = ((Component)T_34182F31.main).transform.position;
-				m_camera.localRotation = ((Component)T_34182F31.main).transform.rotation;
+				m_camera.localPosition = ((Component)MainCameraUtility.main).transform.position;
+				m_camera.localRotation = ((Component)MainCameraUtility.main).transform.rotation;
 			}
 			m_camera = camera;
 			if (m_camera == null)
@@ -1769,7 +1769,7 @@ public class T_884A92DB : MonoBehaviour
 		m_isInteractionBlocked = true;
 		if (specificTween == 2)
 		{
-			m_exitTweenGoalOrientation = Quaternion.FromToRotation(((Component)T_34182F31.main).transform.forward, point - ((Component)T_34182F31.main).transform.position);
+			m_exitTweenGoalOrientation = Quaternion.FromToRotation(((Component)MainCameraUtility.main).transform.forward, point - ((Component)MainCameraUtility.main).transform.position);
 			m_exitTweenStartOrientation = Quaternion.Slerp(m_exitTweenGoalOrientation, Quaternion.identity, m_exitTweenLerp);
 			m_exitTweenLerp = 0f;
 			specificTween = 1;
@@ -1793,7 +1793,7 @@ public class T_884A92DB : MonoBehaviour
 			T_F8FE3E1C.s_hideUI = false;
 			m_isInteractionBlocked = false;
 			specificTween = 2;
-			((Component)T_34182F31.main).transform.rotation = m_exitTweenGoalOrientation * base.transform.rotation;
+			((Component)MainCameraUtility.main).transform.rotation = m_exitTweenGoalOrientation * base.transform.rotation;
 			m_onTweenComplete -= onComplete;
 			m_onTweenComplete += onComplete;
 		}
@@ -2083,19 +2083,19 @@ public class T_884A92DB : MonoBehaviour
 		// Extended-view head tracking adds only the change in head pitch each frame, scaled by FOV
 		// relative to 40 degrees. Resetting the last value to 0 when unavailable avoids a jump
 		// when it comes back.
-		if (T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable() && m_isCameraDriver && !T_A6E913D1.Instance.Paused && !m_isInteractionBlocked && !IsLocked && (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) && (!isFreeroamStart || m_isFreelook))
+		if (Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable() && m_isCameraDriver && !T_A6E913D1.Instance.Paused && !m_isInteractionBlocked && !IsLocked && (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) && (!isFreeroamStart || m_isFreelook))
 		{
-			if (T_34182F31.main != null)
+			if (MainCameraUtility.main != null)
 			{
-				if (!m_headPoseMirroring || T_34182F31.main != m_extendedViewCamera)
+				if (!m_headPoseMirroring || MainCameraUtility.main != m_extendedViewCamera)
 				{
-					HeadPoseMirroring existingMirroring = ((Component)T_34182F31.main).GetComponent<HeadPoseMirroring>();
-					m_headPoseMirroring = ((existingMirroring != null) ? existingMirroring : (((Component)T_34182F31.main).gameObject.AddComponent(typeof(HeadPoseMirroring)) as HeadPoseMirroring));
+					HeadPoseMirroring existingMirroring = ((Component)MainCameraUtility.main).GetComponent<HeadPoseMirroring>();
+					m_headPoseMirroring = ((existingMirroring != null) ? existingMirroring : (((Component)MainCameraUtility.main).gameObject.AddComponent(typeof(HeadPoseMirroring)) as HeadPoseMirroring));
 				}
-				ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(T_34182F31.main, ref m_extendedViewCamera, ref m_extendedView);
+				ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
 				if ((bool)m_extendedView && Character != null)
 				{
-					float fovScale = T_34182F31.main.fieldOfView / 40f;
+					float fovScale = MainCameraUtility.main.fieldOfView / 40f;
 					float extendedPitch = m_extendedView.Pitch * fovScale;
 					m_targetPitch += (float)Math.PI / 180f * (extendedPitch - m_lastExtendedPitch);
 					m_lastExtendedPitch = extendedPitch;
@@ -2179,12 +2179,12 @@ public class T_884A92DB : MonoBehaviour
 
 	private void UpdateUserYaw()
 	{
-		if (T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable() && m_isCameraDriver && !T_A6E913D1.Instance.Paused && !IsLocked && !m_isInteractionBlocked && (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) && (!isFreeroamStart || m_isFreelook))
+		if (Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable() && m_isCameraDriver && !T_A6E913D1.Instance.Paused && !IsLocked && !m_isInteractionBlocked && (T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam || T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kCustomization) && (!isFreeroamStart || m_isFreelook))
 		{
-			Camera mainCamera = T_34182F31.main;
+			Camera mainCamera = MainCameraUtility.main;
 			if ((bool)mainCamera)
 			{
-				ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(T_34182F31.main, ref m_extendedViewCamera, ref m_extendedView);
+				ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
 				if ((bool)m_extendedView && Character != null)
 				{
 					float fovScale = mainCamera.fieldOfView / 40f;
@@ -2339,10 +2339,10 @@ public class T_884A92DB : MonoBehaviour
 			float pitchDelta = m_inputPitch * 57.29578f;
 			m_lockedYaw += yawDelta;
 			m_lockedPitch += pitchDelta;
-			ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(T_34182F31.main, ref m_extendedViewCamera, ref m_extendedView);
-			if ((bool)m_extendedView && T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable())
+			ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
+			if ((bool)m_extendedView && Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable())
 			{
-				float fovScale = T_34182F31.main.fieldOfView / 40f;
+				float fovScale = MainCameraUtility.main.fieldOfView / 40f;
 				float extendedPitch = m_extendedView.Pitch * fovScale;
 				float extendedYaw = m_extendedView.Yaw * fovScale;
 				m_lockedYaw += extendedYaw - m_lastLockedExtendedYaw;
@@ -2416,11 +2416,11 @@ public class T_884A92DB : MonoBehaviour
 		}
 		// Head tracking is added on top of the orbit only for locked views, under the same gating
 		// as UpdatePitch.
-		if (!T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable() || !m_isCameraDriver || T_A6E913D1.Instance.Paused || m_isInteractionBlocked || !IsLocked || ((T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kFreeRoam && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kCustomization) || (isFreeroamStart && !m_isFreelook)) || !(T_34182F31.main != null))
+		if (!Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable() || !m_isCameraDriver || T_A6E913D1.Instance.Paused || m_isInteractionBlocked || !IsLocked || ((T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kFreeRoam && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kCustomization) || (isFreeroamStart && !m_isFreelook)) || !(MainCameraUtility.main != null))
 		{
 			return;
 		}
-		ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(T_34182F31.main, ref m_extendedViewCamera, ref m_extendedView);
+		ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
 		if (m_extendedView != null)
 		{
 			float fovScale = Camera.main.fieldOfView / 40f;

@@ -3,7 +3,6 @@ using System.Collections;
 using OnlineSuiteEnums;
 using UnityEngine;
 using UnityStandardAssets._1CC59503E;
-using UnityEngine.UI;
 using System.Collections.Generic;
 
 
@@ -20,7 +19,7 @@ public class T_90FC9D2C : T_7D0B406F
 
     public T_6C7B7218[] m_numbers;
 
-    public T_1FBA79F9 m_options;
+    public MenuButtonBar m_options;
 
     public const float c_delayTime = 0.5f;
 

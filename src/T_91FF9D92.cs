@@ -29,10 +29,10 @@ public class T_91FF9D92
 		private global::JALVEVIA.T_224FE4D7
 			m_currentMenu = null;
 
-		private T_D6A0E1D2
+		private MenuLevel
 			m_currentMenuGO = null;
 
-		private T_BC4FDA9D
+		private LevelBundleInfo
 			m_currentLoadedLevel = null,
 			m_preloadedLevel = null;
 
@@ -71,7 +71,7 @@ public class T_91FF9D92
 
 		//level loading interface
 		//interface
-		public void SwitchToLevel (T_BC4FDA9D level, bool startPlaying = true,
+		public void SwitchToLevel (LevelBundleInfo level, bool startPlaying = true,
 		                          System.Action onFinished = null, bool keepLoadingScreen = false)
 		{
 				// Only one switch runs at a time. Calls made while a load is in progress are
@@ -92,7 +92,7 @@ public class T_91FF9D92
 		}
 
 		//interface
-		public void StartPreloadLevel (T_BC4FDA9D level)
+		public void StartPreloadLevel (LevelBundleInfo level)
 		{
 		}
 
@@ -101,16 +101,16 @@ public class T_91FF9D92
 		public void UnloadCurrentLevel (bool returnToMenu)
 		{
 				// Sounds are stopped even when no level is loaded.
-				if (T_E8819104.Singleton != null) {
-						T_E8819104.Singleton.StopAllSounds ();
+				if (CriAudioManager.Singleton != null) {
+						CriAudioManager.Singleton.StopAllSounds ();
 				}
 				if (m_currentLoadedLevel != null) {
-						T_34182F31.main = null;
+						MainCameraUtility.main = null;
 						T_A6E913D1.Instance.OnSceneUnloaded ();
 						// Projects are unloaded before the language sheets and the bundle assets
 						// they came from.
 						for (int i = 0; i < m_currentLoadedLevel.m_sceneProjects.Count; i++) {
-								T_E714B491.UnloadProject (m_currentLoadedLevel.m_sceneProjects [i]);
+								ProjectManager.UnloadProject (m_currentLoadedLevel.m_sceneProjects [i]);
 						}
 						for (int i = 0; i < m_currentLoadedLevel.m_localizationSheets.Count; i++) {
 								T_A7F32A9D.UnloadLanguageSheet (m_currentLoadedLevel.m_localizationSheets [i]);
@@ -120,21 +120,21 @@ public class T_91FF9D92
 								m_currentLoadedLevel.Clear ();
 						}
 						m_currentLoadedLevel = null;
-						T_E714B491.Singleton.ClearAssetList ();
-						T_E714B491.Singleton.m_loadedProjects.Clear ();
+						ProjectManager.Singleton.ClearAssetList ();
+						ProjectManager.Singleton.m_loadedProjects.Clear ();
 				}
 				// Menu restoration happens only when returning to the menu and a menu scene
 				// exists.
 				if (returnToMenu && m_currentMenuGO != null) {
-						if (T_E8819104.Singleton != null) {
-								T_E8819104.Singleton.unregisterListenerTransform ();
+						if (CriAudioManager.Singleton != null) {
+								CriAudioManager.Singleton.unregisterListenerTransform ();
 						}
 						if (m_preloadedLevel != null) {
 								T_A6E913D1.Instance.StartCoroutine (CR_UnloadLoadingLevel ());
 						}
             T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kMainMenu);
 						T_A6E913D1.Instance.m_tagManager.ClearTags ();
-						T_EBF865AC.s_instance.ClearSelection ();
+						PrototyperClient.s_instance.ClearSelection ();
 						m_currentMenuGO.Show (true);
 						T_A6E913D1.Instance.m_dawnUI.LoadMainMenuUI ();
 				}
@@ -171,21 +171,21 @@ public class T_91FF9D92
 		}
 
 		//this does the main load of a level and instantiate it
-		private IEnumerator CR_SwitchToLevel (T_BC4FDA9D level, bool startPlaying, System.Action onFinished, bool keepLoadingScreen)
+		private IEnumerator CR_SwitchToLevel (LevelBundleInfo level, bool startPlaying, System.Action onFinished, bool keepLoadingScreen)
 		{
 
-				if (T_E8819104.Singleton != null) {
-						T_E8819104.Singleton.StopAllSounds (true);
-						T_E8819104.Singleton.unregisterListenerTransform ();
+				if (CriAudioManager.Singleton != null) {
+						CriAudioManager.Singleton.StopAllSounds (true);
+						CriAudioManager.Singleton.unregisterListenerTransform ();
 				}
-				T_EBF865AC.s_instance.ShowLoading ();
-				T_BF5A5EEC.m_totalTraversalTime = 0;
+				PrototyperClient.s_instance.ShowLoading ();
+				GraphManager.m_totalTraversalTime = 0;
 				yield return null;
 
 				if (m_currentMenuGO != null) {
 						m_currentMenuGO.Show (false);
 				}
-				T_34182F31.main = null;
+				MainCameraUtility.main = null;
 
 				//level preloaded is set already
 				if (level == m_preloadedLevel) {
@@ -209,7 +209,7 @@ public class T_91FF9D92
 				// Each branch of BeginLoadLevel ends in kLoaded: the bundle callback, the
 				// prototype callback, or the "not found" path. A level stuck in kLoading keeps
 				// this loop spinning.
-				while (level.m_currentLoadState != T_BC4FDA9D.eLoadState.kLoaded) {
+				while (level.m_currentLoadState != LevelBundleInfo.eLoadState.kLoaded) {
 						yield return null;
 				}
 		
@@ -263,9 +263,9 @@ public class T_91FF9D92
 				
 				// The active camera is cleared before switching to scene mode so the old level's
 				// camera is not reused.
-				T_EBF865AC.s_instance.camMgr.activeCamera = null;
+				PrototyperClient.s_instance.camMgr.activeCamera = null;
 
-				T_EBF865AC.s_instance.camMgr.ToggleCameraMode (T_C6D8CC2E.eCameraMode.kScene,
+				PrototyperClient.s_instance.camMgr.ToggleCameraMode (T_C6D8CC2E.eCameraMode.kScene,
 						string.Empty,
 						false);
 
@@ -279,7 +279,7 @@ public class T_91FF9D92
 				// Sets the previous time one frame back, so the next update covers the current
 				// frame. For example, with CurrentTime 2.0 and FrameRateInv 0.0333, the previous
 				// time becomes 1.9667.
-				T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - T_EBF865AC.FrameRateInv);
+				T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - PrototyperClient.FrameRateInv);
 				T_14474339.UpdateCurrentTimelinesForFrame ();
 
 				yield return null;
@@ -298,7 +298,7 @@ public class T_91FF9D92
 				m_originalActiveState.Clear ();
 				m_originalEnabledState.Clear ();
 				for (int i = 0; i < m_tempProjectObjectList.Count; i++) {
-						T_FD77464D animObject = m_tempProjectObjectList [i] as T_FD77464D;
+						Actors.ActorInstance animObject = m_tempProjectObjectList [i] as Actors.ActorInstance;
 						if (animObject != null) {
 								if (animObject.m_controller != null) {
 										// Entries are added only for animation objects with a
@@ -322,7 +322,7 @@ public class T_91FF9D92
 				//subscene actors fully 
 				var activeListTracker = 0;
 				for (int i = 0; i < m_tempProjectObjectList.Count; i++) {
-						T_FD77464D animObject = m_tempProjectObjectList [i] as T_FD77464D;
+						Actors.ActorInstance animObject = m_tempProjectObjectList [i] as Actors.ActorInstance;
 						if (animObject != null) {
 								if (animObject.m_controller != null) {
 										if (animObject.Instance != null) {
@@ -362,7 +362,7 @@ public class T_91FF9D92
 
 				// With keepLoadingScreen set, the caller must hide the loading screen itself.
 				if (!keepLoadingScreen) {
-						T_EBF865AC.s_instance.HideLoading ();
+						PrototyperClient.s_instance.HideLoading ();
 				}
 		
 				m_loadRoutine = null;
@@ -377,7 +377,7 @@ public class T_91FF9D92
 		}
 
 		//starts loading the level data, either from its bundles or from a prototype project
-		private void BeginLoadLevel (T_BC4FDA9D level)
+		private void BeginLoadLevel (LevelBundleInfo level)
 		{
 				if (level == null) {
 						return;
@@ -385,10 +385,10 @@ public class T_91FF9D92
 
 				// Loading starts only from kNotLoaded. A level already loading or loaded is left
 				// as it is, and the caller just waits on its state.
-				if (level.m_currentLoadState != T_BC4FDA9D.eLoadState.kNotLoaded) {
+				if (level.m_currentLoadState != LevelBundleInfo.eLoadState.kNotLoaded) {
 						return;
 				} else {
-						level.m_currentLoadState = T_BC4FDA9D.eLoadState.kLoading;
+						level.m_currentLoadState = LevelBundleInfo.eLoadState.kLoading;
 
 						bool isMainBundleNew = false, isLocBundleNew = false;
 			
@@ -404,7 +404,7 @@ public class T_91FF9D92
 								// Marked loaded even though no data was found, so the waiting
 								// coroutine continues. The level then has no scene projects and
 								// the switch stops with an error.
-								level.m_currentLoadState = T_BC4FDA9D.eLoadState.kLoaded;
+								level.m_currentLoadState = LevelBundleInfo.eLoadState.kLoaded;
 								string mgsgvv = "Game data not found for " + level.Name;
 								T_EF48DC26.WarningMsg (mgsgvv);
 						}
@@ -441,7 +441,7 @@ public class T_91FF9D92
 		}
 
 		//clear memory
-		private static void UnloadLevelAssets (T_BC4FDA9D level)
+		private static void UnloadLevelAssets (LevelBundleInfo level)
 		{
 				if (level != null) {
 						if (level.m_levelLocAsset != null) {
@@ -456,8 +456,8 @@ public class T_91FF9D92
 		//called from SwitchToLevel once the loading of the level is finished
 		public void StartPlayingLevel ()
 		{
-				if (T_E8819104.Singleton != null) {
-						T_E8819104.Singleton.startAllSounds (); //start all the sound after the level is already loaded
+				if (CriAudioManager.Singleton != null) {
+						CriAudioManager.Singleton.startAllSounds (); //start all the sound after the level is already loaded
 				}
 		
 				T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
@@ -470,27 +470,27 @@ public class T_91FF9D92
 								// Playback starts one frame before the start node's sequence
 								// start, so its first frame is evaluated. Without sequence data,
 								// it starts from the current time.
-								T_14474339.GetTimeline ().SetPreviousTime (seqData.sequenceStartTime - T_EBF865AC.FrameRateInv);
+								T_14474339.GetTimeline ().SetPreviousTime (seqData.sequenceStartTime - PrototyperClient.FrameRateInv);
 						} else {
-								T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - T_EBF865AC.FrameRateInv);
+								T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - PrototyperClient.FrameRateInv);
 						}
 				} else {
-						T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - T_EBF865AC.FrameRateInv);
+						T_14474339.GetTimeline ().SetPreviousTime (T_14474339.GetTimeline ().CurrentTime - PrototyperClient.FrameRateInv);
 				}
 		
 				T_14474339.UpdateTimelines (TimelineGamePlayState.Play, -1f, false);
 
-				T_38305457.LogPlayerEnteredGameWorld ();
+				AnalyticsOnlineSuite.LogPlayerEnteredGameWorld ();
 		}
 
 		private void LoadLevelBundles (string bundleFile, string locBundleFile,
 		                        T_372799F9<_169E4A3E.T_1C4E8E29> project,
 		                        _169E4A3E.T_1C4E8E29.ProjectLoadedCallback onProjectLoaded,
-		                        T_BC4FDA9D level, bool isMainBundleNew = false, bool isLocBundleNew = false)
+		                        LevelBundleInfo level, bool isMainBundleNew = false, bool isLocBundleNew = false)
 		{
 				// Parameter objects come from a shared pool. The loc bundle gets a fresh project
 				// holder, while the level bundle gets the caller's project.
-				T_E714B491.T_50967057 levelCallbackParam = T_E714B491.Singleton.m_projectParamPool.ReserveObject ();
+				ProjectManager.ProjectLoadParams levelCallbackParam = ProjectManager.Singleton.m_projectParamPool.ReserveObject ();
 				levelCallbackParam.m_callback = null;
 				levelCallbackParam.m_parent = null;
 				levelCallbackParam.m_project = new T_372799F9<T_1C4E8E29> ();
@@ -500,7 +500,7 @@ public class T_91FF9D92
 				T_317B260D.Singleton.LoadAsset (locBundleFile, LevelLocCallback,
 						levelCallbackParam, false, isLocBundleNew, false);
 
-				T_E714B491.T_50967057 levelCallbackParam2 = T_E714B491.Singleton.m_projectParamPool.ReserveObject ();
+				ProjectManager.ProjectLoadParams levelCallbackParam2 = ProjectManager.Singleton.m_projectParamPool.ReserveObject ();
 				levelCallbackParam2.m_callback = null;
 				levelCallbackParam2.m_parent = null;
 				levelCallbackParam2.m_project = project;
@@ -512,19 +512,19 @@ public class T_91FF9D92
 		}
 
 		//this becomes the Main asset property of the level object.
-		private static bool LevelBundleCallback (T_299FBC5D asset, object param)
+		private static bool LevelBundleCallback (AssetData asset, object param)
 		{
 				if (asset == null) {
 						throw new ArgumentNullException ("asset is null");
 				}
-				T_E714B491.T_50967057 callbackParams = param as T_E714B491.T_50967057;
-				T_BC4FDA9D loadLevel = callbackParams.m_param as T_BC4FDA9D;
+				ProjectManager.ProjectLoadParams callbackParams = param as ProjectManager.ProjectLoadParams;
+				LevelBundleInfo loadLevel = callbackParams.m_param as LevelBundleInfo;
 				if (loadLevel == null) {
 						T_EF48DC26.ErrorMsg ("Error in LevelManager.LevelBundleCallback - level not found from ProjectCallbackParams in bundle load callback");
 				}
 				loadLevel.m_levelAsset = asset;
 				loadLevel.m_levelTransform = callbackParams.m_transform;
-				loadLevel.m_currentLoadState = T_BC4FDA9D.eLoadState.kLoaded;
+				loadLevel.m_currentLoadState = LevelBundleInfo.eLoadState.kLoaded;
 				// Both bundle callbacks return false and record the asset on the level taken from
 				// m_param.
 				return false;
@@ -536,7 +536,7 @@ public class T_91FF9D92
 				// Waits until the preload finishes so its assets are not unloaded mid-load. This
 				// waits forever if the state never reaches kLoaded.
 				if (m_preloadedLevel != null) {
-						while (m_preloadedLevel.m_currentLoadState != T_BC4FDA9D.eLoadState.kLoaded) {
+						while (m_preloadedLevel.m_currentLoadState != LevelBundleInfo.eLoadState.kLoaded) {
 								yield return null;
 						}
 				}
@@ -561,7 +561,7 @@ public class T_91FF9D92
 
 		//this is the manifest loading phase, we are going through the scene content manifest files loaded from the asset bundles
 		//creating an object for each one based on the data format
-		private IEnumerator CR_LevelInstantiate (T_BC4FDA9D level)
+		private IEnumerator CR_LevelInstantiate (LevelBundleInfo level)
 		{
 				if (level.m_levelAsset != null) {
 						T_7BE56BD9.StartProfile ("CR_LevelInstantiate", true);
@@ -577,7 +577,7 @@ public class T_91FF9D92
 						TextAsset edoTA = null;
 						T_C03E2C0 edot = null;
 			
-						T_E714B491.Singleton.InitAssetList ();
+						ProjectManager.Singleton.InitAssetList ();
 			
 						TimerObject to = new TimerObject ();
 						to.Start ();
@@ -669,10 +669,10 @@ public class T_91FF9D92
 								level.m_sceneProjects [i].PostLoad (level.m_levelTransform);
 				
 			
-								T_E714B491.Singleton.m_loadedProjects.Add (level.m_sceneProjects [i].nodeName, level.m_sceneProjects [i]);
+								ProjectManager.Singleton.m_loadedProjects.Add (level.m_sceneProjects [i].nodeName, level.m_sceneProjects [i]);
 								// The asset list gathered since InitAssetList is stored on the
 								// scene that was post-loaded.
-								level.m_sceneProjects [i].m_referencedAssets = T_E714B491.Singleton.GetAssetList ();
+								level.m_sceneProjects [i].m_referencedAssets = ProjectManager.Singleton.GetAssetList ();
 						}
 			
 						for (int i = 0; i < level.m_referencedProjects.Count; i++) {
@@ -684,7 +684,7 @@ public class T_91FF9D92
 				
 								level.m_referencedProjects [i].PostLoad (level.m_levelTransform);
 				
-								T_E714B491.Singleton.m_loadedProjects.Add (level.m_referencedProjects [i].nodeName, level.m_referencedProjects [i]);
+								ProjectManager.Singleton.m_loadedProjects.Add (level.m_referencedProjects [i].nodeName, level.m_referencedProjects [i]);
 						}
 			
 						// Pointers are fixed up only after every scene and referenced project is
@@ -695,7 +695,7 @@ public class T_91FF9D92
 				}
 		}
 
-		private static void _1A5DCD485_SortScenes (T_BC4FDA9D level)
+		private static void _1A5DCD485_SortScenes (LevelBundleInfo level)
 		{
 				// Scenes with overrideStartIndex -1 are pushed after any indexed scene. Indexed
 				// scenes are ordered ascending, so for indices 2, -1 and 0 the order becomes 0, 2,
@@ -712,13 +712,13 @@ public class T_91FF9D92
 		}
 
 		//on the loc manifest asset from a bundle
-		private static bool LevelLocCallback (T_299FBC5D asset, object param)
+		private static bool LevelLocCallback (AssetData asset, object param)
 		{
 				if (asset == null) {
 						throw new ArgumentNullException ("asset is null");
 				}
-				T_E714B491.T_50967057 callbackParams = param as T_E714B491.T_50967057;
-				T_BC4FDA9D loadLevel = callbackParams.m_param as T_BC4FDA9D;
+				ProjectManager.ProjectLoadParams callbackParams = param as ProjectManager.ProjectLoadParams;
+				LevelBundleInfo loadLevel = callbackParams.m_param as LevelBundleInfo;
 				if (loadLevel == null) {
 						T_EF48DC26.ErrorMsg ("Error in LevelManager.LevelLocCallback - level not found from ProjectCallbackParams in loc bundle load callback");
 				}
@@ -735,7 +735,7 @@ public class T_91FF9D92
 
 		//this is called after the language manifest/sheet has 
 		//finished loading
-		private IEnumerator CR_LoadLevelLoc (T_BC4FDA9D level)
+		private IEnumerator CR_LoadLevelLoc (LevelBundleInfo level)
 		{
 				if (level.m_levelLocAsset != null) {
 						yield return T_A6E913D1.Instance.StartCoroutine (T_317B260D.Singleton.LoadBundleContentsAsync (level.m_levelLocAsset, level.m_levelLocAsset.m_bundleName));
@@ -778,19 +778,19 @@ public class T_91FF9D92
 		//loads the bundle of the current menu level; the menu object handles it once loaded
 		private void LoadMenuBundle ()
 		{
-				m_currentMenuGO = new T_D6A0E1D2 ();
+				m_currentMenuGO = new MenuLevel ();
 				m_currentMenuGO.bundleObject = new T_A657315E ();
 				// The bundle name is the menu node name followed by BUNDLE_POSTFIX.
 				m_currentMenuGO.bundleObject.bundleName = m_currentMenu.nodeName + T_317B260D.BUNDLE_POSTFIX;
-				T_77F956D6.LoadDLCBundle (m_currentMenuGO.bundleObject.bundleName,
-						new T_77F956D6.BundleLoadedCallback (m_currentMenuGO.MenuBundleLoaded), null);
+				SimpleBundleLoader.LoadDLCBundle (m_currentMenuGO.bundleObject.bundleName,
+						new SimpleBundleLoader.BundleLoadedCallback (m_currentMenuGO.MenuBundleLoaded), null);
 		}
 
 
-		private void LoadPrototypeLevel (T_BC4FDA9D level)
+		private void LoadPrototypeLevel (LevelBundleInfo level)
 		{
 				_169E4A3E.T_372799F9<_169E4A3E.T_1C4E8E29> project = new _169E4A3E.T_372799F9<_169E4A3E.T_1C4E8E29> ();
-				T_E714B491.LoadProject (level.ProjectFilename, StandaloneBundleLoaded, ref project, null, level, level.fullyPathed);
+				ProjectManager.LoadProject (level.ProjectFilename, StandaloneBundleLoaded, ref project, null, level, level.fullyPathed);
 		}
 
 		private void StandaloneBundleLoaded (_169E4A3E.T_1C4E8E29 project, object param)
@@ -799,7 +799,7 @@ public class T_91FF9D92
 		
 		
 		
-				T_BC4FDA9D loadLevel = param as T_BC4FDA9D;
+				LevelBundleInfo loadLevel = param as LevelBundleInfo;
 				if (loadLevel == null) {
 						T_EF48DC26.ErrorMsg ("Error in LevelManager.StandaloneBundleLoaded - level not found from param in bundle load callback");
 						return;
@@ -817,15 +817,15 @@ public class T_91FF9D92
 				}
 		
 		
-				loadLevel.m_currentLoadState = T_BC4FDA9D.eLoadState.kLoaded;
+				loadLevel.m_currentLoadState = LevelBundleInfo.eLoadState.kLoaded;
 		}
 
 		#endregion
-		public T_BC4FDA9D CurrentLoadedLevel {
+		public LevelBundleInfo CurrentLoadedLevel {
 				get { return m_currentLoadedLevel; }
 		}
 
-		public T_BC4FDA9D PreloadLevel {
+		public LevelBundleInfo PreloadLevel {
 				get { return m_preloadedLevel; }
 		}
 }

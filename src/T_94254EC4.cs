@@ -7,13 +7,13 @@ public class T_94254EC4 : T_A67E7A0
   public T_9E2FDFCF m_choicesButton;
   public T_9E2FDFCF m_jukeboxButton;
   public T_9E2FDFCF m_creditsButton;
-  public T_445E6D95 m_buttonTable;
-  public T_445E6D95 m_creditsTable;
+  public UITable m_buttonTable;
+  public UITable m_creditsTable;
 
   public T_51AF6A60 m_credits;
 
   public T_C308F774 m_videos;
-  public T_96E81635 m_mainMenu;
+  public MainMenu m_mainMenu;
 
   public override void Awake()
   {
@@ -38,7 +38,7 @@ public class T_94254EC4 : T_A67E7A0
       // reference.
       if( m_mainMenu == null )
       {
-        T_6BD00C7B mainMenuWindow = T_E7B3064D.Singleton.GetWindow< T_6BD00C7B >( "MainMenuWindow" );
+        MainMenuWindow mainMenuWindow = T_E7B3064D.Singleton.GetWindow< MainMenuWindow >( "MainMenuWindow" );
         m_mainMenu = mainMenuWindow.m_mainMenu;
       }
 
@@ -81,8 +81,8 @@ public class T_94254EC4 : T_A67E7A0
     // Otherwise the DLC popup is shown.
     if( T_A6E913D1.Instance.m_gameDataManager.songs != null &&
         T_A6E913D1.Instance.m_gameDataManager.songs.Count > 0 &&
-        T_2433FC36.s_jukeboxLevel != null &&
-        T_2433FC36.s_jukeboxLevel.CanLoad() )
+        ZenLevelJukeboxWindow.s_jukeboxLevel != null &&
+        ZenLevelJukeboxWindow.s_jukeboxLevel.CanLoad() )
     {
       T_E7B3064D.Singleton.OpenWindow( "ZenJukeboxWindow" );
     }

@@ -48,15 +48,15 @@ public class T_95360F7D : MonoBehaviour
                     if (((GameObject)other.gameObject).Equals(T_A6E913D1.Instance.m_mainCharacter.gameObject) && m_hasGameVar)
                     {
                         //Make sure the game variable exists in audio engine
-                        T_29D30053.GameVariableInfo gvInfo;
+                        CriAtomEx.GameVariableInfo gvInfo;
                         // The ID is cut to 16 bits, so IDs above 65535 wrap around.
-                        T_29D30053.GetGameVariableInfo((ushort)m_gameVariableID, out gvInfo);
+                        CriAtomEx.GetGameVariableInfo((ushort)m_gameVariableID, out gvInfo);
 
                         // An empty name is taken to mean the audio engine has no variable with
                         // this ID.
                         if (!string.IsNullOrEmpty(gvInfo.name))
                         {
-                            T_29D30053.SetGameVariable((uint)(ushort)m_gameVariableID, m_gameVarValue);
+                            CriAtomEx.SetGameVariable((uint)(ushort)m_gameVariableID, m_gameVarValue);
                         }
                         else
                         {

@@ -9,7 +9,7 @@ public class T_9D6BD594 : MonoBehaviour
 {
     // Var(s)
     private const string SpatialBlendEventName = "spatialblend";
-    private T_AB358B9F m_emitter;
+    private CriAudioEmitter m_emitter;
     private float m_startBlend;
     private float m_targetBlend;
     private float m_elapsedTime;
@@ -35,7 +35,7 @@ public class T_9D6BD594 : MonoBehaviour
                 " "
             };
         }
-        m_emitter = base.transform.GetComponentInParent<T_AB358B9F>();
+        m_emitter = base.transform.GetComponentInParent<CriAudioEmitter>();
         if (m_emitter == null)
         {
             T_EF48DC26.ErrorMsg("No emitter was found on or above this gameobject: " + base.name);

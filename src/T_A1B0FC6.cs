@@ -11,12 +11,12 @@ public class T_A1B0FC6 : MonoBehaviour
     /// <summary>
     /// RoomParent helps organize all of our emitters for 3d sound.
     /// </summary>
-    private T_EE603B26 m_parent;
+    private CriEmitterRoom m_parent;
     private BoxCollider _coll;
 
     void Start()
     {
-        m_parent = GetComponentInParent<T_EE603B26>();
+        m_parent = GetComponentInParent<CriEmitterRoom>();
 
         if (m_parent == null)
         {

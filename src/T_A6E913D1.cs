@@ -15,7 +15,8 @@ public class T_A6E913D1 : MonoBehaviour
     {
         kToolViewer,
         kStandaloneGame,
-        kPrototype
+        kPrototype,
+        kPatchingSystem
     }
 
     [System.Flags]
@@ -60,27 +61,27 @@ public class T_A6E913D1 : MonoBehaviour
 	public eBuildTarget m_buildTarget;
 	public eBuildOptions m_buildOptions;
 
-	[System.NonSerialized] public T_BF5A5EEC m_graphManager = null;
+	[System.NonSerialized] public GraphManager m_graphManager = null;
 	[System.NonSerialized] public T_D9AB79CD m_toolUI;
 	[System.NonSerialized] public T_408CFC35 m_dawnUI;
 
-	[System.NonSerialized] public T_6FCAE66C m_inputManager = null;
+	[System.NonSerialized] public InputManager m_inputManager = null;
 	[System.NonSerialized] public T_6B664603 m_gameModeManager = null;
-	[System.NonSerialized] public T_5160A5A7 m_gameStateManager = null;
-	[System.NonSerialized] public T_6D7C1D07 m_backtalkManager = null;
-	[System.NonSerialized] public T_56F32994 m_tagManager = null;
+	[System.NonSerialized] public Core.StoryData.GameStateManager m_gameStateManager = null;
+	[System.NonSerialized] public BacktalkManager m_backtalkManager = null;
+	[System.NonSerialized] public STTagManager m_tagManager = null;
 	[System.NonSerialized] public T_91FF9D92 m_levelManager = null;
-	[System.NonSerialized] public T_5698E508 m_ambientManager = null;
-	[System.NonSerialized] public T_5E38271D m_saveManager = null;
+	[System.NonSerialized] public AmbientPlaybackManager m_ambientManager = null;
+	[System.NonSerialized] public GameDataSaveManager m_saveManager = null;
 	[System.NonSerialized] public T_4E03EF4E m_eventManager = null;
-	[System.NonSerialized] public T_36BE1CF4 m_gameDataManager = null;
+	[System.NonSerialized] public GameDataManager m_gameDataManager = null;
 	[System.NonSerialized] public T_71CD6AAB m_rumbleManager = null;
 	[System.NonSerialized] public T_4A7785DA m_dlcManager = null;
 	[System.NonSerialized] public T_4CC5666A m_networkManager = null;
-	[System.NonSerialized] public T_E4BF1BEA m_zenJukebox;
+	[System.NonSerialized] public ZenJukebox m_zenJukebox;
 	[System.NonSerialized] public T_F9C8C0EA m_watermark = null;
 	[System.NonSerialized] public T_FE49EC5B m_achievementManager = null;
-	[System.NonSerialized] public T_8D9382CF m_analytics;
+	[System.NonSerialized] public Welsalor m_analytics;
 
 	public bool m_overrideFollowCam;
     private T_884A92DB m_originalFollowCamera;
@@ -178,29 +179,29 @@ public class T_A6E913D1 : MonoBehaviour
 		}
 		// This warms the version cache before any UI reads GAME_VERSION.
 		BuildVersionString();
-		m_graphManager = new T_BF5A5EEC();
-		m_inputManager = new T_6FCAE66C();
+		m_graphManager = new GraphManager();
+		m_inputManager = new InputManager();
 		m_gameModeManager = new T_6B664603();
-		m_gameStateManager = new T_5160A5A7();
-		m_gameDataManager = new T_36BE1CF4();
-		m_backtalkManager = new T_6D7C1D07();
-		m_tagManager = new T_56F32994();
+		m_gameStateManager = new Core.StoryData.GameStateManager();
+		m_gameDataManager = new GameDataManager();
+		m_backtalkManager = new BacktalkManager();
+		m_tagManager = new STTagManager();
 		m_tagManager.Initialize();
 		m_levelManager = new T_91FF9D92();
-		m_ambientManager = new T_5698E508();
+		m_ambientManager = new AmbientPlaybackManager();
 		m_eventManager = new T_4E03EF4E();
 		m_achievementManager = new T_FE49EC5B();
-		m_zenJukebox = new T_E4BF1BEA();
-		m_saveManager = new T_5E38271D();
+		m_zenJukebox = new ZenJukebox();
+		m_saveManager = new GameDataSaveManager();
 		// Concrete subclasses are assigned to the base-typed fields, so the null checks elsewhere
 		// guard against assignments that do not happen here.
-		m_analytics = new T_4A9DF98D();
+		m_analytics = new DawnWelsalor();
 		m_networkManager = new T_62E35304();
 		m_rumbleManager = new T_65ACB6BA();
 		m_dlcManager = new T_662E92AB();
 		
 
-		T_77F956D6.Create(gameObject);
+		SimpleBundleLoader.Create(gameObject);
 		T_7240AD8F.Create();
 
         m_dawnUI = new T_408CFC35();
@@ -250,21 +251,21 @@ public class T_A6E913D1 : MonoBehaviour
 		}
         if (focus)
 		{
-			if (T_E8819104.Singleton)
+			if (CriAudioManager.Singleton)
 			{
-				T_E8819104.Singleton.masterVolume = T_1005C221.T_C96F8B47.GetMasterVolume();
+				CriAudioManager.Singleton.masterVolume = Opt_GraphicsPrefs.Audio.GetMasterVolume();
 			}
 		}
 		else
 		{
 			//if player is alt tabbing, mute game
-			if (T_E8819104.Singleton)
+			if (CriAudioManager.Singleton)
 			{
                 // While the jukebox is playing, alt-tabbing does not mute, so music keeps going in
                 // the background.
                 if (!m_zenJukebox.isPlaying)
                 {
-                    T_E8819104.Singleton.masterVolume = 0;
+                    CriAudioManager.Singleton.masterVolume = 0;
                 }
 			}
 		}
@@ -323,17 +324,17 @@ public class T_A6E913D1 : MonoBehaviour
 
 		DetermineMouseState();
 
-		T_4374D5FF.onPrefsInitialized += T_BF041472.SetupInitialSaveHeaders;
+		T_4374D5FF.onPrefsInitialized += RST_MainMenuSavesMenu.SetupInitialSaveHeaders;
 
 		m_analytics.InitAnalyticPlatforms();
-		StartCoroutine(T_38305457.CR_WaitSessionStart()); //Must wait for 1 frame so init can set up properly
+		StartCoroutine(AnalyticsOnlineSuite.CR_WaitSessionStart()); //Must wait for 1 frame so init can set up properly
 
         if (!m_saveManager.StandaloneCheckPrefsFileExists())
         {
             _1A25B0A83.T_EF48DC26.Msg("First Time Init has been detected!");
-            T_54DA45CF.InitFirstTimeRun();
+            SettingsSystem.InitFirstTimeRun();
         }
-        T_54DA45CF.InitDefaults();
+        SettingsSystem.InitDefaults();
 
 		if (m_buildTarget != eBuildTarget.kToolViewer) {
             //Do PlayerPrefs save stuff
@@ -414,14 +415,14 @@ public class T_A6E913D1 : MonoBehaviour
 		m_overrideFollowCam = false;
         m_graphManager.Clear();
         m_gameModeManager.SetExecuteModeHeader(true);
-        T_CA153DA9.OnLevelUnload();
+        CheckpointEventLogger.OnLevelUnload();
         SetMainCharacter(null);
         T_14474339.UpdateTimelines(TimelineGamePlayState.Stop);
         m_dawnUI.OnSceneUnloaded();
         m_ambientManager.PurgeAllAmbients();
         T_421B9CDF.ResetAffectedCameras();
-        T_9D242C27.m_main = null;
-		T_49B4EEC9.Clear();
+        MainCameraReference.m_main = null;
+		WH_LoopEnvironmentManager.Clear();
         _169E4A3E.T_4B84CB26.s_forceFullEvaluate = false;
 		if (m_rumbleManager != null)
 		{
@@ -435,7 +436,7 @@ public class T_A6E913D1 : MonoBehaviour
 	{
 		// Per-frame callbacks run before all subsystems, and UpdateCallbacks near the end of
 		// Update flushes the deferred ones.
-		T_E32F2A84.Update();
+		OLSManager.Update();
 
 		// Handle controller connection / reconnection
 		m_controllerQueryTimer -= UnityEngine.Time.deltaTime;
@@ -443,7 +444,7 @@ public class T_A6E913D1 : MonoBehaviour
 		// written as a literal here, not read from k_controllerQueryInterval.
 		if (m_controllerQueryTimer <= 0.0f)
 		{
-			T_D9E8342E.Singleton.UpdateControllers();
+			ControllerManager.Singleton.UpdateControllers();
 			m_controllerQueryTimer = 1.0f;
 		}
 
@@ -490,7 +491,7 @@ public class T_A6E913D1 : MonoBehaviour
 		}
 		if (m_zenJukebox != null) { m_zenJukebox.Update(); }
         //Perform callback functions once at the end of the frame:
-        T_E32F2A84.UpdateCallbacks();
+        OLSManager.UpdateCallbacks();
 
         // This is an equality test, so it holds only when kDebug is the sole option set. With kVR
         // or another flag added alongside, the key combo does nothing.
@@ -613,7 +614,7 @@ public class T_A6E913D1 : MonoBehaviour
     /// <summary>
     /// Saves the reference to the global camera
     /// </summary>
-    private bool OnFollowCameraLoaded(T_299FBC5D loadedAsset, object userData)
+    private bool OnFollowCameraLoaded(AssetData loadedAsset, object userData)
     {
         if (loadedAsset != null && loadedAsset.InstantiatedGO != null)
         {
@@ -639,9 +640,9 @@ public class T_A6E913D1 : MonoBehaviour
 
     protected void RefreshCameraSettings()
     {
-        T_1005C221.T_B89B96BC.SetInvertX(T_1005C221.T_B89B96BC.GetInvertX());
-        T_1005C221.T_B89B96BC.SetInvertY(T_1005C221.T_B89B96BC.GetInvertY());
-        T_1005C221.T_B89B96BC.SetLookSensitivity(T_1005C221.T_B89B96BC.GetLookSensitivity());
+        Opt_GraphicsPrefs.Controls.SetInvertX(Opt_GraphicsPrefs.Controls.GetInvertX());
+        Opt_GraphicsPrefs.Controls.SetInvertY(Opt_GraphicsPrefs.Controls.GetInvertY());
+        Opt_GraphicsPrefs.Controls.SetLookSensitivity(Opt_GraphicsPrefs.Controls.GetLookSensitivity());
     }
 
 	public void SetMainCharacter(T_C3DD66D9 character)
@@ -713,14 +714,14 @@ public class T_A6E913D1 : MonoBehaviour
 
 		if (pauseSounds)
 		{
-			if (T_E8819104.Singleton != null)
+			if (CriAudioManager.Singleton != null)
 			{
-				T_E8819104.Singleton.PauseAllSounds();
+				CriAudioManager.Singleton.PauseAllSounds();
 			}
 		}
-		else if (T_E8819104.Singleton != null)
+		else if (CriAudioManager.Singleton != null)
 		{
-			T_E8819104.Singleton.UnpauseAllSounds();
+			CriAudioManager.Singleton.UnpauseAllSounds();
 		}
 
         if(T_14474339.GetTimeline(null) != null)
@@ -735,11 +736,11 @@ public class T_A6E913D1 : MonoBehaviour
 		// cause while another is still active resumes them anyway.
 		if (pause)
 		{
-			T_49B4EEC9.PauseActiveEnvironment();
+			WH_LoopEnvironmentManager.PauseActiveEnvironment();
 		}
 		else
 		{
-			T_49B4EEC9.ResumeActiveEnvironment();
+			WH_LoopEnvironmentManager.ResumeActiveEnvironment();
 		}
 		if (m_rumbleManager != null)
 		{
@@ -782,7 +783,7 @@ public class T_A6E913D1 : MonoBehaviour
                 m_followCamera.SetTargetPlayer(Instance.m_mainCharacter);
             }
             
-            UnityStandardAssets._1CC59503E.T_CA4E39BD blur = T_34182F31.main.GetComponent<UnityStandardAssets._1CC59503E.T_CA4E39BD>();
+            UnityStandardAssets._1CC59503E.T_CA4E39BD blur = MainCameraUtility.main.GetComponent<UnityStandardAssets._1CC59503E.T_CA4E39BD>();
             if (blur != null)
             {
                 blur.blurIterations = 2;
@@ -800,7 +801,7 @@ public class T_A6E913D1 : MonoBehaviour
                 Instance.m_followCamera.m_haltTransitionPreemtively = true;
             }
 
-            UnityStandardAssets._1CC59503E.T_CA4E39BD blur = T_34182F31.main.GetComponent<UnityStandardAssets._1CC59503E.T_CA4E39BD>();
+            UnityStandardAssets._1CC59503E.T_CA4E39BD blur = MainCameraUtility.main.GetComponent<UnityStandardAssets._1CC59503E.T_CA4E39BD>();
             if (blur != null)
             {
                 blur.enabled = false;
@@ -823,7 +824,7 @@ public class T_A6E913D1 : MonoBehaviour
 
 		//Restore VHS effect
         UnityStandardAssets._1CC59503E.T_9DE30DF7 VHSeffect;
-        VHSeffect = T_34182F31.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
+        VHSeffect = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
         if (VHSeffect != null)
         {
             VHSeffect.StopEffect();
@@ -838,7 +839,7 @@ public class T_A6E913D1 : MonoBehaviour
 		// delays.
 		Time.timeScale = 1;
 		m_RestartingFromCheckpoint = true;
-		T_EBF865AC.s_instance.ShowLoading();
+		PrototyperClient.s_instance.ShowLoading();
 		if (m_mainCharacter != null)
         {
 			m_mainCharacter.SetAttachObjActive(false);
@@ -867,7 +868,7 @@ public class T_A6E913D1 : MonoBehaviour
         if (window != null)
             window.ClearGraffitiNotification();
         _15C6DD6D9.T_D5E5C3A6.HandleAmbientForLevelReload();
-        T_E8819104.Singleton.StopAllSounds(true);
+        CriAudioManager.Singleton.StopAllSounds(true);
         m_gameDataManager.SwapOutfits(m_gameStateManager.GetCurrentModel().GetVal("chloe_outfit"), true);
         // A restart that is already waiting is cancelled. The else branch below is never reached,
         // because the field is not cleared after StopCoroutine.
@@ -881,7 +882,7 @@ public class T_A6E913D1 : MonoBehaviour
         else
         {
             ResetSceneForCheckpoint();
-            T_EBF865AC.s_instance.HideLoading();
+            PrototyperClient.s_instance.HideLoading();
         }
     }
     public IEnumerator CR_RestartWaiter()
@@ -889,7 +890,7 @@ public class T_A6E913D1 : MonoBehaviour
         //settle the story characters, etc.
         m_restartControllers.Clear();
 
-        T_BC4FDA9D level = m_gameDataManager.currentScene.loadLevel;
+        LevelBundleInfo level = m_gameDataManager.currentScene.loadLevel;
         // Force activate and deactivate of all of our objects, including character controllers, to try to fix visual bugs
         if (level.m_sceneProjects != null)
         {
@@ -977,14 +978,14 @@ public class T_A6E913D1 : MonoBehaviour
         //HACK: Don't allow the loading screen to fade out and cause virtual reality to reset,
         //causing the headset to jitter. Once this state is reached, we're fine to unpause.
 		T_5B2946BB.s_disallowPausing = true;
-		T_EBF865AC.s_instance.HideLoading();
+		PrototyperClient.s_instance.HideLoading();
 		T_5B2946BB.s_disallowPausing = false;
 		m_RestartWaitCoroutine = null;
     }
 	private void ResetSceneForCheckpoint()
 	{
         //Restart all sounds that were stopped for the restart
-        T_E8819104.Singleton.startAllSounds();
+        CriAudioManager.Singleton.startAllSounds();
 
 		//Loop through all loaded scene projects and reset their animated objects to the first frame again.
         Instance.m_levelManager.GetLoadedSceneProjects(m_loadedSceneProjects);
@@ -997,7 +998,7 @@ public class T_A6E913D1 : MonoBehaviour
 				{
 					for (int i = 0; i < sceneProject.m_sceneObjTempList.Count; i++)
 					{
-						_15C6DD6D9.T_FD77464D objView = sceneProject.m_sceneObjTempList[i] as _15C6DD6D9.T_FD77464D;
+						Actors.ActorInstance objView = sceneProject.m_sceneObjTempList[i] as Actors.ActorInstance;
 						if (objView != null)
 						{
 							objView.ResetAnimTransform();
@@ -1008,16 +1009,16 @@ public class T_A6E913D1 : MonoBehaviour
 		}
 
         T_4679B25C.s_highlightManager.DeselectAll();
-        T_CA153DA9.LoadLastCheckpoint();
+        CheckpointEventLogger.LoadLastCheckpoint();
         m_gameModeManager.SetExecuteModeHeader(true);
         m_followCamera.UnlockCamera();
-		if (T_EE603B26.s_playingRooms != null)
+		if (CriEmitterRoom.s_playingRooms != null)
 		{
-			T_EE603B26.s_playingRooms.Clear();
+			CriEmitterRoom.s_playingRooms.Clear();
 		}
         m_backtalkManager.ResetBacktalk();
         m_dawnUI.ResetBTTutorial();
-        T_9806DB88.ResetCustomization();   //So customized data doesn't carry over.
+        CustomizationWindow.ResetCustomization();   //So customized data doesn't carry over.
         m_dawnUI.ResetWindowsForSceneCheckpoint();
         T_14474339.EndAllNonMainTimelines(true, true);
         m_graphManager.m_continuousPlayMode = true;
@@ -1065,18 +1066,18 @@ public class T_A6E913D1 : MonoBehaviour
             m_gameModeManager.zenJukeboxMode = false;
             m_gameModeManager.collectableMode = false;
         }
-        if (T_E8819104.Singleton != null)
+        if (CriAudioManager.Singleton != null)
         {
             //kill all sounds for sound cleanup
-            T_E8819104.Singleton.StopAllSounds(true);
-            T_E8819104.Singleton.startAllSounds();
+            CriAudioManager.Singleton.StopAllSounds(true);
+            CriAudioManager.Singleton.startAllSounds();
         }
-        T_9806DB88.ResetCustomization();   //So customized data doesn't carry over.
+        CustomizationWindow.ResetCustomization();   //So customized data doesn't carry over.
 
         T_E7B3064D.Singleton.ClearWindowSet();
         T_E7B3064D.Singleton.CloseAllWindows();        
 
-        var mainMenu = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+        var mainMenu = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
         if (mainMenu != null)
             mainMenu.m_continued = true;
         T_F8FE3E1C window = T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
@@ -1111,7 +1112,7 @@ public class T_A6E913D1 : MonoBehaviour
             case eReturnToMenuOptions.kSceneSelect:
                 if (mainMenu != null && mainMenu.m_mainMenu != null)
                     mainMenu.m_mainMenu.SetupEpisodeSelect();
-                var sceneSelect = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+                var sceneSelect = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
                 if (sceneSelect != null)
                 {
                     if (m_gameModeManager.collectableMode)

@@ -17,7 +17,7 @@ public class T_B64094DE : MonoBehaviour
 		kFarewellExists
 	}
 
-	public T_BF041472 m_selectionUI;
+	public RST_MainMenuSavesMenu m_selectionUI;
 
 	public T_9E2FDFCF m_button;
 
@@ -67,9 +67,9 @@ public class T_B64094DE : MonoBehaviour
 
 	public void Setup(int slotIndex)
 	{
-		T_5E38271D saveManager = T_A6E913D1.Instance.m_saveManager;
+		GameDataSaveManager saveManager = T_A6E913D1.Instance.m_saveManager;
 		// An index outside 0 to c_numSlots-1, or an empty header, shows the slot as new.
-		if (saveManager != null && slotIndex > -1 && slotIndex < T_5E38271D.c_numSlots && saveManager.m_currentHeaderSlots[slotIndex] != null)
+		if (saveManager != null && slotIndex > -1 && slotIndex < GameDataSaveManager.c_numSlots && saveManager.m_currentHeaderSlots[slotIndex] != null)
 		{
 			GameDataSave gameDataSave = saveManager.m_currentHeaderSlots[slotIndex];
 			if (gameDataSave.m_wasFoundCorrupt)
@@ -241,7 +241,7 @@ public class T_B64094DE : MonoBehaviour
 			if (T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[m_index] != null && T_A6E913D1.Instance.m_saveManager.m_currentHeaderSlots[m_index].m_wasFoundCorrupt)
 			{
 				T_A6E913D1.Instance.m_gameStateManager.SetCurrentSaveSlot(m_index);
-				T_63D1FBE2.s_onBackupRecoveryOperationComplete = (Action)Delegate.Combine(T_63D1FBE2.s_onBackupRecoveryOperationComplete, new Action(SaveComplete));
+				GameDataBackupManager.s_onBackupRecoveryOperationComplete = (Action)Delegate.Combine(GameDataBackupManager.s_onBackupRecoveryOperationComplete, new Action(SaveComplete));
 				T_A6E913D1.Instance.m_saveManager.LoadFromSlot(m_index);
 			}
 			else if (m_new.isActiveAndEnabled)
@@ -272,7 +272,7 @@ public class T_B64094DE : MonoBehaviour
 				T_A6E913D1.Instance.m_saveManager.onGameDataLoaded = (Action)Delegate.Combine(T_A6E913D1.Instance.m_saveManager.onGameDataLoaded, new Action(LoadComplete));
 				T_A6E913D1.Instance.m_saveManager.LoadFromSlot(m_index);
 			}
-			T_EBF865AC.s_instance.ShowLoading();
+			PrototyperClient.s_instance.ShowLoading();
 		}
 		catch (Exception)
 		{
@@ -287,33 +287,33 @@ public class T_B64094DE : MonoBehaviour
 		// Unhooks itself so later loads do not call this entry again.
 		T_A6E913D1.Instance.m_saveManager.onGameDataLoaded = (Action)Delegate.Remove(T_A6E913D1.Instance.m_saveManager.onGameDataLoaded, new Action(LoadComplete));
 		T_4374D5FF.Save();
-		if (T_E8819104.Singleton != null)
+		if (CriAudioManager.Singleton != null)
 		{
 			if (T_408CFC35.s_menuAmbienceToken != null && T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID) != null)
 			{
-				T_F95A4243 voice = T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID);
+				CriSoundInstance voice = T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID);
 				// Ambience restarts only when the playing cue's name differs, ignoring case, from
 				// the current ambient clip, so a matching track is not cut off.
 				if (!voice.cueInfo.name.Equals(T_408CFC35.GetCurrentAmbientSound().ClipName, StringComparison.InvariantCultureIgnoreCase))
 				{
-					T_408CFC35.s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
+					T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
 				}
 			}
 			else
 			{
-				T_408CFC35.s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
+				T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
 			}
 			if (T_408CFC35.s_menuMusicToken != null && T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID) != null)
 			{
-				T_F95A4243 voice2 = T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID);
+				CriSoundInstance voice2 = T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID);
 				if (!voice2.cueInfo.name.Equals(T_408CFC35.GetCurrentMenuMusic().ClipName, StringComparison.InvariantCultureIgnoreCase))
 				{
-					T_408CFC35.s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
+					T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
 				}
 			}
 			else
 			{
-				T_408CFC35.s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
+				T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
 			}
 		}
 		// Selects the first episode before loading the last checkpoint.
@@ -328,9 +328,9 @@ public class T_B64094DE : MonoBehaviour
 		// left untouched here.
 		T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete = (Action)Delegate.Remove(T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete, new Action(SaveComplete));
 		T_4374D5FF.Save();
-		if (T_E8819104.Singleton != null && !T_E8819104.Singleton.isSoundPlaying(T_408CFC35.GetCurrentAmbientSound()))
+		if (CriAudioManager.Singleton != null && !CriAudioManager.Singleton.isSoundPlaying(T_408CFC35.GetCurrentAmbientSound()))
 		{
-			T_408CFC35.s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
+			T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
 		}
 		// Refreshes this entry so a new or recovered slot shows its data.
 		Setup(m_index);
@@ -344,7 +344,7 @@ public class T_B64094DE : MonoBehaviour
 		DateTime timeoutStart = DateTime.Now;
         // Both waits share one 45-second budget from timeoutStart; a prompt that blocks the user
         // ends the flow early and leaves the settings window as it is.
-        while (T_D6A0E1D2.s_menuLevelUnloaded)
+        while (MenuLevel.s_menuLevelUnloaded)
         {
             yield return null;
             if (DateTime.Now - timeoutStart <= m_loadTimeout)
@@ -375,7 +375,7 @@ public class T_B64094DE : MonoBehaviour
         {
             yield break;
         }
-        T_EBF865AC.s_instance.HideLoading();
+        PrototyperClient.s_instance.HideLoading();
         s_processing = false;
         T_CCEFA2EA window = T_E7B3064D.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
         window.SaveSelected();
@@ -385,7 +385,7 @@ public class T_B64094DE : MonoBehaviour
 	{
 		if (T_745393DF.BlockingUserForPrompt)
 		{
-			T_EBF865AC.s_instance.HideLoading();
+			PrototyperClient.s_instance.HideLoading();
 			s_processing = false;
 			return true;
 		}
@@ -421,31 +421,31 @@ public class T_B64094DE : MonoBehaviour
 		m_selectionUI.m_window.SetOptions(false, false, true, false, false, "GLOBAL_UI_SELECT");
 		m_selectionUI.ReSelectMenu();
 		m_selectionUI.m_window.ShowOptions();
-		if (T_E8819104.Singleton != null)
+		if (CriAudioManager.Singleton != null)
 		{
 			if (T_408CFC35.s_menuAmbienceToken != null && T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID) != null)
 			{
-				T_F95A4243 voice = T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID);
+				CriSoundInstance voice = T_408CFC35.s_menuAmbienceToken.GetVoice(T_408CFC35.s_menuAmbienceTokenID);
 				if (!voice.cueInfo.name.Equals(T_408CFC35.GetCurrentAmbientSound().ClipName, StringComparison.InvariantCultureIgnoreCase))
 				{
-					T_408CFC35.s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
+					T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
 				}
 			}
 			else
 			{
-				T_408CFC35.s_menuAmbienceTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
+				T_408CFC35.s_menuAmbienceTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentAmbientSound(), ref T_408CFC35.s_menuAmbienceToken, T_408CFC35.s_menuAmbienceTokenID);
 			}
 			if (T_408CFC35.s_menuMusicToken != null && T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID) != null)
 			{
-				T_F95A4243 voice2 = T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID);
+				CriSoundInstance voice2 = T_408CFC35.s_menuMusicToken.GetVoice(T_408CFC35.s_menuMusicTokenID);
 				if (!voice2.cueInfo.name.Equals(T_408CFC35.GetCurrentMenuMusic().ClipName, StringComparison.InvariantCultureIgnoreCase))
 				{
-					T_408CFC35.s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
+					T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
 				}
 			}
 			else
 			{
-				T_408CFC35.s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
+				T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID);
 			}
 		}
 	}

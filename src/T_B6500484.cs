@@ -41,7 +41,7 @@ public class T_B6500484 : T_A67E7A0 {
     /// <summary>
     /// Shared audio cue for both major and minor choices, built in Awake; before that it is null.
     /// </summary>
-    public static T_E8819104.CriPlayParams s_Consequence;
+    public static CriAudioManager.CriPlayParams s_Consequence;
     private List<string> m_episode1LastLevels;
 
     public T_B6500484() {
@@ -146,7 +146,7 @@ public class T_B6500484 : T_A67E7A0 {
             this.m_longestTweens.Add(longestActivateTween);
         }
 
-        T_B6500484.s_Consequence = new T_E8819104.CriPlayParams("Consequence", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+        T_B6500484.s_Consequence = new CriAudioManager.CriPlayParams("Consequence", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
     }
 
     private bool SceneUsesChoiceMadeMessaging() {
@@ -190,8 +190,8 @@ public class T_B6500484 : T_A67E7A0 {
             this.m_majorChoiceTweenOuts[i].ResetTweens(true);
         }
 
-        if (T_E8819104.Singleton) {
-            T_E8819104.Singleton.Play( s_Consequence, 0L, -1f, false );
+        if (CriAudioManager.Singleton) {
+            CriAudioManager.Singleton.Play( s_Consequence, 0L, -1f, false );
         }
     }
 
@@ -204,8 +204,8 @@ public class T_B6500484 : T_A67E7A0 {
         for (int i = 0; i < this.m_minorChoiceTweenOuts.Length; i++) {
             this.m_minorChoiceTweenOuts[i].ResetTweens(true);
         }
-        if (T_E8819104.Singleton) {
-            T_E8819104.Singleton.Play( s_Consequence, 0L, -1f, false );
+        if (CriAudioManager.Singleton) {
+            CriAudioManager.Singleton.Play( s_Consequence, 0L, -1f, false );
         }
 
         this.OpenWindow( false );

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class T_B690063F : MonoBehaviour
 {
-	public T_250946AC m_screenSize;
+	public ScreenSizeSettings m_screenSize;
 
-	public T_32770A6A m_brightness;
+	public MainMenuBrightnessPage m_brightness;
 
 	public T_39A16206 m_advanced;
 

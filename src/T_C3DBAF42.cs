@@ -12,8 +12,8 @@ public class T_C3DBAF42 : T_A67E7A0
 
     public T_6025074F m_creditsUI;
     public T_35562F97 m_choiceWindow;
-    public T_27B78397 m_movieWindow;
-    public T_28EECB1B m_nextEpisode;
+    public MovieWindow m_movieWindow;
+    public MainMenuNextEpisode m_nextEpisode;
 
     public const string EPISODE_2_TEASER = "E1S11_ComingSoonLength720p.usm";
     public const string EPISODE_3_TEASER = "E2_S07_NextTimeOnLiSBtS_Ep3_1080p30.usm";
@@ -59,14 +59,14 @@ public class T_C3DBAF42 : T_A67E7A0
             }
 
             if (m_movieWindow == null) {
-                m_movieWindow = T_E7B3064D.Singleton.GetWindow<T_27B78397>("MovieWindow");
+                m_movieWindow = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
             }
 
             StartCredits();
         }
     }
 
-    public void Episode3Ending(T_E8819104.T_41023B3E card, uint cueId) {
+    public void Episode3Ending(CriAudioManager.PlayToken card, uint cueId) {
         // Starting credits again would add a second OnDoneScrolling handler.
         if (m_endSequence != eEndSequenceState.kCredits) {
             StartCredits();
@@ -121,8 +121,8 @@ public class T_C3DBAF42 : T_A67E7A0
         // teaser.
         if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber <= m_choiceWindow.m_majorChoices.Length) 
         {
-            T_E8819104.Singleton.StopAllSounds(true);
-            T_E8819104.Singleton.startAllSounds();
+            CriAudioManager.Singleton.StopAllSounds(true);
+            CriAudioManager.Singleton.startAllSounds();
 
             m_endSequence = eEndSequenceState.kChoices;
             m_creditsUI.OnDoneScrolling -= ShowChoices;
@@ -148,23 +148,23 @@ public class T_C3DBAF42 : T_A67E7A0
         if (m_movieWindow != null) {
             switch (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber) {
                 case 1:
-                    T_EF88A416.OnMovieFinished += PlayNextEpisodeButton;
+                    CriMovieManager.OnMovieFinished += PlayNextEpisodeButton;
                     m_movieWindow.OpenWindow();
-                    Queue<T_EF88A416.CriMoviePeram> movies = new Queue<T_EF88A416.CriMoviePeram>();
-                    T_EF88A416.CriMoviePeram m1 = new T_EF88A416.CriMoviePeram(EPISODE_2_TEASER, 3.0f, 3.0f, new Color32(0,0,0,255), new Color32(0,0,0,255), T_E8819104.CriPlayParams.DefaultPerams());
+                    Queue<CriMovieManager.CriMoviePeram> movies = new Queue<CriMovieManager.CriMoviePeram>();
+                    CriMovieManager.CriMoviePeram m1 = new CriMovieManager.CriMoviePeram(EPISODE_2_TEASER, 3.0f, 3.0f, new Color32(0,0,0,255), new Color32(0,0,0,255), CriAudioManager.CriPlayParams.DefaultPerams());
                     movies.Enqueue(m1);
                     m_movieWindow.PlayMovie(movies, false, true);
                     break;
                 case 2:
-                    T_EF88A416.OnMovieFinished += PlayNextEpisodeButton;
+                    CriMovieManager.OnMovieFinished += PlayNextEpisodeButton;
                     m_movieWindow.OpenWindow();
-                    Queue<T_EF88A416.CriMoviePeram> movies2 = new Queue<T_EF88A416.CriMoviePeram>();
-                    T_EF88A416.CriMoviePeram m2 = new T_EF88A416.CriMoviePeram(EPISODE_3_TEASER, 3.0f, 3.0f, new Color32(0,0,0,255), new Color32(0,0,0,255), T_E8819104.CriPlayParams.DefaultPerams());
+                    Queue<CriMovieManager.CriMoviePeram> movies2 = new Queue<CriMovieManager.CriMoviePeram>();
+                    CriMovieManager.CriMoviePeram m2 = new CriMovieManager.CriMoviePeram(EPISODE_3_TEASER, 3.0f, 3.0f, new Color32(0,0,0,255), new Color32(0,0,0,255), CriAudioManager.CriPlayParams.DefaultPerams());
                     movies2.Enqueue(m2);
                     m_movieWindow.PlayMovie(movies2, false, true);
                     break;
                 case 3:
-                    T_EF88A416.OnMovieFinished += PlayNextEpisodeButton;
+                    CriMovieManager.OnMovieFinished += PlayNextEpisodeButton;
                     m_movieWindow.OpenWindow();
                     int iVal = -1;
                     int kissed = -1;
@@ -173,23 +173,23 @@ public class T_C3DBAF42 : T_A67E7A0
                     if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null) {
                         iVal = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal("Intimacy_counter");
                         kissed = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal("e2_s06_kissed");
-                        Queue<T_EF88A416.CriMoviePeram> endingSequence3 = new Queue<T_EF88A416.CriMoviePeram>();
-                        T_EF88A416.CriMoviePeram m3;
+                        Queue<CriMovieManager.CriMoviePeram> endingSequence3 = new Queue<CriMovieManager.CriMoviePeram>();
+                        CriMovieManager.CriMoviePeram m3;
                         // Either condition is enough, e.g. a counter of 3 with the kiss flag at 1
                         // still gives ending A.
                         if (iVal > INTIMACY_THRESHOLD || kissed == 1)
                         {
                             // A
-                            m3 = new T_EF88A416.CriMoviePeram(EPISODE_3_END_A, 3.0f, 0.25f, new Color32(0,0,0,255), new Color32(255,255,255,255), T_E8819104.CriPlayParams.DefaultPerams());
+                            m3 = new CriMovieManager.CriMoviePeram(EPISODE_3_END_A, 3.0f, 0.25f, new Color32(0,0,0,255), new Color32(255,255,255,255), CriAudioManager.CriPlayParams.DefaultPerams());
                         }
                         else
                         {
                             // B
-                            m3 = new T_EF88A416.CriMoviePeram(EPISODE_3_END_B, 3.0f, 0.25f, new Color32(0,0,0,255), new Color32(255,255,255,255), T_E8819104.CriPlayParams.DefaultPerams());
+                            m3 = new CriMovieManager.CriMoviePeram(EPISODE_3_END_B, 3.0f, 0.25f, new Color32(0,0,0,255), new Color32(255,255,255,255), CriAudioManager.CriPlayParams.DefaultPerams());
                         }
                     
                         // Fades in from white to match ending A or B, which fade out to white.
-                        T_EF88A416.CriMoviePeram m4 = new T_EF88A416.CriMoviePeram(EPISODE_3_END_D, 0.25f, 3.0f, new Color32(255,255,255,255), new Color32(0,0,0,255), T_E8819104.CriPlayParams.DefaultPerams());
+                        CriMovieManager.CriMoviePeram m4 = new CriMovieManager.CriMoviePeram(EPISODE_3_END_D, 0.25f, 3.0f, new Color32(255,255,255,255), new Color32(0,0,0,255), CriAudioManager.CriPlayParams.DefaultPerams());
                 
                         endingSequence3.Enqueue(m3);
                         endingSequence3.Enqueue(m4);
@@ -208,7 +208,7 @@ public class T_C3DBAF42 : T_A67E7A0
     {
         // Unsubscribing first stops the static movie event from calling a stale handler on later
         // movies.
-        T_EF88A416.OnMovieFinished -= PlayNextEpisodeButton;
+        CriMovieManager.OnMovieFinished -= PlayNextEpisodeButton;
 
 
         // [BUG] [568] Ensure the mode is set to kNone (story) on all exit paths
@@ -228,7 +228,7 @@ public class T_C3DBAF42 : T_A67E7A0
     public void StartEpisodePressed()
     {
         m_endSequence = eEndSequenceState.kFinished;
-        T_63A31627 episodeSelect = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+        EpisodeSelectWindow episodeSelect = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
         // The window closes only when the episode actually starts.
         if (episodeSelect.m_episodeSelect.StartEpisode( m_nextEpisode.m_nextEpisode )) {
             CloseWindow();

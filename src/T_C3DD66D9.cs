@@ -21,7 +21,7 @@ public class T_C3DD66D9 : MonoBehaviour {
         public Animation m_animation = null;
         public Transform m_rotateTrans = null;
         CapsuleCollider m_collider = null;
-        public _15C6DD6D9.T_FD77464D m_actor = null;
+        public Actors.ActorInstance m_actor = null;
         float m_behavCamAngle = 0f;
         float m_calcAngle = 0f;
         float m_turnAngle = 0f;
@@ -91,10 +91,10 @@ public class T_C3DD66D9 : MonoBehaviour {
 
         const float c_minFootstepCount = 2;
 
-        public T_7C97EEE2.eCharMoveAnim m_charAnimState = T_7C97EEE2.eCharMoveAnim.kIdle;
+        public CharAnimController.eCharMoveAnim m_charAnimState = CharAnimController.eCharMoveAnim.kIdle;
 
         public struct CurrentAnimSetInfo {
-            public T_7C97EEE2 animSet;
+            public CharAnimController animSet;
             public GameObject animSetPrefab;
             public string socketName;
             public Transform socketTransform;
@@ -104,7 +104,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             public bool HasProp () { return (animSet != null && animSet.m_Prop != null && animSet.m_PropInstance != null); }
         }
 
-        public T_7C97EEE2 m_DefaultAnimSet;
+        public CharAnimController m_DefaultAnimSet;
 
         bool m_delayedAnimSetLoad = false;
             CurrentAnimSetInfo m_currentAnimSetInfo;
@@ -140,8 +140,8 @@ public class T_C3DD66D9 : MonoBehaviour {
         [Header("Animation")]
         public int m_baseAnim = 3;
         private float[] m_prevAnimTimes = new float[14];
-        private T_7C97EEE2.eCharMoveAnim[] m_defaultWalkAnim = new T_7C97EEE2.eCharMoveAnim[3];
-        public T_7C97EEE2.eCharMoveAnim[] m_currentAnims = new T_7C97EEE2.eCharMoveAnim[3];
+        private CharAnimController.eCharMoveAnim[] m_defaultWalkAnim = new CharAnimController.eCharMoveAnim[3];
+        public CharAnimController.eCharMoveAnim[] m_currentAnims = new CharAnimController.eCharMoveAnim[3];
         public float m_animSpeed = 1f;
         private T_3A129DE7 m_idleExtraTimer = new T_3A129DE7();
 
@@ -163,7 +163,7 @@ public class T_C3DD66D9 : MonoBehaviour {
 
         private string m_WalkSFX = "FS_Chloe_Walk";
         private string m_RunSFX = "FS_Chloe_Run";
-        private List<T_7C97EEE2> m_charAnimSets = new List<T_7C97EEE2>();
+        private List<CharAnimController> m_charAnimSets = new List<CharAnimController>();
 
         public string c_hipsName = "Hips";
         public string c_leftFootName = "LeftFoot";
@@ -225,9 +225,9 @@ public class T_C3DD66D9 : MonoBehaviour {
 
         public bool InObjectiveReminder {
             get {
-                return  (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookEnter || 
-                         m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookHold ||
-                         m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookExit);
+                return  (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookEnter || 
+                         m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookHold ||
+                         m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookExit);
             }
         }
 
@@ -246,7 +246,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 }
         }
 
-        public bool IsAnimValid (T_7C97EEE2.eCharMoveAnim animEnum) {
+        public bool IsAnimValid (CharAnimController.eCharMoveAnim animEnum) {
             int animInt = (int)animEnum;
             return m_animStates != null && m_animStates.Length > animInt && m_animStates[animInt] != null;
         }
@@ -292,9 +292,9 @@ public class T_C3DD66D9 : MonoBehaviour {
             // instantiating a duplicate.
             base.gameObject.GetComponentsInChildren(m_charAnimSets);
 
-            T_7C97EEE2 charAnimSet = animSetPrefab.GetComponent<T_7C97EEE2>();
+            CharAnimController charAnimSet = animSetPrefab.GetComponent<CharAnimController>();
             if (charAnimSet != null) {
-                foreach (T_7C97EEE2 set in m_charAnimSets) {
+                foreach (CharAnimController set in m_charAnimSets) {
                     if (set.name.Contains(charAnimSet.name)) {
                         instSet = set.gameObject;
                         break;
@@ -310,7 +310,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 Debug.LogError("ChangeAnimSet() - newSet created from prefab is null! Unable to change current Anim Set");
                 return;
             }
-            T_7C97EEE2 newSet = instSet.GetComponent<T_7C97EEE2>();
+            CharAnimController newSet = instSet.GetComponent<CharAnimController>();
 
 
             // Clear previous equiped set if it exists
@@ -340,8 +340,8 @@ public class T_C3DD66D9 : MonoBehaviour {
             m_times = new float[m_animStates.Length + 1];
             m_enabled = new bool[m_animStates.Length + 1];
 
-            if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kIdle)) {
-                EnableAnimState(T_7C97EEE2.eCharMoveAnim.kIdle, false, 1f);
+            if (IsAnimValid(CharAnimController.eCharMoveAnim.kIdle)) {
+                EnableAnimState(CharAnimController.eCharMoveAnim.kIdle, false, 1f);
             }
 
             m_baseAnim = m_currentAnimSetInfo.animSet.m_baseAnim;
@@ -484,8 +484,8 @@ public class T_C3DD66D9 : MonoBehaviour {
                 m_activeBehavior = m_defaultIdleBehavior;
             }
 
-            if(m_activeBehavior == null && IsAnimValid(T_7C97EEE2.eCharMoveAnim.kIdle)) {
-                EnableAnimState(T_7C97EEE2.eCharMoveAnim.kIdle);
+            if(m_activeBehavior == null && IsAnimValid(CharAnimController.eCharMoveAnim.kIdle)) {
+                EnableAnimState(CharAnimController.eCharMoveAnim.kIdle);
             } else {
                 StartNewBehavior(m_activeBehavior);
             }
@@ -495,7 +495,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             }
         }
 
-        private void ResetAnimState (T_7C97EEE2.eCharMoveAnim anim, bool resetPrevTime = true) {
+        private void ResetAnimState (CharAnimController.eCharMoveAnim anim, bool resetPrevTime = true) {
             ResetAnimState((int)anim, resetPrevTime);
         }
 
@@ -523,7 +523,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             s_mainCharacterMesh = null;
         }
 
-        private void EnableAnimState (T_7C97EEE2.eCharMoveAnim anim, bool resetTime = false, float weight = 1f) {
+        private void EnableAnimState (CharAnimController.eCharMoveAnim anim, bool resetTime = false, float weight = 1f) {
             EnableAnimState((int)anim, resetTime, weight);
         }
 
@@ -692,7 +692,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             // Clear this character as the main character
             if(T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_mainCharacter == this) {
                 T_A6E913D1.Instance.SetMainCharacter(null);
-                T_D0777F9C.charPos = this.transform.position;
+                OLSGameConfig.charPos = this.transform.position;
             }
             ResetAngle();
 
@@ -844,7 +844,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             // !m_invokeIdleAnims below).
             if (m_invokeIdleAnims) {
                 for (int i = 1; i <= 5; ++i) {
-                    if (IsAnimValid((T_7C97EEE2.eCharMoveAnim)i) == false) {
+                    if (IsAnimValid((CharAnimController.eCharMoveAnim)i) == false) {
                         continue;
                     }
 
@@ -1221,10 +1221,10 @@ public class T_C3DD66D9 : MonoBehaviour {
             }
 
             float currYawOffset = 0f;
-            ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(T_34182F31.main, ref m_followCamera, ref m_extendedView);
+            ExtendedViewBase.GrabExtendedView<ExtendedViewThirdPerson>(MainCameraUtility.main, ref m_followCamera, ref m_extendedView);
             if( m_extendedView != null && 
                 m_extendedView.IsEnabled && 
-                T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable()) {
+                Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable()) {
 
                 currYawOffset = m_extendedView.Yaw;
             }
@@ -1278,8 +1278,8 @@ public class T_C3DD66D9 : MonoBehaviour {
             // This checks that the anim set has a boundary slot (index 4), which implies idle slot
             // 0 exists. The idle setup then runs only when idle was off. The weight of -1 leaves
             // the current weight untouched.
-            if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kBoundary) && m_animStates[0].enabled == false) {
-                EnableAnimState(T_7C97EEE2.eCharMoveAnim.kIdle, true, -1f);
+            if (IsAnimValid(CharAnimController.eCharMoveAnim.kBoundary) && m_animStates[0].enabled == false) {
+                EnableAnimState(CharAnimController.eCharMoveAnim.kIdle, true, -1f);
 
                 //Idle Extra bois
                 if (m_currentAnimSetInfo.animSet.m_idleExtras.Length > 0)
@@ -1299,7 +1299,7 @@ public class T_C3DD66D9 : MonoBehaviour {
         public void SetupBoundaryAnim() {
             // Enables only on the first frame. After that the clip plays out while the flag stays
             // set.
-            if(IsAnimValid(T_7C97EEE2.eCharMoveAnim.kBoundary) && m_animStates[4].enabled == false) {
+            if(IsAnimValid(CharAnimController.eCharMoveAnim.kBoundary) && m_animStates[4].enabled == false) {
                 m_baseAnim = 4;
                 EnableAnimState(m_baseAnim, true, 1f);
                 m_targetProgression = 0;
@@ -1425,7 +1425,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                     }
                 }
 
-                if (IsAnimValid((T_7C97EEE2.eCharMoveAnim)m_baseAnim)) {
+                if (IsAnimValid((CharAnimController.eCharMoveAnim)m_baseAnim)) {
                     EnableAnimState(m_baseAnim, true, 0f);
                 }
 
@@ -1512,7 +1512,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             if (m_currProgression == 0 && !IsWalking) {
                 m_baseAnim = (int)m_currentAnims[0];
 
-                if (IsAnimValid((T_7C97EEE2.eCharMoveAnim)m_baseAnim)) {
+                if (IsAnimValid((CharAnimController.eCharMoveAnim)m_baseAnim)) {
                     m_animStates[m_baseAnim].time = 0;
 
                     if(m_currentAnimSetInfo.HasProp()) {
@@ -1563,7 +1563,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 m_currentFade = m_currProgression - Mathf.Floor(m_currProgression);
                 m_currFadeSpeed = m_currentAnimSetInfo.animSet.c_maxIdleFade;
 
-                m_charAnimState = T_7C97EEE2.eCharMoveAnim.kWalk;
+                m_charAnimState = CharAnimController.eCharMoveAnim.kWalk;
                 UpdateWalkAnims();
             } else {
                 // When no walk state is left, everything except idle is cleared and idle is set to
@@ -1571,7 +1571,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 for (int i = 1; i < m_animStates.Length; ++i) {
                     ResetAnimState(i, false);
                 }
-                if(IsAnimValid(T_7C97EEE2.eCharMoveAnim.kIdle)) {
+                if(IsAnimValid(CharAnimController.eCharMoveAnim.kIdle)) {
                     m_animStates[0].weight = 1;
 
                     if(m_currentAnimSetInfo.HasProp()) {
@@ -1595,17 +1595,17 @@ public class T_C3DD66D9 : MonoBehaviour {
 
             m_baseAnim = 4;
 
-            m_charAnimState = T_7C97EEE2.eCharMoveAnim.kBoundary;
+            m_charAnimState = CharAnimController.eCharMoveAnim.kBoundary;
 
             Move(Vector3.zero, true);
 
             // The rotation from the animation is added each frame on top of the current yaw.
-            if (IsAnimValid((T_7C97EEE2.eCharMoveAnim)m_baseAnim))
+            if (IsAnimValid((CharAnimController.eCharMoveAnim)m_baseAnim))
             {
                 RotateFromAnimData(m_currentAnimSetInfo.animSet.m_motionData[m_baseAnim].GetRotationAtTime(m_animStates[m_baseAnim].time));
             }
 
-            if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kBoundary))
+            if (IsAnimValid(CharAnimController.eCharMoveAnim.kBoundary))
             {
                 // Boundary is slot 4 and is played as a one-shot. Its rotation curve turns the
                 // body. When it ends, locks and camera blocking are released and idle takes over
@@ -1628,15 +1628,15 @@ public class T_C3DD66D9 : MonoBehaviour {
                 {
                     if (m_animStates[4].length - m_blendTime > 0)
                     {
-                        BlendToIdle(T_7C97EEE2.eCharMoveAnim.kBoundary, m_blendTime);
+                        BlendToIdle(CharAnimController.eCharMoveAnim.kBoundary, m_blendTime);
                     }
                     else
                     {
                         _1A25B0A83.T_EF48DC26.Msg("No blend applied value to large.");
-                        BlendToIdle(T_7C97EEE2.eCharMoveAnim.kBoundary, 0);
+                        BlendToIdle(CharAnimController.eCharMoveAnim.kBoundary, 0);
                     }
                     m_currProgression = 0;
-                    m_charAnimState = T_7C97EEE2.eCharMoveAnim.kIdle;
+                    m_charAnimState = CharAnimController.eCharMoveAnim.kIdle;
                 }
             }
         }
@@ -1720,16 +1720,16 @@ public class T_C3DD66D9 : MonoBehaviour {
             {
                 if (m_animStates[m_baseAnim].length - m_blendTime > 0)
                 {
-                    BlendToIdle((T_7C97EEE2.eCharMoveAnim)m_baseAnim, m_blendTime);
+                    BlendToIdle((CharAnimController.eCharMoveAnim)m_baseAnim, m_blendTime);
                 }
                 else
                 {
                     _1A25B0A83.T_EF48DC26.Msg("No blend applied value to large.");
-                    BlendToIdle((T_7C97EEE2.eCharMoveAnim)m_baseAnim, 0);
+                    BlendToIdle((CharAnimController.eCharMoveAnim)m_baseAnim, 0);
                 }              
 
                 m_currProgression = 0;
-                m_charAnimState = T_7C97EEE2.eCharMoveAnim.kIdle;
+                m_charAnimState = CharAnimController.eCharMoveAnim.kIdle;
             }
             m_lastFramePos = m_rotateTrans.position;
         }
@@ -1808,7 +1808,7 @@ public class T_C3DD66D9 : MonoBehaviour {
         private void HandleObjectiveReminderAnims(Vector3 moveVector)
         {
             //Play look at vtr
-            if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookEnter)
+            if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookEnter)
             {             
                 //Fade to looking at vtr
                 for (int i = 0; i < m_animStates.Length; i++)
@@ -1831,7 +1831,7 @@ public class T_C3DD66D9 : MonoBehaviour {
 
                 TurnOffIdleExtra();
 
-                if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kObjectiveLookEnter))
+                if (IsAnimValid(CharAnimController.eCharMoveAnim.kObjectiveLookEnter))
                 {
                     if(m_animStates[6].weight < 1f)
                     {
@@ -1848,12 +1848,12 @@ public class T_C3DD66D9 : MonoBehaviour {
 
                     if (m_animStates[6].time >= m_animStates[6].length)
                     {
-                        LaunchObjectiveReminderMotion(T_7C97EEE2.eCharMoveAnim.kObjectiveLookHold, false);
+                        LaunchObjectiveReminderMotion(CharAnimController.eCharMoveAnim.kObjectiveLookHold, false);
                     }
                 }
             }
             //Play backwards from look at vtr
-            else if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookExit)
+            else if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookExit)
             {
                 for (int i = 0; i < m_animStates.Length; i++)
                 {
@@ -1896,7 +1896,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                     }
                 }
 
-                if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kObjectiveLookExit))
+                if (IsAnimValid(CharAnimController.eCharMoveAnim.kObjectiveLookExit))
                 {
                     // Movement input cancels the exit early and hands control straight back to
                     // idle.
@@ -1904,7 +1904,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                     {
                         m_objectiveReminderAnimLock = false;
 
-                        if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kIdle))
+                        if (IsAnimValid(CharAnimController.eCharMoveAnim.kIdle))
                         {
                             m_animStates[0].weight = 1;
                             if (m_currentAnimSetInfo.HasProp()) {
@@ -1913,12 +1913,12 @@ public class T_C3DD66D9 : MonoBehaviour {
                         }
 
                         m_currProgression = 0;
-                        m_charAnimState = T_7C97EEE2.eCharMoveAnim.kIdle;                      
+                        m_charAnimState = CharAnimController.eCharMoveAnim.kIdle;                      
                     }
                 }
             }
             //Play looking at vtr idle
-            else if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookHold)
+            else if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookHold)
             {
                 for (int i = 0; i < m_animStates.Length; i++)
                 {
@@ -1932,7 +1932,7 @@ public class T_C3DD66D9 : MonoBehaviour {
 
                 TurnOffIdleExtra();
 
-                if (IsAnimValid(T_7C97EEE2.eCharMoveAnim.kObjectiveLookHold))
+                if (IsAnimValid(CharAnimController.eCharMoveAnim.kObjectiveLookHold))
                 {
                     m_animStates[8].weight = 1;
                 }
@@ -1943,7 +1943,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             }
         }
 
-        public void BlendToIdle(T_7C97EEE2.eCharMoveAnim fromAnim, float blendTime)
+        public void BlendToIdle(CharAnimController.eCharMoveAnim fromAnim, float blendTime)
         {
             m_boundaryBlendTime += Time.deltaTime;
             EnableAnimState(0, true, m_boundaryBlendTime);
@@ -2224,11 +2224,11 @@ public class T_C3DD66D9 : MonoBehaviour {
         }
 
         public void PlayWalkSound() {
-            if(T_E8819104.Singleton == null) {
+            if(CriAudioManager.Singleton == null) {
                 return;
             }
 
-            T_E8819104.CriPlayParams playParams;
+            CriAudioManager.CriPlayParams playParams;
             NavMeshHit hit = new NavMeshHit();
 
             bool playRunSFX = false;
@@ -2292,22 +2292,22 @@ public class T_C3DD66D9 : MonoBehaviour {
                 }
 
                 if(playRunSFX) {
-                    playParams = T_E8819104.CriPlayParams.DefaultPerams();
+                    playParams = CriAudioManager.CriPlayParams.DefaultPerams();
                     // The clip name is the base footstep name followed by the surface suffix, so
                     // each suffix in the table must match a clip in the "Global" cue sheet.
                     playParams.ClipName = m_RunSFX + material;
                     playParams.cueSheet = "Global";
-                    T_E8819104.Singleton.Play(playParams, 0L, -1f, false);
+                    CriAudioManager.Singleton.Play(playParams, 0L, -1f, false);
                 } else {
-                    playParams = T_E8819104.CriPlayParams.DefaultPerams();
+                    playParams = CriAudioManager.CriPlayParams.DefaultPerams();
                     playParams.ClipName = m_WalkSFX + material;
                     playParams.cueSheet = "Global";
-                    T_E8819104.Singleton.Play(playParams, 0L, -1f, false);
+                    CriAudioManager.Singleton.Play(playParams, 0L, -1f, false);
                 }     
             }
         }
 
-        public void SetWalkAnims(T_7C97EEE2.eCharMoveAnim moveAnim0, T_7C97EEE2.eCharMoveAnim moveAnim1, T_7C97EEE2.eCharMoveAnim moveAnim2)
+        public void SetWalkAnims(CharAnimController.eCharMoveAnim moveAnim0, CharAnimController.eCharMoveAnim moveAnim1, CharAnimController.eCharMoveAnim moveAnim2)
         {
             m_currentAnims[0] = moveAnim0;
             m_currentAnims[1] = moveAnim1;
@@ -2321,11 +2321,11 @@ public class T_C3DD66D9 : MonoBehaviour {
             m_currentAnims[2] = m_defaultWalkAnim[2];
         }
 
-        public void LaunchObjectiveReminderMotion(T_7C97EEE2.eCharMoveAnim animToPlay, bool playForward)
+        public void LaunchObjectiveReminderMotion(CharAnimController.eCharMoveAnim animToPlay, bool playForward)
         {
             m_charAnimState = animToPlay;
 
-            if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookEnter)
+            if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookEnter)
             {
                 m_baseAnim = 6;
                 EnableAnimState(m_baseAnim, true, 0);
@@ -2340,7 +2340,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 m_targetProgression = 0;
                 m_objectiveReminderAnimLock = true;
             }
-            else if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookExit && !playForward)
+            else if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookExit && !playForward)
             {
                 m_baseAnim = 7;
                 EnableAnimState(m_baseAnim, true, 1);
@@ -2352,7 +2352,7 @@ public class T_C3DD66D9 : MonoBehaviour {
 
                 m_targetProgression = 0;
             }
-            else if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookExit && playForward)
+            else if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookExit && playForward)
             {
                 m_baseAnim = 7;
                 EnableAnimState(m_baseAnim, true, 1);
@@ -2373,7 +2373,7 @@ public class T_C3DD66D9 : MonoBehaviour {
 
                 m_targetProgression = 0;
             }
-            else if (m_charAnimState == T_7C97EEE2.eCharMoveAnim.kObjectiveLookHold)
+            else if (m_charAnimState == CharAnimController.eCharMoveAnim.kObjectiveLookHold)
             {
                 m_baseAnim = 8;
                 EnableAnimState(m_baseAnim, true, 1);

@@ -29,21 +29,21 @@ public class T_CCEFA2EA : T_A67E7A0
 
 	public T_9E2FDFCF m_accountSwitchButton;
 
-	public T_1FBA79F9 m_options;
+	public MenuButtonBar m_options;
 
 	public T_A243E23D m_versionLabel;
 
 	public T_B690063F m_videoSettings;
 
-	public T_3695CEA0 m_audioSettings;
+	public MainMenuAudio m_audioSettings;
 
-	public T_5A0702D2 m_languageSettings;
+	public SubtitleSettings m_languageSettings;
 
-	public T_B2F04CEA m_controlsSettings;
+	public ControlSettingsMenu m_controlsSettings;
 
-	public T_25C4D2E3 m_tobiiSettings;
+	public EyetrackingSettings m_tobiiSettings;
 
-	public T_BF041472 m_saveSelection;
+	public RST_MainMenuSavesMenu m_saveSelection;
 
 	public override void Awake()
 	{
@@ -68,7 +68,7 @@ public class T_CCEFA2EA : T_A67E7A0
 		}
 		// Save slots can be changed only from the main menu, and only while save functions are not
 		// blocked.
-		m_saveButton.gameObject.SetActive(T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kMainMenu && !T_5E38271D.s_SaveFunctionsBlocked);
+		m_saveButton.gameObject.SetActive(T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kMainMenu && !GameDataSaveManager.s_SaveFunctionsBlocked);
 		// Option slot 4 is shown only outside the main menu.
 		m_options.SetVisible(4, T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kMainMenu, true);
 		m_buttons.RepositionTable();
@@ -158,7 +158,7 @@ public class T_CCEFA2EA : T_A67E7A0
 	{
 		if (T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kVideo)
 		{
-			T_6BD00C7B mainMenuWindow = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+			MainMenuWindow mainMenuWindow = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 			if (mainMenuWindow != null)
 			{
 				mainMenuWindow.OpenAccountSwitcher();
@@ -277,7 +277,7 @@ public class T_CCEFA2EA : T_A67E7A0
 			}
 			if (T_E7B3064D.Singleton.IsWindowOpen("MainMenuWindow"))
 			{
-				T_6BD00C7B mainMenuWindow = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+				MainMenuWindow mainMenuWindow = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 				mainMenuWindow.m_mainMenu.Setup();
 			}
 		}
@@ -288,7 +288,7 @@ public class T_CCEFA2EA : T_A67E7A0
 		base._Close();
 		if (T_E7B3064D.Singleton.IsWindowOpen("MainMenuWindow"))
 		{
-			T_4A9DF98D.GetScrollText(false);
+			DawnWelsalor.GetScrollText(false);
 		}
 	}
 

@@ -18,7 +18,7 @@ public class T_CF3FA5DC : T_7D0B406F
 
 	public T_5D6C057E[] m_pageText;
 
-	public T_1FBA79F9 m_options;
+	public MenuButtonBar m_options;
 
 	private int _currentPage;
 

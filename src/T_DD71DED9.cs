@@ -76,14 +76,14 @@ public class T_DD71DED9 : MonoBehaviour
             // Logged index is one less in previous-save mode so both branches log a zero-based
             // index; -1 or -2 hides the renderer on replay.
             if (m_usePreviousSaveForGraffitiAtStart)
-                T_CA153DA9.LogEvent(this.gameObject, UpdateGraffitiFromIndex, graffitiNumber - 1, this.gameObject.name + variableName); // if we're using previous save, we set our value as one less than we have in lvl data
+                CheckpointEventLogger.LogEvent(this.gameObject, UpdateGraffitiFromIndex, graffitiNumber - 1, this.gameObject.name + variableName); // if we're using previous save, we set our value as one less than we have in lvl data
             else
-                T_CA153DA9.LogEvent(this.gameObject, UpdateGraffitiFromIndex, graffitiNumber, this.gameObject.name + variableName);
+                CheckpointEventLogger.LogEvent(this.gameObject, UpdateGraffitiFromIndex, graffitiNumber, this.gameObject.name + variableName);
 
 
             // Flushes entries logged so far, including the one just added.
-            if (T_CA153DA9.s_currentEntryValues.Count > 0)
-                T_CA153DA9.PerformCheckpoint();
+            if (CheckpointEventLogger.s_currentEntryValues.Count > 0)
+                CheckpointEventLogger.PerformCheckpoint();
         }
 
         // Subscribed last, so Start's own activation never re-triggers PlaceGraffiti; OnDestroy
@@ -137,7 +137,7 @@ public class T_DD71DED9 : MonoBehaviour
     /// Handler for every state change; ignores non-variable models and variables whose name
     /// differs, compared case-insensitively.
     /// </summary>
-    public void PlaceGraffiti(T_B3312BBE gameStateModel)
+    public void PlaceGraffiti(Core.StoryData.StoryValue gameStateModel)
     {
         GameStateVariableModel gameStateVariable = gameStateModel as GameStateVariableModel;
         if (gameStateVariable == null) return;
@@ -154,7 +154,7 @@ public class T_DD71DED9 : MonoBehaviour
         }
         else { return; }
 
-        T_CA153DA9.LogEvent(this.gameObject, UpdateGraffitiFromIndex, currentGraffitiIndex, null);
+        CheckpointEventLogger.LogEvent(this.gameObject, UpdateGraffitiFromIndex, currentGraffitiIndex, null);
         // Mirrors the zero-based index into the float store that Start reads on the next load.
         T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(variableName.ToUpper(CultureInfo.InvariantCulture), currentGraffitiIndex);
 
@@ -207,7 +207,7 @@ public class T_DD71DED9 : MonoBehaviour
                     float graffitiCount = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tgraffiti", 0);
                     T_A6E913D1.Instance.m_gameStateManager.SetFloatValue("i32_Tgraffiti", 1 + graffitiCount);
                     if (m_sendAnalytic)
-                        T_38305457.LogGraffiti(gameStateVariable.Name());
+                        AnalyticsOnlineSuite.LogGraffiti(gameStateVariable.Name());
                     T_FE49EC5B.SetAchievementProgress(gameStateVariable.Name().ToUpper());
                 }
             }
@@ -224,7 +224,7 @@ public class T_DD71DED9 : MonoBehaviour
                         float graffitiCount = T_A6E913D1.Instance.m_gameStateManager.GetFloatValue("i32_Tgraffiti", 0);
                         T_A6E913D1.Instance.m_gameStateManager.SetFloatValue("i32_Tgraffiti", 1 + graffitiCount);
                         if (m_sendAnalytic)
-                            T_38305457.LogGraffiti(gameStateVariable.Name());
+                            AnalyticsOnlineSuite.LogGraffiti(gameStateVariable.Name());
                         T_FE49EC5B.SetAchievementProgress(gameStateVariable.Name().ToUpper());
                     }
                 }

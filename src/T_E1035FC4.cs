@@ -20,7 +20,7 @@ public partial class T_E1035FC4
     /// property read.
     /// </summary>
     private static void _17E9D42F5(
-      _15C6DD6D9.T_1E7C15EA obj,
+      Game.SceneAction obj,
       _13CE7116D.T_D5BEB1FC pr)
     {
       // Loops until the field-0 terminator; fields are consumed one at a time, so the header must
@@ -82,7 +82,7 @@ public partial class T_E1035FC4
           case 1:
             // Read as a nested object with the flag set to true and no parent; a value of another
             // type comes out as null through the cast.
-            obj.fallbackCondition = T_E1035FC4.ReadObject(pr, true, (object) null) as T_D6554573;
+            obj.fallbackCondition = T_E1035FC4.ReadObject(pr, true, (object) null) as STConditionalBase;
             break;
           case 2:
             obj.fallbackVariable = pr.ReadString();
@@ -237,7 +237,7 @@ public partial class T_E1035FC4
             // Stored as a reference, not inline. The owning type, field name and this object are
             // passed along so the reference can be resolved later; -1, -1 mark a field that is not
             // an array element.
-            obj.actor = pr.ReadPointer(typeof (_15C6DD6D9.T_C637E504), "actor", (object) obj, -1, -1) as _15C6DD6D9.T_FD77464D;
+            obj.actor = pr.ReadPointer(typeof (_15C6DD6D9.T_C637E504), "actor", (object) obj, -1, -1) as Actors.ActorInstance;
             break;
           default:
             pr.SkipProperty(wireType);
@@ -250,7 +250,7 @@ public partial class T_E1035FC4
     /// Shares parent id 37 and the parent reader with _153B6F6E9.
     /// </summary>
     private static void _1376DF6AC(
-      _15C6DD6D9._14FDF87F1.T_81B3D2BE obj,
+      Game.SceneNodes.ProjectJumpNode obj,
       _13CE7116D.T_D5BEB1FC pr)
     {
       while (true)
@@ -287,7 +287,7 @@ public partial class T_E1035FC4
     /// Expected parent id is 59; voClip is a reference resolved the same way as actor.
     /// </summary>
     private static void _1CBEC23B4(
-      JALVEVIA._19184704F.T_2D986866 obj,
+      LB.TimelineMarkers.T_2D986866 obj,
       _13CE7116D.T_D5BEB1FC pr)
     {
       while (true)
@@ -308,7 +308,7 @@ public partial class T_E1035FC4
               T_E1035FC4._1CD37550D(obj, pr);
             return;
           case 1:
-            obj.voClip = pr.ReadPointer(typeof (JALVEVIA._19184704F.T_2D986866), "voClip", (object) obj, -1, -1) as _15C6DD6D9.T_82A838F2;
+            obj.voClip = pr.ReadPointer(typeof (LB.TimelineMarkers.T_2D986866), "voClip", (object) obj, -1, -1) as DialogNodes.DialogLineNode;
             break;
           default:
             pr.SkipProperty(wireType);
@@ -546,66 +546,66 @@ public partial class T_E1035FC4
       return playthroughModelList;
     }
 
-    private static List<T_69248C3C> _1489B179B(_13CE7116D.T_D5BEB1FC pr)
+    private static List<Core.StoryData.StoryVariable> _1489B179B(_13CE7116D.T_D5BEB1FC pr)
     {
       pr.ReadSize();
       int num1 = (int) pr.ReadVarInt();
-      List<T_69248C3C> t69248C3CList = new List<T_69248C3C>(num1);
+      List<Core.StoryData.StoryVariable> t69248C3CList = new List<Core.StoryData.StoryVariable>(num1);
       for (int index = 0; index < num1; ++index)
       {
-        T_69248C3C objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as T_69248C3C;
+        Core.StoryData.StoryVariable objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as Core.StoryData.StoryVariable;
         t69248C3CList.Add(objectInPackedArray);
       }
       return t69248C3CList;
     }
 
-    private static List<T_20DE3741> _1AB4A9826(_13CE7116D.T_D5BEB1FC pr)
+    private static List<Core.StoryData.StoryItem> _1AB4A9826(_13CE7116D.T_D5BEB1FC pr)
     {
       pr.ReadSize();
       int num1 = (int) pr.ReadVarInt();
-      List<T_20DE3741> t20De3741List = new List<T_20DE3741>(num1);
+      List<Core.StoryData.StoryItem> t20De3741List = new List<Core.StoryData.StoryItem>(num1);
       for (int index = 0; index < num1; ++index)
       {
-        T_20DE3741 objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as T_20DE3741;
+        Core.StoryData.StoryItem objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as Core.StoryData.StoryItem;
         t20De3741List.Add(objectInPackedArray);
       }
       return t20De3741List;
     }
 
-    private static List<T_EE20AC91> _167402AA4(_13CE7116D.T_D5BEB1FC pr)
+    private static List<Core.StoryData.StoryCharacter> _167402AA4(_13CE7116D.T_D5BEB1FC pr)
     {
       pr.ReadSize();
       int num1 = (int) pr.ReadVarInt();
-      List<T_EE20AC91> tEe20Ac91List = new List<T_EE20AC91>(num1);
+      List<Core.StoryData.StoryCharacter> tEe20Ac91List = new List<Core.StoryData.StoryCharacter>(num1);
       for (int index = 0; index < num1; ++index)
       {
-        T_EE20AC91 objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as T_EE20AC91;
+        Core.StoryData.StoryCharacter objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as Core.StoryData.StoryCharacter;
         tEe20Ac91List.Add(objectInPackedArray);
       }
       return tEe20Ac91List;
     }
 
-    private static List<T_1AC3CF39> _15F278436(_13CE7116D.T_D5BEB1FC pr)
+    private static List<Core.StoryData.StoryLocation> _15F278436(_13CE7116D.T_D5BEB1FC pr)
     {
       pr.ReadSize();
       int num1 = (int) pr.ReadVarInt();
-      List<T_1AC3CF39> t1Ac3Cf39List = new List<T_1AC3CF39>(num1);
+      List<Core.StoryData.StoryLocation> t1Ac3Cf39List = new List<Core.StoryData.StoryLocation>(num1);
       for (int index = 0; index < num1; ++index)
       {
-        T_1AC3CF39 objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as T_1AC3CF39;
+        Core.StoryData.StoryLocation objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as Core.StoryData.StoryLocation;
         t1Ac3Cf39List.Add(objectInPackedArray);
       }
       return t1Ac3Cf39List;
     }
 
-    private static List<T_81306F0B> _14C12CA8C(_13CE7116D.T_D5BEB1FC pr)
+    private static List<Core.StoryData.StoryVerb> _14C12CA8C(_13CE7116D.T_D5BEB1FC pr)
     {
       pr.ReadSize();
       int num1 = (int) pr.ReadVarInt();
-      List<T_81306F0B> t81306F0BList = new List<T_81306F0B>(num1);
+      List<Core.StoryData.StoryVerb> t81306F0BList = new List<Core.StoryData.StoryVerb>(num1);
       for (int index = 0; index < num1; ++index)
       {
-        T_81306F0B objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as T_81306F0B;
+        Core.StoryData.StoryVerb objectInPackedArray = T_E1035FC4.ReadObject(pr, false, (object) null) as Core.StoryData.StoryVerb;
         t81306F0BList.Add(objectInPackedArray);
       }
       return t81306F0BList;

@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class T_E745DA90 : T_A67E7A0
 {
-    public T_57D0A5F m_seqInfo;
-    public T_57D0A5F m_actorInfo;
-    public T_6BB4587 m_scrollView;
+    public UILabel m_seqInfo;
+    public UILabel m_actorInfo;
+    public UIDraggablePanel m_scrollView;
 
     private string m_seqName = string.Empty;
     private string m_seqTime = string.Empty;
@@ -22,7 +22,7 @@ public class T_E745DA90 : T_A67E7A0
     private string m_newEntryLine = "\n";
 
 
-    private Dictionary<_15C6DD6D9.T_FD77464D, EventLists> m_currentActors = new Dictionary<_15C6DD6D9.T_FD77464D, EventLists>();
+    private Dictionary<Actors.ActorInstance, EventLists> m_currentActors = new Dictionary<Actors.ActorInstance, EventLists>();
 
     //Used to get our Singleton instance
     public static T_E745DA90 Instance
@@ -59,7 +59,7 @@ public class T_E745DA90 : T_A67E7A0
             {
                 m_modeName = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.modeObject.nodeName;
             }
-            _15C6DD6D9.T_35BF8C49 _cameraObject = T_C6D8CC2E.GetActiveCameraInstance();
+            _15C6DD6D9.CameraTimelineObject _cameraObject = T_C6D8CC2E.GetActiveCameraInstance();
             m_cameraName = string.Empty;
             if (_cameraObject != null)
             {
@@ -77,7 +77,7 @@ public class T_E745DA90 : T_A67E7A0
     public void PrintActorInfo()
     {
         m_actorInfo.text = string.Empty;
-        foreach (KeyValuePair<_15C6DD6D9.T_FD77464D, EventLists> _indexSA in m_currentActors)
+        foreach (KeyValuePair<Actors.ActorInstance, EventLists> _indexSA in m_currentActors)
         {
             if (_indexSA.Key == null)
             {
@@ -128,7 +128,7 @@ public class T_E745DA90 : T_A67E7A0
         {
             return;
         }
-        _15C6DD6D9.T_FD77464D _owner = _event.owner as _15C6DD6D9.T_FD77464D;
+        Actors.ActorInstance _owner = _event.owner as Actors.ActorInstance;
         if (_owner == null)
         {
             return;

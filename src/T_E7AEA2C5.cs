@@ -24,13 +24,13 @@ public class T_E7AEA2C5 : T_7D0B406F
 
 	public T_51AF6A60 m_buttons;
 
-	public T_1FBA79F9 m_options;
+	public MenuButtonBar m_options;
 
 	private T_CCEFA2EA _settingsWindow;
 
-	public static T_E8819104.CriPlayParams s_pauseMenuMusic;
+	public static CriAudioManager.CriPlayParams s_pauseMenuMusic;
 
-	public static T_E8819104.T_41023B3E m_pauseMenuToken;
+	public static CriAudioManager.PlayToken m_pauseMenuToken;
 
 	public static uint s_pauseMenuTokenID;
 
@@ -39,7 +39,7 @@ public class T_E7AEA2C5 : T_7D0B406F
 		base.Awake();
 		T_D90B5C2A.onSchemeChange += SetControlType;
 		SetControlType();
-		s_pauseMenuMusic = new T_E8819104.CriPlayParams("PauseMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+		s_pauseMenuMusic = new CriAudioManager.CriPlayParams("PauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
 		// Button indices follow ePauseButtons: 0 Resume, 1 Settings, 2 Reload, 3 MainMenu, 4
 		// ExitGame.
 		m_buttons.m_buttons[4].gameObject.SetActive(value: true);
@@ -67,20 +67,20 @@ public class T_E7AEA2C5 : T_7D0B406F
 		// unavailable.
 		if (num == 4)
 		{
-			if ((bool)T_E8819104.Singleton)
+			if ((bool)CriAudioManager.Singleton)
 			{
-				s_pauseMenuMusic = new T_E8819104.CriPlayParams("FPauseMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+				s_pauseMenuMusic = new CriAudioManager.CriPlayParams("FPauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
 				// The previous token ID is passed back in, and the returned ID replaces it so that
 				// _Close can stop this voice.
-				s_pauseMenuTokenID = T_E8819104.Singleton.PlaySound(s_pauseMenuMusic, ref m_pauseMenuToken, s_pauseMenuTokenID, 0L, 0.3f, false);
+				s_pauseMenuTokenID = CriAudioManager.Singleton.PlaySound(s_pauseMenuMusic, ref m_pauseMenuToken, s_pauseMenuTokenID, 0L, 0.3f, false);
 			}
 		}
-		else if ((bool)T_E8819104.Singleton)
+		else if ((bool)CriAudioManager.Singleton)
 		{
-			s_pauseMenuMusic = new T_E8819104.CriPlayParams("PauseMusic", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-			s_pauseMenuTokenID = T_E8819104.Singleton.PlaySound(s_pauseMenuMusic, ref m_pauseMenuToken, s_pauseMenuTokenID, 0L, 0.3f, false);
+			s_pauseMenuMusic = new CriAudioManager.CriPlayParams("PauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+			s_pauseMenuTokenID = CriAudioManager.Singleton.PlaySound(s_pauseMenuMusic, ref m_pauseMenuToken, s_pauseMenuTokenID, 0L, 0.3f, false);
 		}
-		T_E8819104.T_41023B3E majorChoiceToken = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
+		CriAudioManager.PlayToken majorChoiceToken = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
 		if (majorChoiceToken != null && majorChoiceToken.GetVoice(UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoiceTokenID) != null)
 		{
 			// A major-choice voice that is playing is paused here and resumed in _Close.
@@ -143,7 +143,7 @@ public class T_E7AEA2C5 : T_7D0B406F
 			// In episode 4 every sound is paused explicitly, then the pause track is unpaused so
 			// it alone keeps playing.
 			T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kPauseWindow, false);
-			T_E8819104.Singleton.PauseAllSounds(true, false);
+			CriAudioManager.Singleton.PauseAllSounds(true, false);
 			if (m_pauseMenuToken != null && m_pauseMenuToken.GetVoice(s_pauseMenuTokenID) != null && m_pauseMenuToken.GetVoice(s_pauseMenuTokenID).isPaused())
 			{
 				m_pauseMenuToken.GetVoice(s_pauseMenuTokenID).Unpause(s_pauseMenuTokenID);
@@ -339,7 +339,7 @@ public class T_E7AEA2C5 : T_7D0B406F
 			// The pause music fades out over 0.3 s, matching its fade-in.
 			m_pauseMenuToken.GetVoice(s_pauseMenuTokenID).Stop(s_pauseMenuTokenID, 0.3f);
 		}
-		T_E8819104.T_41023B3E majorChoiceToken = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
+		CriAudioManager.PlayToken majorChoiceToken = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoicetoken;
 		uint majorChoiceTokenID = UnityStandardAssets._1CC59503E.T_9DE30DF7.s_MajorChoiceTokenID;
 		if (majorChoiceToken != null && majorChoiceToken.GetVoice(majorChoiceTokenID) != null)
 		{

@@ -97,8 +97,8 @@ public class T_EAA6F03B : T_5574121B {
 		// plane as the drag start.
 		Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
 		m_screenDepth = screenPos.z;
-		m_dragStartMouseX = T_C6701716.Position.x;
-		m_dragStartWorld = Camera.main.ScreenToWorldPoint(new Vector3(T_C6701716.Position.x, T_C6701716.Position.y, m_screenDepth));
+		m_dragStartMouseX = SmoothMousePosition.Position.x;
+		m_dragStartWorld = Camera.main.ScreenToWorldPoint(new Vector3(SmoothMousePosition.Position.x, SmoothMousePosition.Position.y, m_screenDepth));
 		m_axisParts[axis].GetComponent<Renderer>().material = m_selectedMaterial;
 		// Value is re-read before the drag so the delta applies to the current scale rather than a
 		// stale one.
@@ -132,7 +132,7 @@ public class T_EAA6F03B : T_5574121B {
 		}
 
 		if (m_dragAxis != DragAxis.kFree) {
-			Vector3 worldPos = Camera.main.ScreenToWorldPoint(new Vector3(T_C6701716.Position.x, T_C6701716.Position.y, m_screenDepth));
+			Vector3 worldPos = Camera.main.ScreenToWorldPoint(new Vector3(SmoothMousePosition.Position.x, SmoothMousePosition.Position.y, m_screenDepth));
 			// Axis drags use world-space mouse travel, so one world unit of travel adds one to
 			// that scale component.
 			m_scaleDelta = worldPos - m_dragStartWorld;
@@ -150,7 +150,7 @@ public class T_EAA6F03B : T_5574121B {
 		}
 		else {
 			// Free drag uses horizontal pixels only: 40 pixels right gives 10 on every axis.
-			float amount = (T_C6701716.Position.x - m_dragStartMouseX)*0.25f;
+			float amount = (SmoothMousePosition.Position.x - m_dragStartMouseX)*0.25f;
 			m_scaleDelta.x = m_scaleDelta.y = m_scaleDelta.z = amount;
 		}
 

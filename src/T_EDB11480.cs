@@ -14,11 +14,11 @@ public class T_EDB11480 : T_7D0B406F
 		down
 	}
 
-	public T_73BC0C17[] m_splashObjects;
+	public UIWidget[] m_splashObjects;
 
-	public Queue<T_73BC0C17> m_splashList;
+	public Queue<UIWidget> m_splashList;
 
-	private T_73BC0C17 m_currentSplash;
+	private UIWidget m_currentSplash;
 
 	private bool m_isFadingOut;
 
@@ -59,19 +59,19 @@ public class T_EDB11480 : T_7D0B406F
 		{
 			// Splashes wait for save data; without a save manager StartSplash must be called from
 			// elsewhere or nothing plays.
-			T_36BE1CF4.OnSaveDataLoaded += StartSplash;
+			GameDataManager.OnSaveDataLoaded += StartSplash;
 		}
 	}
 
 	public void StartSplash()
 	{
 		// Unsubscribes first so a second load event cannot restart the sequence.
-		T_36BE1CF4.OnSaveDataLoaded -= StartSplash;
-		if (T_E8819104.Singleton != null)
+		GameDataManager.OnSaveDataLoaded -= StartSplash;
+		if (CriAudioManager.Singleton != null)
 		{
-			T_408CFC35.s_menuMusicTokenID = T_E8819104.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID, 0L, 0.3f, false);
+			T_408CFC35.s_menuMusicTokenID = CriAudioManager.Singleton.PlaySound(T_408CFC35.GetCurrentMenuMusic(), ref T_408CFC35.s_menuMusicToken, T_408CFC35.s_menuMusicTokenID, 0L, 0.3f, false);
 		}
-		m_splashList = new Queue<T_73BC0C17>(m_splashObjects);
+		m_splashList = new Queue<UIWidget>(m_splashObjects);
 		m_currentSplash = GetNextSplash();
 		if (T_745393DF.UserFunctionsBlocked())
 		{
@@ -113,7 +113,7 @@ public class T_EDB11480 : T_7D0B406F
 				if (m_currentSplash != null)
 				{
 					m_fadeTimer = 0f;
-					T_445E6D95 component = m_currentSplash.GetComponent<T_445E6D95>();
+					UITable component = m_currentSplash.GetComponent<UITable>();
 					if (component != null)
 					{
 						component.Reposition();
@@ -184,7 +184,7 @@ public class T_EDB11480 : T_7D0B406F
 		}
 	}
 
-	private T_73BC0C17 GetNextSplash()
+	private UIWidget GetNextSplash()
 	{
 		// An empty queue ends the sequence and hands over to the main menu.
 		if (m_splashList.Count == 0)
@@ -203,7 +203,7 @@ public class T_EDB11480 : T_7D0B406F
 	public void ContinueToMainMenu()
 	{
 		CloseWindow();
-		T_6BD00C7B window = T_E7B3064D.Singleton.GetWindow<T_6BD00C7B>("MainMenuWindow");
+		MainMenuWindow window = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		if (window != null)
 		{
 			window.UpdateProfileName();

@@ -65,7 +65,7 @@ public class T_F5604BA3 : MonoBehaviour
             }
             // The logged event re-evaluates the swap when the event log replays, e.g. on
             // checkpoint load.
-            T_CA153DA9.LogEvent(base.gameObject, (int value) =>
+            CheckpointEventLogger.LogEvent(base.gameObject, (int value) =>
             {
                 Evaluate();
             }, 0, this.gameObject.name + "CharacterSwap");
@@ -73,7 +73,7 @@ public class T_F5604BA3 : MonoBehaviour
             // Unlike the check above, this assumes the singleton instance exists.
             if (T_A6E913D1.Instance.m_levelManager.LoadInProgress)
             {
-                T_CA153DA9.PerformCheckpoint();
+                CheckpointEventLogger.PerformCheckpoint();
             }
 
             // finished setting up this material
@@ -90,7 +90,7 @@ public class T_F5604BA3 : MonoBehaviour
         }
         if (base.gameObject != null)
         {
-            T_CA153DA9.TryRemoveEventLogs(base.gameObject);
+            CheckpointEventLogger.TryRemoveEventLogs(base.gameObject);
         }
     }
 

@@ -7,9 +7,9 @@ using System.Collections.Generic;
 public class T_F80B2F8B : MonoBehaviour
 {
     // Var(s)
-    public T_7C97EEE2.eCharMoveAnim m_partialStickWalk = T_7C97EEE2.eCharMoveAnim.kWalkSlow;
-    public T_7C97EEE2.eCharMoveAnim m_fullStickWalk = T_7C97EEE2.eCharMoveAnim.kWalk;
-    public T_7C97EEE2.eCharMoveAnim m_shiftWalk = T_7C97EEE2.eCharMoveAnim.kWalkFast;
+    public CharAnimController.eCharMoveAnim m_partialStickWalk = CharAnimController.eCharMoveAnim.kWalkSlow;
+    public CharAnimController.eCharMoveAnim m_fullStickWalk = CharAnimController.eCharMoveAnim.kWalk;
+    public CharAnimController.eCharMoveAnim m_shiftWalk = CharAnimController.eCharMoveAnim.kWalkFast;
     private HashSet<Collider> m_affectedColliders = new HashSet<Collider>();
     // OnTriggerEnter
     public void OnTriggerEnter(Collider other)

@@ -35,7 +35,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		HideSMSNotification(true);
 		HideGraffitiAlertNotification(true);
 		HideBurner(true);
-		s_smsParams = new T_E8819104.CriPlayParams("SMS_Alert", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
+		s_smsParams = new CriAudioManager.CriPlayParams("SMS_Alert", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
 		T_D90B5C2A.onSchemeChange += SetControlType;
 		SetControlType();
 	}
@@ -129,7 +129,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		CheckBurnerSMS();
 	}
 
-	public static void AddAllTriggers(List<T_6FD30C1C> triggers)
+	public static void AddAllTriggers(List<ST_Hotspot> triggers)
 	{
 		for (int i = 0; i < triggers.Count; i++)
 		{
@@ -151,7 +151,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		}
 	}
 
-	public static void AddTrigger(T_6FD30C1C trigger, bool forceRefresh = false)
+	public static void AddTrigger(ST_Hotspot trigger, bool forceRefresh = false)
 	{
 		// Triggers are refused while the UI is hidden, when they are marked as trigger-only, or
 		// when they carry a T_3BE79CFB component. No name label is taken from the pool for them.
@@ -172,7 +172,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		// taken from the pool the first time.
 		if (trigger.m_nameUI == null)
 		{
-			trigger.m_nameUI = (s_namePool.GetObject(true) as T_8F74F848);
+			trigger.m_nameUI = (s_namePool.GetObject(true) as ChoiceWidget);
 		}
 		if (trigger.m_nameUI != null)
 		{
@@ -182,7 +182,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		trigger.Select(false, false);
 	}
 
-	public static void RemoveTrigger(T_6FD30C1C trigger, bool immediate = false)
+	public static void RemoveTrigger(ST_Hotspot trigger, bool immediate = false)
 	{
 		// The name label stays assigned to the trigger. Only its hotspot is cleared, with a fade
 		// unless immediate.
@@ -193,14 +193,14 @@ public class T_F8FE3E1C : T_A67E7A0
 		}
 	}
 
-	public static bool HasTrigger(T_6FD30C1C trigger)
+	public static bool HasTrigger(ST_Hotspot trigger)
 	{
 		return T_F8FE3E1C.s_currentTriggers.Contains(trigger);
 	}
 
 	public void Update()
 	{
-		if (T_34182F31.main != null && T_A6E913D1.Instance.m_followCamera != null)
+		if (MainCameraUtility.main != null && T_A6E913D1.Instance.m_followCamera != null)
 		{
 			// The follow camera pose is saved before gaze steering overwrites it, and
 			// RestoreFollowCamera at the end of Update puts it back. Hotspot picking this frame
@@ -209,8 +209,8 @@ public class T_F8FE3E1C : T_A67E7A0
 			// this through HideAllUI.
 			m_savedCameraRotation = T_A6E913D1.Instance.m_followCamera.gameObject.transform.rotation;
 			m_savedCameraPosition = T_A6E913D1.Instance.m_followCamera.gameObject.transform.position;
-			ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(T_34182F31.main, ref m_extendedViewCamera, ref m_extendedView);
-			if (m_extendedView != null && T_1005C221.T_A9DD5E3E.IsWorldInteractionAvailable())
+			ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
+			if (m_extendedView != null && Opt_GraphicsPrefs.EyeTracking.IsWorldInteractionAvailable())
 			{
 				GazePoint gazePoint = global::Tobii.Gaming.TobiiAPI.GetGazePoint();
 				if (gazePoint.IsRecent())
@@ -232,9 +232,9 @@ public class T_F8FE3E1C : T_A67E7A0
 		}
 		if (base._113C1A8F5)
 		{
-			if (T_D4EA31BB.s_ui3DCamera.m_camera.fieldOfView != T_34182F31.main.fieldOfView)
+			if (T_D4EA31BB.s_ui3DCamera.m_camera.fieldOfView != MainCameraUtility.main.fieldOfView)
 			{
-				T_D4EA31BB.s_ui3DCamera.m_camera.fieldOfView = T_34182F31.main.fieldOfView;
+				T_D4EA31BB.s_ui3DCamera.m_camera.fieldOfView = MainCameraUtility.main.fieldOfView;
 			}
 			if (T_F8FE3E1C.s_isFreeLook && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kActionRight, true, true, true) == eInputState.kDown)
 			{
@@ -258,7 +258,7 @@ public class T_F8FE3E1C : T_A67E7A0
 					// In free look, only hotspots within a third of the field of view from the
 					// camera's forward direction qualify. At FOV 60, that is 20 degrees. Otherwise
 					// any angle under 180 can win.
-					maxAngle = T_34182F31.main.fieldOfView / 3f;
+					maxAngle = MainCameraUtility.main.fieldOfView / 3f;
 				}
 				int bestIndex = -1;
 				float freeLookScale = 1f;
@@ -277,7 +277,7 @@ public class T_F8FE3E1C : T_A67E7A0
 						// and field of view. With the default factor 0.4, FOV 30 and a distance of
 						// 6, this gives (4 + 1) * 0.4 * 1 = 2.0. At distance 2 or closer with FOV
 						// 60, it gives 1 * 0.4 * 2 = 0.8.
-						freeLookScale = (Mathf.Max(0f, distance - 2f) + 1f) * this.m_distanceScaleFactor * (T_34182F31.main.fieldOfView / 30f);
+						freeLookScale = (Mathf.Max(0f, distance - 2f) + 1f) * this.m_distanceScaleFactor * (MainCameraUtility.main.fieldOfView / 30f);
 						T_F8FE3E1C.s_currentTriggers[i].m_nameUI.transform.localScale = new Vector3(freeLookScale, freeLookScale, 1f);
 					}
 					else
@@ -345,9 +345,9 @@ public class T_F8FE3E1C : T_A67E7A0
 				if (bestIndex >= 0)
 				{
 					float hotspotDistanceFromFollowCam = Vector3.Distance(T_F8FE3E1C.s_currentTriggers[bestIndex].m_pointAt.transform.position, T_A6E913D1.Instance.m_followCamera.gameObject.transform.position);
-					if (T_1005C221.T_A9DD5E3E.IsWorldInteractionAvailable())
+					if (Opt_GraphicsPrefs.EyeTracking.IsWorldInteractionAvailable())
 					{
-						T_6FD30C1C trigger = T_F8FE3E1C.s_currentTriggers[bestIndex];
+						ST_Hotspot trigger = T_F8FE3E1C.s_currentTriggers[bestIndex];
 						// The dwell timer restarts whenever the best trigger changes. The prompt
 						// shows only after the same trigger has stayed best for longer than
 						// m_gazeDwellTime (0.6 s by default).
@@ -366,7 +366,7 @@ public class T_F8FE3E1C : T_A67E7A0
 							this.ShowInteractUI(bestIndex);
 						}
 					}
-					else if (T_1005C221.T_A9DD5E3E.IsExtendedViewAvailable())
+					else if (Opt_GraphicsPrefs.EyeTracking.IsExtendedViewAvailable())
 					{
 						bool interactPress2 = (!T_408CFC35.s_inHotspotRange || T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kInteract, true, true, true) == eInputState.kUp) && T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam && !T_A6E913D1.Instance.Paused;
 						if (interactPress2)
@@ -407,7 +407,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		this.RestoreFollowCamera();
 	}
 
-	private void ScaleInteractUI(T_6FD30C1C trigger, float distance, float nearScale, float freeLookScale)
+	private void ScaleInteractUI(ST_Hotspot trigger, float distance, float nearScale, float freeLookScale)
 	{
 		if (trigger == null)
 		{
@@ -513,7 +513,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		}
 		if (this.m_interactUI.hotSpotObj != null)
 		{
-			T_6FD30C1C hotSpotObj = this.m_interactUI.hotSpotObj;
+			ST_Hotspot hotSpotObj = this.m_interactUI.hotSpotObj;
 			this.m_interactUI.ClearHotSpot();
 			this.m_interactUI.SetHotspot(hotSpotObj);
 			eInputState inputState = T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kInteract, true, true, true);
@@ -537,7 +537,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		{
 			if (T_F8FE3E1C.s_currentTriggers[i].m_hotspotObj != null && T_F8FE3E1C.s_currentTriggers[i].m_hotspotObj.tagReference.Equals(tag, StringComparison.InvariantCultureIgnoreCase))
 			{
-				T_6FD30C1C trigger = null;
+				ST_Hotspot trigger = null;
 				trigger = T_F8FE3E1C.s_currentTriggers[i];
 				T_F8FE3E1C.s_currentTriggers[i].m_nameUI.SetHotSpot(T_F8FE3E1C.s_currentTriggers[i], true);
 				if (this.m_interactUI.hotSpotObj == trigger)
@@ -630,7 +630,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		m_smsNotification.gameObject.SetActive(true);
 		m_smsTables[0].Reposition();
 		m_smsTables[1].Reposition();
-		T_E8819104.Singleton.Play(T_F8FE3E1C.s_smsParams, 0L, -1f, false);
+		CriAudioManager.Singleton.Play(T_F8FE3E1C.s_smsParams, 0L, -1f, false);
 	}
 
 	public void HideSMSNotification(bool checkBurner = true)
@@ -693,7 +693,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		}
 	}
 
-	public void ShowInteractToLeave(string labelText, string labelKey, string iconName, T_6FD30C1C trigger)
+	public void ShowInteractToLeave(string labelText, string labelKey, string iconName, ST_Hotspot trigger)
 	{
 		this.m_interactToLeave.Setup(labelText, labelKey, iconName, trigger);
 		this.m_showingInteractToLeave = true;
@@ -736,13 +736,13 @@ public class T_F8FE3E1C : T_A67E7A0
 		T_D90B5C2A.onSchemeChange -= this.SetControlType;
 	}
 
-	public static List<T_6FD30C1C> s_currentTriggers = new List<T_6FD30C1C>();
+	public static List<ST_Hotspot> s_currentTriggers = new List<ST_Hotspot>();
 
 	public static bool s_isFreeLook = false;
 
-	public T_572A4969 m_interactUI;
+	public UIChoiceHotSpot m_interactUI;
 
-	public T_8F74F848 m_nameUI;
+	public ChoiceWidget m_nameUI;
 
 	public T_4609CBAE m_smsNotification;
 
@@ -752,9 +752,9 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	public T_A243E23D m_smsJournal;
 
-	public T_445E6D95[] m_smsTables;
+	public UITable[] m_smsTables;
 
-	public static T_E8819104.CriPlayParams s_smsParams;
+	public static CriAudioManager.CriPlayParams s_smsParams;
 
 	private bool m_pendingSMS;
 
@@ -764,7 +764,7 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	public T_A243E23D m_graffitiJournal;
 
-	public T_445E6D95 m_graffitiTable;
+	public UITable m_graffitiTable;
 
 	public T_EE44F2C4 m_graffitiIcon;
 
@@ -776,7 +776,7 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	public T_A243E23D m_burnerLabel;
 
-	public T_445E6D95 m_burnerTable;
+	public UITable m_burnerTable;
 
 	private bool m_hasBurnerNotification;
 
@@ -792,7 +792,7 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	private Vector3 m_savedCameraPosition;
 
-	private T_6FD30C1C m_gazedTrigger;
+	private ST_Hotspot m_gazedTrigger;
 
 	private Camera m_extendedViewCamera;
 

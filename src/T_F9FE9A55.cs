@@ -148,17 +148,17 @@ public class T_F9FE9A55 : UnityEngine.MonoBehaviour
 
     public void UpdateCameraMat()
     {
-        UnityEngine.Matrix4x4 projMat = UnityEngine.GL.GetGPUProjectionMatrix(T_34182F31.main.projectionMatrix, false);
+        UnityEngine.Matrix4x4 projMat = UnityEngine.GL.GetGPUProjectionMatrix(MainCameraUtility.main.projectionMatrix, false);
 
-        UnityEngine.Matrix4x4 mvMat = T_34182F31.main.worldToCameraMatrix;
+        UnityEngine.Matrix4x4 mvMat = MainCameraUtility.main.worldToCameraMatrix;
         UnityEngine.Matrix4x4 mvpMat = projMat * mvMat;
 
         m_BufferMVPMat = mvpMat;
         m_BufferMVMat = mvMat;
 
         // z-buffer parameters.
-        float farPlane = T_34182F31.main.farClipPlane;
-        float nearPlane = T_34182F31.main.nearClipPlane;
+        float farPlane = MainCameraUtility.main.farClipPlane;
+        float nearPlane = MainCameraUtility.main.nearClipPlane;
 
         // Example: near 0.3 and far 1000 give x = 3332.33, z = 3.33, w = 0.001.
         float z_w_x = ((float)farPlane / nearPlane - 1.0f);

@@ -38,7 +38,7 @@ public class T_FA42AEAB :  T_87122939
 
     void LoadCharacterBios(string _charBioProject)
     {
-        _169E4A3E.T_1C4E8E29 loadedProject = T_36BE1CF4.LoadDataProject(_charBioProject, true);
+        _169E4A3E.T_1C4E8E29 loadedProject = GameDataManager.LoadDataProject(_charBioProject, true);
         if (loadedProject != null)
         {
             for (int i = 0; i < loadedProject.m_children.Count; ++i)

@@ -14,7 +14,7 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
 
     private Transform[] m_bakedBones;
 
-    public void OnAssetModification()
+    public void ProcessAssetModification()
     {
     }
 
@@ -105,7 +105,7 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
 
                 if (T_A6E913D1.Instance != null)
                 {
-                    T_BC4FDA9D level = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel;
+                    LevelBundleInfo level = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel;
                     if (level != null)
                     {
                         if (level.Name.ToUpperInvariant().Contains("E2_S05_A")

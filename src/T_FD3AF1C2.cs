@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A highlight link that can pass its state to every tag whose name starts with a channel prefix.
 /// </summary>
-[RequireComponent(typeof(T_E6DAC959))]
+[RequireComponent(typeof(TagComponent))]
 public class T_FD3AF1C2 : MonoBehaviour
 {
     /// <summary>
@@ -45,7 +45,7 @@ public class T_FD3AF1C2 : MonoBehaviour
         {
             if (T_A6E913D1.Instance != null)
             {
-                List<T_E6DAC959> t_tag = T_A6E913D1.Instance.m_tagManager.GetTagsFromPrefix(m_channelPrefix);
+                List<TagComponent> t_tag = T_A6E913D1.Instance.m_tagManager.GetTagsFromPrefix(m_channelPrefix);
 
                 // Every receiver calls Trigger in turn, so a receiver that also sends passes the
                 // call on; prefixes that lead back into each other will recurse.

@@ -25,7 +25,7 @@ public class T_FFAE54B4 : UnityEngine.MonoBehaviour
     {
         // Subscribed in Start and removed in OnDestroy, so a disabled object still reacts to model
         // loads.
-        T_5160A5A7.s_onModelLoadChanged += ModelLoaded;
+        Core.StoryData.GameStateManager.s_onModelLoadChanged += ModelLoaded;
 
         // An empty list is filled with the direct children as they are at Start; children added
         // later are not included.
@@ -60,7 +60,7 @@ public class T_FFAE54B4 : UnityEngine.MonoBehaviour
     }
     public void OnDestroy()
     {
-        T_5160A5A7.s_onModelLoadChanged-=ModelLoaded;
+        Core.StoryData.GameStateManager.s_onModelLoadChanged-=ModelLoaded;
     }
     public void ModelLoaded()
     {

@@ -31,11 +31,11 @@ public class TagComponent : MonoBehaviour
 
         // Registration is skipped entirely when there is no GameManager or tag manager; Start
         // retries under the same condition.
-        if (GameManager.Instance != null && GameManager.Instance.m_tagManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_tagManager != null)
         {
-            if (!GameManager.Instance.m_tagManager.HasRegisteredTag(this)) // can get duplicate awake calls
+            if (!T_A6E913D1.Instance.m_tagManager.HasRegisteredTag(this)) // can get duplicate awake calls
             {
-                GameManager.Instance.m_tagManager.RegisterTag(this);
+                T_A6E913D1.Instance.m_tagManager.RegisterTag(this);
             }
             else if (m_forceUnique)
             {
@@ -46,18 +46,18 @@ public class TagComponent : MonoBehaviour
                 do
                 {
                     m_friendlyName = testName + Guid.NewGuid().ToString();
-                } while (GameManager.Instance.m_tagManager.HasRegisteredTag(this));
+                } while (T_A6E913D1.Instance.m_tagManager.HasRegisteredTag(this));
 
-                GameManager.Instance.m_tagManager.RegisterTag(this);
+                T_A6E913D1.Instance.m_tagManager.RegisterTag(this);
             }
         }
     }
 
     public void OnDestroy()
     {
-        if (GameManager.Instance != null && GameManager.Instance.m_tagManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_tagManager != null)
         {
-            GameManager.Instance.m_tagManager.UnRegisterTag(this);
+            T_A6E913D1.Instance.m_tagManager.UnRegisterTag(this);
         }
     }
 
@@ -69,10 +69,10 @@ public class TagComponent : MonoBehaviour
     {
         // The HasRegisteredTag check keeps this from registering a tag twice when Awake already
         // did so.
-        if (GameManager.Instance != null && GameManager.Instance.m_tagManager != null
-             && !GameManager.Instance.m_tagManager.HasRegisteredTag(this))
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_tagManager != null
+             && !T_A6E913D1.Instance.m_tagManager.HasRegisteredTag(this))
         {
-            GameManager.Instance.m_tagManager.RegisterTag(this);
+            T_A6E913D1.Instance.m_tagManager.RegisterTag(this);
         }
     }
 

@@ -49,19 +49,19 @@ public class TelescopeController : MonoBehaviour
 
 	private void PlaytestUpdate()
 	{
-		if (this.SafeSingleton || GameManager.Instance == null)
+		if (this.SafeSingleton || T_A6E913D1.Instance == null)
 		{
 			return;
 		}
 		if (this.m_inputManager == null)
 		{
-			this.m_inputManager = GameManager.Instance.m_inputManager;
+			this.m_inputManager = T_A6E913D1.Instance.m_inputManager;
 		}
-		if (GameManager.Instance.m_eventManager != null)
+		if (T_A6E913D1.Instance.m_eventManager != null)
 		{
-			GameManager.Instance.m_eventManager.RegisterCallback("telescope", new EventManager.EventCallback(this.ParseTelescopeStateEventString));
+			T_A6E913D1.Instance.m_eventManager.RegisterCallback("telescope", new EventManager.EventCallback(this.ParseTelescopeStateEventString));
 		}
-		this.m_freeRoamWindow = WindowManager.Singleton.GetWindow<FreeRoamWindow>("FreeRoamWindow");
+		this.m_freeRoamWindow = WindowManager.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 		if (TelescopeController.m_singleton == null)
 		{
 			TelescopeController.m_singleton = this;
@@ -267,7 +267,7 @@ public class TelescopeController : MonoBehaviour
 
 	private void PlayMovingSFX()
 	{
-		if (AudioManager.Singleton)
+		if (CriAudioManager.Singleton)
 		{
 			// Starts the motion loop only when no voice is playing, so calling this every frame
 			// does not stack sounds.
@@ -275,7 +275,7 @@ public class TelescopeController : MonoBehaviour
 			{
 				if (base.gameObject.activeInHierarchy)
 				{
-					this.m_vcH = AudioManager.Singleton.PlaySound(this.PLAY_TELESCOPE_MOTION_SOUND, ref this.m_ccp, this.m_vcH, 0L, -1f, false);
+					this.m_vcH = CriAudioManager.Singleton.PlaySound(this.PLAY_TELESCOPE_MOTION_SOUND, ref this.m_ccp, this.m_vcH, 0L, -1f, false);
 				}
 			}
 		}
@@ -373,11 +373,11 @@ public class TelescopeController : MonoBehaviour
 
 	private InputManager m_inputManager;
 
-	private FreeRoamWindow m_freeRoamWindow;
+	private T_F8FE3E1C m_freeRoamWindow;
 
-	private AudioManager.CriPlayParams PLAY_TELESCOPE_MOTION_SOUND = new AudioManager.CriPlayParams("FreelookRotate", "SFX", null, AudioManager.ePriorityLevel.High, 1f, 0, 1f, false, string.Empty, 0f, string.Empty, string.Empty, null);
+	private CriAudioManager.CriPlayParams PLAY_TELESCOPE_MOTION_SOUND = new CriAudioManager.CriPlayParams("FreelookRotate", "SFX", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, string.Empty, 0f, string.Empty, string.Empty, null);
 
-	private AudioManager.CriConstCuePlayer m_ccp;
+	private CriAudioManager.PlayToken m_ccp;
 
 	private uint m_vcH;
 }

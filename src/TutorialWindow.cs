@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Backtalk;
-using GameGraph.Nodes;
 using UnityStandardAssets.ImageEffects;
 
 public class TutorialWindow : BaseWindow {
@@ -19,7 +18,7 @@ public class TutorialWindow : BaseWindow {
 	public UISprite[] m_timerSprites;
 	public TweenGroup[] m_timerTweens;
 	public UILabel m_subtitle;
-	public AudioManager.VoiceToken m_token;
+	public CriAudioManager.PlayToken m_token;
 	public uint m_tokenID;
 	public UILabel m_playerLabel;
 	public UILabel m_oppLabel;
@@ -38,7 +37,7 @@ public class TutorialWindow : BaseWindow {
 	private bool m_languageDirty;
 
 	private DialogWindow m_dialogWindow;
-	private SubtitleWindow m_subtitleWindow;
+	private T_2F0DA2D9 m_subtitleWindow;
 
 	private static Vector3 s_calloutTweenOffset = new Vector3(0f, 48f);
 
@@ -48,7 +47,7 @@ public class TutorialWindow : BaseWindow {
 	private const string c_flagPrefix = "BTTUTORIAL_";
 
 	BacktalkManager backtalkManager {
-		get { return GameManager.Instance.m_backtalkManager; }
+		get { return T_A6E913D1.Instance.m_backtalkManager; }
 	}
 
 	public bool InTutorial {
@@ -70,7 +69,7 @@ public class TutorialWindow : BaseWindow {
 	public override void Awake() {
 		base.Awake();
 
-		Scheme.onSchemeChange += UpdateControlType;
+		UICamera.onSchemeChange += UpdateControlType;
 		Localization.RegisterLanguageChanged(LanguageChanged);
 		UpdateControlType();
 
@@ -87,7 +86,7 @@ public class TutorialWindow : BaseWindow {
 	public override void Start() {
 		base.Start();
 
-		SubtitleWindow subtitle = WindowManager.Singleton.GetWindow<SubtitleWindow>("SubtitleWindow");
+		T_2F0DA2D9 subtitle = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 		if (subtitle != null) {
 			UpdateSubtitleSize(subtitle);
 		}
@@ -99,7 +98,7 @@ public class TutorialWindow : BaseWindow {
 	}
 
 	public void UpdateControlType() {
-		InputIconUtils.SetSprite(m_bottomIcon, eGameInput.kBTTutorialContinue, true);
+		T_408CFC35.SetSprite(m_bottomIcon, eGameInput.kBTTutorialContinue, true);
 		m_bottomIcon.gameObject.SetActive(m_needsContinue);
 		m_bottomTable.Reposition();
 	}
@@ -117,7 +116,7 @@ public class TutorialWindow : BaseWindow {
 		// equal to the current step.
 		if (step != BacktalkTypes.eBTTutorialStep.kDone && step != BacktalkTypes.eBTTutorialStep.kE2Done && step != BacktalkTypes.eBTTutorialStep.kE3Done) {
 			// continue until unseen step
-			if (step <= m_currentStep || GameManager.Instance.m_gameStateManager.GetCurrentModel().GetFlag(c_flagPrefix + step.ToString())) {
+			if (step <= m_currentStep || T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetFlag(c_flagPrefix + step.ToString())) {
 				// current/seen step recieved so don't show
 				return;
 			}
@@ -232,10 +231,10 @@ public class TutorialWindow : BaseWindow {
 			OpenWindow();
 		}
 		if (pauseAndShow) {
-			GameManager.Instance.PauseGame(true, GameManager.ePauseCause.kTutorial, true);
-			PauseEffect music = GameCamera.main.gameObject.GetComponent<PauseEffect>();
+			T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
+			PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
 			if (music != null) {
-				music.StartEffect(new AudioManager.CriPlayParams("TutorialPause", "Global", null, AudioManager.ePriorityLevel.High));
+				music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 			}
 
 			m_needsContinue = true;
@@ -295,29 +294,29 @@ public class TutorialWindow : BaseWindow {
 		// voice or choice wait is pending.
 		if (m_pendingFailure) {
 			m_pendingFailure = false;
-			GameManager.Instance.PauseGame(true, GameManager.ePauseCause.kTutorial, true);
+			T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
 			m_alphaWidget.alpha = 1f;
 			
-			PauseEffect music = GameCamera.main.gameObject.GetComponent<PauseEffect>();
+			PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
 			if (music != null) {
-				music.StartEffect(new AudioManager.CriPlayParams("TutorialPause", "Global", null, AudioManager.ePriorityLevel.High));
+				music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 			}
 			m_subtitleWindow.ClearSubtitles();
 			m_stepShowing = true;
 		}
 		else if (m_waitingForVoice) {
 			// A null token counts as finished, so the step is shown at once.
-			if (m_token == null || AudioHelper.isDonePlaying(m_token.GetVoice(m_tokenID))) {
+			if (m_token == null || CriSoundInstance.isDonePlaying(m_token.GetVoice(m_tokenID))) {
 				m_waitingForVoice = false;
-				GameManager.Instance.PauseGame(true, GameManager.ePauseCause.kTutorial, true);
+				T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
 				m_alphaWidget.alpha = 1f;
 
 				m_calloutTweens[0].ResetTweens(true);
 				m_calloutTweens[1].ResetTweens(true);
 				m_calloutTweens[2].ResetTweens(true);
-				PauseEffect music = GameCamera.main.gameObject.GetComponent<PauseEffect>();
+				PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
 				if (music != null) {
-					music.StartEffect(new AudioManager.CriPlayParams("TutorialPause", "Global", null, AudioManager.ePriorityLevel.High));
+					music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 				}
 				// Put half a window's depth above the subtitle so the callouts draw over the
 				// copied line.
@@ -337,12 +336,12 @@ public class TutorialWindow : BaseWindow {
 					// Only kBedtimeChoices pauses play here; the timer steps leave play running so
 					// the answer timer keeps counting.
 					if (m_currentStep == BacktalkTypes.eBTTutorialStep.kBedtimeChoices) {
-					GameManager.Instance.PauseGame(true, GameManager.ePauseCause.kTutorial, true);
+					T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
 					SetupCallout(m_dialogWindow.m_btChoiceUI.m_choices[3].m_label, m_callouts[3], m_calloutTweens[3], m_dialogWindow.transform);
 					SetupCallout(m_dialogWindow.m_btChoiceUI.m_choices[0].m_label, m_callouts[6], m_calloutTweens[6], m_dialogWindow.transform);
-					PauseEffect music = GameCamera.main.gameObject.GetComponent<PauseEffect>();
+					PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
 					if (music != null) {
-						music.StartEffect(new AudioManager.CriPlayParams("TutorialPause", "Global", null, AudioManager.ePriorityLevel.High));
+						music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 					}
 					DuplicateCallout(3, 4, 5);
 					DuplicateCallout(6, 7, 8);
@@ -368,7 +367,7 @@ public class TutorialWindow : BaseWindow {
 				m_panel.depth = m_dialogWindow.m_panel.depth + (int)(WindowManager.c_depthPerWindow * 0.5f);
 			}
 		}
-		else if (m_isOpen && m_needsContinue && GameManager.Instance.m_inputManager.GetInputState(eGameInput.kBTTutorialContinue, true, true, true) == eInputState.kDown) {
+		else if (m_isOpen && m_needsContinue && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kBTTutorialContinue, true, true, true) == eInputState.kDown) {
 			StepDone();
 		}
 		else if (m_currentStep == BacktalkTypes.eBTTutorialStep.kCuteChoices) {
@@ -377,12 +376,12 @@ public class TutorialWindow : BaseWindow {
 				m_timerSprites[i].fillAmount = timerValue;
 			}
 
-			if (!GameManager.Instance.m_backtalkManager.BacktalkRunning) {
+			if (!T_A6E913D1.Instance.m_backtalkManager.BacktalkRunning) {
 				StepDone();
 			}
 		}
 		else if (m_currentStep == BacktalkTypes.eBTTutorialStep.kPlayground) {
-			if (!GameManager.Instance.m_backtalkManager.BacktalkRunning) {
+			if (!T_A6E913D1.Instance.m_backtalkManager.BacktalkRunning) {
 				StepDone();
 				CloseWindow();
 			}
@@ -572,7 +571,7 @@ public class TutorialWindow : BaseWindow {
 	/// </summary>
 	public void StepDone(bool skipAdvance = false) {
 		m_subtitleWindow.m_keepSubtitleUp = false;
-		PauseEffect music = GameCamera.main.GetComponent<PauseEffect>();
+		PauseEffect music = MainCameraUtility.main.GetComponent<PauseEffect>();
 
 		switch (m_currentStep) {
 			case BacktalkTypes.eBTTutorialStep.kStarted:
@@ -581,7 +580,7 @@ public class TutorialWindow : BaseWindow {
 				}
 				// Called by hand because the tween finished while the callback was removed.
 				m_dialogWindow.m_choiceUI.m_choices[0].ChosenTweenFinished();
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
@@ -590,12 +589,12 @@ public class TutorialWindow : BaseWindow {
 			case BacktalkTypes.eBTTutorialStep.kBedtime:
 				m_subtitleWindow.ClearSubtitles();
 				m_subtitle.text = string.Empty;
-				GameManager.Instance.m_backtalkManager.ShowNextChoices();
+				T_A6E913D1.Instance.m_backtalkManager.ShowNextChoices();
 				if (!skipAdvance) {
 					ShowNextStep();
 				}
 				else {
-					GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+					T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 					if (music != null) {
 						music.StopEffect();
 					}
@@ -605,10 +604,10 @@ public class TutorialWindow : BaseWindow {
 			case BacktalkTypes.eBTTutorialStep.kBedtimeChoices:
 				if (!skipAdvance) {
 					// Moves the graph on to the next Backtalk node.
-					BacktalkNode nextNode = GameManager.Instance.m_graphManager.GetNextOfType<BacktalkNode>();
-					GameManager.Instance.m_graphManager.SetNextAndExitCurrent(nextNode);
+					Narrative.Flow.CustomizationNode nextNode = T_A6E913D1.Instance.m_graphManager.GetNextOfType<Narrative.Flow.CustomizationNode>();
+					T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(nextNode);
 				}
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
@@ -617,7 +616,7 @@ public class TutorialWindow : BaseWindow {
 			case BacktalkTypes.eBTTutorialStep.kCute:
 				m_subtitleWindow.ClearSubtitles();
 				m_subtitle.text = string.Empty;
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
@@ -629,7 +628,7 @@ public class TutorialWindow : BaseWindow {
 				}
 				break;
 			case BacktalkTypes.eBTTutorialStep.kFailure:
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
@@ -658,19 +657,19 @@ public class TutorialWindow : BaseWindow {
 				break;
 			case BacktalkTypes.eBTTutorialStep.kE2Reminder:
 			case BacktalkTypes.eBTTutorialStep.kE3Reminder:
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
 				if (!skipAdvance) {
 					// Reminder flags are set only when the step completes normally, so an aborted
 					// reminder shows again later.
-					GameManager.Instance.m_gameStateManager.GetCurrentModel().SetFlag(c_flagPrefix + m_currentStep.ToString(), true);
+					T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().SetFlag(c_flagPrefix + m_currentStep.ToString(), true);
 					ShowNextStep();
 				}
 				break;
 			default:
-				GameManager.Instance.PauseGame(false, GameManager.ePauseCause.kTutorial, false);
+				T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kTutorial, false);
 				if (music != null) {
 					music.StopEffect();
 				}
@@ -682,7 +681,7 @@ public class TutorialWindow : BaseWindow {
 		m_stepShowing = false;
 	}
 
-	public void UpdateSubtitleSize(SubtitleWindow subtitleWindow) {
+	public void UpdateSubtitleSize(T_2F0DA2D9 subtitleWindow) {
 		m_subtitleWindow = subtitleWindow;
 		m_subtitle.transform.localPosition = m_subtitleWindow.m_speech.transform.localPosition;
 		m_subtitle.fontSize = m_subtitleWindow.m_speech.fontSize;
@@ -699,7 +698,7 @@ public class TutorialWindow : BaseWindow {
 			m_callouts[i].useFloatSpacing = m_subtitle.useFloatSpacing;
 			m_callouts[i].outlineWidth = m_subtitle.outlineWidth;
 		}
-		if (GameManager.Instance.m_backtalkManager != null && GameManager.Instance.m_backtalkManager.BacktalkRunning) {
+		if (T_A6E913D1.Instance.m_backtalkManager != null && T_A6E913D1.Instance.m_backtalkManager.BacktalkRunning) {
 			SetupCallout(subtitleWindow.m_speech, m_callouts[0], m_calloutTweens[0], subtitleWindow.transform);
 			DuplicateCallout(0, 1, 2);
 		}
@@ -754,7 +753,7 @@ public class TutorialWindow : BaseWindow {
 	/// </summary>
 	public void ResetUI(bool finishStep = false) {
 		if (m_subtitleWindow == null) {
-			m_subtitleWindow = WindowManager.Singleton.GetWindow<SubtitleWindow>("SubtitleWindow");
+			m_subtitleWindow = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 		}
 		if (m_dialogWindow == null) {
 			m_dialogWindow = WindowManager.Singleton.GetWindow<DialogWindow>("DialogWindow");
@@ -801,6 +800,6 @@ public class TutorialWindow : BaseWindow {
 	}
 
 	void OnDestroy() {
-		Scheme.onSchemeChange -= UpdateControlType;
+		UICamera.onSchemeChange -= UpdateControlType;
 	}
 }

@@ -13,9 +13,9 @@ public class UIChoiceHotSpot : MonoBehaviour {
 	public UISpriteAnimation m_arrowAnim;
 	public UISpriteAnimation m_circleAnim;
 
-	private HotSpotObject m_hotSpot;
+	private ST_Hotspot m_hotSpot;
 
-public HotSpotObject hotSpotObj
+public ST_Hotspot hotSpotObj
 {
 	get { return m_hotSpot; }
 }
@@ -30,7 +30,7 @@ public HotSpotObject hotSpotObj
 	{
 		// Reapplies a hotspot kept across a disable only while still in free roam and only if it
 		// has a name label; otherwise the stale reference is dropped.
-		if (m_hotSpot != null && m_hotSpot.m_nameUI != null && GameManager.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam)
+		if (m_hotSpot != null && m_hotSpot.m_nameUI != null && T_A6E913D1.Instance.m_gameModeManager.CurrentMode == eGameMode.kFreeRoam)
 		{
 			SetHotspot(m_hotSpot);
 		}
@@ -45,7 +45,7 @@ public HotSpotObject hotSpotObj
 	/// </summary>
 	static Vector2 s_choiceOffset = new Vector2(36f, 36f);
 
-	public void SetHotspot(HotSpotObject hotSpot)
+	public void SetHotspot(ST_Hotspot hotSpot)
 	{
 		if (m_choiceUI == null || m_choiceUI.m_choices == null || m_choiceUI.m_choices.Length == 0)
 		{
@@ -67,7 +67,7 @@ public HotSpotObject hotSpotObj
 		}
 		m_hotSpot = hotSpot;
 		m_anchor.m_anchorObj = m_hotSpot.m_pointAt;
-		GraphNodes.FreeRoamModeNode freeRoamMode = GameManager.Instance.m_graphManager.GetCurrentMode<GraphNodes.FreeRoamModeNode>();
+		_15C6DD6D9.T_A0855345 freeRoamMode = T_A6E913D1.Instance.m_graphManager.GetCurrentMode<_15C6DD6D9.T_A0855345>();
 		if (freeRoamMode != null && freeRoamMode.isFreeLook)
 		{
 			for (int choiceIndex = 0; choiceIndex < m_choiceUI.m_choices.Length; choiceIndex++)
@@ -101,7 +101,7 @@ public HotSpotObject hotSpotObj
 			{
 				m_choiceUI.m_choices[choiceIndex].Clear();
 			}
-			if (!GameManager.Instance.IsUnityWalkTestWorld())
+			if (!T_A6E913D1.Instance.IsUnityWalkTestWorld())
 			{
 				for (int verbIndex = 0; verbIndex < m_hotSpot.m_activeVerbs.Count; verbIndex++)
 				{
@@ -229,7 +229,7 @@ public HotSpotObject hotSpotObj
 
 	public void ChoiceMade(eInteractMenu choice)
 	{
-		FreeRoamWindow freeRoamWindow = WindowManager.Singleton.GetWindow<FreeRoamWindow>("FreeRoamWindow");
+		T_F8FE3E1C freeRoamWindow = WindowManager.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 		freeRoamWindow.HideNames();
 	}
 
@@ -262,13 +262,13 @@ public HotSpotObject hotSpotObj
 	/// </summary>
 	public bool CheckOnScreen()
 	{
-		if (GameCamera.main != null && UICameras.s_uiCamera3D != null)
+		if (MainCameraUtility.main != null && UICameras.s_uiCamera3D != null)
 		{
 			// The UI camera is moved to the extended-view camera pose for the check and put back
 			// on every path, so the saved pose must be taken first.
 			m_savedUICameraRotation = UICameras.s_uiCamera3D.transform.rotation;
 			m_savedUICameraPosition = UICameras.s_uiCamera3D.transform.position;
-			ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(GameCamera.main, ref m_extendedViewCamera, ref m_extendedView);
+			ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
 			if (m_extendedView != null)
 			{
 				UICameras.s_uiCamera3D.transform.position = m_extendedView.CameraWithExtendedView.transform.position;
@@ -279,13 +279,13 @@ public HotSpotObject hotSpotObj
 		if (m_anchor != null && m_anchor.m_anchorObj != null)
 		{
 			// Assumes GameCamera.main is non-null here, even though the block above checks it.
-			float angle = Vector3.Angle(GameCamera.main.transform.forward, m_anchor.m_anchorObj.transform.position - GameCamera.main.transform.position);
+			float angle = Vector3.Angle(MainCameraUtility.main.transform.forward, m_anchor.m_anchorObj.transform.position - MainCameraUtility.main.transform.position);
 			// Points behind the camera can still project into the viewport, so anything 90 degrees
 			// or more off the forward direction is rejected first.
 			if (angle < 90f)
 			{
-				Vector3 screenPoint = GameCamera.main.WorldToScreenPoint(m_anchor.m_anchorObj.transform.position);
-				Vector3 viewportPoint = GameCamera.main.ScreenToViewportPoint(screenPoint);
+				Vector3 screenPoint = MainCameraUtility.main.WorldToScreenPoint(m_anchor.m_anchorObj.transform.position);
+				Vector3 viewportPoint = MainCameraUtility.main.ScreenToViewportPoint(screenPoint);
 				if (viewportPoint.x > 0f && viewportPoint.y > 0f && viewportPoint.x < 1f && viewportPoint.y < 1f)
 				{
 					m_arrow.gameObject.SetActive(true);

@@ -22,9 +22,9 @@ public class WH_DGB_Carver : MonoBehaviour {
             }
         }
 
-        if (IIC_Singleton.Instance != null && IIC_Singleton.Instance.m_gameModeManager != null)
+        if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameModeManager != null)
         {
-			IIC_Singleton.Instance.m_gameModeManager.RegisterOnModeChanged(OnModeChange);
+			T_A6E913D1.Instance.m_gameModeManager.RegisterOnModeChanged(OnModeChange);
         }
     }
 
@@ -38,7 +38,7 @@ public class WH_DGB_Carver : MonoBehaviour {
 
 		// Only a change away from free roam re-carves; other mode changes leave the hole as it is.
 		if(_oldMode == eGameMode.kFreeRoam)
-			IIC_Singleton.Instance.StartCoroutine (carveFail());
+			T_A6E913D1.Instance.StartCoroutine (carveFail());
     }
 
     /// <summary>
@@ -58,9 +58,9 @@ public class WH_DGB_Carver : MonoBehaviour {
 	public void OnDestroy() {
 		
 		// unregister from the game mode manager
-		if (IIC_Singleton.Instance != null && IIC_Singleton.Instance.m_gameModeManager != null)
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameModeManager != null)
         {
-			IIC_Singleton.Instance.m_gameModeManager.UnregisterOnModeChanged(OnModeChange);
+			T_A6E913D1.Instance.m_gameModeManager.UnregisterOnModeChanged(OnModeChange);
 		}
 
 	}

@@ -27,8 +27,8 @@ public class WH_GameStateToggle : MonoBehaviour
 		public bool m_skipFailureEvaluation = false;
 
         [HideInInspector]
-        public ConvoGate Gate;
-        public ConvoGate.eOperator opVal;
+        public ExpressionEval Gate;
+        public ExpressionEval.eOperator opVal;
 
         /// <summary>
         /// Does nothing while the variable reads below zero, so objects keep their scene state
@@ -36,9 +36,9 @@ public class WH_GameStateToggle : MonoBehaviour
         /// </summary>
         public void Toggle()
         {
-            if (IIC_Singleton.Instance != null && IIC_Singleton.Instance.m_gameStateManager != null)
+            if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameStateManager != null)
             {
-                 var setValue = IIC_Singleton.Instance.m_gameStateManager.GetCurrentModel().GetVal(m_gameState);
+                 var setValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal(m_gameState);
 
                if(setValue >= 0)
                {
@@ -77,16 +77,16 @@ public class WH_GameStateToggle : MonoBehaviour
 		// Setup runs before subscribing, so objects are already in their state-driven pose before
 		// any change event arrives.
 		Setup ();
-		if (IIC_Singleton.Instance != null && IIC_Singleton.Instance.m_gameDataManager != null)
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
 		{
-			IIC_Singleton.Instance.m_gameStateManager.OnValueChange += OnChange;
+			T_A6E913D1.Instance.m_gameStateManager.OnValueChange += OnChange;
 		}
 	}
 
 	private void OnDestroy() {
-		if (IIC_Singleton.Instance != null && IIC_Singleton.Instance.m_gameDataManager != null)
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
 		{
-			IIC_Singleton.Instance.m_gameStateManager.OnValueChange -= OnChange;
+			T_A6E913D1.Instance.m_gameStateManager.OnValueChange -= OnChange;
 		}
 	}
 
@@ -111,7 +111,7 @@ public class WH_GameStateToggle : MonoBehaviour
 		for (int i = 0; i < m_togglePerameters.Length; i++) {
 
 			// Gates must exist before the first Toggle, which calls Gate.Eval on each entry.
-			m_togglePerameters [i].Gate = new ConvoGate (m_togglePerameters [i].m_gameState, m_togglePerameters [i].m_gameStateValue, m_togglePerameters[i].opVal);
+			m_togglePerameters [i].Gate = new ExpressionEval (m_togglePerameters [i].m_gameState, m_togglePerameters [i].m_gameStateValue, m_togglePerameters[i].opVal);
 
 		}
 

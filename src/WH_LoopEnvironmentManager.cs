@@ -7,11 +7,11 @@ using WH_AutoGenUtilities;
 /// singleton; nothing is refreshed until an Update method runs.
 /// </summary>
 public class WH_LoopEnvironmentManager {
-	private static List<WH_LoopingEnvironmentActivator> m_activatorReference = new List<WH_LoopingEnvironmentActivator>();
-	private static List<WH_LoopingEnvironmentController> m_controllerReference = new List<WH_LoopingEnvironmentController>();
-	private static WH_LoopingEnvironmentController m_activeLoopingEnvironment = null;
+	private static List<EnvironmentCamera> m_activatorReference = new List<EnvironmentCamera>();
+	private static List<LoopingEnvironmentController> m_controllerReference = new List<LoopingEnvironmentController>();
+	private static LoopingEnvironmentController m_activeLoopingEnvironment = null;
 	
-	public static void UpdateCurrentControllers( WH_SingletonBase _core )
+	public static void UpdateCurrentControllers( _15C6DD6D9.T_23E75CD1 _core )
 	{
 		//reset
 		m_controllerReference.Clear();
@@ -21,7 +21,7 @@ public class WH_LoopEnvironmentManager {
         {
 			// Includes inactive children so that switched-off environments can still be activated
 			// by name.
-			_core.Instance.GetComponentsInChildren<WH_LoopingEnvironmentController>( true, m_controllerReference );
+			_core.Instance.GetComponentsInChildren<LoopingEnvironmentController>( true, m_controllerReference );
 		}
 
 		//find enabled
@@ -35,7 +35,7 @@ public class WH_LoopEnvironmentManager {
 		}
 	}
 
-	public static void UpdateCurrentActivators( WH_SingletonBase _core )
+	public static void UpdateCurrentActivators( _15C6DD6D9.T_23E75CD1 _core )
 	{
 		//reset
 		m_activatorReference.Clear();
@@ -43,11 +43,11 @@ public class WH_LoopEnvironmentManager {
 		//refill
 		if (_core.Instance != null)
         {
-			_core.Instance.GetComponentsInChildren<WH_LoopingEnvironmentActivator>( true, m_activatorReference );
+			_core.Instance.GetComponentsInChildren<EnvironmentCamera>( true, m_activatorReference );
 		}
 
 		//find enabled
-		WH_LoopingEnvironmentController enabled = null;
+		LoopingEnvironmentController enabled = null;
 		List<string> uniqueNameCheck = new List<string>();
 		for( int i = 0; i < m_activatorReference.Count; i++ )
 		{

@@ -8,7 +8,7 @@ public class WH_MagicParticle_LookAt : MonoBehaviour
 {
     void Update()
     {
-        if (WH_GameCamera.main != null)
-            transform.LookAt(transform.position + (WH_GameCamera.main.transform.rotation * Vector3.forward), WH_GameCamera.main.transform.rotation * Vector3.up);
+        if (MainCameraUtility.main != null)
+            transform.LookAt(transform.position + (MainCameraUtility.main.transform.rotation * Vector3.forward), MainCameraUtility.main.transform.rotation * Vector3.up);
     }
 }

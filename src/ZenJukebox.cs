@@ -19,23 +19,23 @@ public class ZenJukebox
 
 	public void PreStart()
 	{
-		if (AudioManager.Singleton)
+		if (CriAudioManager.Singleton)
 		{
-			AudioManager.Singleton.PauseAllSounds();
-			AudioManager.Singleton.loadAll("E1Mixtape");
-			AudioManager.Singleton.loadAll("E2Mixtape");
-			AudioManager.Singleton.loadAll("E3Mixtape");
-			AudioManager.Singleton.loadAll("E4Mixtape");
+			CriAudioManager.Singleton.PauseAllSounds();
+			CriAudioManager.Singleton.loadAll("E1Mixtape");
+			CriAudioManager.Singleton.loadAll("E2Mixtape");
+			CriAudioManager.Singleton.loadAll("E3Mixtape");
+			CriAudioManager.Singleton.loadAll("E4Mixtape");
 		}
 	}
 
-	public void Start(List<Narrative.SongInfo> songs)
+	public void Start(List<JALVEVIA.T_FDC26BEF> songs)
 	{
 		if (UIManager.Singleton == null)
 		{
 			return;
 		}
-		ZenJukeboxWindow window = UIManager.Singleton.GetWindow<ZenJukeboxWindow>("ZenJukeboxWindow");
+		ZenLevelJukeboxWindow window = UIManager.Singleton.GetWindow<ZenLevelJukeboxWindow>("ZenJukeboxWindow");
 		// Starts only if the window has already entered zen mode.
 		if (window == null || !window.m_zenning)
 		{
@@ -61,8 +61,8 @@ public class ZenJukebox
 		{
 			m_songIndex = 0;
 		}
-		m_playParams = new AudioManager.CriPlayParams(m_songs[m_songIndex].cueName, m_songs[m_songIndex].sheetName, null, AudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty);
-		m_voiceId = AudioManager.Singleton.PlaySound(m_playParams, ref m_soundInstance, m_voiceId);
+		m_playParams = new CriAudioManager.CriPlayParams(m_songs[m_songIndex].cueName, m_songs[m_songIndex].sheetName, null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty);
+		m_voiceId = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_soundInstance, m_voiceId);
 		if (m_soundInstance == null)
 		{
 			m_playFailed = true;
@@ -75,7 +75,7 @@ public class ZenJukebox
 
 	public void Update()
 	{
-		if (m_zenning && !GameManager.Instance.Paused)
+		if (m_zenning && !T_A6E913D1.Instance.Paused)
 		{
 			// A missing voice means the song finished or never played, so the next one starts.
 			if (m_soundInstance == null || m_soundInstance.GetVoice(m_voiceId) == null)
@@ -84,7 +84,7 @@ public class ZenJukebox
 			}
 			else if (m_soundInstance.GetVoice(m_voiceId).isPaused())
 			{
-				AudioManager.Singleton.UnpauseSound(ref m_soundInstance, m_voiceId);
+				CriAudioManager.Singleton.UnpauseSound(ref m_soundInstance, m_voiceId);
 				// The stopwatch is stopped while paused so logged time covers only listening.
 				if (m_songTimer != null)
 				{
@@ -92,9 +92,9 @@ public class ZenJukebox
 				}
 			}
 		}
-		else if (GameManager.Instance.Paused)
+		else if (T_A6E913D1.Instance.Paused)
 		{
-			AudioManager.Singleton.PauseSound(ref m_soundInstance, m_voiceId);
+			CriAudioManager.Singleton.PauseSound(ref m_soundInstance, m_voiceId);
 			if (m_songTimer != null)
 			{
 				m_songTimer.Stop();
@@ -107,10 +107,10 @@ public class ZenJukebox
 		LogSongTime(true);
 		m_songs.Clear();
 		m_zenning = false;
-		if ((bool)AudioManager.Singleton)
+		if ((bool)CriAudioManager.Singleton)
 		{
-			AudioManager.Singleton.unloadAll();
-			AudioManager.Singleton.UnpauseAllSounds();
+			CriAudioManager.Singleton.unloadAll();
+			CriAudioManager.Singleton.UnpauseAllSounds();
 		}
 	}
 
@@ -125,7 +125,7 @@ public class ZenJukebox
 		{
 			if (m_songTimer != null && m_songIndex >= 0 && m_songIndex < m_songs.Count)
 			{
-				Analytics.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
+				AnalyticsOnlineSuite.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
 			}
 			if (m_songTimer != null)
 			{
@@ -137,7 +137,7 @@ public class ZenJukebox
 		{
 			if (m_songIndex >= 0 && m_songIndex < m_songs.Count)
 			{
-				Analytics.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
+				AnalyticsOnlineSuite.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
 			}
 			// Reset stops the stopwatch as well, so a song after a successful one is not timed.
 			m_songTimer.Reset();
@@ -150,15 +150,15 @@ public class ZenJukebox
 
 	private int m_songIndex;
 
-	private AudioManager.CriPlayParams m_playParams;
+	private CriAudioManager.CriPlayParams m_playParams;
 
-	private AudioManager.SoundInstance m_soundInstance;
+	private CriAudioManager.PlayToken m_soundInstance;
 
 	private uint m_voiceId;
 
 	public bool m_zenning;
 
-	private List<Narrative.SongInfo> m_songs = new List<Narrative.SongInfo>();
+	private List<JALVEVIA.T_FDC26BEF> m_songs = new List<JALVEVIA.T_FDC26BEF>();
 
 	private System.Diagnostics.Stopwatch m_songTimer;
 

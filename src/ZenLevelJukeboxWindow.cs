@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class ZenLevelJukeboxWindow : TelltaleWindow
 {	
-	public PlaylistWindow m_playlist;
+	public CollectorZenPlaylist m_playlist;
 
-    public static TelltaleLevelEntry s_jukeboxLevel;
+    public static LevelBundleInfo s_jukeboxLevel;
 
 	public const string c_jukeboxLevelName = "zenjuke_price_house.bytes";
 	public const string c_jukeboxLevelNameLoc = "zenjuke_price_house_loc.bytes";
@@ -20,11 +20,11 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 	{
 		base.Awake();
 
-		ControllerHelper.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 		// Built once per Awake and kept static so the leave and back paths can read its load
 		// state.
-		s_jukeboxLevel = new TelltaleLevelEntry(c_jukeboxLevelName, c_jukeboxLevelNameLoc, true);
+		s_jukeboxLevel = new LevelBundleInfo(c_jukeboxLevelName, c_jukeboxLevelNameLoc, true);
 		m_playlist.Init();
 	}
 
@@ -35,19 +35,19 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 
 	public void EnterZenPressed ()
 	{	
-		TelltaleToolLib.Instance.m_gameModeManager.zenJukeboxMode = true;
-		TelltaleToolLib.Instance.m_gameModeManager.collectableMode = true;
+		T_A6E913D1.Instance.m_gameModeManager.zenJukeboxMode = true;
+		T_A6E913D1.Instance.m_gameModeManager.collectableMode = true;
 
 		m_zenning = true;
 		m_playlist.gameObject.SetActive (false);
 		
 		// Started on the shared instance rather than this window, since the playlist is hidden and
 		// the window may close during the level switch.
-		TelltaleToolLib.Instance.StartCoroutine(_EnterZen());
+		T_A6E913D1.Instance.StartCoroutine(_EnterZen());
 
 		// The songs are only handed over in the switch callback, once the level has finished
 		// loading.
-		TelltaleToolLib.Instance.m_levelManager.SwitchToLevel(s_jukeboxLevel, true, LevelSwitchComplete, false);
+		T_A6E913D1.Instance.m_levelManager.SwitchToLevel(s_jukeboxLevel, true, LevelSwitchComplete, false);
 	}
 
 	protected static IEnumerator _EnterZen ()
@@ -56,7 +56,7 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 		//add another frame to help align the movie and level layers
 		yield return null;
 		
-		TelltaleToolLib.Instance.m_zenJukebox.PreStart();
+		T_A6E913D1.Instance.m_zenJukebox.PreStart();
 
 	}
 
@@ -69,64 +69,64 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 			songs.Add(m_playlist.Playlist[i].Song);
 		}
 
-		TelltaleToolLib.Instance.m_zenJukebox.Start(songs);
+		T_A6E913D1.Instance.m_zenJukebox.Start(songs);
 	}
 
 	void Update ()
 	{
-		if (TelltaleToolLib.Instance.m_zenJukebox.m_zenning)
+		if (T_A6E913D1.Instance.m_zenJukebox.m_zenning)
 		{
             // Input is ignored while paused, during loading, or once the mode flag is off, so a
             // stray press cannot leave twice.
-            if(!TelltaleToolLib.Instance.Paused && (TelltaleToolLib.Instance != null) && TelltaleToolLib.Instance.m_gameModeManager.zenJukeboxMode && !WindowManager.Singleton.IsWindowOpen("LoadingWindow"))
+            if(!T_A6E913D1.Instance.Paused && (T_A6E913D1.Instance != null) && T_A6E913D1.Instance.m_gameModeManager.zenJukeboxMode && !WindowManager.Singleton.IsWindowOpen("LoadingWindow"))
             {
 				// The back input leaves at once; any other press only shows a five-second prompt
 				// naming the leave button.
-				if (TelltaleToolLib.Instance.m_inputManager.GetInputState(eGameInput.kZenMomentBack, true, true, true) == eInputState.kDown)
+				if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kZenMomentBack, true, true, true) == eInputState.kDown)
 				{
 					LeaveZenPressed();
 				}
-				else if (TelltaleToolLib.Instance.m_inputManager.GetInputState(eGameInput.kAny, true, true, true) == eInputState.kDown)
+				else if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kAny, true, true, true) == eInputState.kDown)
 				{	
 					string leaveString = StringManager.Get("VERB_LEAVE");
 					// If the prompt is already showing only its text is updated, so repeated
 					// presses never stack message boxes.
-					if (!MessageBoxWindow.InformMessageRunning()){
+					if (!T_859A152B.InformMessageRunning()){
                         
 						// Each control branch returns once handled; a controller of another type
 						// falls through and gets no prompt.
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.Controller) {
-							if(TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
-								MessageBoxWindow.ShowInformMessage("[XAR] " + leaveString, 5, TelltaleToolLib.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
+								T_859A152B.ShowInformMessage("[XAR] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.Controller) {
-							if(TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
-								MessageBoxWindow.ShowInformMessage("[PAR] " + leaveString, 5, TelltaleToolLib.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
+								T_859A152B.ShowInformMessage("[PAR] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.KeyboardMouse) {
-							MessageBoxWindow.ShowInformMessage("[SPACE] " + leaveString, 5, TelltaleToolLib.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
+							T_859A152B.ShowInformMessage("[SPACE] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 						}
 					}
 					else {
 						
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.Controller) {
-							if(TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
-								MessageBoxWindow.UpdateInformMessage("[XAR] " + leaveString);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
+								T_859A152B.UpdateInformMessage("[XAR] " + leaveString);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.Controller) {
-							if(TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || TelltaleToolLib.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
-								MessageBoxWindow.UpdateInformMessage("[PAR] " + leaveString);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
+								T_859A152B.UpdateInformMessage("[PAR] " + leaveString);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == ControllerHelper.ControlScheme.KeyboardMouse) {
-							MessageBoxWindow.UpdateInformMessage("[SPACE] " + leaveString);
+						if(InputManager.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
+							T_859A152B.UpdateInformMessage("[SPACE] " + leaveString);
 						}
 					}
 				}
@@ -136,27 +136,27 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 
 	public void LeaveZenPressed ()
 	{
-		TelltaleToolLib.Instance.StartCoroutine(_LeaveZen());
+		T_A6E913D1.Instance.StartCoroutine(_LeaveZen());
 	}
 
 	private IEnumerator _LeaveZen ()
 	{
 		// Leaving is only done once the jukebox level has fully loaded; a press before that does
 		// nothing.
-		if (s_jukeboxLevel.m_currentLoadState == TelltaleLevelEntry.eLoadState.kLoaded)
+		if (s_jukeboxLevel.m_currentLoadState == LevelBundleInfo.eLoadState.kLoaded)
 		{
 			// The screen is forced black for two frames before returning to the menu, so the level
 			// is not seen tearing down.
-			TelltaleToolLib.Instance.m_overrideBlackScreen = true;
-			TelltaleToolLib.Instance.m_dawnUI.UpdateFade(1.0f, UnityEngine.Color.black);
+			T_A6E913D1.Instance.m_overrideBlackScreen = true;
+			T_A6E913D1.Instance.m_dawnUI.UpdateFade(1.0f, UnityEngine.Color.black);
 			yield return null;
 			yield return null;
 			
-			TelltaleToolLib.Instance.ReturnToSpecificMenu(TelltaleToolLib.eReturnToMenuOptions.kZenJukebox, true);
+			T_A6E913D1.Instance.ReturnToSpecificMenu(T_A6E913D1.eReturnToMenuOptions.kZenJukebox, true);
 			
 			yield return null; // Kind of hacky, but this seems to stop the zenning sceneview solo
 			
-			TelltaleToolLib.Instance.m_overrideBlackScreen = false;
+			T_A6E913D1.Instance.m_overrideBlackScreen = false;
 		}
 	}
 
@@ -185,15 +185,15 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 		{
 			CloseWindow ();
 			// A level that is still loading is unloaded as well, not only a finished one.
-			if (s_jukeboxLevel.m_currentLoadState != TelltaleLevelEntry.eLoadState.kUnLoaded)
+			if (s_jukeboxLevel.m_currentLoadState != LevelBundleInfo.eLoadState.kNotLoaded)
 			{
-				TelltaleToolLib.Instance.m_levelManager.UnloadCurrentLevel(true);
+				T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel(true);
 			}
 		}
 	}
 
     void OnDestroy()
     {
-        ControllerHelper.onSchemeChange -= SetControlType;
+        UICamera.onSchemeChange -= SetControlType;
     }
 }

@@ -4,24 +4,24 @@ using UnityEngine;
 
 public class EyetrackingSettings : MonoBehaviour
 {
-  public ButtonMenu m_buttons;
+  public T_51AF6A60 m_buttons;
   public MenuOptionSelector m_EyetrackingEnabled;
   public MenuOptionSelector m_EViewEnabled;
   public MenuOptionSelector m_WorldInteractionEnabled;
   public MenuOptionSelector m_JournalInteractionEnabled;
-  public SliderOption m_EViewGazeSensitivity;
-  public SliderOption m_EViewHeadSensitivity;
+  public SliderButton m_EViewGazeSensitivity;
+  public SliderButton m_EViewHeadSensitivity;
   public int DefaultColorIdx;
   public Color DefaultSpriteColor;
 
   public void LoadControlSettings()
   {
-    int eyetrackingEnabled = GameSettings.Eyetracking.GetEyetrackingEnabled();
-    int eViewEnabled = GameSettings.Eyetracking.GetEViewEnabled();
-    int interactionEnabled = GameSettings.Eyetracking.GetWorldInteractionEnabled();
-    int interactionEnabled1 = GameSettings.Eyetracking.GetJournalInteractionEnabled();
-    float gazeViewSensitivity = GameSettings.Eyetracking.GetGazeViewSensitivity();
-    float headViewSensitivity = GameSettings.Eyetracking.GetHeadViewSensitivity();
+    int eyetrackingEnabled = Opt_GraphicsPrefs.EyeTracking.GetEyetrackingEnabled();
+    int eViewEnabled = Opt_GraphicsPrefs.EyeTracking.GetEViewEnabled();
+    int interactionEnabled = Opt_GraphicsPrefs.EyeTracking.GetWorldInteractionEnabled();
+    int interactionEnabled1 = Opt_GraphicsPrefs.EyeTracking.GetJournalInteractionEnabled();
+    float gazeViewSensitivity = Opt_GraphicsPrefs.EyeTracking.GetGazeViewSensitivity();
+    float headViewSensitivity = Opt_GraphicsPrefs.EyeTracking.GetHeadViewSensitivity();
     // A selector is set only when its value differs; SetCurrentOption fires m_changedCallback,
     // which would otherwise write back the same setting.
     if (this.m_EyetrackingEnabled.CurrentOption != eyetrackingEnabled)
@@ -72,32 +72,32 @@ public class EyetrackingSettings : MonoBehaviour
 
   public void OnEyetrackingEnabledChanged(int selectionIdx)
   {
-    GameSettings.Eyetracking.SetEyetrackingEnabled(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetEyetrackingEnabled(selectionIdx);
   }
 
   public void OnEViewEnabledChanged(int selectionIdx)
   {
-    GameSettings.Eyetracking.SetEViewEnabled(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetEViewEnabled(selectionIdx);
   }
 
   public void OnWorldInteractionEnabledChanged(int selectionIdx)
   {
-    GameSettings.Eyetracking.SetWorldInteractionEnabled(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetWorldInteractionEnabled(selectionIdx);
   }
 
   public void OnJournalInteractionEnabledChanged(int selectionIdx)
   {
-    GameSettings.Eyetracking.SetJournalInteractionEnabled(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetJournalInteractionEnabled(selectionIdx);
   }
 
   public void OnEViewGazeSensitivityChange(float selectionIdx)
   {
-    GameSettings.Eyetracking.SetGazeViewSensitivity(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetGazeViewSensitivity(selectionIdx);
   }
 
   public void OnEViewHeadSensitivityChange(float selectionIdx)
   {
-    GameSettings.Eyetracking.SetHeadViewSensitivity(selectionIdx);
+    Opt_GraphicsPrefs.EyeTracking.SetHeadViewSensitivity(selectionIdx);
   }
 
   public void ResetToDefault()
@@ -137,10 +137,10 @@ public class EyetrackingSettings : MonoBehaviour
       if (label != null)
         label.insideColorIndex = isUpdating ? this.DefaultColorIdx : 3;
     }
-    Component[] componentsInChildren3 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (MenuSprite));
+    Component[] componentsInChildren3 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (UISprite));
     for (int index = 0; index < componentsInChildren3.Length; ++index)
     {
-      MenuSprite sprite = componentsInChildren3[index] as MenuSprite;
+      UISprite sprite = componentsInChildren3[index] as UISprite;
       if (sprite != null)
         sprite.color = isUpdating ? this.DefaultSpriteColor : Color.gray;
     }

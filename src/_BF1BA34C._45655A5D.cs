@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class ScreenSizeSettings : MonoBehaviour
 {
-  public MenuSlider m_scalingSlider;
-  public VideoSettingsMenu m_VideoSettings;
-  public MenuTextLabel m_directions;
-  public MenuTextLabel m_applyIconLabel;
-  public MenuTable m_applyTable;
+  public UISlider m_scalingSlider;
+  public T_B690063F m_VideoSettings;
+  public UILabel m_directions;
+  public UILabel m_applyIconLabel;
+  public UITable m_applyTable;
   private const float kMaxCameraScale = 1f;
   private const float kMinCameraScale = 0.6f;
   private const string kScreenSizeCodePC = "SCREEN_SIZE_CODE_PC";
@@ -27,7 +27,7 @@ public class ScreenSizeSettings : MonoBehaviour
 
   public void Load()
   {
-    float scale = GameSettings.Video.GetScale();
+    float scale = Opt_GraphicsPrefs.Game.GetScale();
     // Maps the scale range 0.6..1 onto 0..1, so a scale of 0.8 gives 0.5. It uses the current
     // field, not the loaded scale, which is assigned after.
     this.m_scalingSlider.value = (this.m_currentCameraScale - kMinCameraScale) / (kMaxCameraScale - kMinCameraScale);
@@ -42,24 +42,24 @@ public class ScreenSizeSettings : MonoBehaviour
   public void Update()
   {
     // Either select or back applies and closes the panel.
-    if (GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, false, true) == eInputState.kDown || GameManager.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
+    if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuSelect, true, false, true) == eInputState.kDown || T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kMenuBack, true, true, true) == eInputState.kDown)
       this.ApplyPressed();
   }
 
   public void SetControlType()
   {
-    if (MenuInputScheme.CurrentScheme == UIInputCamera.ControlScheme.Mouse)
+    if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse)
     {
       this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_PC");
       this.m_applyIconLabel.text = string.Empty;
     }
-    else if (MenuInputScheme.CurrentScheme == UIInputCamera.ControlScheme.Controller)
+    else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
     {
       // The selection is moved to the slider only when the panel is visible, so a scheme change
       // does not steal focus from another menu.
       if (this.gameObject.activeInHierarchy)
-        UIInputCamera.selectedObject = this.m_scalingSlider.gameObject;
-      switch (GameManager.Instance.m_inputManager.GetControlType())
+        UICamera.selectedObject = this.m_scalingSlider.gameObject;
+      switch (T_A6E913D1.Instance.m_inputManager.GetControlType())
       {
         case eControlType.kXboxOne:
         case eControlType.kXbox360:
@@ -85,11 +85,11 @@ public class ScreenSizeSettings : MonoBehaviour
     // A NaN scale is replaced with the default, and that default is not written to GameSettings
     // here.
     if (!float.IsNaN(this.m_currentCameraScale))
-      GameSettings.Video.SetScale(this.m_currentCameraScale);
+      Opt_GraphicsPrefs.Game.SetScale(this.m_currentCameraScale);
     else
       this.m_currentCameraScale = s_defaultCameraScale;
     this.m_scalingSlider.value = (this.m_currentCameraScale - kMinCameraScale) / (kMaxCameraScale - kMinCameraScale);
-    UIInputCamera.selectedObject = this.m_scalingSlider.gameObject;
+    UICamera.selectedObject = this.m_scalingSlider.gameObject;
     this.gameObject.SetActive(true);
   }
 
@@ -98,7 +98,7 @@ public class ScreenSizeSettings : MonoBehaviour
     float num = this.m_scalingSlider.value;
     // This is the inverse of the mapping in Load: a slider value of 0.5 gives a scale of 0.8.
     this.m_currentCameraScale = Mathf.Lerp(0.6f, 1f, num);
-    GameSettings.Video.SetScale(this.m_currentCameraScale);
+    Opt_GraphicsPrefs.Game.SetScale(this.m_currentCameraScale);
   }
 
   public void ApplyPressed()
@@ -106,7 +106,7 @@ public class ScreenSizeSettings : MonoBehaviour
     this.m_VideoSettings.Back();
     // The panel is closed first, then prior settings are recorded, then the file is saved to disk.
     this.m_VideoSettings.m_advanced.UpdatePriorSettings();
-    SettingsFile.Save();
+    T_4374D5FF.Save();
   }
 
   public void ResetToDefault()

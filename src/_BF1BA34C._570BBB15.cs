@@ -54,7 +54,7 @@ public class TelescopePuzzle : MonoBehaviour
         num2 = Mathf.Abs(localEulerAngles.z - 360f - this.m_targetZRotation);
       else
         num2 = Mathf.Abs(localEulerAngles.z - this.m_targetZRotation);
-      GameStateModel currentModel = GameManager.Instance.m_gameStateManager.GetCurrentModel();
+      GameStateModel currentModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
       if (currentModel != null)
         currentModel.SetValue(this.m_lensAngleVariable, (int) Mathf.Floor(num2), false);
       // With m_errorRange 5, an error of 5.0 passes and 5.1 returns before the hover check.
@@ -81,7 +81,7 @@ public class TelescopePuzzle : MonoBehaviour
         this.m_timer += Time.deltaTime;
         if (this.m_timer < this.m_hoverTime)
           return;
-        List<GraphConnection> outputConnections = GameManager.Instance.m_graphManager.CurrentGraphNode.outputConnections;
+        List<GraphConnection> outputConnections = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.outputConnections;
         // The puzzle completes only by leaving through a SequenceNode output whose sequence name
         // matches m_nodeName, ignoring case; otherwise the timer keeps running and the check
         // repeats each frame.
@@ -103,13 +103,13 @@ public class TelescopePuzzle : MonoBehaviour
         }
         if (targetNode == null)
           return;
-        NestedGraphNode currentGraphNode = GameManager.Instance.m_graphManager.CurrentGraphNode as NestedGraphNode;
+        NestedGraphNode currentGraphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as NestedGraphNode;
         if (currentGraphNode == null)
           return;
         // The exit target has to be set before ExitCurrentNode; this works only when the current
         // node is a NestedGraphNode.
         currentGraphNode.m_exitGraphObject = targetNode;
-        GameManager.Instance.m_graphManager.ExitCurrentNode();
+        T_A6E913D1.Instance.m_graphManager.ExitCurrentNode();
       }
     }
     else
@@ -141,21 +141,21 @@ public class TelescopePuzzle : MonoBehaviour
     {
       // The m_isListening flag keeps repeated calls from registering the callback more than once
       // while Telescope.Scope is still null.
-      if (GameManager.Instance != null && !this.m_isListening)
+      if (T_A6E913D1.Instance != null && !this.m_isListening)
       {
-        GameManager.Instance.m_eventManager.RegisterCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
+        T_A6E913D1.Instance.m_eventManager.RegisterCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
         this.m_isListening = true;
       }
       this.gameObject.SetActive(true);
-      this.m_telescopeGO = Telescope.Scope;
+      this.m_telescopeGO = TelescopeController.Scope;
     }
   }
 
   private void OnDestroy()
   {
-    if (GameManager.Instance != null)
+    if (T_A6E913D1.Instance != null)
     {
-      GameManager.Instance.m_eventManager.RemoveCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
+      T_A6E913D1.Instance.m_eventManager.RemoveCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
       this.m_isListening = false;
     }
     this.m_telescopeGO = null;

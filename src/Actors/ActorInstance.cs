@@ -3,7 +3,6 @@ namespace Actors
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using SceneGraph;
     using SceneGraph.Blending;
     using Behaviors;
     using RootMotion.FinalIK;
@@ -11,7 +10,7 @@ namespace Actors
     using UnityEngine;
     using Utilities;
 
-    public class ActorInstance : SceneObjectInstance, IAnimationTarget
+    public class ActorInstance : _169E4A3E.T_4B84CB26, IAnimationTarget
     {
         public Animation m_animation;
 
@@ -51,17 +50,17 @@ namespace Actors
 
         private bool m_waitingForIKInit;
 
-        public ActorSkeleton Skeleton
+        public T_FBE2EFC2 Skeleton
         {
             get;
             private set;
         }
 
-        private RootPositionOverride m_rootOverride;
+        private DemoRenderContainer m_rootOverride;
 
         private bool m_libraryPositionOverridden;
 
-        private TransformFrame[] m_currentFrame;
+        private _15C6DD6D9.T_9DCAD687[] m_currentFrame;
 
         public static bool s_ForceSampleThisFrame;
 
@@ -77,13 +76,13 @@ namespace Actors
 
         private static List<Transform> s_transformBuffer = new List<Transform>();
 
-        private EmotionHandler m_emotionHandler;
+        private _15C6DD6D9.T_F181330C m_emotionHandler;
 
         private VisemeHandler m_visemeHandler;
 
-        private LookAtController m_lookAt;
+        private _15C6DD6D9.T_288628AB m_lookAt;
 
-        public LookAtController LookAtComponent
+        public _15C6DD6D9.T_288628AB LookAtComponent
         {
             get
             {
@@ -93,9 +92,9 @@ namespace Actors
 
         private DialogFeatherBlender m_dialogFeather;
 
-        private List<ActorDialogEvent> m_activeDialogEvents;
+        private List<_15C6DD6D9.T_6C80F463> m_activeDialogEvents;
 
-        private ActorDialogEvent m_lastDialogEvent;
+        private _15C6DD6D9.T_6C80F463 m_lastDialogEvent;
 
         private Transform[] m_transforms;
 
@@ -141,14 +140,14 @@ namespace Actors
         private ActorEmotionEvent m_behaviorEmotionEvent;
 
         [GraphProperty]
-        public StoryAnimation neutralAnimation
+        public DialogNodes.AnimationNode neutralAnimation
         {
             get;
             set;
         }
 
         [GraphProperty]
-        public BehaviorComponent idleBehaviorComponent
+        public _16E58E206.T_DFD666E2 idleBehaviorComponent
         {
             get;
             set;
@@ -161,7 +160,7 @@ namespace Actors
         }
 
         [GraphProperty]
-        public BehaviorComponent defaultDialogBehaviorComponent
+        public _16E58E206.T_DFD666E2 defaultDialogBehaviorComponent
         {
             get;
             set;
@@ -296,9 +295,9 @@ namespace Actors
 
         private Transform m_animRoot;
 
-        public ActorController m_controller;
+        public T_C3DD66D9 m_controller;
 
-        private StoryProject m_project;
+        private _15C6DD6D9.T_8BE82202 m_project;
 
         protected override bool UsesBehaviorComponents
         {
@@ -320,30 +319,30 @@ namespace Actors
             InstantiateObject();
             if (m_isMainCharacter)
             {
-                GameMaster.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
+                T_A6E913D1.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
             }
-            TimelineManager.RegisterPostTimelineUpdate(PostTimelineUpdates);
-            TimelineManager.RegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
+            T_14474339.RegisterPostTimelineUpdate(PostTimelineUpdates);
+            T_14474339.RegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
             base.PostLoadLate();
-            m_project = m_owningProject as StoryProject;
-            if (GameMaster.Instance != null && GameMaster.Instance.m_eventManager != null)
+            m_project = m_owningProject as _15C6DD6D9.T_8BE82202;
+            if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_eventManager != null)
             {
-                GameMaster.Instance.m_eventManager.RegisterCallback("Actor", OnSwapActorEvent);
+                T_A6E913D1.Instance.m_eventManager.RegisterCallback("Actor", OnSwapActorEvent);
             }
             RegisterEventHandlers();
             if (Instance != null)
             {
                 AttachSceneObjectPointer();
-                CheckpointRecorder.LogEvent(Instance.gameObject,
+                CheckpointEventLogger.LogEvent(Instance.gameObject,
                     delegate (int value)
                     {
                         EvaluateActorVariation();
                     }, 0, null);
                 // After registering the variation callback, pending checkpoint entries are
                 // replayed, and then the variation is evaluated once directly.
-                if (CheckpointRecorder.s_currentEntryValues.Count > 0)
+                if (CheckpointEventLogger.s_currentEntryValues.Count > 0)
                 {
-                    CheckpointRecorder.PerformCheckpoint();
+                    CheckpointEventLogger.PerformCheckpoint();
                 }
                 EvaluateActorVariation();
             }
@@ -354,10 +353,10 @@ namespace Actors
             InstantiateObject();
             if (m_isMainCharacter)
             {
-                GameMaster.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
+                T_A6E913D1.Instance.m_gameStateManager.OnValueChange += OnVariableChange;
             }
-            TimelineManager.RegisterPostTimelineUpdate(PostTimelineUpdates);
-            TimelineManager.RegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
+            T_14474339.RegisterPostTimelineUpdate(PostTimelineUpdates);
+            T_14474339.RegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
             base.PostCreate();
             RegisterEventHandlers();
             if (Instance != null)
@@ -404,12 +403,12 @@ namespace Actors
                     if (m_isMainCharacter)
                     {
                         ResetAllAnimations();
-                        if (GameMaster.Instance.m_gameModeManager.isDebugFlying)
+                        if (T_A6E913D1.Instance.m_gameModeManager.isDebugFlying)
                         {
                         }
                         else
                         {
-                            GameMaster.Instance.SetMainCharacter(m_controller);
+                            T_A6E913D1.Instance.SetMainCharacter(m_controller);
                         }
                         if (newMode == eGameMode.kFreeRoam)
                         {
@@ -417,9 +416,9 @@ namespace Actors
                             {
                                 m_controller.SetAttachObjActive(true);
                             }
-                            if (GameMaster.Instance.m_rumbleManager != null)
+                            if (T_A6E913D1.Instance.m_rumbleManager != null)
                             {
-                                GameMaster.Instance.m_rumbleManager.OnEnterFreeroam();
+                                T_A6E913D1.Instance.m_rumbleManager.OnEnterFreeroam();
                             }
                         }
                     }
@@ -432,9 +431,9 @@ namespace Actors
                 {
                     // Any other mode removes this controller as the main character. It also undoes
                     // the free-roam eye and attachment state when coming from free-roam.
-                    if (GameMaster.Instance.m_mainCharacter == m_controller)
+                    if (T_A6E913D1.Instance.m_mainCharacter == m_controller)
                     {
-                        GameMaster.Instance.SetMainCharacter(null);
+                        T_A6E913D1.Instance.SetMainCharacter(null);
                     }
                     m_controller.enabled = false;
                     if (previousMode == eGameMode.kFreeRoam)
@@ -477,7 +476,7 @@ namespace Actors
                 }
             }
             // While the game is paused, darting stays off whatever the mode.
-            if (m_eyeAnimator != null && GameMaster.Instance.Paused)
+            if (m_eyeAnimator != null && T_A6E913D1.Instance.Paused)
             {
                 m_eyeAnimator.SetDartEnabled(false);
             }
@@ -501,7 +500,7 @@ namespace Actors
             ResetBehaviorForMode(mode);
         }
 
-        public override bool AttemptChangeToBehavior(BehaviorComponent behavior, float blendTime = 0f, bool immediate = false)
+        public override bool AttemptChangeToBehavior(_16E58E206.T_DFD666E2 behavior, float blendTime = 0f, bool immediate = false)
         {
             bool changed = base.AttemptChangeToBehavior(behavior, blendTime, immediate);
             // Clearing the behavior hands look-at and emotion back to the timeline.
@@ -654,7 +653,7 @@ namespace Actors
                 {
                     continue;
                 }
-                if (GameMaster.Instance.m_gameStateManager.EvaluateConditional(variation.conditional))
+                if (T_A6E913D1.Instance.m_gameStateManager.EvaluateConditional(variation.conditional))
                 {
                     return variation.actor.actor;
                 }
@@ -666,7 +665,7 @@ namespace Actors
         {
             if (isMainCharacter && active && Instance != null && Skeleton)
             {
-                CharacterListenerRegistry.Singleton.registerCharatcerListener(Skeleton.m_mouthRoot);
+                CriAudioManager.Singleton.registerCharatcerListener(Skeleton.m_mouthRoot);
             }
         }
 
@@ -683,7 +682,7 @@ namespace Actors
             }
         }
 
-        public override void TimeChanged(StoryTimeline.TimelineInfo timelineInfo)
+        public override void TimeChanged(T_156BDACC.TimelineInfo timelineInfo)
         {
             if (EvaluatedActor == null)
             {
@@ -706,7 +705,7 @@ namespace Actors
             {
                 if (m_activeDialogEvents == null)
                 {
-                    m_activeDialogEvents = new List<ActorDialogEvent>();
+                    m_activeDialogEvents = new List<_15C6DD6D9.T_6C80F463>();
                 }
                 else
                 {
@@ -716,7 +715,7 @@ namespace Actors
             }
             // The main timeline, or a skipping traversal, resets every clip and uses the higher
             // layer ceiling. Other timelines keep their clips and layer under them.
-            if (timelineInfo.IsMainTimeline() || GameMaster.Instance.m_graphManager.TraversalSkipping)
+            if (timelineInfo.IsMainTimeline() || T_A6E913D1.Instance.m_graphManager.TraversalSkipping)
             {
                 m_libraryPositionOverridden = false;
                 m_maxLayer = 60;
@@ -771,7 +770,7 @@ namespace Actors
             ProfileTimer.EndProfile("ActorInstance.PostTimelineUpdates");
         }
 
-        public override void PostTimeChange(StoryTimeline.TimelineInfo timelineInfo)
+        public override void PostTimeChange(T_156BDACC.TimelineInfo timelineInfo)
         {
             if (!Enabled)
             {
@@ -781,14 +780,14 @@ namespace Actors
             m_emotionBlendWeight = Mathf.Clamp01(m_emotionMinWeight);
         }
 
-        public override void LateTimeChanged(StoryTimeline.TimelineInfo timelineInfo)
+        public override void LateTimeChanged(T_156BDACC.TimelineInfo timelineInfo)
         {
             base.LateTimeChanged(timelineInfo);
             if (m_lookAt != null && timelineInfo.IsMainTimeline())
             {
                 m_lookAt.ResetLookAts();
             }
-            List<TimelineEvent> eventsAtPoint = GetEventsAtPoint(timelineInfo);
+            List<_169E4A3E.T_198FE454> eventsAtPoint = GetEventsAtPoint(timelineInfo);
             if (eventsAtPoint != null)
             {
                 for (int i = 0; i < eventsAtPoint.Count; i++)
@@ -869,7 +868,7 @@ namespace Actors
 
         private List<ActorVisemeSet> m_visemeSets = new List<ActorVisemeSet>();
 
-        private List<ActorEmotionSet> m_emotionSets = new List<ActorEmotionSet>();
+        private List<DialogNodes.EmotionPoseAnimationSet> m_emotionSets = new List<DialogNodes.EmotionPoseAnimationSet>();
 
         public override void UnloadEarly()
         {
@@ -898,15 +897,15 @@ namespace Actors
             m_transformsByName = null;
             m_currentFrame = null;
             m_EvaluatedActor = null;
-            TimelineManager.UnRegisterPostTimelineUpdate(PostTimelineUpdates);
-            TimelineManager.UnRegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
+            T_14474339.UnRegisterPostTimelineUpdate(PostTimelineUpdates);
+            T_14474339.UnRegisterPostLateTimelineUpdate(PostLateTimelineUpdates);
             if (m_isMainCharacter)
             {
-                GameMaster.Instance.m_gameStateManager.OnValueChange -= OnVariableChange;
+                T_A6E913D1.Instance.m_gameStateManager.OnValueChange -= OnVariableChange;
             }
-            if (GameMaster.Instance != null && GameMaster.Instance.m_eventManager != null)
+            if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_eventManager != null)
             {
-                GameMaster.Instance.m_eventManager.RemoveCallback("Actor", OnSwapActorEvent);
+                T_A6E913D1.Instance.m_eventManager.RemoveCallback("Actor", OnSwapActorEvent);
             }
             base.UnloadEarly();
         }
@@ -1034,7 +1033,7 @@ namespace Actors
             {
                 if (m_rootOverride == null)
                 {
-                    m_rootOverride = ComponentUtils.AddMissingComponent<RootPositionOverride>(Instance.gameObject);
+                    m_rootOverride = ComponentUtils.AddMissingComponent<DemoRenderContainer>(Instance.gameObject);
                     m_rootOverride.SetRootTransform(m_animRoot);
                 }
                 // Only the yaw of the base rotation is combined with the rotation offset, which
@@ -1051,13 +1050,13 @@ namespace Actors
         {
             if (m_rootOverride == null)
             {
-                m_rootOverride = ComponentUtils.AddMissingComponent<RootPositionOverride>(Instance.gameObject);
+                m_rootOverride = ComponentUtils.AddMissingComponent<DemoRenderContainer>(Instance.gameObject);
                 m_rootOverride.SetRootTransform(m_animRoot);
             }
             m_rootOverride.ApplyAnimationPosition(position, rotation);
         }
 
-        public int AddClip(StoryAnimation anim, int layer, AnimationType animType = AnimationType.kBody, bool isLibrary = false)
+        public int AddClip(DialogNodes.AnimationNode anim, int layer, AnimationType animType = AnimationType.kBody, bool isLibrary = false)
         {
             if (anim == null || m_animation == null)
             {
@@ -1137,11 +1136,11 @@ namespace Actors
             return index;
         }
 
-        public int AddClip(AnimationTrackClip trackClip)
+        public int AddClip(_15C6DD6D9.T_90901777 trackClip)
         {
             // The original clip speed is set to 30 here, no matter what the clip is.
             trackClip.m_origAnimSpeed = 30f;
-            StoryAnimation animation = trackClip.animation;
+            DialogNodes.AnimationNode animation = trackClip.animation;
             int index = trackClip.track.index;
             bool isLibrary = trackClip.isLibrary;
             return AddClip(animation, index, AnimationType.kBody, isLibrary);
@@ -1525,11 +1524,11 @@ namespace Actors
             }
         }
 
-        public void AddNonActiveDialogEvent(ActorDialogEvent dialogEvent)
+        public void AddNonActiveDialogEvent(_15C6DD6D9.T_6C80F463 dialogEvent)
         {
             // Only events that have already ended are kept, and of those only the one that ends
             // latest. That event is the one the feather blend follows.
-            if (dialogEvent.activeEndTime < TimelineManager.GetTimeline(dialogEvent.mode).CurrentTime)
+            if (dialogEvent.activeEndTime < T_14474339.GetTimeline(dialogEvent.mode).CurrentTime)
             {
                 if (m_lastDialogEvent == null || m_lastDialogEvent.activeEndTime < dialogEvent.activeEndTime)
                 {
@@ -1554,7 +1553,7 @@ namespace Actors
                     if (num <= m_lastDialogEvent.FeatherSetOffset || MathUtils.FloatEqual(num, m_lastDialogEvent.FeatherSetOffset, 0.0001f))
                     {
                         m_animation.Sample();
-                        TransformFrame.CopyFromTransformArray(m_transforms, m_currentFrame);
+                        _15C6DD6D9.T_9DCAD687.CopyFromTransformArray(m_transforms, m_currentFrame);
                         // A FeatherSetOffset of 0 takes this path only when num is also 0, which
                         // gives 0/0 and a NaN weight.
                         m_featherWeight = 1f - num / m_lastDialogEvent.FeatherSetOffset;
@@ -1582,10 +1581,10 @@ namespace Actors
         private void RegisterEventHandlers()
         {
             RegisterEventHandler(typeof(ActorEmotionEvent), OnEmotionEvent);
-            RegisterEventHandler(typeof(ActorDialogEvent), OnDialogEvent);
+            RegisterEventHandler(typeof(_15C6DD6D9.T_6C80F463), OnDialogEvent);
         }
 
-        private void OnEmotionEvent(TimelineEvent timelineEvent, StoryTimeline.TimelineInfo timelineInfo)
+        private void OnEmotionEvent(_169E4A3E.T_198FE454 timelineEvent, T_156BDACC.TimelineInfo timelineInfo)
         {
             // While a behavior drives emotion, timeline emotion events are ignored.
             if (m_behaviorDrivesEmotion)
@@ -1623,9 +1622,9 @@ namespace Actors
             }
         }
 
-        private void OnDialogEvent(TimelineEvent timelineEvent, StoryTimeline.TimelineInfo timelineInfo)
+        private void OnDialogEvent(_169E4A3E.T_198FE454 timelineEvent, T_156BDACC.TimelineInfo timelineInfo)
         {
-            ActorDialogEvent dialogEvent = timelineEvent as ActorDialogEvent;
+            _15C6DD6D9.T_6C80F463 dialogEvent = timelineEvent as _15C6DD6D9.T_6C80F463;
             dialogEvent.TimeChanged(timelineInfo);
             if (m_visemeHandler != null)
             {
@@ -1642,7 +1641,7 @@ namespace Actors
             }
         }
 
-        public void HandleDialogObject(DialogObject dialogObject, float time)
+        public void HandleDialogObject(_15C6DD6D9.T_BDDE6CE0 dialogObject, float time)
         {
             if (m_visemeHandler != null)
             {
@@ -1654,7 +1653,7 @@ namespace Actors
             }
         }
 
-        private void HandleLookAtEvent(TimelineEvent timelineEvent, float time)
+        private void HandleLookAtEvent(_169E4A3E.T_198FE454 timelineEvent, float time)
         {
             ActorLookAtEvent lookAtEvent = timelineEvent as ActorLookAtEvent;
             if (lookAtEvent != null && time >= lookAtEvent.activeStartTime && time <= lookAtEvent.activeEndTime)
@@ -1691,7 +1690,7 @@ namespace Actors
         public void SetLookAtEnabled(bool enable)
         {
             // Nothing changes while IK is missing, still starting up, or the game is paused.
-            if (m_lookAtIK == null || m_waitingForIKInit || GameMaster.Instance.Paused)
+            if (m_lookAtIK == null || m_waitingForIKInit || T_A6E913D1.Instance.Paused)
             {
                 return;
             }
@@ -1734,7 +1733,7 @@ namespace Actors
                 }
                 // In story modes, disabling look-at centres the eyes. In free-roam modes, the eyes
                 // fall back to idle look-around instead, or look straight ahead when walking.
-                bool inStoryMode = GameMaster.Instance.m_gameModeManager.CurrentMode != eGameMode.kFreeRoam && GameMaster.Instance.m_gameModeManager.CurrentMode != eGameMode.kCustomization && GameMaster.Instance.m_gameModeManager.CurrentMode != eGameMode.kPosterView;
+                bool inStoryMode = T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kFreeRoam && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kCustomization && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kPosterView;
                 if (inStoryMode && !enable)
                 {
                     m_eyeAnimator.ResetStraightTarget();
@@ -1789,14 +1788,14 @@ namespace Actors
             {
                 // The outfit value is stored so OnVariableChange rebuilds only when it really
                 // changes.
-                m_outfitValue = GameMaster.Instance.m_gameStateManager.GetCurrentModel().GetVal("chloe_outfit");
+                m_outfitValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetVal("chloe_outfit");
                 // The current anim set is read from the old controller before the model is
                 // replaced, so its socket can be found again on the new model.
-                ActorController.CurrentAnimSetInfo animSetInfo = (!(m_controller != null)) ? default(ActorController.CurrentAnimSetInfo) : m_controller.CurrentAnimSet;
+                T_C3DD66D9.CurrentAnimSetInfo animSetInfo = (!(m_controller != null)) ? default(T_C3DD66D9.CurrentAnimSetInfo) : m_controller.CurrentAnimSet;
                 InstantiateObject(gameObject);
                 if (Instance != null)
                 {
-                    m_controller = Instance.GetComponent<ActorController>();
+                    m_controller = Instance.GetComponent<T_C3DD66D9>();
                     if (m_controller != null)
                     {
                         if (animSetInfo.IsValid() && animSetInfo.socketName != null)
@@ -1846,7 +1845,7 @@ namespace Actors
                         }
                     }
                 }
-                Skeleton = Instance.GetComponent<ActorSkeleton>();
+                Skeleton = Instance.GetComponent<T_FBE2EFC2>();
                 if (Skeleton == null)
                 {
                     m_animRoot = Instance.transform;
@@ -1869,11 +1868,11 @@ namespace Actors
                 if (m_lookAtIK != null)
                 {
                     m_lookAtIK.enabled = true;
-                    m_lookAt = new LookAtController();
+                    m_lookAt = new _15C6DD6D9.T_288628AB();
                     if (m_lookAtGO == null)
                     {
                         m_lookAtGO = new GameObject();
-                        GameMaster.MoveObjectToEntryScene(m_lookAtGO, true);
+                        T_A6E913D1.MoveObjectToEntryScene(m_lookAtGO, true);
                     }
                     m_lookAtGO.name = nodeName + "_LookAtGO";
                 }
@@ -1911,7 +1910,7 @@ namespace Actors
                 EvaluatedActor.GetChildrenOfType(m_emotionSets);
                 if (m_emotionSets.Count > 0)
                 {
-                    m_emotionHandler = new EmotionHandler(ref m_anims, Instance, m_animation, EvaluatedActor);
+                    m_emotionHandler = new _15C6DD6D9.T_F181330C(ref m_anims, Instance, m_animation, EvaluatedActor);
                 }
                 m_emotionSets.Clear();
                 if (EvaluatedActor.dialogFeatherSet != null)
@@ -1935,12 +1934,12 @@ namespace Actors
                         m_dialogFeather.SetFeatherSet(EvaluatedActor.dialogFeatherSet);
                         m_animation.Sample();
                         Transform[] transforms = m_transforms;
-                        TransformFrame[] baseFrame = TransformFrame.CreateFromTransformArray(transforms);
+                        _15C6DD6D9.T_9DCAD687[] baseFrame = _15C6DD6D9.T_9DCAD687.CreateFromTransformArray(transforms);
                         m_dialogFeather.SetBaseFrame(baseFrame);
-                        m_currentFrame = TransformFrame.CreateFromTransformArray(m_transforms);
+                        m_currentFrame = _15C6DD6D9.T_9DCAD687.CreateFromTransformArray(m_transforms);
                     }
                 }
-                m_controller = Instance.GetComponent<ActorController>();
+                m_controller = Instance.GetComponent<T_C3DD66D9>();
                 if (m_controller != null)
                 {
                     // The controller starts out disabled. ModeChanged enables it only for the main
@@ -1993,10 +1992,10 @@ namespace Actors
                 {
                     // Actors marked for strip and relink use the currently loaded character asset.
                     // If it is missing, they fall back to their own prefab.
-                    gameObject = ((GameMaster.Instance.m_gameDataManager.currentCharacterAsset == null) ? null : GameMaster.Instance.m_gameDataManager.currentCharacterAsset.instantiated);
+                    gameObject = ((T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset == null) ? null : T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated);
                     if (gameObject == null)
                     {
-                        GameLog.ErrorMsg("Current Character was null on data manager: " + ((GameMaster.Instance.m_gameDataManager.currentCharacterAsset == null || GameMaster.Instance.m_gameDataManager.currentCharacterAsset.instantiated == null) ? "Null Current Character" : GameMaster.Instance.m_gameDataManager.currentCharacterAsset.instantiated.ToString()));
+                        GameLog.ErrorMsg("Current Character was null on data manager: " + ((T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset == null || T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated == null) ? "Null Current Character" : T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated.ToString()));
                         gameObject = (EvaluatedActor.m_prefabAsset.m_asset as GameObject);
                     }
                 }
@@ -2164,7 +2163,7 @@ namespace Actors
             return list;
         }
 
-        public List<T> GetActiveEventsOfType<T>(float time) where T : TimedEvent
+        public List<T> GetActiveEventsOfType<T>(float time) where T : _169E4A3E.TimelineEvent
         {
             List<T> list = new List<T>();
             if (timelineEvents == null || timelineEvents.Count == 0)
@@ -2186,16 +2185,16 @@ namespace Actors
             SetLookAtEnabled(m_withinLookAtEvent && m_lookAt.active);
         }
 
-        public void OnVariableChange(GameStateValue value)
+        public void OnVariableChange(Core.StoryData.StoryValue value)
         {
             GameStateVariableModel gameStateVariableModel = value as GameStateVariableModel;
-            if (gameStateVariableModel != null && EvaluatedActor != null && !GameMaster.Instance.m_RestartingFromCheckpoint && gameStateVariableModel.Name().ToLowerInvariant().Equals("chloe_outfit") && gameStateVariableModel.currentValue != m_outfitValue)
+            if (gameStateVariableModel != null && EvaluatedActor != null && !T_A6E913D1.Instance.m_RestartingFromCheckpoint && gameStateVariableModel.Name().ToLowerInvariant().Equals("chloe_outfit") && gameStateVariableModel.currentValue != m_outfitValue)
             {
                 // If the stashed character bundle is still loading, the rebuild waits for it in a
                 // coroutine.
-                if (GameMaster.Instance != null && GameMaster.Instance.m_gameDataManager != null && GameMaster.Instance.m_gameDataManager.stashedCharacterAsset != null && GameMaster.Instance.m_gameDataManager.stashedCharacterAsset.assetBundle == null)
+                if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null && T_A6E913D1.Instance.m_gameDataManager.stashedCharacterAsset != null && T_A6E913D1.Instance.m_gameDataManager.stashedCharacterAsset.assetBundle == null)
                 {
-                    GameMaster.Instance.StartCoroutine(WaitForStashedCharacter());
+                    T_A6E913D1.Instance.StartCoroutine(WaitForStashedCharacter());
                     return;
                 }
                 InstantiateObject();
@@ -2214,16 +2213,16 @@ namespace Actors
                 {
                     setMainListener();
                 }
-                if (GameMaster.Instance != null && GameMaster.Instance.m_gameDataManager != null)
+                if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameDataManager != null)
                 {
-                    GameMaster.Instance.m_gameDataManager.UnloadOldAssetBundle();
+                    T_A6E913D1.Instance.m_gameDataManager.UnloadOldAssetBundle();
                 }
             }
         }
 
         private IEnumerator WaitForStashedCharacter()
         {
-            while (GameMaster.Instance.m_gameDataManager.stashedCharacterAsset.assetBundle == null)
+            while (T_A6E913D1.Instance.m_gameDataManager.stashedCharacterAsset.assetBundle == null)
             {
                 yield return null;
             }
@@ -2243,7 +2242,7 @@ namespace Actors
             {
                 setMainListener();
             }
-            GameMaster.Instance.m_gameDataManager.UnloadOldAssetBundle();
+            T_A6E913D1.Instance.m_gameDataManager.UnloadOldAssetBundle();
             yield break;
         }
 

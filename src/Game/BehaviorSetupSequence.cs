@@ -4,12 +4,12 @@ using UnityEngine;
 
 namespace Game
 {
-    public class                BehaviorSetupSequence : SceneSequence
+    public class                BehaviorSetupSequence : _15C6DD6D9.T_311FD922
     {
         #region Members
 
         // Serialized members go here.
-        private List< SetBehaviorAction > m_behaviorActions = new List< SetBehaviorAction >();
+        private List< _15C6DD6D9.T_BAD3EBB2 > m_behaviorActions = new List< _15C6DD6D9.T_BAD3EBB2 >();
 
         #endregion
         #region Methods

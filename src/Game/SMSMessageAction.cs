@@ -9,7 +9,7 @@ namespace Game
         // Serialized members go here.
 
         // Non-serialized members go here.
-        private SMSConversation    m_smsParent;
+        private _15C6DD6D9.T_BFD9C065    m_smsParent;
 
         #endregion
         #region Methods
@@ -22,13 +22,13 @@ namespace Game
         /// The ancestor conversation is looked up on first access and then cached. A null result is
         /// not cached, so the lookup repeats.
         /// </summary>
-        public SMSConversation      SMSParent
+        public _15C6DD6D9.T_BFD9C065      SMSParent
         {
             get
             {
                 if( m_smsParent == null )
                 {
-                    m_smsParent = this.GetAncestorOfType< SMSConversation >();
+                    m_smsParent = this.GetAncestorOfType< _15C6DD6D9.T_BFD9C065 >();
                 }
                 return m_smsParent;
             }
@@ -40,12 +40,12 @@ namespace Game
             // Add the message to the journal
             if( WindowManager.Singleton.IsWindowOpen( "JournalWindow" ) )
             {
-                JournalWindow           journal = WindowManager.Singleton.GetWindow< JournalWindow >( "JournalWindow" );
-                ( (JournalMessagesTab)( journal.m_tabs[ 4 ] ) ).AddMessage( this );
+                T_7F8868E           journal = WindowManager.Singleton.GetWindow< T_7F8868E >( "JournalWindow" );
+                ( (T_6BD5080F)( journal.m_tabs[ 4 ] ) ).AddMessage( this );
             }
             else
             {
-                BurnerSMSWindow          burnerPhone = WindowManager.Singleton.GetWindow< BurnerSMSWindow >( "BurnerSMSWindow" );
+                SMSWindow          burnerPhone = WindowManager.Singleton.GetWindow< SMSWindow >( "BurnerSMSWindow" );
                 burnerPhone.AddMessage( this );
             }
 

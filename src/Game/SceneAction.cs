@@ -23,7 +23,7 @@ namespace Game
             return true;
         }
 
-        public virtual bool             IncludeChildrenInTraversal( SceneSequence root )
+        public virtual bool             IncludeChildrenInTraversal( _15C6DD6D9.T_311FD922 root )
         {
             return true;
         }
@@ -50,7 +50,7 @@ namespace Game
             m_paused = false;
         }
 
-        public virtual IEnumerable<SceneAction> LazyTraversal( SceneSequence root )
+        public virtual IEnumerable<SceneAction> LazyTraversal( _15C6DD6D9.T_311FD922 root )
         {
             // The sequence passed as root is never yielded itself, so a traversal started from it
             // returns only its descendants.
@@ -84,7 +84,7 @@ namespace Game
                                 // effect.
                                 if( !conditionalSucceeded )
                                 {
-                                    if( GameManager.Instance.m_gameStateManager.EvaluateConditional( conditionalChild.conditional ) )
+                                    if( T_A6E913D1.Instance.m_gameStateManager.EvaluateConditional( conditionalChild.conditional ) )
                                     {
                                         conditionalSucceeded = true;
 

@@ -9,14 +9,14 @@ namespace Graph
     /// Camera settings for a graph mode. The public properties are copied into m_cam when the mode
     /// is enabled, and again on edits while it is the current mode.
     /// </summary>
-    public class        ModeObjectInternalCamera : ModeObject
+    public class        ModeObjectInternalCamera : _169E4A3E.T_F53DDC15
     {
         #region Members
 
         // Serialized members go here.
 
         // Non-serialized members go here.
-        public CinematicCamera   m_cam;
+        public _15C6DD6D9.CameraTimelineObject   m_cam;
 
         #endregion
         #region Methods
@@ -38,10 +38,10 @@ namespace Graph
         /// </summary>
         public float        clippingNear { get { return 0.01f; } }
         public float        clippingFar { get; set; }
-        public CinematicCamera.eBlurSamples m_blurSamples { get; set; }
+        public _15C6DD6D9.CameraTimelineObject.eBlurSamples m_blurSamples { get; set; }
 
         // Invocation methods and coroutines go here.
-        public override void    Enable( bool enable, ModeTransition context = null )
+        public override void    Enable( bool enable, T_156BDACC context = null )
         {
             base.Enable( enable, context );
             if( enable )
@@ -65,7 +65,7 @@ namespace Graph
         private void            UpdateCameraProperty( string propertyName )
         {
             // If the mode is not enabled, there is no point in updating
-            if( GameManager.Instance.m_graphManager.GetCurrentMode< ModeObjectInternalCamera >() != this )
+            if( T_A6E913D1.Instance.m_graphManager.GetCurrentMode< ModeObjectInternalCamera >() != this )
             {
                 return;
             }
@@ -141,7 +141,7 @@ namespace Graph
 
         private void            SetupCamera()
         {
-            m_cam                               = new CinematicCamera();
+            m_cam                               = new _15C6DD6D9.CameraTimelineObject();
             // The focal length is kept at least 0.1, e.g. 0 becomes 0.1.
             m_cam.focalLength                   = Mathf.Max( 0.1f, focalLength );
             m_cam.useDepthOfField               = useDepthOfField;

@@ -53,13 +53,13 @@ namespace JALVEVIA
 
 			m_keyArtBundle = new T_A657315E();
 			m_keyArtBundle.bundleName = keyArt + T_317B260D.BUNDLE_POSTFIX;
-			T_77F956D6.LoadDLCBundle(m_keyArtBundle.bundleName, VideoKeyArtLoaded, equal);
+			SimpleBundleLoader.LoadDLCBundle(m_keyArtBundle.bundleName, VideoKeyArtLoaded, equal);
 
 			if (!equal)
 			{
 				m_keyArtSmallBundle = new T_A657315E();
 				m_keyArtSmallBundle.bundleName = keyArtSmall + T_317B260D.BUNDLE_POSTFIX;
-				T_77F956D6.LoadDLCBundle(m_keyArtSmallBundle.bundleName, VideoKeyArtSmallLoaded, null);
+				SimpleBundleLoader.LoadDLCBundle(m_keyArtSmallBundle.bundleName, VideoKeyArtSmallLoaded, null);
 			}
 		}
 

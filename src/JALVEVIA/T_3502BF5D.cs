@@ -108,14 +108,14 @@ namespace JALVEVIA
 					}
 
 					m_keyArtBundle.bundleName = keyArt + T_317B260D.BUNDLE_POSTFIX;
-					T_77F956D6.LoadDLCBundle(m_keyArtBundle.bundleName, EpKeyArtLoaded, null);
+					SimpleBundleLoader.LoadDLCBundle(m_keyArtBundle.bundleName, EpKeyArtLoaded, null);
 				}
 
 				if (!string.IsNullOrEmpty(keyArtSmall))
 				{
 					m_keyArtSmallBundle = new T_A657315E();
 					m_keyArtSmallBundle.bundleName = keyArtSmall + T_317B260D.BUNDLE_POSTFIX;
-					T_77F956D6.LoadDLCBundle(m_keyArtSmallBundle.bundleName, EpKeyArtSmallLoaded, null);
+					SimpleBundleLoader.LoadDLCBundle(m_keyArtSmallBundle.bundleName, EpKeyArtSmallLoaded, null);
 				}
 			}
 		}
@@ -151,7 +151,7 @@ namespace JALVEVIA
 
 			// The scene menu is refreshed only if it is open; otherwise the texture simply waits
 			// on this entry.
-			T_63A31627 w = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+			EpisodeSelectWindow w = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 			if (w != null)
 			{
 				w.UpdateTexture(this);
@@ -186,7 +186,7 @@ namespace JALVEVIA
 
 			keyArtSmallTexture = m_keyArtSmallBundle.assetBundle.LoadAsset(assetName, typeof(Texture2D)) as Texture2D;
 
-			T_63A31627 w = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+			EpisodeSelectWindow w = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 			if (w != null)
 			{
 				w.UpdateTexture(this);

@@ -13,7 +13,7 @@ namespace JALVEVIA
 
 		}
 
-		public T_D6554573 fallbackCondition { get; set; }
+		public STConditionalBase fallbackCondition { get; set; }
 		public string fallbackVariable { get; set; }
 		public bool isMajorChoice { get; set; }
 	}

@@ -13,7 +13,7 @@ namespace JALVEVIA
 		}
 
 		public string idKey { get; set; }
-		public T_D6554573 UnlockCondition { get; set; }
+		public STConditionalBase UnlockCondition { get; set; }
 		public int TrophyIndex { get; set; }
 		public int AchievementIndex { get; set; }
 		public List<string> UnlockRelevantValues { get; set; }
@@ -23,7 +23,7 @@ namespace JALVEVIA
 		/// names or nothing matches. Only variable and item models can count; any other model gives
 		/// false.
 		/// </summary>
-		private bool IsRelevantUpdate(T_B3312BBE model)
+		private bool IsRelevantUpdate(Core.StoryData.StoryValue model)
 		{
 			if (model is GameStateVariableModel)
 			{
@@ -42,7 +42,7 @@ namespace JALVEVIA
 		/// The condition is evaluated only for updates that touch one of the listed values. A null
 		/// condition or a null list always gives false.
 		/// </summary>
-		public bool CheckAchievementAgainstGameState(T_B3312BBE model)
+		public bool CheckAchievementAgainstGameState(Core.StoryData.StoryValue model)
 		{
 			if (UnlockCondition == null)
 			{

@@ -55,7 +55,7 @@ namespace JALVEVIA
 		public List<T_AFB8A2FB> analyticFallbackObjects { get; set; }
 
 		[T_4AB6F8E1]
-		public T_BC4FDA9D loadLevel { get; set; }
+		public LevelBundleInfo loadLevel { get; set; }
 
 		private T_A657315E m_keyArtBundle;
 
@@ -87,7 +87,7 @@ namespace JALVEVIA
 			// folder names are upper-cased but the file name keeps its own case.
 			string backtalkFXFilePath = Application.streamingAssetsPath + "/Prototype/" + nodeName.ToUpper() + "/Cinematics/" + sceneFolderName + sceneSubFolderName + nodeName.ToUpper() + "/" + nodeName + ".dpf_ex.txt";
 
-			loadLevel = new T_BC4FDA9D(levelPath, localizePath, backtalkFXFilePath, true, OverrideDLC());
+			loadLevel = new LevelBundleInfo(levelPath, localizePath, backtalkFXFilePath, true, OverrideDLC());
 
 			string[] graffitiNames = null;
 
@@ -125,7 +125,7 @@ namespace JALVEVIA
 				}
 
 				m_keyArtBundle.bundleName = keyArt + T_317B260D.BUNDLE_POSTFIX;
-				T_77F956D6.LoadDLCBundle(m_keyArtBundle.bundleName, SceneKeyArtLoaded, null);
+				SimpleBundleLoader.LoadDLCBundle(m_keyArtBundle.bundleName, SceneKeyArtLoaded, null);
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace JALVEVIA
 
 			keyArtTexture = m_keyArtBundle.assetBundle.LoadAsset(assetName, typeof(Texture2D)) as Texture2D;
 
-			T_63A31627 w = T_E7B3064D.Singleton.GetWindow<T_63A31627>("SceneSelectionWindow");
+			EpisodeSelectWindow w = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 			if (w != null)
 			{
 				w.UpdateTexture(this);
@@ -189,7 +189,7 @@ namespace JALVEVIA
 		{
 			// Cancels any pending request under the same name LoadKeyArt built. keyArt is already
 			// stripped, so the two names match.
-			T_77F956D6.StopBundleLoad(keyArt + T_317B260D.BUNDLE_POSTFIX);
+			SimpleBundleLoader.StopBundleLoad(keyArt + T_317B260D.BUNDLE_POSTFIX);
 			keyArtTexture = null;
 			if (m_keyArtBundle != null && m_keyArtBundle.assetBundle != null)
 			{

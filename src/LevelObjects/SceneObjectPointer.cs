@@ -6,7 +6,7 @@ namespace LevelObjects
     {
         int m_subObjectIndex = -1;
 
-        public T_4B84CB26 SceneObject { get; set; }
+        public _169E4A3E.T_4B84CB26 SceneObject { get; set; }
 
         public int SubObjectIndex
         {

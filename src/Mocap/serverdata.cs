@@ -20,13 +20,13 @@ namespace Mocap
 	    internal int m_queuedFrame;
 		internal string m_fileName;
 		public MocapChunkedSequenceHeader m_sequenceHeader = new MocapChunkedSequenceHeader();
-		private MocapData m_mocapData;
+		private _18B699770.T_6BE98BF m_mocapData;
 		private int m_loadedChunkIndex = -1;
-		private MocapChunk[] m_loadedChunks = new MocapChunk[3];
+		private _18B699770.T_13A63484[] m_loadedChunks = new _18B699770.T_13A63484[3];
 		internal bool m_releaseFromMemory;
 		private int m_currentFrame;
 	
-		public SequenceInfo(MocapData mocapData)
+		public SequenceInfo(_18B699770.T_6BE98BF mocapData)
 		{
 		    m_mocapData = mocapData;
 		}
@@ -91,7 +91,7 @@ namespace Mocap
 	        //remove unused
 	        for(int i = 0; i < m_loadedChunks.Length; i++)
 	        {
-	            MocapChunk chunk = m_loadedChunks[i];
+	            _18B699770.T_13A63484 chunk = m_loadedChunks[i];
 	            // A chunk is released only once playback has passed its last frame. Its slot can
 	            // then take the next chunk in LoadNextChunk.
 	            if (chunk != null && chunk.m_chunkEntry.m_lastFrame < m_currentFrame)
@@ -134,8 +134,8 @@ namespace Mocap
 	        ChunkEntry chunkEntry = m_sequenceHeader.m_chunkEntries[m_loadedChunkIndex];
 	
 	        // add chunk to the load queue
-	        MocapChunk chunk = m_mocapData.GetFreeChunk();
-	        chunk.m_state = MocapChunk.State.kQueuedForLoad;
+	        _18B699770.T_13A63484 chunk = m_mocapData.GetFreeChunk();
+	        chunk.m_state = _18B699770.T_13A63484.State.kQueuedForLoad;
 	        chunk.m_queuedFrame = Time.frameCount;
 	        chunk.m_chunkEntry = chunkEntry;
 	        chunk.m_sequenceInfo = this;

@@ -15,21 +15,21 @@ namespace Narrative
             // modes
             [TypeConstructor]
             [PortInput]
-            public BacktalkMode backtalk
+            public JALVEVIA.T_C86EEDC7 backtalk
             {
                 get
                 {
-                    return this.modeObject as BacktalkMode;
+                    return this.modeObject as JALVEVIA.T_C86EEDC7;
                 }
                 set
                 {
-                    this.modeObject = (value as BacktalkMode);
+                    this.modeObject = (value as JALVEVIA.T_C86EEDC7);
                 }
             }
 
             [TypeConstructor]
             [PortInput]
-            public BacktalkEndNode backtalkEnd
+            public JALVEVIA._14FDF87F1.T_4A9FCA5A backtalkEnd
             {
                 get; set;
             }
@@ -44,9 +44,9 @@ namespace Narrative
 
             protected override bool OnEnter()
             {
-                GameManager.Instance.m_backtalkManager.CurrentBTNode = this;
+                T_A6E913D1.Instance.m_backtalkManager.CurrentBTNode = this;
 
-                GameManager.Instance.m_gameModeManager.SetMode(eGameMode.kDialog);
+                T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kDialog);
 
                 return base.OnEnter();
             }

@@ -419,10 +419,10 @@ namespace _15C6DD6D9 {
         /// </summary>
         private void ApplyPropertyToCameras(string propertyName) {
             if (GetControlMode == CameraTimelineObject.eCameraControl.kMain) {
-                ApplyPropertyToCamera(T_34182F31.main, propertyName);
+                ApplyPropertyToCamera(MainCameraUtility.main, propertyName);
             }
-            if (T_EBF865AC.s_instance.camMgr.pipCameraInstance == this) {
-                ApplyPropertyToCamera(T_EBF865AC.s_instance.camMgr.pipCamera, propertyName);
+            if (PrototyperClient.s_instance.camMgr.pipCameraInstance == this) {
+                ApplyPropertyToCamera(PrototyperClient.s_instance.camMgr.pipCamera, propertyName);
             }
         }
 
@@ -685,7 +685,7 @@ namespace _15C6DD6D9 {
         public override void TimeChanged(T_156BDACC.TimelineInfo timelineInfo) {
             base.TimeChanged(timelineInfo);
             if (GetControlMode == CameraTimelineObject.eCameraControl.kMain) {
-                UpdateFade(T_34182F31.main, timelineInfo.CurrentTime);
+                UpdateFade(MainCameraUtility.main, timelineInfo.CurrentTime);
             }
             m_usedCameraTransOverrideThisFrame = false;
         }
@@ -726,7 +726,7 @@ namespace _15C6DD6D9 {
             if (timelineEvents != null) {
                 for (int i = 0; i < timelineEvents.Count; i++) {
                     var transition = timelineEvents[i] as T_54CA09FB;
-                    if (transition != null && transition._1A93291DB(time) && transition.enabled) {
+                    if (transition != null && transition.IsActiveAt(time) && transition.enabled) {
                         m_activeTransitions.Add(transition);
                     }
                 }
@@ -753,8 +753,8 @@ namespace _15C6DD6D9 {
             if (active && T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kFreeRoam && T_A6E913D1.Instance.m_gameModeManager.CurrentMode != eGameMode.kCustomization) {
                 UpdateShake(timelineInfo.CurrentTime);
                 if (m_controlMode == CameraTimelineObject.eCameraControl.kMain) {
-                    T_421B9CDF.SetCameraPosition(T_34182F31.main, localPosition + m_shakePositionOffset);
-                    T_421B9CDF.SetCameraRotation(T_34182F31.main, localRotation * m_shakeRotationOffset);
+                    T_421B9CDF.SetCameraPosition(MainCameraUtility.main, localPosition + m_shakePositionOffset);
+                    T_421B9CDF.SetCameraRotation(MainCameraUtility.main, localRotation * m_shakeRotationOffset);
                 }
             }
         }
@@ -776,9 +776,9 @@ namespace _15C6DD6D9 {
         }
 
         private void RegisterEventHandlers() {
-            _14E35554A(typeof(T_2AFDDAA6), new _169E4A3E.T_4B84CB26.EventHandler(OnCameraEvent));
-            _14E35554A(typeof(T_572354F6), new _169E4A3E.T_4B84CB26.EventHandler(OnShakeEvent));
-            _14E35554A(typeof(T_6EDAA2CA), new _169E4A3E.T_4B84CB26.EventHandler(OnOffsetShakeEvent));
+            RegisterEventHandler(typeof(T_2AFDDAA6), new _169E4A3E.T_4B84CB26.EventHandler(OnCameraEvent));
+            RegisterEventHandler(typeof(T_572354F6), new _169E4A3E.T_4B84CB26.EventHandler(OnShakeEvent));
+            RegisterEventHandler(typeof(T_6EDAA2CA), new _169E4A3E.T_4B84CB26.EventHandler(OnOffsetShakeEvent));
         }
 
         private void OnCameraEvent(_169E4A3E.T_198FE454 timelineEvent, T_156BDACC.TimelineInfo timelineInfo) {
@@ -786,10 +786,10 @@ namespace _15C6DD6D9 {
 
         public void SetLookAt(UnityEngine.Vector3 target) {
             if (GetControlMode == CameraTimelineObject.eCameraControl.kMain && active) {
-                T_421B9CDF.SetCameraLookAt(T_34182F31.main, target);
+                T_421B9CDF.SetCameraLookAt(MainCameraUtility.main, target);
             }
-            if (T_EBF865AC.s_instance.camMgr.pipCameraInstance == this && active) {
-                T_421B9CDF.SetCameraLookAt(T_EBF865AC.s_instance.camMgr.pipCamera, target);
+            if (PrototyperClient.s_instance.camMgr.pipCameraInstance == this && active) {
+                T_421B9CDF.SetCameraLookAt(PrototyperClient.s_instance.camMgr.pipCamera, target);
             }
         }
 
@@ -811,10 +811,10 @@ namespace _15C6DD6D9 {
             }
             m_controlMode = mode;
             if (GetControlMode == CameraTimelineObject.eCameraControl.kMain && active) {
-                ApplyValues(T_34182F31.main);
+                ApplyValues(MainCameraUtility.main);
             }
-            if (T_EBF865AC.s_instance.camMgr.pipCameraInstance == this && active) {
-                ApplyValues(T_EBF865AC.s_instance.camMgr.pipCamera);
+            if (PrototyperClient.s_instance.camMgr.pipCameraInstance == this && active) {
+                ApplyValues(PrototyperClient.s_instance.camMgr.pipCamera);
             }
         }
 
@@ -823,7 +823,7 @@ namespace _15C6DD6D9 {
         /// skipped.
         /// </summary>
         public void SetAsPIPCamera() {
-            UnityEngine.Camera pipCamera = T_EBF865AC.s_instance.m_pipCamera;
+            UnityEngine.Camera pipCamera = PrototyperClient.s_instance.m_pipCamera;
             if (pipCamera != null) {
                 ApplyValues(pipCamera);
             }
@@ -896,8 +896,8 @@ namespace _15C6DD6D9 {
                     System.Collections.Generic.List<_169E4A3E.T_198FE454> list = timeline.OwningSequence == null ? timelineEvents : GetTimelineEventsForMode(timeline.OwningSequence);
                     if (list != null && list.Count > 0) {
                         foreach (_169E4A3E.T_198FE454 timelineEvent in list) {
-                            var rangeEvent = timelineEvent as _169E4A3E.T_7EEB648C;
-                            if (rangeEvent != null && rangeEvent.enabled && rangeEvent._1A93291DB(timeline.CurrentTime)) {
+                            var rangeEvent = timelineEvent as _169E4A3E.TimelineEvent;
+                            if (rangeEvent != null && rangeEvent.enabled && rangeEvent.IsActiveAt(timeline.CurrentTime)) {
                                 if (timelineEvent is T_572354F6 || timelineEvent is T_6EDAA2CA) {
                                     m_activeShakes[timelineEvent.uniqueId] = timelineEvent;
                                 }

@@ -14,7 +14,7 @@ namespace _15C6DD6D9
         }
 
         [_169E4A3E.T_F7663028]
-        public T_82A838F2 wav { get; set; }
+        public DialogNodes.DialogLineNode wav { get; set; }
 
         public override string Cue_Name
         {
@@ -47,7 +47,7 @@ namespace _15C6DD6D9
         protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo)
         {
             base.UpdateTime(timelineInfo);
-            if (T_E8819104.Singleton == null)
+            if (CriAudioManager.Singleton == null)
             {
                 return;
             }
@@ -74,13 +74,13 @@ namespace _15C6DD6D9
                 {
                     return;
                 }
-                if (this._1A93291DB(timelineInfo.CurrentTime))
+                if (this.IsActiveAt(timelineInfo.CurrentTime))
                 {
                     GameObject gameObject = _18F920CC7.Instance;
                     // Only characters of type T_FD77464D are searched for a hips bone; any other
                     // owner, or a character without one, has the sound follow the owner instance
                     // itself.
-                    if (_18F920CC7 is T_FD77464D)
+                    if (_18F920CC7 is Actors.ActorInstance)
                     {
                         Transform transform = _18F920CC7.Instance.transform.Find("Reference/Hips");
                         if (transform != null)
@@ -98,7 +98,7 @@ namespace _15C6DD6D9
                             bool spatialBlend = (this.spatial3DBlend > 0.5f) ? true : false;
                             if (this.wav != null && this.wav.waveFile != null && this.wav.parent.nodeName != null)
                             {
-                                this.m_playParams = new T_E8819104.CriPlayParams(cueName, sheetName, gameObject, T_E8819104.ePriorityLevel.High, this.volume, 0, this.pitch, spatialBlend, this.aisacName, this.aisacValue, string.Empty, string.Empty, null);
+                                this.m_playParams = new CriAudioManager.CriPlayParams(cueName, sheetName, gameObject, CriAudioManager.ePriorityLevel.High, this.volume, 0, this.pitch, spatialBlend, this.aisacName, this.aisacValue, string.Empty, string.Empty, null);
                             }
                             this.m_playParamsCreated = true;
                         }
@@ -124,7 +124,7 @@ namespace _15C6DD6D9
                         }
                         // When the timeline is already past the end of the clip, nothing is
                         // started.
-                        if (startOffset > T_E8819104.Singleton.getLength(this.m_playParams.ClipName, this.m_playParams.cueSheet))
+                        if (startOffset > CriAudioManager.Singleton.getLength(this.m_playParams.ClipName, this.m_playParams.cueSheet))
                         {
                             return;
                         }
@@ -140,7 +140,7 @@ namespace _15C6DD6D9
                             // scenes stay silent.
                             if (!T_A6E913D1.Instance.m_graphManager.TraversalSkipping)
                             {
-                                this.m_tokenID = T_E8819104.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, false);
+                                this.m_tokenID = CriAudioManager.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, false);
                                 return;
                             }
                         }
@@ -167,7 +167,7 @@ namespace _15C6DD6D9
             }
             else if (this.m_token != null && T_A6E913D1.Instance != null && !T_A6E913D1.Instance.Paused && this.m_token != null)
             {
-                T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                 this.m_token = null;
             }
         }
@@ -176,7 +176,7 @@ namespace _15C6DD6D9
         {
             if (!timelineInfo.IsPlaying() && T_A6E913D1.Instance != null && !T_A6E913D1.Instance.Paused && this.m_token != null)
             {
-                T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                 this.m_token = null;
             }
         }
@@ -196,7 +196,7 @@ namespace _15C6DD6D9
                 this.m_playParamsCreated = false;
                 if (this.m_token != null)
                 {
-                    T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                    CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                 }
             }
             base.PropertyChanged(propertyName);
@@ -216,12 +216,12 @@ namespace _15C6DD6D9
             base.Ended();
             if (this.m_token != null)
             {
-                T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                 this.m_token = null;
             }
         }
 
-        private T_E8819104.CriPlayParams m_playParams;
+        private CriAudioManager.CriPlayParams m_playParams;
 
         private bool m_playParamsCreated;
 

@@ -7,7 +7,7 @@ namespace _15C6DD6D9
     /// Spawns a particle prefab that follows its owner or a named child bone. It pauses with the
     /// timeline and stops when the event ends.
     /// </summary>
-    public class ParticleEffectEvent : _169E4A3E.T_7EEB648C
+    public class ParticleEffectEvent : _169E4A3E.TimelineEvent
     {
         public ParticleEffectEvent()
         {
@@ -326,7 +326,7 @@ namespace _15C6DD6D9
             {
                 return;
             }
-            this.m_active = this._1A93291DB(timelineInfo.CurrentTime);
+            this.m_active = this.IsActiveAt(timelineInfo.CurrentTime);
             this.UpdateEmission(timelineInfo.IsPlaying());
             if (this.m_particlesInstance != null)
             {

@@ -77,7 +77,7 @@ namespace _15C6DD6D9
         {
             base.UpdateTime(info);
             // Without the sound singleton nothing is sent, but the base update still ran.
-            if(T_E8819104.Singleton == null)
+            if(CriAudioManager.Singleton == null)
             {
                 return;
             }
@@ -86,9 +86,9 @@ namespace _15C6DD6D9
             // only when it changes.
             if(info.IsPlaying() && IsActiveAt(info.CurrentTime))
             {
-                if(T_E8819104.Singleton != null && m_soundReference != null && m_soundCueSheetReference != null)
+                if(CriAudioManager.Singleton != null && m_soundReference != null && m_soundCueSheetReference != null)
                 {
-                    T_E8819104.Singleton.setSoundAisac(m_soundReference, m_soundCueSheetReference, m_aisacName, m_aisacValue);
+                    CriAudioManager.Singleton.setSoundAisac(m_soundReference, m_soundCueSheetReference, m_aisacName, m_aisacValue);
                     m_lastAisacValue = m_aisacValue;
                 }
             }
@@ -97,7 +97,7 @@ namespace _15C6DD6D9
         public override void Ended()
         {
             base.Ended();
-            if(T_E8819104.Singleton != null && keyedProperties != null)
+            if(CriAudioManager.Singleton != null && keyedProperties != null)
             {
                 for(int i = 0; i < keyedProperties.Count; i++)
                 {
@@ -112,7 +112,7 @@ namespace _15C6DD6D9
                             m_lastAisacValue = fplay.fVal.EvaluateCurve(activeEndTime);
                             if(m_soundReference != null && m_soundCueSheetReference != null)
                             {
-                                T_E8819104.Singleton.setSoundAisac(m_soundReference, m_soundCueSheetReference, m_aisacName, m_lastAisacValue);
+                                CriAudioManager.Singleton.setSoundAisac(m_soundReference, m_soundCueSheetReference, m_aisacName, m_lastAisacValue);
                             }
                         }
                     }

@@ -102,12 +102,12 @@ namespace _15C6DD6D9
         public override void Started()
         {
             base.Started();
-            if (T_E8819104.Singleton == null || string.IsNullOrEmpty(this.Cue_Name))
+            if (CriAudioManager.Singleton == null || string.IsNullOrEmpty(this.Cue_Name))
             {
                 return;
             }
             GameObject gameObject = _18F920CC7.Instance;
-            if (_18F920CC7 is T_FD77464D)
+            if (_18F920CC7 is Actors.ActorInstance)
             {
                 Transform transform = _18F920CC7.Instance.transform.Find("Reference/Hips");
                 if (transform != null)
@@ -117,7 +117,7 @@ namespace _15C6DD6D9
             }
             T_156BDACC timeline = T_14474339.GetTimeline(base.mode);
             // Exempt cues play even when the timeline is not running.
-            if (timeline.Playing || T_E8819104.IsExemptCue(this.Cue_Name))
+            if (timeline.Playing || CriAudioManager.IsExemptCue(this.Cue_Name))
             {
                 string sheetName = this.Sheet_Name;
                 if (string.IsNullOrEmpty(sheetName))
@@ -138,7 +138,7 @@ namespace _15C6DD6D9
                     }
                     else
                     {
-                        this.m_playParams = new T_E8819104.CriPlayParams(this.Cue_Name, sheetName, gameObject, T_E8819104.ePriorityLevel.High, this.volume, 0, this.pitch, this.is3D, null, 0f, this.m_selector, this.m_label, null);
+                        this.m_playParams = new CriAudioManager.CriPlayParams(this.Cue_Name, sheetName, gameObject, CriAudioManager.ePriorityLevel.High, this.volume, 0, this.pitch, this.is3D, null, 0f, this.m_selector, this.m_label, null);
                         this.m_playParamsCreated = true;
                     }
                 }
@@ -158,11 +158,11 @@ namespace _15C6DD6D9
                 {
                     startOffset = (long)((currentTime - this.activeStartTime) * 1000f);
                 }
-                if (currentTime >= this.activeStartTime && T_E8819104.Singleton)
+                if (currentTime >= this.activeStartTime && CriAudioManager.Singleton)
                 {
                     // The length is queried with the raw m_sheetName, without the "SFX" fallback.
                     // A negative length is treated as unknown and allows playback.
-                    long length = T_E8819104.Singleton.getLength(this.m_cueName, this.m_sheetName);
+                    long length = CriAudioManager.Singleton.getLength(this.m_cueName, this.m_sheetName);
                     if (length < 0L || startOffset < length)
                     {
                         // A voice is started only if none is alive, so repeated Started calls
@@ -170,9 +170,9 @@ namespace _15C6DD6D9
                         if (this.m_token == null || this.m_token.GetVoice(this.m_tokenID) == null)
                         {
                             // Exempt cues bypass the traversal-skip mute.
-                            if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_graphManager != null && (!T_A6E913D1.Instance.m_graphManager.TraversalSkipping || T_E8819104.IsExemptCue(this.m_cueName)))
+                            if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_graphManager != null && (!T_A6E913D1.Instance.m_graphManager.TraversalSkipping || CriAudioManager.IsExemptCue(this.m_cueName)))
                             {
-                                this.m_tokenID = T_E8819104.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, this.m_exemption);
+                                this.m_tokenID = CriAudioManager.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, this.m_exemption);
                             }
                         }
                     }
@@ -202,9 +202,9 @@ namespace _15C6DD6D9
 
         private bool m_is3D;
 
-        private T_E8819104.CriPlayParams m_playParams;
+        private CriAudioManager.CriPlayParams m_playParams;
 
-        private T_E8819104.T_41023B3E m_token;
+        private CriAudioManager.PlayToken m_token;
 
         private uint m_tokenID;
 

@@ -15,7 +15,7 @@ namespace _15C6DD6D9
         public bool looping { get; set; }
 
         [_169E4A3E.T_F7663028]
-        public T_8074424F wav { get; set; }
+        public DialogNodes.MediaAssetNode wav { get; set; }
 
         public override string Cue_Name
         {
@@ -64,7 +64,7 @@ namespace _15C6DD6D9
         protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo)
         {
             base.UpdateTime(timelineInfo);
-            if (T_E8819104.Singleton == null)
+            if (CriAudioManager.Singleton == null)
             {
                 return;
             }
@@ -74,7 +74,7 @@ namespace _15C6DD6D9
                 {
                     return;
                 }
-                if (this._1A93291DB(timelineInfo.CurrentTime))
+                if (this.IsActiveAt(timelineInfo.CurrentTime))
                 {
                     if (this.m_token == null)
                     {
@@ -101,7 +101,7 @@ namespace _15C6DD6D9
                             bool spatialBlend = (this.spatial3DBlend > 0.5f) ? true : false;
                             if (this.wav != null && this.wav.waveFile != null && this.wav.parent.nodeName != null)
                             {
-                                this.m_playParams = new T_E8819104.CriPlayParams(cueName, sheetName, _18F920CC7.Instance, T_E8819104.ePriorityLevel.High, this.volume, loopCount, this.pitch, spatialBlend, this.aisacName, this.aisacValue, string.Empty, string.Empty, null);
+                                this.m_playParams = new CriAudioManager.CriPlayParams(cueName, sheetName, _18F920CC7.Instance, CriAudioManager.ePriorityLevel.High, this.volume, loopCount, this.pitch, spatialBlend, this.aisacName, this.aisacValue, string.Empty, string.Empty, null);
                             }
                             this.m_playParamsCreated = true;
                         }
@@ -125,14 +125,14 @@ namespace _15C6DD6D9
                             startOffset = (long)((timelineInfo.CurrentTime - this.startTime) * 1000f);
                         }
                         // An event entered past the end of its clip stays silent.
-                        if (startOffset > T_E8819104.Singleton.getLength(this.m_playParams.ClipName, this.m_playParams.cueSheet))
+                        if (startOffset > CriAudioManager.Singleton.getLength(this.m_playParams.ClipName, this.m_playParams.cueSheet))
                         {
                             return;
                         }
                         // Traversal skipping suppresses playback entirely.
                         if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_graphManager != null && !T_A6E913D1.Instance.m_graphManager.TraversalSkipping)
                         {
-                            this.m_tokenID = T_E8819104.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, false);
+                            this.m_tokenID = CriAudioManager.Singleton.PlaySound(this.m_playParams, ref this.m_token, this.m_tokenID, startOffset, 0.1f, false);
                             return;
                         }
                     }
@@ -152,7 +152,7 @@ namespace _15C6DD6D9
                 }
                 else if (this.m_token != null)
                 {
-                    T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                    CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                     this.m_token = null;
                     return;
                 }
@@ -184,7 +184,7 @@ namespace _15C6DD6D9
                 this.m_playParamsCreated = false;
                 if (this.m_token != null)
                 {
-                    T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                    CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                     this.m_token = null;
                 }
             }
@@ -205,12 +205,12 @@ namespace _15C6DD6D9
             base.Ended();
             if (this.m_token != null)
             {
-                T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
                 this.m_token = null;
             }
         }
 
-        private T_E8819104.CriPlayParams m_playParams;
+        private CriAudioManager.CriPlayParams m_playParams;
 
         private bool m_playParamsCreated;
 

@@ -6,7 +6,7 @@ namespace _15C6DD6D9
     /// Shared settings and voice token for duration-based sound events. They are never evaluated
     /// while the timeline is skipping.
     /// </summary>
-    public abstract class SoundEventBase : _169E4A3E.T_7EEB648C
+    public abstract class SoundEventBase : _169E4A3E.TimelineEvent
     {
         protected SoundEventBase()
         {
@@ -95,7 +95,7 @@ namespace _15C6DD6D9
         {
             if (this.m_token != null)
             {
-                T_E8819104.FreeToken(ref this.m_token, this.m_tokenID);
+                CriAudioManager.FreeToken(ref this.m_token, this.m_tokenID);
             }
             base.UnloadEarly();
         }
@@ -108,7 +108,7 @@ namespace _15C6DD6D9
 
         public const float c_FADE_OFFSET_FAILURE = 0.1f;
 
-        public T_E8819104.T_41023B3E m_token;
+        public CriAudioManager.PlayToken m_token;
 
         public uint m_tokenID;
 

@@ -8,7 +8,7 @@ namespace _15C6DD6D9
 	/// Keeps eight wrinkle weights and copies them into the owner instance's T_AFD88E6E component
 	/// whenever one changes.
 	/// </summary>
-	public class T_10FFE2D1 : T_7EEB648C
+	public class T_10FFE2D1 : TimelineEvent
 	{
 		/// <summary>
 		/// Each setter pushes all eight weights, not only the one that changed.

@@ -36,10 +36,10 @@ namespace _15C6DD6D9
             else
             {
                 // An empty identifier or collectable mode skips saving.
-                if (!string.IsNullOrEmpty(identifier) && !_15C6DD6D9.T_A6E913D1.Instance.m_gameModeManager.collectableMode)
+                if (!string.IsNullOrEmpty(identifier) && !T_A6E913D1.Instance.m_gameModeManager.collectableMode)
                 {
                     T_EF48DC26.Msg("Checkpointing Game: " + identifier);
-                    _15C6DD6D9.T_A6E913D1.Instance.m_gameStateManager.CheckpointCurrentModel(identifier, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.uniqueId, evaluateForNextNode);
+                    T_A6E913D1.Instance.m_gameStateManager.CheckpointCurrentModel(identifier, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.uniqueId, evaluateForNextNode);
 
                 }
             }      

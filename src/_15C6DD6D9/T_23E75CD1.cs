@@ -84,7 +84,7 @@ namespace _15C6DD6D9
 				_locationMainCamera = value;
 				// Every assignment, including null, is pushed to T_34182F31.main, so the two never
 				// disagree.
-				T_34182F31.main = _locationMainCamera;
+				MainCameraUtility.main = _locationMainCamera;
 
 				if (_locationMainCamera != null)
 				{
@@ -137,7 +137,7 @@ namespace _15C6DD6D9
 				
 				if(null != Instance)
 				{
-					s_locationScene = Instance.GetComponent<T_E29491C9>();
+					s_locationScene = Instance.GetComponent<IMScene>();
 				}
 				else
 				{
@@ -337,9 +337,9 @@ namespace _15C6DD6D9
 						T_7240AD8F.s_ui3DCamera.transform.localRotation = Quaternion.identity;
 						T_7240AD8F.s_ui3DCamera.transform.localScale = Vector3.one;
 					}
-					else if(!bActive && null != T_EBF865AC.s_instance.m_storyTellerBaseCamera && T_7240AD8F.s_ui3DCamera.transform.parent != T_EBF865AC.s_instance.m_storyTellerBaseCamera)
+					else if(!bActive && null != PrototyperClient.s_instance.m_storyTellerBaseCamera && T_7240AD8F.s_ui3DCamera.transform.parent != PrototyperClient.s_instance.m_storyTellerBaseCamera)
 					{
-						T_7240AD8F.s_ui3DCamera.transform.SetParent(T_EBF865AC.s_instance.m_storyTellerBaseCamera.transform);
+						T_7240AD8F.s_ui3DCamera.transform.SetParent(PrototyperClient.s_instance.m_storyTellerBaseCamera.transform);
 						T_7240AD8F.s_ui3DCamera.transform.localPosition = Vector3.zero;
 						T_7240AD8F.s_ui3DCamera.transform.localRotation = Quaternion.identity;
 						T_7240AD8F.s_ui3DCamera.transform.localScale = Vector3.one;	
@@ -348,22 +348,22 @@ namespace _15C6DD6D9
 
 				// The base camera is switched off exactly while the location camera is on, so only
 				// one of them renders at a time.
-				if (null != T_EBF865AC.s_instance.m_storyTellerBaseCamera)
+				if (null != PrototyperClient.s_instance.m_storyTellerBaseCamera)
 				{
 					if (bActive)
 					{
 						//hide the original camera if we are activating a location camera, to protect against multiple audio listeners
 						//this tag will also cause the original StoryTeller camera to not contribute to visibility while a location camera is running
-						T_EBF865AC.s_instance.m_storyTellerBaseCamera.gameObject.tag = "Untagged";
+						PrototyperClient.s_instance.m_storyTellerBaseCamera.gameObject.tag = "Untagged";
 					}
 					else
 					{
 						// Restoring the tag lets lookups that rely on the MainCamera tag find the
 						// base camera again.
-						T_EBF865AC.s_instance.m_storyTellerBaseCamera.gameObject.tag = "MainCamera";
+						PrototyperClient.s_instance.m_storyTellerBaseCamera.gameObject.tag = "MainCamera";
 					}
 
-					T_EBF865AC.s_instance.m_storyTellerBaseCamera.gameObject.SetActive(!bActive);
+					PrototyperClient.s_instance.m_storyTellerBaseCamera.gameObject.SetActive(!bActive);
 				}
 			}
 		}
@@ -468,7 +468,7 @@ namespace _15C6DD6D9
 		{
 			//sync
 			
-			var storyTellerCamera = T_EBF865AC.s_instance.m_storyTellerBaseCamera;
+			var storyTellerCamera = PrototyperClient.s_instance.m_storyTellerBaseCamera;
 			if(null != storyTellerCamera)
 			{
 				// Only background colour, culling mask and viewport are copied. Other camera
@@ -617,6 +617,6 @@ namespace _15C6DD6D9
 		}
 		#endregion
 		
-		public static T_E29491C9 s_locationScene = null;
+		public static IMScene s_locationScene = null;
 	}
 }

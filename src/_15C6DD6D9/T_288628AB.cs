@@ -95,7 +95,7 @@ public class T_288628AB  {
     public float HandleLookAtEvent(T_42CF4D9A eventData, float currentTime, bool bExecutingLD, float eventsRemaining)
     {
         // A time of -1 handles the event whatever the result of the time check.
-        if (eventData._1A93291DB(currentTime) || currentTime == -1.0f)
+        if (eventData.IsActiveAt(currentTime) || currentTime == -1.0f)
         {
             if (eventData.target != null)
             {
@@ -195,9 +195,9 @@ public class T_288628AB  {
             // position is used.
             if (!string.IsNullOrEmpty(eventData.eyesSubTarget) &&
                 eventData.eyesSubTarget != "(none)" &&
-                eventData.eyesTarget is T_FD77464D)
+                eventData.eyesTarget is Actors.ActorInstance)
             {
-                T_FD77464D actor = (eventData.eyesTarget as T_FD77464D);
+                Actors.ActorInstance actor = (eventData.eyesTarget as Actors.ActorInstance);
                 targetPos = actor.GetTransformPositionAtTime(time, eventData.eyesSubTarget, bExecutingLD);
             }
 
@@ -213,9 +213,9 @@ public class T_288628AB  {
 
             if (!string.IsNullOrEmpty(eventData.subTarget) &&
                 eventData.subTarget != "(none)" &&
-                eventData.target is T_FD77464D)
+                eventData.target is Actors.ActorInstance)
             {
-                T_FD77464D actor = (eventData.target as T_FD77464D);
+                Actors.ActorInstance actor = (eventData.target as Actors.ActorInstance);
                 targetPos = actor.GetTransformPositionAtTime(time, eventData.subTarget, bExecutingLD);
             }
 
@@ -238,9 +238,9 @@ public class T_288628AB  {
         {
             if (!string.IsNullOrEmpty(eventData.subTarget) &&
                 eventData.subTarget != "(none)" &&
-                eventData.target is T_FD77464D)
+                eventData.target is Actors.ActorInstance)
             {
-                T_FD77464D actor = (eventData.target as T_FD77464D);
+                Actors.ActorInstance actor = (eventData.target as Actors.ActorInstance);
                 Vector3 targetPos = actor.GetTransformPositionAtTime(time, eventData.subTarget, bExecutingLD);
                 Vector3 position = eventData.offset;
 

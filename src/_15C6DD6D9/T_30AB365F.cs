@@ -8,7 +8,7 @@ namespace _15C6DD6D9
     /// Shows noteText on screen while the timeline time is inside this action. The note is added at
     /// most once and removed on disable, unload or when the time leaves the action.
     /// </summary>
-    public class T_30AB365F : T_7EEB648C
+    public class T_30AB365F : TimelineEvent
     {
         private bool m_noteAdded;
 
@@ -53,9 +53,9 @@ namespace _15C6DD6D9
             base.UpdateTime(timelineInfo);
 
             // m_noteAdded guards against adding the note every frame. RemoveNote resets it.
-            if (_1A93291DB(timelineInfo.CurrentTime) == true && enabled == true && m_noteAdded == false)
+            if (IsActiveAt(timelineInfo.CurrentTime) == true && enabled == true && m_noteAdded == false)
             {
-                T_EBF865AC.s_instance.AddActiveNote(this);
+                PrototyperClient.s_instance.AddActiveNote(this);
                 m_noteAdded = true;
             }
         }
@@ -74,7 +74,7 @@ namespace _15C6DD6D9
         {
             if (m_noteAdded)
             {
-                T_EBF865AC.s_instance.RemoveActiveNote(this);
+                PrototyperClient.s_instance.RemoveActiveNote(this);
                 m_noteAdded = false;
             }
         }

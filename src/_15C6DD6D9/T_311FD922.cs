@@ -12,13 +12,13 @@ using _15C6DD6D9;
 using _1A25B0A83;
 using System.Collections.Generic;
 using System.Collections;
-public abstract class T_311FD922 : T_1E7C15EA
+public abstract class T_311FD922 : Game.SceneAction
 	{
 		private Coroutine m_coroutine;
-		private IEnumerator<T_1E7C15EA> m_traversal;
+		private IEnumerator<Game.SceneAction> m_traversal;
 		protected bool _1A2873707;
 		private T_8BE82202 m_project;
-		private T_1E7C15EA m_currentTriggerable;
+		private Game.SceneAction m_currentTriggerable;
 		private bool m_finished = true;
         public Dictionary<string, string> dataTags { get; set; }
 
@@ -27,7 +27,7 @@ public abstract class T_311FD922 : T_1E7C15EA
         /// </summary>
         public Action m_callback;
 
-        private List<T_1E7C15EA> m_children = new List<T_1E7C15EA>();
+        private List<Game.SceneAction> m_children = new List<Game.SceneAction>();
 
         /// <summary>
         /// We say that an entry object is active if it's currently being triggered.
@@ -63,7 +63,7 @@ public abstract class T_311FD922 : T_1E7C15EA
 		}
 
 		//The currently active triggerable during traversal.
-		public T_1E7C15EA CurrentTriggerable
+		public Game.SceneAction CurrentTriggerable
 		{
 			get
 			{
@@ -210,7 +210,7 @@ public abstract class T_311FD922 : T_1E7C15EA
 					//Pause all children that have not completed yet.
 					m_children.Clear();
 					GetChildrenOfTypeRecursively(m_children);
-					foreach (T_1E7C15EA eo in m_children)
+					foreach (Game.SceneAction eo in m_children)
 					{
 						if (!eo.IsComplete())
 						{
@@ -405,7 +405,7 @@ public abstract class T_311FD922 : T_1E7C15EA
 		{
 			// The whole traversal runs in one call and does not wait for any triggerable to
 			// complete.
-			foreach (T_1E7C15EA c in LazyTraversal(this))
+			foreach (Game.SceneAction c in LazyTraversal(this))
 			{
 				if (TriggerInTraversal(c))
 				{
@@ -453,7 +453,7 @@ public abstract class T_311FD922 : T_1E7C15EA
         /// Allows subclasses to decide whether a triggerable reached during traversal is triggered.
         /// If we return false, the triggerable is not triggered.
         /// </summary>
-        protected virtual bool TriggerInTraversal(T_1E7C15EA triggerable)
+        protected virtual bool TriggerInTraversal(Game.SceneAction triggerable)
 		{
 			return true;
 		}

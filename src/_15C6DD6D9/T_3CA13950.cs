@@ -7,20 +7,20 @@ using _1A25B0A83;
 namespace _15C6DD6D9
 {
     [Serializable]
-    public abstract class T_3CA13950 : T_1E7C15EA
+    public abstract class T_3CA13950 : Game.SceneAction
     {
         /// <summary>
         /// Token and voice id together identify the playing voice; both are passed to every
         /// FreeToken call.
         /// </summary>
-        protected T_E8819104.T_41023B3E m_token;
+        protected CriAudioManager.PlayToken m_token;
         protected uint m_voiceId;
 
         protected abstract string GetCueSheet();
 
         [field: NonSerialized]
         [_169E4A3E.T_F7663028]
-        public T_8074424F voClip { get; set; }
+        public DialogNodes.MediaAssetNode voClip { get; set; }
 
         [field: NonSerialized]
         [_169E4A3E.T_F7663028]
@@ -42,7 +42,7 @@ namespace _15C6DD6D9
             {
                 // The voice finished on its own, so the token is freed here rather than left held
                 // after completion.
-                if (T_F95A4243.isDonePlaying(m_token.GetVoice(m_voiceId)))
+                if (CriSoundInstance.isDonePlaying(m_token.GetVoice(m_voiceId)))
                 {
                     isdone = true;
                     needsstop = true;
@@ -53,7 +53,7 @@ namespace _15C6DD6D9
             {
                 if (needsstop)
                 {
-                    T_E8819104.FreeToken(ref m_token, m_voiceId);
+                    CriAudioManager.FreeToken(ref m_token, m_voiceId);
                 }
             }
             return isdone;
@@ -67,7 +67,7 @@ namespace _15C6DD6D9
         {
             if (m_token != null)
             {
-                T_E8819104.FreeToken(ref m_token, m_voiceId);
+                CriAudioManager.FreeToken(ref m_token, m_voiceId);
             }
         }
 
@@ -80,7 +80,7 @@ namespace _15C6DD6D9
         {
             if (m_token != null)
             {
-                T_E8819104.FreeToken(ref m_token, m_voiceId);
+                CriAudioManager.FreeToken(ref m_token, m_voiceId);
             }
             base.Stop();
         }
@@ -103,7 +103,7 @@ namespace _15C6DD6D9
             if (m_token != null && m_token.GetVoice(m_voiceId) != null)
             {
                 T_EF48DC26.WarningMsg("Error in AudioObject.Trigger - audio object is already playing.");
-                T_E8819104.FreeToken(ref m_token, m_voiceId);
+                CriAudioManager.FreeToken(ref m_token, m_voiceId);
             }
 
             return PlayAudio();
@@ -117,8 +117,8 @@ namespace _15C6DD6D9
         {
             if (voClip != null)
             {
-                T_E8819104.CriPlayParams pars = T_E8819104.CriPlayParams.DefaultPerams();
-                pars.Priority = T_E8819104.ePriorityLevel.High;
+                CriAudioManager.CriPlayParams pars = CriAudioManager.CriPlayParams.DefaultPerams();
+                pars.Priority = CriAudioManager.ePriorityLevel.High;
                 pars.ClipName = voClip.nodeName;
                 pars.cueSheet = GetCueSheet();
                 if (String.IsNullOrEmpty(pars.ClipName))
@@ -140,13 +140,13 @@ namespace _15C6DD6D9
                     pars.SpatialBlend = false;
                 }
 
-                var asclip = voClip as T_82A838F2;
+                var asclip = voClip as DialogNodes.DialogLineNode;
 
                 pars.AudioClip = asclip;
 
                 // The returned id replaces m_voiceId and is what later GetVoice and FreeToken
                 // calls use.
-                m_voiceId = T_E8819104.Singleton.PlaySound(
+                m_voiceId = CriAudioManager.Singleton.PlaySound(
                   pars,
                   ref m_token,
                   m_voiceId,

@@ -5,7 +5,7 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 namespace _15C6DD6D9 {
 using _15C6DD6D9;
-public class T_3E49B377 : T_1E7C15EA
+public class T_3E49B377 : Game.SceneAction
 	{
 		public override bool IsComplete()
 		{

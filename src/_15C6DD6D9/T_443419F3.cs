@@ -8,7 +8,7 @@ namespace _15C6DD6D9
     /// While the time is inside this action, it sets the normalized time on the current target
     /// every update.
     /// </summary>
-    public class T_443419F3 : T_7EEB648C
+    public class T_443419F3 : TimelineEvent
     {
         private float m_normalizedTime;
 
@@ -23,10 +23,10 @@ namespace _15C6DD6D9
         {
             base.UpdateTime(timelineInfo);
 
-            if(_1A93291DB(timelineInfo.CurrentTime) == false) //in time
+            if(IsActiveAt(timelineInfo.CurrentTime) == false) //in time
                 return;
 
-            T_49B4EEC9.SetNTimeOnCurrent(normalizedTime);
+            WH_LoopEnvironmentManager.SetNTimeOnCurrent(normalizedTime);
         }
     }
 }

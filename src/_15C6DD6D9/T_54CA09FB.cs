@@ -4,7 +4,7 @@ namespace _15C6DD6D9 {
 	/// <summary>
 	/// Screen fade event carrying a colour and fade amount.
 	/// </summary>
-	public class T_54CA09FB : _169E4A3E.T_7EEB648C {
+	public class T_54CA09FB : _169E4A3E.TimelineEvent {
 		
 		public T_54CA09FB() : base() {
 		}

@@ -7,7 +7,7 @@ namespace _15C6DD6D9 {
 	/// Camera shake event that lerps between random offsets generated at timesPerSecond per second
 	/// of duration.
 	/// </summary>
-	public class T_572354F6 : _169E4A3E.T_7EEB648C {
+	public class T_572354F6 : _169E4A3E.TimelineEvent {
 		private float m_magnitude;
 		private int m_timesPerSecond;
 
@@ -28,8 +28,8 @@ namespace _15C6DD6D9 {
 			// current time.
 			set {
 				m_magnitude = value;
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 				}
 			}
 		}
@@ -37,8 +37,8 @@ namespace _15C6DD6D9 {
 			get { return m_timesPerSecond; }
 			set {
 				m_timesPerSecond = value;
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 				}
 			}
 		}
@@ -54,7 +54,7 @@ namespace _15C6DD6D9 {
 			base.UpdateTime(timelineInfo);
 
 			// Outside the event the shake is reset to zero so the camera returns to rest.
-			if( !_1A93291DB(timelineInfo.CurrentTime) ) {
+			if( !IsActiveAt(timelineInfo.CurrentTime) ) {
 				currentShake = Vector3.zero;
 				return;
 			}
@@ -103,8 +103,8 @@ namespace _15C6DD6D9 {
 
 		#region Private Functions
 
-		private T_35BF8C49 shakeOwner {
-			get { return owner as T_35BF8C49; }
+		private CameraTimelineObject shakeOwner {
+			get { return owner as CameraTimelineObject; }
 		}
 
 		/// <summary>

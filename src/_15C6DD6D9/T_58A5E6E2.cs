@@ -96,7 +96,7 @@ namespace _15C6DD6D9
 
           // A range event contributes its end time, for example a range from 2 to 7 raises the max
           // to 7; marker checks are skipped for it.
-          var rangeEvent = timelineEvent as T_7EEB648C;
+          var rangeEvent = timelineEvent as TimelineEvent;
           if (rangeEvent != null)
           {
             sequenceMaxTime = Mathf.Max(sequenceMaxTime, rangeEvent.endTime);
@@ -147,7 +147,7 @@ namespace _15C6DD6D9
     {
       base.EventAdded(timelineEvent);
 
-      var rangeEvent = timelineEvent as T_7EEB648C;
+      var rangeEvent = timelineEvent as TimelineEvent;
       if (rangeEvent != null)
       {
         sequenceMaxTime = Mathf.Max(sequenceMaxTime, rangeEvent.endTime);

@@ -50,13 +50,13 @@ namespace _15C6DD6D9
             }
             else
             {
-                var t = _15C6DD6D9.T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as JALVEVIA._14FDF87F1.T_20C23D;
+                var t = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as JALVEVIA._14FDF87F1.T_20C23D;
 
                 if (t==null)
                 {
                     var ct = T_14474339.GetTimeline(this.mode);
                     //only exit the graph node if we are the primary mode and this is the primary marker
-                    if (ct.IsMainTimeline() && !_15C6DD6D9.T_A6E913D1.Instance.m_graphManager.ExitCurrentNode())
+                    if (ct.IsMainTimeline() && !T_A6E913D1.Instance.m_graphManager.ExitCurrentNode())
                     {
                         // If the graph cannot exit the node, the timeline is stopped here rather
                         // than left running past its end.

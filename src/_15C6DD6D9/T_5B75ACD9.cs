@@ -2,7 +2,6 @@ using System;
 using _169E4A3E;
 using _169E4A3E._165972D5F;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace _15C6DD6D9
 {
@@ -57,7 +56,7 @@ namespace _15C6DD6D9
         public T_5B75ACD9.eChoicePositions preferredChoice { get; set; }
 
         [field: NonSerialized]
-        public T_D6554573 conditional { get; set; }
+        public STConditionalBase conditional { get; set; }
 
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace _15C6DD6D9
 
         [field: NonSerialized]
         [T_F7663028]
-        public T_81306F0B storyVerb { get; set; }
+        public Core.StoryData.StoryVerb storyVerb { get; set; }
 
         [field: NonSerialized]
         [T_F7663028]

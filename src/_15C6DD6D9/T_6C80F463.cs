@@ -6,12 +6,12 @@ namespace _15C6DD6D9 {
 	/// Dialogue timeline event: plays a voiced cue through the T_E8819104 singleton, feeds lip-sync
 	/// weights and frees its sound token whenever playback stops or the event is left.
 	/// </summary>
-	public class T_6C80F463 : T_F4836FF5 {
+	public class T_6C80F463 : SoundEventBase {
 
-		private T_F24F8B5F m_wav = null;
+		private DialogNodes.PrerecordedDialogLineNode m_wav = null;
 
 		private bool m_playParamsCreated;
-		private T_E8819104.CriPlayParams m_playParams;
+		private CriAudioManager.CriPlayParams m_playParams;
 
 		public T_6C80F463() : base() {
 			volume = 1;
@@ -61,13 +61,13 @@ namespace _15C6DD6D9 {
 		private float m_lastScrubTime = 0;
 
 		[_169E4A3E.T_F7663028]
-		public T_F24F8B5F wav {
+		public DialogNodes.PrerecordedDialogLineNode wav {
 			get { return m_wav; }
 			// Swapping the clip kills any sound still playing and forces the play params to be
 			// rebuilt on the next update.
 			set {
 				if( m_token != null ) {
-					T_E8819104.Singleton.KillSound( ref m_token, m_tokenID );
+					CriAudioManager.Singleton.KillSound( ref m_token, m_tokenID );
 				}
 				m_token = null;
 				m_playParamsCreated = false;
@@ -95,7 +95,7 @@ namespace _15C6DD6D9 {
 		protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo) {
 			base.UpdateTime(timelineInfo);
 
-			if( T_E8819104.Singleton == null ) {
+			if( CriAudioManager.Singleton == null ) {
 				return;
 			}
 
@@ -127,16 +127,16 @@ namespace _15C6DD6D9 {
 
 			// Only remembers the scrub position while stopped inside the event; nothing here reads
 			// it back.
-			if( this._1A93291DB(timelineInfo.CurrentTime) && !timelineInfo.IsPlaying() && timelineInfo.CurrentTime != m_lastScrubTime ) {
+			if( this.IsActiveAt(timelineInfo.CurrentTime) && !timelineInfo.IsPlaying() && timelineInfo.CurrentTime != m_lastScrubTime ) {
 				m_lastScrubTime = timelineInfo.CurrentTime;
 			}
 
-			if( timelineInfo.IsPlaying() && this._1A93291DB(timelineInfo.CurrentTime) ) {
+			if( timelineInfo.IsPlaying() && this.IsActiveAt(timelineInfo.CurrentTime) ) {
 				if( m_token == null ) {
 					GameObject ownerGO = _18F920CC7.Instance;
 					// For this owner type the sound follows the "Reference/Hips" child when it
 					// exists, otherwise the owner's root object.
-					if( _18F920CC7 is T_FD77464D ) {
+					if( _18F920CC7 is Actors.ActorInstance ) {
 						Transform hips = _18F920CC7.Instance.transform.Find("Reference/Hips");
 						if( hips != null ) {
 							ownerGO = hips.gameObject;
@@ -147,7 +147,7 @@ namespace _15C6DD6D9 {
 					if( !m_playParamsCreated ) {
 						if( wav != null && wav.waveFile != null && !string.IsNullOrEmpty(sheetStr) ) {
 							bool is3D = (spatial3DBlend > 0.5f) ? true : false;
-							m_playParams = new T_E8819104.CriPlayParams(name, sheetStr, ownerGO, T_E8819104.ePriorityLevel.High, volume, 0, pitch, is3D, aisacName, aisacValue, string.Empty, string.Empty, null);
+							m_playParams = new CriAudioManager.CriPlayParams(name, sheetStr, ownerGO, CriAudioManager.ePriorityLevel.High, volume, 0, pitch, is3D, aisacName, aisacValue, string.Empty, string.Empty, null);
 						}
 						m_playParamsCreated = true;
 					} else {
@@ -171,7 +171,7 @@ namespace _15C6DD6D9 {
 						}
 						// A seek past the cue's length means the line has already finished, so
 						// nothing is played.
-						if( waveFileOffset > T_E8819104.Singleton.getLength(m_playParams.ClipName,m_playParams.cueSheet) ) {
+						if( waveFileOffset > CriAudioManager.Singleton.getLength(m_playParams.ClipName,m_playParams.cueSheet) ) {
 							return;
 						}
 						if( timelineInfo.IsMainTimeline() ) {
@@ -183,7 +183,7 @@ namespace _15C6DD6D9 {
 							{
 								m_playParams.AudioClip = wav;
 							}
-							m_tokenID = T_E8819104.Singleton.PlaySound(m_playParams, ref m_token, m_tokenID, waveFileOffset,c_FADE_OFFSET_FAILURE, false);
+							m_tokenID = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_token, m_tokenID, waveFileOffset,c_FADE_OFFSET_FAILURE, false);
 						}
 					}
 				} else {
@@ -205,12 +205,12 @@ namespace _15C6DD6D9 {
 			} else {
 				// Stopped inside the event: the voice is freed unless the game is paused, so
 				// pausing keeps it and resuming continues it.
-				if( m_token != null && this._1A93291DB(timelineInfo.CurrentTime) && timeActive > speechOffsetDelay ) {
+				if( m_token != null && this.IsActiveAt(timelineInfo.CurrentTime) && timeActive > speechOffsetDelay ) {
 					if( m_token != null && !T_A6E913D1.Instance.Paused ) {
-						T_E8819104.FreeToken(ref m_token, m_tokenID);
+						CriAudioManager.FreeToken(ref m_token, m_tokenID);
 						m_token = null;
 					}
-				} else if( m_token != null && !this._1A93291DB(timelineInfo.CurrentTime) ) {
+				} else if( m_token != null && !this.IsActiveAt(timelineInfo.CurrentTime) ) {
 					Ended();
 				}
 			}
@@ -223,7 +223,7 @@ namespace _15C6DD6D9 {
 
 		public override void PlayModeChanged(T_156BDACC.TimelineInfo timelineInfo) {
 			if (!timelineInfo.IsPlaying() && T_A6E913D1.Instance != null && (!T_A6E913D1.Instance.Paused) && m_token != null) {
-				T_E8819104.FreeToken(ref m_token, m_tokenID);
+				CriAudioManager.FreeToken(ref m_token, m_tokenID);
 				m_token=null;
 			}
 		}
@@ -236,10 +236,10 @@ namespace _15C6DD6D9 {
 			base.Ended();
 
 			if( m_token != null ) {
-				T_E8819104.FreeToken(ref m_token, m_tokenID);	
+				CriAudioManager.FreeToken(ref m_token, m_tokenID);	
 				m_token = null;
 			}
-			T_FD77464D fd = owner as T_FD77464D;
+			Actors.ActorInstance fd = owner as Actors.ActorInstance;
 			if( fd != null) {
 				fd.AddNonActiveDialogEvent(this);
 			}

@@ -4,7 +4,7 @@ namespace _15C6DD6D9 {
 	/// <summary>
 	/// Noise-based camera shake for position and rotation, scaled by the event's blend.
 	/// </summary>
-	public class T_6EDAA2CA : _169E4A3E.T_7EEB648C {
+	public class T_6EDAA2CA : _169E4A3E.TimelineEvent {
 		/// <summary>
 		/// Scales speed times time down so speeds can be entered as larger numbers.
 		/// </summary>
@@ -24,8 +24,8 @@ namespace _15C6DD6D9 {
 				m_positionShakeSpeed = value;
 				// Changing a shake setting refreshes the owner's shake and raises a change on the
 				// matching transform property.
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 					owner.PropertyChanged("localPosition");
 				}
 			}
@@ -34,8 +34,8 @@ namespace _15C6DD6D9 {
 			get { return m_positionShakeMagnitude; }
 			set {
 				m_positionShakeMagnitude = value;
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 					owner.PropertyChanged("localPosition");
 				}
 			}
@@ -44,8 +44,8 @@ namespace _15C6DD6D9 {
 			get { return m_rotationShakeSpeed; }
 			set {
 				m_rotationShakeSpeed = value;
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 					owner.PropertyChanged("localRotation");
 				}
 			}
@@ -54,8 +54,8 @@ namespace _15C6DD6D9 {
 			get { return m_rotationShakeMagnitude; }
 			set {
 				m_rotationShakeMagnitude = value;
-				if( owner is T_35BF8C49 ) {
-					(owner as T_35BF8C49).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
+				if( owner is CameraTimelineObject ) {
+					(owner as CameraTimelineObject).UpdateShake(T_14474339.GetTimeline(mode).CurrentTime,true);
 					owner.PropertyChanged("localRotation");
 				}
 			}
@@ -68,7 +68,7 @@ namespace _15C6DD6D9 {
 		protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo) {
 			base.UpdateTime(timelineInfo);
 
-			if( !_1A93291DB(timelineInfo.CurrentTime) ) {
+			if( !IsActiveAt(timelineInfo.CurrentTime) ) {
 				m_positionOffset = Vector3.zero;
 				m_rotationOffset = Vector3.zero;
 				return;
@@ -86,7 +86,7 @@ namespace _15C6DD6D9 {
 
 			float t = timeline.CurrentTime;
 
-			if( !_1A93291DB(t) ) {
+			if( !IsActiveAt(t) ) {
 				m_positionOffset = Vector3.zero;
 				m_rotationOffset = Vector3.zero;
 				return;

@@ -8,7 +8,7 @@ namespace _15C6DD6D9
   public class T_728B452F : T_5CE5BCCD
   {
     [field: NonSerialized]
-    public T_E9523E3B executable { get; set; }
+    public STCommandBase executable { get; set; }
 
     /// <summary>
     /// During a continuous run, commands timed before the continuous end point are skipped, since

@@ -5,15 +5,15 @@ namespace _15C6DD6D9 {
 	/// Component bound to a T_FD77464D actor that routes the translate gizmo to its current look-at
 	/// event.
 	/// </summary>
-	[_169E4A3E.T_135ABC48(typeof(T_FD77464D))]
+	[_169E4A3E.T_135ABC48(typeof(Actors.ActorInstance))]
 	public class T_73B54575 : T_D5646611 {
 		public bool m_manipulatorJustBound = false;
 		private bool m_hasSavedPosition = false;
 		private Vector3 m_savedPosition = Vector3.zero;
 
-		public T_FD77464D m_actor { get; set; }
+		public Actors.ActorInstance m_actor { get; set; }
 
-		public T_73B54575(T_FD77464D actor) {
+		public T_73B54575(Actors.ActorInstance actor) {
 			m_actor = actor;
 
 			BoundData(actor);
@@ -34,9 +34,9 @@ namespace _15C6DD6D9 {
 					m_manipulatorJustBound = true;
 					// Any previously selected object is deselected so the gizmo and the old
 					// selection don't both respond.
-					if( T_EBF865AC.s_instance.m_selectedObject != null ) {
-						T_EBF865AC.s_instance.m_selectedObject.Unselected();
-						T_EBF865AC.s_instance.m_selectedObject = null;
+					if( PrototyperClient.s_instance.m_selectedObject != null ) {
+						PrototyperClient.s_instance.m_selectedObject.Unselected();
+						PrototyperClient.s_instance.m_selectedObject = null;
 					}
 				}
 			}

@@ -6,7 +6,7 @@ using _169E4A3E._165972D5F;
 namespace _15C6DD6D9
 {
     [Serializable]
-    public class T_754F058A : T_1E7C15EA
+    public class T_754F058A : Game.SceneAction
     {
         private T_3A129DE7 m_timer;
         [field: NonSerialized]

@@ -20,10 +20,10 @@ namespace _15C6DD6D9
         {
             T_EF48DC26.Msg("Reached Sequence Continuous End Marker");
 
-            var ct = _169E4A3E.T_14474339.GetTimeline(this.mode);
+            var ct = T_14474339.GetTimeline(this.mode);
             if (ct.IsMainTimeline() && TryBeginContinuous(ct))
             {
-                _15C6DD6D9.T_A6E913D1.Instance.m_graphManager.ExitCurrentNode();
+                T_A6E913D1.Instance.m_graphManager.ExitCurrentNode();
             }
 
             base.Started();
@@ -67,7 +67,7 @@ namespace _15C6DD6D9
 
             if (isContinuous != null && !isContinuous.isContinuous)
             {
-                T_F21F6473 nextGraphNode = _15C6DD6D9.T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.GetNext(false);
+                T_F21F6473 nextGraphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.GetNext(false);
 
                 // Skippable nodes are passed over to find the real next node.
                 while (nextGraphNode != null && nextGraphNode.SkipNode())

@@ -4,7 +4,7 @@ namespace _15C6DD6D9 {
 	/// <summary>
 	/// Camera look-at event storing a target, offset and spring magnitude.
 	/// </summary>
-	public class T_7875334A : _169E4A3E.T_7EEB648C {
+	public class T_7875334A : _169E4A3E.TimelineEvent {
 
 		private Vector3 m_offset = Vector3.zero;
 

@@ -34,11 +34,11 @@ namespace _15C6DD6D9 {
 			base.Started();
 			// Skipped without the sound singleton or with an empty state, so no empty state name
 			// reaches it.
-			if( T_E8819104.Singleton == null || string.IsNullOrEmpty(m_state) ) {
+			if( CriAudioManager.Singleton == null || string.IsNullOrEmpty(m_state) ) {
 				return;
 			}
-			T_E8819104.Singleton.setSelectorLabel(m_state, m_selector, m_label);
-			T_E8819104.Singleton.SetCueNextBlock(m_state, val);
+			CriAudioManager.Singleton.setSelectorLabel(m_state, m_selector, m_label);
+			CriAudioManager.Singleton.SetCueNextBlock(m_state, val);
 		}
 	}
 }

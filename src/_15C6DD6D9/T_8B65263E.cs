@@ -5,7 +5,7 @@ using _169E4A3E;
 namespace _15C6DD6D9
 {
   [Serializable]
-  public class T_8B65263E : T_1E7C15EA
+  public class T_8B65263E : Game.SceneAction
   {
     [field: NonSerialized]
     public string actionText { get; set; }

@@ -92,8 +92,8 @@ namespace _15C6DD6D9
           m_sceneObjTempList[i].Enable(false, null);
           if (m_sceneObjTempList[i] is T_23E75CD1)
           {
-            T_49B4EEC9.UpdateCurrentControllers(m_sceneObjTempList[i] as T_23E75CD1);
-            T_49B4EEC9.UpdateCurrentActivators(m_sceneObjTempList[i] as T_23E75CD1);
+            WH_LoopEnvironmentManager.UpdateCurrentControllers(m_sceneObjTempList[i] as T_23E75CD1);
+            WH_LoopEnvironmentManager.UpdateCurrentActivators(m_sceneObjTempList[i] as T_23E75CD1);
           }
         }
       }

@@ -34,7 +34,7 @@ namespace _15C6DD6D9 {
 			return this.enabled;
 		}
 		[_169E4A3E.T_F7663028]
-		public T_8F32748D animation { get; set; }
+		public DialogNodes.AnimationNode animation { get; set; }
 
 		public virtual float _14B09EB8C() {
 			return 1.0f;
@@ -99,7 +99,7 @@ namespace _15C6DD6D9 {
 			}
 		}
 		private void RegisterClip() {
-			T_FD77464D fd = this.owner as T_FD77464D;
+			Actors.ActorInstance fd = this.owner as Actors.ActorInstance;
 			if( fd != null && animation != null && track != null ) {
 				fd.AddClip(this);
 			}
@@ -119,7 +119,7 @@ namespace _15C6DD6D9 {
 				// At or past the end the last frame is returned; before the start, frame 0, both
 				// within 0.001 s.
 				if( _1A25B0A83.T_EBF8CB7E.FloatGreaterThanOrEqualTo(T_14474339.GetTimeline(mode).CurrentTime, this.endTime, 0.001f) ) {
-					currentFrame = Mathf.RoundToInt(this.duration*T_EBF865AC.FrameRate);
+					currentFrame = Mathf.RoundToInt(this.duration*PrototyperClient.FrameRate);
 				} else if( _1A25B0A83.T_EBF8CB7E.FloatLessThanOrEqualTo(T_14474339.GetTimeline(mode).CurrentTime, this.startTime, 0.001f)) {
 					currentFrame = 0;
 				}
@@ -128,7 +128,7 @@ namespace _15C6DD6D9 {
 					// The modulo wraps time when the event is longer than one pass of its
 					// duration.
 					time = time % this.duration;
-					currentFrame = Mathf.RoundToInt(time * T_EBF865AC.FrameRate);
+					currentFrame = Mathf.RoundToInt(time * PrototyperClient.FrameRate);
 				}
 				return currentFrame;
 			}

@@ -95,7 +95,7 @@ namespace _15C6DD6D9
             if(marker == null)
                 return false;
 
-            if(m_currentCamMarker == marker && marker.cam == T_EBF865AC.s_instance.camMgr.activeCamera)
+            if(m_currentCamMarker == marker && marker.cam == PrototyperClient.s_instance.camMgr.activeCamera)
                 return false;
 
             if(m_currentBehMarker != null && m_currentBehMarker.activeStartTime > marker.activeStartTime)
@@ -112,9 +112,9 @@ namespace _15C6DD6D9
             if(!timelineInfo.IsMainTimeline())
                 return;
 
-            T_35BF8C49 cam = null;
+            CameraTimelineObject cam = null;
 
-            T_C6D8CC2E.eCameraMode? lastCamMode = T_EBF865AC.s_instance.camMgr.camMode;
+            T_C6D8CC2E.eCameraMode? lastCamMode = PrototyperClient.s_instance.camMgr.camMode;
             if(lastCamMode == T_C6D8CC2E.eCameraMode.kScene)
             {
                 T_934A6E80 nextMarker = FindCamMarker(timelineInfo);
@@ -123,15 +123,15 @@ namespace _15C6DD6D9
                 {
                     cam = nextMarker.cam;
 
-                    if(T_E8819104.Singleton)
+                    if(CriAudioManager.Singleton)
                     {
                         if(nextMarker.listenerType == T_934A6E80.ListenerMode.Camera)
                         {
-                            T_E8819104.Singleton.cameraMode = T_E8819104.eCameraMode.Camera;
+                            CriAudioManager.Singleton.cameraMode = CriAudioManager.eCameraMode.Camera;
                         }
                         else
                         {
-                            T_E8819104.Singleton.cameraMode = T_E8819104.eCameraMode.Character;
+                            CriAudioManager.Singleton.cameraMode = CriAudioManager.eCameraMode.Character;
                         }
                     }
                 }
@@ -171,7 +171,7 @@ namespace _15C6DD6D9
                 // only one runs at a time.
                 T_14474339.StartTimelineFor(newBehMarker.sequence, newBehMarker.sequence.sequenceStartTime, true, false, true);
 
-                if(newBehMarker.cam != null && newBehMarker.cam != T_EBF865AC.s_instance.camMgr.activeCamera)
+                if(newBehMarker.cam != null && newBehMarker.cam != PrototyperClient.s_instance.camMgr.activeCamera)
                 {
                     cam = newBehMarker.cam;
                 }
@@ -193,7 +193,7 @@ namespace _15C6DD6D9
                 }
                 else if(!timelineInfo.IsPlaying() && m_currentCamMarker == null)
                 {
-                    if(m_currentBehMarker.cam != null && m_currentBehMarker.cam != T_EBF865AC.s_instance.camMgr.activeCamera)
+                    if(m_currentBehMarker.cam != null && m_currentBehMarker.cam != PrototyperClient.s_instance.camMgr.activeCamera)
                     {
                         cam = m_currentBehMarker.cam;
                     }
@@ -215,7 +215,7 @@ namespace _15C6DD6D9
             // camera marker's camera within the same call.
             if(cam != null)
             {
-                T_EBF865AC.s_instance.camMgr.ActivateCamera(cam);
+                PrototyperClient.s_instance.camMgr.ActivateCamera(cam);
             }
         }
 

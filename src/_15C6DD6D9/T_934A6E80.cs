@@ -11,7 +11,7 @@ namespace _15C6DD6D9
         private ListenerMode m_listenerType = ListenerMode.Character;
 
         [T_F7663028]
-        public T_35BF8C49 cam
+        public CameraTimelineObject cam
         {
             get; set;
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace _15C6DD6D9
 {
-    public class T_98E8F2F9 : T_7EEB648C
+    public class T_98E8F2F9 : TimelineEvent
     {
         [T_F7663028]
         public T_2C991095 pathToFollow
@@ -28,7 +28,7 @@ namespace _15C6DD6D9
             out_position = Vector3.zero;
             out_forward = Vector3.zero;
 
-            if (!_1A93291DB(timelineInfo.CurrentTime)|| pathToFollow == null)
+            if (!IsActiveAt(timelineInfo.CurrentTime)|| pathToFollow == null)
                 return;
 
             // Progress runs from 0 at startTime to 1 at startTime + duration. For example,
@@ -41,7 +41,7 @@ namespace _15C6DD6D9
         {
             base.UpdateTime(timelineInfo);
 
-            if(!_1A93291DB(timelineInfo.CurrentTime) || pathToFollow == null)
+            if(!IsActiveAt(timelineInfo.CurrentTime) || pathToFollow == null)
                 return;
 
             Vector3 nextPos;

@@ -188,7 +188,7 @@ namespace _15C6DD6D9 {
 		/// Per-bone weight comes from the mask, looked up by the lhs bone name; bones are still
 		/// paired by index.
 		/// </summary>
-		public static T_9DCAD687[] BlendArray(T_9DCAD687[] lhs, T_9DCAD687[] rhs, T_8A94A29A mask) {
+		public static T_9DCAD687[] BlendArray(T_9DCAD687[] lhs, T_9DCAD687[] rhs, DialogNodes.VisemeBoneWeights mask) {
 			if (lhs == null) {
 				throw new ArgumentNullException("lhs");
 			}
@@ -214,7 +214,7 @@ namespace _15C6DD6D9 {
 		/// <summary>
 		/// Example: mask weight 0.5 with weightScale 0.5 blends at t = 0.25.
 		/// </summary>
-		public static T_9DCAD687[] BlendArray(T_9DCAD687[] lhs, T_9DCAD687[] rhs, T_8A94A29A mask, float weightScale) {
+		public static T_9DCAD687[] BlendArray(T_9DCAD687[] lhs, T_9DCAD687[] rhs, DialogNodes.VisemeBoneWeights mask, float weightScale) {
 			if (lhs == null) {
 				throw new ArgumentNullException("lhs");
 			}
@@ -242,7 +242,7 @@ namespace _15C6DD6D9 {
 		/// result is passed by value, so the null and length-mismatch branches only reassign the
 		/// local parameter; the caller's array is left unchanged in those cases.
 		/// </summary>
-		public static void BlendTo(T_9DCAD687[] lhs, T_9DCAD687[] rhs, T_9DCAD687[] result, T_8A94A29A mask, float weightScale) {
+		public static void BlendTo(T_9DCAD687[] lhs, T_9DCAD687[] rhs, T_9DCAD687[] result, DialogNodes.VisemeBoneWeights mask, float weightScale) {
 			_1A25B0A83.T_6FECCC3F.Assert(lhs != null && rhs != null && lhs.Length == rhs.Length);
 
 			if (lhs == null) {

@@ -40,8 +40,8 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     [T_F7663028]
     public T_F21F6473 defaultExitTarget { get; set; }
     [T_F7663028]
-    public T_35BF8C49 freeroamCamera { get; set; }
-    private Dictionary<string, T_6FD30C1C> m_tagToHotspot = new Dictionary<string, T_6FD30C1C>();
+    public CameraTimelineObject freeroamCamera { get; set; }
+    private Dictionary<string, ST_Hotspot> m_tagToHotspot = new Dictionary<string, ST_Hotspot>();
     private List<T_244D769F> m_hotspots = new List<T_244D769F>();
     /// <summary>
     /// Aim captured on exit while in free-look, and reapplied on the next entry ahead of
@@ -62,7 +62,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     /// first.
     /// </summary>
     private static Coroutine hideUICr = null;
-    private List<T_FD77464D> actorsList = new List<T_FD77464D>();
+    private List<Actors.ActorInstance> actorsList = new List<Actors.ActorInstance>();
     private List<T_D5E5C3A6> modeHeaders = new List<T_D5E5C3A6>();
 
     /// <summary>
@@ -122,7 +122,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
         if ((UnityEngine.Object) T_A6E913D1.Instance.m_mainCharacter == (UnityEngine.Object) null)
         {
           this.actorsList.Clear();
-          this.GetChildrenOfType<T_FD77464D>(this.actorsList);
+          this.GetChildrenOfType<Actors.ActorInstance>(this.actorsList);
           if (this.actorsList.Count > 0)
             T_A6E913D1.Instance.SetMainCharacter(this.actorsList[0].Instance.gameObject.GetComponent<T_C3DD66D9>());
         }
@@ -175,12 +175,12 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
         // are both skipped.
         if (!this.m_cameraControl.m_haltTransitionPreemtively)
         {
-          T_35BF8C49 activeCamera = T_EBF865AC.s_instance.camMgr.activeCamera;
+          CameraTimelineObject activeCamera = PrototyperClient.s_instance.camMgr.activeCamera;
           if (activeCamera != null)
           {
             // A freeroam camera not in kMain mode starts at the pose of the current shot, so the
             // switch has no visible jump.
-            if (this.freeroamCamera != null && this.freeroamCamera.GetControlMode != T_35BF8C49.eCameraControl.kMain)
+            if (this.freeroamCamera != null && this.freeroamCamera.GetControlMode != CameraTimelineObject.eCameraControl.kMain)
             {
               this.freeroamCamera.localPosition = activeCamera.localPosition;
               this.freeroamCamera.localRotation = activeCamera.localRotation;
@@ -218,7 +218,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
               this.m_cameraControl.m_fromVignetteSettings = T_23E75CD1.s_defaultVignetteSettings;
             // In walking mode with a kMain camera, the start velocity is taken from the previous
             // sequence's motion, so the blend carries its momentum.
-            if (!this.isFreeLook && this.freeroamCamera.GetControlMode == T_35BF8C49.eCameraControl.kMain)
+            if (!this.isFreeLook && this.freeroamCamera.GetControlMode == CameraTimelineObject.eCameraControl.kMain)
             {
               Vector3 vector3 = Vector3.zero;
               List<T_431E2107> keyedPropList = new List<T_431E2107>();
@@ -231,7 +231,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
                 List<T_198FE454> tlEventList = previous.sequence.timelineEventsPerSceneObject[(T_4B84CB26) activeCamera];
                 for (int index = 0; index < tlEventList.Count; ++index)
                 {
-                  if (tlEventList[index] is T_FBA18AF7 tlEvent && tlEvent._1A93291DB(T_14474339.GetTimeline().CurrentTime) && tlEvent.enabled)
+                  if (tlEventList[index] is OwnerKeyedTimelineEvent tlEvent && tlEvent.IsActiveAt(T_14474339.GetTimeline().CurrentTime) && tlEvent.enabled)
                   {
                     for (int index1 = 0; index1 < tlEvent.keyedProperties.Count; ++index1)
                     {
@@ -267,7 +267,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
             else if (!this.isFreeLook)
               playFreeroamTransition = true;
           }
-          T_EBF865AC.s_instance.camMgr.ActivateCamera(this.freeroamCamera);
+          PrototyperClient.s_instance.camMgr.ActivateCamera(this.freeroamCamera);
         }
         // Snaps the character to the rig when there is no timed start blend: either no freeroam
         // start, or a zero transition time or max speed.
@@ -412,7 +412,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
             this.m_retroactiveCenterAimDirection = this.m_cameraControl.transform.forward;
             this.m_retroactiveAimValues = this.m_cameraControl.GetCurrentAimValues();
           }
-          this.m_cameraControl.SetDrivenCam((T_35BF8C49) null);
+          this.m_cameraControl.SetDrivenCam((CameraTimelineObject) null);
           this.m_cameraControl.RevertDrivableValues();
           this.m_cameraControl.UnlockCamera();
           this.m_cameraControl.centeredAimDirection = Vector3.zero;
@@ -593,8 +593,8 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
           {
             this.m_hotspots.RemoveAt(index1);
             this.m_hotspots.Insert(index1, availableHotspot);
-            T_6FD30C1C hotspot = (T_6FD30C1C) null;
-            foreach (T_6FD30C1C candidate in this.m_tagToHotspot.Values)
+            ST_Hotspot hotspot = (ST_Hotspot) null;
+            foreach (ST_Hotspot candidate in this.m_tagToHotspot.Values)
             {
               if (candidate.m_hotspotObj != null && candidate.m_hotspotObj.tagReference.Equals(tagReference, StringComparison.InvariantCultureIgnoreCase))
               {
@@ -615,7 +615,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
         }
         if (!wasReplaced)
         {
-          T_E6DAC959 tag = T_A6E913D1.Instance.m_tagManager.GetTag((T_C03E2C0) this, (T_C03E2C0) availableHotspot, availableHotspot.tagReference);
+          TagComponent tag = T_A6E913D1.Instance.m_tagManager.GetTag((T_C03E2C0) this, (T_C03E2C0) availableHotspot, availableHotspot.tagReference);
           this._LinkUpHotspotObjtag(availableHotspot, tag);
         }
         T_F8FE3E1C window = T_E7B3064D.Singleton.GetWindow("FreeRoamWindow") as T_F8FE3E1C;
@@ -631,8 +631,8 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
           {
             this.m_hotspots[index2].ActivateHotspot(false);
             this.m_hotspots.RemoveAt(index2);
-            T_6FD30C1C hotspot = (T_6FD30C1C) null;
-            foreach (T_6FD30C1C candidate in this.m_tagToHotspot.Values)
+            ST_Hotspot hotspot = (ST_Hotspot) null;
+            foreach (ST_Hotspot candidate in this.m_tagToHotspot.Values)
             {
               if (candidate.m_hotspotObj != null && candidate.m_hotspotObj.tagReference.Equals(tagReference, StringComparison.InvariantCultureIgnoreCase))
               {
@@ -655,9 +655,9 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     /// <summary>
     /// Hotspots without a linked scene object are left out.
     /// </summary>
-    public List<T_6FD30C1C> GetAssociatedSTHotspots()
+    public List<ST_Hotspot> GetAssociatedSTHotspots()
     {
-      List<T_6FD30C1C> associatedSTHotspots = new List<T_6FD30C1C>();
+      List<ST_Hotspot> associatedSTHotspots = new List<ST_Hotspot>();
       for (int index = 0; index < this.m_hotspots.Count; ++index)
       {
         if ((UnityEngine.Object) this.m_hotspots[index].stHotspot != (UnityEngine.Object) null)
@@ -682,7 +682,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     {
       for (int index = 0; index < this.m_hotspots.Count; ++index)
       {
-        T_6FD30C1C hotspot;
+        ST_Hotspot hotspot;
         // A missing key means a tag changed after linking, and that entry cannot be detached.
         if (this.m_tagToHotspot.TryGetValue(this.m_hotspots[index].tagReference, out hotspot))
           hotspot.DetachFromHotspotObject();
@@ -776,7 +776,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
           // and kept.
           for (int verbIndex = storyVerbList.Count - 1; verbIndex >= 0; --verbIndex)
           {
-            if (storyVerbList[verbIndex].storyVerb != null && (storyVerbList[verbIndex].storyVerb.flags & T_81306F0B.StoryVerbFlag.kBoundary) != 0)
+            if (storyVerbList[verbIndex].storyVerb != null && (storyVerbList[verbIndex].storyVerb.flags & Core.StoryData.StoryVerb.StoryVerbFlag.kBoundary) != 0)
             {
               this.m_boundaryHotspotObj = availableHotspots[index];
               this.m_boundaryStoryVerb = storyVerbList[verbIndex];
@@ -786,7 +786,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
         // Hotspots with an empty tag take part in the boundary search but are never linked.
         if (!string.IsNullOrEmpty(availableHotspots[index].tagReference))
         {
-          T_E6DAC959 tag = T_A6E913D1.Instance.m_tagManager.GetTag((T_C03E2C0) this, (T_C03E2C0) availableHotspots[index], availableHotspots[index].tagReference);
+          TagComponent tag = T_A6E913D1.Instance.m_tagManager.GetTag((T_C03E2C0) this, (T_C03E2C0) availableHotspots[index], availableHotspots[index].tagReference);
           if (!((UnityEngine.Object) tag == (UnityEngine.Object) null))
             this._LinkUpHotspotObjtag(availableHotspots[index], tag);
         }
@@ -799,7 +799,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     public override bool LinkUpTaggedObject(T_78CE2E9C taggedObject, GameObject tagObject)
     {
       T_244D769F hotspotObj = taggedObject as T_244D769F;
-      T_E6DAC959 component = tagObject.GetComponent<T_E6DAC959>();
+      TagComponent component = tagObject.GetComponent<TagComponent>();
       if (hotspotObj == null || (UnityEngine.Object) component == (UnityEngine.Object) null)
         return false;
       this._LinkUpHotspotObjtag(hotspotObj, component);
@@ -810,11 +810,11 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     /// The tag's friendly name is the dictionary key and must be unique. A duplicate is reported
     /// and not linked, and that hotspot stays out of m_hotspots.
     /// </summary>
-    private void _LinkUpHotspotObjtag(T_244D769F hotspotObj, T_E6DAC959 tag)
+    private void _LinkUpHotspotObjtag(T_244D769F hotspotObj, TagComponent tag)
     {
       if ((UnityEngine.Object) tag == (UnityEngine.Object) null || hotspotObj == null)
         return;
-      T_6FD30C1C stHotspot = tag.gameObject.GetComponent<T_6FD30C1C>();
+      ST_Hotspot stHotspot = tag.gameObject.GetComponent<ST_Hotspot>();
       if (!((UnityEngine.Object) stHotspot != (UnityEngine.Object) null))
         return;
       if (this.m_tagToHotspot.ContainsKey(tag.m_friendlyName))

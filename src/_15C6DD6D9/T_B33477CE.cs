@@ -22,7 +22,7 @@ namespace _15C6DD6D9
         /// Optional. When it is set, this camera is activated along with the sequence.
         /// </summary>
         [T_F7663028]
-        public T_35BF8C49 cam
+        public CameraTimelineObject cam
         {
             get;
             set;

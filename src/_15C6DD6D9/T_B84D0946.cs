@@ -20,11 +20,11 @@ namespace _15C6DD6D9 {
 			base.Started();
 
 			// Only T_FD77464D owners can change anim sets; others get an error message.
-			if( owner is T_FD77464D ) {
-				T_FD77464D player = owner as T_FD77464D;
+			if( owner is Actors.ActorInstance ) {
+				Actors.ActorInstance player = owner as Actors.ActorInstance;
 				if( player != null && player.m_controller != null ) {
 					// The socket is searched under the "Reference" child of the actor instance.
-					Transform socketT = T_FD77464D.FindDeepChild(player.Instance.transform.FindChild("Reference"), attachSocket);
+					Transform socketT = Actors.ActorInstance.FindDeepChild(player.Instance.transform.FindChild("Reference"), attachSocket);
 					player.m_controller.ChangeAnimSet(charAnimSet, attachObject, socketT);
 				}
 			} else {

@@ -31,7 +31,7 @@ namespace _15C6DD6D9
     /// <summary>
     /// With m_actionObjectsOnly set, only T_8B65263E text actions fire during traversal.
     /// </summary>
-    protected override bool TriggerInTraversal(T_1E7C15EA actionObject)
+    protected override bool TriggerInTraversal(Game.SceneAction actionObject)
     {
       if (m_actionObjectsOnly && !(actionObject is T_8B65263E))
       {

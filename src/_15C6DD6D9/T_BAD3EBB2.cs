@@ -7,7 +7,7 @@ namespace _15C6DD6D9
     /// <summary>
     /// Sets the target actor's behavior
     /// </summary>
-    public class T_BAD3EBB2 : T_1E7C15EA
+    public class T_BAD3EBB2 : Game.SceneAction
     {
         /// <summary>
         /// Returns false when there is no target, so the event reports that nothing was triggered.

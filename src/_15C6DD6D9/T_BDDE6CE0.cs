@@ -13,11 +13,11 @@ namespace _15C6DD6D9
 
     [field: NonSerialized]
     [T_F7663028]
-    public T_F24F8B5F dialogClip { get; set; }
+    public DialogNodes.PrerecordedDialogLineNode dialogClip { get; set; }
 
     [field: NonSerialized]
     [T_F7663028]
-    public T_FD77464D target { get; set; }
+    public Actors.ActorInstance target { get; set; }
 
     [field: NonSerialized]
     public float strength { get; set; }

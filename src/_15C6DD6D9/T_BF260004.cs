@@ -4,7 +4,7 @@ namespace _15C6DD6D9 {
 	/// <summary>
 	/// Camera event moving along a bezier path over the event's duration.
 	/// </summary>
-	public class T_BF260004 : _169E4A3E.T_7EEB648C {
+	public class T_BF260004 : _169E4A3E.TimelineEvent {
 
 		public T_BF260004() : base() {
 		}
@@ -15,12 +15,12 @@ namespace _15C6DD6D9 {
 		protected override void UpdateTime(T_156BDACC.TimelineInfo timelineInfo) {
 			base.UpdateTime(timelineInfo);
 
-			if( !_1A93291DB(timelineInfo.CurrentTime) || pathToFollow == null ) {
+			if( !IsActiveAt(timelineInfo.CurrentTime) || pathToFollow == null ) {
 				return;
 			}
 
 			// The owner is assumed to be a T_35BF8C49; any other owner type throws here.
-			T_35BF8C49 actor = owner as T_35BF8C49;
+			CameraTimelineObject actor = owner as CameraTimelineObject;
 			actor.UpdateLookAt(timelineInfo.CurrentTime);
 		}
 

@@ -29,23 +29,23 @@ namespace _15C6DD6D9
                 // kNone and any undefined value both fall back to activating the named
                 // environment.
                 case eCustomEnvironmentActivatorActionType.kNone:
-                    _15C6DD6D9.T_49B4EEC9.ActivateEnvironment(envName);
+                    WH_LoopEnvironmentManager.ActivateEnvironment(envName);
                     break;
                 case eCustomEnvironmentActivatorActionType.kTurnOnSpecific:
-                    _15C6DD6D9.T_49B4EEC9.TurnOnSpecificEnvironment(envName);
+                    WH_LoopEnvironmentManager.TurnOnSpecificEnvironment(envName);
                     break;
                 case eCustomEnvironmentActivatorActionType.kTurnOffSpecific:
-                    _15C6DD6D9.T_49B4EEC9.TurnOffSpecificEnvironment(envName);
+                    WH_LoopEnvironmentManager.TurnOffSpecificEnvironment(envName);
                     break;
                 // The All actions ignore envName.
                 case eCustomEnvironmentActivatorActionType.kTurnOnAll:
-                    _15C6DD6D9.T_49B4EEC9.TurnOnAllEnvironments();
+                    WH_LoopEnvironmentManager.TurnOnAllEnvironments();
                     break;
                 case eCustomEnvironmentActivatorActionType.kTurnOffAll:
-                    _15C6DD6D9.T_49B4EEC9.TurnOffAllEnvironments();
+                    WH_LoopEnvironmentManager.TurnOffAllEnvironments();
                     break;
                 default:
-                    _15C6DD6D9.T_49B4EEC9.ActivateEnvironment(envName);
+                    WH_LoopEnvironmentManager.ActivateEnvironment(envName);
                     break;
             }
         }

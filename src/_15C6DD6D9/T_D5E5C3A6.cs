@@ -10,7 +10,7 @@ namespace _15C6DD6D9
         private static T_216EE4F2 s_currentHintAmbient = null;
         private bool m_hintTriggered;
 
-        protected override bool TriggerInTraversal(T_1E7C15EA timelineEvent)
+        protected override bool TriggerInTraversal(Game.SceneAction timelineEvent)
         {
             // A mode header event re-attaches the current hint ambient, then consumes the pending
             // header flag once so it runs a single time.

@@ -4,8 +4,6 @@ using _169E4A3E;
 using _1A25B0A83;
 
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace _15C6DD6D9 {

@@ -130,19 +130,19 @@ namespace _15C6DD6D9
         public static int GetCheckpointNumber(string checkpointName)
         {
             int num = 2;
-            if (_15C6DD6D9.T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 1 && s_episode1Checkpoints.Contains(checkpointName))
+            if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 1 && s_episode1Checkpoints.Contains(checkpointName))
             {
                 num = s_episode1Checkpoints.IndexOf(checkpointName) + 1;
             }
-            else if (_15C6DD6D9.T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 2 && s_episode2Checkpoints.Contains(checkpointName))
+            else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 2 && s_episode2Checkpoints.Contains(checkpointName))
             {
                 num = s_episode2Checkpoints.IndexOf(checkpointName) + 1;
             }
-            else if (_15C6DD6D9.T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 3 && s_episode3Checkpoints.Contains(checkpointName))
+            else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 3 && s_episode3Checkpoints.Contains(checkpointName))
             {
                 num = s_episode3Checkpoints.IndexOf(checkpointName) + 1;
             }
-            else if (_15C6DD6D9.T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4 && s_episode4Checkpoints.Contains(checkpointName))
+            else if (T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4 && s_episode4Checkpoints.Contains(checkpointName))
             {
                 num = s_episode4Checkpoints.IndexOf(checkpointName) + 1;
             }

@@ -4,9 +4,9 @@ namespace _15C6DD6D9
     /// <summary>
     /// A Timeline event to execute a game command.
     /// </summary>
-    public class T_E4069C34 : T_1E7C15EA
+    public class T_E4069C34 : Game.SceneAction
     {
-        public T_E9523E3B executable { get; set; }
+        public STCommandBase executable { get; set; }
 
         public override bool Trigger()
         {

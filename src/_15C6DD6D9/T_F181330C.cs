@@ -38,7 +38,7 @@ namespace _15C6DD6D9
         /// already used.
         /// </summary>
         public static int MAX_NUM_ANIMS_ALLOWED = 32;
-        private List<T_2DF7735C> m_emotionSets = new List<T_2DF7735C>();
+        private List<DialogNodes.EmotionPoseAnimationSet> m_emotionSets = new List<DialogNodes.EmotionPoseAnimationSet>();
         private T_84CA9E43 m_actorModel;
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace _15C6DD6D9
         /// <summary>
         /// The actor model must have exactly one emotion set child; zero or several throw.
         /// </summary>
-        private T_2DF7735C GetEmotionSet()
+        private DialogNodes.EmotionPoseAnimationSet GetEmotionSet()
         {
             if (m_actorModel == null)
             {

@@ -34,7 +34,7 @@ namespace _169E4A3E
       m_processingMap = new Dictionary<T_78CE2E9C, ObjectProcessor>(new T_4155F8A1());
       m_crossFadeTargets = new List<ObjectProcessor>();
       m_blendTargets = new List<ObjectProcessor>();
-      m_motionDataEvents = new List<T_7EEB648C>();
+      m_motionDataEvents = new List<TimelineEvent>();
 
       m_motionDataCollector = new T_AB84DC06();
     }
@@ -46,7 +46,7 @@ namespace _169E4A3E
     private Dictionary<T_78CE2E9C, ObjectProcessor> m_processingMap; //Map of all Processing
     private List<ObjectProcessor> m_crossFadeTargets;
     private List<ObjectProcessor> m_blendTargets;
-    private List<T_7EEB648C> m_motionDataEvents;
+    private List<TimelineEvent> m_motionDataEvents;
 
     /// <summary>
     /// Resets every pooled processor and list so the next call starts empty; nothing carries over
@@ -102,11 +102,11 @@ namespace _169E4A3E
       for ( int i = 0; i < events.Count; ++i )
       {
         // Entries that are not of the event type, and disabled events, are skipped entirely.
-        T_7EEB648C evt = ( events[i] as T_7EEB648C );
+        TimelineEvent evt = ( events[i] as TimelineEvent );
 
         if ( evt != null && ( evt.enabled ) )
         {
-          T_FBA18AF7 controllerEvent = ( evt as T_FBA18AF7 );
+          OwnerKeyedTimelineEvent controllerEvent = ( evt as OwnerKeyedTimelineEvent );
           // With forceApply the activity window is ignored and every enabled event is processed as
           // if active.
           if ( ( forceApply == false ) && ( !evt.ActiveWithin( lastTime, time ) ) )
@@ -171,7 +171,7 @@ namespace _169E4A3E
         {
           // Processors whose object is a controller event were already applied through the
           // crossfade or blend lists above. Skipping them keeps them from being applied twice.
-          if ( !( ptr.Value.objectToAffect is T_FBA18AF7 ) )
+          if ( !( ptr.Value.objectToAffect is OwnerKeyedTimelineEvent ) )
           {
             ptr.Value.Apply(time, isOverrider);
           }
@@ -195,7 +195,7 @@ namespace _169E4A3E
     /// Adds a controller event to its owner's processor. If the event keys crossFade or blend, the
     /// event itself also becomes a temporary target that receives those values.
     /// </summary>
-    private void ProcessControllerEvent( T_FBA18AF7 controllerEvent, T_4B84CB26 target, float time )
+    private void ProcessControllerEvent( OwnerKeyedTimelineEvent controllerEvent, T_4B84CB26 target, float time )
     {
       bool needsMotionData = false;
 
@@ -238,7 +238,7 @@ namespace _169E4A3E
       }
     }
 
-    private void ProcessEvent( T_7EEB648C evt, float time )
+    private void ProcessEvent( TimelineEvent evt, float time )
     {
       bool needsMotionData = false;
       ObjectProcessor processor = GetProcessor( evt );
@@ -265,7 +265,7 @@ namespace _169E4A3E
       if ( animEvent == null || animEvent.animation == null ) { return false; }
       ObjectProcessor processor = GetProcessor( animEvent.owner );
       processor.AddAnimationEvent( animEvent, time );
-      if ( animEvent.animation.rootMotion != EnumRootMotion.IGNORE )
+      if ( animEvent.animation.rootMotion != DialogNodes.AnimationNode.RootMotionType.kNone )
       {
         return true;
       }
@@ -321,10 +321,10 @@ namespace _169E4A3E
     public class EventProcessorBase
     {
       //fields
-      protected List<T_7EEB648C> m_processEvents = new List<T_7EEB648C>();
-      protected List<T_7EEB648C> m_lateEvents = new List<T_7EEB648C>();     //late events
-      protected List<T_7EEB648C> m_activeEvents = new List<T_7EEB648C>();   //active events
-      protected List<T_7EEB648C> m_earlyEvents = new List<T_7EEB648C>();    //early events
+      protected List<TimelineEvent> m_processEvents = new List<TimelineEvent>();
+      protected List<TimelineEvent> m_lateEvents = new List<TimelineEvent>();     //late events
+      protected List<TimelineEvent> m_activeEvents = new List<TimelineEvent>();   //active events
+      protected List<TimelineEvent> m_earlyEvents = new List<TimelineEvent>();    //early events
       protected T_78CE2E9C m_objectToAffect;
 
       public EventProcessorBase()
@@ -351,7 +351,7 @@ namespace _169E4A3E
         {
           // Late events are ordered by ascending end time, so the last entry is the one that ended
           // most recently.
-          m_lateEvents.Sort( delegate ( T_7EEB648C x, T_7EEB648C y )
+          m_lateEvents.Sort( delegate ( TimelineEvent x, TimelineEvent y )
           {
             return x.activeEndTime.CompareTo( y.activeEndTime );
           } );
@@ -361,7 +361,7 @@ namespace _169E4A3E
         {
           // Early events are ordered by ascending start time, so the first entry is the next one
           // to begin.
-          m_earlyEvents.Sort( delegate ( T_7EEB648C x, T_7EEB648C y )
+          m_earlyEvents.Sort( delegate ( TimelineEvent x, TimelineEvent y )
           {
             return x.activeStartTime.CompareTo( y.activeStartTime );
           } );
@@ -374,9 +374,9 @@ namespace _169E4A3E
       /// or not yet started (early). Any event that is not active yet has activeOnly set is also
       /// marked for blend override.
       /// </summary>
-      protected void CategorizeEvent( T_7EEB648C evt, float time )
+      protected void CategorizeEvent( TimelineEvent evt, float time )
       {
-        if ( evt._1A93291DB( time ) )
+        if ( evt.IsActiveAt( time ) )
         {
           m_activeEvents.Add( evt );
           // Active events clear the override flag each time they are categorized, so a flag set
@@ -637,7 +637,7 @@ namespace _169E4A3E
       }
 
       private string m_attrName = string.Empty;
-      private Dictionary<T_7EEB648C, T_9A08F5D2> m_eventProperties = new Dictionary<T_7EEB648C, T_9A08F5D2>();
+      private Dictionary<TimelineEvent, T_9A08F5D2> m_eventProperties = new Dictionary<TimelineEvent, T_9A08F5D2>();
       private T_9A08F5D2.T_F0F4282F m_value = new T_9A08F5D2.T_F0F4282F();
 
       public void Apply( float time, bool isOverrider )
@@ -844,7 +844,7 @@ namespace _169E4A3E
       // Setup
       // -----------------
 
-      public void AddEvent( T_7EEB648C evt, float time, T_9A08F5D2 keyedProperty )
+      public void AddEvent( TimelineEvent evt, float time, T_9A08F5D2 keyedProperty )
       {
         if ( evt == null || keyedProperty == null ) { return; }
 
@@ -929,7 +929,7 @@ namespace _169E4A3E
         }
       }
 
-      private static float GetBlend( T_7EEB648C evt ) { return evt.blend; }
+      private static float GetBlend( TimelineEvent evt ) { return evt.blend; }
 
       // ------------------------------------------
       // late Events
@@ -1059,7 +1059,7 @@ namespace _169E4A3E
       /// handed back to the caller; localPosition/localRotation only request motion data;
       /// everything else goes to a per-name property processor.
       /// </summary>
-      public void AddEvent( T_7EEB648C evt, float time, out T_9A08F5D2 crossFadeProperty, out T_9A08F5D2 blendProperty, out bool needsMotionData )
+      public void AddEvent( TimelineEvent evt, float time, out T_9A08F5D2 crossFadeProperty, out T_9A08F5D2 blendProperty, out bool needsMotionData )
       {
         crossFadeProperty = null;
         blendProperty = null;
@@ -1078,7 +1078,7 @@ namespace _169E4A3E
             {
               // ignore temp / controller events (these run on the temp objects / controller events and will
               // return the blend values on the original owner and other children events)
-              if ( evt is T_FBA18AF7 && (object)evt != (object)m_objectToAffect )
+              if ( evt is OwnerKeyedTimelineEvent && (object)evt != (object)m_objectToAffect )
               {
                 crossFadeProperty = keyedProperty;
               }
@@ -1093,7 +1093,7 @@ namespace _169E4A3E
             {
               // ignore temp / controller events (these run on the temp objects / controller events and will
               // return the blend values on the original owner and other children events)
-              if ( evt is T_FBA18AF7 && (object)evt != (object)m_objectToAffect )
+              if ( evt is OwnerKeyedTimelineEvent && (object)evt != (object)m_objectToAffect )
               {
                 blendProperty = keyedProperty;
               }
@@ -1103,7 +1103,7 @@ namespace _169E4A3E
                 m_blendProcessor.AddEvent( evt, time, keyedProperty );
               }
             }
-            else if ( !( objectToAffect is T_FBA18AF7 ) ) // temp targets of controller events only take crossFade and blend
+            else if ( !( objectToAffect is OwnerKeyedTimelineEvent ) ) // temp targets of controller events only take crossFade and blend
             {
               if ( keyedProperty.property == "localPosition" || keyedProperty.property == "localRotation" )
               {

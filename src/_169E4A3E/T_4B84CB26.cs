@@ -1113,7 +1113,7 @@ T_4B84CB26
           m_motionLocalPosition = UnityEngine.Vector3.zero;
           m_motionLocalRotation = UnityEngine.Vector3.zero;
         }
-        T_B7BB6D10.ApplyEventValues(evaluationTime, timelineInfo.PreviousTime, timelineInfo.CurrentEqualsPrevious(), this, timelineEventsForTimeline, isFirstTimeline);
+        EventValueApplier.ApplyEventValues(evaluationTime, timelineInfo.PreviousTime, timelineInfo.CurrentEqualsPrevious(), this, timelineEventsForTimeline, isFirstTimeline);
     }
 
     public bool IsMotionDataPositionPresentBeforeTime(float time)
@@ -1210,7 +1210,7 @@ T_4B84CB26
           return null;
         }
         for( int i = 0; i < timelineEventsFromCurrentMode.Count; i++ ) {
-        T_7EEB648C keyedEvent = timelineEventsFromCurrentMode[ i ] as T_7EEB648C;
+        TimelineEvent keyedEvent = timelineEventsFromCurrentMode[ i ] as TimelineEvent;
         if( keyedEvent != null ) {
           _157877B0D.T_9A08F5D2 keyedProperty = keyedEvent.FindKeyedProperty( propertyName );
           if( keyedProperty != null ) {
@@ -1253,13 +1253,13 @@ T_4B84CB26
     }
 
     public delegate void
-    EventHandler( T_7EEB648C keyedEvent,
+    EventHandler( TimelineEvent keyedEvent,
                   T_156BDACC.TimelineInfo timelineInfo );
 
-    protected void InvokeEventHandlers( T_7EEB648C keyedEvent,
+    protected void InvokeEventHandlers( TimelineEvent keyedEvent,
                               T_156BDACC.TimelineInfo timelineInfo ) {
       // Handlers run only for enabled events that the time check accepts at the current time.
-      if( !keyedEvent._1A93291DB( timelineInfo.CurrentTime ) || !keyedEvent.enabled ) {
+      if( !keyedEvent.IsActiveAt( timelineInfo.CurrentTime ) || !keyedEvent.enabled ) {
         return;
       }
       List<EventHandler> list = GetEventHandlersForType( keyedEvent.GetType() );
@@ -1274,8 +1274,8 @@ T_4B84CB26
         return;
       }
       for( int i = 0; i < timelineEventsForTimeline.Count; ++i ) {
-        if( timelineEventsForTimeline[i] is T_7EEB648C ) {
-          InvokeEventHandlers( ( timelineEventsForTimeline[i] as T_7EEB648C ), timelineInfo );
+        if( timelineEventsForTimeline[i] is TimelineEvent ) {
+          InvokeEventHandlers( ( timelineEventsForTimeline[i] as TimelineEvent ), timelineInfo );
         }
       }
     }
@@ -1294,13 +1294,13 @@ T_4B84CB26
     private void NotifyEventsTimeChanged( T_156BDACC.TimelineInfo timelineInfo ) {
       List<T_198FE454> list = GetTimelineEventsForTimeline( timelineInfo );
       if( list != null ) {
-              T_7EEB648C keyedEvent = null;
+              TimelineEvent keyedEvent = null;
         for( int i = 0; i < list.Count; ++i ) {
-          if( list[ i ] is T_7EEB648C ) {
-            keyedEvent = ( list[ i ] as T_7EEB648C );
+          if( list[ i ] is TimelineEvent ) {
+            keyedEvent = ( list[ i ] as TimelineEvent );
             // Events that are disabled or outside their time still get a notice, so they can react
             // to becoming inactive.
-            if( ! keyedEvent._1A93291DB( timelineInfo.CurrentTime )
+            if( ! keyedEvent.IsActiveAt( timelineInfo.CurrentTime )
                 || ! keyedEvent.enabled ) {
               keyedEvent.TimeChangedNotActive( timelineInfo );
               continue;

@@ -26,8 +26,8 @@ namespace _16E58E206 {
 			if( actor != null ) {
 				// Idle-only mode saves the behavior and returns unless a blend-out or instant play
 				// was asked for.
-				if( setAsDefaultIdle && owner is T_FD77464D ) {
-					T_FD77464D fd = owner as T_FD77464D;
+				if( setAsDefaultIdle && owner is Actors.ActorInstance ) {
+					Actors.ActorInstance fd = owner as Actors.ActorInstance;
 					fd.idleBehaviorComponent = behavior;	// save this in-case we are already moving
 					if( !doBlendOutNow && !noBlendPlayNow ) {
 						return;

@@ -22,14 +22,14 @@ namespace _18B699770
         private const int c_chunkBufferSize = 0x1B41E;
         private const int c_chunkHeaderSize = 5;
 
-        private T_ACF32DD2[] m_sequences;
+        private Mocap.SequenceInfo[] m_sequences;
         private T_13A63484[] m_dataBlocks;
 
         private T_38770746 m_loader; // stream loader
 
-        private T_ACF32DD2 m_headerSequence; // used for header loading
+        private Mocap.SequenceInfo m_headerSequence; // used for header loading
         private T_13A63484 m_loadingBlock;
-        private T_ACF32DD2 m_activeSequence; // to quickly check if this is the current one
+        private Mocap.SequenceInfo m_activeSequence; // to quickly check if this is the current one
 
         private T_D20FB1BE m_fileSystem;
         private T_A667289F m_fileLoader;
@@ -39,7 +39,7 @@ namespace _18B699770
         private bool m_initialized = false;
 
         private byte[] m_headerBuffer = new byte[0x1B41E];
-        private T_E4B0F715 m_headerReader = new T_E4B0F715();
+        private FileReadBuffer m_headerReader = new FileReadBuffer();
 
         /// <summary>
         /// To simplify things, we queue all our reads
@@ -74,14 +74,14 @@ namespace _18B699770
 
             // Three slots at most, so a fourth distinct file cannot be loaded until one slot
             // returns to kAvailable.
-            m_sequences = new T_ACF32DD2[3];
+            m_sequences = new Mocap.SequenceInfo[3];
             for (int i = 0; i < 3; ++i)
             {
-                m_sequences[i] = new T_ACF32DD2(this);
+                m_sequences[i] = new Mocap.SequenceInfo(this);
             }
         }
 
-        public T_ACF32DD2 ActivateSequence(string fsFile)
+        public Mocap.SequenceInfo ActivateSequence(string fsFile)
         {
             // Only one sequence is active at a time; activating a different file unloads the
             // previous one first.
@@ -107,16 +107,16 @@ namespace _18B699770
             return m_activeSequence;
         }
 
-        public T_ACF32DD2 LoadSequence(string fsFile)
+        public Mocap.SequenceInfo LoadSequence(string fsFile)
         {
             // check any that are loaded, or loading
             for (int i = 0; i < m_sequences.Length; ++i)
             {
-                T_ACF32DD2 seq = m_sequences[i];
+                Mocap.SequenceInfo seq = m_sequences[i];
                 // Reuses a slot already loading or loaded for the same file, so duplicate requests
                 // share one load.
-                if (seq._1DF039324 != T_ACF32DD2.State.kAvailable &&
-                    seq._1DF039324 != T_ACF32DD2.State.kCancelLoading &&
+                if (seq._1DF039324 != Mocap.SequenceInfo.State.kAvailable &&
+                    seq._1DF039324 != Mocap.SequenceInfo.State.kCancelLoading &&
                     seq._1C49F30FD.Equals(fsFile))
                 {
                     return seq;
@@ -126,7 +126,7 @@ namespace _18B699770
             // otherwise, queue one up.
             for (int i = 0; i < m_sequences.Length; ++i)
             {
-                if (m_sequences[i]._1DF039324 == T_ACF32DD2.State.kAvailable)
+                if (m_sequences[i]._1DF039324 == Mocap.SequenceInfo.State.kAvailable)
                 {
                     m_sequences[i].QueueForLoad(fsFile);
                     // A newly queued slot starts inactive; ActivateSequence sets the flag when the
@@ -145,21 +145,21 @@ namespace _18B699770
             // find the sequence and unload it
             for (int i = 0; i < m_sequences.Length; ++i)
             {
-                T_ACF32DD2 seq = m_sequences[i];
+                Mocap.SequenceInfo seq = m_sequences[i];
                 if (seq._1C49F30FD.Equals(fsFile))
                 {
                     switch (seq._1DF039324)
                     {
-                        case T_ACF32DD2.State.kAvailable:
-                        case T_ACF32DD2.State.kCancelLoading:
+                        case Mocap.SequenceInfo.State.kAvailable:
+                        case Mocap.SequenceInfo.State.kCancelLoading:
                             break;
-                        case T_ACF32DD2.State.kLoadingHeader:
-                        case T_ACF32DD2.State.kLoadingData:
+                        case Mocap.SequenceInfo.State.kLoadingHeader:
+                        case Mocap.SequenceInfo.State.kLoadingData:
                             // Slots mid-read cannot be freed at once because the loader still
                             // writes into them, so they are marked for cancellation.
-                            seq._1DF039324 = T_ACF32DD2.State.kCancelLoading;
+                            seq._1DF039324 = Mocap.SequenceInfo.State.kCancelLoading;
                             break;
-                        case T_ACF32DD2.State.kLoadQueued:
+                        case Mocap.SequenceInfo.State.kLoadQueued:
                             seq.Unload();
                             break;
                     }
@@ -205,7 +205,7 @@ namespace _18B699770
                         // HeaderLoaded may reject the sequence by setting it back to kAvailable;
                         // in that case no table read is issued and the state stays on header
                         // loading.
-                        if (m_headerSequence._1DF039324 != T_ACF32DD2.State.kAvailable)
+                        if (m_headerSequence._1DF039324 != Mocap.SequenceInfo.State.kAvailable)
                         {
                             _1DF039324 = State.kLoadingSequenceTableData;
                             // The table read overwrites the header buffer, starting at the
@@ -270,11 +270,11 @@ namespace _18B699770
                 int minVal = UnityEngine.Time.frameCount + 1;
 
                 // see if there's queued sequences to load.
-                T_ACF32DD2 nextSequence = null;
+                Mocap.SequenceInfo nextSequence = null;
                 for (int i = 0; i < m_sequences.Length; ++i)
                 {
-                    T_ACF32DD2 seq = m_sequences[i];
-                    if (seq._1DF039324 == T_ACF32DD2.State.kLoadQueued && seq._1A7C6B719 < minVal)
+                    Mocap.SequenceInfo seq = m_sequences[i];
+                    if (seq._1DF039324 == Mocap.SequenceInfo.State.kLoadQueued && seq._1A7C6B719 < minVal)
                     {
                         nextSequence = seq;
                         minVal = seq._1A7C6B719;
@@ -284,7 +284,7 @@ namespace _18B699770
                 if (nextSequence != null)
                 {
                     _1DF039324 = State.kLoadingSequenceHeaderData;
-                    nextSequence._1DF039324 = T_ACF32DD2.State.kLoadingHeader;
+                    nextSequence._1DF039324 = Mocap.SequenceInfo.State.kLoadingHeader;
                     m_headerSequence = nextSequence;
                     m_fileLoader.Load(m_fileSystem, nextSequence._1C49F30FD, 0, 14, m_headerBuffer); // load header
                 }
@@ -340,12 +340,12 @@ namespace _18B699770
     /// </summary>
     public class T_13A63484
     {
-        public T_ACF32DD2 m_sequenceInfo;
-        public T_FCDC1F18 m_chunkEntry;
+        public Mocap.SequenceInfo m_sequenceInfo;
+        public Mocap.ChunkEntry m_chunkEntry;
         internal State _1DF039324;
         internal int _1A7C6B719;
         public byte[] m_dataBuffer = new byte[131072];
-        private T_E4B0F715 m_reader = new T_E4B0F715();
+        private FileReadBuffer m_reader = new FileReadBuffer();
 
         public T_13A63484()
         {

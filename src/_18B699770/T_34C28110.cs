@@ -15,15 +15,15 @@ namespace _18B699770
         private bool m_debugLog;
 
         private List<T_FBE2EFC2> m_objects = new List<T_FBE2EFC2>();
-        private List<T_10EE1EC3> m_objectInfos = new List<T_10EE1EC3>();
+        private List<Mocap.BakedSequenceObject> m_objectInfos = new List<Mocap.BakedSequenceObject>();
 
-        private List<T_4A900896> m_sequences;
+        private List<Mocap.LoadedSequence> m_sequences;
 
-        private T_BF73D4A2 m_header;
+        private Mocap.MocapSequenceFileHeader m_header;
         private string m_fileName;
 
-        private T_4A900896 m_currentSequence;
-        private List<T_10EE1EC3> m_bakedObjects;
+        private Mocap.LoadedSequence m_currentSequence;
+        private List<Mocap.BakedSequenceObject> m_bakedObjects;
 
         private List<int> m_includedObjects;
 
@@ -40,10 +40,10 @@ namespace _18B699770
         {
             m_fileName = fileName;
 
-            m_header = new T_BF73D4A2();
-            m_bakedObjects = new List<T_10EE1EC3>();
+            m_header = new Mocap.MocapSequenceFileHeader();
+            m_bakedObjects = new List<Mocap.BakedSequenceObject>();
 
-            m_sequences = new List<T_4A900896>();
+            m_sequences = new List<Mocap.LoadedSequence>();
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace _18B699770
         {
             m_objects.Add(obj);
 
-            var objInfo = new T_10EE1EC3();
+            var objInfo = new Mocap.BakedSequenceObject();
 
             objInfo._1AA3AF5AF = string.Empty;
             var sceneComponent = obj.GetComponent<_169E4A3E.T_8AE4D881>();
@@ -92,7 +92,7 @@ namespace _18B699770
             // if objectIndices is null it's assumed that all objects should be included in the sequence
             m_includedObjects = objectIndices;
 
-            m_currentSequence = new T_4A900896();
+            m_currentSequence = new Mocap.LoadedSequence();
             m_currentSequence.m_sequenceId = sequenceId;
 
             for (int i = 0; i < m_objects.Count; i++)
@@ -115,8 +115,8 @@ namespace _18B699770
         /// </summary>
         public void BakeFrame()
         {
-            var frame = new T_722E797B();
-            frame.m_data = new List<T_83CDCC44>();
+            var frame = new Mocap.FilmFrameEntry();
+            frame.m_data = new List<Mocap.FilmObjectEntry>();
             // Frame numbers restart at 0 for each sequence and are cast to ushort.
             frame.frameNum = (ushort)m_currentSequence.m_frames.Count;
             frame.numObjects = (uint)(m_includedObjects != null ? m_includedObjects.Count : m_objects.Count);
@@ -173,9 +173,9 @@ namespace _18B699770
             m_logWriter.WriteLine(string.Format("Q {0:#0.00000},{1:#0.00000},{2:#0.00000},{3:#0.00000}", bone.localRotation.x, bone.localRotation.y, bone.localRotation.z, bone.localRotation.w));
         }
 
-        private T_83CDCC44 BakeObject(int objIndex)
+        private Mocap.FilmObjectEntry BakeObject(int objIndex)
         {
-            var objData = new T_83CDCC44();
+            var objData = new Mocap.FilmObjectEntry();
             // get the object
             T_FBE2EFC2 obj = m_objects[objIndex];
 
@@ -218,7 +218,7 @@ namespace _18B699770
                 {
                     var sequence = m_sequences[i];
 
-                    var seqHeader = new T_A1E52264();
+                    var seqHeader = new Mocap.MocapChunkedSequenceHeader();
 
                     sequence.m_asfh = seqHeader;
                     sequence.m_offset = (uint)writer.BaseStream.Position;

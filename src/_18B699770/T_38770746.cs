@@ -13,10 +13,10 @@ namespace _18B699770
         private T_D20FB1BE m_fileSystem;
         private T_A667289F m_fileLoader;
         private byte[] m_fileData;
-        private T_E4B0F715 m_reader;
-        private T_A1E52264 m_animData;
-        private T_722E797B m_frameHeader;
-        private T_83CDCC44 m_motionEntry;
+        private FileReadBuffer m_reader;
+        private Mocap.MocapChunkedSequenceHeader m_animData;
+        private Mocap.FilmFrameEntry m_frameHeader;
+        private Mocap.FilmObjectEntry m_motionEntry;
         private StreamWriter m_debugWriter;
         private bool m_debugOutput;
         private State m_state;
@@ -39,9 +39,9 @@ namespace _18B699770
         {
             m_fileSystem = new T_D20FB1BE();
             m_fileLoader = new T_A667289F();
-            m_animData = new T_A1E52264();
-            m_frameHeader = new T_722E797B();
-            m_motionEntry = new T_83CDCC44();
+            m_animData = new Mocap.MocapChunkedSequenceHeader();
+            m_frameHeader = new Mocap.FilmFrameEntry();
+            m_motionEntry = new Mocap.FilmObjectEntry();
         }
 
         private void Start()
@@ -223,7 +223,7 @@ namespace _18B699770
             m_fileData = new byte[fileSize];
             // The reader wraps the buffer before the async load fills it, so it must not be read
             // until the status reports Complete.
-            m_reader = new T_E4B0F715(m_fileData);
+            m_reader = new FileReadBuffer(m_fileData);
             m_fileLoader.Load(m_fileSystem, fsFile, 0, fileSize, m_fileData);
             m_state = State.kLoading;
         }

@@ -21,24 +21,24 @@ namespace _18B699770
         /// Stays null until LoadFromBytes reads it; the initializer and bone apply paths all read
         /// it, so the object is only usable when built through LoadFromBytes.
         /// </summary>
-        private T_BF73D4A2 m_header = null;
+        private Mocap.MocapSequenceFileHeader m_header = null;
 
         /// <summary>
         /// One reader over the frame data. Sequence tables and frames both seek it, so reads must
         /// not interleave across calls.
         /// </summary>
-        private T_E4B0F715 m_dataReader = null;
+        private FileReadBuffer m_dataReader = null;
         /// <summary>
         /// Reused for every frame read to avoid per-frame allocation; its contents are only valid
         /// until the next ApplyFrame.
         /// </summary>
-        private T_722E797B m_frameHeader = new T_722E797B(); //Object header
-        private T_83CDCC44 m_motionEntry = new T_83CDCC44(); // Motion Entry for a frame
+        private Mocap.FilmFrameEntry m_frameHeader = new Mocap.FilmFrameEntry(); //Object header
+        private Mocap.FilmObjectEntry m_motionEntry = new Mocap.FilmObjectEntry(); // Motion Entry for a frame
 
         // Lookup of all baked animation sequences. Key is the sequence id (which matches the sequence's uniqueId)
-        private Dictionary<string, T_A1E52264> m_sequences = new Dictionary<string, T_A1E52264>();
+        private Dictionary<string, Mocap.MocapChunkedSequenceHeader> m_sequences = new Dictionary<string, Mocap.MocapChunkedSequenceHeader>();
         // All objects that are animated in this baked data - indexed the same as m_header.m_objects
-        private List<T_FD77464D > m_objects = new List<T_FD77464D>();
+        private List<Actors.ActorInstance > m_objects = new List<Actors.ActorInstance>();
 
         // anim blend values
         private float m_blendFactor;
@@ -68,12 +68,12 @@ namespace _18B699770
             // null-check the result.
             try
             {
-                T_E4B0F715 sr = new T_E4B0F715(headerBytes);
+                FileReadBuffer sr = new FileReadBuffer(headerBytes);
                 T_BDBD722F sb = new T_BDBD722F();
-                sb.m_header = new T_BF73D4A2();
+                sb.m_header = new Mocap.MocapSequenceFileHeader();
                 sb.m_header.Read(sr);
                 sr = null;
-                sb.m_dataReader = new T_E4B0F715(dataBytes);
+                sb.m_dataReader = new FileReadBuffer(dataBytes);
                 return sb;
             }
             catch (Exception e)
@@ -105,7 +105,7 @@ namespace _18B699770
             {
                 // Null is still added below so that m_objects stays index-aligned with
                 // m_header.m_objects; GetSkeleton skips those null slots.
-                T_FD77464D obj = (T_FC8F80C9.GetRegisteredObject(m_header.m_objects[i]._1AA3AF5AF) as T_FD77464D);
+                Actors.ActorInstance obj = (T_FC8F80C9.GetRegisteredObject(m_header.m_objects[i]._1AA3AF5AF) as Actors.ActorInstance);
                 if (obj == null)
                 {
                     T_EF48DC26.ErrorMsg("Error in StoryTellerAnimBaker.Initialize - could not fixup object for baked data: " + m_header.m_objects[i]._1AA3AF5AF);
@@ -126,7 +126,7 @@ namespace _18B699770
             for (int j = 0; j < m_header.m_sequenceIds.Count && j < m_header.m_sequenceOffsets.Count; ++j)
             {
                 uint offset = m_header.m_sequenceOffsets[j];
-                T_A1E52264 sa = new T_A1E52264();
+                Mocap.MocapChunkedSequenceHeader sa = new Mocap.MocapChunkedSequenceHeader();
                 m_dataReader.Seek((int)offset, SeekOrigin.Begin);
                 sa.Read(m_dataReader);
                 // Sequences with no animated objects are left out of the lookup, and playback then
@@ -181,7 +181,7 @@ namespace _18B699770
             {
                 return;
             }
-            T_A1E52264 sa = null;
+            Mocap.MocapChunkedSequenceHeader sa = null;
             if (m_sequences.TryGetValue(sequence.uniqueId, out sa))
             {
                 // find the bakedanimationdata object that goes with this
@@ -223,7 +223,7 @@ namespace _18B699770
             return null;
         }
 
-        private void  ApplyFrame( int frame, T_A1E52264 animData ) 
+        private void  ApplyFrame( int frame, Mocap.MocapChunkedSequenceHeader animData ) 
         {
         	ApplyFrame (frame, animData, new Action<Transform, Vector3, Quaternion>(this.ApplyBone));
         }
@@ -244,7 +244,7 @@ namespace _18B699770
             }
         }
 
-        private void  ApplyFrame( int frame, T_A1E52264 animData, Action<Transform,Vector3,Quaternion> applyBone) 
+        private void  ApplyFrame( int frame, Mocap.MocapChunkedSequenceHeader animData, Action<Transform,Vector3,Quaternion> applyBone) 
         {
             // Only the upper bound is checked; callers must pass a non-negative frame.
             if (frame >= animData.m_numFrames)
@@ -285,7 +285,7 @@ namespace _18B699770
             }
         }
 
-        private void  BlendFrames(int frame, int nextFrame, float factor, T_A1E52264 animData) {
+        private void  BlendFrames(int frame, int nextFrame, float factor, Mocap.MocapChunkedSequenceHeader animData) {
             m_blendFactor = factor;
             m_blendPositions.Clear();
             m_blendRotations.Clear();

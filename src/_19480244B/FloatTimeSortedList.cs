@@ -5,7 +5,7 @@ namespace _19480244B
 	/// <summary>
 	/// Float version of the keyframe list; it has no IgnoreInterpolate check.
 	/// </summary>
-	public class FloatTimeSortedList : TimeSortedList<T_4FBFA493<float>>
+	public class FloatTimeSortedList : AnimCurveBlock<T_4FBFA493<float>>
 	{
 
 		public FloatTimeSortedList()

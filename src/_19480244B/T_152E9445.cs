@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace _19480244B
 {
-	public class T_152E9445 : T_7EEB648C
+	public class T_152E9445 : TimelineEvent
 	{
 		public enum MotionType
 		{

@@ -7,7 +7,7 @@ namespace _19480244B
 	/// Keyframes ordered by time, read back as a Vector3 at any time. Reading assumes at least one
 	/// point.
 	/// </summary>
-	public class Vector3TimeSortedList : TimeSortedList<T_AC267A21>
+	public class Vector3TimeSortedList : AnimCurveBlock<T_AC267A21>
 	{
 
 		public Vector3TimeSortedList()

@@ -74,7 +74,7 @@ namespace Core.StoryData
 				m_currentModel.GenerateUniqueId();
 				ObjectRegistry.RegisterObject(m_currentModel);
 			}
-			PreferencesStore.onPrefsInitialized += PreferencesInitialized;
+			T_4374D5FF.onPrefsInitialized += PreferencesInitialized;
 			// Writes slot 0 to preferences before the stored slot is read back in
 			// PreferencesInitialized once preferences are ready.
 			SetCurrentSaveSlot(0);
@@ -83,11 +83,11 @@ namespace Core.StoryData
 
 		public void PreferencesInitialized()
 		{
-			m_currentSlot = (int)PreferencesStore.ReadNumber("CurrentSaveSlot");
+			m_currentSlot = (int)T_4374D5FF.ReadNumber("CurrentSaveSlot");
 			// Removing before adding keeps exactly one subscription if preferences initialize more
 			// than once.
-			GameManager.Instance.m_saveManager.onHeadersLoaded -= LoadCurrentSlotAtStart;
-			GameManager.Instance.m_saveManager.onHeadersLoaded += LoadCurrentSlotAtStart;
+			T_A6E913D1.Instance.m_saveManager.onHeadersLoaded -= LoadCurrentSlotAtStart;
+			T_A6E913D1.Instance.m_saveManager.onHeadersLoaded += LoadCurrentSlotAtStart;
 		}
 
 		/// <summary>
@@ -96,21 +96,21 @@ namespace Core.StoryData
 		/// </summary>
 		public void LoadCurrentSlotAtStart()
 		{
-			GameManager.Instance.m_saveManager.onHeadersLoaded -= LoadCurrentSlotAtStart;
+			T_A6E913D1.Instance.m_saveManager.onHeadersLoaded -= LoadCurrentSlotAtStart;
 			// A stored slot outside 0 to c_numSlots-1 falls back to slot 0 before it is used.
-			if (currentSlot < 0 || currentSlot >= SaveSlots.c_numSlots)
+			if (currentSlot < 0 || currentSlot >= GameDataSaveManager.c_numSlots)
 			{
 				SetCurrentSaveSlot(0);
 			}
-			if (GameManager.Instance.m_saveManager.SlotExists(currentSlot))
+			if (T_A6E913D1.Instance.m_saveManager.SlotExists(currentSlot))
 			{
 				// A corrupt slot stops startup here, so SaveDataLoaded is not called on this path.
-				if (GameManager.Instance.m_saveManager.RecentCheckResultedInCorrupt)
+				if (T_A6E913D1.Instance.m_saveManager.RecentCheckResultedInCorrupt)
 				{
 					return;
 				}
-				GameManager.Instance.m_saveManager.onGameDataLoaded -= GameManager.Instance.m_gameDataManager.SaveDataLoaded;
-				GameManager.Instance.m_saveManager.onGameDataLoaded += GameManager.Instance.m_gameDataManager.SaveDataLoaded;
+				T_A6E913D1.Instance.m_saveManager.onGameDataLoaded -= T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded;
+				T_A6E913D1.Instance.m_saveManager.onGameDataLoaded += T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded;
 				if (m_initialDataLoaded)
 				{
 					LoadCurrentModel(currentSlot);
@@ -125,7 +125,7 @@ namespace Core.StoryData
 			else if (SaveCurrentModel())
 			{
 				GameLog.Msg("Game Data Save has been generated new because there was no data to be loaded in the current slot");
-				GameManager.Instance.m_gameDataManager.SaveDataLoaded();
+				T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 			}
 			else if (!CurrentModelExists())
 			{
@@ -135,14 +135,14 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameManager.Instance.m_gameDataManager.SaveDataLoaded();
+				T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 			}
 		}
 
 		public void CallLoadOnModelLoad()
 		{
 			onModelLoaded -= CallLoadOnModelLoad;
-			GameManager.Instance.m_gameDataManager.SaveDataLoaded();
+			T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 		}
 
 		public void AttemptToSaveTestSave()
@@ -160,7 +160,7 @@ namespace Core.StoryData
 			{
 				GameLog.ErrorMsg("GameStateManager: Could not make initial new save for active slot!");
 			}
-			GameManager.Instance.m_gameDataManager.SaveDataLoaded();
+			T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 		}
 
 		public void LoadCurrentSlotAfterInitialModel()
@@ -177,11 +177,11 @@ namespace Core.StoryData
 		{
 			if (useAssetLoader)
 			{
-				AssetLoader.s_instance.LoadAsset(Application.streamingAssetsPath + "/Data/InitialData.et.bytes", GameStateLoaded);
+				T_317B260D.s_instance.LoadAsset(Application.streamingAssetsPath + "/Data/InitialData.et.bytes", GameStateLoaded, null);
 				return;
 			}
 			ExportedStoryGraph storyGraph = null;
-			string text = DataFileLoader.LoadDataFile(Application.streamingAssetsPath + "/Data/InitialData.et.bytes");
+			string text = GameDataManager.LoadDataFile(Application.streamingAssetsPath + "/Data/InitialData.et.bytes");
 			if (text != null)
 			{
 				storyGraph = JsonUtil.DeserializeJsonObject<ExportedStoryGraph>(text);
@@ -215,7 +215,7 @@ namespace Core.StoryData
 			}
 		}
 
-		protected bool GameStateLoaded(LoadedAsset asset, object userData)
+		protected bool GameStateLoaded(AssetData asset, object userData)
 		{
 			if (asset == null)
 			{
@@ -297,7 +297,7 @@ namespace Core.StoryData
 		public void SetCurrentSaveSlot(int slot)
 		{
 			m_currentSlot = slot;
-			PreferencesStore.WriteNumber("CurrentSaveSlot", m_currentSlot);
+			T_4374D5FF.WriteNumber("CurrentSaveSlot", m_currentSlot);
 		}
 
 		public void BuildFromStoryExport(ExportedStoryGraph storyGraph)
@@ -323,7 +323,7 @@ namespace Core.StoryData
 				GameLog.ErrorMsg("GameStateManager.CheckCurrentModelForSaveReadiness: No slot selected to save to");
 				return false;
 			}
-			if (!UserManager.HasValidUser())
+			if (!T_745393DF.HasValidUser())
 			{
 				GameLog.Msg("GameStateManager.CheckCurrentModelForSaveReadiness: No valid user is selected");
 				return false;
@@ -343,7 +343,7 @@ namespace Core.StoryData
 				GameLog.Msg("GameStateManager.CheckCurrentModelForReadReadiness: Current model is locked for serialization and should not be loaded.");
 				return false;
 			}
-			if (!UserManager.HasValidUser())
+			if (!T_745393DF.HasValidUser())
 			{
 				GameLog.Msg("GameStateManager.CheckCurrentModelForReadReadiness: No valid user is selected");
 				return false;
@@ -361,20 +361,20 @@ namespace Core.StoryData
 			{
 				return false;
 			}
-			AccountLink.CheckLinkStatus();
+			OLSManager.CheckLinkStatus();
 			// If the farewell save fails to start, this returns false and does not fall back to a
 			// regular save.
-			if (!forceRegularSave && GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 4)
+			if (!forceRegularSave && T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 4)
 			{
-				if (GameManager.Instance.m_saveManager.SaveFarewell(m_currentSlot))
+				if (T_A6E913D1.Instance.m_saveManager.SaveFarewell(m_currentSlot))
 				{
-					GameManager.Instance.m_saveManager.onSaveOperationsComplete += SaveFarewellFinished;
+					T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete += SaveFarewellFinished;
 					return true;
 				}
 			}
-			else if (GameManager.Instance.m_saveManager.SaveToSlot(m_currentSlot))
+			else if (T_A6E913D1.Instance.m_saveManager.SaveToSlot(m_currentSlot))
 			{
-				GameManager.Instance.m_saveManager.onSaveOperationsComplete += SaveFinished;
+				T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete += SaveFinished;
 				return true;
 			}
 			return false;
@@ -387,16 +387,16 @@ namespace Core.StoryData
 		public void SaveFinished()
 		{
 			m_waitingForCheckpoint = true;
-			GameManager.Instance.StartCoroutine(ClearCheckpointWaitAfterDelay(2.5f));
-			GameManager.Instance.m_saveManager.onSaveOperationsComplete -= SaveFinished;
-			SaveBackupManager.Singleton.SaveBackup(m_currentSlot);
+			T_A6E913D1.Instance.StartCoroutine(ClearCheckpointWaitAfterDelay(2.5f));
+			T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete -= SaveFinished;
+			GameDataBackupManager.Singleton.SaveBackup(m_currentSlot);
 		}
 
 		public void SaveFarewellFinished()
 		{
 			m_waitingForCheckpoint = true;
-			GameManager.Instance.StartCoroutine(ClearCheckpointWaitAfterDelay(2.5f));
-			GameManager.Instance.m_saveManager.onSaveOperationsComplete -= SaveFarewellFinished;
+			T_A6E913D1.Instance.StartCoroutine(ClearCheckpointWaitAfterDelay(2.5f));
+			T_A6E913D1.Instance.m_saveManager.onSaveOperationsComplete -= SaveFarewellFinished;
 			FarewellBackupManager.Singleton.SaveBackup(m_currentSlot);
 		}
 
@@ -414,7 +414,7 @@ namespace Core.StoryData
 				{
 					slot = currentSlot;
 				}
-				GameManager.Instance.m_saveManager.LoadFarewell(slot);
+				T_A6E913D1.Instance.m_saveManager.LoadFarewell(slot);
 			}
 		}
 
@@ -427,7 +427,7 @@ namespace Core.StoryData
 			if (CurrentModelExists())
 			{
 				m_waitingForCheckpoint = true;
-				CheckpointHooks.PerformCheckpoint();
+				CheckpointEventLogger.PerformCheckpoint();
 				if (!CheckCurrentModelForSaveReadiness())
 				{
 					m_currentModel.CheckpointCurrentModel(identifier, location, overwrite, delegate
@@ -522,7 +522,7 @@ namespace Core.StoryData
 		/// </summary>
 		public bool LoadCurrentModel(int slot)
 		{
-			if (GameManager.Instance.m_saveManager.m_waitingForLoadCallback)
+			if (T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback)
 			{
 				GameLog.ErrorMsg("GameStateManager.LoadCurrentModel: Cannot load because another load is currently executing");
 				return false;
@@ -531,18 +531,18 @@ namespace Core.StoryData
 			{
 				return false;
 			}
-			if (slot < 0 || slot >= SaveSlots.c_numSlots)
+			if (slot < 0 || slot >= GameDataSaveManager.c_numSlots)
 			{
-				GameLog.ErrorMsg($"GameStateManager.LoadCurrentModel: An invalid savenumber was provided, it will be clamped to a valid range, currently {0} to {SaveSlots.c_numSlots - 1}");
-				slot = Mathf.Clamp(slot, 0, SaveSlots.c_numSlots - 1);
+				GameLog.ErrorMsg($"GameStateManager.LoadCurrentModel: An invalid savenumber was provided, it will be clamped to a valid range, currently {0} to {GameDataSaveManager.c_numSlots - 1}");
+				slot = Mathf.Clamp(slot, 0, GameDataSaveManager.c_numSlots - 1);
 			}
 			// Cleared here and set again in GameDataFinishedLoading; in between,
 			// CurrentModelExists depends on m_initialDataLoaded.
 			m_modelLoaded = false;
 			SetCurrentSaveSlot(slot);
-			if (GameManager.Instance.m_saveManager.LoadFromSlot(m_currentSlot))
+			if (T_A6E913D1.Instance.m_saveManager.LoadFromSlot(m_currentSlot))
 			{
-				GameManager.Instance.m_saveManager.onGameDataLoaded += GameDataFinishedLoading;
+				T_A6E913D1.Instance.m_saveManager.onGameDataLoaded += GameDataFinishedLoading;
 				return true;
 			}
 			return false;
@@ -551,7 +551,7 @@ namespace Core.StoryData
 		public void GameDataFinishedLoading()
 		{
 			m_modelLoaded = true;
-			GameManager.Instance.m_saveManager.onGameDataLoaded -= GameDataFinishedLoading;
+			T_A6E913D1.Instance.m_saveManager.onGameDataLoaded -= GameDataFinishedLoading;
 		}
 
 		public void ResetStateToInitial()
@@ -560,7 +560,7 @@ namespace Core.StoryData
 			{
 				GameLog.Msg("GameDataStateManager: Resetting Game State to initial data!");
 				m_currentModel.ResetToInitial();
-				GameManager.Instance.m_dawnUI.ResetWindowsForUserDataChange();
+				T_A6E913D1.Instance.m_dawnUI.ResetWindowsForUserDataChange();
 			}
 		}
 
@@ -671,8 +671,8 @@ namespace Core.StoryData
 				// updateCurrent false records the end checkpoint without making it the checkpoint
 				// to resume from.
 				SceneCheckpointCurrentModel($"Episode{episodeNumber}End", null, true, updateCurrent: false);
-				GameManager.Instance.m_levelManager.UnloadCurrentLevel();
-				GameManager.Instance.m_gameDataManager.LoadCurrentMenu();
+				T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel();
+				T_A6E913D1.Instance.m_gameDataManager.LoadCurrentMenu();
 			}
 			else
 			{
@@ -705,7 +705,7 @@ namespace Core.StoryData
 			}
 		}
 
-		public bool EvaluateConditional(StoryConditional conditional)
+		public bool EvaluateConditional(STConditionalBase conditional)
 		{
 			if (conditional != null)
 			{
@@ -714,7 +714,7 @@ namespace Core.StoryData
 			return false;
 		}
 
-		public void ConsumeConditional(StoryConditional conditional)
+		public void ConsumeConditional(STConditionalBase conditional)
 		{
 			if (conditional != null)
 			{
@@ -726,7 +726,7 @@ namespace Core.StoryData
 		/// Returns the first conditional that holds, in argument order, or null. Entries must not
 		/// be null.
 		/// </summary>
-		public StoryConditional EvaluateMultipleConditionals(params StoryConditional[] conditionals)
+		public STConditionalBase EvaluateMultipleConditionals(params STConditionalBase[] conditionals)
 		{
 			for (int i = 0; i < conditionals.Length; i++)
 			{
@@ -738,7 +738,7 @@ namespace Core.StoryData
 			return null;
 		}
 
-		public void ExecuteCommand(StoryCommand command)
+		public void ExecuteCommand(STCommandBase command)
 		{
 			if (command != null)
 			{

@@ -26,9 +26,9 @@ namespace Game.SceneNodes
         public string                                               NextLevelKey { get; set; }
         public bool                                                 EndOfEpisode { get; set; }
 
-        private LevelData                                           m_nextLevel;
+        private LevelBundleInfo                                           m_nextLevel;
         [Graph.HideInEditor]
-        public LevelData                                            NextLevel
+        public LevelBundleInfo                                            NextLevel
         {
             // Resolved once from NextLevelKey and cached, so changing the key afterwards does not
             // change the level used.
@@ -36,7 +36,7 @@ namespace Game.SceneNodes
             {
                 if( m_nextLevel == null )
                 { 
-					m_nextLevel = GameManager.Instance.m_gameDataManager.GetLevel( NextLevelKey ); 
+					m_nextLevel = T_A6E913D1.Instance.m_gameDataManager.GetLevel( NextLevelKey ); 
                 }
                 return m_nextLevel;
             }
@@ -50,7 +50,7 @@ namespace Game.SceneNodes
         {
 			if( NextLevel != null && NextLevel.CanLoad() )
             {
-				GameManager.Instance.m_levelManager.StartPreloadLevel( NextLevel );
+				T_A6E913D1.Instance.m_levelManager.StartPreloadLevel( NextLevel );
             }
         }
         
@@ -63,65 +63,65 @@ namespace Game.SceneNodes
             // on the game mode and on EndOfEpisode.
             if ( !m_foundNext )
             {
-                if ( GameManager.Instance.m_gameModeManager.collectableMode )
+                if ( T_A6E913D1.Instance.m_gameModeManager.collectableMode )
                 {
                     // In collectable mode the screen goes black and the player returns to scene
                     // select, with no level or episode progress recorded.
-                    GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
-                    GameManager.Instance.StartCoroutine( ReturnToSceneSelect() );
+                    T_A6E913D1.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+                    T_A6E913D1.Instance.StartCoroutine( ReturnToSceneSelect() );
                 }
                 else
                 {
-                    LevelTracker.FinishCurrentLevel();
+                    DawnWelsalor.FinishCurrentLevel();
 
                     if ( EndOfEpisode )
                     {
                         // The achievement key is built from the episode number, e.g. episode 2
                         // gives "EndOfEpisode2".
                         Achievements.SetAchievementProgress( "EndOfEpisode"
-                                                           + GameManager.Instance.m_gameDataManager.currentEpisodeNumber.ToString() );
+                                                           + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber.ToString() );
                         // Finishing episode 3 also grants the cumulative achievement for episodes
                         // 1 to 3.
-                        if ( GameManager.Instance.m_gameDataManager.currentEpisodeNumber == 3 )
+                        if ( T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 3 )
                         {
                             Achievements.SetAchievementProgress( "CompleteEps123" );
                         }
-                        Analytics.LogEpisodeFinished();
-                        GameManager.Instance.m_gameStateManager.FinishCurrentEpisode(
-                            GameManager.Instance.m_gameDataManager.currentEpisodeNumber );
-                        EpisodeUnlocks.SetCompletedEpisodesFromCurrent();
-                        GameManager.Instance.m_gameStateManager.SetFloatValue( "f_episodesCompleted",
-                                                                              GameManager.Instance.m_gameDataManager
+                        AnalyticsOnlineSuite.LogEpisodeFinished();
+                        T_A6E913D1.Instance.m_gameStateManager.FinishCurrentEpisode(
+                            T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber );
+                        T_745393DF.SetCompletedEpisodesFromCurrent();
+                        T_A6E913D1.Instance.m_gameStateManager.SetFloatValue( "f_episodesCompleted",
+                                                                              T_A6E913D1.Instance.m_gameDataManager
                                                                                   .currentEpisodeNumber );
                         // The current level is unloaded before the end-of-episode window opens, so
                         // that window must not depend on level content.
-                        GameManager.Instance.m_levelManager.UnloadCurrentLevel( false );
+                        T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel( false );
                         WindowManager.Singleton.OpenWindow( "EndOfEpisodeWindow", false );
                     }
                     else
                     {
                         if( NextLevel != null && NextLevel.CanLoad() ) 
                         {
-							GameManager.Instance.m_overrideBlackScreen = false;
+							T_A6E913D1.Instance.m_overrideBlackScreen = false;
 							// The current scene is recorded before the switch, so state saved
 							// during the load already points at the new level.
-							GameManager.Instance.m_gameDataManager.SetCurrentScene( NextLevelKey );
-							GameManager.Instance.m_levelManager.SwitchToLevel( NextLevel, true );
+							T_A6E913D1.Instance.m_gameDataManager.SetCurrentScene( NextLevelKey );
+							T_A6E913D1.Instance.m_levelManager.SwitchToLevel( NextLevel, true );
 
 							// Each level change adds 0.05 to the progress value, e.g. 0.40 becomes
 							// 0.45. The value is not capped here.
-							GameManager.Instance.m_gameStateManager.SetFloatValue(
+							T_A6E913D1.Instance.m_gameStateManager.SetFloatValue(
 								"f_progress",
-								(0.05f) + GameManager.Instance.m_gameStateManager.GetFloatValue( "f_progress", 0.0f ) );
+								(0.05f) + T_A6E913D1.Instance.m_gameStateManager.GetFloatValue( "f_progress", 0.0f ) );
                         }
                         else
                         {
                             // With no loadable next level, timelines are stopped and the pause
                             // window opens over a black screen, so play cannot continue.
-                            TimelineManager.UpdateTimelines( TimelineGamePlayState.Stop, -1f, false );
-                            if( GameManager.Instance != null )
+                            T_14474339.UpdateTimelines( TimelineGamePlayState.Stop, -1f, false );
+                            if( T_A6E913D1.Instance != null )
                             {
-                                GameManager.Instance.m_overrideBlackScreen = true;
+                                T_A6E913D1.Instance.m_overrideBlackScreen = true;
                                 WindowManager.Singleton.OpenWindow( "PauseWindow", false );
                             }
                         }
@@ -131,7 +131,7 @@ namespace Game.SceneNodes
             else
             {
                 // So they don't start talking during loads
-                CinematicCamera.m_sceneTransition = true;
+                _15C6DD6D9.CameraTimelineObject.m_sceneTransition = true;
             }
             return base.OnEnter();
         }
@@ -142,12 +142,12 @@ namespace Game.SceneNodes
         /// </summary>
         private IEnumerator ReturnToSceneSelect()
         {
-            GameManager.Instance.m_dawnUI.LoadMainMenuUI();
-            if( UIBundleLoader.Instance.BundleStatus( "mainmenuui" ) != UIBundleLoader.BundleTypes.eUIBundleStatus.kLoaded )
+            T_A6E913D1.Instance.m_dawnUI.LoadMainMenuUI();
+            if( T_1A8A2194.Instance.BundleStatus( "mainmenuui" ) != T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded )
             {
-                while( UIBundleLoader.Instance.BundleStatus( "mainmenuui" ) != UIBundleLoader.BundleTypes.eUIBundleStatus.kLoaded )
+                while( T_1A8A2194.Instance.BundleStatus( "mainmenuui" ) != T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded )
                 {
-                    GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+                    T_A6E913D1.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
                     yield return null;
                 }
             }
@@ -158,8 +158,8 @@ namespace Game.SceneNodes
                 yield return null;
             }
 
-            GameManager.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
-            GameManager.Instance.ReturnToSpecificMenu( GameManager.eReturnToMenuOptions.kSceneSelect, true );
+            T_A6E913D1.Instance.m_dawnUI.UpdateFade( 1f, UnityEngine.Color.black );
+            T_A6E913D1.Instance.ReturnToSpecificMenu( T_A6E913D1.eReturnToMenuOptions.kSceneSelect, true );
         }
 
         public override bool                    ShouldExit()
@@ -183,21 +183,21 @@ namespace Game.SceneNodes
 
             // Override to continue into the next scene project
             if(    containingGraph != null 
-                && GameManager.Instance.m_levelManager != null
-                && GameManager.Instance.m_levelManager.CurrentLoadedLevel != null )
+                && T_A6E913D1.Instance.m_levelManager != null
+                && T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null )
             {
-                SceneProject      thisSceneProject = containingGraph.GetAncestorOfType< SceneProject >();
+                _15C6DD6D9.T_8BE82202      thisSceneProject = containingGraph.GetAncestorOfType< _15C6DD6D9.T_8BE82202 >();
                 if( thisSceneProject != null )
                 {
-                    for( int i = 0; i < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
+                    for( int i = 0; i < T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
                     {
-                        SceneProject      sceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
+                        _15C6DD6D9.T_8BE82202      sceneProject = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
                         if(    sceneProject != null 
                             && sceneProject == thisSceneProject )
                         {
-                            if( i + 1 < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count )
+                            if( i + 1 < T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count )
                             {
-                                SceneProject  nextSceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i + 1 ];
+                                _15C6DD6D9.T_8BE82202  nextSceneProject = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i + 1 ];
                                 if(    nextSceneProject != null 
                                     && nextSceneProject.SceneGraph != null 
                                     && !nextSceneProject.ignoreInProjectTraversal )

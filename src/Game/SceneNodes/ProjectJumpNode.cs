@@ -34,15 +34,15 @@ namespace Game.SceneNodes
         {
             // Override to find the project node matching the name given in the inspector
             if(    containingGraph != null 
-                && GameManager.Instance.m_levelManager != null
-                && GameManager.Instance.m_levelManager.CurrentLoadedLevel != null )
+                && T_A6E913D1.Instance.m_levelManager != null
+                && T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null )
             {
-                SceneProject      thisSceneProject = containingGraph.GetAncestorOfType< SceneProject >();
+                _15C6DD6D9.T_8BE82202      thisSceneProject = containingGraph.GetAncestorOfType< _15C6DD6D9.T_8BE82202 >();
                 if( thisSceneProject != null )
                 {
-                    for( int i = 0; i < GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
+                    for( int i = 0; i < T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count; i++ )
                     {
-                        SceneProject      sceneProject = GameManager.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
+                        _15C6DD6D9.T_8BE82202      sceneProject = T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[ i ];
                         if(    sceneProject != null 
                             && sceneProject.nodeName.Equals( ProjectNameKey, StringComparison.OrdinalIgnoreCase ) )
                         {
@@ -79,18 +79,18 @@ namespace Game.SceneNodes
             else
             {
                 // So they don't start talking during loads
-                CinematicCamera.m_sceneTransition = true;
+                _15C6DD6D9.CameraTimelineObject.m_sceneTransition = true;
             }
 
             // All triggers are cleared whether or not the target project was found.
-            TriggerManager.RemoveAllTriggers();
+            T_F8FE3E1C.RemoveAllTriggers();
 
             if( SkipCheckpoint )
             {
                 // Special case when going from cutscene to cutscene. This
                 // will stop the creation of a checkpoint in between so we don't
                 // crash when going straight from prologue to main cutscene.
-                CheckpointManager.s_skipCheckpointLogic = true;
+                _15C6DD6D9._14FDF87F1.T_9C232202.s_skipCheckpointLogic = true;
             }
 
             return base.OnEnter();

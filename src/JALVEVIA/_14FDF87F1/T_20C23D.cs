@@ -96,7 +96,7 @@ namespace JALVEVIA._14FDF87F1
             {
                 if(!T_A6E913D1.Instance.Paused && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kZenMomentBack) == eInputState.kDown)
                 {
-                    T_35BF8C49 camera = T_EBF865AC.s_instance.camMgr.GetActiveCamera();
+                    CameraTimelineObject camera = PrototyperClient.s_instance.camMgr.GetActiveCamera();
                     // Fade starts from fully clear before it ramps up; Percent drives fadeValue
                     // from 0 to 1 over fadeTime.
                     camera.m_camTransOverride.fadeValue = 0.0f;
@@ -113,7 +113,7 @@ namespace JALVEVIA._14FDF87F1
             if(m_exitFadeOutTimeout.Running)
             {
                 m_exitFadeOutTimeout.Update(Time.deltaTime);
-                T_35BF8C49 camera = T_EBF865AC.s_instance.camMgr.GetActiveCamera();
+                CameraTimelineObject camera = PrototyperClient.s_instance.camMgr.GetActiveCamera();
                 camera.m_camTransOverride.fadeValue = Mathf.Clamp01(m_exitFadeOutTimeout.Percent);
                 // The override has to be flagged every frame or the camera ignores the fade value.
                 camera.m_usedCameraTransOverrideThisFrame = true;
@@ -196,7 +196,7 @@ namespace JALVEVIA._14FDF87F1
                 var objList = new List<T_198FE454>();
                 foreach(var pair in sequence.timelineEventsPerSceneObject)
                 {
-                    if(pair.Key is T_FD77464D)
+                    if(pair.Key is Actors.ActorInstance)
                     {
                         objList.AddRange(pair.Value);
                     }

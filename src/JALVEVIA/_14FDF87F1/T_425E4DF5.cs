@@ -29,13 +29,13 @@ namespace JALVEVIA._14FDF87F1
         [T_F7663028]
         public T_F45060BF sequenceToMirrorLoop { get; set; }
         [T_F7663028]
-        public T_FD77464D mainCharacter { get; set; }
+        public Actors.ActorInstance mainCharacter { get; set; }
         [T_F7663028]
         public T_4B84CB26 animatedPropObject { get; set; }
         [T_F7663028]
         public T_244D769F Hotspot { get; set; }
         [T_F7663028]
-        public T_35BF8C49 FreeLookCam { get; set; }
+        public CameraTimelineObject FreeLookCam { get; set; }
         public Vector4 CameraAimLimits { get; set; }
         public Vector2 MouseSensitivityOverride { get; set; }
         public Vector2 JoystickSensitivityOverride { get; set; }
@@ -76,13 +76,13 @@ namespace JALVEVIA._14FDF87F1
 
         protected override bool OnEnter()
         {
-            T_9806DB88 customizationWindow = T_E7B3064D.Singleton.GetWindow<T_9806DB88>("CustomizationWindow");
+            CustomizationWindow customizationWindow = T_E7B3064D.Singleton.GetWindow<CustomizationWindow>("CustomizationWindow");
 
-            if (T_9806DB88.s_DLCOutfitSelect)
+            if (CustomizationWindow.s_DLCOutfitSelect)
             {
                 // Every choice value except 3 hands entry to the window's outfit selection; 3
                 // means the player returned from it.
-                if (T_9806DB88.s_DLCChoiceValue != 3)
+                if (CustomizationWindow.s_DLCChoiceValue != 3)
                 {
                     if (customizationWindow != null)
                     {
@@ -96,8 +96,8 @@ namespace JALVEVIA._14FDF87F1
                     {
                         customizationWindow.OnDLCReturn();
                     }
-                    T_9806DB88.s_DLCOutfitSelect = false;
-                    T_9806DB88.s_returnedFromDLC = true;
+                    CustomizationWindow.s_DLCOutfitSelect = false;
+                    CustomizationWindow.s_returnedFromDLC = true;
                 }
             }
 
@@ -109,7 +109,7 @@ namespace JALVEVIA._14FDF87F1
             if (m_bIsAtMirror && !m_bIsDone)
             {
                 T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(sequenceToMirrorLoop);
-                T_9806DB88.s_returnedFromDLC = false;
+                CustomizationWindow.s_returnedFromDLC = false;
                 return false;
             }
 
@@ -117,15 +117,15 @@ namespace JALVEVIA._14FDF87F1
 
             if (customizationWindow != null)
             {
-                T_6FD30C1C componentForHotSpot = Hotspot.stHotspot;
+                ST_Hotspot componentForHotSpot = Hotspot.stHotspot;
                 // Falls back to the hotspot's tag object, then to the prop's mirror component, to
                 // find the customization container.
                 if (componentForHotSpot == null)
                 {
-                    T_E6DAC959 tag = T_A6E913D1.Instance.m_tagManager.GetTag(new T_4B84CB26(), Hotspot, Hotspot.tagReference);
+                    TagComponent tag = T_A6E913D1.Instance.m_tagManager.GetTag(new T_4B84CB26(), Hotspot, Hotspot.tagReference);
                     if (tag)
                     {
-                        componentForHotSpot = tag.GetComponent<T_6FD30C1C>();
+                        componentForHotSpot = tag.GetComponent<ST_Hotspot>();
                     }
                 }
 
@@ -143,7 +143,7 @@ namespace JALVEVIA._14FDF87F1
                 }
             }
 
-            T_9806DB88.s_returnedFromDLC = false;
+            CustomizationWindow.s_returnedFromDLC = false;
 
             return base.OnEnter();
         }

@@ -22,7 +22,7 @@ namespace JALVEVIA._14FDF87F1
         /// playback.
         /// </summary>
         private static List<T_D7ACC84B> s_queuedNodes = new List<T_D7ACC84B>();
-        private static Queue<T_EF88A416.CriMoviePeram> s_movieQueue = new Queue<T_EF88A416.CriMoviePeram> ();
+        private static Queue<CriMovieManager.CriMoviePeram> s_movieQueue = new Queue<CriMovieManager.CriMoviePeram> ();
         private bool m_finished = false;
         private bool m_canSkip = false;
         private string m_videoFile = string.Empty;
@@ -97,7 +97,7 @@ namespace JALVEVIA._14FDF87F1
         {
             // Unsubscribes first so the handler runs once per playback, even though the event
             // stays shared.
-            T_EF88A416.OnMovieFinished -= End;
+            CriMovieManager.OnMovieFinished -= End;
             m_finished = true;
             T_A6E913D1.Instance.m_graphManager.Update();
         }
@@ -108,7 +108,7 @@ namespace JALVEVIA._14FDF87F1
             if(T_A6E913D1.Instance && T_A6E913D1.Instance.m_gameDataManager != null)
                 epNum = T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber;
 
-            T_27B78397 moviePlayer = T_E7B3064D.Singleton.GetWindow<T_27B78397>("MovieWindow");
+            MovieWindow moviePlayer = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
 
             //if we're playing an EP ending, let's combine em
             var movieQueue = s_movieQueue;
@@ -143,12 +143,12 @@ namespace JALVEVIA._14FDF87F1
                     else
                     {
                         //no ep movie, just play normal
-                        T_EF88A416.OnMovieFinished += End;
+                        CriMovieManager.OnMovieFinished += End;
 
                         for (int x = 0; x < s_queuedNodes.Count; x++)
                         {
                             T_D7ACC84B node = s_queuedNodes[x];
-                            movieQueue.Enqueue(new T_EF88A416.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, T_E8819104.CriPlayParams.DefaultPerams()));
+                            movieQueue.Enqueue(new CriMovieManager.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, CriAudioManager.CriPlayParams.DefaultPerams()));
                         }
 
                         moviePlayer.PlayMovie(movieQueue);
@@ -171,33 +171,33 @@ namespace JALVEVIA._14FDF87F1
                     
                     // Clips 0, 2 and 8 carry their own music cues; the rest use default
                     // parameters. Indexes 0 to 9 depend on the count check above.
-                    T_EF88A416.CriMoviePeram movieperam = new T_EF88A416.CriMoviePeram(s_queuedNodes[0].videoFile, s_queuedNodes[0].fadeInTime, s_queuedNodes[0].fadeOutTime, s_queuedNodes[0].fadeInColor, s_queuedNodes[0].fadeOutColor, new T_E8819104.CriPlayParams("E3_Ep_Edit1", "Music"));
+                    CriMovieManager.CriMoviePeram movieperam = new CriMovieManager.CriMoviePeram(s_queuedNodes[0].videoFile, s_queuedNodes[0].fadeInTime, s_queuedNodes[0].fadeOutTime, s_queuedNodes[0].fadeInColor, s_queuedNodes[0].fadeOutColor, new CriAudioManager.CriPlayParams("E3_Ep_Edit1", "Music"));
                     movieQueue.Enqueue(movieperam);
 
                     for (int x = 1; x < 2; x++)
                     {
                         T_D7ACC84B node = s_queuedNodes[x];
-                        movieperam = new T_EF88A416.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, T_E8819104.CriPlayParams.DefaultPerams());
+                        movieperam = new CriMovieManager.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, CriAudioManager.CriPlayParams.DefaultPerams());
                         movieQueue.Enqueue(movieperam);
                     }
 
-                    movieperam = new T_EF88A416.CriMoviePeram(s_queuedNodes[2].videoFile, s_queuedNodes[2].fadeInTime, s_queuedNodes[2].fadeOutTime, s_queuedNodes[2].fadeInColor, s_queuedNodes[2].fadeOutColor, new T_E8819104.CriPlayParams("E3_EP_Edit2", "Music"));
+                    movieperam = new CriMovieManager.CriMoviePeram(s_queuedNodes[2].videoFile, s_queuedNodes[2].fadeInTime, s_queuedNodes[2].fadeOutTime, s_queuedNodes[2].fadeInColor, s_queuedNodes[2].fadeOutColor, new CriAudioManager.CriPlayParams("E3_EP_Edit2", "Music"));
                     movieQueue.Enqueue(movieperam);
 
                     for (int x = 3; x < 8; x++)
                     {
                         T_D7ACC84B node = s_queuedNodes[x];
-                        movieperam = new T_EF88A416.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, T_E8819104.CriPlayParams.DefaultPerams());
+                        movieperam = new CriMovieManager.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, CriAudioManager.CriPlayParams.DefaultPerams());
                         movieQueue.Enqueue(movieperam);
                     }
 
-                    movieperam = new T_EF88A416.CriMoviePeram(s_queuedNodes[8].videoFile, s_queuedNodes[8].fadeInTime, s_queuedNodes[8].fadeOutTime, s_queuedNodes[8].fadeInColor, s_queuedNodes[8].fadeOutColor, new T_E8819104.CriPlayParams("E3_EP_Edit3", "Music"));
+                    movieperam = new CriMovieManager.CriMoviePeram(s_queuedNodes[8].videoFile, s_queuedNodes[8].fadeInTime, s_queuedNodes[8].fadeOutTime, s_queuedNodes[8].fadeInColor, s_queuedNodes[8].fadeOutColor, new CriAudioManager.CriPlayParams("E3_EP_Edit3", "Music"));
                     movieQueue.Enqueue(movieperam);
 
                     for (int x = 9; x < 10; x++)
                     {
                         T_D7ACC84B node = s_queuedNodes[x];
-                        movieperam = new T_EF88A416.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, T_E8819104.CriPlayParams.DefaultPerams());
+                        movieperam = new CriMovieManager.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, CriAudioManager.CriPlayParams.DefaultPerams());
                         movieQueue.Enqueue(movieperam);
                     }
 
@@ -208,8 +208,8 @@ namespace JALVEVIA._14FDF87F1
                         cur.Enter(this);
                     }
 
-                    T_E8819104.Singleton.startAllSounds();
-                    T_E8819104.Singleton.loadAll("E3_S08Hospital", string.Empty, false);
+                    CriAudioManager.Singleton.startAllSounds();
+                    CriAudioManager.Singleton.loadAll("E3_S08Hospital", string.Empty, false);
 
                     if(!T_A6E913D1.Instance.m_gameModeManager.collectableMode)
                     {
@@ -217,7 +217,7 @@ namespace JALVEVIA._14FDF87F1
                     }
                     else
                     {
-                        T_EF88A416.OnMovieFinished += End;
+                        CriMovieManager.OnMovieFinished += End;
                         moviePlayer.PlayMovie(movieQueue);
                     }
 
@@ -227,12 +227,12 @@ namespace JALVEVIA._14FDF87F1
             }
             
             //normal movies, not an in-ep crazy one
-            T_EF88A416.OnMovieFinished += End;
+            CriMovieManager.OnMovieFinished += End;
 
             for (int x = 0; x < s_queuedNodes.Count; x++)
             {
                 T_D7ACC84B node = s_queuedNodes[x];
-                movieQueue.Enqueue(new T_EF88A416.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, T_E8819104.CriPlayParams.DefaultPerams()));
+                movieQueue.Enqueue(new CriMovieManager.CriMoviePeram(node.videoFile, node.fadeInTime, node.fadeOutTime, node.fadeInColor, node.fadeOutColor, CriAudioManager.CriPlayParams.DefaultPerams()));
             }
 
             moviePlayer.PlayMovie(movieQueue);
@@ -287,7 +287,7 @@ namespace JALVEVIA._14FDF87F1
         {
             // Leaving the node detaches End so a later movie cannot finish a node that is no
             // longer active.
-            T_EF88A416.OnMovieFinished -= End;
+            CriMovieManager.OnMovieFinished -= End;
         }
     }
 }

@@ -5,22 +5,22 @@ namespace LB.TimelineMarkers {
 
 	/// <summary>Plays a monologue voice-over during cutscenes.</summary>
 	[Serializable]
-	public class T_2D986866 : LB._169E4A3E.T_5CE5BCCD
+	public class T_2D986866 : _169E4A3E.T_5CE5BCCD
 	{
 		/// <summary>The VoiceOver audio clip for the monolgone.</summary>
-		public LB._15C6DD6D9.T_82A838F2 voClip {get;set;}
+		public DialogNodes.DialogLineNode voClip {get;set;}
 
 		/// <summary>
 		/// Shared by every monologue marker, so only one voice-over handle is tracked at a time.
 		/// </summary>
-		private static LB.T_E8819104.T_41023B3E	currHandle = null;
+		private static CriAudioManager.PlayToken	currHandle = null;
 		private static uint soundIdx = 0;
         public override void Started()
 		{
 			base.Started();		
 
-			LB.TIM.T_A6E913D1.Instance.m_dawnUI.OpenBurnerSMS();
-			LB.TIM.T_A6E913D1.Instance.m_dawnUI.ShowBurnerNotification();
+			T_A6E913D1.Instance.m_dawnUI.OpenBurnerSMS();
+			T_A6E913D1.Instance.m_dawnUI.ShowBurnerNotification();
 			PlayVoiceOver();
 		}
 
@@ -32,7 +32,7 @@ namespace LB.TimelineMarkers {
 		{
 			if( currHandle != null )
 			{
-				LB.T_E8819104.FreeToken( ref currHandle, soundIdx );
+				CriAudioManager.FreeToken( ref currHandle, soundIdx );
 			}
 		}
 		
@@ -42,13 +42,13 @@ namespace LB.TimelineMarkers {
 		{
 			if (this.voClip != null)
 			{
-				LB.T_E8819104.CriPlayParams param = LB.T_E8819104.CriPlayParams.DefaultPerams();
+				CriAudioManager.CriPlayParams param = CriAudioManager.CriPlayParams.DefaultPerams();
 				param.ClipName = this.voClip.nodeName;
 				param.cueSheet = GetVoiceOverCueSheet();
 				// An empty node name aborts before PlaySound, so currHandle and soundIdx are left
 				// unchanged.
 				if(string.IsNullOrEmpty(param.ClipName)){
-					LB._1A25B0A83.T_EF48DC26.ErrorMsg("Error in AudioObject.PlayAudio - Audio clip was null.");
+					_1A25B0A83.T_EF48DC26.ErrorMsg("Error in AudioObject.PlayAudio - Audio clip was null.");
 					return false;
 				}	
 				param.FollowObject = null;
@@ -56,7 +56,7 @@ namespace LB.TimelineMarkers {
 				param.AudioClip = this.voClip;
 				// The returned index replaces soundIdx so Stop frees the same sound this call
 				// started.
-				soundIdx = LB.T_E8819104.Singleton.PlaySound(param, ref currHandle ,soundIdx);
+				soundIdx = CriAudioManager.Singleton.PlaySound(param, ref currHandle ,soundIdx);
 
 				return true;
 			}

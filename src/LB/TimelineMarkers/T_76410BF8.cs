@@ -5,7 +5,7 @@ namespace LB.TimelineMarkers {
 
 	/// <summary>Provides a way to show tutorial steps from within TL</summary>
 	[Serializable]
-	public class T_76410BF8 : LB._169E4A3E.T_5CE5BCCD
+	public class T_76410BF8 : _169E4A3E.T_5CE5BCCD
 	{
 		/// <summary>
 		/// Skipping past this marker does not show its tutorial step.
@@ -18,7 +18,7 @@ namespace LB.TimelineMarkers {
 		{
 			base.Started();
 
-			LB.TIM.T_A6E913D1.Instance.m_dawnUI.ShowBTTutorialStep(Step);
+			T_A6E913D1.Instance.m_dawnUI.ShowBTTutorialStep(Step);
 		}
 	}
 }

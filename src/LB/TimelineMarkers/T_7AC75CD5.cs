@@ -5,7 +5,7 @@ namespace LB.TimelineMarkers {
 
 	/// <summary>Provides a way to enable choices in TL</summary>
 	[Serializable]
-	public class T_7AC75CD5 : LB._169E4A3E.T_5CE5BCCD
+	public class T_7AC75CD5 : _169E4A3E.T_5CE5BCCD
 	{
 		/// <summary>
 		/// Not evaluated while skipping, so skipped cutscenes never pop up choices.
@@ -18,10 +18,10 @@ namespace LB.TimelineMarkers {
 		{
             // Choices are shown only when no continuous timeline is set; otherwise even
             // base.Started is skipped.
-            if(LB.T_14474339.continuousTimeline == null){
+            if(T_14474339.continuousTimeline == null){
                 base.Started();
                
-                LB.TIM.T_A6E913D1.Instance.m_backtalkManager.ShowNextChoices();
+                T_A6E913D1.Instance.m_backtalkManager.ShowNextChoices();
             }
 		}
 	}

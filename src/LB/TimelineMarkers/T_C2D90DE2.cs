@@ -5,7 +5,7 @@ namespace LB.TimelineMarkers {
 
 	/// <summary>Provides a way to allow interrupting in TL</summary>
 	[Serializable]
-	public class T_C2D90DE2 : LB._169E4A3E.T_5CE5BCCD
+	public class T_C2D90DE2 : _169E4A3E.T_5CE5BCCD
 	{
 		/// <summary>
 		/// Interrupts are not enabled while the timeline is being skipped.
@@ -18,7 +18,7 @@ namespace LB.TimelineMarkers {
 		{
 			base.Started();
 			
-			LB.TIM.T_A6E913D1.Instance.m_backtalkManager.AllowInterrupt();
+			T_A6E913D1.Instance.m_backtalkManager.AllowInterrupt();
 		}
 	}
 }

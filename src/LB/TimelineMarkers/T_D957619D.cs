@@ -5,7 +5,7 @@ namespace LB.TimelineMarkers {
 
 	/// <summary>Shows game logo and End Card</summary>
 	[Serializable]
-	public class T_D957619D : LB._169E4A3E.T_5CE5BCCD
+	public class T_D957619D : _169E4A3E.T_5CE5BCCD
 	{
 		/// <summary>Enumerated values of applicable overlay actions.</summary>
 		public enum eOverlayAction
@@ -46,15 +46,15 @@ namespace LB.TimelineMarkers {
 		/// <summary> The second position of the intro logo on the screen, used only when dontUseDefaultPos is true</summary>
 		public float actionYPos {get;set;}
 		/// <summary> The an identifier that indicates if we're using the binoculars or telescope.</summary>
-		public LB.TIM.T_A7F99C25.eCookieChoices binocularChoice {get;set;}
+		public T_A7F99C25.eCookieChoices binocularChoice {get;set;}
 
 		/// <summary>
 		/// Unlike most markers, base.Started runs after the overlay action rather than before it.
 		/// </summary>
 		public override void Started()
 		{
-			LB._1A25B0A83.T_EF48DC26.Msg(string.Format("Overlay Information Marker reached: {0} - {1}",action.ToString(), actionDuration) );
-			LB.TIM.T_94BAC810 overlayWindow = LB.TIM.T_E7B3064D.Singleton.GetWindow<LB.TIM.T_94BAC810>(OVERLAY_WINDOW);
+			_1A25B0A83.T_EF48DC26.Msg(string.Format("Overlay Information Marker reached: {0} - {1}",action.ToString(), actionDuration) );
+			T_94BAC810 overlayWindow = T_E7B3064D.Singleton.GetWindow<T_94BAC810>(OVERLAY_WINDOW);
 			// If the overlay window is missing, no case runs, including the view-cookie cases that
 			// do not use it.
 			if(overlayWindow != null)
@@ -94,22 +94,22 @@ namespace LB.TimelineMarkers {
 						overlayWindow.EnableIntroDaltalorLogo(false, actionDuration, true, 0, 0);
 						break;
 					case eOverlayAction.kBinocularCookieIn:
-						LB.TIM.T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
+						T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
                         // The cookie is enabled before its choice is set; binocularChoice comes
                         // from the marker's data.
-                        LB.TIM.T_A6E913D1.Instance.m_dawnUI.currentViewCookie = binocularChoice;
+                        T_A6E913D1.Instance.m_dawnUI.currentViewCookie = binocularChoice;
 						break;
 					case eOverlayAction.kBinocularCookieOut:
-						LB.TIM.T_A6E913D1.Instance.m_dawnUI.DisableViewCookie();
+						T_A6E913D1.Instance.m_dawnUI.DisableViewCookie();
 						break;
 					case eOverlayAction.kStartBinocularZoomSwitch:
 						// Enables the view cookie, then switches the overlay cookie window to the
 						// binocular switch if that window exists.
-						LB.TIM.T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
-						LB.TIM.T_A7F99C25 overlayCookieWindow = LB.TIM.T_E7B3064D.Singleton.GetWindow("OverlayCookie") as LB.TIM.T_A7F99C25;
+						T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
+						T_A7F99C25 overlayCookieWindow = T_E7B3064D.Singleton.GetWindow("OverlayCookie") as T_A7F99C25;
 						if(overlayCookieWindow != null)
 						{
-							overlayCookieWindow.ActivatePlayableCookie(LB.TIM.T_A7F99C25.eCookieChoices.kBinocularSwitch);
+							overlayCookieWindow.ActivatePlayableCookie(T_A7F99C25.eCookieChoices.kBinocularSwitch);
 						}
 						break;
 					case eOverlayAction.kIntroE3IdolLogoIn:
@@ -119,17 +119,17 @@ namespace LB.TimelineMarkers {
 						overlayWindow.EnableE3IntroIdolLogo(false, actionDuration, true, 0, 0);
 						break;
 					case eOverlayAction.kTelescopeIn:
-						LB.TIM.T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
+						T_A6E913D1.Instance.m_dawnUI.EnableViewCookie();
                         // The telescope action sets a fixed cookie choice and ignores
                         // binocularChoice.
-                        LB.TIM.T_A6E913D1.Instance.m_dawnUI.currentViewCookie = LB.TIM.T_A7F99C25.eCookieChoices.kE4Binoculars;
+                        T_A6E913D1.Instance.m_dawnUI.currentViewCookie = T_A7F99C25.eCookieChoices.kE4Binoculars;
 						break;
 					case eOverlayAction.kTelescopeOut:
-						LB.TIM.T_A6E913D1.Instance.m_dawnUI.DisableViewCookie();
+						T_A6E913D1.Instance.m_dawnUI.DisableViewCookie();
 						break;
 					default:
 						// Reached for kNone and for any value without a case.
-						LB._1A25B0A83.T_EF48DC26.WarningMsg(string.Format("Overlay Information Marker with kNone will not do anything, please set the intended action."));
+						_1A25B0A83.T_EF48DC26.WarningMsg(string.Format("Overlay Information Marker with kNone will not do anything, please set the intended action."));
 						break;
 				}
 			}

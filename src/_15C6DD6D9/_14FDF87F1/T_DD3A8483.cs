@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace _15C6DD6D9._14FDF87F1 
 {
@@ -33,7 +32,7 @@ namespace _15C6DD6D9._14FDF87F1
 			T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kCutscene);
 
 			// Setup timeline to start at the beginning of the sequence.
-			T_14474339.GetTimeline(sequence).SetPreviousTime(sequence.sequenceStartTime - T_EBF865AC.FrameRateInv);
+			T_14474339.GetTimeline(sequence).SetPreviousTime(sequence.sequenceStartTime - PrototyperClient.FrameRateInv);
 			// The flag is raised only around this SetTime call so code watching it can tell the
 			// initial seek from normal playback.
 			T_4B84CB26.s_initializing = true;
@@ -170,9 +169,9 @@ namespace _15C6DD6D9._14FDF87F1
 			}
 
 			if (dialogChoice != null && dialogChoice.isMajorChoice) {
-				UnityStandardAssets._1CC59503E.T_9DE30DF7 effects = T_34182F31.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
+				UnityStandardAssets._1CC59503E.T_9DE30DF7 effects = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 				if (effects != null) {
-					effects.StartEffect(new T_E8819104.CriPlayParams("MajorChoice", "Global", null, T_E8819104.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null));
+					effects.StartEffect(new CriAudioManager.CriPlayParams("MajorChoice", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null));
 				}
 			}
 
@@ -186,7 +185,7 @@ namespace _15C6DD6D9._14FDF87F1
 			}
 
 			if (dialogChoice != null && dialogChoice.isMajorChoice) {
-				UnityStandardAssets._1CC59503E.T_9DE30DF7 effects = T_34182F31.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
+				UnityStandardAssets._1CC59503E.T_9DE30DF7 effects = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 				if (effects != null) {
 					effects.StopEffect();
 				}
@@ -320,7 +319,7 @@ namespace _15C6DD6D9._14FDF87F1
 		override public bool SkipNode() {
 			if (T_A6E913D1.Instance.m_levelManager != null) {
 				// Skipped after T_81B3D2BE or T_2EBFC594 nodes unless a level load is running.
-				return !T_A6E913D1.Instance.m_levelManager.LoadInProgress && (GetPrevious() is T_81B3D2BE || GetPrevious() is T_2EBFC594);
+				return !T_A6E913D1.Instance.m_levelManager.LoadInProgress && (GetPrevious() is Game.SceneNodes.ProjectJumpNode || GetPrevious() is T_2EBFC594);
 			}
 
 			return false;
@@ -349,8 +348,8 @@ namespace _15C6DD6D9._14FDF87F1
 				}
 			}
 
-			T_CA153DA9.PerformCheckpoint();
-			T_35BF8C49.m_sceneTransition = false;
+			CheckpointEventLogger.PerformCheckpoint();
+			CameraTimelineObject.m_sceneTransition = false;
 			if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_gameModeManager != null && T_A6E913D1.Instance.m_gameModeManager.collectableMode == false)
 			{
 				var scene = m_owningProject as T_8BE82202;
