@@ -345,7 +345,7 @@ public class CriMovieManager : MonoBehaviour {
 		Close();
 		T_C3DBAF42 endOfEpisodeWindow = WindowManager.Singleton.GetWindow<T_C3DBAF42>("EndOfEpisodeWindow");
 		if (endOfEpisodeWindow) {
-			endOfEpisodeWindow.Open();
+			endOfEpisodeWindow.OpenWindow(false);
 			endOfEpisodeWindow.Episode3Ending(m_audioHandle, m_audioId);
 		}
 		m_playing = false;

@@ -151,7 +151,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 		}
 
 		//Hide the current windows so we can see the brightness background
-		MainMenuWindow.Singleton.SetAlphaOnCurrentWindows(0.0f, true);
+		T_E7B3064D.Singleton.SetAlphaOnCurrentWindows(0.0f, true);
 		// Keeps the parent settings panel visible after all current windows were faded to zero.
 		if(AdvancedSettingsPage != null)
 		{
@@ -256,7 +256,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 			m_backgroundColor.enabled = false;
 		}
 
-		MainMenuWindow.Singleton.SetAlphaOnCurrentWindows(1.0f, true);
+		T_E7B3064D.Singleton.SetAlphaOnCurrentWindows(1.0f, true);
 		T_7240AD8F.s_uiCamera3D.enabled = true; // Re-enable the UI 3d camera
 		UICamera.onPan -= OnPan;
 

@@ -2,7 +2,7 @@ using StateMachine;
 using Utilities;
 using GameModes;
 
-public class STGatedContentConditional : STConditionalBase
+public class T_CA7CD329 : STConditionalBase
 {
     public string flag { get; set; }
 

@@ -96,7 +96,7 @@ namespace Mocap
 	            // then take the next chunk in LoadNextChunk.
 	            if (chunk != null && chunk.m_chunkEntry.m_lastFrame < m_currentFrame)
 	            {
-	                m_mocapData.ReleaseChunk(chunk);
+	                m_mocapData._1A2F5C064(chunk);
 	                m_loadedChunks[i] = null;
 	            }
 	        }
@@ -134,9 +134,9 @@ namespace Mocap
 	        ChunkEntry chunkEntry = m_sequenceHeader.m_chunkEntries[m_loadedChunkIndex];
 	
 	        // add chunk to the load queue
-	        _18B699770.T_13A63484 chunk = m_mocapData.GetFreeChunk();
-	        chunk.m_state = _18B699770.T_13A63484.State.kQueuedForLoad;
-	        chunk.m_queuedFrame = Time.frameCount;
+	        _18B699770.T_13A63484 chunk = m_mocapData._14D2631A();
+	        chunk._1DF039324 = _18B699770.T_13A63484.State.kQueuedForLoad;
+	        chunk._1A7C6B719 = Time.frameCount;
 	        chunk.m_chunkEntry = chunkEntry;
 	        chunk.m_sequenceInfo = this;
 	        m_loadedChunks[freeChunkSlotIndex] = chunk;

@@ -546,10 +546,10 @@ namespace _15C6DD6D9
 					s_defaultVignetteSettings.m_chromaticAberration = postFX.profile.chromaticAberration.settings.intensity;
 					// The brightness setting goes into colour grading only after the flag shows
 					// the player has used it. Until then the profile value stays.
-					if (T_A6E913D1.Instance.gameFlags.GetFlagValue("brightness_setting_used") > 0f)
+					if (T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetFlag("brightness_setting_used"))
 					{
 						var s = postFX.profile.colorGrading.settings;
-						float brightness = T_A6E913D1.Instance.gameSettingsManager.GetBrightness();
+						float brightness = Opt_GraphicsPrefs.Universal.GetBrightness();
 						s.basic.brightnessAdjust = brightness;
 						postFX.profile.colorGrading.settings = s;
 					}

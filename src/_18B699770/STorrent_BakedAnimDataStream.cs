@@ -87,7 +87,7 @@ namespace _18B699770
             // previous one first.
             if (m_activeSequence != null) 
             {
-                if (m_activeSequence._1C49F30FD.Equals(fsFile))
+                if (m_activeSequence.m_fileName.Equals(fsFile))
                 {
                     return m_activeSequence; // we're already loaded / loading this one
                 }
@@ -115,9 +115,9 @@ namespace _18B699770
                 Mocap.SequenceInfo seq = m_sequences[i];
                 // Reuses a slot already loading or loaded for the same file, so duplicate requests
                 // share one load.
-                if (seq._1DF039324 != Mocap.SequenceInfo.State.kAvailable &&
-                    seq._1DF039324 != Mocap.SequenceInfo.State.kCancelLoading &&
-                    seq._1C49F30FD.Equals(fsFile))
+                if (seq.m_state != Mocap.SequenceInfo.State.kAvailable &&
+                    seq.m_state != Mocap.SequenceInfo.State.kCancelLoading &&
+                    seq.m_fileName.Equals(fsFile))
                 {
                     return seq;
                 }
@@ -126,7 +126,7 @@ namespace _18B699770
             // otherwise, queue one up.
             for (int i = 0; i < m_sequences.Length; ++i)
             {
-                if (m_sequences[i]._1DF039324 == Mocap.SequenceInfo.State.kAvailable)
+                if (m_sequences[i].m_state == Mocap.SequenceInfo.State.kAvailable)
                 {
                     m_sequences[i].QueueForLoad(fsFile);
                     // A newly queued slot starts inactive; ActivateSequence sets the flag when the
@@ -146,9 +146,9 @@ namespace _18B699770
             for (int i = 0; i < m_sequences.Length; ++i)
             {
                 Mocap.SequenceInfo seq = m_sequences[i];
-                if (seq._1C49F30FD.Equals(fsFile))
+                if (seq.m_fileName.Equals(fsFile))
                 {
-                    switch (seq._1DF039324)
+                    switch (seq.m_state)
                     {
                         case Mocap.SequenceInfo.State.kAvailable:
                         case Mocap.SequenceInfo.State.kCancelLoading:
@@ -157,7 +157,7 @@ namespace _18B699770
                         case Mocap.SequenceInfo.State.kLoadingData:
                             // Slots mid-read cannot be freed at once because the loader still
                             // writes into them, so they are marked for cancellation.
-                            seq._1DF039324 = Mocap.SequenceInfo.State.kCancelLoading;
+                            seq.m_state = Mocap.SequenceInfo.State.kCancelLoading;
                             break;
                         case Mocap.SequenceInfo.State.kLoadQueued:
                             seq.Unload();
@@ -205,12 +205,12 @@ namespace _18B699770
                         // HeaderLoaded may reject the sequence by setting it back to kAvailable;
                         // in that case no table read is issued and the state stays on header
                         // loading.
-                        if (m_headerSequence._1DF039324 != Mocap.SequenceInfo.State.kAvailable)
+                        if (m_headerSequence.m_state != Mocap.SequenceInfo.State.kAvailable)
                         {
                             _1DF039324 = State.kLoadingSequenceTableData;
                             // The table read overwrites the header buffer, starting at the
                             // position where the header reader stopped.
-                            m_fileLoader.Load(m_fileSystem, m_headerSequence._1C49F30FD, m_headerReader.Position(), m_headerSequence.m_sequenceHeader.TableSize(), m_headerBuffer);
+                            m_fileLoader.Load(m_fileSystem, m_headerSequence.m_fileName, m_headerReader.Position(), m_headerSequence.m_sequenceHeader.TableSize(), m_headerBuffer);
                         }
                         break;
                     case T_A667289F.Status.Loading:
@@ -274,19 +274,19 @@ namespace _18B699770
                 for (int i = 0; i < m_sequences.Length; ++i)
                 {
                     Mocap.SequenceInfo seq = m_sequences[i];
-                    if (seq._1DF039324 == Mocap.SequenceInfo.State.kLoadQueued && seq._1A7C6B719 < minVal)
+                    if (seq.m_state == Mocap.SequenceInfo.State.kLoadQueued && seq.m_queuedFrame < minVal)
                     {
                         nextSequence = seq;
-                        minVal = seq._1A7C6B719;
+                        minVal = seq.m_queuedFrame;
                     }
                 }
                 // Sequence headers are always loaded before any data chunk.
                 if (nextSequence != null)
                 {
                     _1DF039324 = State.kLoadingSequenceHeaderData;
-                    nextSequence._1DF039324 = Mocap.SequenceInfo.State.kLoadingHeader;
+                    nextSequence.m_state = Mocap.SequenceInfo.State.kLoadingHeader;
                     m_headerSequence = nextSequence;
-                    m_fileLoader.Load(m_fileSystem, nextSequence._1C49F30FD, 0, 14, m_headerBuffer); // load header
+                    m_fileLoader.Load(m_fileSystem, nextSequence.m_fileName, 0, 14, m_headerBuffer); // load header
                 }
                 else
                 {
@@ -323,7 +323,7 @@ namespace _18B699770
                         m_loadingBlock = nextBlock;
                         // The chunk is read straight into the block's buffer; a chunk larger than
                         // that 131072-byte buffer would not fit.
-                        m_fileLoader.Load(m_fileSystem, m_loadingBlock.m_sequenceInfo._1C49F30FD, m_loadingBlock.m_chunkEntry.m_offset, m_loadingBlock.m_chunkEntry.m_chunkSize, m_loadingBlock.m_dataBuffer);
+                        m_fileLoader.Load(m_fileSystem, m_loadingBlock.m_sequenceInfo.m_fileName, m_loadingBlock.m_chunkEntry.m_offset, m_loadingBlock.m_chunkEntry.m_chunkSize, m_loadingBlock.m_dataBuffer);
                     }
                 }
             }

@@ -56,31 +56,31 @@ namespace _18B699770
 
             var objInfo = new Mocap.BakedSequenceObject();
 
-            objInfo._1AA3AF5AF = string.Empty;
+            objInfo.m_name = string.Empty;
             var sceneComponent = obj.GetComponent<_169E4A3E.T_8AE4D881>();
             if (sceneComponent != null && sceneComponent.SceneObject != null)
             {
-                objInfo._1AA3AF5AF = sceneComponent.SceneObject.uniqueId;
+                objInfo.m_name = sceneComponent.SceneObject.uniqueId;
             }
             // The index is the position in m_objectInfos, so the first object is 0, the second 1,
             // and so on; it is cast to ushort.
-            objInfo._1CC8B8C54 = (ushort)m_objectInfos.Count;
+            objInfo.m_sequenceCount = (ushort)m_objectInfos.Count;
             m_objectInfos.Add(objInfo);
 
             // The bone order here fixes the bone index used by every baked frame, so it must match
             // the order BakeObject reads later.
             Transform[] bones = obj.GetBakedBones(CreateBakeVersionNumber());
 
-            objInfo._11236B8C1 = new List<string>(bones.Length);
+            objInfo.m_sequenceNames = new List<string>(bones.Length);
 
             for (int i = 0; i < bones.Length; i++)
             {
-                objInfo._11236B8C1.Add(bones[i].name);
+                objInfo.m_sequenceNames.Add(bones[i].name);
             }
 
             m_bakedObjects.Add(objInfo);
 
-            return objInfo._1CC8B8C54;
+            return objInfo.m_sequenceCount;
         }
 
         /// <summary>

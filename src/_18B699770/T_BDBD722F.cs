@@ -105,10 +105,10 @@ namespace _18B699770
             {
                 // Null is still added below so that m_objects stays index-aligned with
                 // m_header.m_objects; GetSkeleton skips those null slots.
-                Actors.ActorInstance obj = (T_FC8F80C9.GetRegisteredObject(m_header.m_objects[i]._1AA3AF5AF) as Actors.ActorInstance);
+                Actors.ActorInstance obj = (T_FC8F80C9.GetRegisteredObject(m_header.m_objects[i].m_name) as Actors.ActorInstance);
                 if (obj == null)
                 {
-                    T_EF48DC26.ErrorMsg("Error in StoryTellerAnimBaker.Initialize - could not fixup object for baked data: " + m_header.m_objects[i]._1AA3AF5AF);
+                    T_EF48DC26.ErrorMsg("Error in StoryTellerAnimBaker.Initialize - could not fixup object for baked data: " + m_header.m_objects[i].m_name);
                 }
                 m_objects.Add(obj);
             }

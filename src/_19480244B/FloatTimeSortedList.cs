@@ -15,28 +15,28 @@ namespace _19480244B
 		public float GetInterpolatedValueAtTime(float time)
 		{
 			float result;
-			T_4FBFA493<float> previous = base._1DA6CCC00[0];
-			T_4FBFA493<float> next = base._1DA6CCC00[0];
+			T_4FBFA493<float> previous = base._coordinates[0];
+			T_4FBFA493<float> next = base._coordinates[0];
 			// Index 0 is read first, so an empty list throws.
-			if (base._1DA6CCC00[base._1DA6CCC00.Count - 1].Time <= time)
+			if (base._coordinates[base._coordinates.Count - 1].Time <= time)
 			{
-				return base._1DA6CCC00[base._1DA6CCC00.Count - 1].Value;
+				return base._coordinates[base._coordinates.Count - 1].Value;
 			}
 			// The first value is returned when time is less than one 30 fps frame past the first
 			// key.
 			if (time - previous.Time >= 0.0333333351f)
 			{
 				int index = 1;
-				while (index < base._1DA6CCC00.Count)
+				while (index < base._coordinates.Count)
 				{
-					if (base._1DA6CCC00[index].Time >= time)
+					if (base._coordinates[index].Time >= time)
 					{
-						next = base._1DA6CCC00[index];
+						next = base._coordinates[index];
 						break;
 					}
 					else
 					{
-						previous = base._1DA6CCC00[index];
+						previous = base._coordinates[index];
 						index++;
 					}
 				}

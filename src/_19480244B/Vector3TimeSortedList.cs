@@ -17,28 +17,28 @@ namespace _19480244B
 		public Vector3 GetInterpolatedValueAtTime(float time)
 		{
 			Vector3 result;
-			T_AC267A21 previous = base._1DA6CCC00[0];
-			T_AC267A21 next = base._1DA6CCC00[0];
+			T_AC267A21 previous = base._coordinates[0];
+			T_AC267A21 next = base._coordinates[0];
 			// At or after the last key, returns the last value with no blending.
-			if (base._1DA6CCC00[base._1DA6CCC00.Count - 1].Time <= time)
+			if (base._coordinates[base._coordinates.Count - 1].Time <= time)
 			{
-				return base._1DA6CCC00[base._1DA6CCC00.Count - 1].Value;
+				return base._coordinates[base._coordinates.Count - 1].Value;
 			}
 			// Within 0.0333 s (about one frame at 30 fps) of the first key, the first value is
 			// returned directly.
 			if (time - previous.Time >= 0.0333333351f)
 			{
 				int index = 1;
-				while (index < base._1DA6CCC00.Count)
+				while (index < base._coordinates.Count)
 				{
-					if (base._1DA6CCC00[index].Time >= time)
+					if (base._coordinates[index].Time >= time)
 					{
-						next = base._1DA6CCC00[index];
+						next = base._coordinates[index];
 						break;
 					}
 					else
 					{
-						previous = base._1DA6CCC00[index];
+						previous = base._coordinates[index];
 						index++;
 					}
 				}

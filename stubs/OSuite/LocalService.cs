@@ -1,5 +1,4 @@
-// Stand-in for the online suite's game services: an in-process service on this machine that keeps accounts, profiles,
-// choices, SEM links, infocasts and posted metrics in memory and computes every reply from the request and that state.
+// Stand-in for the online suite's game server: an in-process service that computes each reply from the request and its in-memory state.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,5 +1,4 @@
-// Stand-in for the OSuite online suite SDK (game services client): talks to an in-process service on this machine
-// (OnlineSuite.Service), never to the configured server; replies are computed from the requests and delivered on Update.
+// Stand-in for the OSuite online suite SDK (game services client): talks only to the in-process service OnlineSuite.Service; replies come on Update.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;

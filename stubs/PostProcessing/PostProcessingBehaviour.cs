@@ -1,5 +1,4 @@
-// Stand-in for Unity's Post-processing Stack v1 as the game modified it (UnityEngine.PostProcessing): the camera behaviour,
-// its profile and the effects' enabled/blocked state; nothing is drawn.
+// Stand-in for Unity's Post-processing Stack v1 as the game modified it (UnityEngine.PostProcessing): profile effects keep enabled/blocked; nothing is drawn.
 using UnityEngine;
 
 namespace UnityEngine.PostProcessing

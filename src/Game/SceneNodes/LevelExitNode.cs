@@ -26,9 +26,9 @@ namespace Game.SceneNodes
         public string                                               NextLevelKey { get; set; }
         public bool                                                 EndOfEpisode { get; set; }
 
-        private LevelBundleInfo                                           m_nextLevel;
+        private LevelBundleInfo                                     m_nextLevel;
         [Graph.HideInEditor]
-        public LevelBundleInfo                                            NextLevel
+        public LevelBundleInfo                                      NextLevel
         {
             // Resolved once from NextLevelKey and cached, so changing the key afterwards does not
             // change the level used.
