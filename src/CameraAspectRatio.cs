@@ -31,7 +31,7 @@ public class CameraAspectRatio : MonoBehaviour
         setCameraView();
 
         //Register event for camera resolution change
-        T_D90B5C2A.onScreenResize += setCameraView;
+        UICamera.onScreenResize += setCameraView;
     }
 
     public static void SetAspectRatioMode(eAspectRatioMode mode)
@@ -91,8 +91,8 @@ public class CameraAspectRatio : MonoBehaviour
             }
 
             T_421B9CDF.SetCameraViewRect(MainCameraUtility.MainUICamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
-            if (T_D90B5C2A.mainCamera != null)
-                T_421B9CDF.SetCameraViewRect(T_D90B5C2A.mainCamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
+            if (UICamera.mainCamera != null)
+                T_421B9CDF.SetCameraViewRect(UICamera.mainCamera, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
             if (T_7240AD8F.s_uiCamera3D != null)
                 T_421B9CDF.SetCameraViewRect(T_7240AD8F.s_uiCamera3D, new Rect((1.0f - (scale - m_clipAmount)) / 2.0f, m_clipAmount / 2.0f, scale - m_clipAmount, m_viewportSize));
         }
@@ -105,8 +105,8 @@ public class CameraAspectRatio : MonoBehaviour
             }
 
             T_421B9CDF.SetCameraViewRect(MainCameraUtility.MainUICamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
-            if (T_D90B5C2A.mainCamera != null)
-                T_421B9CDF.SetCameraViewRect(T_D90B5C2A.mainCamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
+            if (UICamera.mainCamera != null)
+                T_421B9CDF.SetCameraViewRect(UICamera.mainCamera, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
             if (T_7240AD8F.s_uiCamera3D != null)
                 T_421B9CDF.SetCameraViewRect(T_7240AD8F.s_uiCamera3D, new Rect(m_clipAmount / 2.0f, (1.0f - (scale - m_clipAmount)) / 2.0f, m_viewportSize, scale - m_clipAmount));
         }

@@ -130,7 +130,7 @@ public class ChoiceWidget : PooledObject
 		}
 		Vector3 localScale = this.m_arrow.transform.localScale;
 		Vector3 localPosition = this.m_name.transform.localPosition;
-		UIAtlasSprite atlasSprite = this.m_arrow.GetAtlasSprite();
+		UISpriteData atlasSprite = this.m_arrow.GetAtlasSprite();
 		// Negative scale mirrors the arrow toward the pivot corner. The label is pushed past the
 		// arrow's unpadded size plus offset, scaled by m_arrowScale, plus s_labelOffset scaled by
 		// m_choiceScale. For example, a 64 px wide arrow with no padding, offset.x 15, arrowScale

@@ -67,7 +67,7 @@ public class ControllerManager : IManagedSingleton
         // The axis registrations are cleared together with the mappings, so a remap registers each
         // axis exactly once.
         m_controllers.Clear ();
-        T_D90B5C2A.ClearAllAxes ();
+        UICamera.ClearAllAxes ();
 
         var joystickNames = Input.GetJoystickNames ();
         m_joystickNames = joystickNames;
@@ -204,21 +204,21 @@ public class ControllerManager : IManagedSingleton
 
     public void AddAxes(ControllerMapping mapping)
     {
-        T_D90B5C2A.AddAxis(mapping.m_leftStickX);
+        UICamera.AddAxis(mapping.m_leftStickX);
 
-        T_D90B5C2A.AddAxis(mapping.m_leftStickY);
+        UICamera.AddAxis(mapping.m_leftStickY);
 
-        T_D90B5C2A.AddAxis(mapping.m_rightStickX);
+        UICamera.AddAxis(mapping.m_rightStickX);
 
-        T_D90B5C2A.AddAxis(mapping.m_rightStickY);
+        UICamera.AddAxis(mapping.m_rightStickY);
 
-        T_D90B5C2A.AddAxis(mapping.m_l2Axis);
+        UICamera.AddAxis(mapping.m_l2Axis);
 
-        T_D90B5C2A.AddAxis(mapping.m_r2Axis);
+        UICamera.AddAxis(mapping.m_r2Axis);
 
-        T_D90B5C2A.AddAxis(mapping.m_dpadX);
+        UICamera.AddAxis(mapping.m_dpadX);
 
-        T_D90B5C2A.AddAxis(mapping.m_dpadY);
+        UICamera.AddAxis(mapping.m_dpadY);
 
     }
 
@@ -242,7 +242,7 @@ public class ControllerManager : IManagedSingleton
                 switch (axisNum)
                 {
                     case kKeyboardHorizontalAxis:
-                        if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Controller)
+                        if (UICamera.currentScheme == UICamera.ControlScheme.Controller)
                         {
                             currentAxisState = currentAxisState + Input.GetAxis("Keyboard1");
                         }
@@ -291,7 +291,7 @@ public class ControllerManager : IManagedSingleton
                         break;
 
                     case kKeyboardVerticalAxis:
-                        if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Controller)
+                        if (UICamera.currentScheme == UICamera.ControlScheme.Controller)
                         {
                             currentAxisState = currentAxisState + Input.GetAxis("Keyboard2");
                         }
@@ -341,7 +341,7 @@ public class ControllerManager : IManagedSingleton
 
                     default:
 
-                        if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Controller)
+                        if (UICamera.currentScheme == UICamera.ControlScheme.Controller)
                         {
                             var axisName = "Joystick" + axisNum;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using _15C6DD6D9;
 
 /// <summary>
-/// Wraps one sound cue on a T_9CB83803 source. Every public control call takes the token returned
+/// Wraps one sound cue on a CriAtomSource source. Every public control call takes the token returned
 /// by the last Play and is ignored when it no longer matches.
 /// </summary>
 public class CriSoundInstance : ScriptableObject
@@ -52,8 +52,8 @@ public class CriSoundInstance : ScriptableObject
         set;
     }
 
-    private T_9CB83803 m_audioSource;
-    public T_9CB83803 AudioSource
+    private CriAtomSource m_audioSource;
+    public CriAtomSource AudioSource
     {
         // Reading this on a missing source destroys the whole instance, so even a null check
         // through this getter can end the object's life.
@@ -68,8 +68,8 @@ public class CriSoundInstance : ScriptableObject
         set { m_audioSource = value; }
     }
 	
-	public T_F284DAA1 source3D{get{return m_source3D;} private set {m_source3D = value;}}
-	private T_F284DAA1 m_source3D;
+	public CriAtomEx3dSource source3D{get{return m_source3D;} private set {m_source3D = value;}}
+	private CriAtomEx3dSource m_source3D;
 	
     private float m_fadeTimer;
     private float m_fadeDuration;
@@ -123,7 +123,7 @@ public class CriSoundInstance : ScriptableObject
         // releases it.
         if (source3D == null)
         {
-            source3D = new T_F284DAA1();
+            source3D = new CriAtomEx3dSource();
             AudioSource.player.Set3dSource(source3D);
         }
 
@@ -324,7 +324,7 @@ public class CriSoundInstance : ScriptableObject
     {
         if (instance != null && (instance.AudioSource))
         {
-            if (instance.AudioSource.status == T_9CB83803.Status.Stop || instance.AudioSource.status == T_9CB83803.Status.PlayEnd || instance.AudioSource.status == T_9CB83803.Status.Error)
+            if (instance.AudioSource.status == CriAtomSource.Status.Stop || instance.AudioSource.status == CriAtomSource.Status.PlayEnd || instance.AudioSource.status == CriAtomSource.Status.Error)
             {
                 instance.m_playStatus = ePlayStatus.kStopping;
                 return true;
@@ -600,11 +600,11 @@ public class CriSoundInstance : ScriptableObject
 
         if (isValid(token) == true && !string.IsNullOrEmpty(aisacName))
         {
-            T_AC397823 temp;
+            CriAtomExAcb temp;
 
             if (!string.IsNullOrEmpty(AudioSource.cueSheet))
             {
-                temp = T_D64D8004.GetAcb(AudioSource.cueSheet);
+                temp = CriAtom.GetAcb(AudioSource.cueSheet);
             }
             else
             {
@@ -646,7 +646,7 @@ public class CriSoundInstance : ScriptableObject
                 playParams.ClipName = temp.name;
                 playParams.cueSheet = temp.Sheet;
                 audioClip = playParams.AudioClip;
-                T_AC397823 temp2 = T_D64D8004.GetAcb(playParams.cueSheet);
+                CriAtomExAcb temp2 = CriAtom.GetAcb(playParams.cueSheet);
 
                 cueInfo = CriAudioManager.GetCueInfo(playParams.cueSheet, playParams.ClipName);
                 playParams.ClipID = cueInfo.id;
@@ -777,7 +777,7 @@ public class CriSoundInstance : ScriptableObject
         return false;
     }
 
-    public T_9CB83803 GetSource(uint token)
+    public CriAtomSource GetSource(uint token)
     {
         if (isValid(token))
             return AudioSource;
@@ -785,7 +785,7 @@ public class CriSoundInstance : ScriptableObject
         return null;
     }
 
-    public T_9CB83803 Manager_GetSource()
+    public CriAtomSource Manager_GetSource()
     {
         return AudioSource;
     }

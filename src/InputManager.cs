@@ -24,22 +24,22 @@ public class InputManager{
     /// Desktop platforms map to mouse and console platforms map to controller. Any other value,
     /// including kUnknown, defers to the scheme the static scheme holder currently reports.
     /// </summary>
-    public T_D90B5C2A.ControlScheme CurrentScheme {
+    public UICamera.ControlScheme CurrentScheme {
         get {
             switch (m_controlType) {
                 case (eControlType.kPC):
                 case (eControlType.kMac):
                 case (eControlType.kLinux): {
-                    return T_D90B5C2A.ControlScheme.Mouse;
+                    return UICamera.ControlScheme.Mouse;
                 }
                 case (eControlType.kPS4):
                 case (eControlType.kXboxOne):
                 case (eControlType.kPS3):
                 case (eControlType.kXbox360): {
-                    return T_D90B5C2A.ControlScheme.Controller;
+                    return UICamera.ControlScheme.Controller;
                 }
             }
-            return T_D90B5C2A.currentScheme;
+            return UICamera.currentScheme;
         }
     }
     protected void InitControllers() {
@@ -53,7 +53,7 @@ public class InputManager{
         if (m_controlType != eControlType.kUnknown) {
             return m_controlType;
         }
-        if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Controller) {
+        if (UICamera.currentScheme == UICamera.ControlScheme.Controller) {
             return ControllerManager.Singleton.m_lastControlType;
         }
         return eControlType.kPC;
@@ -270,8 +270,8 @@ public class InputManager{
                 break;
             }
         }
-        if (T_D90B5C2A.onSchemeChange != null) {
-            T_D90B5C2A.onSchemeChange();
+        if (UICamera.onSchemeChange != null) {
+            UICamera.onSchemeChange();
         }
     }
     /// <summary>

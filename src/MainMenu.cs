@@ -8,7 +8,7 @@ using OSuite;
 /// </summary>
 public class MainMenu : MonoBehaviour
 {
-	public T_A8C03557 m_scrollingPanel;
+	public UIPanel m_scrollingPanel;
 	public TweenResetter m_scrollingTweenReset;
 	public TweenPosition m_scrollingTween;
 	public UILabel m_scrollingLabel;

@@ -55,7 +55,7 @@ public class T_156BDACC {
 	private float							m_captureThreshold = 0.001f;
 	private bool							m_recording;
 
-	public List<T_9CB83803> m_tempPlayer;
+	public List<CriAtomSource> m_tempPlayer;
 
 	public bool								isPlayingCriAtom;
 	public int								m_lastCriAtomTime;

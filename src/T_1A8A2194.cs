@@ -193,7 +193,7 @@ public class T_1A8A2194
                     }
                     else
                     {
-                        T_4690C174 atlas = instance.GetComponent<T_4690C174>();
+                        UIAtlas atlas = instance.GetComponent<UIAtlas>();
                         if (atlas != null)
                         {
                             // An atlas is matched by a substring of its name to a fixed slot in
@@ -203,7 +203,7 @@ public class T_1A8A2194
                             if (atlas.name.ToLowerInvariant().Contains("buttons"))
                             {
                                 //set the right atlas.
-                                T_EE44F2C4 cursor = T_E7B3064D.Singleton.m_mouseCursor.GetComponentInChildren<T_EE44F2C4>();
+                                UISprite cursor = T_E7B3064D.Singleton.m_mouseCursor.GetComponentInChildren<UISprite>();
                                 cursor.atlas = atlas;
                                 T_A6E913D1.Instance.m_dawnUI.m_atlases[0] = atlas;
                             }
@@ -219,7 +219,7 @@ public class T_1A8A2194
                         }
                         else
                         {
-                            T_D572A3A0 font = instance.GetComponent<T_D572A3A0>();
+                            UIFont font = instance.GetComponent<UIFont>();
                             if (font != null)
                             {
                                 // A font is matched by a substring of its name to a fixed slot in

@@ -36,7 +36,7 @@ public class T_2CD30DA2 : T_7D0B406F
     /// <summary>
     /// The background image displayed
     /// </summary>
-    public T_D186D1CC m_displayImage;
+    public UITexture m_displayImage;
 
     /// <summary>
     /// The text displayed with the displayed image
@@ -51,12 +51,12 @@ public class T_2CD30DA2 : T_7D0B406F
     /// <summary>
     /// The button for the next arrow
     /// </summary>
-    public T_EE44F2C4 m_nextArrow;
+    public UISprite m_nextArrow;
 
     /// <summary>
     /// The button for the previous arrow
     /// </summary>
-    public T_EE44F2C4 m_previousArrow;
+    public UISprite m_previousArrow;
 
     /// <summary>
     /// The options panel to control the visibility of the previous, next and read options
@@ -102,7 +102,7 @@ public class T_2CD30DA2 : T_7D0B406F
         base.Awake();
 
         // Unsubscribed in OnDestroy so the static event does not keep a destroyed window alive.
-        T_D90B5C2A.onSchemeChange += SetControlType;
+        UICamera.onSchemeChange += SetControlType;
 
         m_objectPool = new T_9567814B<T_67A69C3C>();
         m_objectPool.Init(kPoolSize);
@@ -643,6 +643,6 @@ public class T_2CD30DA2 : T_7D0B406F
 
     void OnDestroy()
     {
-        T_D90B5C2A.onSchemeChange -= SetControlType;
+        UICamera.onSchemeChange -= SetControlType;
     }
 }

@@ -5,13 +5,13 @@ using UnityEngine;
 public class T_2F0DA2D9 : T_A67E7A0
 {
 	public T_A243E23D m_speech;
-	public T_EE44F2C4 m_speechBG;
-	public T_EE44F2C4 m_skipSprite;
+	public UISprite m_speechBG;
+	public UISprite m_skipSprite;
 	public T_A243E23D m_skipLabel;
 	public GameObject m_cantSkip;
 
-	public T_D572A3A0 m_fontNormal;
-	public T_D572A3A0 m_fontItalic;
+	public UIFont m_fontNormal;
+	public UIFont m_fontItalic;
 
 	private Queue<CriAudioManager.PlayToken> m_possibleSubs = new Queue<CriAudioManager.PlayToken>();
 	private Queue<uint> m_possibleSubsIDs = new Queue<uint>();
@@ -170,7 +170,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 	public override void Awake()
 	{
 		base.Awake();
-		T_D90B5C2A.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 
 		m_speechBG.gameObject.SetActive(false);
@@ -191,7 +191,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 	private void OnDestroy()
 	{
 		T_A7F32A9D.UnregisterLanguageChanged(OnLanguageChanged);
-		T_D90B5C2A.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 
 	public void OnLanguageChanged()

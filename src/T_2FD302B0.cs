@@ -59,7 +59,7 @@ public class T_2FD302B0 : T_7D0B406F
         this.m_navigateTimer.Init(0.5f);
         this.m_posters.Init();
         this.ResetWindow();
-        T_D90B5C2A.onSchemeChange += new T_D90B5C2A.OnSchemeChange(this.SetControlType);
+        UICamera.onSchemeChange += new UICamera.OnSchemeChange(this.SetControlType);
         this.SetControlType();
         // Kept false so that re-enabling m_buttons after the poster view keeps the last selected
         // location rather than resetting it.
@@ -403,7 +403,7 @@ public class T_2FD302B0 : T_7D0B406F
 
     private void OnDestroy()
     {
-        T_D90B5C2A.onSchemeChange -= new T_D90B5C2A.OnSchemeChange(this.SetControlType);
+        UICamera.onSchemeChange -= new UICamera.OnSchemeChange(this.SetControlType);
         T_A6E913D1.Instance.m_gameStateManager.OnValueChange -= new System.Action<Core.StoryData.StoryValue>(this.OnVariableChange);
     }
 }

@@ -11,15 +11,15 @@ public class T_35562F97 : T_7D0B406F {
     public ChoiceStatsPanel[] m_majorChoices;
     public ChoiceStatsPanel[] m_minorChoices;
     public GameObject m_refreshing;
-    public T_D186D1CC m_worldIcon;
-    public T_D186D1CC m_friendsIcon;
+    public UITexture m_worldIcon;
+    public UITexture m_friendsIcon;
     public T_A243E23D m_episodeTitle;
     public MenuButtonBar m_options;
     public T_9E2FDFCF m_tabLeftButton;
-    public T_EE44F2C4 m_pcLeft;
+    public UISprite m_pcLeft;
     public T_9E2FDFCF m_tabRightButton;
-    public T_EE44F2C4 m_pcRight;
-    public T_A8C03557 m_scrollingPanel;
+    public UISprite m_pcRight;
+    public UIPanel m_scrollingPanel;
     public T_2C4BC087 m_scrollingTweenReset;
     public TweenPosition m_scrollingTween;
     public T_A243E23D m_scrollingLabel;
@@ -72,7 +72,7 @@ public class T_35562F97 : T_7D0B406F {
 
         m_blockPause = true;
 
-        T_D90B5C2A.onSchemeChange += SetControlType;
+        UICamera.onSchemeChange += SetControlType;
         SetControlType();
 
     }
@@ -441,13 +441,13 @@ public class T_35562F97 : T_7D0B406F {
 
     public void SetControlType() {
         switch(T_408CFC35.CurrentScheme) {
-            case T_D90B5C2A.ControlScheme.Controller:
+            case UICamera.ControlScheme.Controller:
                 m_tabLeftButton.SetControlType();
                 m_pcLeft.gameObject.SetActive(false);
                 m_tabRightButton.SetControlType();
                 m_pcRight.gameObject.SetActive(false);
                 break;
-            case T_D90B5C2A.ControlScheme.Mouse:
+            case UICamera.ControlScheme.Mouse:
                 m_tabLeftButton.SetControlType();
                 m_pcLeft.gameObject.SetActive(m_bShowTabs);
                 m_tabRightButton.SetControlType();
@@ -671,7 +671,7 @@ public class T_35562F97 : T_7D0B406F {
     /// object.
     /// </summary>
     void OnDestroy() {
-        T_D90B5C2A.onSchemeChange -= SetControlType;
+        UICamera.onSchemeChange -= SetControlType;
     }
 
 }

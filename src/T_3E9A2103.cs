@@ -6,7 +6,7 @@ public class T_3E9A2103 : MonoBehaviour
 
 	public string m_variable;
 
-	public T_D186D1CC m_paper;
+	public UITexture m_paper;
 
 	public void Setup()
 	{

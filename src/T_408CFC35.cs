@@ -32,8 +32,8 @@ public class T_408CFC35
 	}
 	bool m_viewCookieOpen=false;
 	bool m_initialized=false;
-	public T_4690C174[] m_atlases = new T_4690C174[3];
-	public T_D572A3A0[] m_fonts = new T_D572A3A0[6];
+	public UIAtlas[] m_atlases = new UIAtlas[3];
+	public UIFont[] m_fonts = new UIFont[6];
 
 	public bool m_reset3DCam = false;
 
@@ -86,7 +86,7 @@ public class T_408CFC35
 		}
 	}
 
-	public static T_D90B5C2A.ControlScheme CurrentScheme
+	public static UICamera.ControlScheme CurrentScheme
 	{
 		get { return T_A6E913D1.Instance.m_inputManager.CurrentScheme; }
 	}
@@ -113,7 +113,7 @@ public class T_408CFC35
 		if(!m_initialized)
 		{
 			OpenStartWindow();
-			T_D90B5C2A.onScreenResize += OnScreenResize;
+			UICamera.onScreenResize += OnScreenResize;
 			T_A6E913D1.Instance.m_gameModeManager.RegisterOnModeChanged(ModeChanged);
 			T_A6E913D1.Instance.m_gameModeManager.RegisterOnModeReEnter(ModeReEnter);
 
@@ -276,7 +276,7 @@ public class T_408CFC35
 				// Any key, any axis, or any movement or camera axis counts as activity and
 				// restarts the idle timer. Only a frame with no input at all advances it by
 				// Time.deltaTime.
-				if(Input.anyKeyDown || Input.anyKey || T_D90B5C2A.AnyAxisInput()
+				if(Input.anyKeyDown || Input.anyKey || UICamera.AnyAxisInput()
 					|| T_A6E913D1.Instance.m_inputManager.GetAxis(eGameInput.kMovementXNegative) != 0f
 					|| T_A6E913D1.Instance.m_inputManager.GetAxis(eGameInput.kMovementXPositive) != 0f
 					|| T_A6E913D1.Instance.m_inputManager.GetAxis(eGameInput.kMovementYNegative) != 0f
@@ -1052,18 +1052,18 @@ public class T_408CFC35
 		T_E7B3064D.Singleton.ResetAllWindows();
 	}
 
-	public static void SetAnimatedSprite(T_EE44F2C4 sprite, T_C7FB308E animation, eGameInput input, bool adjustSize)
+	public static void SetAnimatedSprite(UISprite sprite, UISpriteAnimation animation, eGameInput input, bool adjustSize)
 	{
 		SetSprite(sprite, input, adjustSize);
 		SetSpriteAnimation(animation, input);
 	}
 
-	public static void SetSprite(T_EE44F2C4 sprite, eGameInput input, bool adjustSize)
+	public static void SetSprite(UISprite sprite, eGameInput input, bool adjustSize)
 	{
 		T_531F2DD3.SetSprite(sprite, GetSpriteName(input), adjustSize);
 	}
 
-	public static void SetSpriteAnimation(T_C7FB308E animation, eGameInput input)
+	public static void SetSpriteAnimation(UISpriteAnimation animation, eGameInput input)
 	{
 		// An empty prefix disables the animation, so keys without frames show the static sprite
 		// set just before.
@@ -1086,7 +1086,7 @@ public class T_408CFC35
 		{
 			switch(CurrentScheme)
 			{
-			case T_D90B5C2A.ControlScheme.Mouse:
+			case UICamera.ControlScheme.Mouse:
 			{
 				for(int i=0; i<binding.m_key.Count; i++)
 				{
@@ -1107,7 +1107,7 @@ public class T_408CFC35
 					}
 				}
 			}break;
-			case T_D90B5C2A.ControlScheme.Controller:
+			case UICamera.ControlScheme.Controller:
 			{
 				eControlType controlType=T_A6E913D1.Instance.m_inputManager.GetControlType();
 				for(int i=0; i<binding.m_joystick.Count; i++)
@@ -1136,7 +1136,7 @@ public class T_408CFC35
 		{
 			switch(CurrentScheme)
 			{
-			case T_D90B5C2A.ControlScheme.Mouse:
+			case UICamera.ControlScheme.Mouse:
 			{
 				for(int i=0; i<binding.m_key.Count; i++)
 				{
@@ -1157,7 +1157,7 @@ public class T_408CFC35
 					}
 				}
 			}break;
-			case T_D90B5C2A.ControlScheme.Controller:
+			case UICamera.ControlScheme.Controller:
 			{
 				eControlType controlType=T_A6E913D1.Instance.m_inputManager.GetControlType();
 				for(int i=0; i<binding.m_joystick.Count; i++)
@@ -1707,7 +1707,7 @@ public class T_408CFC35
 		{
 			switch(CurrentScheme)
 			{
-			case T_D90B5C2A.ControlScheme.Mouse:
+			case UICamera.ControlScheme.Mouse:
 			{
 				for(int i=0; i<binding.m_key.Count; i++)
 				{
@@ -1728,7 +1728,7 @@ public class T_408CFC35
 					}
 				}
 			}break;
-			case T_D90B5C2A.ControlScheme.Controller:
+			case UICamera.ControlScheme.Controller:
 			{
 				eControlType controlType=T_A6E913D1.Instance.m_inputManager.GetControlType();
 				for(int i=0; i<binding.m_joystick.Count; i++)

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class T_414288A9 : MonoBehaviour
 {
-	public List<T_8FB694D9> m_controlledTweens;
+	public List<UITweener> m_controlledTweens;
 
 	private int num_finished;
 
@@ -25,7 +25,7 @@ public class T_414288A9 : MonoBehaviour
 		this.num_finished = 0;
 		for (int i = 0; i < this.m_controlledTweens.Count; i++)
 		{
-			this.m_controlledTweens[i].style = T_8FB694D9.Style.Once;
+			this.m_controlledTweens[i].style = UITweener.Style.Once;
 			this.m_controlledTweens[i].ResetToBeginning();
 			if (this.m_controlledTweens[i].direction == _1595BE3.Direction.Forward)
 			{

@@ -425,7 +425,7 @@ public class T_51AF6A60 : MonoBehaviour
 	{
 		// Hover is ignored under the controller scheme, while the app lacks focus, or while this
 		// menu is disabled.
-		if (T_408CFC35.CurrentScheme != T_D90B5C2A.ControlScheme.Controller &&
+		if (T_408CFC35.CurrentScheme != UICamera.ControlScheme.Controller &&
 			T_A6E913D1.Instance.HasFocus &&
 			enabled)
 		{

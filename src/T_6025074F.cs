@@ -166,26 +166,26 @@ public class T_6025074F : T_7D0B406F {
               // A prompt already on screen is updated in place instead of shown again, so the
               // control label follows the current device.
               if (T_859A152B.InformMessageRunning() == false) {
-                if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller &&
+                if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller &&
                    (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne)) {
                   T_859A152B.ShowInformMessage("[XAR] " + exitText, 5F, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kSkipCutscene);
                 }
-                else if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller &&
+                else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller &&
                    (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4)) {
                   T_859A152B.ShowInformMessage("[PAR] " + exitText, 5F, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kSkipCutscene);
-                } else if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.KeyboardMouse) {
+                } else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
                   T_859A152B.ShowInformMessage("[SPACE] " + exitText, 5F, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kSkipCutscene);
                 }
               } else {
                 //Give update for key presses
-                if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller &&
+                if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller &&
                    (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne)) {
                   T_859A152B.UpdateInformMessage("[XAR] " + exitText);
                 }
-                else if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller &&
+                else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller &&
                    (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4)) {
                   T_859A152B.UpdateInformMessage("[PAR] " + exitText);
-                } else if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.KeyboardMouse) {
+                } else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
                   T_859A152B.UpdateInformMessage("[SPACE] " + exitText);
                 }
               }
@@ -432,12 +432,12 @@ public class T_6025074F : T_7D0B406F {
   /// Characters the font has no glyph for are wrapped in double braces so they remain visible as
   /// text; whitespace is skipped since it has no glyph.
   /// </summary>
-  private string EscapeMissingCharacters(T_D572A3A0 font,string text) {
+  private string EscapeMissingCharacters(UIFont font,string text) {
     bool hasMissingCharacters = T_20054F35.HasMissingCharacters(font, text);
     string result = text;
     if (hasMissingCharacters == true) {
       for (int i = 0; i < text.Length; i++) {
-         T_7BD5B4B4 glyph = font.bmFont.GetGlyph(text[i]);
+         BMGlyph glyph = font.bmFont.GetGlyph(text[i]);
          if (glyph == null) {
           if (text[i] == '\n' || text[i] == '\t' || text[i] == '\r' || text[i] == ' ') {
             continue;

@@ -141,7 +141,7 @@ public class T_64B68373 : T_A67E7A0
 	{
 		base.OnOpen();
 		this.m_consequenceWindow = T_E7B3064D.Singleton.GetWindow<T_B6500484>("ConsequenceWindow");
-		this.m_tweenReseter.m_tween.AddOnFinished(new T_B72FD206.Callback(this.ResetAlpha));
+		this.m_tweenReseter.m_tween.AddOnFinished(new EventDelegate.Callback(this.ResetAlpha));
 		this.ResetAlpha();
 		this.m_walkInputPressed = false;
 		this.m_cameraInputPressed = false;

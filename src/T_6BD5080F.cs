@@ -125,7 +125,7 @@ public class T_6BD5080F : T_87122939
 	public override void ActivateTab()
 	{
 		base.ActivateTab();
-		T_D90B5C2A.onPan += OnPan;
+		UICamera.onPan += OnPan;
 		_freshlyActivated = true;
 	}
 	
@@ -135,7 +135,7 @@ public class T_6BD5080F : T_87122939
 		m_activeSprite.gameObject.SetActive(true);
 		m_inactiveSprite.gameObject.SetActive(false);
 		m_window.ShowOptions(false, false, false, true, "Global_UI_Select", true);
-		T_D90B5C2A.onPan += OnPan;
+		UICamera.onPan += OnPan;
 		base.SetupSpecific();
 	}
 	
@@ -148,22 +148,22 @@ public class T_6BD5080F : T_87122939
 		{
 			if (m_selection.gameObject.activeInHierarchy)
 			{
-				T_D90B5C2A.onPan -= OnPan;
-				T_D90B5C2A.selectedObject = null;
-				T_D90B5C2A.selectedObject = null;
+				UICamera.onPan -= OnPan;
+				UICamera.selectedObject = null;
+				UICamera.selectedObject = null;
 			}
 			else if (m_specific.gameObject.activeInHierarchy)
 			{
-				T_D90B5C2A.onPan += OnPan;
-				T_D90B5C2A.selectedObject = m_messageScrollView.gameObject;
-				T_D90B5C2A.selectedObject = m_messageScrollView.gameObject;
+				UICamera.onPan += OnPan;
+				UICamera.selectedObject = m_messageScrollView.gameObject;
+				UICamera.selectedObject = m_messageScrollView.gameObject;
 			}
 		}
 		else
 		{
-			T_D90B5C2A.onPan -= OnPan;
-			T_D90B5C2A.selectedObject = null;
-			T_D90B5C2A.selectedObject = null;
+			UICamera.onPan -= OnPan;
+			UICamera.selectedObject = null;
+			UICamera.selectedObject = null;
 		}
 	}
 	
@@ -247,8 +247,8 @@ public class T_6BD5080F : T_87122939
 		m_arrowUp.gameObject.SetActive(false);
 		m_arrowDown.gameObject.SetActive(m_contactScrollView.shouldMoveDown);
 		_freshlyActivated = false;
-		T_D90B5C2A.selectedObject = null;
-		T_D90B5C2A.selectedObject = null;
+		UICamera.selectedObject = null;
+		UICamera.selectedObject = null;
 		m_selection.ResetMenu();
 	}
 	
@@ -257,7 +257,7 @@ public class T_6BD5080F : T_87122939
 		_1F396521E = _193A34549[_1FFADF57A];
 		base.SetupSpecific();
 		m_window.ShowOptions(false, false, false, true, "Global_UI_Select", true);
-		T_D90B5C2A.selectedObject = m_messageScrollView.gameObject;
+		UICamera.selectedObject = m_messageScrollView.gameObject;
 	}
 	
 	public override void SetupPage()
@@ -639,20 +639,20 @@ public class T_6BD5080F : T_87122939
 	{
 		switch (T_408CFC35.CurrentScheme)
 		{
-			case T_D90B5C2A.ControlScheme.Mouse:
+			case UICamera.ControlScheme.Mouse:
 				break;
-			case T_D90B5C2A.ControlScheme.Controller:
+			case UICamera.ControlScheme.Controller:
 				if (m_selection.gameObject.activeInHierarchy)
 				{
-					T_D90B5C2A.selectedObject = null;
-					T_D90B5C2A.selectedObject = null;
+					UICamera.selectedObject = null;
+					UICamera.selectedObject = null;
 				}
 				else
 				{
 					if (m_specific.gameObject.activeInHierarchy)
 					{
-						T_D90B5C2A.selectedObject = m_messageScrollView.gameObject;
-						T_D90B5C2A.selectedObject = m_messageScrollView.gameObject;
+						UICamera.selectedObject = m_messageScrollView.gameObject;
+						UICamera.selectedObject = m_messageScrollView.gameObject;
 					}
 				}
 				break;
@@ -662,7 +662,7 @@ public class T_6BD5080F : T_87122939
 	public override void DeactivateTab()
 	{
 		base.DeactivateTab();
-		T_D90B5C2A.onPan -= OnPan;
+		UICamera.onPan -= OnPan;
 		if (_activeMessagesRoutine != null)
 		{
 			this.StopCoroutine(_activeMessagesRoutine);

@@ -45,13 +45,13 @@ public class T_6C7B7218 : T_9E2FDFCF
 			_1CC9A9E97.enabled = false;
 		}
 		
-		if (T_D90B5C2A.Raycast(T_D90B5C2A.currentTouch.pos))
+		if (UICamera.Raycast(UICamera.currentTouch.pos))
 		{
-			if (T_D90B5C2A.lastHit.collider.gameObject == m_upButton.gameObject)
+			if (UICamera.lastHit.collider.gameObject == m_upButton.gameObject)
 			{
 				UpPressed();
 			}
-			else if (T_D90B5C2A.lastHit.collider.gameObject == m_downButton.gameObject)
+			else if (UICamera.lastHit.collider.gameObject == m_downButton.gameObject)
 			{
 				DownPressed();
 			}
@@ -67,7 +67,7 @@ public class T_6C7B7218 : T_9E2FDFCF
 			_1CC9A9E97.enabled = true;
 		}
 		
-		T_D90B5C2A.Raycast(T_D90B5C2A.currentTouch.pos);
+		UICamera.Raycast(UICamera.currentTouch.pos);
 	}
 	
 	public void UpPressed()

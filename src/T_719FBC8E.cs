@@ -62,7 +62,7 @@ public class T_719FBC8E : T_9E2FDFCF
 		}
 	}
 
-	public T_D186D1CC m_buttonKeyArt;
+	public UITexture m_buttonKeyArt;
 
 	public T_C308F774 m_videoParent;
 
@@ -72,7 +72,7 @@ public class T_719FBC8E : T_9E2FDFCF
 
 	public GameObject m_playable;
 
-	public T_C7FB308E m_frameAnim;
+	public UISpriteAnimation m_frameAnim;
 
 	public JALVEVIA.T_217E2223 m_data;
 }

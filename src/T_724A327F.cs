@@ -320,7 +320,7 @@ public class T_724A327F : T_87122939
 
 	public static List<string> s_locations = new List<string>();
 
-	public T_D186D1CC m_texture;
+	public UITexture m_texture;
 
 	public T_A243E23D m_readLabel;
 

@@ -71,9 +71,9 @@ public class T_72D90E56 : T_9E0B6053
 
 	public string m_name;
 
-	public T_D186D1CC m_image;
+	public UITexture m_image;
 
 	public GameObject m_locked;
 
-	public T_EE44F2C4 m_unread;
+	public UISprite m_unread;
 }

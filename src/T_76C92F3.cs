@@ -63,9 +63,9 @@ public class T_76C92F3 : T_9E2FDFCF
 		}
 	}
 
-	public T_EE44F2C4 m_highlight;
+	public UISprite m_highlight;
 
-	public T_D186D1CC m_highlightTexture;
+	public UITexture m_highlightTexture;
 
 	public int m_highlightIndex;
 

@@ -16,10 +16,10 @@ public class T_78AE466A : MonoBehaviour
     public int m_labelHeight = 20;
 
     //Voice and Emitter lists
-    private T_748E8319.UsedVoicesInfo m_voiceUsage;
-    private T_748E8319.UsedVoicesInfo m_emitterUsage;
+    private CriAtomExVoicePool.UsedVoicesInfo m_voiceUsage;
+    private CriAtomExVoicePool.UsedVoicesInfo m_emitterUsage;
     private CriAtomEx.PerformanceInfo m_performance;
-    private T_28CDFED4.CpuUsage m_cpuUsage;
+    private CriWare.CpuUsage m_cpuUsage;
     private CriSoundInstance m_dynamicVoice;
     private List<dirInfo> m_chosenDirectory;
     private List<dirInfo> m_availableDirectories;

@@ -8,7 +8,7 @@ public class T_7D601BE : MonoBehaviour
 	private void Awake()
 	{
 		// Includes inactive children so hidden sprites are tinted too.
-		T_EE44F2C4[] componentsInChildren = GetComponentsInChildren<T_EE44F2C4>(true);
+		UISprite[] componentsInChildren = GetComponentsInChildren<UISprite>(true);
 		if (componentsInChildren != null && componentsInChildren.Length > 0)
 		{
 			for (int i = 0; i < componentsInChildren.Length; i++)
@@ -33,7 +33,7 @@ public class T_7D601BE : MonoBehaviour
 			m_rebindingIndex = m_buttons.SelectedButtonIndex;
 			// Remembers the button being rebound and blocks menu input until StopRebinding
 			// restores it.
-			T_D90B5C2A.selectedObject = m_buttons.SelectedButton.gameObject;
+			UICamera.selectedObject = m_buttons.SelectedButton.gameObject;
 			m_buttons.UpdateAcceptingInput(false);
 		}
 	}
@@ -74,7 +74,7 @@ public class T_7D601BE : MonoBehaviour
 			T_4374D5FF.Save();
 			base.gameObject.SetActive(false);
 			m_buttons.gameObject.SetActive(true);
-			T_D90B5C2A.onSchemeChange.Invoke();
+			UICamera.onSchemeChange.Invoke();
 		}
 	}
 

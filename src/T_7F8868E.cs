@@ -13,8 +13,8 @@ public class T_7F8868E : T_7D0B406F
     
     public MenuButtonBar m_options;
 
-    public T_EE44F2C4 m_tabLeftSprite;
-    public T_EE44F2C4 m_tabRightSprite;
+    public UISprite m_tabLeftSprite;
+    public UISprite m_tabRightSprite;
 
     private int m_currentTab;
     public bool m_forceToSMS;
@@ -54,7 +54,7 @@ public class T_7F8868E : T_7D0B406F
 
         // Unsubscribed in OnDestroy; without that, a destroyed window would still get
         // scheme-change callbacks.
-        T_D90B5C2A.onSchemeChange += SetControlType;
+        UICamera.onSchemeChange += SetControlType;
 
         m_holdTimer.Init(m_holdDelay);
 
@@ -443,12 +443,12 @@ public class T_7F8868E : T_7D0B406F
     {
         switch (T_408CFC35.CurrentScheme)
         {
-            case T_D90B5C2A.ControlScheme.Mouse:
+            case UICamera.ControlScheme.Mouse:
                 m_tabLeftSprite.gameObject.SetActive(false);
                 m_tabRightSprite.gameObject.SetActive(false);
                 break;
 
-            case T_D90B5C2A.ControlScheme.Controller:
+            case UICamera.ControlScheme.Controller:
                 T_408CFC35.SetSprite(m_tabLeftSprite, eGameInput.kMenuTabLeft, false);
                 T_408CFC35.SetSprite(m_tabRightSprite, eGameInput.kMenuTabRight, false);
                 break;
@@ -500,6 +500,6 @@ public class T_7F8868E : T_7D0B406F
 
     private void OnDestroy()
     {
-        T_D90B5C2A.onSchemeChange -= SetControlType;
+        UICamera.onSchemeChange -= SetControlType;
     }
 }

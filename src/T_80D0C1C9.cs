@@ -63,7 +63,7 @@ public class T_80D0C1C9 : MonoBehaviour
 
 	public T_A243E23D m_percent;
 
-	public T_EE44F2C4 m_chosen;
+	public UISprite m_chosen;
 
 	public int m_worldPercent;
 

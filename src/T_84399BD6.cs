@@ -34,8 +34,8 @@ public class T_84399BD6 : T_7D0B406F
     [Header("Active Timelines")]
     public T_A243E23D m_timelineNameLabel;
     public T_A243E23D m_timelineTimeLabel;
-    public T_EE44F2C4 m_timelineSpriteHighlight;
-    public T_EE44F2C4 m_mainCharWarning;
+    public UISprite m_timelineSpriteHighlight;
+    public UISprite m_mainCharWarning;
     public TweenAlpha m_mainCharWarningTween;
 
     [Space(15)]
@@ -132,14 +132,14 @@ public class T_84399BD6 : T_7D0B406F
             AddEntryFromState(m_currentModel.variables[_indexSA].Name(), m_currentModel.variables[_indexSA].currentValue, m_currentModel.variables[_indexSA].InitialValue());
         }
 
-        UIWidget _itemSeperator = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        UIWidget _itemSeperator = NGUITools.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
         _itemSeperator.pivot = UIWidget.Pivot.Top;
         // The "A-" prefix sorts after the variable rows, which start with "0", and before item
         // rows named "A0...", so the separator sits between the two groups when sorted by name.
         _itemSeperator.name ="A-00Item Labels";
-        T_A243E23D _itemSeparatorNameLabel = T_5B6CE053.AddChild<T_A243E23D>(_itemSeperator.gameObject);
+        T_A243E23D _itemSeparatorNameLabel = NGUITools.AddChild<T_A243E23D>(_itemSeperator.gameObject);
         AlignStyleFromExistingLabel("Item Name", ref _itemSeparatorNameLabel, ref m_stateNameLabel);
-        T_A243E23D _itemSeparatorValueLabel = T_5B6CE053.AddChild<T_A243E23D>(_itemSeperator.gameObject);
+        T_A243E23D _itemSeparatorValueLabel = NGUITools.AddChild<T_A243E23D>(_itemSeperator.gameObject);
         AlignStyleFromExistingLabel("Item Owner", ref _itemSeparatorValueLabel, ref m_stateNameLabel);
 
         // The owner header is shifted right by one name-label width, matching how item value
@@ -424,26 +424,26 @@ public class T_84399BD6 : T_7D0B406F
         if (_key == null) return;
         if (m_currentEntriesDictionary.ContainsKey(_key) == true) return;
 
-        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        UIWidget _labelHolder = NGUITools.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
         _labelHolder.pivot = UIWidget.Pivot.Top;
         // Named with the zero-based variable index, e.g. "050_Key" for the sixth one. Indices with
         // different digit counts compare as text, so "0100_" sorts before "020_".
         _labelHolder.name = string.Format("0{0}0_{1}", s_variableKeys.Count, _key);
 
-        T_A243E23D _nameLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _nameLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel( _key, ref _nameLabel, ref m_stateNameLabel);
 
-        T_A243E23D _valueLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _valueLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel(_value.ToString(), ref _valueLabel, ref m_stateValueLabel);
-        T_B8EBF _valueInput = T_5B6CE053.AddMissingComponent<T_B8EBF>(_valueLabel.gameObject);
+        T_B8EBF _valueInput = NGUITools.AddMissingComponent<T_B8EBF>(_valueLabel.gameObject);
 
         AssignVariableInput(_value, _key, _valueInput, _valueLabel);
 
-        T_5B6CE053.AddMissingComponent<BoxCollider>(_valueInput.gameObject);
+        NGUITools.AddMissingComponent<BoxCollider>(_valueInput.gameObject);
         _valueLabel.autoResizeBoxCollider = true;
         _valueLabel.ResizeCollider( );
 
-        T_A243E23D _initLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _initLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel(_initial.ToString(), ref _initLabel, ref m_stateInitialLabel);
 
         m_currentEntriesDictionary.Add(_key, new DebugDataEntry(_labelHolder.gameObject, _valueLabel, _valueInput));
@@ -457,23 +457,23 @@ public class T_84399BD6 : T_7D0B406F
         if (_value == null) _value = "NONE";
         if (m_currentEntriesDictionary.ContainsKey(_key) == true) return;
 
-        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
+        UIWidget _labelHolder = NGUITools.AddWidget<UIWidget>(m_stateValueGrid.gameObject);
         _labelHolder.pivot = UIWidget.Pivot.Top;
         // Names start with "A0", e.g. "A020_Key", so items sort after variables and the separator.
         _labelHolder.name = string.Format( "A0{0}0_{1}", s_itemKeys.Count, _key);
 
-        T_A243E23D _nameLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _nameLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel(_key, ref _nameLabel, ref m_stateNameLabel);
 
-        T_A243E23D _valueLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _valueLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel(_value, ref _valueLabel, ref m_stateNameLabel);
         // Moved right by the name width so the owner does not overlap the name.
         _valueLabel.transform.localPosition = new Vector3(_valueLabel.transform.localPosition.x + _nameLabel.width, _valueLabel.transform.localPosition.y, _valueLabel.transform.localPosition.z);
 
-        T_B8EBF _ownerInput = T_5B6CE053.AddMissingComponent<T_B8EBF>(_valueLabel.gameObject);
+        T_B8EBF _ownerInput = NGUITools.AddMissingComponent<T_B8EBF>(_valueLabel.gameObject);
         AssignItemInput(_value, _key, _ownerInput, _valueLabel);
 
-        T_5B6CE053.AddMissingComponent<BoxCollider>(_valueLabel.gameObject);
+        NGUITools.AddMissingComponent<BoxCollider>(_valueLabel.gameObject);
         _valueLabel.autoResizeBoxCollider = true;
         _valueLabel.ResizeCollider();
         
@@ -483,18 +483,18 @@ public class T_84399BD6 : T_7D0B406F
 
     private void MakeTimelineDisplayEntry()
     {
-        UIWidget _labelHolder = T_5B6CE053.AddWidget<UIWidget>(m_timelineValueGrid.gameObject);
+        UIWidget _labelHolder = NGUITools.AddWidget<UIWidget>(m_timelineValueGrid.gameObject);
         _labelHolder.pivot = UIWidget.Pivot.Top;
         // With "N2" the number shows two decimals, e.g. 1 gives "Timeline1.00".
         _labelHolder.name = string.Format("Timeline{0}", m_timelineDisplays.Count.ToString("N2"));
 
-        T_A243E23D _nameLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _nameLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel("Timeline", ref _nameLabel, ref m_timelineNameLabel);
 
-        T_A243E23D _valueLabel = T_5B6CE053.AddChild<T_A243E23D>(_labelHolder.gameObject);
+        T_A243E23D _valueLabel = NGUITools.AddChild<T_A243E23D>(_labelHolder.gameObject);
         AlignStyleFromExistingLabel("0:00", ref _valueLabel, ref m_timelineTimeLabel);
 
-        T_EE44F2C4 _highlight = T_5B6CE053.AddChild<T_EE44F2C4>(_labelHolder.gameObject);
+        UISprite _highlight = NGUITools.AddChild<UISprite>(_labelHolder.gameObject);
         AlignSpriteInfoFromExistingSprite("Highlight", ref _highlight, ref m_timelineSpriteHighlight);
         
         m_timelineDisplays.Add(new DebugTimelineDisplay(_labelHolder.gameObject, _nameLabel, _valueLabel, _highlight));
@@ -516,7 +516,7 @@ public class T_84399BD6 : T_7D0B406F
         _newLabel.depth = _oldLabel.depth;
     }
 
-    private void AlignSpriteInfoFromExistingSprite(string _name, ref T_EE44F2C4 _newLabel, ref T_EE44F2C4 _oldLabel)
+    private void AlignSpriteInfoFromExistingSprite(string _name, ref UISprite _newLabel, ref UISprite _oldLabel)
     {
         _newLabel.name = _name;
         _newLabel.pivot = _oldLabel.pivot;
@@ -539,7 +539,7 @@ public class T_84399BD6 : T_7D0B406F
         _input.value = _value.ToString();
         
         //Used for changing the value when we enter in new information
-        T_B72FD206 _callback = new T_B72FD206();
+        EventDelegate _callback = new EventDelegate();
         _callback.methodName = "SetVariableHandler";
         _callback.target = this;
         _callback.parameters[0].value = _key;
@@ -558,7 +558,7 @@ public class T_84399BD6 : T_7D0B406F
         _input.value = _value;
 
         //Used for changing the value when we enter in new information
-        T_B72FD206 _callback = new T_B72FD206();
+        EventDelegate _callback = new EventDelegate();
         // Calls SetItemHandler by name, so renaming it stops item editing.
         _callback.methodName = "SetItemHandler";
         _callback.target = this;
@@ -687,8 +687,8 @@ public class T_84399BD6 : T_7D0B406F
         public GameObject entry;
         public T_A243E23D name;
         public T_A243E23D currentTime;
-        public T_EE44F2C4 highlight;
-        public DebugTimelineDisplay(GameObject _entry, T_A243E23D _name, T_A243E23D _currentTime, T_EE44F2C4 _highlight)
+        public UISprite highlight;
+        public DebugTimelineDisplay(GameObject _entry, T_A243E23D _name, T_A243E23D _currentTime, UISprite _highlight)
         {
             entry = _entry;
             name = _name;

@@ -36,7 +36,7 @@ public class T_859A152B : T_A67E7A0
             s_graphNode = null;
             s_dismissInput = eGameInput.kNone;
             s_onDismiss = null;
-            T_B72FD206.Add(m_tweenResetter.m_tween.onFinished, new T_B72FD206.Callback(CloseWindow), true);
+            EventDelegate.Add(m_tweenResetter.m_tween.onFinished, new EventDelegate.Callback(CloseWindow), true);
         }
         else
         {

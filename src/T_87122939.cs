@@ -131,11 +131,11 @@ public class T_87122939 : MonoBehaviour
 
 	public T_7F8868E m_window;
 
-	public T_EE44F2C4 m_activeSprite;
+	public UISprite m_activeSprite;
 
-	public T_EE44F2C4 m_inactiveSprite;
+	public UISprite m_inactiveSprite;
 
-	public T_EE44F2C4 m_unreadSprite;
+	public UISprite m_unreadSprite;
 
 	public T_51AF6A60 m_selection;
 

@@ -11,9 +11,9 @@ using System.Collections.Generic;
 /// </summary>
 public class T_90FC9D2C : T_7D0B406F
 {
-    public T_D186D1CC m_locked;
+    public UITexture m_locked;
 
-    public T_D186D1CC m_unlocked;
+    public UITexture m_unlocked;
 
     public T_51AF6A60 m_numberMenu;
 

@@ -20,7 +20,7 @@ public class T_94254EC4 : T_A67E7A0
     base.Awake();
     // Unsubscribed in OnDestroy so a destroyed window is not called on later scheme changes. The
     // direct call applies the current scheme at startup.
-    T_D90B5C2A.onSchemeChange += SetControlType;
+    UICamera.onSchemeChange += SetControlType;
     SetControlType();
   }
 
@@ -194,6 +194,6 @@ public class T_94254EC4 : T_A67E7A0
 
   void OnDestroy()
   {
-    T_D90B5C2A.onSchemeChange -= SetControlType;
+    UICamera.onSchemeChange -= SetControlType;
   }
 }

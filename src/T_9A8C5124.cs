@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class T_9A8C5124 : T_7D0B406F
 {
-    public T_EE44F2C4 m_fade;
+    public UISprite m_fade;
 
     public override void Awake()
     {

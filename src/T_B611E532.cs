@@ -10,7 +10,7 @@ using System.Collections;
 /// </summary>
 public class T_B611E532 : T_9E2FDFCF
 {
-	public T_C7FB308E m_controllerBtnAnim;
+	public UISpriteAnimation m_controllerBtnAnim;
 
 	public T_46F34931 m_jitter;
 
@@ -24,7 +24,7 @@ public class T_B611E532 : T_9E2FDFCF
 
 	public Action<eInteractMenu> m_tweenFinished;
 
-	public T_EE44F2C4 m_underline;
+	public UISprite m_underline;
 
 	private bool m_fullyCleared;
 
@@ -106,7 +106,7 @@ public class T_B611E532 : T_9E2FDFCF
 		// A zero m_button means no prompt sprite, and the animation stays off.
 		if (m_button != 0 && m_updateSprite)
 		{
-			if (T_D90B5C2A.currentScheme == T_D90B5C2A.ControlScheme.Mouse)
+			if (UICamera.currentScheme == UICamera.ControlScheme.Mouse)
 			{
 				if (T_408CFC35.CanAnimate(m_button))
 				{
@@ -145,7 +145,7 @@ public class T_B611E532 : T_9E2FDFCF
 
 	public void ShowKey(bool show, bool checkInput = true)
 	{
-		if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Mouse)
+		if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse)
 		{
 			// With m_showKeyOnlyWhenHeld, the key shows only while interact is down or held;
 			// checkInput false skips that test.

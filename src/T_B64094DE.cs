@@ -162,7 +162,7 @@ public class T_B64094DE : MonoBehaviour
 				m_date.text = gameDataSave.GetDateStringMonthFirst();
 				m_new.gameObject.SetActive(false);
 				m_hasSaveData = true;
-				m_trash.gameObject.SetActive(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Mouse);
+				m_trash.gameObject.SetActive(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse);
 				// Needs at least four cached episodes because index 3 is read below for the bonus
 				// state.
 				if (gameDataSave.cachedEpisodes != null && gameDataSave.cachedEpisodes.Count >= 4 && m_farewellBackground != null && m_farewellText != null)
@@ -466,10 +466,10 @@ public class T_B64094DE : MonoBehaviour
 	{
 		switch (T_408CFC35.CurrentScheme)
 		{
-		case T_D90B5C2A.ControlScheme.Controller:
+		case UICamera.ControlScheme.Controller:
 			m_trash.gameObject.SetActive(false);
 			break;
-		case T_D90B5C2A.ControlScheme.Mouse:
+		case UICamera.ControlScheme.Mouse:
 			// The trash button shows only for mouse input, and only on a slot with data.
 			m_trash.gameObject.SetActive(m_hasSaveData);
 			break;

@@ -25,8 +25,8 @@ public class T_B6500484 : T_A67E7A0 {
     public T_4609CBAE[] m_newDialogTweens; // list of tween roots
 
     public GameObject m_saving; // active when saving
-    public T_C7FB308E m_savingAnim;
-    public T_C7FB308E m_learnedChoiceAnim;
+    public UISpriteAnimation m_savingAnim;
+    public UISpriteAnimation m_learnedChoiceAnim;
 
     bool m_saveEventReceived = false; // true if we are actually saving
 
@@ -36,7 +36,7 @@ public class T_B6500484 : T_A67E7A0 {
     public List<_169E4A3E._165972D5F.T_F21F6473> m_dialogUnlocked; // list of nodes that have been unlocked to prevent multiple announcements.
 
     [HideInInspector]
-    public List<T_8FB694D9> m_longestTweens; // stored references to the longest tweens.
+    public List<UITweener> m_longestTweens; // stored references to the longest tweens.
 
     /// <summary>
     /// Shared audio cue for both major and minor choices, built in Awake; before that it is null.
@@ -46,7 +46,7 @@ public class T_B6500484 : T_A67E7A0 {
 
     public T_B6500484() {
         this.m_dialogUnlocked = new List<_169E4A3E._165972D5F.T_F21F6473>();
-        this.m_longestTweens = new List<T_8FB694D9>();
+        this.m_longestTweens = new List<UITweener>();
 
         // Lower-case scene names, without extension, in which choice and unlocked-dialogue text is
         // shown.
@@ -69,7 +69,7 @@ public class T_B6500484 : T_A67E7A0 {
         this.ResetWindow();
 
         this.m_longestTweens.Clear();
-        T_8FB694D9 longestActivateTween = null;
+        UITweener longestActivateTween = null;
 
         for (int i = 0; i < this.m_majorChoiceTweens.Length; i++) {
             this.m_majorChoiceTweens[i].EnableTweens(true);

@@ -50,7 +50,7 @@ public class T_CCEFA2EA : T_A67E7A0
 		base.Awake();
 		// The handler is removed again in OnDestroy. Calling it once here applies the scheme that
 		// is current at load, since no change event may come before the window opens.
-		T_D90B5C2A.onSchemeChange += SetControlScheme;
+		UICamera.onSchemeChange += SetControlScheme;
 		SetControlScheme();
 		TobiiHost.MakeSureInitialized();
 		m_helpButton.gameObject.SetActive(false);
@@ -310,6 +310,6 @@ public class T_CCEFA2EA : T_A67E7A0
 
 	private void OnDestroy()
 	{
-		T_D90B5C2A.onSchemeChange -= SetControlScheme;
+		UICamera.onSchemeChange -= SetControlScheme;
 	}
 }

@@ -27,7 +27,7 @@ public class T_CF3FA5DC : T_7D0B406F
 	public override void Awake()
 	{
 		base.Awake();
-		T_D90B5C2A.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 		// Pausing is blocked while this window is open.
 		m_blockPause = true;
@@ -132,7 +132,7 @@ public class T_CF3FA5DC : T_7D0B406F
 			return;
 		}
 		string text = string.Empty;
-		if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller)
+		if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 		{
 			if (_currentPage == 0)
 			{
@@ -176,7 +176,7 @@ public class T_CF3FA5DC : T_7D0B406F
 				m_pageText[_currentPage].text = text;
 			}
 		}
-		else if (T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.KeyboardMouse)
+		else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 		{
 			if (_currentPage == 0)
 			{
@@ -207,6 +207,6 @@ public class T_CF3FA5DC : T_7D0B406F
 
 	private void OnDestroy()
 	{
-		T_D90B5C2A.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 }

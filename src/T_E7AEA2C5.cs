@@ -37,7 +37,7 @@ public class T_E7AEA2C5 : T_7D0B406F
 	public override void Awake()
 	{
 		base.Awake();
-		T_D90B5C2A.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 		s_pauseMenuMusic = new CriAudioManager.CriPlayParams("PauseMusic", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
 		// Button indices follow ePauseButtons: 0 Resume, 1 Settings, 2 Reload, 3 MainMenu, 4
@@ -354,6 +354,6 @@ public class T_E7AEA2C5 : T_7D0B406F
 
 	private void OnDestroy()
 	{
-		T_D90B5C2A.onSchemeChange -= SetControlType;
+		UICamera.onSchemeChange -= SetControlType;
 	}
 }

@@ -36,7 +36,7 @@ public class T_F8FE3E1C : T_A67E7A0
 		HideGraffitiAlertNotification(true);
 		HideBurner(true);
 		s_smsParams = new CriAudioManager.CriPlayParams("SMS_Alert", "Global", null, CriAudioManager.ePriorityLevel.High, 1f, 0, 1f, false, null, 0f, string.Empty, string.Empty, null);
-		T_D90B5C2A.onSchemeChange += SetControlType;
+		UICamera.onSchemeChange += SetControlType;
 		SetControlType();
 	}
 
@@ -733,7 +733,7 @@ public class T_F8FE3E1C : T_A67E7A0
 	{
 		// Unsubscribes the static scheme-change event so it does not keep calling into a destroyed
 		// HUD.
-		T_D90B5C2A.onSchemeChange -= this.SetControlType;
+		UICamera.onSchemeChange -= this.SetControlType;
 	}
 
 	public static List<ST_Hotspot> s_currentTriggers = new List<ST_Hotspot>();
@@ -746,7 +746,7 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	public T_4609CBAE m_smsNotification;
 
-	public T_EE44F2C4 m_smsButton;
+	public UISprite m_smsButton;
 
 	public T_A243E23D m_smsSender;
 
@@ -760,19 +760,19 @@ public class T_F8FE3E1C : T_A67E7A0
 
 	public T_4609CBAE m_graffitiAlertNotification;
 
-	public T_EE44F2C4 m_graffitiButton;
+	public UISprite m_graffitiButton;
 
 	public T_A243E23D m_graffitiJournal;
 
 	public UITable m_graffitiTable;
 
-	public T_EE44F2C4 m_graffitiIcon;
+	public UISprite m_graffitiIcon;
 
 	private bool m_pendingGraffitiAlert;
 
 	public T_4609CBAE m_burnerSMS;
 
-	public T_EE44F2C4 m_burnerButton;
+	public UISprite m_burnerButton;
 
 	public T_A243E23D m_burnerLabel;
 

@@ -31,8 +31,8 @@ namespace _18B699770
         private T_13A63484 m_loadingBlock;
         private Mocap.SequenceInfo m_activeSequence; // to quickly check if this is the current one
 
-        private T_D20FB1BE m_fileSystem;
-        private T_A667289F m_fileLoader;
+        private CriFsBinder m_fileSystem;
+        private CriFsLoader m_fileLoader;
 
         internal State _1DF039324 = State.kIdle;
 
@@ -63,8 +63,8 @@ namespace _18B699770
                 return;
             }
             m_initialized = true;
-            m_fileSystem = new T_D20FB1BE();
-            m_fileLoader = new T_A667289F();
+            m_fileSystem = new CriFsBinder();
+            m_fileLoader = new CriFsLoader();
 
             m_dataBlocks = new T_13A63484[c_numDataBlocks];
             for (int i = 0; i < c_numDataBlocks; ++i)
@@ -199,7 +199,7 @@ namespace _18B699770
             {
                 switch (m_fileLoader.GetStatus())
                 {
-                    case T_A667289F.Status.Complete:
+                    case CriFsLoader.Status.Complete:
                         m_headerReader.Setup(m_headerBuffer, 0);
                         m_headerSequence.HeaderLoaded(m_headerReader);
                         // HeaderLoaded may reject the sequence by setting it back to kAvailable;
@@ -213,7 +213,7 @@ namespace _18B699770
                             m_fileLoader.Load(m_fileSystem, m_headerSequence.m_fileName, m_headerReader.Position(), m_headerSequence.m_sequenceHeader.TableSize(), m_headerBuffer);
                         }
                         break;
-                    case T_A667289F.Status.Loading:
+                    case CriFsLoader.Status.Loading:
                         break;
                     // On a load error the state is not changed, so the same status is polled again
                     // on every later Update.
@@ -226,7 +226,7 @@ namespace _18B699770
             {
                 switch (m_fileLoader.GetStatus())
                 {
-                    case T_A667289F.Status.Complete:
+                    case CriFsLoader.Status.Complete:
                     {
                         // Offset 14 matches the 14-byte header read issued below; the table data
                         // is parsed from that point in the buffer.
@@ -235,7 +235,7 @@ namespace _18B699770
                         _1DF039324 = State.kIdle;
                         break;
                     }
-                    case T_A667289F.Status.Loading:
+                    case CriFsLoader.Status.Loading:
                         break;
                     default:
                         T_EF48DC26.Msg("Error with file load");
@@ -246,12 +246,12 @@ namespace _18B699770
             {
                 switch (m_fileLoader.GetStatus())
                 {
-                    case T_A667289F.Status.Complete:
+                    case CriFsLoader.Status.Complete:
                         m_loadingBlock.Loaded();
                         m_loadingBlock = null;
                         _1DF039324 = State.kIdle;
                         break;
-                    case T_A667289F.Status.Loading:
+                    case CriFsLoader.Status.Loading:
                         break;
                     default:
                         T_EF48DC26.Msg("Error with file load");

@@ -10,8 +10,8 @@ namespace _18B699770
     /// </summary>
     public class T_38770746 : MonoBehaviour
     {
-        private T_D20FB1BE m_fileSystem;
-        private T_A667289F m_fileLoader;
+        private CriFsBinder m_fileSystem;
+        private CriFsLoader m_fileLoader;
         private byte[] m_fileData;
         private FileReadBuffer m_reader;
         private Mocap.MocapChunkedSequenceHeader m_animData;
@@ -37,8 +37,8 @@ namespace _18B699770
 
         private void Awake()
         {
-            m_fileSystem = new T_D20FB1BE();
-            m_fileLoader = new T_A667289F();
+            m_fileSystem = new CriFsBinder();
+            m_fileLoader = new CriFsLoader();
             m_animData = new Mocap.MocapChunkedSequenceHeader();
             m_frameHeader = new Mocap.FilmFrameEntry();
             m_motionEntry = new Mocap.FilmObjectEntry();
@@ -54,10 +54,10 @@ namespace _18B699770
             {
                 switch (m_fileLoader.GetStatus())
                 {
-                    case T_A667289F.Status.Complete:
+                    case CriFsLoader.Status.Complete:
                         OnFileLoaded(m_fileData);
                         break;
-                    case T_A667289F.Status.Loading:
+                    case CriFsLoader.Status.Loading:
                         break;
                     default:
                         T_EF48DC26.Msg("Error with file load");

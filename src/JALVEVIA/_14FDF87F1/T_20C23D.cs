@@ -131,30 +131,30 @@ namespace JALVEVIA._14FDF87F1
             // one.
             if(!T_859A152B.InformMessageRunning())
             {
-                if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne))
+                if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne))
                 {
                     T_859A152B.ShowInformMessage("[XAR] " + zenVerb, 5f, this, eGameInput.kZenMomentBack, null);
                 }
-                else if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
+                else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
                 {
                     T_859A152B.ShowInformMessage("[PAR] " + zenVerb, 5f, this, eGameInput.kZenMomentBack, null);
                 }
-                else if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.MouseAndKeyboard)
+                else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.MouseAndKeyboard)
                 {
                     T_859A152B.ShowInformMessage("[SPACE] " + zenVerb, 5f, this, eGameInput.kZenMomentBack, null);
                 }
             }
             else
             {
-                if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne))
+                if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne))
                 {
                     T_859A152B.UpdateInformMessage("[XAR] " + zenVerb);
                 }
-                else if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
+                else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
                 {
                     T_859A152B.UpdateInformMessage("[PAR] " + zenVerb);
                 }
-                else if(T_408CFC35.CurrentScheme == T_D90B5C2A.ControlScheme.MouseAndKeyboard)
+                else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.MouseAndKeyboard)
                 {
                     T_859A152B.UpdateInformMessage("[SPACE] " + zenVerb);
                 }
