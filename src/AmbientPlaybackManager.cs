@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DynamicTrigger;
-using GameDataEditor;
 
 /// <summary>
 /// Keeps every entry in one global list and in per-mode lists. Only one priority entry runs at a
@@ -29,9 +27,9 @@ public class AmbientPlaybackManager
 	private bool _mIsRunningPriorityAmbient;
 
 	private _15C6DD6D9.T_311FD922 _mPreviousPriorityAmbient;
-	private GameMode _mRestoreTriggersMode;
+	private _169E4A3E.T_C03E2C0 _mRestoreTriggersMode;
 	private readonly List<_15C6DD6D9.T_311FD922> _mAmbients = new List<_15C6DD6D9.T_311FD922>();
-	private readonly Dictionary<GameMode, List<_15C6DD6D9.T_311FD922>> _mAmbientsByMode = new Dictionary<GameMode, List<_15C6DD6D9.T_311FD922>>();
+	private readonly Dictionary<_169E4A3E.T_C03E2C0, List<_15C6DD6D9.T_311FD922>> _mAmbientsByMode = new Dictionary<_169E4A3E.T_C03E2C0, List<_15C6DD6D9.T_311FD922>>();
 	private List<_15C6DD6D9.T_311FD922> _mQueuedAmbients = new List<_15C6DD6D9.T_311FD922>();
 
 	public void PurgeAllAmbients()
@@ -50,7 +48,7 @@ public class AmbientPlaybackManager
 		_mIsRunningPriorityAmbient = false;
 	}
 
-	public void HandleEntryObjectForMode(_15C6DD6D9.T_311FD922 entry_object, GameMode mode, bool play_canceling_current_priority=false)
+	public void HandleEntryObjectForMode(_15C6DD6D9.T_311FD922 entry_object, _169E4A3E.T_C03E2C0 mode, bool play_canceling_current_priority=false)
 	{
 		if (!_mAmbientsByMode.ContainsKey(mode))
 		{
@@ -71,7 +69,7 @@ public class AmbientPlaybackManager
 		ProcessEntryObject(_mAmbientsByMode[mode], entry_object, play_canceling_current_priority);
 	}
 
-	public void HandleGenericEntryObject(_15C6DD6D9.T_311FD922 entry_object, bool play_canceling_current_priority = false, GameMode mode = null)
+	public void HandleGenericEntryObject(_15C6DD6D9.T_311FD922 entry_object, bool play_canceling_current_priority = false, _169E4A3E.T_C03E2C0 mode = null)
 	{
 		if (mode != null)
 		{
@@ -247,7 +245,7 @@ public class AmbientPlaybackManager
 	}
 
 
-	public void PauseTriggeredObjectsForMode(GameMode mode, _15C6DD6D9.T_311FD922 exclude = null)
+	public void PauseTriggeredObjectsForMode(_169E4A3E.T_C03E2C0 mode, _15C6DD6D9.T_311FD922 exclude = null)
 	{
 		if (!_mAmbientsByMode.ContainsKey(mode))
 		{
@@ -287,7 +285,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	public void ResumeTriggeredObjectsForMode(GameMode mode)
+	public void ResumeTriggeredObjectsForMode(_169E4A3E.T_C03E2C0 mode)
 	{
 		if (!_mAmbientsByMode.ContainsKey(mode))
 		{
@@ -348,7 +346,7 @@ public class AmbientPlaybackManager
 	{
 		foreach (var ambient in _mAmbients)
 		{
-			if (!ambient.paused && !ambient.Finished && ambient.CheckCurrentTriggerableType<EntryAudio>())
+			if (!ambient.paused && !ambient.Finished && ambient.CheckCurrentTriggerableType<_15C6DD6D9.T_3CA13950>())
 			{
 				ambient.PauseEntryObject();
 
@@ -356,7 +354,7 @@ public class AmbientPlaybackManager
 		}
 	}
 
-	public void EnsureAttachedToMode(_15C6DD6D9.T_311FD922 ambient_object, GameMode mode)
+	public void EnsureAttachedToMode(_15C6DD6D9.T_311FD922 ambient_object, _169E4A3E.T_C03E2C0 mode)
 	{
 		if (_mAmbientsByMode.ContainsKey(mode))
 		{

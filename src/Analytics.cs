@@ -29,7 +29,7 @@ public class DawnWelsalor : Welsalor
         ChoiceDescriptions.Init();
 
         T_A6E913D1.Instance.m_gameStateManager.OnValueChange += AnalyticsOnlineSuite.OnValueChanged;
-        s_lastLanguage = LocalizationManager.s_language;
+        s_lastLanguage = T_A7F32A9D.s_language;
     }
 
     protected override void LogEventInternal(string eventName)
@@ -123,10 +123,10 @@ public class DawnWelsalor : Welsalor
             return;
         }
 
-        LanguageCode languageCode = LocalizationManager.s_language;
-        if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == GameNetworkManager.NetworkState.Offline)
+        LanguageCode languageCode = T_A7F32A9D.s_language;
+        if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == T_4CC5666A.NetworkState.Offline)
         {
-            MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+            MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             return;
         }
 
@@ -156,7 +156,7 @@ public class DawnWelsalor : Welsalor
             
             if (string.IsNullOrEmpty(infoCastValue))
             {
-                MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+                MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             }
             else
             {
@@ -212,7 +212,7 @@ public class DawnWelsalor : Welsalor
             {
                 Debug.LogError("DawnWelsalor.GetScrollText failed due to an exception: " + ex.Message);
                 Debug.LogError(ex.StackTrace);
-                MainMenu.ScrollingText = LocalizationManager.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+                MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
             }
         }
     }

@@ -1162,7 +1162,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		if (_response.Body != null)
 		{
 			
-			var d = JsonHelper.jsonDecode(_response.Body.ToString());
+			var d = T_30B8C6F6.jsonDecode(_response.Body.ToString());
 			Hashtable c = null;
 			Hashtable d1 = null;
 			Hashtable e1 = null;

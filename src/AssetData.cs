@@ -96,7 +96,7 @@ public class AssetData
 			Object unityAsset = oAsset as Object;
 			if (unityAsset != null)
 			{
-				CruiseDebugLogger.Log("Unload " + unityAsset.name + " " + unityAsset.GetType().ToString());
+				_1A25B0A83.T_EF48DC26.Msg("Unload " + unityAsset.name + " " + unityAsset.GetType().ToString());
 				Resources.UnloadAsset(unityAsset);
 			}
 		}
@@ -224,7 +224,7 @@ public class AssetData
 		if(json_string != null)
 		{
 			m_asset = null;
-			return GDEItemManager.DeserializeJsonObject(json_string);
+			return _169E4A3E.T_637DB83B.DeserializeJsonObject(json_string);
 		}
 
 		return null;

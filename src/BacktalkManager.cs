@@ -244,11 +244,11 @@ public class BacktalkManager
 	{
 		if (m_dialogWindow == null)
 		{
-			m_dialogWindow = UIManager.Singleton.GetWindow<DialogWindow>("DialogWindow");
+			m_dialogWindow = T_E7B3064D.Singleton.GetWindow<DialogWindow>("DialogWindow");
 		}
 		if (m_tutorialWindow == null)
 		{
-			m_tutorialWindow = UIManager.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
+			m_tutorialWindow = T_E7B3064D.Singleton.GetWindow<TutorialWindow>("BTTutorialWindow");
 		}
 	}
 
@@ -291,7 +291,7 @@ public class BacktalkManager
 				break;
 		}
 		m_dialogWindow.SetupBacktalk();
-		UIManager.Singleton.OpenWindow("DialogWindow", false);
+		T_E7B3064D.Singleton.OpenWindow("DialogWindow", false);
 	}
 
 	public void EndBacktalk()
@@ -630,9 +630,9 @@ public class BacktalkManager
 
 	private const float ChoicesVisibleTime = 0.5f;
 
-	public Timer m_choicesVisible = new Timer();
+	public T_3A129DE7 m_choicesVisible = new T_3A129DE7();
 
-	public Timer m_pointsTimer = new Timer();
+	public T_3A129DE7 m_pointsTimer = new T_3A129DE7();
 
 	public bool m_canInterrupt;
 

@@ -4,15 +4,15 @@ using UnityEngine;
 /// Floating label and arrow anchored to a hotspot's world point, faded by the tween when shown or
 /// hidden and by a screen-edge factor; pooled and released by deactivating the game object.
 /// </summary>
-public class ChoiceWidget : PooledObject
+public class ChoiceWidget : T_C714B4A0
 {
 	public UIWidget m_widget;
 	public WorldAnchor m_anchor;
-	public UILabel m_name;
+	public T_A243E23D m_name;
 	public T_46F34931 m_nameJitter;
 	public UISprite m_arrow;
 	public UISpriteAnimation m_arrowAnim;
-	public TweenResetter m_tweenResetter;
+	public T_2C4BC087 m_tweenResetter;
 	/// <summary>
 	/// Final alpha is m_screenAlpha * m_visibleAlpha, so either factor at zero hides the widget.
 	/// </summary>
@@ -89,7 +89,7 @@ public class ChoiceWidget : PooledObject
 		{
 			case 0:
 			{
-				SpriteUtils.SetSprite(this.m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
+				T_531F2DD3.SetSprite(this.m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
 				this.m_arrowAnim.namePrefix = "Point_Arrow_Line_Quarter_Circle_0";
 				arrowOffset.x = 0f;
 				arrowOffset.y = 4.6f;
@@ -97,7 +97,7 @@ public class ChoiceWidget : PooledObject
 			}
 			case 1:
 			{
-				SpriteUtils.SetSprite(this.m_arrow, "FlecheB128", true);
+				T_531F2DD3.SetSprite(this.m_arrow, "FlecheB128", true);
 				this.m_arrowAnim.namePrefix = "FlecheB";
 				arrowOffset.x = 15f;
 				arrowOffset.y = 32f;
@@ -105,7 +105,7 @@ public class ChoiceWidget : PooledObject
 			}
 			case 2:
 			{
-				SpriteUtils.SetSprite(this.m_arrow, "Point_Arrow_Line_Eighth_Circle_01", true);
+				T_531F2DD3.SetSprite(this.m_arrow, "Point_Arrow_Line_Eighth_Circle_01", true);
 				this.m_arrowAnim.namePrefix = "Point_Arrow_Line_Eighth_Circle_0";
 				arrowOffset.x = 3.5f;
 				arrowOffset.y = 2f;
@@ -113,7 +113,7 @@ public class ChoiceWidget : PooledObject
 			}
 			case 3:
 			{
-				SpriteUtils.SetSprite(this.m_arrow, "Point_Arrow_Line_Sqiggle_01", true);
+				T_531F2DD3.SetSprite(this.m_arrow, "Point_Arrow_Line_Sqiggle_01", true);
 				this.m_arrowAnim.namePrefix = "Point_Arrow_Line_Sqiggle_0";
 				arrowOffset.x = 2f;
 				arrowOffset.y = 2f;
@@ -121,7 +121,7 @@ public class ChoiceWidget : PooledObject
 			}
 			default:
 			{
-				SpriteUtils.SetSprite(this.m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
+				T_531F2DD3.SetSprite(this.m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
 				this.m_arrowAnim.namePrefix = "Point_Arrow_Line_Quarter_Circle_0";
 				arrowOffset.x = 0f;
 				arrowOffset.y = 4.6f;
@@ -244,10 +244,10 @@ public class ChoiceWidget : PooledObject
 
 	private void RestoreUICamera()
 	{
-		if (UIManager.s_uiCamera3D != null)
+		if (T_7240AD8F.s_uiCamera3D != null)
 		{
-			UIManager.s_uiCamera3D.transform.rotation = this.m_savedCameraRotation;
-			UIManager.s_uiCamera3D.transform.position = this.m_savedCameraPosition;
+			T_7240AD8F.s_uiCamera3D.transform.rotation = this.m_savedCameraRotation;
+			T_7240AD8F.s_uiCamera3D.transform.position = this.m_savedCameraPosition;
 		}
 	}
 
@@ -259,17 +259,17 @@ public class ChoiceWidget : PooledObject
 	/// </summary>
 	public bool CheckOnScreen()
 	{
-		if (UIManager.s_uiCamera3D != null)
+		if (T_7240AD8F.s_uiCamera3D != null)
 		{
-			this.m_savedCameraRotation = UIManager.s_uiCamera3D.transform.rotation;
-			this.m_savedCameraPosition = UIManager.s_uiCamera3D.transform.position;
+			this.m_savedCameraRotation = T_7240AD8F.s_uiCamera3D.transform.rotation;
+			this.m_savedCameraPosition = T_7240AD8F.s_uiCamera3D.transform.position;
 			if (MainCameraUtility.main != null)
 			{
 				ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref this.m_extendedCamera, ref this.m_extendedView);
 				if (this.m_extendedView != null)
 				{
-					UIManager.s_uiCamera3D.transform.position = this.m_extendedView.CameraWithExtendedView.transform.position;
-					UIManager.s_uiCamera3D.transform.rotation = this.m_extendedView.CameraWithExtendedView.transform.rotation;
+					T_7240AD8F.s_uiCamera3D.transform.position = this.m_extendedView.CameraWithExtendedView.transform.position;
+					T_7240AD8F.s_uiCamera3D.transform.rotation = this.m_extendedView.CameraWithExtendedView.transform.rotation;
 				}
 			}
 		}

@@ -5,14 +5,14 @@ using System;
 /// Scene card in the collector menu; choosing it shows a popup and starts the scene in collectible
 /// mode on confirm.
 /// </summary>
-public class CollectorSceneSelect : UI_Button
+public class CollectorSceneSelect : T_9E2FDFCF
 {
     public UITexture m_locationImage;
     public GameObject m_graffiti;
     public UILabel m_graffitiProgress;
     public EpisodeSelectWindow m_window;
 
-    public UI_Tween3[] m_selectionTweens;
+    public T_4609CBAE[] m_selectionTweens;
 
     private JALVEVIA.T_D81BBCF4 currentData;
 
@@ -80,9 +80,9 @@ public class CollectorSceneSelect : UI_Button
         // Scenes with no level or one that cannot load only get an informational popup.
         if (currentData.loadLevel == null || currentData.loadLevel.CanLoad() == false)
         {
-            if (CollectorSceneManager.s_useLocalization)
+            if (T_A7F32A9D.s_useLocalization)
             {
-                POPUP_Manager.Singleton.EnableLocalizedPopup(
+                T_7240AD8F.Singleton.EnableLocalizedPopup(
                                   "SCENE_CODE_UNAVAILABLE",
                                   "SCENE_CODE_UNAVAILABLEMSG",
                                   "GLOBAL_CODE_OKAY",
@@ -91,7 +91,7 @@ public class CollectorSceneSelect : UI_Button
             }
             else
             {
-                POPUP_Manager.Singleton.EnablePopup(
+                T_7240AD8F.Singleton.EnablePopup(
                                   "Scene Unavailable",
                                   "This scene is not available yet.",
                                   "Okay",
@@ -101,9 +101,9 @@ public class CollectorSceneSelect : UI_Button
         }
         else
         {
-            if (CollectorSceneManager.s_useLocalization)
+            if (T_A7F32A9D.s_useLocalization)
             {
-                POPUP_Manager.Singleton.EnableLocalizedPopup(
+                T_7240AD8F.Singleton.EnableLocalizedPopup(
                                   "SCENE_CODE_COLLECTIBLE",
                                   "SCENE_CODE_COLLECTIBLEMSG",
                                   "GLOBAL_CODE_CONFIRM",
@@ -115,7 +115,7 @@ public class CollectorSceneSelect : UI_Button
             }
             else
             {
-                POPUP_Manager.Singleton.EnablePopup(
+                T_7240AD8F.Singleton.EnablePopup(
                                   "Collector Mode",
                                   "The choices made in Collector Mode will not be taken into account when you resume your current progression.  Only the state of graffiti will be saved.  Would you like to continue?",
                                   "Continue",
@@ -153,7 +153,7 @@ public class CollectorSceneSelect : UI_Button
             if (currentData.loadLevel != null && currentData.loadLevel.CanLoad() == true)
             {
                 m_window.CloseWindow();
-                C_OptionsGUIController.Singleton.CloseWindow("MainMenuWindow");
+                T_E7B3064D.Singleton.CloseWindow("MainMenuWindow");
 
                 T_A6E913D1.Instance.m_gameModeManager.collectableMode = _set;
 

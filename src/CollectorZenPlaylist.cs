@@ -40,7 +40,7 @@ public class CollectorZenPlaylist : MonoBehaviour
     List<RST_SongButton> m_songList = new List<RST_SongButton>();
     List<RST_SongButton> m_playlist = new List<RST_SongButton>();
 
-    ObjectPool m_songObjectPool;
+    T_6324229 m_songObjectPool;
 
     RST_SongButton m_selectedSong;
     int m_curEpisodeInstalled;
@@ -75,7 +75,7 @@ public class CollectorZenPlaylist : MonoBehaviour
 
     float m_initialPos;
 
-    Timer m_arrowButtonTimer = new Timer();
+    T_3A129DE7 m_arrowButtonTimer = new T_3A129DE7();
 
     // Update event.
     public void Update()
@@ -143,7 +143,7 @@ public class CollectorZenPlaylist : MonoBehaviour
         {
             // The template button itself goes into the pool and is hidden, so only pooled copies
             // are shown.
-            m_songObjectPool = new ObjectPool(m_song.gameObject, m_song.transform.parent, kNumButtons, 0);
+            m_songObjectPool = new T_6324229(m_song.gameObject, m_song.transform.parent, kNumButtons, 0);
             m_songObjectPool.Add(m_song.m_poolObject);
             m_song.gameObject.SetActive(false);
 

@@ -109,7 +109,7 @@ public class ControlSettingsMenu : MonoBehaviour
 	public void CloseKeybindings()
 	{
 		// Closing is refused while a key is being rebound so the capture is not cut off.
-		if (!KeyRebinder.IsKeybinding())
+		if (!T_55D727DD.IsKeybinding())
 		{
 			this.m_keybindings.Back();
 			this.Setup();
@@ -159,5 +159,5 @@ public class ControlSettingsMenu : MonoBehaviour
 
 	public SliderButton m_Sensitivity;
 
-	public MenuButton m_settingsButton;
+	public T_9E2FDFCF m_settingsButton;
 }

@@ -21,12 +21,18 @@ public class ControllerManager : IManagedSingleton
         get { return s_singleton; }
     }
 
+    void IManagedSingleton.ReleaseSingleton()
+    {
+        s_singleton = null;
+    }
+
     public static void Create()
     {
         if (s_singleton == null)
         {
             s_singleton = new ControllerManager();
             s_singleton.MapControls();
+            SingletonManager.RegisterSingleton(s_singleton);
 
         }
     }

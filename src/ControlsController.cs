@@ -23,7 +23,7 @@ public class ControlsController : MonoBehaviour
 		// Both handlers can fire before SetMessage has been called. The fields then still hold
 		// their enum defaults, and the label is built for whatever lesson the default value names.
 		UICamera.onSchemeChange += RefreshMessage;
-		Localization.RegisterLanguageChanged(RefreshMessage);
+		T_A7F32A9D.RegisterLanguageChanged(RefreshMessage);
 	}
 
 	/// <summary>
@@ -49,14 +49,14 @@ public class ControlsController : MonoBehaviour
 		// Both halves cover the same lessons. The translated half reads keys through
 		// Localization.Get, and the other half uses built-in English text with the same
 		// placeholder glyphs. A lesson added to one half also needs adding to the other.
-		if (Localization.s_useLocalization)
+		if (T_A7F32A9D.s_useLocalization)
 		{
 			if (m_currentLesson == T_64B68373.eCurrentLesson.kWalk)
 			{
 				// The translated text is stored first and then edited in place. If the scheme
 				// matches no branch below, the raw translated text is shown with its placeholder
 				// still in it.
-				m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_WALK");
+				m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_WALK");
 				// A pad gets PlayStation glyphs only when the scheme is Controller and the pad
 				// type is kPS3 or kPS4. Any other pad type under Controller falls through to the
 				// X-prefixed glyphs on the next branch.
@@ -78,7 +78,7 @@ public class ControlsController : MonoBehaviour
 			}
 			else if (m_currentLesson == T_64B68373.eCurrentLesson.kCamera)
 			{
-				m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_CAMERA");
+				m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_CAMERA");
 				if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 				{
 					m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PR]");
@@ -96,7 +96,7 @@ public class ControlsController : MonoBehaviour
 			}
 			else if (m_currentLesson == T_64B68373.eCurrentLesson.kRun)
 			{
-				m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_RUN");
+				m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_RUN");
 				if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 				{
 					m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PR2]");
@@ -125,19 +125,19 @@ public class ControlsController : MonoBehaviour
 					{
 						// Episode kE1 reuses the walk console key rather than an interact key. Its
 						// single [Button] slot gets the down action button.
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_WALK_CONSOLE");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_WALK_CONSOLE");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PAD]");
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE2)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_CONSOLE");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_CONSOLE");
 						// Episode kE2 lists all four face buttons in the order up, down, left,
 						// right. The keyboard version at kE2 uses that same order.
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PAU][PAD][PAL][PAR]");
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE3)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_CONSOLE_E3");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_CONSOLE_E3");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PAD]");
 					}
 				}
@@ -145,17 +145,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE1)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_WALK_CONSOLE");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_WALK_CONSOLE");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[XAD]");
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE2)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_CONSOLE");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_CONSOLE");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[XAU][XAD][XAL][XAR]");
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE3)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_CONSOLE_E3");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_CONSOLE_E3");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[XAD]");
 					}
 				}
@@ -163,7 +163,7 @@ public class ControlsController : MonoBehaviour
 				{
 					if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE1)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_WALK_PC");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_WALK_PC");
 						// The keyboard texts use two placeholders, [Button1] and [Button2]. The
 						// console texts use only [Button], so each key must be paired with the
 						// matching replacement scheme.
@@ -172,7 +172,7 @@ public class ControlsController : MonoBehaviour
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE2)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_PC");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_PC");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", T_408CFC35.GetInlineString(eGameInput.kInteract));
 						// The four action names are joined with fixed English separators rather
 						// than translated text. With inline strings A, B, C and D the result is
@@ -181,7 +181,7 @@ public class ControlsController : MonoBehaviour
 					}
 					else if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE3)
 					{
-						m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_INTERACT_PC_E3");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_INTERACT_PC_E3");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", T_408CFC35.GetInlineString(eGameInput.kInteract));
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button2]", T_408CFC35.GetInlineString(eGameInput.kActionDown));
 					}
@@ -189,7 +189,7 @@ public class ControlsController : MonoBehaviour
 			}
 			else if (m_currentLesson == T_64B68373.eCurrentLesson.kObjective)
 			{
-				m_uiButtonLabel.text = Localization.Get("TUTORIAL_CODE_OBJECTIVE");
+				m_uiButtonLabel.text = T_A7F32A9D.Get("TUTORIAL_CODE_OBJECTIVE");
 				if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 				{
 					m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", "[PL2]");
@@ -212,17 +212,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[PR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[XR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[MOUSE]");
 					}
 				}
@@ -230,17 +230,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[PR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[XR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[MOUSE]");
 					}
 				}
@@ -248,17 +248,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[PR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[XR]");
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_CAMERA");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[MOUSE]");
 					}
 				}
@@ -269,7 +269,7 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						// Every scheme in this lesson builds the same string from
 						// InputHelper.GetInlineString, in the order up, left, down, right. That
 						// differs from the up, down, left, right order used for the kInteract
@@ -278,12 +278,12 @@ public class ControlsController : MonoBehaviour
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E1_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 				}
@@ -291,17 +291,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E2_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 				}
@@ -309,17 +309,17 @@ public class ControlsController : MonoBehaviour
 				{
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 					else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse)
 					{
-						m_uiButtonLabel.text = Localization.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
+						m_uiButtonLabel.text = T_A7F32A9D.Get("E3_TUTORIAL_CODE_CUSTOMIZATION_INTERACTION");
 						m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button]", string.Format("{0}{1}{2}{3}", T_408CFC35.GetInlineString(eGameInput.kActionUp), T_408CFC35.GetInlineString(eGameInput.kActionLeft), T_408CFC35.GetInlineString(eGameInput.kActionDown), T_408CFC35.GetInlineString(eGameInput.kActionRight)));
 					}
 				}
@@ -330,11 +330,11 @@ public class ControlsController : MonoBehaviour
 				// leaves the label holding whatever text it had before.
 				if (m_currentEpisode == T_64B68373.eCurrentEpisode.kE4)
 				{
-					m_uiButtonLabel.text = Localization.Get("E4_TUTORIAL_CODE_TELESCOPE");
+					m_uiButtonLabel.text = T_A7F32A9D.Get("E4_TUTORIAL_CODE_TELESCOPE");
 					// The tutorial window is brought to the front on every refresh of this lesson,
 					// including refreshes caused by scheme or language changes, not just the first
 					// SetMessage call.
-					WindowManager.Singleton.BringToFront(WindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow"));
+					T_E7B3064D.Singleton.BringToFront(T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow"));
 					if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 					{
 						// Replace calls run left to right. [Button1] is filled first, so text
@@ -524,7 +524,7 @@ public class ControlsController : MonoBehaviour
 				m_uiButtonLabel.text = "Use [Button1] to move the telescope and [Button2] to spin the lens.";
 				// This does the same bring-to-front as the translated branch, so the telescope
 				// hint behaves the same whether or not translation is on.
-				WindowManager.Singleton.BringToFront(WindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow"));
+				T_E7B3064D.Singleton.BringToFront(T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow"));
 				if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller && (T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4))
 				{
 					m_uiButtonLabel.text = m_uiButtonLabel.text.Replace("[Button1]", "[PR]").Replace("[Button2]", string.Format("{0}{1}", T_408CFC35.GetInlineString(eGameInput.kTelescopeLeft), T_408CFC35.GetInlineString(eGameInput.kTelescopeRight)));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DebugTools;
 
 /// <summary>
 /// Plays one cue either as a single 3D voice, a single 2D voice, or a 3D/2D pair whose volumes
@@ -627,7 +626,7 @@ public class CriAudioEmitter : MonoBehaviour
 			m_sheetColor.a = num;
 			break;
 		default:
-			DebugLog.ErrorMsg("Did you forget to add this cueSheet to the list? - CriAudioEmitter");
+			_1A25B0A83.T_EF48DC26.ErrorMsg("Did you forget to add this cueSheet to the list? - CriAudioEmitter");
 			break;
 		}
 		return result;
@@ -671,7 +670,7 @@ public class CriAudioEmitter : MonoBehaviour
 				}
 				else
 				{
-					DebugLog.WarningMsg("Tried to set an empty selector/Label on " + base.name + ": Check Children");
+					_1A25B0A83.T_EF48DC26.WarningMsg("Tried to set an empty selector/Label on " + base.name + ": Check Children");
 				}
 			}
 		}
@@ -688,7 +687,7 @@ public class CriAudioEmitter : MonoBehaviour
 				}
 				else
 				{
-					DebugLog.WarningMsg("Tried to set an empty selector/Label on " + base.name + ": Check Children");
+					_1A25B0A83.T_EF48DC26.WarningMsg("Tried to set an empty selector/Label on " + base.name + ": Check Children");
 				}
 			}
 		}

@@ -202,21 +202,21 @@ public class CriAudioManager : MonoBehaviour
         public string Selector;
         public string Label;
 
-		public Subtitles.SubtitleClip AudioClip;
+		public DialogNodes.DialogLineNode AudioClip;
 
 		public CriPlayParams(string clipName,
 			string cueSheetName,
-			GameObject followObject,
-			ePriorityLevel priority,
-			float volumeModifier,
-			int loopCount,
-			float pitch,
-			bool spatialBlend,
+			GameObject followObject = null,
+			ePriorityLevel priority = ePriorityLevel.Low,
+			float volumeModifier = 1.0f,
+			int loopCount = 0,
+			float pitch = 1.0f,
+			bool spatialBlend = false,
             string aisacName = null,
             float aisacValue = 0.0f,
             string selector = "",
             string label = "",
-            Subtitles.SubtitleClip audioClip = null)
+            DialogNodes.DialogLineNode audioClip = null)
 		{
 			ClipName = clipName;
 			ClipID = 0;
@@ -574,7 +574,7 @@ public class CriAudioManager : MonoBehaviour
 			}
 			else
 			{
-				DebugLog.ErrorMsg("CriWareInitilizer failure - was not Initialized");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("CriWareInitilizer failure - was not Initialized");
 			}
 
 			//find the atom or create it if there is none.
@@ -615,7 +615,7 @@ public class CriAudioManager : MonoBehaviour
 			Camera mainCamera = MainCameraUtility.main;
 			if (mainCamera == null)
 			{
-				DebugLog.ErrorMsg("There is no camera to attach a CriAtomListener to");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("There is no camera to attach a CriAtomListener to");
 				// Without a camera no listener is created, and s_listener stays null.
 				return;
 			}
@@ -1449,7 +1449,7 @@ registerCharatcerListener(Transform characterTransform)
     {
 		if(voice == null)
 		{
-			DebugLog.WarningMsg("tried to free a null voice");
+			_1A25B0A83.T_EF48DC26.WarningMsg("tried to free a null voice");
 			return;
 		}
 
@@ -1490,7 +1490,7 @@ registerCharatcerListener(Transform characterTransform)
                 //was not in the active Voice list
                 if (removed == false)
                 {
-                    DebugLog.ErrorMsg("Tried to remove a non active voice: CriAudioManager.FreeAudioVoice");
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("Tried to remove a non active voice: CriAudioManager.FreeAudioVoice");
                 }
 
 				m_voicePool.Enqueue(voice);
@@ -1531,7 +1531,7 @@ registerCharatcerListener(Transform characterTransform)
 				else
 				{
 					//This scenario shouldnt ever really be a thing
-					DebugLog.ErrorMsg("This should never happen - CriAudioManager failed to move transform or was invalid. FreeAudioVoice(PlayToken audio)");
+					_1A25B0A83.T_EF48DC26.ErrorMsg("This should never happen - CriAudioManager failed to move transform or was invalid. FreeAudioVoice(PlayToken audio)");
 				}
 			}
 			return;
@@ -1889,7 +1889,7 @@ registerCharatcerListener(Transform characterTransform)
 			}
 			if(cueSheet.acb == null)
 			{
-				DebugLog.ErrorMsg("ContainingCueSheet.ACB is null: " + cueName);
+				_1A25B0A83.T_EF48DC26.ErrorMsg("ContainingCueSheet.ACB is null: " + cueName);
 				return audioInfo;
 			}
 
@@ -1964,7 +1964,7 @@ registerCharatcerListener(Transform characterTransform)
 		}
 		else
 		{
-			DebugLog.ErrorMsg("Failed to find audio directory for platform: " + audioPath);
+			_1A25B0A83.T_EF48DC26.ErrorMsg("Failed to find audio directory for platform: " + audioPath);
 		}
 	}
 
@@ -2191,7 +2191,7 @@ registerCharatcerListener(Transform characterTransform)
 		//quick Way to toggle between preview stuff
 		if(m_useInGamePreview == true)
 		{
-			DebugLog.WarningMsg("In game Preview is enabled: Loading preview items");
+			_1A25B0A83.T_EF48DC26.WarningMsg("In game Preview is enabled: Loading preview items");
 			previewFolder = "/inGamePreview";
 		}
 
@@ -2443,7 +2443,7 @@ registerCharatcerListener(Transform characterTransform)
 				}
 				else
 				{
-					DebugLog.ErrorMsg("CriAudioManager has failed to register :" + filePath + " as a valid cue sheet: Did you forget to add this category?");
+					_1A25B0A83.T_EF48DC26.ErrorMsg("CriAudioManager has failed to register :" + filePath + " as a valid cue sheet: Did you forget to add this category?");
 					// A bank with no category is unloaded straight away, so only categorised
 					// sheets stay loaded.
 					CriAtom.RemoveCueSheet(filePath);
@@ -2451,7 +2451,7 @@ registerCharatcerListener(Transform characterTransform)
 			}
 			else
 			{
-				DebugLog.ErrorMsg("CriAudioManager has failed to add :" + filePath + " as a valid cue sheet");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("CriAudioManager has failed to add :" + filePath + " as a valid cue sheet");
 			}
 		}
 

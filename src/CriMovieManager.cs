@@ -4,7 +4,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using CriMana;
-using DebugTools;
 public class CriMovieManager : MonoBehaviour {
 
 	private  bool m_initialised;
@@ -67,9 +66,9 @@ public class CriMovieManager : MonoBehaviour {
 		}
 		private set {
 			m_subtitle = value;
-			if (WindowManager.Singleton != null) { 
+			if (T_E7B3064D.Singleton != null) { 
 				if (m_subtitleWindow == null) {
-					m_subtitleWindow = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
+					m_subtitleWindow = T_E7B3064D.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 				}
 				if (m_subtitleWindow != null) {
 					m_subtitleWindow.ForceOverrideSubtitle = m_subtitle;
@@ -90,20 +89,20 @@ public class CriMovieManager : MonoBehaviour {
 	/// called so the change takes effect straight away.
 	/// </summary>
 	private void OnApplicationFocus(bool hasFocus) {
-		DebugLog.Msg("Gained Outside Define setting volume " + CriAudioManager.Singleton.MovieVolume);
+		_1A25B0A83.T_EF48DC26.Msg("Gained Outside Define setting volume " + CriAudioManager.Singleton.MovieVolume);
 		if (hasFocus) {
 			if (CurrentPlayer == null) {
 				return;
 			}
 			CurrentPlayer.player.SetVolume(CriAudioManager.Singleton.MovieVolume);
-			DebugLog.Msg("Gained Focus setting volume " + CriAudioManager.Singleton.MovieVolume);
+			_1A25B0A83.T_EF48DC26.Msg("Gained Focus setting volume " + CriAudioManager.Singleton.MovieVolume);
 			CurrentPlayer.player.Update();
 		}
 		else {
 			if (CurrentPlayer == null) {
 				return;
 			}
-			DebugLog.Msg("Lost Focus setting volume " + 0);
+			_1A25B0A83.T_EF48DC26.Msg("Lost Focus setting volume " + 0);
 			CurrentPlayer.player.SetVolume(0f);
 			CurrentPlayer.player.Update();
 		}
@@ -140,7 +139,7 @@ public class CriMovieManager : MonoBehaviour {
 			m_originalMaterial = m_renderer.material;
 		}
 		else {
-			DebugLog.ErrorMsg("There is no MeshRenderer for the movie player");
+			_1A25B0A83.T_EF48DC26.ErrorMsg("There is no MeshRenderer for the movie player");
 		}
 		m_freePlayers = new Queue<CriManaMovieMaterial>();
 		// The pool size is fixed here. At most m_numberOfPlayers clips are current or prepared at
@@ -343,7 +342,7 @@ public class CriMovieManager : MonoBehaviour {
 			OnMovieFinished();
 		}
 		Close();
-		T_C3DBAF42 endOfEpisodeWindow = WindowManager.Singleton.GetWindow<T_C3DBAF42>("EndOfEpisodeWindow");
+		T_C3DBAF42 endOfEpisodeWindow = T_E7B3064D.Singleton.GetWindow<T_C3DBAF42>("EndOfEpisodeWindow");
 		if (endOfEpisodeWindow) {
 			endOfEpisodeWindow.OpenWindow(false);
 			endOfEpisodeWindow.Episode3Ending(m_audioHandle, m_audioId);
@@ -494,7 +493,7 @@ public class CriMovieManager : MonoBehaviour {
 			return false;
 		}
 		if (m_movieQueue.Count == 0) {
-			DebugLog.ErrorMsg("CriMovieManager.PlayQuad: Failed to play movie, No File path passed");
+			_1A25B0A83.T_EF48DC26.ErrorMsg("CriMovieManager.PlayQuad: Failed to play movie, No File path passed");
 			if (OnMovieFinished != null) {
 				OnMovieFinished();
 			}
@@ -518,7 +517,7 @@ public class CriMovieManager : MonoBehaviour {
 			MainCameraUtility.main.enabled = false;
 			return true;
 		}
-		DebugLog.ErrorMsg("CriMovieManager.PlayQuad: Failed to play movie, file does not exist or could not be found.");
+		_1A25B0A83.T_EF48DC26.ErrorMsg("CriMovieManager.PlayQuad: Failed to play movie, file does not exist or could not be found.");
 		if (OnMovieFinished != null) {
 			OnMovieFinished();
 		}
@@ -550,7 +549,7 @@ public class CriMovieManager : MonoBehaviour {
 
 	private bool SetFiles(Player.SetMode setMode, bool unused = true) {
 		if (m_movieQueue == null) {
-			DebugLog.ErrorMsg("Error in CriMovieManager.SetFiles - current movie list is null");
+			_1A25B0A83.T_EF48DC26.ErrorMsg("Error in CriMovieManager.SetFiles - current movie list is null");
 			return false;
 		}
 		if (setMode == Player.SetMode.Append) {
@@ -614,7 +613,7 @@ public class CriMovieManager : MonoBehaviour {
 			var movie = movies.Dequeue();
 			var resolvedPath = ResolveMoviePath(movie.video);
 			if (string.IsNullOrEmpty(resolvedPath)) {
-				DebugLog.ErrorMsg(movie.video + " was not found ");
+				_1A25B0A83.T_EF48DC26.ErrorMsg(movie.video + " was not found ");
 				// One missing file drops the whole list. The input queue is then left partly
 				// consumed.
 				return null;
@@ -726,7 +725,7 @@ public class CriMovieManager : MonoBehaviour {
 	public void Close() {
 		StopAllPlayers();
 		m_playing = false;
-		WindowManager.Singleton.CloseWindow("MovieWindow");
+		T_E7B3064D.Singleton.CloseWindow("MovieWindow");
 		if (m_screenFaded) {
 			T_A6E913D1.Instance.m_dawnUI.UpdateFade(0f, Color.black);
 			m_screenFaded = false;

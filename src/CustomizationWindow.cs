@@ -9,12 +9,12 @@ using Utilities;
 /// highlighted one is whichever lies nearest the camera's view direction, and picking it hands off
 /// to a graph sequence that plays the change or the mirror.
 /// </summary>
-public class CustomizationWindow : BaseWindow
+public class CustomizationWindow : T_D25B278
 {
     //Menu variables
-    public NGUISelectable m_backButton;
-    public NGUISelectable m_selectButton;
-    public NGUISelectable m_doneButton;
+    public T_9E2FDFCF m_backButton;
+    public T_9E2FDFCF m_selectButton;
+    public T_9E2FDFCF m_doneButton;
     public UITable m_buttonTable;
     public HoverEffect m_hoverEffect;
 
@@ -108,14 +108,14 @@ public class CustomizationWindow : BaseWindow
         if (m_resetting || m_returningFromMirror)
         {
             m_usesMouse = false;
-            if (m_acceptingInput) { UIManager.Singleton.ShowMouse(m_usesMouse, m_mouseColor); }
+            if (m_acceptingInput) { T_7240AD8F.Singleton.ShowMouse(m_usesMouse, m_mouseColor); }
             m_doneButton.gameObject.SetActive(false);
             m_selectButton.gameObject.SetActive(false);
         }
         else
         {
             m_usesMouse = !m_hidingUI;
-            if (m_acceptingInput) { UIManager.Singleton.ShowMouse(m_usesMouse, m_mouseColor); }
+            if (m_acceptingInput) { T_7240AD8F.Singleton.ShowMouse(m_usesMouse, m_mouseColor); }
             m_doneButton.gameObject.SetActive (!m_hidingUI);
         }
 
@@ -137,7 +137,7 @@ public class CustomizationWindow : BaseWindow
     /// same container only restores the camera after a mirror return or reset. Any other container
     /// is ignored while one is set.
     /// </summary>
-    public void SetCustomizationContainerObj(CustomizationContainer container, NodeGraph.GraphObject node = null)
+    public void SetCustomizationContainerObj(CustomizationContainer container, _169E4A3E.T_4B84CB26 node = null)
     {
         if (m_container == null)
         {
@@ -164,7 +164,7 @@ public class CustomizationWindow : BaseWindow
                     m_hoverEffect.gameObject.SetActive (true);
                     m_hoverEffect.enabled = true;
                     m_hoverEffect.UpdateSprite ();
-                    UIManager.Singleton.ShowMouse (m_usesMouse, m_mouseColor);
+                    T_7240AD8F.Singleton.ShowMouse (m_usesMouse, m_mouseColor);
                     m_doneButton.gameObject.SetActive (false);
                     m_selectButton.gameObject.SetActive (false);
                     m_buttonTable.Reposition ();
@@ -213,7 +213,7 @@ public class CustomizationWindow : BaseWindow
 
     }
 
-    private void FindAllCustomizedNodes(NodeGraph.GraphObject target = null)
+    private void FindAllCustomizedNodes(_169E4A3E.T_4B84CB26 target = null)
     {
         CustomizableNodes.Clear();
 
@@ -361,7 +361,7 @@ public class CustomizationWindow : BaseWindow
 
     public void OnSelect()
     {
-        if (PopupManager.Singleton.PopupEnabled ())
+        if (T_7240AD8F.Singleton.PopupEnabled ())
         {
             return;
         }
@@ -418,12 +418,12 @@ public class CustomizationWindow : BaseWindow
                 }
                 else
                 {
-                    ModLogger.ErrorMsg("CustomizationWindow.OnSelect: DLC Choice at index " + choiceIndex + " was not defined on graph object, or graph object was null");
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("CustomizationWindow.OnSelect: DLC Choice at index " + choiceIndex + " was not defined on graph object, or graph object was null");
                 }
             }
             else
             {
-                ModLogger.ErrorMsg("CustomizationWindow.OnSelect: DLC Choice Object Index was out of range: " + choiceIndex);
+                _1A25B0A83.T_EF48DC26.ErrorMsg("CustomizationWindow.OnSelect: DLC Choice Object Index was out of range: " + choiceIndex);
             }
         }
         else
@@ -454,9 +454,9 @@ public class CustomizationWindow : BaseWindow
             m_mirroredOutfitID = CustomizableNodes[m_currentIndex].m_outfitVariable;
 
         }
-        if (UIManager.Singleton != null)
+        if (T_E7B3064D.Singleton != null)
         {
-            T_64B68373 tutorial = UIManager.Singleton.GetWindow<T_64B68373>("TutorialWindow");
+            T_64B68373 tutorial = T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow");
             if (tutorial != null)
             {
                 tutorial.SetInteracting (true, false);
@@ -805,7 +805,7 @@ public class CustomizationWindow : BaseWindow
     /// </summary>
     public static void ResetCustomization()
     {
-        CustomizationWindow window = UIManager.Singleton.GetWindow<CustomizationWindow>("CustomizationWindow");
+        CustomizationWindow window = T_E7B3064D.Singleton.GetWindow<CustomizationWindow>("CustomizationWindow");
         if (window != null && window.m_currentNode != null)
         {
             window.OnDone(true);
@@ -820,7 +820,7 @@ public class CustomizationWindow : BaseWindow
         m_selectButton.AcceptingInput = m_acceptingInput;
         m_doneButton.AcceptingInput = m_acceptingInput;
 
-        if (m_acceptingInput) { UIManager.Singleton.ShowMouse (m_usesMouse, m_mouseColor); }
+        if (m_acceptingInput) { T_7240AD8F.Singleton.ShowMouse (m_usesMouse, m_mouseColor); }
     }
 
     private void OnDestroy ()

@@ -9,14 +9,25 @@ using System;
 public class DiaryTab : T_87122939 {
 	public UILabel m_pageNum;
 
-	List<JournalPage> m_journalPages = new List<JournalPage>();
-	List<JournalPage> m_dreamPages = new List<JournalPage>();
-	List<JournalPage> m_visiblePages = new List<JournalPage>();
+	List<T_32AFC3D1> m_journalPages = new List<T_32AFC3D1>();
+	List<T_32AFC3D1> m_dreamPages = new List<T_32AFC3D1>();
+	List<T_32AFC3D1> m_visiblePages = new List<T_32AFC3D1>();
 	/// <summary>
 	/// First page per day value (0 to 3); 999 means no page known yet.
 	/// </summary>
 	int[] m_episodeFirstPage = new int[4] { 999, 999, 999, 999 };
 	List<string> m_dreamScenes = new List<string>();
+	/// <summary>
+	/// Day of the entries the diary opened on; indexes m_episodeFirstPage.
+	/// </summary>
+	int m_currentEpisode = 0;
+
+	// The tab's page count, under the name this tab uses, so the base tab pages through it.
+	int m_pageCount
+	{
+		get { return m_numPages; }
+		set { m_numPages = value; }
+	}
 
 	bool IsInDreamScene
 	{
@@ -183,7 +194,7 @@ public class DiaryTab : T_87122939 {
 			SetupPage();
 			return;
 		}
-		m_pageNum.text = LocalizationManager.Get("DIARYTAB_CODE_PAGE") + " " + (m_currentPage + 1) + "/" + m_pageCount;
+		m_pageNum.text = T_A7F32A9D.Get("DIARYTAB_CODE_PAGE") + " " + (m_currentPage + 1) + "/" + m_pageCount;
 	}
 
 	public override void UpdateUnread()
@@ -240,7 +251,7 @@ public class DiaryTab : T_87122939 {
 		base.RightInSpecific();
 	}
 
-	public override void AddPage(JournalPage page)
+	public override void AddPage(T_32AFC3D1 page)
 	{
 		base.AddPage(page);
 		if (s_journalData.ContainsKey(page.name))
@@ -261,8 +272,8 @@ public class DiaryTab : T_87122939 {
 	public void PagesAdded()
 	{
 		// Pages are ordered by object name, so that naming sets the page order.
-		m_journalPages.Sort((JournalPage first, JournalPage second) => first.name.CompareTo(second.name));
-		m_dreamPages.Sort((JournalPage first, JournalPage second) => first.name.CompareTo(second.name));
+		m_journalPages.Sort((T_32AFC3D1 first, T_32AFC3D1 second) => first.name.CompareTo(second.name));
+		m_dreamPages.Sort((T_32AFC3D1 first, T_32AFC3D1 second) => first.name.CompareTo(second.name));
 	}
 
 	public override void TextTriggered(_15C6DD6D9.T_311FD922 node, string textKey, string text)

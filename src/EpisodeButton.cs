@@ -4,12 +4,12 @@ using UnityEngine;
 /// Episode picker button: shows an episode's key art and name and pushes the selected episode to
 /// the window.
 /// </summary>
-public class EpisodeButton : UIMenuButton {
+public class EpisodeButton : T_9E2FDFCF {
 	public UITexture m_buttonKeyArt;
 	
 	public EpisodeSelectWindow m_window;
 	
-	public TweenGroup[] m_selectionTweens;
+	public T_4609CBAE[] m_selectionTweens;
 
 	public JALVEVIA.T_3502BF5D m_data;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class EpisodeEndWindow : GUIWindow
+public class EpisodeEndWindow : T_D25B278
 {
 	// SerializeField Variables /////////////////////////////////////////
 	public T_51AF6A60 m_buttons;
@@ -43,10 +43,10 @@ public class EpisodeEndWindow : GUIWindow
 	// Button Clicks //////////////////////////////////////////////////////////
 	public void continueClicked()
 	{
-		if(WindowManager.Singleton != null)
+		if(T_E7B3064D.Singleton != null)
 		{
-			GUIWindow mainMenu = WindowManager.Singleton.GetWindow("MainMenuWindow");
-			WindowManager.Singleton.OpenWindow(mainMenu, false);
+			T_D25B278 mainMenu = T_E7B3064D.Singleton.GetWindow("MainMenuWindow");
+			T_E7B3064D.Singleton.OpenWindow(mainMenu, false);
 			
 			// Skips the title screen so the episode picker opens directly on top of the main menu.
 			mainMenu.GetComponent<MainMenuWindow>().ContinueFromTitle();
@@ -66,9 +66,9 @@ public class EpisodeEndWindow : GUIWindow
 					
 			if(m_movieDirectories[m_movieIndex] != null)
 			{
-				MovieWindow movieWindow = WindowManager.Singleton.GetWindow<MovieWindow>("MovieWindow");
+				MovieWindow movieWindow = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
 				Queue<CriMovieManager.CriMoviePeram> moviePeram = new Queue<CriMovieManager.CriMoviePeram>();
-				CriMovieManager.CriMoviePeram newPeram = new CriMovieManager.CriMoviePeram(m_movieDirectories[m_movieIndex], 3, 3, new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 255), CriAtomEx.CriPlayParams.DefaultPerams());
+				CriMovieManager.CriMoviePeram newPeram = new CriMovieManager.CriMoviePeram(m_movieDirectories[m_movieIndex], 3, 3, new Color32(0, 0, 0, 255), new Color32(0, 0, 0, 255), CriAudioManager.CriPlayParams.DefaultPerams());
 				
 				moviePeram.Enqueue(newPeram);
 				

@@ -6,13 +6,13 @@ using System.Collections.Generic;
 /// Drives three mutually exclusive panels (episode picker, scene picker, restart-slot list) over a
 /// shared key-art backdrop and options bar.
 /// </summary>
-public class EpisodeSelectWindow : MenuWindow
+public class EpisodeSelectWindow : T_D25B278
 {
 	// SerializeFields
 	public T_4145FB7E m_episodeSelect;									// Episode Selection
 	public T_41D528F1 m_sceneSelect;										// Scene Selection
 	public UITexture m_keyArtBG;											// KeyArt Backdrop
-	public UILabel m_episodeTitle;											// Title of current episode
+	public T_A243E23D m_episodeTitle;											// Title of current episode
 	public T_51AF6A60 m_restartSlots;										// Restart slot choice menu
 	public MenuButtonBar m_options;											// Episode Select Options
 
@@ -43,7 +43,7 @@ public class EpisodeSelectWindow : MenuWindow
 	{
 		base.OnOpen();
 		
-		m_mainMenu = WindowManager.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
+		m_mainMenu = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		m_debugCollectorsMode = false;
 		T_E7AEA2C5.s_blockReloading = false;
 
@@ -60,7 +60,7 @@ public class EpisodeSelectWindow : MenuWindow
 			m_keyArtBG.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			m_keyArtBG.MakePixelPerfect();
 			m_keyArtBG.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnHeight;
-			m_keyArtBG.height = GUIManager.Singleton.ActiveHeight;
+			m_keyArtBG.height = T_7240AD8F.Singleton.ActiveHeight;
 		}
 	}
 	
@@ -265,7 +265,7 @@ public class EpisodeSelectWindow : MenuWindow
 	public void ConfirmRestart()
 	{
 		HideOptions();
-		GUIManager.Singleton.EnableLocalizedPopup
+		T_7240AD8F.Singleton.EnableLocalizedPopup
 		(
 			"",
 			"SCENESELECTION_CODE_RESTARTWARNING",

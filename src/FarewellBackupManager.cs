@@ -20,7 +20,7 @@ public class FarewellBackupManager : GameDataBackupManager
 
 	private Action<FarewellBackupManager.FarewellBackupData> m_retrievalCallback;
 
-	public static T_881EAB14 s_loadedFarewellData;
+	public static FarewellData s_loadedFarewellData;
 
 	protected override string _BackupNamePrefix
 	{
@@ -156,7 +156,7 @@ public class FarewellBackupManager : GameDataBackupManager
 		}
 		else
 		{
-			T_881EAB14.ApplyToGameState(backupData.m_data);
+			FarewellData.ApplyToGameState(backupData.m_data);
 			if (T_A6E913D1.Instance.m_saveManager.SaveFarewell(GameDataBackupManager.s_corruptedSlot))
 			{
 				// Unsubscribe before subscribing so repeated recoveries register the completion
@@ -354,9 +354,9 @@ public class FarewellBackupManager : GameDataBackupManager
 	{
 		public bool m_success;
 
-		public T_881EAB14 m_data;
+		public FarewellData m_data;
 
-		public FarewellBackupData(T_881EAB14 data)
+		public FarewellBackupData(FarewellData data)
 		{
 			this.m_data = data;
 			// Success means only that data was loaded.

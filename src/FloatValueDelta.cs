@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Core.GameState;
 
 /// <summary>
 /// Records one set or removal of a named float. A null key is stored as an empty string so Equals
 /// never runs on null.
 /// </summary>
-public class FloatValueDelta : ListGameStateDelta
+public class FloatValueDelta : GameStateModelListChange
 {
 	public float m_value;
 

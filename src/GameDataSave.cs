@@ -1,7 +1,6 @@
 using _169E4A3E;
 using _19480244B;
 using _1A25B0A83;
-using _7141660E;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -9,7 +8,7 @@ using System.Text;
 /// <summary>
 /// Save header holding episode progress, a display position and the save date.
 /// </summary>
-public class GameDataSave : ArrayData
+public class GameDataSave : T_78CE2E9C
 {
     public static int c_saveDataMaxSize;
 

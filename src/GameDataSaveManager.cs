@@ -5,7 +5,7 @@ using UnityEngine;
 using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
-using Logging;
+using _1A25B0A83;
 
 /// <summary>
 /// Reads and writes per-user save files under persistentDataPath/Saves/&lt;SteamID&gt;/. Slot
@@ -179,7 +179,7 @@ public class GameDataSaveManager
         }
         if (T_A6E913D1.Instance == null)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No game master is ready for this initialize!");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No game master is ready for this initialize!");
             return;
         }
 
@@ -288,7 +288,7 @@ public class GameDataSaveManager
                 else if (_recentCorruptSlot == -1)
                 {
                     T_EDB11480.PauseSplash(true);
-                    PopupManager.Singleton.EnablePopup("No Title", LocalizationManager.Get("GLOBAL_CODE_PREFSCORRUPTED"), LocalizationManager.Get("GLOBAL_CODE_OKAY"),
+                    T_7240AD8F.Singleton.EnablePopup("No Title", T_A7F32A9D.Get("GLOBAL_CODE_PREFSCORRUPTED"), T_A7F32A9D.Get("GLOBAL_CODE_OKAY"),
                     PromptUserOfPrefsCorruptionResponse, eGameInput.kMenuSelect);                    
 
                     _recentCheckResultedInCorrupt = false;
@@ -412,7 +412,7 @@ public class GameDataSaveManager
             }
             else
             {
-                GameLogger.WarningMsg("SaveToSlot could not serialize asynchronously and is performing a blocking serialization");
+                _1A25B0A83.T_EF48DC26.WarningMsg("SaveToSlot could not serialize asynchronously and is performing a blocking serialization");
                 _saveableDataCache = header.stateModel.WriteToBuffer();
             }
         }
@@ -477,9 +477,9 @@ public class GameDataSaveManager
 
         if (string.IsNullOrEmpty(lastMile))
         {
-            GameLogger.ErrorMsg("GameDataSaveManager.SaveToLocation was passed a null or empty lastMile, this is an invalid use case");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.SaveToLocation was passed a null or empty lastMile, this is an invalid use case");
             // Continues the error above with the current stack, so the caller can be found.
-            GameLogger.ErrorMsg(StackTraceUtility.ExtractStackTrace());
+            _1A25B0A83.T_EF48DC26.ErrorMsg(StackTraceUtility.ExtractStackTrace());
             return false;
         }
 
@@ -518,7 +518,7 @@ public class GameDataSaveManager
                 }
                 else
                 {
-                    GameLogger.WarningMsg("SaveToLocation could not serialize asynchronously and is performing a blocking serialization");
+                    _1A25B0A83.T_EF48DC26.WarningMsg("SaveToLocation could not serialize asynchronously and is performing a blocking serialization");
                     _saveableDataCache = header.stateModel.WriteToBuffer();
                 }
             }
@@ -578,18 +578,18 @@ public class GameDataSaveManager
                 }
                 catch (System.Exception exc)
                 {
-                    GameLogger.ErrorMsg("HandleAsyncSerialize failed to create new entries due to an exception: " + exc.Message);
-                    GameLogger.ErrorMsg(exc.StackTrace);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("HandleAsyncSerialize failed to create new entries due to an exception: " + exc.Message);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                 }
             }
             else
             {
-                GameLogger.WarningMsg("HandleAsyncSerialize was called but the current async data is invalid");
+                _1A25B0A83.T_EF48DC26.WarningMsg("HandleAsyncSerialize was called but the current async data is invalid");
             }
         }
         else
         {
-            GameLogger.ErrorMsg("HandleAsyncSerialize was called but the result was not a serialization: " + fs.m_serilizationStatus.ToString());
+            _1A25B0A83.T_EF48DC26.ErrorMsg("HandleAsyncSerialize was called but the result was not a serialization: " + fs.m_serilizationStatus.ToString());
         }
         
         m_waitingForSaveCallback = false;
@@ -634,8 +634,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not save to location {0}: {1}", saveLocation, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not save to location {0}: {1}", saveLocation, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
     }
@@ -644,7 +644,7 @@ public class GameDataSaveManager
     {
         if (string.IsNullOrEmpty(saveLocation))
         {
-            GameLogger.ErrorMsg("Error in GameDataSaveManager: tried to save to empty or null save location");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("Error in GameDataSaveManager: tried to save to empty or null save location");
             return false;
         }
 
@@ -663,8 +663,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not save to location {0}: {1}", saveLocation, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not save to location {0}: {1}", saveLocation, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
     }
@@ -678,8 +678,8 @@ public class GameDataSaveManager
         T_EC1D4726 current = m_nextSaveOperation.Peek();
         if(current == null)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: current entry was null in PerformBaseSave");
-            GameLogger.ErrorMsg(StackTraceUtility.ExtractStackTrace());
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: current entry was null in PerformBaseSave");
+            _1A25B0A83.T_EF48DC26.ErrorMsg(StackTraceUtility.ExtractStackTrace());
             return false;
         }
 
@@ -691,8 +691,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Could not serialize file for save!" + e.Message);
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Could not serialize file for save!" + e.Message);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
     }
@@ -702,11 +702,11 @@ public class GameDataSaveManager
     /// </summary>
     private IEnumerator _delayedSavedMessageEnumerator(float waitTime)
     {
-        yield return TimeUtils.Seconds(waitTime);
+        yield return T_DAEEFD72.Seconds(waitTime);
         if (m_waitingForSaveCallback)
         {
             m_waitingForSaveCallback = false;
-            GameLogger.ErrorMsg("GameDataSaveManager: ############# Failed to Perform Save before time expired!!! ##############");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: ############# Failed to Perform Save before time expired!!! ##############");
         }
     }
 
@@ -733,7 +733,7 @@ public class GameDataSaveManager
                 // report.
                 if (!SlotExists(i))
                 {
-                    GameLogger.WarningMsg(string.Format("GameDataSaveManager.LoadAllHeaders: Cannot load header from slot {0} because the file does not exist: {1}\nSave will be interpreted as empty.", i, targetLocation));
+                    _1A25B0A83.T_EF48DC26.WarningMsg(string.Format("GameDataSaveManager.LoadAllHeaders: Cannot load header from slot {0} because the file does not exist: {1}\nSave will be interpreted as empty.", i, targetLocation));
                     m_currentHeaderSlots[i] = null;
                     _recentCheckResultedInCorrupt = false;
                     _recentCorruptSlot = -1;
@@ -750,8 +750,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.LoadAllHeaders: Could not setup load-all-headers operation, {0}", e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.LoadAllHeaders: Could not setup load-all-headers operation, {0}", e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
         // This flag makes the final load completion raise onHeadersLoaded.
@@ -780,7 +780,7 @@ public class GameDataSaveManager
 
         if (!SlotExists(slot))
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.LoadHeaderFromSlot: Cannot load header from slot {0} because the file does not exist: {1}", slot, targetLocation));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.LoadHeaderFromSlot: Cannot load header from slot {0} because the file does not exist: {1}", slot, targetLocation));
             _recentCheckResultedInCorrupt = false;
             _recentCorruptSlot = -1;
             return false;
@@ -823,14 +823,14 @@ public class GameDataSaveManager
                 // fresh ones right away.
                 if (_recentCheckResultedInCorrupt)
                 {
-                    GameLogger.ErrorMsg("GameDataSaveManager.LoadFromSlot(-1): Prefs file was corrupted on exists check, cancelling load and prompting next frame");
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.LoadFromSlot(-1): Prefs file was corrupted on exists check, cancelling load and prompting next frame");
                     return true;
                 }
 
                 PromptUserOfPrefsCorruptionResponse();
                 return false;
             }
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.LoadFromSlot: Cannot load from slot {0} because the file does not exist: {1}", slot, targetLocation));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.LoadFromSlot: Cannot load from slot {0} because the file does not exist: {1}", slot, targetLocation));
             return false;
         }
 
@@ -846,8 +846,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not load from slot {0}: {1}", slot, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not load from slot {0}: {1}", slot, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             // Only game slots are flagged for the recovery prompt. A failed preferences open is
             // only logged.
             if (slot >= 0)
@@ -897,8 +897,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not load from slot {0}: {1}", slot, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not load from slot {0}: {1}", slot, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             if (slot >= 0)
             {
                 _recentCheckResultedInCorrupt = true;
@@ -922,7 +922,7 @@ public class GameDataSaveManager
         string targetLocation = GetSlotPathGeneric(lastMile);
         if (!SlotExists(targetLocation, -3, false))
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.LoadFromLocation: Cannot load from location {0} because the file does not exist: {1}", lastMile, targetLocation));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.LoadFromLocation: Cannot load from location {0} because the file does not exist: {1}", lastMile, targetLocation));
             return false;
         }
         try
@@ -938,8 +938,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not load from location {0}: {1}", lastMile, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not load from location {0}: {1}", lastMile, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
     }
@@ -960,8 +960,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager: Could not load file! \n    {0} \n    {1}", currEntry.saveSlot, e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager: Could not load file! \n    {0} \n    {1}", currEntry.saveSlot, e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return false;
         }
     }
@@ -1057,8 +1057,8 @@ public class GameDataSaveManager
         }
         catch(System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.TrashSlot: Could not delete slot, {0}", e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.TrashSlot: Could not delete slot, {0}", e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
         }
 
         return false;
@@ -1088,13 +1088,13 @@ public class GameDataSaveManager
     {
         if (!_bInitialized)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager.SlotExists: Cannot check slot, system not initialized.");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.SlotExists: Cannot check slot, system not initialized.");
             return false;
         }
 
         if (s_SaveFunctionsBlocked)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager.SlotExists: Cannot check slot, system disabled, check the log for \"SaveBlocked\"");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.SlotExists: Cannot check slot, system disabled, check the log for \"SaveBlocked\"");
             return false;
         }
 
@@ -1109,8 +1109,8 @@ public class GameDataSaveManager
         }
         catch(System.Exception e)
         {
-            GameLogger.ErrorMsg(string.Format("GameDataSaveManager.SlotExists(string): Could not determine if slot exists, {0}", e.Message));
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("GameDataSaveManager.SlotExists(string): Could not determine if slot exists, {0}", e.Message));
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
         }
 
         return false;
@@ -1214,8 +1214,8 @@ public class GameDataSaveManager
         }
         catch (System.Exception e)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager.GetHashedArray: Could not create hash array for data due to an exception: " + e.Message);
-            GameLogger.ErrorMsg(e.StackTrace);
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.GetHashedArray: Could not create hash array for data due to an exception: " + e.Message);
+            _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
             return null;
         }        
 
@@ -1237,7 +1237,7 @@ public class GameDataSaveManager
         // Only the 16-byte hash length is checked here.
         if(saveData.Length < _dataHashSize)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager.CheckAndUnHashArray: Data passed was smaller than its expected hash");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager.CheckAndUnHashArray: Data passed was smaller than its expected hash");
             return null;
         }
 
@@ -1278,7 +1278,7 @@ public class GameDataSaveManager
         {
             if(storedHash[i] != computed[i])
             {
-                GameLogger.WarningMsg(string.Format("Loaded Data had a different hash than expected, Loaded: {0}  -  Expected {1}", computed.ToString(), storedHash.ToString()));
+                _1A25B0A83.T_EF48DC26.WarningMsg(string.Format("Loaded Data had a different hash than expected, Loaded: {0}  -  Expected {1}", computed.ToString(), storedHash.ToString()));
                 return null;
             }
         }        
@@ -1326,31 +1326,31 @@ public class GameDataSaveManager
     {
         if (!_bInitialized)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: This class has not been initialized!");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: This class has not been initialized!");
             return true;
         }
 
         if (s_SaveFunctionsBlocked)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Save functionality has been blocked, check the log for \"SaveBlocked\"");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Save functionality has been blocked, check the log for \"SaveBlocked\"");
             return true;
         }
 
         if (m_waitingForLoadCallback)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Attempted to load while another load is in progress");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Attempted to load while another load is in progress");
             return true;
         }
 
         if (m_waitingForSaveCallback)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Attempted to load while a save is in progress");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Attempted to load while a save is in progress");
             return true;
         }
 
         if(!T_745393DF.HasValidUser())
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No current valid user for load operation, operation cannot proceed.");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No current valid user for load operation, operation cannot proceed.");
             return true;
         }
         return false;
@@ -1364,42 +1364,42 @@ public class GameDataSaveManager
     {
         if (!_bInitialized)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: This class has not been initialized!");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: This class has not been initialized!");
             return true;
         }
         if (s_SaveFunctionsBlocked)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Save functionality has been blocked, check the log for \"SaveBlocked\"");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Save functionality has been blocked, check the log for \"SaveBlocked\"");
             return true;
         }
         if (m_waitingForSaveCallback)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Attempted to save while another save is in progress");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Attempted to save while another save is in progress");
             return true;
         }
         if (m_waitingForLoadCallback)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Attempted to save while a load is in progress");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Attempted to save while a load is in progress");
             return true;
         }
         if (T_A6E913D1.Instance == null)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No Game Master Present! Make sure your game master is loaded");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No Game Master Present! Make sure your game master is loaded");
             return true;
         }
         if (T_A6E913D1.Instance.m_gameStateManager == null)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No Game State Manager Present! Make sure Game Master initialized correctly");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No Game State Manager Present! Make sure Game Master initialized correctly");
             return true;
         }
         if (T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel() == null)
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No GameStateModel is loaded right now, did the file get lost?");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No GameStateModel is loaded right now, did the file get lost?");
             return true;
         }
         if(!T_745393DF.HasValidUser())
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: No current valid user for save operation, save operation cannot proceed.");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: No current valid user for save operation, save operation cannot proceed.");
             return true;
         }
         return false;
@@ -1449,13 +1449,13 @@ public class GameDataSaveManager
     {
         if(forceRetry)
         {
-            GameLogger.WarningMsg("SaveFailed, Forced Retry Now");
+            _1A25B0A83.T_EF48DC26.WarningMsg("SaveFailed, Forced Retry Now");
             _triedSave = true;
             return;
         }
         else
         {
-            GameLogger.WarningMsg("SaveFailed, Moving on to next save operation");
+            _1A25B0A83.T_EF48DC26.WarningMsg("SaveFailed, Moving on to next save operation");
         }
 
         m_nextSaveOperation.Dequeue();
@@ -1467,7 +1467,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.Msg("Save Operations Complete, Final Item Failed");
+            _1A25B0A83.T_EF48DC26.Msg("Save Operations Complete, Final Item Failed");
             _performSaveOnSaveComplete = true;
         }
     }
@@ -1505,8 +1505,8 @@ public class GameDataSaveManager
                 }
                 catch(System.Exception e)
                 {
-                    GameLogger.ErrorMsg("GameDataSaveManager: Failed to deserialize GameData! " + e.Message);
-                    GameLogger.ErrorMsg(e.StackTrace);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Failed to deserialize GameData! " + e.Message);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(e.StackTrace);
                     _recentCheckResultedInCorrupt = true;
                     _recentCheckResultedInFarewellCorrupt = current.loadingFarewell;
                     _recentCorruptSlot = current.saveSlot;
@@ -1534,12 +1534,12 @@ public class GameDataSaveManager
             }
             else
             {
-                GameLogger.ErrorMsg("GameDataSaveManager: Load completed, but no save slot was defined to send it to.");
+                _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Load completed, but no save slot was defined to send it to.");
             }
         }
         else
         {
-            GameLogger.ErrorMsg("GameDataSaveManager: Load Completed, but byte array is null when attempting to read");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("GameDataSaveManager: Load Completed, but byte array is null when attempting to read");
             if (current.saveSlot >= 0 && current.saveSlot < c_numSlots)
             {
                 _recentCheckResultedInCorrupt = true;
@@ -1582,7 +1582,7 @@ public class GameDataSaveManager
     /// </summary>
     private void _handleLoadCompletionError()
     {
-        GameLogger.WarningMsg("Load Failed, Moving on to next load operation");
+        _1A25B0A83.T_EF48DC26.WarningMsg("Load Failed, Moving on to next load operation");
         T_1D70CA13 current = m_nextLoadOperation.Dequeue();
         m_waitingForLoadCallback = false;
         Debug.Log("Load Failed, callback set");
@@ -1603,7 +1603,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.Msg("Load Operations Complete, Final Item Failed");
+            _1A25B0A83.T_EF48DC26.Msg("Load Operations Complete, Final Item Failed");
 
             if(current.loadingFarewell)
             {
@@ -1670,8 +1670,8 @@ public class GameDataSaveManager
             }
             catch (System.Exception exc)
             {
-                GameLogger.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
-                GameLogger.ErrorMsg(exc.StackTrace);
+                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
+                _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                 current.success = false;
             }
             finally
@@ -1681,7 +1681,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
             current.success = false;
         }
     }
@@ -1723,19 +1723,19 @@ public class GameDataSaveManager
             }
             catch (System.Exception exc)
             {
-                if (!PopupManager.Singleton.IsModalActive())
+                if (!T_7240AD8F.Singleton.IsModalActive())
                 {
                     if (exc.Message.ToLower().Contains("not enough space") || exc.Message.ToLower().Contains("returned 112"))
                     {
-                        PopupManager.Singleton.EnableLocalizedPopup(string.Empty, "GLOBAL_CODE_STANDALONEOUTOFSPACEFORSAVE", "GLOBAL_CODE_OKAY",
+                        T_7240AD8F.Singleton.EnableLocalizedPopup(string.Empty, "GLOBAL_CODE_STANDALONEOUTOFSPACEFORSAVE", "GLOBAL_CODE_OKAY",
                         delegate()
                         {
                             // we dont need to do anything with this response
                         }, eGameInput.kMenuSelect);
                     }
                 }
-                GameLogger.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
-                GameLogger.ErrorMsg(exc.StackTrace);
+                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
+                _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                 current.success = false;
             }
 
@@ -1760,19 +1760,19 @@ public class GameDataSaveManager
             {
                 if (current.success)
                 {
-                    if (!PopupManager.Singleton.IsModalActive())
+                    if (!T_7240AD8F.Singleton.IsModalActive())
                     {
                         if (exc.Message.ToLower().Contains("not enough space") || exc.Message.ToLower().Contains("returned 112"))
                         {
-                            PopupManager.Singleton.EnableLocalizedPopup(string.Empty, "GLOBAL_CODE_STANDALONEOUTOFSPACEFORSAVE", "GLOBAL_CODE_OKAY",
+                            T_7240AD8F.Singleton.EnableLocalizedPopup(string.Empty, "GLOBAL_CODE_STANDALONEOUTOFSPACEFORSAVE", "GLOBAL_CODE_OKAY",
                             delegate ()
                             {
                                 // we dont need to do anything with this response
                             }, eGameInput.kMenuSelect);
                         }
                     }
-                    GameLogger.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
-                    GameLogger.ErrorMsg(exc.StackTrace);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("SaveWorker: Failed to save during Async Operation: {0}", exc.Message));
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                     current.success = false;
                 }
             }
@@ -1788,7 +1788,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
             if(current != null && current.fileStream != null)
             {
                 current.fileStream.Close();
@@ -1817,8 +1817,8 @@ public class GameDataSaveManager
             }
             catch (System.Exception exc)
             {
-                GameLogger.ErrorMsg(string.Format("SaveWorker: Failed to load during Async Operation: {0}", exc.Message));
-                GameLogger.ErrorMsg(exc.StackTrace);
+                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("SaveWorker: Failed to load during Async Operation: {0}", exc.Message));
+                _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                 current.success = false;
             }
 
@@ -1845,7 +1845,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("SaveWorker: Invalid SaveDataEntry was missing Filestream or SaveableData");
             current.success = false;
             _handleLoadCompletionError();
         }
@@ -1867,8 +1867,8 @@ public class GameDataSaveManager
             }
             catch (System.Exception exc)
             {
-                GameLogger.ErrorMsg(string.Format("LoadWorker: Failed to load during Async Operation: {0}", exc.Message));
-                GameLogger.ErrorMsg(exc.StackTrace);
+                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("LoadWorker: Failed to load during Async Operation: {0}", exc.Message));
+                _1A25B0A83.T_EF48DC26.ErrorMsg(exc.StackTrace);
                 current.success = false;
             }
             finally
@@ -1878,7 +1878,7 @@ public class GameDataSaveManager
         }
         else
         {
-            GameLogger.ErrorMsg("LoadWorker: Invalid LoadDataEntry was missing valid Filestream");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("LoadWorker: Invalid LoadDataEntry was missing valid Filestream");
             current.success = false;
         }
     }

@@ -1,7 +1,5 @@
-using Dawn;
-using Dawn.UI;
+using _1A25B0A83;
 using Newtonsoft.Json;
-using OnlineSuite;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -12,7 +10,7 @@ using UnityEngine;
 /// a queue instead of writing, and every getter folds the queue over the stored value. Readers
 /// therefore see the pending result before UnLockPropertyChanges applies it.
 /// </summary>
-public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
+public class GameStateModel : _169E4A3E.T_78CE2E9C
 {
     // The full model used for playthroughs in the game
     //  can reset this model to the source data
@@ -312,7 +310,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 {
                     variableModel = new GameStateVariableModel(curSourceVariable);
                     variableModel.GenerateUniqueId();
-                    DataManager.s_Register.RegisterObject(variableModel);
+                    _169E4A3E.T_FC8F80C9.RegisterObject(variableModel);
 
                     if (variableModel != null)
                     {
@@ -343,7 +341,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 {
                     itemModel = new GameStateItemModel(curSourceItem);
                     itemModel.GenerateUniqueId();
-                    DataManager.s_Register.RegisterObject(itemModel);
+                    _169E4A3E.T_FC8F80C9.RegisterObject(itemModel);
 
                     if (itemModel != null)
                     {
@@ -669,7 +667,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                     // This is only logged. Loading continues without an Episode1End checkpoint.
                     if (!foundFixingCase)
                     {
-                        Dawn.IntegrationLogger.ErrorMsg("Failed to fix EP1 end save after it wasn't written out");
+                        _1A25B0A83.T_EF48DC26.ErrorMsg("Failed to fix EP1 end save after it wasn't written out");
                     }
                 }
             }
@@ -1216,7 +1214,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         if (this.IsLocked)
         {
-            GameStateModelFloatValueChange change = new GameStateModelFloatValueChange(theName, theValue, GameStateModelListChange.eListOperationType.kAddModify);
+            FloatValueDelta change = new FloatValueDelta(theName, theValue, GameStateModelListChange.eListOperationType.kAddModify);
             m_modelChangeQueue.Add(change);
         }
         else if (HasFloatDictValue(theName))
@@ -1284,7 +1282,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         if (this.IsLocked)
         {
-            GameStateModelInfoCacheChange change = new GameStateModelInfoCacheChange(theName, theValue, GameStateModelListChange.eListOperationType.kAddModify);
+            InfoCastCacheDelta change = new InfoCastCacheDelta(theName, theValue, GameStateModelListChange.eListOperationType.kAddModify);
             m_modelChangeQueue.Add(change);
         }
         else if (HasInfoCastValue(theName))
@@ -1347,7 +1345,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         if (this.IsLocked)
         {
-            GameStateModelSetGameTimeChange change = new GameStateModelSetGameTimeChange(theValue);
+            GameTimeDelta change = new GameTimeDelta(theValue);
             m_modelChangeQueue.Add(change);
         }
         else
@@ -1379,7 +1377,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         if (this.IsLocked)
         {
-            GameStateModelTimeInGameChange change = new GameStateModelTimeInGameChange(theValue);
+            TimeInGameDelta change = new TimeInGameDelta(theValue);
             m_modelChangeQueue.Add(change);
         }
         else
@@ -1845,7 +1843,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
     {
         byte[] byteArr;
 
-        string serializedData = DataManager.s_Format.SerializeObject(this, PersistentBaseLabeled.eSerializeFormat.kStreamlined);
+        string serializedData = _169E4A3E.T_637DB83B.SerializeObject(this, T_30B8C6F6.eSerializeFormat.kStreamlined);
 
         // Uses ASCII, so any character outside 0–127 in the serialized text becomes '?'.
         byteArr = Encoding.ASCII.GetBytes(serializedData);
@@ -1873,7 +1871,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 char[] arrData = new char[theData.Length + 1];
                 Encoding.ASCII.GetChars(theData, 0, theData.Length, arrData, 0);
 
-                theModel = DataManager.s_Format.DeserializeJsonObject<GameStateModel>(new String(arrData));
+                theModel = _169E4A3E.T_637DB83B.DeserializeJsonObject<GameStateModel>(new String(arrData));
                 List<EpisodePlaythroughModel> cachedEpisodes = new List<EpisodePlaythroughModel>();
                 theModel.GetEpisodeListCopy(ref cachedEpisodes);
                 for (int iter = 0; iter < cachedEpisodes.Count; iter++)
@@ -1885,8 +1883,8 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             }
             catch (Exception exp)
             {
-                Dawn.IntegrationLogger.ErrorMsg("GameStateModel: Could not Deserialize Data: ");
-                Dawn.IntegrationLogger.ErrorMsg(exp.Message);
+                _1A25B0A83.T_EF48DC26.ErrorMsg("GameStateModel: Could not Deserialize Data: ");
+                _1A25B0A83.T_EF48DC26.ErrorMsg(exp.Message);
             }
         }
         return theModel;
@@ -2135,11 +2133,11 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
         }
         else
         {
-            IntegrationLogger.ErrorMsg("Error in GameStateModel.SetModelFromLastCheckpoint: Could not find valid checkpoint for current state");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("Error in GameStateModel.SetModelFromLastCheckpoint: Could not find valid checkpoint for current state");
         }
     }
 
-    public GraphNode GetTraversalFinalNode()
+    public _169E4A3E._165972D5F.T_F21F6473 GetTraversalFinalNode()
     {
         MidLevelCheckpointModel checkpoint = null;
         if (IsInE4())
@@ -2169,7 +2167,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
             return null;
         }
 
-        List<GraphNode> visitedPath = checkpoint.GetVisitedGraphNodes();
+        List<_169E4A3E._165972D5F.T_F21F6473> visitedPath = checkpoint.GetVisitedGraphNodes();
         if (visitedPath != null && visitedPath.Count > 0)
         {
             return visitedPath[visitedPath.Count - 1];
@@ -2209,7 +2207,7 @@ public class GameStateModel : LabelsTimeRewindIDsSaveModelObject
                 return;
             }
             T_A6E913D1.Instance.m_graphManager.TraverseImmediatelyAlongPath(checkpoint.GetVisitedGraphNodes());
-            GraphNode targetGraphNode = checkpoint.GetGraphNodeFromStoredUID();
+            _169E4A3E._165972D5F.T_F21F6473 targetGraphNode = checkpoint.GetGraphNodeFromStoredUID();
             if (targetGraphNode != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode != targetGraphNode)
             {
                 T_A6E913D1.Instance.m_graphManager.SetNextAndExitCurrent(targetGraphNode);

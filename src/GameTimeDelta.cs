@@ -1,9 +1,8 @@
-using Core.GameState;
 
 /// <summary>
 /// Replaces gameTime with the stored value, not adding to it.
 /// </summary>
-public class GameTimeDelta : GameStateDelta
+public class GameTimeDelta : GameStateModelChange
 {
 	private float m_time;
 

@@ -127,6 +127,7 @@ public class GraphicsQualitySettings {
 		kHighest	
 		, kOff	
 		, kInvalid	= 100
+		, kHella	= kHighest
 	}
 
 	public enum QualitySetting
@@ -136,6 +137,29 @@ public class GraphicsQualitySettings {
 		kHigh /* default */,
 		kHighest		
 		, kInvalid	= 100
+		, kLowest	= kLow
+		, kHella	= kHighest
+	}
+
+	public enum TextureQualitySetting
+	{
+		kLow,
+		kMed
+	}
+
+	/// <summary>
+	/// The frame-cap preference: kOff is uncapped, kOn caps at 60 fps.
+	/// </summary>
+	public enum VSyncPref
+	{
+		kOff,
+		kOn
+	}
+
+	public enum DisplayMode
+	{
+		kFullScreen,
+		kWindowed
 	}
 
 }

@@ -47,7 +47,7 @@ public class HeadPoseMirroring : MonoBehaviour
 				_yaw = Mathf.LerpAngle(_yaw, recentHeadPose.Rotation.eulerAngles.y, Time.unscaledDeltaTime * 5f);
 			}
 			eGameMode eCurrentMode = eGameMode.kLoading;
-			PlayerCharacter mainCharacter = null;
+			T_C3DD66D9 mainCharacter = null;
 			T_884A92DB followCamera = null;
 			if (T_A6E913D1.Instance != null)
 			{

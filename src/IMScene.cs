@@ -1,4 +1,4 @@
-using Logging;
+using _1A25B0A83;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -95,9 +95,9 @@ public class IMScene : MonoBehaviour
         // Warmup happens once per scene start and is timed under the "ShaderWarmup" profile label.
         if (m_shaderVariants != null)
         {
-            PerfTimer.StartProfile("ShaderWarmup", true);
+            T_7BE56BD9.StartProfile("ShaderWarmup", true);
             m_shaderVariants.WarmUp();
-            PerfTimer.EndProfile("ShaderWarmup");
+            T_7BE56BD9.EndProfile("ShaderWarmup");
         }
     }
 
@@ -153,12 +153,12 @@ public class IMScene : MonoBehaviour
             // Count-1 is the number of tags that were renamed, not the number of name groups.
             if (count > 1)
             {
-                BoardUtility.WarningMsg("Warning in IMScene.UpdateTagDictionary(), found " + (count - 1) + " tags with identical names.\n" + "These tags have been auto-renamed.");
+                _1A25B0A83.T_EF48DC26.WarningMsg("Warning in IMScene.UpdateTagDictionary(), found " + (count - 1) + " tags with identical names.\n" + "These tags have been auto-renamed.");
             }
         }
         else
         {
-            BoardUtility.WarningMsg("Warning in IMScene.UpdateTagDictionary - IMScene not attached to valid game object.");
+            _1A25B0A83.T_EF48DC26.WarningMsg("Warning in IMScene.UpdateTagDictionary - IMScene not attached to valid game object.");
         }
     }
 

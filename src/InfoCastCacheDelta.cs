@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Core.GameState;
 
 /// <summary>
 /// Records one set or removal of a cached text entry, keyed like FloatValueDelta with null turned
 /// into an empty string.
 /// </summary>
-public class InfoCastCacheDelta : ListGameStateDelta
+public class InfoCastCacheDelta : GameStateModelListChange
 {
 	public string m_key;
 

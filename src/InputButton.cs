@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class InputButton : MenuButton
+public class InputButton : T_9E2FDFCF
 {
 	[HideInInspector]
 	public int m_index = -1;

@@ -437,8 +437,7 @@ public class InputManager{
         // never counts as a clash.
         if (m_keyBindings.ContainsKey((int)input)) {
             T_9005A419 binding = m_keyBindings[(int)input];
-            // A null key list here throws. Several defaults are built with null lists, and the
-            // shown code can't tell whether the constructor replaces them.
+            // Several defaults are built with null lists; the binding keeps those as empty lists.
             if (binding.m_key.Count == 0) {
                 return false;
             }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Lists the items held by the current playable character and loads each item's picture from its
 /// own bundle on demand.
 /// </summary>
-public class InventorySlotWindow : HudWindow 
+public class InventorySlotWindow : T_D25B278 
 {
 	public UIGrid m_grid;
 	public UITexture[] m_inventoryTextures;
@@ -81,7 +81,7 @@ public class InventorySlotWindow : HudWindow
 	{
 		if (waitingOnLoading)
 		{
-			if (!WindowManager.Singleton.IsWindowOpen("LoadingWindow"))
+			if (!T_E7B3064D.Singleton.IsWindowOpen("LoadingWindow"))
 			{
 				// Only slots that hold an item are made visible; the count is capped by both the
 				// slot array and the list.

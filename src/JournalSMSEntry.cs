@@ -5,7 +5,7 @@ using UnityEngine;
 /// Journal row for one text message; pooled, so Setup must fully overwrite every layout field a
 /// previous use may have set.
 /// </summary>
-public class JournalSMSEntry : PooledUIElement
+public class JournalSMSEntry : T_C714B4A0
 {
 	public void Awake()
 	{
@@ -49,7 +49,7 @@ public class JournalSMSEntry : PooledUIElement
 			// both spellings must stay accepted.
 			if (this.m_SMS.sender.ToLowerInvariant().Equals("chloe") || this.m_SMS.sender.ToUpper().Equals("SMS_CHARACTER_CHLOE"))
 			{
-				this.m_contactName.text = string.Format("{0}: {1}", Localization.Get("JOURNAL_CODE_SMS_FROM"), Localization.Get("JOURNAL_CODE_SMS_ME"));
+				this.m_contactName.text = string.Format("{0}: {1}", T_A7F32A9D.Get("JOURNAL_CODE_SMS_FROM"), T_A7F32A9D.Get("JOURNAL_CODE_SMS_ME"));
 				this.m_contactPic.transform.localPosition = JournalSMSEntry.POS_CHLOE_PIC;
 				this.m_contactName.transform.localPosition = JournalSMSEntry.POS_CHLOE_NAME;
 				this.m_messageLabel.transform.localPosition = JournalSMSEntry.POS_CHLOE_MESSAGE;
@@ -61,7 +61,7 @@ public class JournalSMSEntry : PooledUIElement
 			}
 			else
 			{
-				this.m_contactName.text = string.Format("{0}: {1}", Localization.Get("JOURNAL_CODE_SMS_FROM"), Localization.Get(this.m_SMS.sender));
+				this.m_contactName.text = string.Format("{0}: {1}", T_A7F32A9D.Get("JOURNAL_CODE_SMS_FROM"), T_A7F32A9D.Get(this.m_SMS.sender));
 				this.m_contactPic.transform.localPosition = JournalSMSEntry.POS_PIC;
 				this.m_contactName.transform.localPosition = JournalSMSEntry.POS_NAME;
 				this.m_messageLabel.transform.localPosition = JournalSMSEntry.POS_MESSAGE;
@@ -72,7 +72,7 @@ public class JournalSMSEntry : PooledUIElement
 		}
 		else
 		{
-			this.m_contactName.text = string.Format("{0}: {1}", Localization.Get("JOURNAL_CODE_SMS_FROM"), Localization.Get(this.m_SMS.sender));
+			this.m_contactName.text = string.Format("{0}: {1}", T_A7F32A9D.Get("JOURNAL_CODE_SMS_FROM"), T_A7F32A9D.Get(this.m_SMS.sender));
 			// Special conversations pick the layout by a substring match on the sender, so any
 			// sender containing that name gets this layout.
 			if (this.m_SMS.sender.ToLowerInvariant().Contains("james"))
@@ -232,17 +232,17 @@ public class JournalSMSEntry : PooledUIElement
 
 	public UISprite m_contactPic;
 
-	public NGUILocalizeLabel m_contactName;
+	public T_A243E23D m_contactName;
 
-	public NGUILocalizeLabel m_messageLabel;
+	public T_A243E23D m_messageLabel;
 
-	public NGUILocalizeLabel m_timeStamp;
+	public T_A243E23D m_timeStamp;
 
 	public UISprite m_background;
 
 	public UISprite m_backgroundLine;
 
-	public NGUITweenGroup m_tween;
+	public T_4609CBAE m_tween;
 
 	private Game.SMSMessageAction m_SMS;
 

@@ -9,16 +9,16 @@ using OSuite;
 public class MainMenu : MonoBehaviour
 {
 	public UIPanel m_scrollingPanel;
-	public TweenResetter m_scrollingTweenReset;
+	public T_2C4BC087 m_scrollingTweenReset;
 	public TweenPosition m_scrollingTween;
-	public UILabel m_scrollingLabel;
+	public T_A243E23D m_scrollingLabel;
 	public UILabel m_versionLabel;
-	public UILabel m_profileLabel;
+	public T_A243E23D m_profileLabel;
 	public UILabel m_saveSlotLabel;
 	public UITable m_topRightTable;
 	public T_51AF6A60 m_buttons;
-	public MenuButton m_exitButton;
-	public MenuButton m_seAccountBtn;
+	public T_9E2FDFCF m_exitButton;
+	public T_9E2FDFCF m_seAccountBtn;
 	public OnlineAccountUI m_seAccountUI;
 	public MenuButtonBar m_options;
 	public MainMenuWindow m_window;
@@ -64,7 +64,7 @@ public class MainMenu : MonoBehaviour
 
 	public static void UpdateScrollingText()
 	{
-		MainMenuWindow window = WindowManager.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
+		MainMenuWindow window = T_E7B3064D.Singleton.GetWindow<MainMenuWindow>("MainMenuWindow");
 		if (window != null)
 		{
 			window.m_mainMenu.UpdateScrollingTextInternal();
@@ -89,7 +89,7 @@ public class MainMenu : MonoBehaviour
 	{
 		if (T_A6E913D1.Instance.m_networkManager != null)
 		{
-			T_A6E913D1.Instance.m_networkManager.AddConnectionStateChangedDelegate(new NetworkManagerBase.ConnectionStateChanged(this.HandleConnectionStateChanged));
+			T_A6E913D1.Instance.m_networkManager.AddConnectionStateChangedDelegate(new T_4CC5666A.ConnectionStateChanged(this.HandleConnectionStateChanged));
 		}
 	}
 
@@ -127,7 +127,7 @@ public class MainMenu : MonoBehaviour
 			this.m_versionLabel.gameObject.SetActive(true);
 		}
 		// Slots are zero-based, but the localisation keys are numbered from 1.
-		this.m_saveSlotLabel.text = Localization.Get("SETTINGS_UI_SAVEGAME_" + (T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1));
+		this.m_saveSlotLabel.text = T_A7F32A9D.Get("SETTINGS_UI_SAVEGAME_" + (T_A6E913D1.Instance.m_gameStateManager.currentSlot + 1));
 		this.SetOptions(false, false, true, false, "GLOBAL_UI_SELECT", true);
 		this.m_options.SetVisible(3, false, true);
 		this.m_options.m_buttons[2].m_hideOnPC = true;
@@ -140,7 +140,7 @@ public class MainMenu : MonoBehaviour
 
 	public void Reopen()
 	{
-		if (WindowManager.Singleton.CurrentWindow != this.m_window)
+		if (T_E7B3064D.Singleton.CurrentWindow != this.m_window)
 		{
 			this.SetMenuVisible(false);
 		}
@@ -165,13 +165,13 @@ public class MainMenu : MonoBehaviour
 	public void SetupEpisodeSelect()
 	{
 		this.SetMenuVisible(false);
-		EpisodeSelectWindow window = WindowManager.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
+		EpisodeSelectWindow window = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		window.OpenWindow(false);
 	}
 
 	public void OpenEpisodeSelect()
 	{
-		EpisodeSelectWindow window = WindowManager.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
+		EpisodeSelectWindow window = T_E7B3064D.Singleton.GetWindow<EpisodeSelectWindow>("SceneSelectionWindow");
 		if (window != null)
 		{
 			this.SetMenuVisible(false);
@@ -183,20 +183,20 @@ public class MainMenu : MonoBehaviour
 	public void OpenSettings()
 	{
 		this.SetMenuVisible(false);
-		WindowManager.Singleton.OpenWindow("SettingsWindow", false);
+		T_E7B3064D.Singleton.OpenWindow("SettingsWindow", false);
 		this.HideOptions();
 	}
 
 	public void OpenExtras()
 	{
 		this.SetMenuVisible(false);
-		WindowManager.Singleton.OpenWindow("ExtrasWindow", false);
+		T_E7B3064D.Singleton.OpenWindow("ExtrasWindow", false);
 		this.SetOptions(false, false, true, false, "GLOBAL_UI_SELECT", true);
 	}
 
 	public void BuyMoreLIS()
 	{
-		UIManager.Singleton.EnablePopup("Unavailable", "This functionality is not ready yet.", "OK", string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+		T_7240AD8F.Singleton.EnablePopup("Unavailable", "This functionality is not ready yet.", "OK", string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
 	}
 
 	public void LanriTixAccount()
@@ -205,16 +205,16 @@ public class MainMenu : MonoBehaviour
 		this.CheckServerOnline();
 		if (T_A6E913D1.Instance.m_networkManager != null)
 		{
-			if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
+			if (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != T_4CC5666A.NetworkState.Online)
 			{
 				// A popup blocks the account screen when disconnected or signed out; the
 				// disconnect popup returns to the menu on close.
-				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+				T_7240AD8F.Singleton.EnablePopup(string.Empty, T_A7F32A9D.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), T_A7F32A9D.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
 				return;
 			}
 			if (AuthenticationManager.Instance.PlayerAccount == null || !AuthenticationManager.Instance.PlayerAccount.IsSignedIn())
 			{
-				UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("MAINMENU_UI_SEA_ERROR").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), null, eGameInput.kMenuSelect);
+				T_7240AD8F.Singleton.EnablePopup(string.Empty, T_A7F32A9D.Get("MAINMENU_UI_SEA_ERROR").Replace("[Network]", T_408CFC35.GetNetworkString()), T_A7F32A9D.Get("GLOBAL_CODE_CONTINUE"), null, eGameInput.kMenuSelect);
 				return;
 			}
 		}
@@ -228,32 +228,32 @@ public class MainMenu : MonoBehaviour
 	private void OnDisconnectPopupClosed()
 	{
 		// Backs out only if the connection is still down or the account screen is open.
-		if (T_A6E913D1.Instance.m_networkManager != null && (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online || this.m_seAccountUI.gameObject.activeSelf))
+		if (T_A6E913D1.Instance.m_networkManager != null && (T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != T_4CC5666A.NetworkState.Online || this.m_seAccountUI.gameObject.activeSelf))
 		{
 			this.BackPressed();
 		}
 	}
 
-	public void HandleConnectionStateChanged(NetworkManagerBase.NetworkState state)
+	public void HandleConnectionStateChanged(T_4CC5666A.NetworkState state)
 	{
 		// Any connection change invalidates the cached server status so the check below runs
 		// again.
 		this.m_serverStatusChecked = false;
-		if (state != NetworkManagerBase.NetworkState.Online)
+		if (state != T_4CC5666A.NetworkState.Online)
 		{
 			if (!T_745393DF.BlockNetworkFunctionality)
 			{
-				MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
+				MainMenu.ScrollingText = T_A7F32A9D.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
 			}
 			else
 			{
-				MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+				MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 			}
-			UIManager.Singleton.EnablePopup(string.Empty, Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), Localization.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+			T_7240AD8F.Singleton.EnablePopup(string.Empty, T_A7F32A9D.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString()), T_A7F32A9D.Get("GLOBAL_CODE_CONTINUE"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
 		}
 		else if (T_745393DF.BlockNetworkFunctionality)
 		{
-			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+			MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
 		else
 		{
@@ -266,11 +266,11 @@ public class MainMenu : MonoBehaviour
 	{
 		if (useDefault)
 		{
-			MainMenu.ScrollingText = Localization.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
+			MainMenu.ScrollingText = T_A7F32A9D.Get("INFOCAST_DEFAULT").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
-		else if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
+		else if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != T_4CC5666A.NetworkState.Online)
 		{
-			MainMenu.ScrollingText = Localization.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
+			MainMenu.ScrollingText = T_A7F32A9D.Get("CHOICES_CODE_DISCONNECTED").Replace("[Network]", T_408CFC35.GetNetworkString());
 		}
 		else
 		{
@@ -284,20 +284,20 @@ public class MainMenu : MonoBehaviour
 		{
 			// The button needs the caller's enable flag, network not blocked, a connected state
 			// and a valid user. This dereferences m_networkManager without a null check.
-			this.m_seAccountBtn.gameObject.SetActive(enable && !T_745393DF.BlockNetworkFunctionality && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == NetworkManagerBase.NetworkState.Online && GameSettings.HasValidUser());
+			this.m_seAccountBtn.gameObject.SetActive(enable && !T_745393DF.BlockNetworkFunctionality && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == T_4CC5666A.NetworkState.Online && GameSettings.HasValidUser());
 			this.m_buttons.RepositionTable();
 		}
 	}
 
 	public void ExitGame()
 	{
-		if (Localization.s_useLocalization)
+		if (T_A7F32A9D.s_useLocalization)
 		{
-			UIManager.Singleton.EnableLocalizedPopup("GLOBAL_CODE_QUIT", "GLOBAL_CODE_QUITMSG", "GLOBAL_CODE_CONFIRM", "GLOBAL_CODE_CANCEL", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+			T_7240AD8F.Singleton.EnableLocalizedPopup("GLOBAL_CODE_QUIT", "GLOBAL_CODE_QUITMSG", "GLOBAL_CODE_CONFIRM", "GLOBAL_CODE_CANCEL", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
 		}
 		else
 		{
-			UIManager.Singleton.EnablePopup("Quit?", "Quit game?", "Confirm", "Cancel", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+			T_7240AD8F.Singleton.EnablePopup("Quit?", "Quit game?", "Confirm", "Cancel", new Action(this.ConfirmQuit), new Action(this.CancelQuit), eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
 		}
 		this.HideOptions();
 	}
@@ -314,7 +314,7 @@ public class MainMenu : MonoBehaviour
 
 	public void SelectPressed()
 	{
-		if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != NetworkManagerBase.NetworkState.Online)
+		if (T_A6E913D1.Instance.m_networkManager != null && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState != T_4CC5666A.NetworkState.Online)
 		{
 			return;
 		}
@@ -334,13 +334,13 @@ public class MainMenu : MonoBehaviour
 
 	public void BackPressed()
 	{
-		if (WindowManager.Singleton.IsWindowOpen("SettingsWindow"))
+		if (T_E7B3064D.Singleton.IsWindowOpen("SettingsWindow"))
 		{
-			WindowManager.Singleton.GetWindow("SettingsWindow").Back();
+			T_E7B3064D.Singleton.GetWindow("SettingsWindow").Back();
 		}
-		else if (WindowManager.Singleton.IsWindowOpen("ExtrasWindow"))
+		else if (T_E7B3064D.Singleton.IsWindowOpen("ExtrasWindow"))
 		{
-			WindowManager.Singleton.GetWindow("ExtrasWindow").Back();
+			T_E7B3064D.Singleton.GetWindow("ExtrasWindow").Back();
 		}
 		else if (this.m_seAccountUI.gameObject.activeInHierarchy)
 		{
@@ -350,8 +350,8 @@ public class MainMenu : MonoBehaviour
 
 	public void ExitPressed()
 	{
-		WindowManager.Singleton.CloseAllWindows();
-		WindowManager.Singleton.OpenWindow("MainMenuWindow", false);
+		T_E7B3064D.Singleton.CloseAllWindows();
+		T_E7B3064D.Singleton.OpenWindow("MainMenuWindow", false);
 	}
 
 	public void NextNews()
@@ -441,15 +441,15 @@ public class MainMenu : MonoBehaviour
 		{
 			// The popup appears only on a change from online to offline and never over another
 			// popup.
-			if (this.m_serverOnline && !UIManager.Singleton.IsPopupActive())
+			if (this.m_serverOnline && !T_7240AD8F.Singleton.IsPopupActive())
 			{
 				if (this.m_seAccountUI.gameObject.activeSelf)
 				{
-					UIManager.Singleton.EnablePopup("Title", Localization.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), Localization.Get("GLOBAL_CODE_OKAY"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
+					T_7240AD8F.Singleton.EnablePopup("Title", T_A7F32A9D.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), T_A7F32A9D.Get("GLOBAL_CODE_OKAY"), new Action(this.OnDisconnectPopupClosed), eGameInput.kMenuSelect);
 				}
 				else
 				{
-					UIManager.Singleton.EnablePopup("Title", Localization.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), Localization.Get("GLOBAL_CODE_OKAY"), string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
+					T_7240AD8F.Singleton.EnablePopup("Title", T_A7F32A9D.Get("GLOBAL_CODE_SE_SERVERS_DISCONNECTED"), T_A7F32A9D.Get("GLOBAL_CODE_OKAY"), string.Empty, null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false, null, false);
 				}
 			}
 			this.SetLanriTixButtonEnable(false);

@@ -18,7 +18,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	public T_B690063F m_videoSettings;
 
 	MainMenuBackgroundColor m_backgroundColor;
-	MainMenuAdvancedSettingsPage m_advancedSettingsPage; // cache our reference to MainMenuAdvancedSettingsPage
+	T_CCEFA2EA m_advancedSettingsPage; // cache our reference to T_CCEFA2EA
 
 	//Data
 	private const float kMinBrightness = 0.5f;
@@ -33,14 +33,14 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	List<PostProcessingComponentBase> m_blockedPostEffects = new List<PostProcessingComponentBase>();
 
 	//Controls
-	MainMenuAdvancedSettingsPage AdvancedSettingsPage
+	T_CCEFA2EA AdvancedSettingsPage
 	{
 		get
 		{
 			// Looked up lazily once and cached; a null result is retried on the next access.
 			if(m_advancedSettingsPage == null)
 			{
-				m_advancedSettingsPage = this.GetComponentInParent<MainMenuAdvancedSettingsPage>();
+				m_advancedSettingsPage = this.GetComponentInParent<T_CCEFA2EA>();
 			}
 			return m_advancedSettingsPage;
 		}
@@ -175,12 +175,12 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	{
 		if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse)
 		{
-			m_directions.text = NotificationManager.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_PC");
+			m_directions.text = T_A7F32A9D.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_PC");
 			m_applyIconLabel.text = string.Empty;
 		}
 		else if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
 		{
-			string directions = NotificationManager.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_CONSOLE");
+			string directions = T_A7F32A9D.Get("SETTINGS_CODE_BRIGHTNESS_DIRECTIONS_CONSOLE");
 			switch(T_A6E913D1.Instance.m_inputManager.GetControlType())
 			{
 				case eControlType.kXboxOne:

@@ -40,8 +40,8 @@ public class MainMenuNextEpisode : MonoBehaviour
 
 	//Controls
 	public Texture2DFromHTTP m_keyArtBG;
-	public Label m_episodeTitle;
-	public Label m_episodeSubLabel;
+	public T_A243E23D m_episodeTitle;
+	public T_A243E23D m_episodeSubLabel;
 	public T_51AF6A60 m_buttonMenu;
 
 	//Internal Data
@@ -51,7 +51,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 	/// Placeholder in the localized timer string that is replaced with the whole seconds left.
 	/// </summary>
 	private const string kTimerOnlyChild = "[TIMER]";
-	CountdownTimer m_nextEpisodeTimer = new CountdownTimer();
+	T_3A129DE7 m_nextEpisodeTimer = new T_3A129DE7();
 	public JALVEVIA.T_3502BF5D m_nextEpisode = null;
 
 	//Public Functions
@@ -267,7 +267,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 			// Starts the auto-start countdown that Update runs only in this state.
 			m_nextEpisodeTimer.Init((float)kSecondsUntilStart);
 			// Shows the full count, 10, before the first Update.
-			m_episodeSubLabel.text = NotificationManager.Get(kNextEpisodeKeyTimer).Replace(kTimerOnlyChild, ((int)kSecondsUntilStart).ToString());
+			m_episodeSubLabel.text = T_A7F32A9D.Get(kNextEpisodeKeyTimer).Replace(kTimerOnlyChild, ((int)kSecondsUntilStart).ToString());
 
 
 			break;
@@ -338,7 +338,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 				m_nextEpisodeTimer.Update(Time.deltaTime);
 				// Rounds up, so 9.2 seconds left shows as 10 and the label reads 0 only once
 				// elapsed.
-				m_episodeSubLabel.text = NotificationManager.Get(kNextEpisodeKeyTimer).Replace(kTimerOnlyChild, Mathf.Ceil(m_nextEpisodeTimer.TimeSet - m_nextEpisodeTimer.TimeElapsed).ToString());
+				m_episodeSubLabel.text = T_A7F32A9D.Get(kNextEpisodeKeyTimer).Replace(kTimerOnlyChild, Mathf.Ceil(m_nextEpisodeTimer.TimeSet - m_nextEpisodeTimer.TimeElapsed).ToString());
 
 				if (m_nextEpisodeTimer.IsElapsed)
 				{

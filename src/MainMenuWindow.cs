@@ -1,14 +1,14 @@
 using UnityEngine;
 
-public class MainMenuWindow : GUIWindow
+public class MainMenuWindow : T_D25B278
 {
 	// SerializeField Variables /////////////////////////////////////////
 	public GameObject m_titleImage;							// Background Character Graffiti image
 	public GameObject m_title;								// Covers Logo
 	public GameObject m_titleProfileSwitcher;				// Covers Profile Switcher
-	public UILabel m_profileLabel;							// Profile Label
-	public MenuButton m_titleContinue;						// Continue button
-	public MenuButton m_titleProfileSwitcherButton;			// Profile switcher button
+	public T_A243E23D m_profileLabel;							// Profile Label
+	public T_9E2FDFCF m_titleContinue;						// Continue button
+	public T_9E2FDFCF m_titleProfileSwitcherButton;			// Profile switcher button
 	public MainMenu m_mainMenu;								// Main Menu Controller
 	
 	// Locals //////////////////////////////////////////////	
@@ -52,7 +52,7 @@ public class MainMenuWindow : GUIWindow
 			OpenTitle();
 		else
 		{
-			if(WindowManager.Singleton.CurrentWindow == this)
+			if(T_E7B3064D.Singleton.CurrentWindow == this)
 				ContinueFromTitle();
 			else
 				m_mainMenu.Reopen();
@@ -78,7 +78,7 @@ public class MainMenuWindow : GUIWindow
 	{
 		// Ignored while a modal is up or sign-in is pending, so repeated presses cannot stack
 		// popups or saves.
-		if(GUIManager.Singleton.IsModalActive() == true || T_745393DF.s_requestingSignIn == true)
+		if(T_7240AD8F.Singleton.IsModalActive() == true || T_745393DF.s_requestingSignIn == true)
 			return;
 		
 		m_continued = true;
@@ -87,15 +87,15 @@ public class MainMenuWindow : GUIWindow
 		
 		if(T_745393DF.HasValidUser() == false &&  T_745393DF.UserPromptNeeded())
 		{
-			if(Language.s_useLocalization == true)
+			if(T_A7F32A9D.s_useLocalization == true)
             {
-				GUIManager.Singleton.EnableLocalizedPopup("GLOBAL_CODE_NOPROFILE", "GLOBAL_CODE_NOACTIVEUSERPROMPT", "GLOBAL_CODE_OKAY", delegate
+				T_7240AD8F.Singleton.EnableLocalizedPopup("GLOBAL_CODE_NOPROFILE", "GLOBAL_CODE_NOACTIVEUSERPROMPT", "GLOBAL_CODE_OKAY", delegate
                 {
                 }, eGameInput.kMenuSelect);
             }
 			else
             {
-				GUIManager.Singleton.EnablePopup("Profile Unavailable", "No profile was selected. You will be unable to save your progress or settings until you select a profile. ", "Okay", delegate
+				T_7240AD8F.Singleton.EnablePopup("Profile Unavailable", "No profile was selected. You will be unable to save your progress or settings until you select a profile. ", "Okay", delegate
                 {
                 }, eGameInput.kMenuSelect);
             }
@@ -114,10 +114,10 @@ public class MainMenuWindow : GUIWindow
 		}
 		else
 		{
-			if(WindowManager.Singleton.IsWindowOpen("ModalPopup"))
+			if(T_E7B3064D.Singleton.IsWindowOpen("ModalPopup"))
 			{
 				// The GPU warning waits for any open popup to close so two modals never overlap.
-				GUIManager.Singleton.m_popup.AddOnCloseCallback(CheckGPU);
+				T_7240AD8F.Singleton.m_popup.AddOnCloseCallback(CheckGPU);
 			}
 			else
 				CheckGPU();
@@ -142,10 +142,10 @@ public class MainMenuWindow : GUIWindow
 		// Shader level 50 equals Shader Model 5.0; anything below gets the warning.
 		if (SystemInfo.graphicsShaderLevel < 50)
 		{
-			if(Language.s_useLocalization == true)
-				GUIManager.Singleton.EnableLocalizedPopup("", "GLOBAL_CODE_LOWGPU", "GLOBAL_CODE_OKAY", "", null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false);
+			if(T_A7F32A9D.s_useLocalization == true)
+				T_7240AD8F.Singleton.EnableLocalizedPopup("", "GLOBAL_CODE_LOWGPU", "GLOBAL_CODE_OKAY", "", null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false);
 			else
-				GUIManager.Singleton.EnablePopup("Low GPU", "Warning: Graphics card does not support Shader Model 5. You may see some strange artifacts on some objects in the game when using this unsupported graphics card.", "Okay", "", null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false);
+				T_7240AD8F.Singleton.EnablePopup("Low GPU", "Warning: Graphics card does not support Shader Model 5. You may see some strange artifacts on some objects in the game when using this unsupported graphics card.", "Okay", "", null, null, eGameInput.kMenuSelect, eGameInput.kMenuBack, false);
 		}
 	}
 

@@ -24,8 +24,17 @@ public class MouseManager : T_C9B30F6A< MouseManager >
 
     private void Update()
     {
+        // A moved cursor becomes the smoothed position's new target.
+        if (Input.mousePosition != m_lastMousePosition)
+        {
+            m_lastMousePosition = Input.mousePosition;
+            SmoothMousePosition.Position = m_lastMousePosition;
+        }
+        SmoothMousePosition.Update(Time.deltaTime);
         UpdateMouseState();
     }
+
+    private Vector3 m_lastMousePosition = Vector3.zero;
 
     public delegate void MouseStateChanged(eMouseButton button, eMouseMode mode, eMouseMode previousMode);
 

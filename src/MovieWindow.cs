@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Full-screen video player; it hands its renderer and material to the shared movie handler and
 /// pauses playback when input is blocked.
 /// </summary>
-public class MovieWindow : FullscreenWindow 
+public class MovieWindow : T_D25B278 
 {
     public Material m_movieMaterial;
     public UIWidget m_moviePlayerParent;
@@ -21,9 +21,9 @@ public class MovieWindow : FullscreenWindow
 		this._disablePause = _disablePause;
 		// The loading screen is hidden while a movie plays and shown again if playback fails to
 		// start.
-		bool loadingVisible = WindowManager.Singleton.IsWindowOpen("LoadingWindow");
+		bool loadingVisible = T_E7B3064D.Singleton.IsWindowOpen("LoadingWindow");
 
-		WindowManager.Singleton.CloseWindow("LoadingWindow");
+		T_E7B3064D.Singleton.CloseWindow("LoadingWindow");
 		
 		OpenWindow();
 
@@ -49,9 +49,9 @@ public class MovieWindow : FullscreenWindow
     public void PlayMovie(Queue<CriMovieManager.CriMoviePeram> _movies, bool _loop = false, bool _disablePause = true)
     {
         this._disablePause = _disablePause;
-        bool loadingVisible = WindowManager.Singleton.IsWindowOpen("LoadingWindow");
+        bool loadingVisible = T_E7B3064D.Singleton.IsWindowOpen("LoadingWindow");
 
-        WindowManager.Singleton.CloseWindow("LoadingWindow");
+        T_E7B3064D.Singleton.CloseWindow("LoadingWindow");
 
         OpenWindow();
 
@@ -140,7 +140,7 @@ public class MovieWindow : FullscreenWindow
 
         T_8693D483.ResetManager();
 
-        if (WindowManager.Singleton.IsWindowOpen(this))
+        if (T_E7B3064D.Singleton.IsWindowOpen(this))
         {
             CloseWindow();
         }

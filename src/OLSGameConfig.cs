@@ -82,7 +82,7 @@ public class OLSGameConfig : IGameConfig
 
 	public void LogMessage(string category, string message, int severity)
 	{
-		LoggerExt.Msg("OLS: " + category + " : " + message);
+		_1A25B0A83.T_EF48DC26.Msg("OLS: " + category + " : " + message);
 	}
 
 	public string MacAddress()

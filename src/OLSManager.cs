@@ -117,9 +117,9 @@ public class OLSManager : MonoBehaviour
         ConnectAccount(null);
     }
 
-    public static void HandleConnectionStateChanged(NetworkManager.NetworkState state)
+    public static void HandleConnectionStateChanged(T_4CC5666A.NetworkState state)
     {
-        if(state == NetworkManager.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
+        if(state == T_4CC5666A.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
         {
             // This reconnects when there is no account, the account is not signed in, or the
             // player has not been set up yet.
@@ -129,16 +129,16 @@ public class OLSManager : MonoBehaviour
                 ReInitialize();
             }
         }
-        else if(state == NetworkManager.NetworkState.Online)
+        else if(state == T_4CC5666A.NetworkState.Online)
         {
             Debug.Log("OLSManager.HandleConnectionStateChanged() - attempting to (re)connect account");
             ReInitialize();
         }
     }
 
-    public static void HandleSignInStateChanged(NetworkManager.NetworkState state)
+    public static void HandleSignInStateChanged(T_4CC5666A.NetworkState state)
     {
-        if(state == NetworkManager.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
+        if(state == T_4CC5666A.NetworkState.Online && OnlineSuite.Instance.IsInitialized())
         {
             if (AuthenticationManager.Instance.PlayerAccount == null || !AuthenticationManager.Instance.PlayerAccount.IsSignedIn() || !s_playerInitialized)
             {
@@ -146,7 +146,7 @@ public class OLSManager : MonoBehaviour
                 ReInitialize();
             }
         }
-        else if(state == NetworkManager.NetworkState.Online)
+        else if(state == T_4CC5666A.NetworkState.Online)
         {
             Debug.Log("OLSManager.HandleSignInStateChanged() - attempting to (re)connect account");
             ReInitialize();

@@ -1339,7 +1339,7 @@ public class Opt_GraphicsPrefs
 		{
 			// The integer is cast directly to eSubtitleSize, so stored values must be valid
 			// members of that enum.
-			T_2F0DA2D9.SubtitleSize = (eSubtitleSize)value;
+			T_2F0DA2D9.SubtitleSize = (T_2F0DA2D9.eSubtitleSize)value;
 			T_4374D5FF.WriteNumber(c_subtitleSizeName, value);
 		}
 

@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Logging;
+using _1A25B0A83;
 using Projects;
+using _169E4A3E;
 using UnityEngine;
 
 /// <summary>
@@ -17,13 +18,13 @@ public class ProjectManager : IManagedSingleton
 
     public Hashtable m_loadedProjects;
 
-    private Stack<Project> m_projectStack;
+    private Stack<T_1C4E8E29> m_projectStack;
 
-    private Project m_currentProject;
+    private T_1C4E8E29 m_currentProject;
 
     private List<ReferencedAsset> m_assetList;
 
-    public ObjectPool<ProjectManager.ProjectLoadParams> m_projectParamPool;
+    public T_9567814B<ProjectManager.ProjectLoadParams> m_projectParamPool;
 
     private static List<ProjectManager.LoadedAssetAwaitingPointer> s_awaitingAssets;
 
@@ -60,14 +61,14 @@ public class ProjectManager : IManagedSingleton
 
     private void Init()
     {
-        m_projectStack = new Stack<Project>();
+        m_projectStack = new Stack<T_1C4E8E29>();
         m_loadedProjects = new Hashtable();
-        m_projectParamPool = new ObjectPool<ProjectLoadParams>();
+        m_projectParamPool = new T_9567814B<ProjectLoadParams>();
         // The pool of 50 load-parameter objects is reserved up front.
         m_projectParamPool.Init(50);
     }
 
-    public Project CurrentProject
+    public T_1C4E8E29 CurrentProject
     {
         get
         {
@@ -75,7 +76,7 @@ public class ProjectManager : IManagedSingleton
         }
     }
 
-    public void Push(Project project)
+    public void Push(T_1C4E8E29 project)
     {
         m_projectStack.Push(project);
         m_currentProject = project;
@@ -132,19 +133,19 @@ public class ProjectManager : IManagedSingleton
         }
     }
 
-    public static void LoadProject(string path, Project.ProjectLoadedCallback callback, ref Pointer<Project> projectPointer, Transform transform, object param = null, bool fullyPathed = false)
+    public static void LoadProject(string path, T_1C4E8E29.ProjectLoadedCallback callback, ref T_372799F9<T_1C4E8E29> projectPointer, Transform transform, object param = null, bool fullyPathed = false)
     {
         Singleton.LoadProjectInternal(path, callback, null, ref projectPointer, transform, param, false, fullyPathed);
     }
 
-    private void LoadProjectInternal(string path, Project.ProjectLoadedCallback callback, object parent, ref Pointer<Project> projectPointer, Transform transform, object param, bool isAssetBundle, bool fullyPathed)
+    private void LoadProjectInternal(string path, T_1C4E8E29.ProjectLoadedCallback callback, object parent, ref T_372799F9<T_1C4E8E29> projectPointer, Transform transform, object param, bool isAssetBundle, bool fullyPathed)
     {
         // A path already loaded is not reloaded. Its asset's ref count is raised, and the callback
         // runs immediately on the caller's stack.
         bool isLoaded = m_loadedProjects.ContainsKey(path);
         if (isLoaded)
         {
-            Project project = m_loadedProjects[path] as Project;
+            T_1C4E8E29 project = m_loadedProjects[path] as T_1C4E8E29;
             projectPointer.m_ptr = project;
             bool hasAsset = project.m_loadedAsset != null;
             if (hasAsset)
@@ -156,7 +157,7 @@ public class ProjectManager : IManagedSingleton
             // count its finished references.
             if (hasParent)
             {
-                callback(parent as Project, param);
+                callback(parent as T_1C4E8E29, param);
             }
             else
             {
@@ -261,10 +262,10 @@ public class ProjectManager : IManagedSingleton
         bool alreadyLoaded = m_loadedProjects.ContainsKey(asset.m_assetPathStr);
         if (alreadyLoaded)
         {
-            Project loadedProject = m_loadedProjects[asset.m_assetPathStr] as Project;
+            T_1C4E8E29 loadedProject = m_loadedProjects[asset.m_assetPathStr] as T_1C4E8E29;
             ProjectLoadParams loadParams = param as ProjectLoadParams;
             loadParams.m_project.m_ptr = loadedProject;
-            Project.ProjectLoadedCallback callback = loadParams.m_callback;
+            T_1C4E8E29.ProjectLoadedCallback callback = loadParams.m_callback;
             bool hasCallback = callback != null;
             if (hasCallback)
             {
@@ -273,14 +274,14 @@ public class ProjectManager : IManagedSingleton
             return true;
         }
         ProjectLoadParams projectParams = param as ProjectLoadParams;
-        SerializedObjectManager.m_currentLoadedAsset = asset;
+        T_11E143C6.m_currentLoadedAsset = asset;
         // A fresh list collects the ReferencedAssets created while deserializing this project;
         // GetAssetList hands that same list to the project.
         m_assetList = new List<ReferencedAsset>();
 
         if (asset.m_asset != null)
         {
-            Project project = asset.Deserialize<Project>();
+            T_1C4E8E29 project = asset.Deserialize<T_1C4E8E29>();
             project.m_loadedAsset = asset;
             project.m_callback = projectParams.m_callback;
             project.m_referencedAssets = Singleton.GetAssetList();
@@ -291,7 +292,7 @@ public class ProjectManager : IManagedSingleton
             // The project is registered under its path before pointers are fixed up and references
             // loaded, so a reference cycle back to it takes the already-loaded branch and does not
             // recurse.
-            PointerRegistry.FixupPointers();
+            _169E4A3E.T_FC8F80C9.FixupPointers();
 
             project.PostLoad(projectParams.m_transform);
 
@@ -302,27 +303,27 @@ public class ProjectManager : IManagedSingleton
             projectParams.m_project.m_ptr = project;
 
             //now that the project has been stuffed in the out parameter, we load any projects it may refer to
-            Project.ProjectLoadedCallback referenceLoadedCallback = null;//project loaded callback instance passed into all loads for references
+            T_1C4E8E29.ProjectLoadedCallback referenceLoadedCallback = null;//project loaded callback instance passed into all loads for references
             bool hasReferences = project.m_referencedProjects != null && project.m_referencedProjects.Count > 0;
             if (hasReferences)
             {
                 //references to be passed in for output out parameters.  Every project that refrences a project that is loaded 
                 //for the first time will wait until it has finished loading before we call the completion handler
-                project.m_referencedProjectObjects = new List<Pointer<Project>>();
+                project.m_referencedProjectObjects = new List<T_372799F9<T_1C4E8E29>>();
 
-                Pointer<Project> referencePointer;
+                T_372799F9<T_1C4E8E29> referencePointer;
                 for (int index = 0; index < project.m_referencedProjects.Count; index++)
                 {
-                    referencePointer = new Pointer<Project>();
+                    referencePointer = new T_372799F9<T_1C4E8E29>();
                     project.m_referencedProjectObjects.Add(referencePointer);
                     referenceLoadedCallback = OnReferencedProjectLoaded;
 
                     //If an external project exists, load it instead
                     string assetName = project.m_referencedProjects[index].bundleFile;
                     string projectName = project.m_referencedProjects[index].exportFile;
-                    projectName = FileUtility.MakeAbsoluteFilename(projectName);
+                    projectName = _169E4A3E.T_637DB83B.MakeAbsoluteFilename(projectName);
                     assetName = project.m_referencedProjects[index].bundleFile;
-                    assetName = FileUtility.MakeAbsoluteFilename(assetName);
+                    assetName = _169E4A3E.T_637DB83B.MakeAbsoluteFilename(assetName);
 
                     // An exported project file takes precedence over the bundle. Its bundle is
                     // loaded separately and paired by name in OnProjectAssetLoaded.
@@ -359,20 +360,20 @@ public class ProjectManager : IManagedSingleton
                 bool hasCallback = project.m_callback != null;
                 if (hasCallback)
                 {
-                    project.m_callback(project.m_param as Project, projectParams.m_param);
+                    project.m_callback(project.m_param as T_1C4E8E29, projectParams.m_param);
                 }
             }
         }
         else
         {
-            ErrorLog.LogError("No Asset Loaded for " + asset.m_assetPathStr + " continuing with loading sequence");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("No Asset Loaded for " + asset.m_assetPathStr + " continuing with loading sequence");
             object parent = projectParams.m_parent;
             // On a missing asset the callback still runs with the parent, which may be null, so a
             // parent waiting on references is not left hanging.
             bool hasCallback = projectParams != null && projectParams.m_callback != null;
             if (hasCallback)
             {
-                projectParams.m_callback(parent as Project, projectParams.m_param);
+                projectParams.m_callback(parent as T_1C4E8E29, projectParams.m_param);
             }
         }
         return true;
@@ -382,7 +383,7 @@ public class ProjectManager : IManagedSingleton
     /// Here project is the parent. Once the count reaches the number of references, the parent's
     /// own callback runs, and every later call past that fires it again.
     /// </summary>
-    private static void OnReferencedProjectLoaded(Project project, object param)
+    private static void OnReferencedProjectLoaded(T_1C4E8E29 project, object param)
     {
         project.m_loadedReferenceProjects++;
         bool allLoaded = project.m_referencedProjects == null || project.m_loadedReferenceProjects >= project.m_referencedProjects.Count;
@@ -391,7 +392,7 @@ public class ProjectManager : IManagedSingleton
             bool hasCallback = project.m_callback != null;
             if (hasCallback)
             {
-                project.m_callback(project.m_param as Project, param);
+                project.m_callback(project.m_param as T_1C4E8E29, param);
             }
         }
     }
@@ -400,26 +401,26 @@ public class ProjectManager : IManagedSingleton
     /// Adds one reference to a project already loaded under loadedProjectFilename and starts
     /// loading it. It throws ArgumentException when that project is not loaded.
     /// </summary>
-    public void AddReferenceToLoadedProject(Project.ProjectLoadedCallback callback, string loadedProjectFilename, string referenceProjectBundleFilename, string referenceProjectExportFilename)
+    public void AddReferenceToLoadedProject(T_1C4E8E29.ProjectLoadedCallback callback, string loadedProjectFilename, string referenceProjectBundleFilename, string referenceProjectExportFilename)
     {
-        IndentedLog.Log("CAssetManager.AddReferenceToLoadedProject -  loadedProjectFilename: " + loadedProjectFilename + " referenceProjectBundleFilename: " + referenceProjectBundleFilename + " referenceProjectExportFilename: " + referenceProjectExportFilename, 0, '\t');
-        Project rootProject = null;
+        T_59C4035B.Log("CAssetManager.AddReferenceToLoadedProject -  loadedProjectFilename: " + loadedProjectFilename + " referenceProjectBundleFilename: " + referenceProjectBundleFilename + " referenceProjectExportFilename: " + referenceProjectExportFilename, 0, '\t');
+        T_1C4E8E29 rootProject = null;
         foreach (DictionaryEntry entry in m_loadedProjects)
         {
             if (loadedProjectFilename == entry.Key.ToString())
             {
-                IndentedLog.Log("found root project", 1, '\t');
-                rootProject = entry.Value as Project;
+                T_59C4035B.Log("found root project", 1, '\t');
+                rootProject = entry.Value as T_1C4E8E29;
                 break;
             }
         }
         if (rootProject == null)
         {
-            IndentedLog.Log("couldn't find root project: " + loadedProjectFilename, 1, '\t');
-            IndentedLog.Log("available projects count", 1, '\t');
+            T_59C4035B.Log("couldn't find root project: " + loadedProjectFilename, 1, '\t');
+            T_59C4035B.Log("available projects count", 1, '\t');
             foreach (DictionaryEntry entry in m_loadedProjects)
             {
-                IndentedLog.Log(entry.Key.ToString(), 3, '\t');
+                T_59C4035B.Log(entry.Key.ToString(), 3, '\t');
             }
             throw new ArgumentException("couldn't find root project: " + loadedProjectFilename);
         }
@@ -438,21 +439,21 @@ public class ProjectManager : IManagedSingleton
         bool noReferenceObjects = rootProject.m_referencedProjectObjects == null;
         if (noReferenceObjects)
         {
-            rootProject.m_referencedProjectObjects = new List<Pointer<Project>>();
+            rootProject.m_referencedProjectObjects = new List<T_372799F9<T_1C4E8E29>>();
         }
-        IndentedLog.Log("Adding project reference to root project", 0, '\t');
-        Pointer<Project> referencePointer = new Pointer<Project>();
+        T_59C4035B.Log("Adding project reference to root project", 0, '\t');
+        T_372799F9<T_1C4E8E29> referencePointer = new T_372799F9<T_1C4E8E29>();
         rootProject.m_referencedProjectObjects.Add(referencePointer);
 
         //If an external project exists, load it instead
         string assetName = referenceProjectBundleFilename;
         string projectName = referenceProjectExportFilename;
-        assetName = FileUtility.MakeAbsoluteFilename(assetName);
-        projectName = FileUtility.MakeAbsoluteFilename(projectName);
+        assetName = _169E4A3E.T_637DB83B.MakeAbsoluteFilename(assetName);
+        projectName = _169E4A3E.T_637DB83B.MakeAbsoluteFilename(projectName);
 
         if (File.Exists(projectName))
         {
-            IndentedLog.Log("project has an external json file: " + projectName, 1, '\t');
+            T_59C4035B.Log("project has an external json file: " + projectName, 1, '\t');
             if (s_awaitingAssets == null)
             {
                 s_awaitingAssets = new List<LoadedAssetAwaitingPointer>();
@@ -467,7 +468,7 @@ public class ProjectManager : IManagedSingleton
         }
         else
         {
-            IndentedLog.Log("project does not have an external json file", 1, '\t');
+            T_59C4035B.Log("project does not have an external json file", 1, '\t');
             LoadProjectInternal(assetName, OnReferencedProjectLoaded, rootProject, ref referencePointer, null, null, true, rootProject.m_loadedAsset.m_fullyPathed);
         }
     }
@@ -475,7 +476,7 @@ public class ProjectManager : IManagedSingleton
     /// <summary>
     /// Unknown projects or ids are ignored silently.
     /// </summary>
-    public static void UnloadProject(Project project)
+    public static void UnloadProject(T_1C4E8E29 project)
     {
         string key = Singleton.FindProjectKey(project);
         bool notFound = string.IsNullOrEmpty(key);
@@ -504,7 +505,7 @@ public class ProjectManager : IManagedSingleton
         Singleton.UnloadProjectInternal(fileName);
     }
 
-    private string FindProjectKey(Project project)
+    private string FindProjectKey(T_1C4E8E29 project)
     {
         foreach (DictionaryEntry entry in m_loadedProjects)
         {
@@ -520,7 +521,7 @@ public class ProjectManager : IManagedSingleton
     {
         foreach (DictionaryEntry entry in m_loadedProjects)
         {
-            Project project = entry.Value as Project;
+            T_1C4E8E29 project = entry.Value as T_1C4E8E29;
             if (project.uniqueId == uniqueId)
             {
                 return entry.Key as string;
@@ -559,11 +560,11 @@ public class ProjectManager : IManagedSingleton
                 }
             }
         }
-        Project project = null;
+        T_1C4E8E29 project = null;
         bool loadedProjectsContainsUnloadingProject = m_loadedProjects.ContainsKey(path);
         if (loadedProjectsContainsUnloadingProject)
         {
-            project = (m_loadedProjects[path] as Project);
+            project = (m_loadedProjects[path] as T_1C4E8E29);
             // The project is torn down only when this is its last reference, or it has no asset.
             // Otherwise nothing is released here, since only the project's own Ref raises the
             // count.
@@ -598,7 +599,7 @@ public class ProjectManager : IManagedSingleton
                         {
                             packageName = project.m_referencedProjects[index].exportFile;
                         }
-                        packageName = FileUtility.MakeAbsoluteFilename(packageName);
+                        packageName = _169E4A3E.T_637DB83B.MakeAbsoluteFilename(packageName);
                         packageName = packageName.Replace("\\", "/");
                         UnloadProjectByFileName(packageName);
                     }
@@ -619,7 +620,7 @@ public class ProjectManager : IManagedSingleton
                     T_317B260D.Singleton.Unload(project.m_loadedAsset);
                     project.m_loadedAsset = null;
                 }
-                SerializedObjectManager.DestroyObjects(project);
+                T_11E143C6.DestroyObjects(project);
             }
         }
         // This purge runs on every call, even when nothing was unloaded.
@@ -652,17 +653,17 @@ public class ProjectManager : IManagedSingleton
     {
         if (this.m_loadedProjects != null)
         {
-            BoardUtility.Msg("Still Loaded projects: " + this.m_loadedProjects.Count);
+            _1A25B0A83.T_EF48DC26.Msg("Still Loaded projects: " + this.m_loadedProjects.Count);
             if (this.m_loadedProjects.Count > 0)
             {
                 IDictionaryEnumerator en = this.m_loadedProjects.GetEnumerator();
                 while (en.MoveNext())
                 {
-                    Project project = en.Value as Project;
+                    T_1C4E8E29 project = en.Value as T_1C4E8E29;
                     bool isProject = project != null;
                     if (isProject)
                     {
-                        BoardUtility.Msg("--- " + project.nodeName);
+                        _1A25B0A83.T_EF48DC26.Msg("--- " + project.nodeName);
                     }
                 }
             }
@@ -675,11 +676,11 @@ public class ProjectManager : IManagedSingleton
         {
         }
 
-        public Project.ProjectLoadedCallback m_callback;
+        public T_1C4E8E29.ProjectLoadedCallback m_callback;
 
         public object m_parent;
 
-        public Pointer<Project> m_project;
+        public T_372799F9<T_1C4E8E29> m_project;
 
         public Transform m_transform;
 
@@ -701,5 +702,5 @@ public class ProjectManager : IManagedSingleton
 
     private delegate void ProjectAssetLoadedCallback();
     
-    public delegate void ProjectLoadedCallback(Project project, object param);
+    public delegate void ProjectLoadedCallback(T_1C4E8E29 project, object param);
 }

@@ -33,6 +33,25 @@ public class PrototyperClient : MonoBehaviour
     }
     public event System.Action  LocationCameraChangedEvent;
 
+    public static PrototyperClient s_instance;
+
+    public T_C6D8CC2E camMgr;
+
+    /// <summary>
+    /// The StoryTeller base camera: the camera this client sits on.
+    /// </summary>
+    public Camera m_storyTellerBaseCamera;
+
+    public Camera m_pipCamera;
+
+    private void Awake()
+    {
+        s_instance = this;
+        m_storyTellerBaseCamera = gameObject.GetComponent<Camera>();
+        camMgr = new T_C6D8CC2E();
+        camMgr.pipCamera = m_pipCamera;
+    }
+
     private void Start()
     {
         _m_prototyperCamera =  gameObject.GetComponent<Camera>();

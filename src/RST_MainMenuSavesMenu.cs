@@ -69,7 +69,7 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
         T_A6E913D1.Instance.m_saveManager.onHeadersLoaded -= AllSaveHeadersLoaded;
 		s_savesSetup = eSaveSetupState.kInitialized;
 
-        T_CCEFA2EA window = C_OptionsGUIController.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
+        T_CCEFA2EA window = T_E7B3064D.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
         if (window != null && window.m_saveSelection != null)
         {
 			window.m_saveSelection.Setup();
@@ -78,7 +78,7 @@ public class RST_MainMenuSavesMenu : MonoBehaviour {
 
 	private static System.Collections.IEnumerator ReTryHeaderSetup()
 	{
-		yield return C_CoroutineHelper.Seconds(2.0f);
+		yield return T_DAEEFD72.Seconds(2.0f);
 		// Cleared before the retry so SetupInitialSaveHeaders can schedule another one if it fails
 		// again.
 		s_reTrySetupCoroutine = null;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class SMSWindow : BaseWindow
+public class SMSWindow : T_D25B278
 {
     #region Public Enums
     public enum eSMSOption
@@ -21,7 +21,7 @@ public class SMSWindow : BaseWindow
     public MenuButtonBar m_options;
 
     public T_51AF6A60 m_contactMenu;
-    public SMSContactItem m_contact;
+    public T_EF99895D m_contact;
     public UIGrid m_contactGrid;
     public UIDraggablePanel m_contactScrollView;
     public GameObject m_messagesParent;
@@ -37,18 +37,18 @@ public class SMSWindow : BaseWindow
     private List<T_72D90E56> m_contactButtons = new List<T_72D90E56>();
     private List<string> m_buttonNames = new List<string>();
     private List<string> m_contactKeys = new List<string>();
-    private List<SMSContactItem> m_newContacts = new List<SMSContactItem>();
-    private List<SMSContactItem> m_oldContacts = new List<SMSContactItem>();
+    private List<T_EF99895D> m_newContacts = new List<T_EF99895D>();
+    private List<T_EF99895D> m_oldContacts = new List<T_EF99895D>();
     private bool m_canGoBack = true;
 
     private string m_currentContact;
     private int m_selectedIndex;
-    private ObjectPool m_contactPool = null;
+    private T_6324229 m_contactPool = null;
     private const int kContactPoolSize = 1;
 
     private List<JournalSMSEntry> m_pendingMessages = new List<JournalSMSEntry>();
     private float m_contactStartY = 0;
-    private ObjectPool m_messagePool = null;
+    private T_6324229 m_messagePool = null;
     private const int kMessagePoolSize = 20;
     private Coroutine m_activeMessagesRoutine;
     private int m_messageCount;
@@ -80,13 +80,13 @@ public class SMSWindow : BaseWindow
 
         // The template object is also handed to the pool and then hidden, so it is reused like any
         // other pooled item.
-        m_contactPool = new ObjectPool( m_contact.gameObject, m_contactGrid.transform, kContactPoolSize, 0 );
+        m_contactPool = new T_6324229( m_contact.gameObject, m_contactGrid.transform, kContactPoolSize, 0 );
         m_contactPool.AddObjects( kContactPoolSize );
         m_contactPool.Add( m_contact );
         m_contact.gameObject.SetActive( false );
 
         // The pool starts with 20 message items plus the template.
-        m_messagePool = new ObjectPool( m_message.gameObject, m_messageTable.transform, kMessagePoolSize, 0 );
+        m_messagePool = new T_6324229( m_message.gameObject, m_messageTable.transform, kMessagePoolSize, 0 );
         m_messagePool.AddObjects( kMessagePoolSize );
         m_messagePool.Add( m_message );
         m_message.gameObject.SetActive( false );
@@ -366,7 +366,7 @@ public class SMSWindow : BaseWindow
     public void AddContact( string name, int numNewMessages )
     {
         GameObject obj = m_contactPool.GetGameObject( true );
-        SMSContactItem contact = obj.GetComponent<SMSContactItem>();
+        T_EF99895D contact = obj.GetComponent<T_EF99895D>();
         contact.Setup( name, numNewMessages );
 
         if( numNewMessages > 0 )
@@ -408,7 +408,7 @@ public class SMSWindow : BaseWindow
         // otherwise stall. The last step of this routine sets time back to zero if the game is
         // still paused.
         Time.timeScale = 1;
-        yield return Wait.Seconds( kInitialMessageDelay );
+        yield return T_DAEEFD72.Seconds( kInitialMessageDelay );
 
         // Starts at 1 because AddMessage already made the first pending message visible. Only the
         // later ones get the typing-dots reveal.
@@ -427,13 +427,13 @@ public class SMSWindow : BaseWindow
             // the sender name contains the player's own name string.
             PauseTypingSound( !( m_pendingMessages[index].sender.ToLower().Contains( "chloe" ) ) );
 
-            yield return Wait.Seconds( kTypingDotDelay );
+            yield return T_DAEEFD72.Seconds( kTypingDotDelay );
              
             m_pendingMessages[index].m_messageLabel.text = ( ".." );
-            yield return Wait.Seconds( kTypingDotDelay );
+            yield return T_DAEEFD72.Seconds( kTypingDotDelay );
              
             m_pendingMessages[index].m_messageLabel.text = ( "..." );
-            yield return Wait.Seconds( kTypingDotDelay );
+            yield return T_DAEEFD72.Seconds( kTypingDotDelay );
 
 
             // The sound is paused rather than stopped so the next pending message can resume the
@@ -455,7 +455,7 @@ public class SMSWindow : BaseWindow
             
             SetupMessageScrollView();
 
-            yield return Wait.Seconds( kTypingDotDelay );
+            yield return T_DAEEFD72.Seconds( kTypingDotDelay );
 
         }
 
@@ -698,7 +698,7 @@ public class SMSWindow : BaseWindow
         s_newSMS = null;
 
         T_A6E913D1.Instance.PauseAndBlur( false );
-        Feedback.Controller.Rumble.Stop();
+        T_A6E913D1.Instance.m_rumbleManager.ClearAllRumbles();
     }
 
     public void ResetObjects()

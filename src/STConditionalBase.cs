@@ -1,7 +1,7 @@
 using UnityEngine;
 using StateMachine;
 
-public class STConditionalBase : STObjectBase
+public class STConditionalBase : _169E4A3E.T_C03E2C0
 {
 	[STHidden]
 	public STConditionalBase prev { get; set; }

@@ -1,8 +1,7 @@
 using StateMachine;
 using Utilities;
-using GameModes;
 
-public class T_CA7CD329 : STConditionalBase
+public class T_CA7CD329 : STConditionalCommand
 {
     public string flag { get; set; }
 
@@ -10,7 +9,7 @@ public class T_CA7CD329 : STConditionalBase
     {
         if (model == null)
         {
-            DebugLog.ErrorMsg("Error in STGatedContentConditional->Evaluate(), GameStateModel was null when passed.");
+            _1A25B0A83.T_EF48DC26.ErrorMsg("Error in STGatedContentConditional->Evaluate(), GameStateModel was null when passed.");
             return false;
         }
 
@@ -37,12 +36,12 @@ public class T_CA7CD329 : STConditionalBase
         {
             if (T_A6E913D1.Instance.m_graphManager != null)
             {
-                FreeroamMode freeroamMode = T_A6E913D1.Instance.m_graphManager.currentMode as FreeroamMode;
+                _15C6DD6D9.T_A0855345 freeroamMode = T_A6E913D1.Instance.m_graphManager.currentMode as _15C6DD6D9.T_A0855345;
                 if (freeroamMode != null)
                 {
                     if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient != null)
                     {
-                        if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CheckCurrentTriggerableType<AmbientAudioTriggerable>())
+                        if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CheckCurrentTriggerableType<_15C6DD6D9.T_3CA13950>())
                         {
                             return false;
                         }

@@ -1,7 +1,5 @@
 using StateMachine;
 using Utilities;
-using GameModes;
-using GameModes.Graph;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -72,11 +70,11 @@ public class STGeneralCommand : STCommandBase
 			}
 			else if (flags.Contains(c_RefreshFreeroam))
 			{
-				ModeGraphNode graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
+				_169E4A3E._165972D5F.T_F21F6473 graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode;
 
 				if (graphNode != null)
 				{
-					FreeroamMode freeroamMode = graphNode.modeObject as FreeroamMode;
+					_15C6DD6D9.T_A0855345 freeroamMode = graphNode.modeObject as _15C6DD6D9.T_A0855345;
 
 					if (freeroamMode != null)
 					{
@@ -91,11 +89,11 @@ public class STGeneralCommand : STCommandBase
 			}
 			else if (flags.Contains(c_TrigModeHeader))
 			{
-				ModeGraphNode graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as ModeGraphNode;
+				_169E4A3E._165972D5F.T_F21F6473 graphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode;
 
 				if (graphNode != null)
 				{
-					FreeroamMode freeroamMode = graphNode.modeObject as FreeroamMode;
+					_15C6DD6D9.T_A0855345 freeroamMode = graphNode.modeObject as _15C6DD6D9.T_A0855345;
 
 					if (freeroamMode != null)
 					{
@@ -132,68 +130,68 @@ public class STGeneralCommand : STCommandBase
 				else if (flags.Contains(c_LessonTutorial1))
 				{
 
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE1);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial2))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE1);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial3))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCamera, T_64B68373.eCurrentEpisode.kE2);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCamera, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial4))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE2);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial5))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE2);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial6))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE3);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial7))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE3);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kObjective, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial8))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kRun, T_64B68373.eCurrentEpisode.kE3);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kRun, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorial9))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE1);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE1);
 				}
 				else if (flags.Contains(c_LessonTutorial10))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE2);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE2);
 				}
 				else if (flags.Contains(c_LessonTutorial11))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE3);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCustomizationCamera, T_64B68373.eCurrentEpisode.kE3);
 				}
 				else if (flags.Contains(c_LessonTutorialTelescope))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kTelescope, T_64B68373.eCurrentEpisode.kE4);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kTelescope, T_64B68373.eCurrentEpisode.kE4);
 				}
 				else if (flags.Contains(c_LessonTutorialClose))
 				{
-					UIWindowManager.Singleton.OpenWindow("TutorialWindow", true);
-					UIWindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCloseWindow, T_64B68373.eCurrentEpisode.kE4);
+					T_E7B3064D.Singleton.OpenWindow("TutorialWindow", true);
+					T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow").SetTutorial(T_64B68373.eCurrentLesson.kCloseWindow, T_64B68373.eCurrentEpisode.kE4);
 				}
 			}
 			else if (flags.Contains(c_MinorChoice))
@@ -236,7 +234,7 @@ public class STGeneralCommand : STCommandBase
 				// timer is resumed.
 				if (_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient != null && !_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.isPaused && !_15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.Finished)
 				{
-					HintTimerTriggerable temp = _15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CurrentTriggerable as HintTimerTriggerable;
+					_15C6DD6D9.T_754F058A temp = _15C6DD6D9.T_D5E5C3A6.CurrentHintAmbient.CurrentTriggerable as _15C6DD6D9.T_754F058A;
 					if (temp != null) {
 						temp.Resume();
 					}

@@ -43,7 +43,7 @@ public class STShowCommand : STCommandBase
 				break;
 				case eStoryGroupType.kVideo:
 					string movieName = dataScriptName;
-					MovieWindow movieWindow = UIWindowManager.Singleton.GetWindow<MovieWindow>("MovieWindow");
+					MovieWindow movieWindow = T_E7B3064D.Singleton.GetWindow<MovieWindow>("MovieWindow");
 					System.Collections.Generic.Queue<CriMovieManager.CriMoviePeram> movieQueue = new System.Collections.Generic.Queue<CriMovieManager.CriMoviePeram>();
 					// Fade in and out of 3 seconds each, both through opaque black.
 					CriMovieManager.CriMoviePeram movieParams = new CriMovieManager.CriMoviePeram(movieName, 3f, 3f, new UnityEngine.Color32(0, 0, 0, 255),
@@ -58,7 +58,7 @@ public class STShowCommand : STCommandBase
 				break;
 			}
 		} else {
-			DebugLog.WarningMsg("STShowCommand.Do - Has no dataScriptName to fire off.");
+			_1A25B0A83.T_EF48DC26.WarningMsg("STShowCommand.Do - Has no dataScriptName to fire off.");
 		}
 		
 	}

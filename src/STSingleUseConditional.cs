@@ -10,7 +10,7 @@ public class STSingleUseConditional : STConditionalBase
 	{
 		if (model == null)
 		{
-			DebugLog.ErrorMsg("Error in STSingleUseConditional->Evaluate(), GameStateModel was null when passed");
+			_1A25B0A83.T_EF48DC26.ErrorMsg("Error in STSingleUseConditional->Evaluate(), GameStateModel was null when passed");
 			return false;
 		}
 

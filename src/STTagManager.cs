@@ -9,8 +9,8 @@ public class STTagManager
 	// This struct is used internally, it is just created and stored away for linkup later if needed
 	struct LinkupFailure
 	{
-		public TagLinkReceiver sender;
-		public STObjectBase unlinkedObject;
+		public _169E4A3E.T_C03E2C0 sender;
+		public _169E4A3E.T_C03E2C0 unlinkedObject;
 		public System.String tagValue;
 	};
 
@@ -102,7 +102,7 @@ public class STTagManager
 					}
 					else
 					{
-						DebugLog.WarningMsg("TagManager.GetRawTag() - Multiple active tags found for the name:" + tagName + "\n the first will be returned");
+						_1A25B0A83.T_EF48DC26.WarningMsg("TagManager.GetRawTag() - Multiple active tags found for the name:" + tagName + "\n the first will be returned");
 					}
 
 				}
@@ -132,7 +132,7 @@ public class STTagManager
 	}
 
 	// This function will be linked from other objects
-	public TagComponent GetTag(TagLinkReceiver sender, STObjectBase unlinkedObject, System.String tagName)
+	public TagComponent GetTag(_169E4A3E.T_C03E2C0 sender, _169E4A3E.T_C03E2C0 unlinkedObject, System.String tagName)
 	{
 		// A known name with no active tag still returns null and is not recorded as a failure.
 		if (m_tags.ContainsKey(tagName))

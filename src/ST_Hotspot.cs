@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Log = CoreUtils.Log;
+using Log = _1A25B0A83.T_EF48DC26;
 using CrossApp.GraphEvents.Hotspot;
 
 [RequireComponent(typeof(TagComponent))]
@@ -338,7 +338,7 @@ public class ST_Hotspot : MonoBehaviour
 	{
 		// The camera stays on the ambient target for the camera's hold time before the UI and
 		// interaction are released.
-		yield return WaitFor.Seconds(delay);
+		yield return T_DAEEFD72.Seconds(delay);
 
 		T_F8FE3E1C.s_hideUI = false;
 		T_A6E913D1.Instance.m_followCamera.StopPointingAt(null);
@@ -377,7 +377,7 @@ public class ST_Hotspot : MonoBehaviour
 		m_pendingExitVerb = null;
 	}
 
-	private int IndexOfChild(Hierarchy.HierarchyNode parent, Hierarchy.HierarchyNode child)
+	private int IndexOfChild(_169E4A3E.T_C03E2C0 parent, _169E4A3E.T_C03E2C0 child)
 	{
 		for(int i = 0; i < parent.m_children.Count; ++i)
 		{
@@ -590,9 +590,9 @@ public class ST_Hotspot : MonoBehaviour
 			return true;
 		}
 
-		float leftAngle = MathUtil.NormalizeAngle(m_LeftInteractAngle, 360.0f);
-		float rightAngle = MathUtil.NormalizeAngle(m_RightInteractAngle, 360.0f);
-		angle = MathUtil.NormalizeAngle(angle, 360.0f);
+		float leftAngle = T_D3A1C202.NormalizeAngle(m_LeftInteractAngle, 360.0f);
+		float rightAngle = T_D3A1C202.NormalizeAngle(m_RightInteractAngle, 360.0f);
+		angle = T_D3A1C202.NormalizeAngle(angle, 360.0f);
 		// For example, left 300 and right 60 accept 330 and 30 but reject 180.
 		if (leftAngle > rightAngle)
 		{

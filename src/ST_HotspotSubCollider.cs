@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Log = CoreUtils.Log;
+using Log = _1A25B0A83.T_EF48DC26;
 
 
 //This script is meant to be used on additional colliders within a hotspot.  This allows triggering both interact UI with a small collider (like a scale object around a letter),

@@ -3,7 +3,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-using Log = CoreUtils.Log;
+using Log = _1A25B0A83.T_EF48DC26;
 using PathUtils = CoreUtils.Platform.PathUtils;
 
 /// <summary>
@@ -48,7 +48,7 @@ public class SimpleBundleLoader : MonoBehaviour
 	private const string kBundleFolder = "Bundles/";
 	private static SimpleBundleLoader s_instance = null;
 
-	LinkedObjectPool<LoadRequest> m_requestPool;
+	T_84BBCC44<LoadRequest> m_requestPool;
 	OperationState m_state = OperationState.kWaiting;
 
 	public static void Create(GameObject parent)
@@ -71,7 +71,7 @@ public class SimpleBundleLoader : MonoBehaviour
 
 	private void Init()
 	{
-		m_requestPool = new LinkedObjectPool<LoadRequest>();
+		m_requestPool = new T_84BBCC44<LoadRequest>();
 		m_requestPool.Init(kMaxRequests);
 		m_state = OperationState.kWaiting;
 	}

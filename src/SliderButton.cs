@@ -5,7 +5,7 @@ using UnityEngine;
 /// Menu entry wrapping an NGUI slider, forwarding presses and drags from the button to the slider
 /// and reporting value changes through m_changedCallback.
 /// </summary>
-public class SliderButton : MenuButton
+public class SliderButton : T_9E2FDFCF
 {
 	public override float SelectTweenTo
 	{

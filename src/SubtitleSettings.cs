@@ -29,12 +29,12 @@ public class SubtitleSettings : MonoBehaviour {
 		m_overlayToggle.m_changedCallback += OnOverlayToggleChanged;
 		// After a language change the settings tables are relaid out because the translated text
 		// changes widths.
-		LocalizationManager.RegisterPostLanguageChanged(RefreshTables);
+		T_A7F32A9D.RegisterPostLanguageChanged(RefreshTables);
 	}
 
 	public void Setup()
 	{
-		List<string> languageNames = LocalizationManager.GetValidLanguageNames();
+		List<string> languageNames = T_A7F32A9D.GetValidLanguageNames();
 		m_languageSetting.m_optionText = languageNames.ToArray();
 		// An empty key array leaves the language names shown as they are.
 		m_languageSetting.m_optionTextKeys = new string[0];
@@ -59,8 +59,8 @@ public class SubtitleSettings : MonoBehaviour {
 		{
 			m_overlayToggle.SetCurrentOption(option);
 		}
-		LanguageCode language = LocalizationManager.s_language;
-		List<LanguageCode> validLanguages = LocalizationManager.GetValidLanguages();
+		LanguageCode language = T_A7F32A9D.s_language;
+		List<LanguageCode> validLanguages = T_A7F32A9D.GetValidLanguages();
 		// Option indices line up with GetValidLanguages order, which must match
 		// GetValidLanguageNames used in Setup.
 		for (int i = 0; i < validLanguages.Count; i++)
@@ -83,9 +83,9 @@ public class SubtitleSettings : MonoBehaviour {
 
 	void OnLanguageChanged(int option)
 	{
-		List<LanguageCode> validLanguages = LocalizationManager.GetValidLanguages();
+		List<LanguageCode> validLanguages = T_A7F32A9D.GetValidLanguages();
 		// Out-of-range options are ignored.
-		if (option >= 0 && option < validLanguages.Count && LocalizationManager.TrySetLanguage(validLanguages[option]))
+		if (option >= 0 && option < validLanguages.Count && T_A7F32A9D.TrySetLanguage(validLanguages[option]))
 		{
 		}
 	}
@@ -93,7 +93,7 @@ public class SubtitleSettings : MonoBehaviour {
 	public void RefreshTables()
 	{
 		// Both the normal and the dark settings windows are refreshed; either may be absent.
-		T_CCEFA2EA window = WindowManager.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
+		T_CCEFA2EA window = T_E7B3064D.Singleton.GetWindow<T_CCEFA2EA>("SettingsWindow");
 		if (window != null)
 		{
 			if (window.m_audioSettings != null && window.m_audioSettings.m_buttons != null)
@@ -102,7 +102,7 @@ public class SubtitleSettings : MonoBehaviour {
 			}
 			window.m_options.m_table.Reposition();
 		}
-		window = WindowManager.Singleton.GetWindow<T_CCEFA2EA>("DarkSettingsWindow");
+		window = T_E7B3064D.Singleton.GetWindow<T_CCEFA2EA>("DarkSettingsWindow");
 		if (window != null)
 		{
 			if (window.m_audioSettings != null && window.m_audioSettings.m_buttons != null)

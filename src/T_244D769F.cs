@@ -47,6 +47,18 @@ public class T_244D769F : T_C03E2C0
 		}
 	}
 
+	/// <summary>
+	/// Gathers this hotspot's behaviour events of type T into events and triggers each of them.
+	/// </summary>
+	public void CheckBehaviorEvents<T>(List<T> events) where T : T_311FD922
+	{
+		GetChildrenOfType(events);
+		for (int i = 0; i < events.Count; i++)
+		{
+			events[i].Trigger();
+		}
+	}
+
 	public void ActivateHotspot(bool activate)
 	{
 		if (stHotspot == null)

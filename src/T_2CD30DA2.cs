@@ -379,7 +379,7 @@ public class T_2CD30DA2 : T_7D0B406F
     public void UpdatePanel()
     {
         string aLocationName = GetCurrentLocationName();
-        m_currentPosters[m_currentIndex].m_poster.SetShouldShowAtLocation(aLocationName);
+        m_currentPosters[m_currentIndex].m_poster.SetShouldShowAtLocation(aLocationName, true);
 
         if (m_currentPosters.Count > m_currentIndex && m_currentPosters[m_currentIndex].m_texture != null)
         {

@@ -93,9 +93,9 @@ public class T_317B260D : MonoBehaviour
     /// false keeps it.
     /// </summary>
     public delegate bool AssetLoadedCallback(AssetData _loadedAsset, object _param);
-    PoolManager<AssetData> m_loadedAssetManager = new PoolManager<AssetData>();
+    T_9567814B<AssetData> m_loadedAssetManager = new T_9567814B<AssetData>();
 
-    private PoolManager<LoadRequest> m_loadRequestManager = new PoolManager<LoadRequest>();
+    private T_9567814B<LoadRequest> m_loadRequestManager = new T_9567814B<LoadRequest>();
     
     public class LoadSettings
     {
@@ -121,7 +121,7 @@ public class T_317B260D : MonoBehaviour
         // registered.
         if (s_instance != null)
         {
-            ErrorHandler.Singleton.ErrorMsg("Can't have more than one CAssetLoader Singleton.  They exist on both " + s_instance.gameObject.name + " and " + gameObject.name);
+            _1A25B0A83.T_EF48DC26.ErrorMsg("Can't have more than one CAssetLoader Singleton.  They exist on both " + s_instance.gameObject.name + " and " + gameObject.name);
             enabled = false;
             return;
         }
@@ -174,7 +174,7 @@ public class T_317B260D : MonoBehaviour
                     _assetPathStr = newStr;
                 }
                 else
-                    ErrorHandler.Singleton.ErrorMsg("Could not find pbl version of file " + _assetPathStr);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("Could not find pbl version of file " + _assetPathStr);
             }
         }
 
@@ -301,7 +301,7 @@ public class T_317B260D : MonoBehaviour
                 FileInfo fileInfo = new FileInfo(assetPath);
                 if (null != fileInfo && fileInfo.Exists)
                 {
-                    ErrorHandler.Singleton.Msg("Loading Specified: " + assetPath);
+                    _1A25B0A83.T_EF48DC26.Msg("Loading Specified: " + assetPath);
 
                     yield return null;
                     // Only paths containing BUNDLE_POSTFIX load as bundles; ".pbl.bytes" and
@@ -316,7 +316,7 @@ public class T_317B260D : MonoBehaviour
                         AssetBundle ab = req.assetBundle;
                         if (ab == null)
                         {
-                            ErrorHandler.Singleton.ErrorMsg("Bad bundle load: " + req.ToString());
+                            _1A25B0A83.T_EF48DC26.ErrorMsg("Bad bundle load: " + req.ToString());
                         }
                         // A failed bundle load is logged but still wrapped, so the callback
                         // receives an asset with a null bundle.
@@ -366,7 +366,7 @@ public class T_317B260D : MonoBehaviour
                 }
                 else
                 {
-                    ErrorHandler.Singleton.ErrorMsg("Couldn't find specified file: " + assetPath);
+                    _1A25B0A83.T_EF48DC26.ErrorMsg("Couldn't find specified file: " + assetPath);
                 }
             }
             else
@@ -403,11 +403,11 @@ public class T_317B260D : MonoBehaviour
                 {
                     if (!foundInStreamingAssets)
                     {
-                        ErrorHandler.Singleton.Msg("Loading Downloaded bundle " + assetPath);
+                        _1A25B0A83.T_EF48DC26.Msg("Loading Downloaded bundle " + assetPath);
                     }
                     else
                     {
-                        ErrorHandler.Singleton.Msg("Loading Streaming Assets bundle " + assetPath);
+                        _1A25B0A83.T_EF48DC26.Msg("Loading Streaming Assets bundle " + assetPath);
                     }
                     // http://docs.unity3d.com/540/Documentation/ScriptReference/AssetBundle.LoadFromFileAsync.html
                     AssetBundleCreateRequest req = AssetBundle.LoadFromFileAsync(fileInfo.FullName);
@@ -446,7 +446,7 @@ public class T_317B260D : MonoBehaviour
                     // Try local asset bundle load (resources)
                     if (null != txt && m_useLocalBundles)
                     {
-                        ErrorHandler.Log("Loading Local bundle " + assetPath);
+                        _1A25B0A83.T_EF48DC26.Msg("Loading Local bundle " + assetPath);
                         AssetBundleCreateRequest req = AssetBundle.LoadFromMemoryAsync(txt.bytes);
                         while (!req.isDone)
                         {
@@ -495,7 +495,7 @@ public class T_317B260D : MonoBehaviour
                         }
                         else
                         {
-                            ErrorHandler.Log("Loading Asset " + assetPath);
+                            _1A25B0A83.T_EF48DC26.Msg("Loading Asset " + assetPath);
                             // Load the specified asset itself
                             retAsset = m_loadedAssetManager.ReserveObject();
                             retAsset.CreateFrom(queueObj);
@@ -510,7 +510,7 @@ public class T_317B260D : MonoBehaviour
                                 List<string> missingResourceList = new List<string>();
                                 missingResourceList.Add(assetPath);
 
-                                ErrorHandler.LogError("###################################" + queueObj.m_assetPathStr + " is missing and was not loaded!!!");
+                                _1A25B0A83.T_EF48DC26.ErrorMsg("###################################" + queueObj.m_assetPathStr + " is missing and was not loaded!!!");
                             }
 
                             // Stow our loaded item, make sure we instantiate to prevent Prefab overwrites
@@ -629,9 +629,9 @@ public class T_317B260D : MonoBehaviour
                             {
                                 for (int r = 0; r < rootGameObjects.Length; ++r)
                                 {
-                                    ErrorHandler.Singleton.ErrorMsg("Found: " + rootGameObjects[r].name);
+                                    _1A25B0A83.T_EF48DC26.ErrorMsg("Found: " + rootGameObjects[r].name);
                                 }
-                                ErrorHandler.Singleton.ErrorMsg("Error in CAssetLoader.ProcessQueue - " +
+                                _1A25B0A83.T_EF48DC26.ErrorMsg("Error in CAssetLoader.ProcessQueue - " +
                                     "loaded a scene from an asset bundle, but the scene contained more than "+
                                     "one root GameObject. Scenes used as locations must contain only a"+
                                     " single root GameObject.");

@@ -454,7 +454,7 @@ public class T_408CFC35
 					{
 						// Assumes the diary is tab 0. A different tab there makes the cast null
 						// and the page request is ignored.
-						T_5E5AF79 diaryTab = journal.m_tabs[0] as T_5E5AF79;
+						DiaryTab diaryTab = journal.m_tabs[0] as DiaryTab;
 						if(diaryTab != null)
 						{
 							diaryTab.SetCurrentPageFromDataScriptName(pageDataScriptName);
@@ -816,7 +816,7 @@ public class T_408CFC35
 	{
 		T_E7B3064D.Singleton.OpenWindow("DialogWindow");
 
-		T_A35DE5E1 dialogWindow = T_E7B3064D.Singleton.GetWindow<T_A35DE5E1>("DialogWindow");
+		DialogWindow dialogWindow = T_E7B3064D.Singleton.GetWindow<DialogWindow>("DialogWindow");
 		dialogWindow.SetupChoices(dialogNode);
 	}
 
@@ -1005,7 +1005,7 @@ public class T_408CFC35
 	{
 		if(!T_A6E913D1.Instance.m_backtalkManager.InBacktalk)
 		{
-			T_A35DE5E1 dialogWindow = T_E7B3064D.Singleton.GetWindow<T_A35DE5E1>("DialogWindow");
+			DialogWindow dialogWindow = T_E7B3064D.Singleton.GetWindow<DialogWindow>("DialogWindow");
 			dialogWindow.CloseWindow();
 		}
 	}
@@ -1043,7 +1043,7 @@ public class T_408CFC35
 		T_2F0DA2D9 subtitleWindow=T_E7B3064D.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 		subtitleWindow.ResetWindow();
 
-		T_1F3D03DB inventoryWindow = T_E7B3064D.Singleton.GetWindow<T_1F3D03DB>("InventoryWindow");
+		InventorySlotWindow inventoryWindow = T_E7B3064D.Singleton.GetWindow<InventorySlotWindow>("InventoryWindow");
 		inventoryWindow.UpdateTextures();
 	}
 

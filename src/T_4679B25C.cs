@@ -32,7 +32,7 @@ public class T_4679B25C : MonoBehaviour
 	Material m_cameraHighlightMaterial;
 	bool m_isCharacter = false;
 
-	T_1921F36F<Renderer> m_highlightedRenderers;
+	FastList<Renderer> m_highlightedRenderers;
 	UnityStandardAssets.ImageEffects.T_FA85E78 m_outlineAndHatchShader = null;
 
 	CommandBuffer m_viewmodelOutlineCommandBuffer = null;
@@ -189,7 +189,7 @@ public class T_4679B25C : MonoBehaviour
 
 	void Awake()
 	{
-		m_highlightedRenderers = new T_1921F36F<Renderer>();
+		m_highlightedRenderers = new FastList<Renderer>();
 		// The instance that woke most recently is the one s_highlightManager refers to.
 		s_highlightManager = this;
 	}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Safe;
 
 public class T_51AF6A60 : MonoBehaviour
 {
@@ -501,9 +500,9 @@ public class T_51AF6A60 : MonoBehaviour
 
 			if (SelectedButton != null)
 			{
-				if (SelectedButton is T_AD683E92)
+				if (SelectedButton is SliderButton)
 				{
-					(SelectedButton as T_AD683E92).LateUpdate();
+					(SelectedButton as SliderButton).LateUpdate();
 				}
 
 				SelectedButton.Highlight(true, true);

@@ -9,7 +9,7 @@ public class TutorialTrigger : MonoBehaviour
   {
     // The window is looked up on every entry rather than cached once, so a trigger placed before
     // the tutorial window exists still works later; if no window is open the hit is dropped.
-    this.m_tutorialWindow = WindowManager.Singleton.GetWindow<T_64B68373>("TutorialWindow");
+    this.m_tutorialWindow = T_E7B3064D.Singleton.GetWindow<T_64B68373>("TutorialWindow");
     if (this.m_tutorialWindow == null)
       return;
     if (this.m_triggerType == eTriggerType.kRun)

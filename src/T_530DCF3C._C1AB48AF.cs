@@ -5,7 +5,7 @@ using UnityEngine;
 /// Left/right selector over m_optionText; the index stays within 0..Length-1, or Length-2 when the
 /// last item is not normally selectable.
 /// </summary>
-public class MenuOptionSelector : MenuButton
+public class MenuOptionSelector : T_9E2FDFCF
 {
   public bool m_usesRaycastDepth = false;
   [Tooltip("Set to false if the last item in the list shouldn't be normally selectable")]
@@ -14,7 +14,7 @@ public class MenuOptionSelector : MenuButton
   public UISprite m_rightArrow;
   public string[] m_optionText;
   public string[] m_optionTextKeys;
-  public MenuLabel m_titleLabel;
+  public T_A243E23D m_titleLabel;
   public Action<int> LeftOptionSelect;
   public Action<int> RightOptionSelect;
   public Action<int> m_changedCallback;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MenuButtonBar : MonoBehaviour
 {
-  public MenuButton[] m_buttons;
+  public T_9E2FDFCF[] m_buttons;
   public UITable m_table;
   private bool m_acceptingInput = true;
   private bool m_show = true;

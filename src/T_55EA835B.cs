@@ -1,5 +1,5 @@
 using UnityEngine;
-using Logging;
+using _1A25B0A83;
 
 /// <summary>
 /// Planar mirror. A child camera renders the reflected view into m_renderTexture, which is bound to

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// Tied to the GameObject that carries a 3D voice, and releases that voice's 3D source when

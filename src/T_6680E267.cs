@@ -1,5 +1,5 @@
 using UnityEngine;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// A trigger zone that crossfades its parent emitter to another cue when the main character enters.

@@ -30,6 +30,10 @@ public class T_6BD5080F : T_87122939
 	private _15C6DD6D9.T_BFD9C065 _newSMS;
 	public static Dictionary<string, Dictionary<string, _15C6DD6D9.T_BFD9C065>> s_smsByContact = new Dictionary<string, Dictionary<string, _15C6DD6D9.T_BFD9C065>>();
 	private List<string> _dreamScenes = new List<string>();
+	// The contact keys in the order of the selection's buttons, the one shown and its index.
+	private List<string> _193A34549 = new List<string>();
+	private string _1F396521E;
+	private int _1FFADF57A;
 	private const int c_contactPoolSize = 10;
 	private const int c_messagePoolSize = 20;
 	private const float c_panMultiplier = 1.2f;

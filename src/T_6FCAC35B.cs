@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// A trigger zone that sends its text command to every registered emitter handler when the main

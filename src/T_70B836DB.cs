@@ -8,7 +8,7 @@ public class T_70B836DB : UnityEngine.MonoBehaviour
     public UnityEngine.Color m_thresholdColor;
     public UnityEngine.Color m_shaftsColor;
 
-    private UnityStandardAssets._1CC59503E.T_53A129E6 m_sunSafts;
+    private UnityStandardAssets.ImageEffects.SunShafts m_sunSafts;
     private UnityEngine.Transform m_savedSunTransform;
     private UnityEngine.Color m_savedSunColor;
     private UnityEngine.Color m_savedSunThreshold;
@@ -25,7 +25,7 @@ public class T_70B836DB : UnityEngine.MonoBehaviour
         // reference skips this block.
         if (m_sunSafts == null && m_flareSource!=null)
         {
-            m_sunSafts = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_53A129E6>();
+            m_sunSafts = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets.ImageEffects.SunShafts>();
             
             if (m_sunSafts != null)
             {

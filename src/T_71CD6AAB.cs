@@ -317,6 +317,7 @@ public abstract class T_71CD6AAB {
         public void StartFadeOut(float time)
         {
             Time = time;
+            TimeFadeOut = FadeOutDuration = time;
             FadeOut = true;
             Continuous = Pulse = false;
             StartFadeStrL = StrengthL;

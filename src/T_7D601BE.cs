@@ -38,7 +38,7 @@ public class T_7D601BE : MonoBehaviour
 		}
 	}
 
-	private void StopRebinding()
+	public void StopRebinding()
 	{
 		m_isRebinding = false;
 		m_buttons.UpdateAcceptingInput(true);

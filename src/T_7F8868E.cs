@@ -1,4 +1,3 @@
-using OnlineSuiteEnums;
 using UnityEngine;
 using UnityStandardAssets;
 

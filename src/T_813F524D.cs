@@ -1,5 +1,5 @@
 using UnityEngine;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// A trigger zone that sets a switch selector and label on its parent emitter when the main

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using OnlineSuiteEnums;
 
 
 public class T_859A152B : T_A67E7A0

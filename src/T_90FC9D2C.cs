@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using OnlineSuiteEnums;
 using UnityEngine;
 using UnityStandardAssets._1CC59503E;
 using System.Collections.Generic;

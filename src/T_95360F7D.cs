@@ -1,5 +1,5 @@
 using UnityEngine;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// A trigger zone that sets one audio game variable to a fixed value when the main character

@@ -1,5 +1,5 @@
 using UnityEngine;
-using HollowDebug;
+using _1A25B0A83;
 
 /// <summary>
 /// A trigger zone that starts or stops its parent room's ambience when the main character enters.

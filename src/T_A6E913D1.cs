@@ -139,6 +139,7 @@ public class T_A6E913D1 : MonoBehaviour
         if (s_instance == this)
         {
             s_instance = null;
+            SingletonManager.ReleaseSingletons();
         }
     }
 
@@ -198,7 +199,7 @@ public class T_A6E913D1 : MonoBehaviour
 		m_analytics = new DawnWelsalor();
 		m_networkManager = new T_62E35304();
 		m_rumbleManager = new T_65ACB6BA();
-		m_dlcManager = new T_662E92AB();
+		m_dlcManager = new SteamUGCManager();
 		
 
 		SimpleBundleLoader.Create(gameObject);

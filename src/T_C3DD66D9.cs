@@ -583,7 +583,7 @@ public class T_C3DD66D9 : MonoBehaviour {
                 Vector3 newPos = hips.position;
 
                 float newRot = hips.rotation.eulerAngles.y;
-                T_E5A1E47E motion = this.GetComponent<T_E5A1E47E>();
+                DemoRenderContainer motion = this.GetComponent<DemoRenderContainer>();
                 //Adjust for potential motion states
                 if (motion != null && motion.enabled)
                 {
@@ -786,7 +786,7 @@ public class T_C3DD66D9 : MonoBehaviour {
             }
         }
 
-        void OnBehaviorFinished(T_CAFA8722 callingBehavior, float outcomeValue) {
+        void OnBehaviorFinished(Behaviors.BehaviorEntry callingBehavior, float outcomeValue) {
         }
 
         public void Update() {

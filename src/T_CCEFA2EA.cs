@@ -1,5 +1,3 @@
-using OnlineSuite;
-using OnlineSuite.OnlinePlatforms.Steam;
 using Tobii.Gaming.Internal;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Data;
-using DDA;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,6 +13,13 @@ public class T_FA42AEAB :  T_87122939
     private List<T_32AFC3D1> unlockedCharBioPages = new List<T_32AFC3D1>();
     private List<T_32AFC3D1> selectedCharBioPages = new List<T_32AFC3D1>();
     public static Dictionary<string, _15C6DD6D9.T_6468FA9D> s_charBioData = new Dictionary<string, _15C6DD6D9.T_6468FA9D>();
+
+    // The tab base's fields, under the names this tab uses.
+    private List<string> sortedSelectedPages { get { return m_availableLocations; } }
+    private List<T_72D90E56> selectionButtons { get { return m_tabButtons; } }
+    private string selectedButton { get { return m_selectedLocation; } set { m_selectedLocation = value; } }
+    private int selectionMemory { get { return m_selectedIndex; } set { m_selectedIndex = value; } }
+    private int m_totalPages { get { return m_numPages; } set { m_numPages = value; } }
     public T_FA42AEAB()
     {
     }

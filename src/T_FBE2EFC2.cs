@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using HollowNest;
 using UnityEngine;
 
 /// <summary>
@@ -65,7 +64,7 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
                 // only when the names differ.
                 if (!m_faceRoot.name.Equals("Face_Root"))
                 {
-                    faceroot = m_faceRoot.FindDeepChild("Face_Root");
+                    faceroot = Actors.ActorInstance.FindDeepChild(m_faceRoot, "Face_Root");
                 }
 
                 if (faceroot != null)

@@ -59,9 +59,9 @@ public class TelescopeController : MonoBehaviour
 		}
 		if (T_A6E913D1.Instance.m_eventManager != null)
 		{
-			T_A6E913D1.Instance.m_eventManager.RegisterCallback("telescope", new EventManager.EventCallback(this.ParseTelescopeStateEventString));
+			T_A6E913D1.Instance.m_eventManager.RegisterCallback("telescope", new T_4E03EF4E.EventCallback(this.ParseTelescopeStateEventString));
 		}
-		this.m_freeRoamWindow = WindowManager.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
+		this.m_freeRoamWindow = T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 		if (TelescopeController.m_singleton == null)
 		{
 			TelescopeController.m_singleton = this;
@@ -151,7 +151,7 @@ public class TelescopeController : MonoBehaviour
 				Vector3 eulerAngles = localRotation.eulerAngles;
 				// Absolute targets become the shortest signed turn from the current angle, so
 				// already being there yields 0 and no move.
-				angle = Math3D.MinimumAngle(Math3D.NormalizeAngle(eulerAngles.z, 360f), Math3D.NormalizeAngle(angle, 360f), 360f);
+				angle = T_D3A1C202.MinimumAngle(T_D3A1C202.NormalizeAngle(eulerAngles.z, 360f), T_D3A1C202.NormalizeAngle(angle, 360f), 360f);
 				if (angle != 0f)
 				{
 					if (flag)

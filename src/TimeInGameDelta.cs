@@ -1,9 +1,8 @@
-using Core.GameState;
 
 /// <summary>
 /// Overwrites timeInGame with the stored value.
 /// </summary>
-public class TimeInGameDelta : GameStateDelta
+public class TimeInGameDelta : GameStateModelChange
 {
 	private float m_time;
 

@@ -3,21 +3,21 @@ using UnityEngine;
 using Backtalk;
 using UnityStandardAssets.ImageEffects;
 
-public class TutorialWindow : BaseWindow {
+public class TutorialWindow : T_D25B278 {
 	/// <summary>
 	/// Read by no code in this class.
 	/// </summary>
 	public static float s_tutorialStartValue = -1987f;
-	public UILabel m_topLabel;
+	public T_A243E23D m_topLabel;
 	public UISprite m_topIcon;
-	public UILabel m_bottomLabel;
+	public T_A243E23D m_bottomLabel;
 	public UISprite m_bottomIcon;
 	public UITable m_bottomTable;
-	public UILabel[] m_callouts;
-	public TweenGroup[] m_calloutTweens;
+	public T_A243E23D[] m_callouts;
+	public T_4609CBAE[] m_calloutTweens;
 	public UISprite[] m_timerSprites;
-	public TweenGroup[] m_timerTweens;
-	public UILabel m_subtitle;
+	public T_4609CBAE[] m_timerTweens;
+	public T_A243E23D m_subtitle;
 	public CriAudioManager.PlayToken m_token;
 	public uint m_tokenID;
 	public UILabel m_playerLabel;
@@ -70,7 +70,7 @@ public class TutorialWindow : BaseWindow {
 		base.Awake();
 
 		UICamera.onSchemeChange += UpdateControlType;
-		Localization.RegisterLanguageChanged(LanguageChanged);
+		T_A7F32A9D.RegisterLanguageChanged(LanguageChanged);
 		UpdateControlType();
 
 		for (int i = 0; i < m_calloutTweens.Length; i++) {
@@ -86,7 +86,7 @@ public class TutorialWindow : BaseWindow {
 	public override void Start() {
 		base.Start();
 
-		T_2F0DA2D9 subtitle = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
+		T_2F0DA2D9 subtitle = T_E7B3064D.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 		if (subtitle != null) {
 			UpdateSubtitleSize(subtitle);
 		}
@@ -232,7 +232,7 @@ public class TutorialWindow : BaseWindow {
 		}
 		if (pauseAndShow) {
 			T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
-			PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
+			UnityStandardAssets._1CC59503E.T_9DE30DF7 music = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 			if (music != null) {
 				music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 			}
@@ -297,7 +297,7 @@ public class TutorialWindow : BaseWindow {
 			T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
 			m_alphaWidget.alpha = 1f;
 			
-			PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
+			UnityStandardAssets._1CC59503E.T_9DE30DF7 music = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 			if (music != null) {
 				music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 			}
@@ -314,13 +314,13 @@ public class TutorialWindow : BaseWindow {
 				m_calloutTweens[0].ResetTweens(true);
 				m_calloutTweens[1].ResetTweens(true);
 				m_calloutTweens[2].ResetTweens(true);
-				PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
+				UnityStandardAssets._1CC59503E.T_9DE30DF7 music = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 				if (music != null) {
 					music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 				}
 				// Put half a window's depth above the subtitle so the callouts draw over the
 				// copied line.
-				m_panel.depth = m_subtitleWindow.m_panel.depth + (int)(WindowManager.c_depthPerWindow * 0.5f);
+				m_panel.depth = m_subtitleWindow.m_panel.depth + (int)(T_E7B3064D.c_depthPerWindow * 0.5f);
 				m_bottomTable.Reposition();
 
 				m_stepShowing = true;
@@ -339,7 +339,7 @@ public class TutorialWindow : BaseWindow {
 					T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kTutorial, true);
 					SetupCallout(m_dialogWindow.m_btChoiceUI.m_choices[3].m_label, m_callouts[3], m_calloutTweens[3], m_dialogWindow.transform);
 					SetupCallout(m_dialogWindow.m_btChoiceUI.m_choices[0].m_label, m_callouts[6], m_calloutTweens[6], m_dialogWindow.transform);
-					PauseEffect music = MainCameraUtility.main.gameObject.GetComponent<PauseEffect>();
+					UnityStandardAssets._1CC59503E.T_9DE30DF7 music = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 					if (music != null) {
 						music.StartEffect(new CriAudioManager.CriPlayParams("TutorialPause", "Global", null, CriAudioManager.ePriorityLevel.High));
 					}
@@ -364,7 +364,7 @@ public class TutorialWindow : BaseWindow {
 
 				m_bottomTable.Reposition();
 				m_stepShowing = true;
-				m_panel.depth = m_dialogWindow.m_panel.depth + (int)(WindowManager.c_depthPerWindow * 0.5f);
+				m_panel.depth = m_dialogWindow.m_panel.depth + (int)(T_E7B3064D.c_depthPerWindow * 0.5f);
 			}
 		}
 		else if (m_isOpen && m_needsContinue && T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kBTTutorialContinue, true, true, true) == eInputState.kDown) {
@@ -391,11 +391,11 @@ public class TutorialWindow : BaseWindow {
 		}
 	}
 
-	public void SetupCallout(UILabel source, UILabel callout, TweenGroup tweens, Transform root) {
+	public void SetupCallout(T_A243E23D source, T_A243E23D callout, T_4609CBAE tweens, Transform root) {
 		// store localized text
 		string text = "";
-		if (Localization.s_useLocalization) {
-			text = Localization.Get(source.textKey, source.textSheet);
+		if (T_A7F32A9D.s_useLocalization) {
+			text = T_A7F32A9D.Get(source.textKey, source.textSheet);
 		}
 		else {
 			text = source.text;
@@ -425,7 +425,7 @@ public class TutorialWindow : BaseWindow {
 		int line_num = 0;
 		// Wrapping uses NGUIText's current settings, so the source label's UpdateIdolNguiText call
 		// above must run first or the line breaks come from another label's font and width.
-		NGUIText.WrapText(text, ref text__, out lineCount, false);
+		IdolNguiText.WrapText(text, ref text__, out lineCount, false);
 		// If the text fits on one line, final_line stays the whole marker-free text and line_num
 		// stays 0.
 		string final_line = text;  // set the default to the whole text
@@ -571,7 +571,7 @@ public class TutorialWindow : BaseWindow {
 	/// </summary>
 	public void StepDone(bool skipAdvance = false) {
 		m_subtitleWindow.m_keepSubtitleUp = false;
-		PauseEffect music = MainCameraUtility.main.GetComponent<PauseEffect>();
+		UnityStandardAssets._1CC59503E.T_9DE30DF7 music = MainCameraUtility.main.GetComponent<UnityStandardAssets._1CC59503E.T_9DE30DF7>();
 
 		switch (m_currentStep) {
 			case BacktalkTypes.eBTTutorialStep.kStarted:
@@ -753,10 +753,10 @@ public class TutorialWindow : BaseWindow {
 	/// </summary>
 	public void ResetUI(bool finishStep = false) {
 		if (m_subtitleWindow == null) {
-			m_subtitleWindow = WindowManager.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
+			m_subtitleWindow = T_E7B3064D.Singleton.GetWindow<T_2F0DA2D9>("SubtitleWindow");
 		}
 		if (m_dialogWindow == null) {
-			m_dialogWindow = WindowManager.Singleton.GetWindow<DialogWindow>("DialogWindow");
+			m_dialogWindow = T_E7B3064D.Singleton.GetWindow<DialogWindow>("DialogWindow");
 		}
 		// finishStep closes any open step with skipAdvance so pause, music and graph state are
 		// released.

@@ -6,7 +6,7 @@ using UnityEngine;
 /// end.
 /// </summary>
 public class UIChoiceHotSpot : MonoBehaviour {
-	public UIObjectAnchor m_anchor;
+	public WorldAnchor m_anchor;
 	public UIChoiceMenu m_choiceUI;
 	
 	public UISprite m_arrow;
@@ -122,31 +122,31 @@ public ST_Hotspot hotSpotObj
 		switch (m_hotSpot.m_arrow)
 		{
 		case 0:
-			UIHelpers.SetSprite(m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
+			T_531F2DD3.SetSprite(m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
 			m_arrowAnim.namePrefix = "Point_Arrow_Line_Quarter_Circle_0";
 			arrowOffset.x = 0f;
 			arrowOffset.y = 4.6f;
 			break;
 		case 1:
-			UIHelpers.SetSprite(m_arrow, "FlecheB128", true);
+			T_531F2DD3.SetSprite(m_arrow, "FlecheB128", true);
 			m_arrowAnim.namePrefix = "FlecheB";
 			arrowOffset.x = 15f;
 			arrowOffset.y = 32f;
 			break;
 		case 2:
-			UIHelpers.SetSprite(m_arrow, "Point_Arrow_Line_Eighth_Circle_01", true);
+			T_531F2DD3.SetSprite(m_arrow, "Point_Arrow_Line_Eighth_Circle_01", true);
 			m_arrowAnim.namePrefix = "Point_Arrow_Line_Eighth_Circle_0";
 			arrowOffset.x = 3.5f;
 			arrowOffset.y = 2f;
 			break;
 		case 3:
-			UIHelpers.SetSprite(m_arrow, "Point_Arrow_Line_Sqiggle_01", true);
+			T_531F2DD3.SetSprite(m_arrow, "Point_Arrow_Line_Sqiggle_01", true);
 			m_arrowAnim.namePrefix = "Point_Arrow_Line_Sqiggle_0";
 			arrowOffset.x = 2f;
 			arrowOffset.y = 2f;
 			break;
 		default:
-			UIHelpers.SetSprite(m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
+			T_531F2DD3.SetSprite(m_arrow, "Point_Arrow_Line_Quarter_Circle_01", true);
 			m_arrowAnim.namePrefix = "Point_Arrow_Line_Quarter_Circle_0";
 			arrowOffset.x = 0f;
 			arrowOffset.y = 4.6f;
@@ -229,7 +229,7 @@ public ST_Hotspot hotSpotObj
 
 	public void ChoiceMade(eInteractMenu choice)
 	{
-		T_F8FE3E1C freeRoamWindow = WindowManager.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
+		T_F8FE3E1C freeRoamWindow = T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 		freeRoamWindow.HideNames();
 	}
 
@@ -246,10 +246,10 @@ public ST_Hotspot hotSpotObj
 
 	void RestoreUICamera()
 	{
-		if (UICameras.s_uiCamera3D != null)
+		if (T_7240AD8F.s_uiCamera3D != null)
 		{
-			UICameras.s_uiCamera3D.transform.rotation = m_savedUICameraRotation;
-			UICameras.s_uiCamera3D.transform.position = m_savedUICameraPosition;
+			T_7240AD8F.s_uiCamera3D.transform.rotation = m_savedUICameraRotation;
+			T_7240AD8F.s_uiCamera3D.transform.position = m_savedUICameraPosition;
 		}
 	}
 
@@ -262,17 +262,17 @@ public ST_Hotspot hotSpotObj
 	/// </summary>
 	public bool CheckOnScreen()
 	{
-		if (MainCameraUtility.main != null && UICameras.s_uiCamera3D != null)
+		if (MainCameraUtility.main != null && T_7240AD8F.s_uiCamera3D != null)
 		{
 			// The UI camera is moved to the extended-view camera pose for the check and put back
 			// on every path, so the saved pose must be taken first.
-			m_savedUICameraRotation = UICameras.s_uiCamera3D.transform.rotation;
-			m_savedUICameraPosition = UICameras.s_uiCamera3D.transform.position;
+			m_savedUICameraRotation = T_7240AD8F.s_uiCamera3D.transform.rotation;
+			m_savedUICameraPosition = T_7240AD8F.s_uiCamera3D.transform.position;
 			ExtendedViewBase.GrabExtendedView<ExtendedViewFirstPerson>(MainCameraUtility.main, ref m_extendedViewCamera, ref m_extendedView);
 			if (m_extendedView != null)
 			{
-				UICameras.s_uiCamera3D.transform.position = m_extendedView.CameraWithExtendedView.transform.position;
-				UICameras.s_uiCamera3D.transform.rotation = m_extendedView.CameraWithExtendedView.transform.rotation;
+				T_7240AD8F.s_uiCamera3D.transform.position = m_extendedView.CameraWithExtendedView.transform.position;
+				T_7240AD8F.s_uiCamera3D.transform.rotation = m_extendedView.CameraWithExtendedView.transform.rotation;
 			}
 		}
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WH_AutoGenUtilities;
+using _1A25B0A83;
 
 /// <summary>
 /// Starts an Animator or legacy Animation at a random point of its cycle, or after a delay, and can
@@ -31,7 +31,7 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
     float m_wrapTimeAnimatorDelay = -1;
     bool m_initialDelay = false;
     float m_initialPointForDelayedStart = 0;
-    WH_Timer m_delayTimer = new WH_Timer();
+    T_3A129DE7 m_delayTimer = new T_3A129DE7();
     
     void OnEnable()
     {
@@ -67,7 +67,7 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
                 }
                 else
                 {
-                    WH_Logger.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
                 }
 
 
@@ -120,7 +120,7 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
                         else
                         {
                             this.enabled = false;
-                            WH_Logger.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
+                            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
                         }
                     }
                 }
@@ -156,7 +156,7 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
                         else
                         {
                             this.enabled = false;
-                            WH_Logger.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
+                            _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
                         }
                     }
                 }
@@ -202,7 +202,7 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
                 else
                 {
                     this.enabled = false;
-                    WH_Logger.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("AnimationRandomTimeInitializer: No clip was found on the animation component  {0}, please drag one in", m_animation.gameObject.name));
                 }
 
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using WH_AutoGenUtilities;
+using _1A25B0A83;
 
 /// <summary>
 /// Plays, stops or restarts a legacy animation as colliders enter and leave this trigger.
@@ -13,7 +13,7 @@ public class WH_AnimationTrigger : MonoBehaviour
 	private bool m_animationStarted = false;
 	
 	//Timer for delay between trigger uses
-	private WH_Timer m_timer = new WH_Timer();
+	private T_3A129DE7 m_timer = new T_3A129DE7();
 
 	[Tooltip("Drag a Legacy Animation Component here to have the clip named in the field below changed based on the collider")]
 	public Animation m_animation;
@@ -50,7 +50,7 @@ public class WH_AnimationTrigger : MonoBehaviour
 		int layer = LayerMask.NameToLayer("WorldInteraction");
 		if (layer == -1)
         {
-			WH_Logger.WarningMsg("ST_Hotspot.Start(): Could not find required \"WorldInteraction\" layer to enforce layer of ST_Hotspot.");
+			_1A25B0A83.T_EF48DC26.WarningMsg("ST_Hotspot.Start(): Could not find required \"WorldInteraction\" layer to enforce layer of ST_Hotspot.");
 		 }
          else
         {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using WH_AutoGenUtilities;
+using _1A25B0A83;
 
 /// <summary>
 /// Static registry of looping environment activators and controllers found under the given
@@ -54,13 +54,13 @@ public class WH_LoopEnvironmentManager {
 			if( m_activatorReference[i].gameObject.activeInHierarchy && m_activatorReference[i].m_primaryControl != null )
 			{
 				if( enabled != null )
-					WH_Logger.WarningMsg( "Looping Environment Manager: Multiple Looping Environment Activators were found to be currently active in the Unity Scene." );
+					_1A25B0A83.T_EF48DC26.WarningMsg( "Looping Environment Manager: Multiple Looping Environment Activators were found to be currently active in the Unity Scene." );
 				enabled = m_activatorReference[i].m_primaryControl;
 			}
 
 			// Names must be unique because lookups by name stop at the first match.
 			if( uniqueNameCheck.Contains( m_activatorReference[i].m_environmentName ) )
-				WH_Logger.ErrorMsg( string.Format( "Multiple Activators in the current scene share the same Environment Name: {0}", m_activatorReference[i].m_environmentName ) );
+				_1A25B0A83.T_EF48DC26.ErrorMsg( string.Format( "Multiple Activators in the current scene share the same Environment Name: {0}", m_activatorReference[i].m_environmentName ) );
 			else
 				uniqueNameCheck.Add( m_activatorReference[i].m_environmentName );
 		}
@@ -68,7 +68,7 @@ public class WH_LoopEnvironmentManager {
 		//debug
 		if( enabled != m_activeLoopingEnvironment )
 		{
-			WH_Logger.WarningMsg( "Looping Environment Manager: Dissonance detected between found active Controller and found active Activator. Please check the bundled Unity Scene.");
+			_1A25B0A83.T_EF48DC26.WarningMsg( "Looping Environment Manager: Dissonance detected between found active Controller and found active Activator. Please check the bundled Unity Scene.");
 			// The activator's controller wins over the one found by UpdateCurrentControllers.
 			m_activeLoopingEnvironment = enabled;
 		}
@@ -95,17 +95,17 @@ public class WH_LoopEnvironmentManager {
 				if( m_activatorReference[i].m_primaryControl != null )
 					m_activeLoopingEnvironment = m_activatorReference[i].m_primaryControl;
 				else
-					WH_Logger.WarningMsg( string.Format( "Looping Environment Manager: There is no primary control set on the activated Activator: {0}", _environmentName ) );
+					_1A25B0A83.T_EF48DC26.WarningMsg( string.Format( "Looping Environment Manager: There is no primary control set on the activated Activator: {0}", _environmentName ) );
 
 				return true;
 			}
 		}
 
-		WH_Logger.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to activate Looping Environment Activator that does not exist: {0}", _environmentName ) );
-		WH_Logger.Msg( "Valid Environment Activator Names" );
+		_1A25B0A83.T_EF48DC26.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to activate Looping Environment Activator that does not exist: {0}", _environmentName ) );
+		_1A25B0A83.T_EF48DC26.Msg( "Valid Environment Activator Names" );
 		for( int i = 0; i < m_activatorReference.Count; i++ )
 		{
-			WH_Logger.Msg( m_activatorReference[i].m_environmentName );
+			_1A25B0A83.T_EF48DC26.Msg( m_activatorReference[i].m_environmentName );
 		}
 		return false;
 	}
@@ -124,7 +124,7 @@ public class WH_LoopEnvironmentManager {
 		}
 
 		//None found
-		WH_Logger.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to turn on a Looping Environment Activator that does not exist: {0}", _environmentName ) );
+		_1A25B0A83.T_EF48DC26.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to turn on a Looping Environment Activator that does not exist: {0}", _environmentName ) );
 	}
 
 	public static void TurnOffSpecificEnvironment( string _environmentName )
@@ -139,7 +139,7 @@ public class WH_LoopEnvironmentManager {
 		}
 
 		//None found
-		WH_Logger.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to turn off a Looping Environment Activator that does not exist: {0}", _environmentName ) );
+		_1A25B0A83.T_EF48DC26.ErrorMsg( string.Format( "Looping Environment Manager: Attempted to turn off a Looping Environment Activator that does not exist: {0}", _environmentName ) );
 	}
 	
 	public static void TurnOnAllEnvironments()
@@ -168,7 +168,7 @@ public class WH_LoopEnvironmentManager {
 		//Sanity check
 		if( m_activeLoopingEnvironment == null || m_activeLoopingEnvironment.enabled == false )
 		{
-			WH_Logger.ErrorMsg( "Looping Environment Manager: Attempted to set normalized time on Looping Environment that Doesn't Exist or is Disabled" );
+			_1A25B0A83.T_EF48DC26.ErrorMsg( "Looping Environment Manager: Attempted to set normalized time on Looping Environment that Doesn't Exist or is Disabled" );
 			return false;
 		}
 		

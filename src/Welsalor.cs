@@ -42,13 +42,13 @@ public abstract class Welsalor
 			}
 			catch (System.Exception e)
 			{
-				CruiseLogging.Logger.ErrorMsg("Exception caught in Welsalor.LogEvent while reporting an event of type " + _eventName +
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Exception caught in Welsalor.LogEvent while reporting an event of type " + _eventName +
 					" - Exception: " + e.Message + ", Stack Trace: " + e.StackTrace);
 			}
 		}
 		else
 		{
-			CruiseLogging.Logger.WarningMsg("Warning in Welsalor.LogEvent - trying to log an event before analytics platforms have been initialized.");
+			_1A25B0A83.T_EF48DC26.WarningMsg("Warning in Welsalor.LogEvent - trying to log an event before analytics platforms have been initialized.");
 		}
 	}
 
@@ -65,7 +65,7 @@ public abstract class Welsalor
 		}
 		catch (System.Exception e)
 		{
-			CruiseLogging.Logger.ErrorMsg("Exception caught in Welsalor.OnApplicationFocus - " + e.Message);
+			_1A25B0A83.T_EF48DC26.ErrorMsg("Exception caught in Welsalor.OnApplicationFocus - " + e.Message);
 		}
 	}
 
@@ -80,7 +80,7 @@ public abstract class Welsalor
 			}
 			catch (Exception ex)
 			{
-				CruiseLogging.Logger.ErrorMsg("Exception caught in Game.OnApplicationPause while logging analytics - " + ex.Message);
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Exception caught in Game.OnApplicationPause while logging analytics - " + ex.Message);
 			}
 		}
 	}

@@ -31,11 +31,11 @@ public class ZenJukebox
 
 	public void Start(List<JALVEVIA.T_FDC26BEF> songs)
 	{
-		if (UIManager.Singleton == null)
+		if (T_E7B3064D.Singleton == null)
 		{
 			return;
 		}
-		ZenLevelJukeboxWindow window = UIManager.Singleton.GetWindow<ZenLevelJukeboxWindow>("ZenJukeboxWindow");
+		ZenLevelJukeboxWindow window = T_E7B3064D.Singleton.GetWindow<ZenLevelJukeboxWindow>("ZenJukeboxWindow");
 		// Starts only if the window has already entered zen mode.
 		if (window == null || !window.m_zenning)
 		{

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// Menu for the relaxing music mode; it picks a playlist, loads the jukebox level and shows leave
 /// prompts while it plays.
 /// </summary>
-public class ZenLevelJukeboxWindow : TelltaleWindow
+public class ZenLevelJukeboxWindow : T_D25B278
 {	
 	public CollectorZenPlaylist m_playlist;
 
@@ -78,7 +78,7 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 		{
             // Input is ignored while paused, during loading, or once the mode flag is off, so a
             // stray press cannot leave twice.
-            if(!T_A6E913D1.Instance.Paused && (T_A6E913D1.Instance != null) && T_A6E913D1.Instance.m_gameModeManager.zenJukeboxMode && !WindowManager.Singleton.IsWindowOpen("LoadingWindow"))
+            if(!T_A6E913D1.Instance.Paused && (T_A6E913D1.Instance != null) && T_A6E913D1.Instance.m_gameModeManager.zenJukeboxMode && !T_E7B3064D.Singleton.IsWindowOpen("LoadingWindow"))
             {
 				// The back input leaves at once; any other press only shows a five-second prompt
 				// naming the leave button.
@@ -88,7 +88,7 @@ public class ZenLevelJukeboxWindow : TelltaleWindow
 				}
 				else if (T_A6E913D1.Instance.m_inputManager.GetInputState(eGameInput.kAny, true, true, true) == eInputState.kDown)
 				{	
-					string leaveString = StringManager.Get("VERB_LEAVE");
+					string leaveString = T_A7F32A9D.Get("VERB_LEAVE");
 					// If the prompt is already showing only its text is updated, so repeated
 					// presses never stack message boxes.
 					if (!T_859A152B.InformMessageRunning()){

@@ -123,17 +123,17 @@ public class EyetrackingSettings : MonoBehaviour
     // When the Tobii host is not updating, every button below m_buttons stops accepting input and
     // is drawn with colour index 3 and grey sprites.
     bool isUpdating = TobiiHost.GetInstance().IsUpdating;
-    Component[] componentsInChildren1 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (MenuButton));
+    Component[] componentsInChildren1 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (T_9E2FDFCF));
     for (int index = 0; index < componentsInChildren1.Length; ++index)
     {
-      MenuButton button = componentsInChildren1[index] as MenuButton;
+      T_9E2FDFCF button = componentsInChildren1[index] as T_9E2FDFCF;
       if (button != null)
         button.AcceptingInput = isUpdating ? true : false;
     }
-    Component[] componentsInChildren2 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (MenuLabel));
+    Component[] componentsInChildren2 = this.m_buttons.gameObject.GetComponentsInChildren(typeof (T_A243E23D));
     for (int index = 0; index < componentsInChildren2.Length; ++index)
     {
-      MenuLabel label = componentsInChildren2[index] as MenuLabel;
+      T_A243E23D label = componentsInChildren2[index] as T_A243E23D;
       if (label != null)
         label.insideColorIndex = isUpdating ? this.DefaultColorIdx : 3;
     }

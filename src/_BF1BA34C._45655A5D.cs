@@ -50,7 +50,7 @@ public class ScreenSizeSettings : MonoBehaviour
   {
     if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Mouse)
     {
-      this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_PC");
+      this.m_directions.text = T_A7F32A9D.Get("SCREEN_SIZE_CODE_PC");
       this.m_applyIconLabel.text = string.Empty;
     }
     else if (T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller)
@@ -63,14 +63,14 @@ public class ScreenSizeSettings : MonoBehaviour
       {
         case eControlType.kXboxOne:
         case eControlType.kXbox360:
-          this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_CONSOLE");
+          this.m_directions.text = T_A7F32A9D.Get("SCREEN_SIZE_CODE_CONSOLE");
           // The placeholder in the localized text is swapped for the platform's button glyph tag.
           this.m_directions.text = this.m_directions.text.Replace("[BUTTON1]", "[XL]");
           this.m_applyIconLabel.text = "[XAD]/[XAR]";
           break;
         case eControlType.kPS4:
         case eControlType.kPS3:
-          this.m_directions.text = Localization.Get("SCREEN_SIZE_CODE_CONSOLE");
+          this.m_directions.text = T_A7F32A9D.Get("SCREEN_SIZE_CODE_CONSOLE");
           this.m_directions.text = this.m_directions.text.Replace("[BUTTON1]", "[PL]");
           this.m_applyIconLabel.text = "[PAD]/[PAR]";
           break;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using NodeGraph.Connections;
-using NodeGraph.Nodes;
+using _169E4A3E._165972D5F;
+using _15C6DD6D9._14FDF87F1;
 using UnityEngine;
 
 /// <summary>
@@ -81,16 +81,16 @@ public class TelescopePuzzle : MonoBehaviour
         this.m_timer += Time.deltaTime;
         if (this.m_timer < this.m_hoverTime)
           return;
-        List<GraphConnection> outputConnections = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.outputConnections;
+        List<T_7808CA07> outputConnections = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode.outputConnections;
         // The puzzle completes only by leaving through a SequenceNode output whose sequence name
         // matches m_nodeName, ignoring case; otherwise the timer keeps running and the check
         // repeats each frame.
         if (outputConnections == null || outputConnections.Count == 0)
           return;
-        SequenceNode targetNode = null;
+        T_F45060BF targetNode = null;
         for (int index = 0; index < outputConnections.Count; ++index)
         {
-          SequenceNode sequenceNode = outputConnections[index].to as SequenceNode;
+          T_F45060BF sequenceNode = outputConnections[index].to as T_F45060BF;
           if (sequenceNode != null)
           {
             string str = sequenceNode.sequence != null ? sequenceNode.sequence.nodeName : string.Empty;
@@ -103,7 +103,7 @@ public class TelescopePuzzle : MonoBehaviour
         }
         if (targetNode == null)
           return;
-        NestedGraphNode currentGraphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as NestedGraphNode;
+        T_BBB6DDD9 currentGraphNode = T_A6E913D1.Instance.m_graphManager.CurrentGraphNode as T_BBB6DDD9;
         if (currentGraphNode == null)
           return;
         // The exit target has to be set before ExitCurrentNode; this works only when the current
@@ -143,7 +143,7 @@ public class TelescopePuzzle : MonoBehaviour
       // while Telescope.Scope is still null.
       if (T_A6E913D1.Instance != null && !this.m_isListening)
       {
-        T_A6E913D1.Instance.m_eventManager.RegisterCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
+        T_A6E913D1.Instance.m_eventManager.RegisterCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new T_4E03EF4E.EventCallback(this.TelescopeEnabledCallback));
         this.m_isListening = true;
       }
       this.gameObject.SetActive(true);
@@ -155,7 +155,7 @@ public class TelescopePuzzle : MonoBehaviour
   {
     if (T_A6E913D1.Instance != null)
     {
-      T_A6E913D1.Instance.m_eventManager.RemoveCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new EventManager.EventCallback(this.TelescopeEnabledCallback));
+      T_A6E913D1.Instance.m_eventManager.RemoveCallback(TELESCOPE_PUZZLE_ENABLED_MESSAGE_NAME, new T_4E03EF4E.EventCallback(this.TelescopeEnabledCallback));
       this.m_isListening = false;
     }
     this.m_telescopeGO = null;

@@ -3,20 +3,19 @@ namespace Actors
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using SceneGraph.Blending;
     using Behaviors;
     using RootMotion.FinalIK;
     using EyeMovement;
     using UnityEngine;
     using Utilities;
 
-    public class ActorInstance : _169E4A3E.T_4B84CB26, IAnimationTarget
+    public class ActorInstance : _169E4A3E.T_4B84CB26, _169E4A3E.IAnimationTarget
     {
         public Animation m_animation;
 
         private ActorLookAtEvent m_currentLookAtEvent;
 
-        [GraphProperty]
+        [_169E4A3E.T_F7663028]
         public ActorLookAtEvent currentLookAtEvent
         {
             get
@@ -110,7 +109,7 @@ namespace Actors
 
         private bool m_withinLookAtEvent;
 
-        [GraphProperty]
+        [_169E4A3E.T_F7663028]
         public Actor actor
         {
             get;
@@ -139,14 +138,14 @@ namespace Actors
 
         private ActorEmotionEvent m_behaviorEmotionEvent;
 
-        [GraphProperty]
+        [_169E4A3E.T_F7663028]
         public DialogNodes.AnimationNode neutralAnimation
         {
             get;
             set;
         }
 
-        [GraphProperty]
+        [_169E4A3E.T_F7663028]
         public _16E58E206.T_DFD666E2 idleBehaviorComponent
         {
             get;
@@ -159,7 +158,7 @@ namespace Actors
             set;
         }
 
-        [GraphProperty]
+        [_169E4A3E.T_F7663028]
         public _16E58E206.T_DFD666E2 defaultDialogBehaviorComponent
         {
             get;
@@ -513,7 +512,7 @@ namespace Actors
             return changed;
         }
 
-        protected override void FinishChangeToBehavior(BehaviorController behavior, float blendTime, bool immediate = false)
+        protected override void FinishChangeToBehavior(T_C96F59DF behavior, float blendTime, bool immediate = false)
         {
             base.FinishChangeToBehavior(behavior, blendTime, immediate);
             if (m_controller != null && m_controller.Active)
@@ -563,7 +562,7 @@ namespace Actors
                         if (s_transformBuffer.Count < 2)
                         {
                             behavior.Disable();
-                            GameLog.WarningMsg("Did not find transforms needed for activating behavior component " + behavior.name + ", behavior component disabled.");
+                            _1A25B0A83.T_EF48DC26.WarningMsg("Did not find transforms needed for activating behavior component " + behavior.name + ", behavior component disabled.");
                         }
                         else
                         {
@@ -726,7 +725,7 @@ namespace Actors
                 ResetAllAnimations();
                 // Look-at and emotion flags are only cleared when time actually moved. A repeat
                 // evaluation at the same time keeps them.
-                if (m_previousTime != timelineInfo.CurrentTime)
+                if (m_lastEventEvaluationTime != timelineInfo.CurrentTime)
                 {
                     m_withinLookAtEvent = false;
                     m_hasEmotion = false;
@@ -747,7 +746,7 @@ namespace Actors
             }
             // The order matters here. Emotion weights are set before the clips are applied, and
             // the dialog feather samples the result afterwards.
-            ProfileTimer.StartCumulativeProfile("ActorInstance.PostTimelineUpdates", "PostTimelineUpdates", true);
+            T_7BE56BD9.StartCumulativeProfile("ActorInstance.PostTimelineUpdates", "PostTimelineUpdates", true);
             if (m_behaviorDrivesEmotion)
             {
                 ApplyBehaviorEmotion(m_behaviorEmotionEvent);
@@ -757,17 +756,17 @@ namespace Actors
             {
                 m_emotionHandler.ProcessWeights(ref m_anims, m_activeAnimCount);
             }
-            ProfileTimer.StartCumulativeProfile("ActorInstance.PostTimelineUpdates.ActiveAnims", "GameMaster.Update", true);
+            T_7BE56BD9.StartCumulativeProfile("ActorInstance.PostTimelineUpdates.ActiveAnims", "GameMaster.Update", true);
             UpdateActiveAnimations(time);
-            ProfileTimer.EndProfile("ActorInstance.PostTimelineUpdates.ActiveAnims");
+            T_7BE56BD9.EndProfile("ActorInstance.PostTimelineUpdates.ActiveAnims");
             UpdateDialogFeather(time);
             // Stored so that a behavior starting later can look up the look-at and emotion events
             // that were active at this time.
             m_lastUpdateTime = time;
-            ProfileTimer.StartCumulativeProfile("ActorInstance.PostTimelineUpdates.ApplyOverriddenLibraryPosition", "GameMaster.Update", true);
+            T_7BE56BD9.StartCumulativeProfile("ActorInstance.PostTimelineUpdates.ApplyOverriddenLibraryPosition", "GameMaster.Update", true);
             ApplyOverriddenLibraryPosition();
-            ProfileTimer.EndProfile("ActorInstance.PostTimelineUpdates.ApplyOverriddenLibraryPosition");
-            ProfileTimer.EndProfile("ActorInstance.PostTimelineUpdates");
+            T_7BE56BD9.EndProfile("ActorInstance.PostTimelineUpdates.ApplyOverriddenLibraryPosition");
+            T_7BE56BD9.EndProfile("ActorInstance.PostTimelineUpdates");
         }
 
         public override void PostTimeChange(T_156BDACC.TimelineInfo timelineInfo)
@@ -787,7 +786,7 @@ namespace Actors
             {
                 m_lookAt.ResetLookAts();
             }
-            List<_169E4A3E.T_198FE454> eventsAtPoint = GetEventsAtPoint(timelineInfo);
+            List<_169E4A3E.T_198FE454> eventsAtPoint = GetTimelineEventsForTimeline(timelineInfo);
             if (eventsAtPoint != null)
             {
                 for (int i = 0; i < eventsAtPoint.Count; i++)
@@ -813,7 +812,7 @@ namespace Actors
             m_withinLookAtEvent = false;
         }
 
-        public override void GetValueFromAvailableBlend(float time, PropertyBlend blend, ref PropertyBlend.BlendValue value)
+        public override void GetValueFromAvailableBlend(float time, _169E4A3E._157877B0D.T_9A08F5D2 blend, ref _169E4A3E._157877B0D.T_9A08F5D2.T_F0F4282F value)
         {
             // Look-at and emotion weights come from the event handlers, not from property blends.
             if (blend.property.Equals("lookAt") || blend.property.Equals("emotionWeight"))
@@ -866,7 +865,7 @@ namespace Actors
 
         protected float m_lookAtMinWeight = 1f;
 
-        private List<ActorVisemeSet> m_visemeSets = new List<ActorVisemeSet>();
+        private List<DialogNodes.VisemeList> m_visemeSets = new List<DialogNodes.VisemeList>();
 
         private List<DialogNodes.EmotionPoseAnimationSet> m_emotionSets = new List<DialogNodes.EmotionPoseAnimationSet>();
 
@@ -983,7 +982,7 @@ namespace Actors
             AnimInfo animInfo = m_anims[index];
             if (animInfo == null)
             {
-                GameLog.ErrorMsg("ActorInstance.ChangeLibraryStatus; AnimInfo was nul when retrieved from the array at the given index.");
+                _1A25B0A83.T_EF48DC26.ErrorMsg("ActorInstance.ChangeLibraryStatus; AnimInfo was nul when retrieved from the array at the given index.");
                 return index;
             }
             if (animInfo.m_isLibrary != isLibrary)
@@ -1019,7 +1018,7 @@ namespace Actors
             }
             else
             {
-                GameLog.WarningMsg("ActorInstance.ChangeLibraryStatus(); There was no difference in the library status of the passed in AnimInfo");
+                _1A25B0A83.T_EF48DC26.WarningMsg("ActorInstance.ChangeLibraryStatus(); There was no difference in the library status of the passed in AnimInfo");
             }
             return m_animIndexByName[animInfo.m_name];
         }
@@ -1069,8 +1068,8 @@ namespace Actors
             }
             if (anim.clip == null)
             {
-                GameLog.ErrorMsg("Animation clip " + clipName + " couldn't be found on the asset " + nodeName + ".");
-                GameLog.ErrorMsg("\t\tMake sure animation data exists on that file.");
+                _1A25B0A83.T_EF48DC26.ErrorMsg("Animation clip " + clipName + " couldn't be found on the asset " + nodeName + ".");
+                _1A25B0A83.T_EF48DC26.ErrorMsg("\t\tMake sure animation data exists on that file.");
                 return -1;
             }
             // The first time AddClip runs with entries already in the list, it sets the count of
@@ -1448,7 +1447,7 @@ namespace Actors
             }
             else
             {
-                GameLog.WarningMsg("found an animation with a null m_state on Actor: " + nodeName + " with name: " + animInfo.m_name);
+                _1A25B0A83.T_EF48DC26.WarningMsg("found an animation with a null m_state on Actor: " + nodeName + " with name: " + animInfo.m_name);
             }
         }
 
@@ -1484,7 +1483,7 @@ namespace Actors
                         {
                             if (m_anims[i].m_name == m_anims[num].m_name && m_anims[i] != m_anims[num])
                             {
-                                GameLog.Msg("found another instance of animation: " + m_anims[i].m_name);
+                                _1A25B0A83.T_EF48DC26.Msg("found another instance of animation: " + m_anims[i].m_name);
                                 if (m_anims[i].m_state != null && m_anims[i].m_state.clip != null)
                                 {
                                     m_anims[num] = m_anims[i];
@@ -1501,7 +1500,7 @@ namespace Actors
                             }
                             if (num2 < 0)
                             {
-                                GameLog.ErrorMsg(string.Format("The Animation: {0} could not find a state on the local animation component on: {1} \nEnsure that the animation has been properly conditioned.", animName, nodeName));
+                                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("The Animation: {0} could not find a state on the local animation component on: {1} \nEnsure that the animation has been properly conditioned.", animName, nodeName));
                             }
                         }
                     }
@@ -1520,7 +1519,7 @@ namespace Actors
             }
             else
             {
-                ReportError("ActorInstance does not contain an animation named: " + animName, 0);
+                _1A25B0A83.T_EF48DC26.ErrorMsg("ActorInstance does not contain an animation named: " + animName);
             }
         }
 
@@ -1550,7 +1549,7 @@ namespace Actors
                     // FeatherSetOffset seconds after it. The weight falls from 1 to 0 over that
                     // span. For example, with an offset of 0.5, a time 0.25 after the end gives a
                     // weight of 0.5.
-                    if (num <= m_lastDialogEvent.FeatherSetOffset || MathUtils.FloatEqual(num, m_lastDialogEvent.FeatherSetOffset, 0.0001f))
+                    if (num <= m_lastDialogEvent.FeatherSetOffset || _1A25B0A83.T_EBF8CB7E.FloatEqual(num, m_lastDialogEvent.FeatherSetOffset, 0.0001f))
                     {
                         m_animation.Sample();
                         _15C6DD6D9.T_9DCAD687.CopyFromTransformArray(m_transforms, m_currentFrame);
@@ -1630,12 +1629,12 @@ namespace Actors
             {
                 float num = 1f;
                 // A strength of 0, within a tolerance of 0.0001, skips visemes altogether.
-                if (!MathUtils.FloatEqual(dialogEvent.strength, 0f, 0.0001f))
+                if (!_1A25B0A83.T_EBF8CB7E.FloatEqual(dialogEvent.strength, 0f, 0.0001f))
                 {
                     m_visemeHandler.HandleDialog(ref m_anims, ref num, dialogEvent.GetVisemeWeights, timelineInfo.CurrentTime);
                 }
             }
-            else if (m_dialogFeather != null && dialogEvent.IsActiveAtTime(timelineInfo.CurrentTime))
+            else if (m_dialogFeather != null && dialogEvent.IsActiveAt(timelineInfo.CurrentTime))
             {
                 m_activeDialogEvents.Add(dialogEvent);
             }
@@ -1678,10 +1677,10 @@ namespace Actors
 
         private void AttachSceneObjectPointer()
         {
-            SceneObjectPointer component = Instance.GetComponent<SceneObjectPointer>();
+            LevelObjects.SceneObjectPointer component = Instance.GetComponent<LevelObjects.SceneObjectPointer>();
             if (component == null)
             {
-                component = Instance.AddComponent<SceneObjectPointer>();
+                component = Instance.AddComponent<LevelObjects.SceneObjectPointer>();
             }
             AssertUtil.Assert(component, "failed to create SceneObjectPointer");
             component.SceneObject = this;
@@ -1781,8 +1780,8 @@ namespace Actors
             }
             catch (Exception ex)
             {
-                GameLog.ErrorMsg("Actor GetGameObjToInstantiate failed because of an exception: " + ex.Message);
-                GameLog.ErrorMsg(ex.StackTrace);
+                _1A25B0A83.T_EF48DC26.ErrorMsg("Actor GetGameObjToInstantiate failed because of an exception: " + ex.Message);
+                _1A25B0A83.T_EF48DC26.ErrorMsg(ex.StackTrace);
             }
             if (gameObject != null)
             {
@@ -1792,7 +1791,7 @@ namespace Actors
                 // The current anim set is read from the old controller before the model is
                 // replaced, so its socket can be found again on the new model.
                 T_C3DD66D9.CurrentAnimSetInfo animSetInfo = (!(m_controller != null)) ? default(T_C3DD66D9.CurrentAnimSetInfo) : m_controller.CurrentAnimSet;
-                InstantiateObject(gameObject);
+                CreateInstantiated(gameObject);
                 if (Instance != null)
                 {
                     m_controller = Instance.GetComponent<T_C3DD66D9>();
@@ -1808,9 +1807,9 @@ namespace Actors
             }
             else
             {
-                GameLog.WarningMsg(FullPathName + " has a problem with its actor pointer.  Please check it (and its variations)!");
+                _1A25B0A83.T_EF48DC26.WarningMsg(FullPathName + " has a problem with its actor pointer.  Please check it (and its variations)!");
                 GameObject gameObject2 = null;
-                InstantiateObject(gameObject2);
+                CreateInstantiated(gameObject2);
             }
             if (Instance != null)
             {
@@ -1995,7 +1994,7 @@ namespace Actors
                     gameObject = ((T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset == null) ? null : T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated);
                     if (gameObject == null)
                     {
-                        GameLog.ErrorMsg("Current Character was null on data manager: " + ((T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset == null || T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated == null) ? "Null Current Character" : T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated.ToString()));
+                        _1A25B0A83.T_EF48DC26.ErrorMsg("Current Character was null on data manager: " + ((T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset == null || T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated == null) ? "Null Current Character" : T_A6E913D1.Instance.m_gameDataManager.currentCharacterAsset.instantiated.ToString()));
                         gameObject = (EvaluatedActor.m_prefabAsset.m_asset as GameObject);
                     }
                 }
@@ -2020,7 +2019,7 @@ namespace Actors
             {
                 for (int i = 0; i < timelineEvents.Count; i++)
                 {
-                    if (timelineEvents[i] is ActorLookAtEvent && (timelineEvents[i] as ActorLookAtEvent).IsActiveAtTime(time))
+                    if (timelineEvents[i] is ActorLookAtEvent && (timelineEvents[i] as ActorLookAtEvent).IsActiveAt(time))
                     {
                         ActorLookAtEvent lookAtEvent = timelineEvents[i] as ActorLookAtEvent;
                         if (lookAtEvent.target != null)
@@ -2063,7 +2062,7 @@ namespace Actors
                 for (int i = 0; i < timelineEvents.Count; i++)
                 {
 
-                    if (timelineEvents[i] is ActorLookAtEvent && (timelineEvents[i] as ActorLookAtEvent).IsActiveAtTime(time))
+                    if (timelineEvents[i] is ActorLookAtEvent && (timelineEvents[i] as ActorLookAtEvent).IsActiveAt(time))
                     {
                         ActorLookAtEvent lookAtEvent = timelineEvents[i] as ActorLookAtEvent;
 
@@ -2107,7 +2106,7 @@ namespace Actors
             // Only the first active look-at event is used.
             if (activeEventsOfType.Count > 1)
             {
-                GameLog.WarningMsg("Multiple simultaneous ActorLookAtEvents on a single Actor is not currently supported.");
+                _1A25B0A83.T_EF48DC26.WarningMsg("Multiple simultaneous ActorLookAtEvents on a single Actor is not currently supported.");
             }
             if (activeEventsOfType.Count > 0)
             {
@@ -2139,7 +2138,7 @@ namespace Actors
             }
             else
             {
-                GameLog.ErrorMsg(string.Format("ActorInstance: Transform array wasn't properly generated for {0}", nodeName));
+                _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("ActorInstance: Transform array wasn't properly generated for {0}", nodeName));
             }
             return Vector3.zero;
         }
@@ -2172,7 +2171,7 @@ namespace Actors
             }
             for (int i = 0; i < timelineEvents.Count; i++)
             {
-                if (timelineEvents[i] is T && (timelineEvents[i] as T).IsActiveAtTime(time))
+                if (timelineEvents[i] is T && (timelineEvents[i] as T).IsActiveAt(time))
                 {
                     list.Add(timelineEvents[i] as T);
                 }

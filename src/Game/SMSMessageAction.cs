@@ -38,14 +38,14 @@ namespace Game
         public override bool       Trigger()
         {
             // Add the message to the journal
-            if( WindowManager.Singleton.IsWindowOpen( "JournalWindow" ) )
+            if( T_E7B3064D.Singleton.IsWindowOpen( "JournalWindow" ) )
             {
-                T_7F8868E           journal = WindowManager.Singleton.GetWindow< T_7F8868E >( "JournalWindow" );
+                T_7F8868E           journal = T_E7B3064D.Singleton.GetWindow< T_7F8868E >( "JournalWindow" );
                 ( (T_6BD5080F)( journal.m_tabs[ 4 ] ) ).AddMessage( this );
             }
             else
             {
-                SMSWindow          burnerPhone = WindowManager.Singleton.GetWindow< SMSWindow >( "BurnerSMSWindow" );
+                SMSWindow          burnerPhone = T_E7B3064D.Singleton.GetWindow< SMSWindow >( "BurnerSMSWindow" );
                 burnerPhone.AddMessage( this );
             }
 

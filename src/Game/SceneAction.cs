@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Game
 {
     // Represents Actions that can be performed in a sequence as part of a scene
-    public abstract class SceneAction : SceneElement
+    public abstract class SceneAction : _169E4A3E.T_C03E2C0
     {
         #region Members
 

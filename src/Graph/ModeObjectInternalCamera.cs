@@ -49,7 +49,7 @@ namespace Graph
                 SetupCamera();
                 if( m_cam == null )
                 {
-                    Logging.Log.ErrorMsg( "ModeObjectInternalCamera.Enable(), Cannot setup camera, invalid or null values" );
+                    _1A25B0A83.T_EF48DC26.ErrorMsg( "ModeObjectInternalCamera.Enable(), Cannot setup camera, invalid or null values" );
                 }
             }
         }

@@ -1,5 +1,6 @@
 using _15C6DD6D9;
 using _169E4A3E;
+using _1A25B0A83;
 using UnityEngine;
 
 namespace JALVEVIA

@@ -24,6 +24,8 @@ namespace Mocap
 		private int m_loadedChunkIndex = -1;
 		private _18B699770.T_13A63484[] m_loadedChunks = new _18B699770.T_13A63484[3];
 		internal bool m_releaseFromMemory;
+		// Set while this sequence is the stream's active one; its blocks load first.
+		internal bool m_isActive;
 		private int m_currentFrame;
 	
 		public SequenceInfo(_18B699770.T_6BE98BF mocapData)
@@ -141,7 +143,7 @@ namespace Mocap
 	        chunk.m_sequenceInfo = this;
 	        m_loadedChunks[freeChunkSlotIndex] = chunk;
 	
-	        Logging.GameLog.Msg("Load Chunk");
+	        _1A25B0A83.T_EF48DC26.Msg("Load Chunk");
 	    }
 	
 	    public void HeaderLoaded(FileReadBuffer reader)
@@ -340,9 +342,9 @@ namespace Mocap
 		public FastList<ushort> m_objectIndices = new FastList<ushort>();
 	
 	    public FastList<ChunkEntry> m_chunkEntries = new FastList<ChunkEntry>();
-		public ObjectPool<ChunkEntry> m_chunkPool = new ObjectPool<ChunkEntry>();
+		public T_84BBCC44<ChunkEntry> m_chunkPool = new T_84BBCC44<ChunkEntry>();
 		public FastList<FrameEntry> m_frameEntries = new FastList<FrameEntry>();
-	    public ObjectPool<FrameEntry> m_framePool = new ObjectPool<FrameEntry>();
+	    public T_84BBCC44<FrameEntry> m_framePool = new T_84BBCC44<FrameEntry>();
 	    public FastList<int> m_cameraCutFrames = new FastList<int>();
 	
 	    public const int c_maxChunkSIze = 131072;
@@ -500,7 +502,7 @@ namespace Mocap
 	        // taken and the table size is exact.
 	        if(m_frameEntries[0].m_offset != (uint)position)
 	        {
-	            Logging.GameLog.ErrorMsg("Error, you're baking code isn't so great");
+	            _1A25B0A83.T_EF48DC26.ErrorMsg("Error, you're baking code isn't so great");
 	        }
 			
 			// write all animation data
@@ -611,7 +613,7 @@ namespace Mocap
 		{
 			if (intValue > short.MaxValue || intValue < short.MinValue)
 			{
-				Logging.GameLog.ErrorMsg("Error, a short value is out of range");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Error, a short value is out of range");
 			}
 			short value = (short)intValue;
 			var bytes = System.BitConverter.GetBytes(value);
@@ -648,7 +650,7 @@ namespace Mocap
 			// with its high bits masked off, so it reads back wrong.
 			if (intValue > 16383 || intValue < -16384)
 			{
-				Logging.GameLog.ErrorMsg("Error, a 15 bit short value is out of range");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Error, a 15 bit short value is out of range");
 			}
 
 			uint result = (uint)intValue;

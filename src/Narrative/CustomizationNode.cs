@@ -1,5 +1,4 @@
 using NodeGraph;
-using Nodes = NodeGraph.Nodes;
 
 namespace Narrative
 {
@@ -10,7 +9,7 @@ namespace Narrative
         /// dialog mode on entry.
         /// </summary>
         public class CustomizationNode
-            : Nodes.ModeFlowNode
+            : _169E4A3E._165972D5F.T_F21F6473
         {
             // modes
             [TypeConstructor]
@@ -54,7 +53,7 @@ namespace Narrative
             /// <summary>
             /// Left empty so exiting does not run the base exit behaviour.
             /// </summary>
-            protected override void OnExitInternal()
+            protected override void _191A4D8E6()
             {
                 // intentionally do nothing
             }

@@ -760,17 +760,17 @@ namespace _15C6DD6D9 {
         }
 
         /// <summary>
-        /// _1DF89EC9C runs before the base load step. The handlers are registered after it, in both
+        /// CreateEmptyInstance runs before the base load step. The handlers are registered after it, in both
         /// the load path and the create path.
         /// </summary>
         public override void PostLoadLate() {
-            _1DF89EC9C();
+            CreateEmptyInstance();
             base.PostLoadLate();
             RegisterEventHandlers();
         }
 
         public override void PostCreate() {
-            _1DF89EC9C();
+            CreateEmptyInstance();
             base.PostCreate();
             RegisterEventHandlers();
         }

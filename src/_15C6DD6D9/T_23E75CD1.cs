@@ -187,7 +187,7 @@ namespace _15C6DD6D9
 					
 				if(null != LocationMainCamera)
 				{
-					var sunShaftsPostFX = LocationMainCamera.GetComponent<T_53A129E6>();
+					var sunShaftsPostFX = LocationMainCamera.GetComponent<UnityStandardAssets.ImageEffects.SunShafts>();
 					if(null != sunShaftsPostFX)
 					{
 						if(null != sunShaftsCaster.Instance)
@@ -498,7 +498,7 @@ namespace _15C6DD6D9
 			}
 			
 			//post effects
-			var postFX = LocationMainCamera.GetComponent<T_190FC323>();
+			var postFX = LocationMainCamera.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
 			if(null != postFX)
 			{
 				 if(null != postFX.profile) //should always be the case since we create a new one in MainCamera
@@ -527,7 +527,7 @@ namespace _15C6DD6D9
 						s_defaultColorStrokesSettings.m_colorStroke0Size = Vector3.zero;
 						s_defaultColorStrokesSettings.m_colorStroke1Size = Vector3.zero;
 						
-						T_6B7A8BE0.Settings	settings = postFX.profile.colorStrokes.settings;
+						UnityEngine.PostProcessing.ColorStrokesModel.Settings	settings = postFX.profile.colorStrokes.settings;
 						settings.lightSrcSize0 = s_defaultColorStrokesSettings.m_colorStroke0Size;
 						settings.lightSrcSize1 = s_defaultColorStrokesSettings.m_colorStroke1Size;
 						postFX.profile.colorStrokes.settings = settings;

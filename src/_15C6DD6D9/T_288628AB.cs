@@ -92,7 +92,7 @@ public class T_288628AB  {
     /// Accumulates the required weights and target positions from a look-at event.
     /// It returns the amount of events remaining to be passed to other controllers.
     /// </summary>
-    public float HandleLookAtEvent(T_42CF4D9A eventData, float currentTime, bool bExecutingLD, float eventsRemaining)
+    public float HandleLookAtEvent(ActorLookAtEvent eventData, float currentTime, bool bExecutingLD, float eventsRemaining)
     {
         // A time of -1 handles the event whatever the result of the time check.
         if (eventData.IsActiveAt(currentTime) || currentTime == -1.0f)
@@ -184,7 +184,7 @@ public class T_288628AB  {
     /// Calculates what the eyes target position should be given the event.
     /// Also returns the target position without the eyes offset applied.
     /// </summary>
-    private static Vector3 ApplyEyesOffset(T_42CF4D9A eventData, float time, out Vector3 nonAdjusted, bool bExecutingLD)
+    private static Vector3 ApplyEyesOffset(ActorLookAtEvent eventData, float time, out Vector3 nonAdjusted, bool bExecutingLD)
     {
         Vector3 position = Vector3.zero;
         if (eventData.eyesTarget != null)
@@ -231,7 +231,7 @@ public class T_288628AB  {
     /// Calculates what the target position should be given the event.
     /// Also returns the target position without the offset applied.
     /// </summary>
-	private static Vector3 ApplyTargetOffset(T_42CF4D9A eventData, float time, out Vector3 nonAdjusted, bool bExecutingLD)
+	private static Vector3 ApplyTargetOffset(ActorLookAtEvent eventData, float time, out Vector3 nonAdjusted, bool bExecutingLD)
     {
         // With no main target, both results are the zero vector.
         if (eventData.target != null)

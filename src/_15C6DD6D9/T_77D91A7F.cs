@@ -14,11 +14,11 @@ namespace _15C6DD6D9
     public bool hideInFreeroam {get;set;}
 
     /// <summary>
-    /// _19A3AB6E9 runs before the base call, then components are attached once the instance exists.
+    /// CreateInstantiated runs before the base call, then components are attached once the instance exists.
     /// </summary>
     public override void PostLoadLate()
     {
-      _19A3AB6E9(prop);
+      CreateInstantiated(prop);
       base.PostLoadLate();
 
       SetupInstance();
@@ -26,7 +26,7 @@ namespace _15C6DD6D9
 
     public override void PostCreate()
     {
-      _19A3AB6E9(prop);
+      CreateInstantiated(prop);
       base.PostCreate();
 
       SetupInstance();
@@ -37,7 +37,7 @@ namespace _15C6DD6D9
       base.PropertyChanged(propertyName);
       if (propertyName == "prop")
       {
-        _19A3AB6E9(prop);
+        CreateInstantiated(prop);
         SetupInstance();
       }
     }

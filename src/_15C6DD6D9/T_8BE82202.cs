@@ -76,7 +76,7 @@ namespace _15C6DD6D9
       base.PostLoadLate();
 
       m_sceneObjTempList.Clear();
-      GetDescendentsOfType<_169E4A3E.T_4B84CB26>(m_sceneObjTempList);
+      GetChildrenOfTypeRecursively<_169E4A3E.T_4B84CB26>(m_sceneObjTempList);
       if (m_sceneObjTempList != null)
       {
         for (int i = 0; i < m_sceneObjTempList.Count; i++)

@@ -16,14 +16,14 @@ namespace _15C6DD6D9
 
         public override void PostLoadLate()
         {
-            _1DF89EC9C();
+            CreateEmptyInstance();
 
             base.PostLoadLate();
         }
 
         public override void PostCreate()
         {
-            _1DF89EC9C();
+            CreateEmptyInstance();
 
             base.PostCreate();
         }
@@ -55,7 +55,7 @@ namespace _15C6DD6D9
 
                 if(timeline != null)
                 {
-                    list = _155823595(timeline.CurrentTimelineInfo);
+                    list = GetTimelineEventsForTimeline(timeline.CurrentTimelineInfo);
                 }
                 else
                 {
@@ -226,7 +226,7 @@ namespace _15C6DD6D9
         /// </summary>
         private T_934A6E80 FindCamMarker(T_156BDACC.TimelineInfo timelineInfo)
         {
-            var camMarkers = _155823595(timelineInfo);
+            var camMarkers = GetTimelineEventsForTimeline(timelineInfo);
 
             if(camMarkers != null)
             {
@@ -274,7 +274,7 @@ namespace _15C6DD6D9
         /// </summary>
         private T_B33477CE FindBehaviourMarker(T_156BDACC.TimelineInfo timelineInfo)
         {
-            var behMarkers = _155823595(timelineInfo);
+            var behMarkers = GetTimelineEventsForTimeline(timelineInfo);
 
             if(behMarkers != null)
             {

@@ -150,7 +150,7 @@ namespace _15C6DD6D9
         }
         public override void PostLoadLate()
         {
-            _1DF89EC9C();
+            CreateEmptyInstance();
             // The Light is added before the base hook runs, so that property callbacks during the
             // base call can already reach it.
             light = Instance.AddComponent<Light>();
@@ -162,7 +162,7 @@ namespace _15C6DD6D9
 
         public override void PostCreate()
         {
-            _1DF89EC9C();
+            CreateEmptyInstance();
             light = Instance.AddComponent<Light>();
 
             base.PostCreate();

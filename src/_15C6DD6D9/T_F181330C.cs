@@ -39,13 +39,13 @@ namespace _15C6DD6D9
         /// </summary>
         public static int MAX_NUM_ANIMS_ALLOWED = 32;
         private List<DialogNodes.EmotionPoseAnimationSet> m_emotionSets = new List<DialogNodes.EmotionPoseAnimationSet>();
-        private T_84CA9E43 m_actorModel;
+        private Actor m_actorModel;
 
         /// <summary>
         /// animations is shared with the caller; existing clips of the same name are reused and
         /// switched to emotion settings instead of duplicated.
         /// </summary>
-        public T_F181330C(ref List<T_2AF253D2> animations, UnityEngine.GameObject gameObject, UnityEngine.Animation animation, T_84CA9E43 actorModel)
+        public T_F181330C(ref List<AnimInfo> animations, UnityEngine.GameObject gameObject, UnityEngine.Animation animation, Actor actorModel)
         {
             m_gameObject = gameObject;
             m_animation = animation;
@@ -113,7 +113,7 @@ namespace _15C6DD6D9
                     state.blendMode = UnityEngine.AnimationBlendMode.Additive;
                     state.wrapMode = UnityEngine.WrapMode.Loop;
                     var animIndex = animations.Count;
-                    var newAnim = new T_2AF253D2(pose.poseAnim.clipName, state)
+                    var newAnim = new AnimInfo(pose.poseAnim.clipName, state)
                     {
                         m_stAnim = pose.poseAnim,
                         m_animType = AnimationType.kEmotion
@@ -163,7 +163,7 @@ namespace _15C6DD6D9
             }
         }
 
-        public void SetNeutralAnimationEnabled(bool enabled, ref List<T_2AF253D2> animations)
+        public void SetNeutralAnimationEnabled(bool enabled, ref List<AnimInfo> animations)
         {
             // Forces the neutral face fully on; logs an error if its index is unset or out of
             // range.
@@ -198,7 +198,7 @@ namespace _15C6DD6D9
         /// Adds one event's weights onto the accumulated ones and returns the weight left for later
         /// events. Example: crossFade 0.5, blend 0.8, remaining 1 gives 0.4 used and 0.6 returned.
         /// </summary>
-        public float HandleEmotionEvent(ref List<T_2AF253D2> animations, T_2188093C emotionEvent, float time, float remainingWeight)
+        public float HandleEmotionEvent(ref List<AnimInfo> animations, ActorEmotionEvent emotionEvent, float time, float remainingWeight)
         {
             if (!m_canAnimateFace)
             {
@@ -239,7 +239,7 @@ namespace _15C6DD6D9
             return remainingWeight - eventWeight;
         }
 
-        public void ProcessWeights(ref List<T_2AF253D2> animations, int usedAnimCount)
+        public void ProcessWeights(ref List<AnimInfo> animations, int usedAnimCount)
         {
             if (m_sortedWeights == null)
             {

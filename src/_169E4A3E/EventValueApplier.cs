@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using _07EBFB64;
 using _15C6DD6D9;
-using _0EA64DDE;
 using _1A25B0A83;
-using _0B1F498C;
-using _12E7A3F75;
 using _169E4A3E._157877B0D;
 using UnityEngine;
-using _12ABF3234;
 
 namespace _169E4A3E
 {
@@ -948,7 +943,7 @@ namespace _169E4A3E
             {
               // The weight is crossFade times blend, clamped to 0..1. For example, 0.8 × 1.5 = 1.2
               // is played at 1.0. The time is scaled by the event's rate accessor.
-              a._19CAA04FF(
+              a.SetAnimationState(
                 animEvent._18800C9AE(),
                 ( m_processEvents[i].activeEndTime - m_processEvents[i].startTime ) * animEvent._14B09EB8C(),
                 Mathf.Clamp01(m_processEvents[i].crossFade * GetBlend( m_processEvents[i] ) ),
@@ -977,7 +972,7 @@ namespace _169E4A3E
             {
               // Active animations advance with the current time; late and early ones are held at
               // the end or start of their windows.
-              a._19CAA04FF(
+              a.SetAnimationState(
                 animEvent._18800C9AE(),
                 ( time - m_processEvents[i].startTime ) * animEvent._14B09EB8C(),
                 Mathf.Clamp01(m_processEvents[i].crossFade * GetBlend( m_processEvents[i] ) ),
@@ -1004,7 +999,7 @@ namespace _169E4A3E
             IAnimationEvent animEvent = m_processEvents[i] as IAnimationEvent;
             if ( animEvent != null )
             {
-              a._19CAA04FF(
+              a.SetAnimationState(
                 animEvent._18800C9AE(),
                 ( m_processEvents[i].activeStartTime - m_processEvents[i].startTime ) * animEvent._14B09EB8C(),
                 Mathf.Clamp01(m_processEvents[i].crossFade * GetBlend( m_processEvents[i] ) ),

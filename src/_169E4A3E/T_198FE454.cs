@@ -1,11 +1,6 @@
 using UnityEngine;
-using _1F2AC50A8;
 using JALVEVIA._14FDF87F1;
 using _169E4A3E._165972D5F;
-using _169E4A3E._131B29EFE;
-using _169E4A3E._132B57275;
-using _169E4A3E._14586D53F;
-using _169E4A3E._152DE7FBB;
 
 
 namespace _169E4A3E
@@ -28,6 +23,8 @@ namespace _169E4A3E
         public T_C89750F track { get; set; }
         public float startTime { get; set; }
 
+
+        protected bool m_isExiting;
 
         private
         bool m_enabled = true;
@@ -140,7 +137,7 @@ namespace _169E4A3E
 
         public virtual void TimeChanged(T_156BDACC.TimelineInfo info)
         {
-            if (this._1194438B3 || !this.enabled)
+            if (this.m_isExiting || !this.enabled)
             {
                 return;
             }

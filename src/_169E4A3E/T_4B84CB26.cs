@@ -1248,7 +1248,7 @@ T_4B84CB26
       }
     }
 
-    public virtual bool LinkUpTaggedObject( T_78CE2E9C taggedObject, UnityEngine.GameObject taggedGameObject ) {
+    public override bool LinkUpTaggedObject( T_78CE2E9C taggedObject, UnityEngine.GameObject taggedGameObject ) {
       return true;
     }
 
@@ -1332,7 +1332,7 @@ T_4B84CB26
       return m_matchingEventHandlers;
     }
 
-    protected void AddEventHandler( Type eventType,
+    protected void RegisterEventHandler( Type eventType,
                                EventHandler handler ) {
       if( m_eventHandlersPerType == null ) {
         m_eventHandlersPerType = new Dictionary<Type,List<EventHandler>>();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using _5222A814;
 using _169E4A3E;
 using _1A25B0A83;
 using UnityEngine;
@@ -94,7 +93,7 @@ namespace _18B699770
                 else
                 {
                     // it's different - mark current one as inactive, and unload it
-                    m_activeSequence._185E22518 = false;
+                    m_activeSequence.m_isActive = false;
                     m_activeSequence.Unload();
                 }
             }
@@ -102,7 +101,7 @@ namespace _18B699770
             m_activeSequence = LoadSequence(fsFile);
             if (m_activeSequence != null)
             {
-                m_activeSequence._185E22518 = true;
+                m_activeSequence.m_isActive = true;
             }
             return m_activeSequence;
         }
@@ -131,7 +130,7 @@ namespace _18B699770
                     m_sequences[i].QueueForLoad(fsFile);
                     // A newly queued slot starts inactive; ActivateSequence sets the flag when the
                     // slot becomes the active one.
-                    m_sequences[i]._185E22518 = false;
+                    m_sequences[i].m_isActive = false;
                     return m_sequences[i];
                 }
             }
@@ -301,9 +300,9 @@ namespace _18B699770
                             // A block from the active sequence beats one from an inactive
                             // sequence. Among blocks with the same active flag, the oldest request
                             // wins.
-                            if (nextBlock != null && nextBlock.m_sequenceInfo._185E22518 != block.m_sequenceInfo._185E22518)
+                            if (nextBlock != null && nextBlock.m_sequenceInfo.m_isActive != block.m_sequenceInfo.m_isActive)
                             {
-                                flag = block.m_sequenceInfo._185E22518;
+                                flag = block.m_sequenceInfo.m_isActive;
                             } else
                             {
                                 flag = block._1A7C6B719 < minVal;

@@ -168,7 +168,7 @@ namespace _18B699770
                 }
                 return;
             }
-            T_C87167D8 frameEntry = m_animData.m_frameEntries[frame];
+            Mocap.FrameEntry frameEntry = m_animData.m_frameEntries[frame];
             m_reader.Seek((int)frameEntry.m_offset, SeekOrigin.Begin);
             m_frameHeader.Read(m_reader);
             LogFrame(frame, (int)m_frameHeader.numObjects);
@@ -193,7 +193,7 @@ namespace _18B699770
 
         private void BlendFrame(int frame, float factor)
         {
-            T_C87167D8 frameEntry = m_animData.m_frameEntries[frame];
+            Mocap.FrameEntry frameEntry = m_animData.m_frameEntries[frame];
             m_reader.Seek((int)frameEntry.m_offset, SeekOrigin.Begin);
             m_frameHeader.Read(m_reader);
             Vector3 position = Vector3.zero;

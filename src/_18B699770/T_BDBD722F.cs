@@ -252,7 +252,7 @@ namespace _18B699770
                 Debug.LogError("Frame Count overflow: current frame: " + frame + ", max frames: " + animData.m_numFrames);
                 return;
             }
-            T_C87167D8 frameEntry = animData.m_frameEntries[frame];
+            Mocap.FrameEntry frameEntry = animData.m_frameEntries[frame];
             // Every frame seeks to its own offset, so frames can be read in any order.
             m_dataReader.Seek((int)frameEntry.m_offset, SeekOrigin.Begin);
             m_frameHeader.Read(m_dataReader);

@@ -53,10 +53,10 @@ namespace _19480244B
 					values.Add(previous.Value);
 					values.Add(next.Value);
 					float elapsed = time - previous.Time;
-					// Weights are elapsed/duration for previous and the remainder for next.
-					// Example: keys at 0 and 2, time 0.5, gives 0.25 and 0.75.
-					float firstWeight = elapsed * inverseDuration;
-					float secondWeight = 1f - firstWeight;
+					// Weights are the remainder for previous and elapsed/duration for next.
+					// Example: keys at 0 and 2, time 0.5, gives 0.75 and 0.25.
+					float secondWeight = elapsed * inverseDuration;
+					float firstWeight = 1f - secondWeight;
 					weights.Add(firstWeight);
 					weights.Add(secondWeight);
 					result = T_DBF67E56.Blend(values, weights);

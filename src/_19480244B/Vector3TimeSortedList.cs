@@ -57,10 +57,10 @@ namespace _19480244B
 					values.Add(previous.Value);
 					values.Add(next.Value);
 					float elapsed = time - previous.Time;
-					// The weight computed from elapsed time goes to the previous value. Example:
-					// keys at t=1 and t=3, time=1.5, gives 0.25 on previous and 0.75 on next.
-					float firstWeight = elapsed * inverseDuration;
-					float secondWeight = 1f - firstWeight;
+					// The weight computed from elapsed time goes to the next value. Example:
+					// keys at t=1 and t=3, time=1.5, gives 0.75 on previous and 0.25 on next.
+					float secondWeight = elapsed * inverseDuration;
+					float firstWeight = 1f - secondWeight;
 					weights.Add(firstWeight);
 					weights.Add(secondWeight);
 					result = T_DBF67E56.Blend(values, weights);

@@ -1,13 +1,11 @@
 using Core;
-using Core.Runtime;
-using Core.Serialization;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Core.StoryData
 {
-	public class StoryObject : SerializedNode
+	public class StoryObject : _169E4A3E.T_78CE2E9C
 	{
 		public string comment
 		{
@@ -90,7 +88,7 @@ namespace Core.StoryData
 			}
 		}
 	}
-	public class StoryVerb : SerializedNode
+	public class StoryVerb : _169E4A3E.T_78CE2E9C
 	{
 		/// <summary>
 		/// Values are bit flags, so kTrigger and kBoundary can be combined as 3.
@@ -126,10 +124,10 @@ namespace Core.StoryData
 	public class StoryItem : StoryObject
 	{
 		/// <summary>
-		/// Marked as an object reference, resolved through ObjectRegistry.FixupPointers after
+		/// Marked as an object reference, resolved through T_FC8F80C9.FixupPointers after
 		/// loading.
 		/// </summary>
-		[ObjectReference]
+		[_169E4A3E.T_F7663028]
 		public StoryCharacter initalOwnedBy
 		{
 			get;

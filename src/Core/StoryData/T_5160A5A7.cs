@@ -1,20 +1,8 @@
 using Core;
-using Core.Runtime;
-using Core.Saving;
-using Core.Levels;
-using Core.Serialization;
-using Core.Assets;
-using Core.Preferences;
-using Core.Users;
-using Core.Logging;
-using Core.Timing;
-using Core.Text;
-using Core.Online;
+using _1A25B0A83;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Core.GameState;
-using Core.Farewell;
 using UnityEngine;
 
 namespace Core.StoryData
@@ -72,7 +60,7 @@ namespace Core.StoryData
 			if (m_currentModel.uniqueId == null)
 			{
 				m_currentModel.GenerateUniqueId();
-				ObjectRegistry.RegisterObject(m_currentModel);
+				_169E4A3E.T_FC8F80C9.RegisterObject(m_currentModel);
 			}
 			T_4374D5FF.onPrefsInitialized += PreferencesInitialized;
 			// Writes slot 0 to preferences before the stored slot is read back in
@@ -124,7 +112,7 @@ namespace Core.StoryData
 			}
 			else if (SaveCurrentModel())
 			{
-				GameLog.Msg("Game Data Save has been generated new because there was no data to be loaded in the current slot");
+				_1A25B0A83.T_EF48DC26.Msg("Game Data Save has been generated new because there was no data to be loaded in the current slot");
 				T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 			}
 			else if (!CurrentModelExists())
@@ -154,11 +142,11 @@ namespace Core.StoryData
 			onModelLoaded -= SaveCurrentSlotAtStart;
 			if (SaveCurrentModel())
 			{
-				GameLog.Msg("Game Data Save has been generated new because there was no data to be loaded in the current slot");
+				_1A25B0A83.T_EF48DC26.Msg("Game Data Save has been generated new because there was no data to be loaded in the current slot");
 			}
 			else
 			{
-				GameLog.ErrorMsg("GameStateManager: Could not make initial new save for active slot!");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager: Could not make initial new save for active slot!");
 			}
 			T_A6E913D1.Instance.m_gameDataManager.SaveDataLoaded();
 		}
@@ -184,14 +172,14 @@ namespace Core.StoryData
 			string text = GameDataManager.LoadDataFile(Application.streamingAssetsPath + "/Data/InitialData.et.bytes");
 			if (text != null)
 			{
-				storyGraph = JsonUtil.DeserializeJsonObject<ExportedStoryGraph>(text);
+				storyGraph = _169E4A3E.T_637DB83B.DeserializeJsonObject<ExportedStoryGraph>(text);
 			}
 			if (storyGraph != null)
 			{
 				// PostLoad builds the character lookup, then pointers are resolved, and only then
 				// is the graph bound, so references are live when the model uses them.
 				storyGraph.PostLoad(null);
-				ObjectRegistry.FixupPointers();
+				_169E4A3E.T_FC8F80C9.FixupPointers();
 				BuildFromStoryExport(storyGraph);
 				m_initialDataLoaded = true;
 				// Fires only on success, so handlers waiting in onModelLoaded stay pending if the
@@ -203,7 +191,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.Msg("Could not find initial data file in streaming assets. There will be no characters, items, or variables.");
+				_1A25B0A83.T_EF48DC26.Msg("Could not find initial data file in streaming assets. There will be no characters, items, or variables.");
 			}
 		}
 
@@ -219,23 +207,23 @@ namespace Core.StoryData
 		{
 			if (asset == null)
 			{
-				GameLog.Msg("Could not find initial data file in resources. There will be no characters, items, or variables.");
+				_1A25B0A83.T_EF48DC26.Msg("Could not find initial data file in resources. There will be no characters, items, or variables.");
 				// Returns true on every path, including failures.
 				return true;
 			}
 			if (asset.m_asset == null)
 			{
-				GameLog.ErrorMsg("GameStateManager.GameStateLoaded: GameStateLoaded call was made, but passed asset.m_asset appears to be unloaded meaning this call was made from an unload queue. This call will be ignored, but why is this callback being made from an unload queue?");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.GameStateLoaded: GameStateLoaded call was made, but passed asset.m_asset appears to be unloaded meaning this call was made from an unload queue. This call will be ignored, but why is this callback being made from an unload queue?");
 				return true;
 			}
 			ExportedStoryGraph storyGraph = asset.Deserialize<ExportedStoryGraph>();
 			if (storyGraph == null)
 			{
-				GameLog.Msg("Could not find initial data file in resources. There will be no characters, items, or variables.");
+				_1A25B0A83.T_EF48DC26.Msg("Could not find initial data file in resources. There will be no characters, items, or variables.");
 				return true;
 			}
 			storyGraph.PostLoad(null);
-			ObjectRegistry.FixupPointers();
+			_169E4A3E.T_FC8F80C9.FixupPointers();
 			BuildFromStoryExport(storyGraph);
 			m_initialDataLoaded = true;
 			if (onModelLoaded != null)
@@ -260,7 +248,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
 			}
 		}
 
@@ -275,7 +263,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
 			}
 		}
 
@@ -290,7 +278,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Error in GameStateManager.InternalTriggerFlagChanged - event called for wrong save file!");
 			}
 		}
 
@@ -310,22 +298,22 @@ namespace Core.StoryData
 		{
 			if (!CurrentModelExists())
 			{
-				GameLog.ErrorMsg("GameStateManager.CheckCurrentModelForSaveReadiness: No current model to save or model is loading");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.CheckCurrentModelForSaveReadiness: No current model to save or model is loading");
 				return false;
 			}
 			if (m_currentModel.IsLocked)
 			{
-				GameLog.Msg("GameStateManager.CheckCurrentModelForSaveReadiness: Current model is locked for serialization and should not be re-saved.");
+				_1A25B0A83.T_EF48DC26.Msg("GameStateManager.CheckCurrentModelForSaveReadiness: Current model is locked for serialization and should not be re-saved.");
 				return false;
 			}
 			if (m_currentSlot < 0)
 			{
-				GameLog.ErrorMsg("GameStateManager.CheckCurrentModelForSaveReadiness: No slot selected to save to");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.CheckCurrentModelForSaveReadiness: No slot selected to save to");
 				return false;
 			}
 			if (!T_745393DF.HasValidUser())
 			{
-				GameLog.Msg("GameStateManager.CheckCurrentModelForSaveReadiness: No valid user is selected");
+				_1A25B0A83.T_EF48DC26.Msg("GameStateManager.CheckCurrentModelForSaveReadiness: No valid user is selected");
 				return false;
 			}
 			return true;
@@ -335,17 +323,17 @@ namespace Core.StoryData
 		{
 			if (!CurrentModelExists())
 			{
-				GameLog.Msg("GameStateManager.CheckCurrentModelForReadReadiness: Current model is null or has not finished loading");
+				_1A25B0A83.T_EF48DC26.Msg("GameStateManager.CheckCurrentModelForReadReadiness: Current model is null or has not finished loading");
 				return false;
 			}
 			if (m_currentModel.IsLocked)
 			{
-				GameLog.Msg("GameStateManager.CheckCurrentModelForReadReadiness: Current model is locked for serialization and should not be loaded.");
+				_1A25B0A83.T_EF48DC26.Msg("GameStateManager.CheckCurrentModelForReadReadiness: Current model is locked for serialization and should not be loaded.");
 				return false;
 			}
 			if (!T_745393DF.HasValidUser())
 			{
-				GameLog.Msg("GameStateManager.CheckCurrentModelForReadReadiness: No valid user is selected");
+				_1A25B0A83.T_EF48DC26.Msg("GameStateManager.CheckCurrentModelForReadReadiness: No valid user is selected");
 				return false;
 			}
 			return true;
@@ -402,7 +390,7 @@ namespace Core.StoryData
 
 		private IEnumerator ClearCheckpointWaitAfterDelay(float delay)
 		{
-			yield return WaitFor.Seconds(delay);
+			yield return T_DAEEFD72.Seconds(delay);
 			m_waitingForCheckpoint = false;
 		}
 
@@ -444,7 +432,7 @@ namespace Core.StoryData
 				{
 					// m_waitingForCheckpoint stays true on this path because no callback will
 					// clear it.
-					GameLog.WarningMsg("GameStateManager.CheckpointCurrentModel: could not perform the checkpoint because the model is locked for serialization");
+					_1A25B0A83.T_EF48DC26.WarningMsg("GameStateManager.CheckpointCurrentModel: could not perform the checkpoint because the model is locked for serialization");
 				}
 			}
 		}
@@ -466,7 +454,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.WarningMsg("GameStateManager.SceneCheckpointCurrentModel: could not perform the checkpoint because the model is locked for serialization");
+				_1A25B0A83.T_EF48DC26.WarningMsg("GameStateManager.SceneCheckpointCurrentModel: could not perform the checkpoint because the model is locked for serialization");
 			}
 			if (!CheckCurrentModelForSaveReadiness())
 			{
@@ -504,13 +492,13 @@ namespace Core.StoryData
 			{
 				if (m_currentModel.e4Checkpoint == null)
 				{
-					GameLog.WarningMsg("GameStateManager.LoadLastCheckpoint: No current checkpoint exists to be loaded");
+					_1A25B0A83.T_EF48DC26.WarningMsg("GameStateManager.LoadLastCheckpoint: No current checkpoint exists to be loaded");
 					return;
 				}
 			}
 			else if (m_currentModel.currentCheckpoint == null)
 			{
-				GameLog.WarningMsg("GameStateManager.LoadLastCheckpoint: No current checkpoint exists to be loaded");
+				_1A25B0A83.T_EF48DC26.WarningMsg("GameStateManager.LoadLastCheckpoint: No current checkpoint exists to be loaded");
 				return;
 			}
 			m_currentModel.SetModelFromLastCheckpoint(reloadScene);
@@ -524,7 +512,7 @@ namespace Core.StoryData
 		{
 			if (T_A6E913D1.Instance.m_saveManager.m_waitingForLoadCallback)
 			{
-				GameLog.ErrorMsg("GameStateManager.LoadCurrentModel: Cannot load because another load is currently executing");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.LoadCurrentModel: Cannot load because another load is currently executing");
 				return false;
 			}
 			if (!CheckCurrentModelForReadReadiness())
@@ -533,7 +521,7 @@ namespace Core.StoryData
 			}
 			if (slot < 0 || slot >= GameDataSaveManager.c_numSlots)
 			{
-				GameLog.ErrorMsg($"GameStateManager.LoadCurrentModel: An invalid savenumber was provided, it will be clamped to a valid range, currently {0} to {GameDataSaveManager.c_numSlots - 1}");
+				_1A25B0A83.T_EF48DC26.ErrorMsg($"GameStateManager.LoadCurrentModel: An invalid savenumber was provided, it will be clamped to a valid range, currently {0} to {GameDataSaveManager.c_numSlots - 1}");
 				slot = Mathf.Clamp(slot, 0, GameDataSaveManager.c_numSlots - 1);
 			}
 			// Cleared here and set again in GameDataFinishedLoading; in between,
@@ -558,7 +546,7 @@ namespace Core.StoryData
 		{
 			if (CurrentModelExists())
 			{
-				GameLog.Msg("GameDataStateManager: Resetting Game State to initial data!");
+				_1A25B0A83.T_EF48DC26.Msg("GameDataStateManager: Resetting Game State to initial data!");
 				m_currentModel.ResetToInitial();
 				T_A6E913D1.Instance.m_dawnUI.ResetWindowsForUserDataChange();
 			}
@@ -663,7 +651,7 @@ namespace Core.StoryData
 			// Only logs; execution continues, and the state check below then decides.
 			if (string.IsNullOrEmpty(text))
 			{
-				GameLog.ErrorMsg("Could not mark the current episode finished, no current episode found");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Could not mark the current episode finished, no current episode found");
 			}
 			if (m_currentModel.GetEpisodeStateByName(text) == EpisodePlaythroughModel.eEpisodePlayState.kInProgress)
 			{
@@ -676,7 +664,7 @@ namespace Core.StoryData
 			}
 			else
 			{
-				GameLog.ErrorMsg("Could not mark the current episode finished, episode is not currently in progress.");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("Could not mark the current episode finished, episode is not currently in progress.");
 			}
 		}
 
@@ -750,7 +738,7 @@ namespace Core.StoryData
 		{
 			if (!CurrentModelExists())
 			{
-				GameLog.ErrorMsg("GameStateManager.SetFloatValue: Cannot set float because the current model does not exist");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.SetFloatValue: Cannot set float because the current model does not exist");
 			}
 			else
 			{
@@ -765,7 +753,7 @@ namespace Core.StoryData
 		{
 			if (!CurrentModelExists())
 			{
-				GameLog.ErrorMsg("GameStateManager.GetFloatValue: Cannot get float because the current model does not exist");
+				_1A25B0A83.T_EF48DC26.ErrorMsg("GameStateManager.GetFloatValue: Cannot get float because the current model does not exist");
 				return defaultValue;
 			}
 			return m_currentModel.GetFloatDictValue(key, defaultValue);
@@ -775,7 +763,7 @@ namespace Core.StoryData
 		{
 			// The localized default is looked up on every call, even when a cached value is
 			// returned.
-			string defaultValue = LocText.Get("INFOCAST_DEFAULT");
+			string defaultValue = T_A7F32A9D.Get("INFOCAST_DEFAULT");
 			if (!CurrentModelExists())
 			{
 				return defaultValue;
@@ -786,7 +774,7 @@ namespace Core.StoryData
 }
 namespace Core.StoryData
 {
-	public class StoryValue : SerializedNode
+	public class StoryValue : _169E4A3E.T_78CE2E9C
 	{
 		public string objectName
 		{

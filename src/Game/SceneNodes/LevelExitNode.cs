@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using GameDataEditor;
 
 
 namespace Game.SceneNodes
 {
-    public class                                                    LevelExitNode : Graph.Nodes.GraphNode
+    public class                                                    LevelExitNode : _169E4A3E._165972D5F.T_F21F6473
     {
         #region Members
 
@@ -78,13 +77,13 @@ namespace Game.SceneNodes
                     {
                         // The achievement key is built from the episode number, e.g. episode 2
                         // gives "EndOfEpisode2".
-                        Achievements.SetAchievementProgress( "EndOfEpisode"
+                        T_FE49EC5B.SetAchievementProgress( "EndOfEpisode"
                                                            + T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber.ToString() );
                         // Finishing episode 3 also grants the cumulative achievement for episodes
                         // 1 to 3.
                         if ( T_A6E913D1.Instance.m_gameDataManager.currentEpisodeNumber == 3 )
                         {
-                            Achievements.SetAchievementProgress( "CompleteEps123" );
+                            T_FE49EC5B.SetAchievementProgress( "CompleteEps123" );
                         }
                         AnalyticsOnlineSuite.LogEpisodeFinished();
                         T_A6E913D1.Instance.m_gameStateManager.FinishCurrentEpisode(
@@ -96,7 +95,7 @@ namespace Game.SceneNodes
                         // The current level is unloaded before the end-of-episode window opens, so
                         // that window must not depend on level content.
                         T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel( false );
-                        WindowManager.Singleton.OpenWindow( "EndOfEpisodeWindow", false );
+                        T_E7B3064D.Singleton.OpenWindow( "EndOfEpisodeWindow", false );
                     }
                     else
                     {
@@ -122,7 +121,7 @@ namespace Game.SceneNodes
                             if( T_A6E913D1.Instance != null )
                             {
                                 T_A6E913D1.Instance.m_overrideBlackScreen = true;
-                                WindowManager.Singleton.OpenWindow( "PauseWindow", false );
+                                T_E7B3064D.Singleton.OpenWindow( "PauseWindow", false );
                             }
                         }
                     }
@@ -168,7 +167,7 @@ namespace Game.SceneNodes
         }
 
         // Custom methods go here.
-        protected override void                 OnExit()
+        protected override void                 _191A4D8E6()
         {
 
         }
@@ -178,7 +177,7 @@ namespace Game.SceneNodes
         /// list. If that project is missing, has no graph or is marked to be ignored, it falls back
         /// to the base next node and does not search further ahead.
         /// </summary>
-        public override Graph.Nodes.GraphNode     GetNext( bool skipCheck )
+        public override _169E4A3E._165972D5F.T_F21F6473     GetNext( bool skipCheck )
         {
 
             // Override to continue into the next scene project

@@ -1,10 +1,9 @@
 using System;
 using UnityEngine;
-using GameDataEditor;
 
 namespace Game.SceneNodes
 {
-    public class        ProjectJumpNode : Graph.Nodes.GraphNode
+    public class        ProjectJumpNode : _169E4A3E._165972D5F.T_F21F6473
     {
         #region Members
 
@@ -30,7 +29,7 @@ namespace Game.SceneNodes
         /// Matching is case-insensitive and the first project in list order wins. This may be the
         /// project that contains this node.
         /// </summary>
-        public override Graph.Nodes.GraphNode     GetNext( bool skipCheck )
+        public override _169E4A3E._165972D5F.T_F21F6473     GetNext( bool skipCheck )
         {
             // Override to find the project node matching the name given in the inspector
             if(    containingGraph != null 
@@ -73,7 +72,7 @@ namespace Game.SceneNodes
             // graph does not jump.
             if( !m_foundProject )
             {
-                Logging.Log.ErrorMsg( "Could not find project in level bundle matching key: " 
+                _1A25B0A83.T_EF48DC26.ErrorMsg( "Could not find project in level bundle matching key: " 
                                                 + ProjectNameKey );
             }
             else
@@ -97,7 +96,7 @@ namespace Game.SceneNodes
         }
 
         // Custom methods go here.
-        protected override void             OnExit()
+        protected override void             _191A4D8E6()
         {
         }
 

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using _15C6DD6D9._14FDF87F1;
 using _15C6DD6D9;
-using _15C6DD6D9.T_87B2DFE1;
-using _169E4A3E._1C93F2AB3;
 
 namespace JALVEVIA._14FDF87F1
 {
@@ -132,9 +130,9 @@ namespace JALVEVIA._14FDF87F1
                     if(cur is T_D7ACC84B || cur.SkipNode())
                         continue;
 
-                    if(cur is T_2EBFC594)
+                    if(cur is Game.SceneNodes.LevelExitNode)
                     {
-                        var endNode = (T_2EBFC594) cur;
+                        var endNode = (Game.SceneNodes.LevelExitNode) cur;
                         if(endNode.EndOfEpisode)
                         {
                             hasEnd = true;
@@ -165,7 +163,7 @@ namespace JALVEVIA._14FDF87F1
                     if(s_queuedNodes.Count != 10)
                     {
                         cur.Enter(this);
-                        moviePlayer.PlayEpEnding();
+                        moviePlayer.PlayEpEnding(movieQueue);
                         return;
                     }
                     

@@ -5,7 +5,7 @@ namespace Tobii.Gaming
         /// <summary>
         /// Consumers start and stop a provider with a subscriber id.
         /// </summary>
-        interface IDataProvider<out T> where T : ITimestamped
+        interface IDataProvider<out T>
         {
             T Last { get; }
             T GetFrameConsistentDataPoint();

@@ -391,7 +391,7 @@ namespace _15C6DD6D9._14FDF87F1
 						// Force the gameStateManager sync up with the current model.
 						T_A6E913D1.Instance.m_gameStateManager.SetGraphFromModel();
 
-						var inventoryWindow = T_E7B3064D.Singleton.GetWindow<T_1F3D03DB>("InventoryWindow");
+						var inventoryWindow = T_E7B3064D.Singleton.GetWindow<InventorySlotWindow>("InventoryWindow");
 						if (inventoryWindow != null) {
 							inventoryWindow.RefreshItemTextures();
 						}

@@ -121,6 +121,7 @@ namespace UnityEngine
 		}
 
 		public Object[] LoadAllAssets() { return m_files.Keys.Where(k => !k.EndsWith(".unity")).Select(Asset).ToArray(); }
+		public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets().OfType<T>().ToArray(); }
 		public string[] GetAllScenePaths() { return m_files.Keys.Where(k => k.EndsWith(".unity")).ToArray(); }
 		public string[] GetAllAssetNames() { return m_files.Keys.ToArray(); }
 		public bool isStreamedSceneAssetBundle { get { return GetAllScenePaths().Length > 0; } }

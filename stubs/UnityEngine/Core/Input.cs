@@ -10,6 +10,7 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+		internal static string[] s_joystickNames = new string[0];
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool anyKey { get { return s_held.Count > 0; } }
@@ -24,13 +25,13 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static string[] GetJoystickNames() { return new string[0]; }
+		public static string[] GetJoystickNames() { return (string[])s_joystickNames.Clone(); }
 		public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
 
 		internal static void Press(KeyCode key) { if (s_held.Add(key)) s_down.Add(key); }
 		internal static void Release(KeyCode key) { if (s_held.Remove(key)) s_up.Add(key); }
 		internal static void EndFrame() { s_down.Clear(); s_up.Clear(); }
-		internal static void Reset() { s_held.Clear(); EndFrame(); s_axes.Clear(); mousePosition = Vector3.zero; }
+		internal static void Reset() { s_held.Clear(); EndFrame(); s_axes.Clear(); mousePosition = Vector3.zero; s_joystickNames = new string[0]; }
 	}
 
 	public enum KeyCode

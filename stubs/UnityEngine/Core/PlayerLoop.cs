@@ -77,6 +77,7 @@ namespace UnityEngine
 		public static void ReleaseKey(KeyCode key) { Input.Release(key); }
 		public static void SetAxis(string axis, float value) { Input.s_axes[axis] = value; }
 		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
+		public static void SetJoystickNames(params string[] names) { Input.s_joystickNames = names; }
 
 		internal static void Register(MonoBehaviour b) { s_behaviours.Add(b); }
 		internal static void AddCoroutine(Coroutine c) { s_coroutines.Add(c); }

@@ -46,6 +46,13 @@ namespace UnityEngine
 		public bool hdr { get; set; }
 		public bool useOcclusionCulling { get; set; } = true;
 
+		// Reverts the settings to Unity's defaults.
+		public void Reset()
+		{
+			fieldOfView = 60f; nearClipPlane = 0.3f; farClipPlane = 1000f; orthographic = false; orthographicSize = 5f;
+			depth = 0f; rect = new Rect(0f, 0f, 1f, 1f); m_worldToCamera = null; m_projection = null; m_aspect = null;
+		}
+
 		internal Rect pixelRect
 		{
 			get
@@ -162,6 +169,12 @@ namespace UnityEngine
 
 		// The stand-in's device is OpenGL-like, so the GPU matrix is the projection itself.
 		public static Matrix4x4 GetGPUProjectionMatrix(Matrix4x4 proj, bool renderIntoTexture) { return proj; }
+	}
+
+	// Nothing is rendered here: a capture writes an empty image file where Unity writes the frame.
+	public static class ScreenCapture
+	{
+		public static void CaptureScreenshot(string filename, int superSize = 1) { System.IO.File.WriteAllBytes(filename, new byte[0]); }
 	}
 
 	public static class Screen

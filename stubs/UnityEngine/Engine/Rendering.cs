@@ -139,6 +139,8 @@ namespace UnityEngine
 		public int lightmapIndex { get; set; } = -1;
 		public int sortingOrder { get; set; }
 		public LightProbeUsage lightProbeUsage { get; set; } = LightProbeUsage.BlendProbes;
+		// Nothing is drawn: the world bounds are what the host sets (a zero box at the origin by default).
+		public Bounds bounds { get; set; }
 
 		internal override void ResetCopiedState()
 		{

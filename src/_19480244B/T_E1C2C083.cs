@@ -1,0 +1,12 @@
+using _169E4A3E;
+
+namespace _19480244B
+{
+    /// <summary>
+    /// Data node backed by a prefab asset (actors, behaviours, anim sets, props, pose sets).
+    /// </summary>
+    public class T_E1C2C083 : T_DF4651CC
+    {
+        public T_1FCDEA54 m_prefabAsset;
+    }
+}
