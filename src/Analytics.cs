@@ -318,7 +318,7 @@ public class DawnWelsalor : Welsalor
             JALVEVIA.T_D81BBCF4 levelData = T_A6E913D1.Instance.m_gameDataManager.GetLevelObjectFromLoadLevel(T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel);
             if (levelData != null)
             {
-                foreach (AnalyticFallbackObject fallback in levelData.analyticFallbackObjects)
+                foreach (JALVEVIA.T_AFB8A2FB fallback in levelData.analyticFallbackObjects)
                 {
                     if (T_A6E913D1.Instance.m_gameStateManager.EvaluateConditional(fallback.fallbackCondition) &&
                         !string.IsNullOrEmpty(fallback.fallbackVariable))

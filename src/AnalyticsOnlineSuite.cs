@@ -60,7 +60,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 		if( T_A6E913D1.Instance.m_dlcManager != null && T_A6E913D1.Instance.m_gameDataManager.outfits != null && T_A6E913D1.Instance.m_gameDataManager.episodes != null )
 		{
 			// Log DLC purchases
-			foreach( Outfits outfit in T_A6E913D1.Instance.m_gameDataManager.outfits )
+			foreach( JALVEVIA.T_50C082ED outfit in T_A6E913D1.Instance.m_gameDataManager.outfits )
 			{
 				if( outfit.dlc )
 				{
@@ -81,7 +81,7 @@ public class AnalyticsOnlineSuite : MonoBehaviour
 			}
 			
 			// Log Episode Purchases
-			foreach( Episodes episode in T_A6E913D1.Instance.m_gameDataManager.episodes )
+			foreach( JALVEVIA.T_3502BF5D episode in T_A6E913D1.Instance.m_gameDataManager.episodes )
 			{
 				T_4A7785DA.ContentState state = T_A6E913D1.Instance.m_dlcManager.CheckStateOfContent( episode.GetEpisodeProductID(), false );
 				string episodeName = Regex.Replace( episode.nodeName, @"\s+", "" );

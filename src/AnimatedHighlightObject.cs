@@ -31,8 +31,8 @@ public class AnimatedHighlightObject : T_A8FCC1F5
 
     protected override void Update()
     {
-        // This reacts to a change in selection, with _177005F5E holding the last applied state.
-        if(m_isSelected != _177005F5E)
+        // This reacts to a change in selection, with m_oldSelectedValue holding the last applied state.
+        if(m_isSelected != m_oldSelectedValue)
         {
             if(m_renderer != null)
             {
@@ -45,7 +45,7 @@ public class AnimatedHighlightObject : T_A8FCC1F5
                     T_4679B25C.s_highlightManager.SelectObject(this);
                     // Only selection is recorded here. Deselection is left for LateUpdate, so this
                     // branch runs again each frame until then.
-                    _177005F5E = m_isSelected;
+                    m_oldSelectedValue = m_isSelected;
                 }
             }
         }
@@ -62,13 +62,13 @@ public class AnimatedHighlightObject : T_A8FCC1F5
 
     protected void LateUpdate()
     {
-        if(!m_isSelected && _177005F5E)
+        if(!m_isSelected && m_oldSelectedValue)
         {
             T_4679B25C.s_highlightManager.DeselectObject(this);
             // No null check on the renderer is made here. This point is reached only after
-            // _177005F5E was set, which Update does only when a renderer exists.
+            // m_oldSelectedValue was set, which Update does only when a renderer exists.
             m_renderer.enabled = m_isSelected;
-            _177005F5E = m_isSelected;
+            m_oldSelectedValue = m_isSelected;
         }
     }
 }

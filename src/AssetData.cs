@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameDataEditor;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -71,7 +71,7 @@ public class BacktalkManager
 		}
 	}
 
-	public Narrative.Tutorial.eBTTutorialStep TutorialStep
+	public JALVEVIA._19184704F.eBTTutorialStep TutorialStep
 	{
 		get
 		{
@@ -84,7 +84,7 @@ public class BacktalkManager
 			{
 				return m_tutorialWindow.CurrentStep;
 			}
-			return Narrative.Tutorial.eBTTutorialStep.kNone;
+			return JALVEVIA._19184704F.eBTTutorialStep.kNone;
 		}
 	}
 
@@ -499,7 +499,7 @@ public class BacktalkManager
 		}
 	}
 
-	public void SetStepAmount(Dialog.Line line)
+	public void SetStepAmount(_15C6DD6D9.T_6C80F463 line)
 	{
 		if (!BacktalkRunning)
 		{

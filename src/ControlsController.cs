@@ -1,4 +1,3 @@
-using PI.OnlineSuite;
 using System;
 using UnityEngine;
 

@@ -40,7 +40,7 @@ public class CriAudioEmitter : MonoBehaviour
 	private bool m_updateAisacsInRealTime;
 
 	[SerializeField]
-	private AisacControl[] m_aisacControlList;
+	private T_515EE405[] m_aisacControlList;
 
 	private const float DefaultMaxAttenuationDistance = 1f;
 

@@ -194,7 +194,7 @@ public class CustomizationWindow : T_D25B278
         {
             m_followCamera = T_A6E913D1.Instance.m_followCamera;
         }
-        Dialog.CameraShot newCam = m_currentNode.FreeLookCam;
+        _15C6DD6D9.CameraTimelineObject newCam = m_currentNode.FreeLookCam;
 
         m_followCamera.m_isCustomizationFreeLook = true;
         m_followCamera.SetDrivenCam(newCam);

@@ -78,8 +78,8 @@ public class DiaryTab : T_87122939 {
 
 	void LoadJournalFiles(string dialogPath, string dataPath)
 	{
-		GraphData.DataProject dialogProject = GameDataManager.LoadDataProject(dialogPath, true);
-		GraphData.DataProject dataProject = GameDataManager.LoadDataProject(dataPath, true);
+		_169E4A3E.T_1C4E8E29 dialogProject = GameDataManager.LoadDataProject(dialogPath, true);
+		_169E4A3E.T_1C4E8E29 dataProject = GameDataManager.LoadDataProject(dataPath, true);
 		if (dataProject != null)
 		{
 			for (int i = 0; i < dataProject.m_children.Count; i++)
@@ -165,7 +165,7 @@ public class DiaryTab : T_87122939 {
 			if (!m_visiblePages[m_currentPage].Initialized || !m_visiblePages[m_currentPage].Data.Seen)
 			{
 				m_visiblePages[m_currentPage].ResetPage();
-				GraphData.ModeNode freeRoamMode = null;
+				_169E4A3E.T_F53DDC15 freeRoamMode = null;
 				if (T_A6E913D1.Instance.m_graphManager.currentMode is _15C6DD6D9.T_A0855345)
 				{
 					freeRoamMode = T_A6E913D1.Instance.m_graphManager.currentMode;

@@ -2237,7 +2237,7 @@ public class GameStateModel : _169E4A3E.T_78CE2E9C
                 return;
             }
         }
-        CycleHeader firstEpisode = null;
+        JALVEVIA.T_3502BF5D firstEpisode = null;
         for (int i = 0; i < T_A6E913D1.Instance.m_gameDataManager.episodes.Count; ++i)
         {
             if (T_A6E913D1.Instance.m_gameDataManager.episodes[i].episodeNumber == 1)

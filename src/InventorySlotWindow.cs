@@ -19,7 +19,7 @@ public class InventorySlotWindow : T_D25B278
 	{
 		public Core.StoryData.StoryItem m_item;
 		public Texture m_texture;
-		public TTArchiveWithNames m_bundle;
+		public T_A657315E m_bundle;
 		
 		public InventoryObj (Core.StoryData.StoryItem _item) 
 		{
@@ -143,7 +143,7 @@ public class InventorySlotWindow : T_D25B278
 
 	void LoadTexture (InventoryObj _item)
 	{	
-		TTArchiveWithNames bundle = new TTArchiveWithNames();
+		T_A657315E bundle = new T_A657315E();
 		_item.m_bundle = bundle;
 		
 		string textureName = _item.TextureName;

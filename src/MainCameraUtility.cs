@@ -12,7 +12,7 @@ internal class MainCameraUtility
     //============================================================================
     //  PROPERTIES
     //============================================================================
-    public static Camera main { get => MainUICamera; set {} }
+    public static Camera main { get => MainUICamera; set { cachedEditorReturnValue = value; } }
 
     /// <summary>
     /// Returns Camera.main when available and caches it; otherwise falls back to a camera under the

@@ -115,7 +115,7 @@ public class MainMenu : MonoBehaviour
 		}
 		this.CheckServerOnline();
 		this.ResetView();
-		this.UseDefaultInfoCastText(!GameSettings.HasValidUser());
+		this.UseDefaultInfoCastText(!T_745393DF.HasValidUser());
 		this.NextNews();
 		this.m_versionLabel.text = T_A6E913D1.GAME_VERSION;
 		if (T_A6E913D1.Instance != null && !T_A6E913D1.Instance.IsAllowDebugOptions())
@@ -284,7 +284,7 @@ public class MainMenu : MonoBehaviour
 		{
 			// The button needs the caller's enable flag, network not blocked, a connected state
 			// and a valid user. This dereferences m_networkManager without a null check.
-			this.m_seAccountBtn.gameObject.SetActive(enable && !T_745393DF.BlockNetworkFunctionality && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == T_4CC5666A.NetworkState.Online && GameSettings.HasValidUser());
+			this.m_seAccountBtn.gameObject.SetActive(enable && !T_745393DF.BlockNetworkFunctionality && T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == T_4CC5666A.NetworkState.Online && T_745393DF.HasValidUser());
 			this.m_buttons.RepositionTable();
 		}
 	}

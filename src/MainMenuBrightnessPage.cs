@@ -13,7 +13,7 @@ public class MainMenuBrightnessPage : MonoBehaviour
 	public UISlider m_slider;
 	public UILabel m_directions;
 	public UILabel m_applyIconLabel;
-	public Label m_apply;
+	public T_A243E23D m_apply;
 	public UITable m_applyTable;
 	public T_B690063F m_videoSettings;
 

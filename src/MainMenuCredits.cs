@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class MainMenuCredits : MonoBehaviour
 {
-    public Label[] m_labels;
+    public T_A243E23D[] m_labels;
     public bool m_bioPage = false;
 
     T_6025074F.Credit m_credit;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -6,6 +7,20 @@ using _1A25B0A83;
 
 public class PrototyperClient : MonoBehaviour
 {
+    public static PrototyperClient s_instance;
+
+    /// <summary>
+    /// StoryTeller's frame rate, in frames a second, and the length of one frame.
+    /// </summary>
+    public static float FrameRate = 30.0f;
+    public static float FrameRateInv = 1.0f / 30.0f;
+
+    public T_C6D8CC2E camMgr = new T_C6D8CC2E();
+    public Camera m_pipCamera;
+    public _169E4A3E.T_4B84CB26 m_selectedObject;
+
+    private List<_15C6DD6D9.T_30AB365F> m_activeNotes = new List<_15C6DD6D9.T_30AB365F>();
+
     private Camera         _m_prototyperCamera      =  null;
     private GameObject     _m_locationSceneObject   =  null;
     /// <summary>
@@ -33,23 +48,58 @@ public class PrototyperClient : MonoBehaviour
     }
     public event System.Action  LocationCameraChangedEvent;
 
-    public static PrototyperClient s_instance;
-
-    public T_C6D8CC2E camMgr;
-
-    /// <summary>
-    /// The StoryTeller base camera: the camera this client sits on.
-    /// </summary>
-    public Camera m_storyTellerBaseCamera;
-
-    public Camera m_pipCamera;
+    public Camera m_storyTellerBaseCamera
+    {
+        get { return _m_prototyperCamera; }
+    }
 
     private void Awake()
     {
         s_instance = this;
-        m_storyTellerBaseCamera = gameObject.GetComponent<Camera>();
-        camMgr = new T_C6D8CC2E();
         camMgr.pipCamera = m_pipCamera;
+    }
+
+    public void ShowLoading()
+    {
+        if (TelltaleLoadingWindow.s_instance != null)
+        {
+            TelltaleLoadingWindow.s_instance.ShowLoading();
+        }
+    }
+
+    public void HideLoading()
+    {
+        if (TelltaleLoadingWindow.s_instance != null)
+        {
+            TelltaleLoadingWindow.s_instance.HideLoading();
+        }
+    }
+
+    public void AddActiveNote(_15C6DD6D9.T_30AB365F note)
+    {
+        m_activeNotes.Add(note);
+    }
+
+    public void RemoveActiveNote(_15C6DD6D9.T_30AB365F note)
+    {
+        m_activeNotes.Remove(note);
+    }
+
+    public void ClearSelection()
+    {
+        if (m_selectedObject != null)
+        {
+            m_selectedObject.Unselected();
+            m_selectedObject = null;
+        }
+    }
+
+    /// <summary>
+    /// The debug notes of the timeline actions the time is inside, in the order they were added.
+    /// </summary>
+    public List<_15C6DD6D9.T_30AB365F> ActiveNotes
+    {
+        get { return m_activeNotes; }
     }
 
     private void Start()

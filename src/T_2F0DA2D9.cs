@@ -315,7 +315,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		{
 			return text;
 		}
-		_15C6DD6D9.T_2AB4DCD8 project = clip.m_owningProject as _15C6DD6D9.T_2AB4DCD8;
+		_169E4A3E.T_1C4E8E29 project = clip.m_owningProject as _169E4A3E.T_1C4E8E29;
 		if (project != null)
 		{
 			text = project.localizationSheet;
@@ -341,7 +341,7 @@ public class T_2F0DA2D9 : T_A67E7A0
 		}
 		if (T_A7F32A9D.s_useLocalization)
 		{
-			_15C6DD6D9.T_2AB4DCD8 project = clip.m_owningProject as _15C6DD6D9.T_2AB4DCD8;
+			_169E4A3E.T_1C4E8E29 project = clip.m_owningProject as _169E4A3E.T_1C4E8E29;
 			if (!IsBlank(clip.localizationTextKey) && project != null && !IsBlank(clip.dialogText) && !IsBlank(project.localizationSheet))
 			{
 				text = T_A7F32A9D.Get(clip.localizationTextKey, GetLocalizationSheet(clip));

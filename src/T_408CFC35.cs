@@ -136,7 +136,7 @@ public class T_408CFC35
 	{
 		// Console and store builds wait for a signed-in user before the splash screen. A Local
 		// build opens free roam directly.
-		if(T_A6E913D1.Instance.m_buildTarget != eBuildTarget.Local)
+		if(T_A6E913D1.Instance.m_buildTarget != T_A6E913D1.eBuildTarget.kToolViewer)
 		{
 			if(T_745393DF.UserFunctionsBlocked() || T_745393DF.HasValidUser())
 			{
@@ -891,7 +891,7 @@ public class T_408CFC35
 		T_F8FE3E1C window=T_E7B3064D.Singleton.GetWindow<T_F8FE3E1C>("FreeRoamWindow");
 		if(window)
 		{
-			window.HideBurner();
+			window.HideBurner(true);
 		}
 	}
 

@@ -227,7 +227,7 @@ public class T_64B68373 : T_A67E7A0
 			this.UpdateEpisode4();
 			break;
 		}
-		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_graphManager != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode is _15C6DD6D9._14FDF87F1.T_2EBFC594)
+		if (T_A6E913D1.Instance != null && T_A6E913D1.Instance.m_graphManager != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode != null && T_A6E913D1.Instance.m_graphManager.CurrentGraphNode is Game.SceneNodes.LevelExitNode)
 		{
 			this.CloseWindow();
 		}

@@ -48,7 +48,7 @@ public class T_C3DBAF42 : T_A67E7A0
         // Opening again mid-sequence does not restart it; only the start state runs setup.
         if (m_endSequence == eEndSequenceState.kStart)
         {
-            T_A6E913D1.Instance.PauseGame( false, T_A6E913D1.ePauseCause.kNone );
+            T_A6E913D1.Instance.PauseGame( false, T_A6E913D1.ePauseCause.kNone, false );
 
             T_A6E913D1.Instance.m_overrideBlackScreen = false;
             T_A6E913D1.Instance.m_dawnUI.UpdateFade(0f, Color.clear);

@@ -24,12 +24,12 @@ public class T_EE22C7E6 : T_A8FCC1F5 {
     {
         // Selection is reported to the highlight manager once, on the frame it begins; the
         // previous flag is updated only after that so the call never repeats while selected.
-        if (m_isSelected && !m_isPreviouslySelected)
+        if (m_isSelected && !m_oldSelectedValue)
         {
             if (T_4679B25C.s_highlightManager != null)
                 T_4679B25C.s_highlightManager.SelectObject(this);
             
-            m_isPreviouslySelected = m_isSelected;
+            m_oldSelectedValue = m_isSelected;
         }
     }
 
@@ -37,11 +37,11 @@ public class T_EE22C7E6 : T_A8FCC1F5 {
     {
         // Deselection is handled in LateUpdate, after Update has run, and again fires only once
         // per transition back to unselected.
-        if (!m_isSelected && m_isPreviouslySelected)
+        if (!m_isSelected && m_oldSelectedValue)
         {
             if (T_4679B25C.s_highlightManager != null)
                 T_4679B25C.s_highlightManager.DeselectObject(this);
-            m_isPreviouslySelected = m_isSelected;
+            m_oldSelectedValue = m_isSelected;
         }
     }
 

@@ -285,7 +285,7 @@ public class TelescopeController : MonoBehaviour
 	{
 		if (this.m_ccp != null)
 		{
-			Cue voice = this.m_ccp.GetVoice(this.m_vcH);
+			CriSoundInstance voice = this.m_ccp.GetVoice(this.m_vcH);
 			if (voice != null)
 			{
 				voice.Stop(this.m_vcH, -1f);

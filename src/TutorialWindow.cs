@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Backtalk;
+using BacktalkTypes = JALVEVIA._19184704F;
 using UnityStandardAssets.ImageEffects;
 
 public class TutorialWindow : T_D25B278 {
@@ -32,7 +32,7 @@ public class TutorialWindow : T_D25B278 {
 
 	private bool m_waitingForVoice;
 	private bool m_waitingForChoices;
-	private BacktalkChoice m_watchedChoice;
+	private T_B611E532 m_watchedChoice;
 	private bool m_pendingFailure;
 	private bool m_languageDirty;
 

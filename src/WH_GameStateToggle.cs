@@ -97,15 +97,15 @@ public class WH_GameStateToggle : MonoBehaviour
 			return;
 		m_setupDone = true;
 
-		_IIC_LoggerEvents.LogEvent (gameObject, delegate(int logger) {
+		CheckpointEventLogger.LogEvent (gameObject, delegate(int logger) {
 		
 			EvaluateMeshToggle ();
 
 		}, 0);
 
-		if (_IIC_LoggerEvents.s_currentEntryValues.Count > 0)
+		if (CheckpointEventLogger.s_currentEntryValues.Count > 0)
         {
-			_IIC_LoggerEvents.PerformCheckpoint();
+			CheckpointEventLogger.PerformCheckpoint();
 		}
 
 		for (int i = 0; i < m_togglePerameters.Length; i++) {
@@ -147,7 +147,7 @@ public class WH_GameStateToggle : MonoBehaviour
 	/// Only variable models whose name matches an entry's m_gameState, ignoring case, re-run that
 	/// entry's toggle.
 	/// </summary>
-	private void OnChange(GameStateModel _value)
+	private void OnChange(Core.StoryData.StoryValue _value)
     {
 		for (int i = 0; i < m_togglePerameters.Length; i++)
         {

@@ -1,21 +1,12 @@
-using System;
-
 /// <summary>
-/// Base of the settings system: whether every settings group has been set from prefs, and the
-/// prefs store calls the groups reload through.
+/// Base of the settings system, over the prefs store: while m_PrefsSet is false the settings
+/// groups are being set, and the first value each of them writes is kept as that key's default.
 /// </summary>
-internal class WH_SettingsSystem
+internal class WH_SettingsSystem : T_4374D5FF
 {
-	public static bool m_PrefsSet = false;
-
-	public static event Action onPrefsInitialized
+	public static bool m_PrefsSet
 	{
-		add { T_4374D5FF.onPrefsInitialized += value; }
-		remove { T_4374D5FF.onPrefsInitialized -= value; }
-	}
-
-	public static void WriteNumber(string key, float value)
-	{
-		T_4374D5FF.WriteNumber(key, value);
+		get { return m_defaultValuesLocked; }
+		set { m_defaultValuesLocked = value; }
 	}
 }

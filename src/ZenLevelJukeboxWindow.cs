@@ -62,7 +62,7 @@ public class ZenLevelJukeboxWindow : T_D25B278
 
 	public void LevelSwitchComplete ()
 	{	
-		List<ZenLevelJukebox.Song> songs = new List<ZenLevelJukebox.Song> ();
+		List<JALVEVIA.T_FDC26BEF> songs = new List<JALVEVIA.T_FDC26BEF> ();
 		for (int i = 0; i < m_playlist.Playlist.Count; i++)
 		{
 			// The playlist order is kept, so songs play in the order chosen on screen.
@@ -95,37 +95,37 @@ public class ZenLevelJukeboxWindow : T_D25B278
                         
 						// Each control branch returns once handled; a controller of another type
 						// falls through and gets no prompt.
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller) {
 							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
 								T_859A152B.ShowInformMessage("[XAR] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller) {
 							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
 								T_859A152B.ShowInformMessage("[PAR] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
 							T_859A152B.ShowInformMessage("[SPACE] " + leaveString, 5, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode, eGameInput.kZenMomentBack, LeaveZenPressed);
 						}
 					}
 					else {
 						
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller) {
 							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXbox360 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kXboxOne) {
 								T_859A152B.UpdateInformMessage("[XAR] " + leaveString);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.Controller) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.Controller) {
 							if(T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS3 || T_A6E913D1.Instance.m_inputManager.GetControlType() == eControlType.kPS4) {
 								T_859A152B.UpdateInformMessage("[PAR] " + leaveString);
 								return;
 							}
 						}
-						if(InputManager.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
+						if(T_408CFC35.CurrentScheme == UICamera.ControlScheme.KeyboardMouse) {
 							T_859A152B.UpdateInformMessage("[SPACE] " + leaveString);
 						}
 					}

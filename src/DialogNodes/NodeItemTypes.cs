@@ -15,7 +15,7 @@ namespace DialogNodes
 		}
 
 		public bool StreamingAsset { get; set; }
-		public T_1FCDEA54 waveFile { get; set; }
+		public Projects.ReferencedAsset waveFile { get; set; }
 		public bool looping { get; set; }
 		public int loopCount { get; set; }
 		public float duration { get; set; }
@@ -379,7 +379,7 @@ namespace DialogNodes
 
 		public T_EA18063B rootMotionData { get; set; }
 
-		public T_1FCDEA54 animAsset { get; set; }
+		public Projects.ReferencedAsset animAsset { get; set; }
 
 		public enum RootMotionType{
 			kNone, 	// No root motion at all

@@ -8,22 +8,19 @@ namespace Projects
     {
         public string m_assetPathStr;
 
-        public object m_asset;
+        /// <summary>
+        /// The name the asset is stored under in a bundle; bundle loads use it when set.
+        /// </summary>
+        public string m_bundleGuidName;
+
+        public UnityEngine.Object m_asset;
 
         private AssetData m_loadedAsset;
-
-        public bool IsLoaded
-        {
-            get
-            {
-                return m_loadedAsset != null;
-            }
-        }
 
         public void LoadAsset(AssetData asset)
         {
             m_loadedAsset = asset;
-            m_asset = (asset != null) ? asset.LoadSubAsset(m_assetPathStr) : null;
+            m_asset = (asset != null) ? asset.LoadSubAsset((asset.m_assetBundle != null && !string.IsNullOrEmpty(m_bundleGuidName)) ? m_bundleGuidName : m_assetPathStr) : null;
         }
 
         public void UnloadAsset()

@@ -117,6 +117,36 @@ namespace _15C6DD6D9
 		public event System.Action LocationCameraChangedEvent;
 		public event System.Action FinishedLoading;
 
+		/// <summary>
+		/// Setting the location scene binds Instance to the single root object of that scene, once
+		/// the scene is loaded.
+		/// </summary>
+		T_D26D92C7 locationInstanceScene
+		{
+			set { CreateInstantiated(value); }
+		}
+
+		Matrix4x4 m_locationTransform = Matrix4x4.identity;
+
+		/// <summary>
+		/// Placement (translation, rotation, scale) of the location scene's root, applied to the
+		/// instance whenever it is set and an instance exists.
+		/// </summary>
+		public Matrix4x4 locationTransform
+		{
+			get { return m_locationTransform; }
+			set
+			{
+				m_locationTransform = value;
+				if (null != Instance)
+				{
+					Instance.transform.localPosition = value.GetColumn(3);
+					Instance.transform.localRotation = Quaternion.LookRotation(value.GetColumn(2), value.GetColumn(1));
+					Instance.transform.localScale = new Vector3(value.GetColumn(0).magnitude, value.GetColumn(1).magnitude, value.GetColumn(2).magnitude);
+				}
+			}
+		}
+
 			
 		/// <summary>
 		/// With no location assigned, nothing is set up, but FinishedLoading still fires.

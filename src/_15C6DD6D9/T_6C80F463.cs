@@ -184,6 +184,8 @@ namespace _15C6DD6D9 {
 								m_playParams.AudioClip = wav;
 							}
 							m_tokenID = CriAudioManager.Singleton.PlaySound(m_playParams, ref m_token, m_tokenID, waveFileOffset,c_FADE_OFFSET_FAILURE, false);
+							// A backtalk meter waiting on a target moves over this line's length.
+							T_A6E913D1.Instance.m_backtalkManager.SetStepAmount(this);
 						}
 					}
 				} else {

@@ -43,7 +43,7 @@ namespace _15C6DD6D9
       {
         if(executable != null)
         {
-          var exec = executable as T_F6DEE320;
+          var exec = executable as STGeneralCommand;
           if(exec != null && exec.flags.Contains("room"))
           {
             return true;

@@ -856,7 +856,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     {
       if (this.m_boundaryHotspotObj == null || this.m_boundaryStoryVerb == null)
         return;
-      this.m_boundaryHotspotObj.Interact(this.m_boundaryStoryVerb);
+      this.m_boundaryHotspotObj.Interact(this.m_boundaryStoryVerb, null);
     }
 
     /// <summary>

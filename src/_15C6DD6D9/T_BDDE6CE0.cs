@@ -46,7 +46,7 @@ namespace _15C6DD6D9
         // The elapsed time is reset after base playback starts so the target starts at time zero.
         m_elapsed = 0f;
         target.HandleDialogObject(this, m_elapsed);
-        target._15CE0B935(m_elapsed);
+        target.UpdateActiveAnimations(m_elapsed);
       }
       return result;
     }
@@ -58,7 +58,7 @@ namespace _15C6DD6D9
       if (target != null)
       {
         target.HandleDialogObject(this, m_elapsed);
-        target._15CE0B935(m_elapsed);
+        target.UpdateActiveAnimations(m_elapsed);
       }
     }
 

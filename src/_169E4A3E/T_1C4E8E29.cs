@@ -43,30 +43,87 @@ namespace _169E4A3E
         public int m_loadedReferenceProjects;
 
         /// <summary>
-        /// Loads, each from its own file, the referenced assets that the project's bundle did not
-        /// hold, and binds them as they arrive.
+        /// Takes in the separately stored objects that the manifest ("stManifest") of the bundle
+        /// the project was loaded with lists, puts each in place of its stand-in in this project
+        /// and post-loads it under parent.
         /// </summary>
         public void LoadSeparates(bool fullyPathed, Transform parent)
         {
-            if (m_referencedAssets == null)
+            if (m_loadedAsset == null || m_loadedAsset.m_assetBundle == null)
             {
                 return;
             }
 
-            for (int i = 0; i < m_referencedAssets.Count; i++)
+            TextAsset manifest = m_loadedAsset.m_assetBundle.LoadAsset("stManifest") as TextAsset;
+            if (manifest == null)
             {
-                ReferencedAsset referencedAsset = m_referencedAssets[i];
-                if (!referencedAsset.IsLoaded && !string.IsNullOrEmpty(referencedAsset.m_assetPathStr))
+                return;
+            }
+
+            string[] entries = manifest.text.Split(new string[] { "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < entries.Length; i++)
+            {
+                string assetPath = System.IO.Path.GetFileName(entries[i]);
+                if (assetPath.Contains("stManifest"))
                 {
-                    T_317B260D.Singleton.LoadAsset(referencedAsset.m_assetPathStr, OnSeparateLoaded, referencedAsset, false, fullyPathed, true);
+                    continue;
+                }
+
+                TextAsset data = m_loadedAsset.m_assetBundle.LoadAsset(assetPath) as TextAsset;
+                if (data == null)
+                {
+                    continue;
+                }
+
+                T_C03E2C0 separate = assetPath.EndsWith("pbl.bytes") ? T_E1035FC4.DeserializeFromBytes(data.bytes) as T_C03E2C0 : T_637DB83B.DeserializeJsonObject<T_C03E2C0>(data.text);
+                if (separate != null && !(separate is T_1C4E8E29) && ReplaceSeparate(separate, parent))
+                {
+                    separate.PostLoad(parent);
                 }
             }
         }
 
-        private bool OnSeparateLoaded(AssetData asset, object param)
+        /// <summary>
+        /// Puts a separately stored object in place of the stand-in of this project that has its
+        /// uniqueId. Returns false when the project has no such stand-in.
+        /// </summary>
+        public bool ReplaceSeparate(T_C03E2C0 separate, Transform parent)
         {
-            (param as ReferencedAsset).LoadAsset(asset);
-            return true;
+            if (separate == null || string.IsNullOrEmpty(separate.uniqueId))
+            {
+                return false;
+            }
+
+            return ReplaceSeparateIn(this, separate);
+        }
+
+        private bool ReplaceSeparateIn(T_C03E2C0 node, T_C03E2C0 separate)
+        {
+            if (node.m_children == null)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < node.m_children.Count; i++)
+            {
+                T_C03E2C0 child = node.m_children[i];
+                if (child == null || child == separate)
+                {
+                    continue;
+                }
+                if (child.uniqueId == separate.uniqueId)
+                {
+                    node.m_children[i] = separate;
+                    separate.parent = node;
+                    separate.m_owningProject = this;
+                    return true;
+                }
+                if (ReplaceSeparateIn(child, separate))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

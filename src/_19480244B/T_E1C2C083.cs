@@ -7,6 +7,6 @@ namespace _19480244B
     /// </summary>
     public class T_E1C2C083 : T_DF4651CC
     {
-        public T_1FCDEA54 m_prefabAsset;
+        public Projects.ReferencedAsset m_prefabAsset;
     }
 }

@@ -79,7 +79,7 @@ namespace _19480244B
 
 		public void AddPoint(float time, Vector3 value)
 		{
-			T_1426AD0C point = new T_1426AD0C()
+			T_AC267A21 point = new T_AC267A21()
 			{
 				Time = time,
 				Value = value

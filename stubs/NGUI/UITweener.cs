@@ -74,6 +74,7 @@ public abstract class UITweener : MonoBehaviour
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 	public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
+	public void RemoveOnFinished(EventDelegate.Callback del) { EventDelegate.Remove(onFinished, del); }
 
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }

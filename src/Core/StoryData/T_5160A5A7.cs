@@ -659,7 +659,7 @@ namespace Core.StoryData
 				// updateCurrent false records the end checkpoint without making it the checkpoint
 				// to resume from.
 				SceneCheckpointCurrentModel($"Episode{episodeNumber}End", null, true, updateCurrent: false);
-				T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel();
+				T_A6E913D1.Instance.m_levelManager.UnloadCurrentLevel(false);
 				T_A6E913D1.Instance.m_gameDataManager.LoadCurrentMenu();
 			}
 			else

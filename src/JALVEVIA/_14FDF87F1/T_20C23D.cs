@@ -1,11 +1,9 @@
 using _1A25B0A83;
 using _169E4A3E;
-using _15C6DD6D9.T_87B2DFE1;
 using _169E4A3E._165972D5F;
 using JALVEVIA;
 using _15C6DD6D9;
 using _15C6DD6D9._14FDF87F1;
-using _15C6DD6D9.T_850F1C13;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -203,7 +201,7 @@ namespace JALVEVIA._14FDF87F1
                 }
                 for(int x=0;x<objList.Count;x++)
                 {
-                    if(objList[x] is T_D04D04C8)
+                    if(objList[x] is T_6C80F463)
                         objList[x].enabled = enableDialog;
                 }
             }

@@ -2,7 +2,6 @@ using _1A25B0A83;
 using _169E4A3E;
 using _169E4A3E._165972D5F;
 using _15C6DD6D9;
-using _15C6DD6D9.T_87B2DFE1;
 using JALVEVIA;
 using _15C6DD6D9._14FDF87F1;
 using UnityEngine;
@@ -130,7 +129,7 @@ namespace JALVEVIA._14FDF87F1
 
                 if (componentForHotSpot == null)
                 {
-                    T_F1F64040 mirrorObject = animatedPropObject.Instance.gameObject.GetComponent<T_F1F64040>();
+                    CustomizationContainer mirrorObject = animatedPropObject.Instance.gameObject.GetComponent<CustomizationContainer>();
                     if (mirrorObject != null)
                     {
                         customizationWindow.SetCustomizationContainerObj(mirrorObject, animatedPropObject);
@@ -138,7 +137,7 @@ namespace JALVEVIA._14FDF87F1
                 }
                 else
                 {
-                    customizationWindow.SetCustomizationContainerObj(componentForHotSpot.gameObject.GetComponent<T_F1F64040>(), animatedPropObject);
+                    customizationWindow.SetCustomizationContainerObj(componentForHotSpot.gameObject.GetComponent<CustomizationContainer>(), animatedPropObject);
                 }
             }
 

@@ -13,7 +13,7 @@ namespace LB.TimelineMarkers {
 		public override bool evaluateDuringSkip{
 			get{ return false; }
 		}
-		public eBTTutorialStep Step { get; set;}
+		public JALVEVIA._19184704F.eBTTutorialStep Step { get; set;}
 		public override void Started()
 		{
 			base.Started();

@@ -319,7 +319,7 @@ namespace _15C6DD6D9._14FDF87F1
 		override public bool SkipNode() {
 			if (T_A6E913D1.Instance.m_levelManager != null) {
 				// Skipped after T_81B3D2BE or T_2EBFC594 nodes unless a level load is running.
-				return !T_A6E913D1.Instance.m_levelManager.LoadInProgress && (GetPrevious() is Game.SceneNodes.ProjectJumpNode || GetPrevious() is T_2EBFC594);
+				return !T_A6E913D1.Instance.m_levelManager.LoadInProgress && (GetPrevious() is Game.SceneNodes.ProjectJumpNode || GetPrevious() is Game.SceneNodes.LevelExitNode);
 			}
 
 			return false;
@@ -354,9 +354,9 @@ namespace _15C6DD6D9._14FDF87F1
 			{
 				var scene = m_owningProject as T_8BE82202;
 				if (scene != null && T_A6E913D1.Instance.m_levelManager.GetLastLoadedScene() == scene && containingGraph != null &&
-					containingGraph.graphExit != null && containingGraph.graphExit is T_2EBFC594)
+					containingGraph.graphExit != null && containingGraph.graphExit is Game.SceneNodes.LevelExitNode)
 				{
-					var graphExit = containingGraph.graphExit as T_2EBFC594;
+					var graphExit = containingGraph.graphExit as Game.SceneNodes.LevelExitNode;
 					graphExit.PreLoad();
 				}
 

@@ -86,10 +86,11 @@ namespace _169E4A3E._157877B0D
                 return m_color;
             }
 
+            /// <summary>
+            /// Copies every value but the list, which callers may have handed on.
+            /// </summary>
             public void CopyFrom(T_F0F4282F other)
             {
-                m_listFloat.Clear();
-                m_listFloat.AddRange(other.m_listFloat);
                 m_vector = other.m_vector;
                 m_float = other.m_float;
                 m_bool = other.m_bool;

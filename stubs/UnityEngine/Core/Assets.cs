@@ -125,6 +125,8 @@ namespace UnityEngine
 		public string[] GetAllScenePaths() { return m_files.Keys.Where(k => k.EndsWith(".unity")).ToArray(); }
 		public string[] GetAllAssetNames() { return m_files.Keys.ToArray(); }
 		public bool isStreamedSceneAssetBundle { get { return GetAllScenePaths().Length > 0; } }
+		// Nothing is imported here, so no bundle has a main asset (a prefab in a built bundle).
+		public Object mainAsset { get { return null; } }
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
