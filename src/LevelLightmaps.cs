@@ -10,4 +10,9 @@ public class LevelLightmaps : MonoBehaviour {
     public Texture2D[] m_texturesNear;
     public LightmapsMode m_lightmapMode = LightmapsMode.CombinedDirectional;
 
+    void Start()
+    {
+        LightmapManager.AddLightmaps(this);
+    }
+
 }

@@ -36,12 +36,12 @@ public class SteamUGCManager : T_4A7785DA
 
     public override bool ValidateRegisteredName(string inContentName)
     {
-        if (_ValidateRegisteredName(ref inContentName) == false)
+        if (ValidateRegisteredName(ref inContentName) == false)
         {
             return false;
         }
 
-        SteamDLCMountData mData = m_registeredContent[inContentName] as SteamDLCMountData;
+        SteamDLCMountData mData = m_registerNameMapping[inContentName] as SteamDLCMountData;
 
         string filePath = inContentName;
 
@@ -102,11 +102,11 @@ public class SteamUGCManager : T_4A7785DA
                                 {
                                     if (SteamApps.BIsDlcInstalled(id))
                                     {
-                                        if (m_contentDatabase.ContainsKey(strId) == false)
+                                        if (m_mountedNameMappings.ContainsKey(strId) == false)
                                         {
                                             SteamDLCMountData sData = new SteamDLCMountData(aManifestObj, fileList[j], id, DLCFolders[i]);
                                             aNewDLC.Add(sData);
-                                            m_contentDatabase.Add(strId, sData);
+                                            m_mountedNameMappings.Add(strId, sData);
                                         }
                                         installedManifestIDs.Add(strId);
 									}
@@ -136,7 +136,7 @@ public class SteamUGCManager : T_4A7785DA
 			}
 
             List<string> dlcToRemove = new List<string>();
-            foreach(KeyValuePair<string, T_4A7785DA.T_D81B11F8> entry in m_contentDatabase)
+            foreach(KeyValuePair<string, T_4A7785DA.T_D81B11F8> entry in m_mountedNameMappings)
             {
                 bool found = false;
                 foreach(string id in installedManifestIDs)
@@ -157,13 +157,13 @@ public class SteamUGCManager : T_4A7785DA
 
             for (int i = 0; i < dlcToRemove.Count; ++i)
             {
-                _UnmountContent(m_contentDatabase[dlcToRemove[i]]);
-                m_contentDatabase.Remove(dlcToRemove[i]);
+                UnregisterAllPackageNames(m_mountedNameMappings[dlcToRemove[i]]);
+                m_mountedNameMappings.Remove(dlcToRemove[i]);
             }
 
             if (aNewDLC.Count > 0)
             {
-                _OnNewDLCLoaded(aNewDLC);
+                InstallBundles(aNewDLC);
             }
         }
 		else
@@ -246,7 +246,7 @@ public class SteamUGCManager : T_4A7785DA
             T_A6E913D1.Instance.m_networkManager.CurrentNetworkState == T_4CC5666A.NetworkState.Offline ||
             ret == EUserHasLicenseForAppResult.k_EUserHasLicenseResultHasLicense)
             {
-                if (SteamApps.BIsDlcInstalled(id) && m_contentDatabase.ContainsKey(in_contentId))
+                if (SteamApps.BIsDlcInstalled(id) && m_mountedNameMappings.ContainsKey(in_contentId))
                 {
                     cState = ContentState.Installed;
                 }
@@ -263,7 +263,7 @@ public class SteamUGCManager : T_4A7785DA
             {
                 if(isContentDowngraded)
                 {
-                    if (SteamApps.BIsDlcInstalled(id) && m_contentDatabase.ContainsKey(in_contentId))
+                    if (SteamApps.BIsDlcInstalled(id) && m_mountedNameMappings.ContainsKey(in_contentId))
                     {
                         cState = ContentState.Installed;
                     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProtoBuf;
 using System;
 using System.Text;
 

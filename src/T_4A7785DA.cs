@@ -234,6 +234,14 @@ public abstract class T_4A7785DA
 	}
 
 	/// <summary>
+	/// Applies the content installed now to the game state again.
+	/// </summary>
+	protected void ResetRuntimeInstalledStates()
+	{
+		this.UpdateGamestateAgainstCurrentDLC();
+	}
+
+	/// <summary>
 	/// Makes every episode with a product id playable if it is still unavailable.
 	/// </summary>
 	protected void SetDLCAvailabilityInEpisodeMenu()

@@ -198,6 +198,7 @@ public class T_91FF9D92
 
 				// if everythings fine, flush assets that are no longer required
 				UnloadCurrentLevel (false);
+				LightmapManager.Singleton.Reset ();
 				
 				m_currentLoadedLevel = level;
 

@@ -39,6 +39,7 @@ namespace UnityEngine
 			s_coroutines.Clear();
 			s_pendingDestroy.Clear();
 			Log.Clear();
+			Debug.logger.logEnabled = true;
 			QuitRequested = false;
 			Time.Reset();
 			Input.Reset();
