@@ -221,7 +221,7 @@ public class CriSoundInstance : ScriptableObject
         AudioSource.volume = 0.0f;
 
         m_fadeTimer = 0.0f;
-        m_fadeDuration = fadeTime;
+        m_fadeDuration = fadeTime > 0 ? fadeTime : 0.0f;
         if (fadeTime > 0)
         {
             // m_fadeTimer is 0 here, so this also sets volume to 0.

@@ -13,11 +13,18 @@ public static class Program
 		int frames = args.Length > 0 ? int.Parse(args[0]) : 600;
 		string root = args.Length > 1 ? args[1] : Path.Combine(Directory.GetCurrentDirectory(), "PlayerData");
 		PlayerLoop.SetRoot(root);
+		// The game turns the engine's console logging off in its Awake; the host still prints the log.
+		PlayerLoop.LogWritten += (line, type) => { if (!Debug.logger.logEnabled) Console.WriteLine(type == LogType.Log ? line : type + ": " + line); };
 
-		// The boot scene: one GameMaster object, its fields as the scene sets them before Awake.
+		// The boot scene: one GameMaster object, its fields as the scene sets them before Awake, with
+		// the timeline manager (nothing else creates it) and the asset config. The config's encoded
+		// block is scene data the repo does not hold, so it falls back to its own defaults; its build
+		// check stays in force and quits the game when they do not validate.
 		var gameMaster = new GameObject("GameMaster");
 		gameMaster.SetActive(false);
 		gameMaster.AddComponent<T_A6E913D1>().m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
+		gameMaster.AddComponent<T_14474339>();
+		gameMaster.AddComponent<T_3DD59789>();
 		gameMaster.SetActive(true);
 
 		int frame = 0;

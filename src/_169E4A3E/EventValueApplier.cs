@@ -730,7 +730,7 @@ namespace _169E4A3E
             {
               fadeIn = m_processEvents[i].crossFade;
             }
-            GetKPValueGeneric( m_processEvents[i].blend, keyedProperty, m_objectToAffect as T_4B84CB26, m_processEvents[i].activeEndTime - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
+            GetKPValueGeneric( m_processEvents[i].blend, m_eventProperties[m_processEvents[i]], m_objectToAffect as T_4B84CB26, m_processEvents[i].activeEndTime - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
             builder.Add( m_value );
           }
 
@@ -777,7 +777,7 @@ namespace _169E4A3E
             {
               fadeIn = m_processEvents[i].crossFade;
             }
-            GetKPValueGeneric( m_processEvents[i].blend, keyedProperty, m_objectToAffect as T_4B84CB26, time - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
+            GetKPValueGeneric( m_processEvents[i].blend, m_eventProperties[m_processEvents[i]], m_objectToAffect as T_4B84CB26, time - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
             builder.Add( m_value );
           }
 
@@ -825,7 +825,7 @@ namespace _169E4A3E
             {
               fadeIn = m_processEvents[i].crossFade;
             }
-            GetKPValueGeneric( m_processEvents[i].blend, keyedProperty, m_objectToAffect as T_4B84CB26, m_processEvents[i].activeStartTime - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
+            GetKPValueGeneric( m_processEvents[i].blend, m_eventProperties[m_processEvents[i]], m_objectToAffect as T_4B84CB26, m_processEvents[i].activeStartTime - m_processEvents[i].startTime, fadeIn, isOverrider, ref m_value );
             builder.Add( m_value );
           }
 

@@ -15,7 +15,7 @@ namespace _169E4A3E
 
         public string localizationSheet { get; set; }
 
-        public List<ProjectReference> m_referencedProjects;
+        public List<ProjectReference> m_referencedProjects { get; set; }
 
         [NonSerialized]
         public bool m_isDataProject;

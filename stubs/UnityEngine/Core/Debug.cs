@@ -39,9 +39,9 @@ namespace UnityEngine
 
 		private static void Write(object message, LogType type)
 		{
-			if (!logger.logEnabled) return;
+			// The console shows what the logger lets through; the host's record keeps every line.
 			string line = message == null ? "Null" : message.ToString();
-			Console.WriteLine(type == LogType.Log ? line : type + ": " + line);
+			if (logger.logEnabled) Console.WriteLine(type == LogType.Log ? line : type + ": " + line);
 			PlayerLoop.WriteLog(line, type);
 		}
 	}

@@ -40,6 +40,7 @@ namespace UnityEngine
 			s_pendingDestroy.Clear();
 			Log.Clear();
 			Debug.logger.logEnabled = true;
+			Debug.logger.logEnabled = true;
 			QuitRequested = false;
 			Time.Reset();
 			Input.Reset();

@@ -1,0 +1,286 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EnvironmentTests2 : EngineTest
+{
+	private static Camera MainCamera(Vector3 position)
+	{
+		var go = new GameObject("camera") { tag = "MainCamera" };
+		go.transform.position = position;
+		return go.AddComponent<Camera>();
+	}
+
+	private static Renderer WithMaterial(GameObject go)
+	{
+		var renderer = go.AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(Shader.Find("Test"));
+		return renderer;
+	}
+
+	// ENV-5: flares register with the manager that exists when they start, get its slot and read
+	// back last frame's occlusion texture before each render.
+	[Fact]
+	public void FlaresRegisterWithTheManagerAndReadItsTexture()
+	{
+		MainCamera(Vector3.zero);
+		var manager = new GameObject("flares").AddComponent<T_F9FE9A55>();
+		var a = new GameObject("a");
+		WithMaterial(a).transform.position = new Vector3(1, 2, 3);
+		a.AddComponent<T_4A9A89B0>();
+		var b = new GameObject("b");
+		WithMaterial(b);
+		b.AddComponent<T_4A9A89B0>();
+		Frames(1);
+
+		PlayerLoop.SendMessage(manager.gameObject, "OnPreRender");
+		Assert.Equal(2, manager.NumFlares);
+		Assert.Equal(new Vector3(1, 2, 3), manager.m_positions[0]);
+		Material second = b.GetComponent<Renderer>().material;
+		Assert.Equal(1f, second.GetFloat("_FlareIndex"));
+		Assert.Same(T_F9FE9A55.ReadTexture(), second.GetTexture("_FlareOcclusionTex"));
+	}
+
+	// ENV-5: a flare that starts before any manager exists gets no slot and leaves its material
+	// alone.
+	[Fact]
+	public void FlareWithoutManagerStaysUnregistered()
+	{
+		T_F9FE9A55.s_idolFLaresManager = null;
+		var go = new GameObject("flare");
+		WithMaterial(go);
+		var flare = go.AddComponent<T_4A9A89B0>();
+		Frames(1);
+		flare.PreRender();
+		Assert.Equal(0f, go.GetComponent<Renderer>().material.GetFloat("_FlareIndex"));
+		Assert.Null(T_F9FE9A55.ReadTexture());
+	}
+
+	// ENV-5: the sun shafts of the main camera aim at the flare source while enabled and get their
+	// own settings back on disable.
+	[Fact]
+	public void SunShaftsFollowTheFlareSourceWhileEnabled()
+	{
+		var camera = MainCamera(Vector3.zero);
+		var shafts = camera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.SunShafts>();
+		var ownSun = new GameObject("sun").transform;
+		shafts.sunTransform = ownSun;
+		shafts.enabled = false;
+		var source = new GameObject("source").transform;
+		var aim = Place<T_70B836DB>(new GameObject("aim"), a => { a.m_flareSource = source; a.m_shaftsColor = Color.red; });
+		Frames(1);
+		Assert.Same(source, shafts.sunTransform);
+		Assert.True(shafts.enabled);
+		Assert.Equal(Color.red, shafts.sunColor);
+
+		aim.enabled = false;
+		Assert.Same(ownSun, shafts.sunTransform);
+		Assert.False(shafts.enabled);
+	}
+
+	// ENV-7: colour by camera distance, and the light shaft's fade along its segment.
+	[Fact]
+	public void DistanceFadesFollowTheCamera()
+	{
+		MainCamera(new Vector3(0, 0, 4.75f));
+		var fadeGo = new GameObject("fade");
+		var renderer = WithMaterial(fadeGo);
+		renderer.sharedMaterial.SetColor("_Color", Color.white);
+		Place<NCDistFade>(fadeGo, f => { f.m_nearColor = Color.black; });
+
+		var shaftGo = new GameObject("shaft");
+		shaftGo.transform.position = new Vector3(3, 0, 4.75f);
+		var p0 = new GameObject("p0");
+		p0.transform.position = new Vector3(3, -5, 4.75f);
+		var p1 = new GameObject("p1");
+		p1.transform.position = new Vector3(3, 5, 4.75f);
+		var child = new GameObject("child");
+		child.transform.SetParent(shaftGo.transform);
+		var childRenderer = child.AddComponent<MeshRenderer>();
+		var shaftMaterial = new Material(Shader.Find("Test"));
+		Place<NCLightShaft>(shaftGo, s => { s.m_pos0 = p0; s.m_pos1 = p1; s.m_fadeMaterial = shaftMaterial; s.m_maxAlpha = 0.8f; });
+		Frames(1);
+
+		Color c = renderer.material.GetColor("_Color");
+		Assert.Equal(0.5f, c.r, 3);
+		Assert.Equal(0.4f, shaftMaterial.GetFloat("_Fade"), 3);
+		Assert.Equal(10, childRenderer.sortingOrder);
+	}
+
+	[Fact]
+	public void LightShaftWithoutEndsLogsAndDoesNothing()
+	{
+		MainCamera(Vector3.zero);
+		var material = new Material(Shader.Find("Test"));
+		material.SetFloat("_Fade", 0.7f);
+		Place<NCLightShaft>(new GameObject("shaft"), s => s.m_fadeMaterial = material);
+		Frames(2);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Light Shaft not setup correctly.  Missing pos0 or pos1!"));
+		Assert.Equal(0.7f, material.GetFloat("_Fade"));
+	}
+
+	// ENV-10: the creature glides on frames 5..7: the sprite fps swings back and forth inside that
+	// range and it sinks, never below -1.
+	[Fact]
+	public void FlyingCreatureGlidesOnItsSpriteFrames()
+	{
+		var go = new GameObject("bird");
+		WithMaterial(go);
+		var sprite = Place<T_F66BB3B4>(go, s => { s.m_totalFrames = 10; s.m_framesPerSecond = 10; s.m_columns = 5; s.m_rows = 2; });
+		var bird = Place<T_A2C1E2CE>(go, b =>
+		{
+			b.m_spriteAnim = sprite;
+			b.m_glideFramesPerSecond = 20;
+			b.m_minGlideTime = 100; b.m_maxGlideTime = 100;
+			b.m_dropAcceleration = 1f;
+		});
+		Frames(1, 0f);
+		sprite.SetCurrentFrame(5);
+		var frames = new System.Collections.Generic.List<int>();
+		float lowest = 0f;
+		for (int i = 0; i < 60; i++)
+		{
+			Frames(1, 0.05f);
+			frames.Add(sprite.GetCurrentFrame());
+			lowest = Mathf.Min(lowest, go.transform.localPosition.y);
+		}
+		Assert.True(frames.Skip(2).All(f => f >= 5 && f <= 8), string.Join(",", frames));
+		Assert.Contains(-20f, new[] { sprite.m_framesPerSecond, -sprite.m_framesPerSecond });
+		Assert.True(lowest < -0.5f && lowest >= -1f, lowest.ToString());
+	}
+
+	// The sprite sheet steps frames at its rate, backwards at a negative rate, and holds a locked
+	// frame; the cell shows through the texture offset.
+	[Fact]
+	public void SpriteSheetStepsWrapsAndLocks()
+	{
+		var go = new GameObject("sheet");
+		WithMaterial(go);
+		var sprite = Place<T_F66BB3B4>(go, s => { s.m_totalFrames = 4; s.m_framesPerSecond = 2; s.m_columns = 2; s.m_rows = 2; });
+		Frames(1, 0f);
+		Frames(3, 0.5f);
+		Assert.Equal(3, sprite.GetCurrentFrame());
+		Frames(1, 0.5f);
+		Assert.Equal(0, sprite.GetCurrentFrame());
+		sprite.FramesPerSecond = -2;
+		Frames(1, 0.5f);
+		Assert.Equal(3, sprite.GetCurrentFrame());
+		sprite.LockFrame = 1;
+		Frames(3, 0.5f);
+		Assert.Equal(1, sprite.GetCurrentFrame());
+	}
+
+	// ENV-13: moving fast hides the ribbon within an eighth of a second and it comes back after a
+	// second at rest; Blaze(1) starts a drag: the tip glows up and the ribbon fades out and stops.
+	[Fact]
+	public void SmokeRibbonFadesWithSpeedAndDrag()
+	{
+		MainCamera(new Vector3(0, 0, -10));
+		var cig = new GameObject("cig");
+		var ribbon = WithMaterial(new GameObject("ribbon"));
+		var tip = WithMaterial(new GameObject("tip"));
+		var smoke = Place<T_4FE2E130>(cig, s =>
+		{
+			s.m_ribbonRenderer = ribbon; s.m_cigRenderer = tip;
+			s.m_blazeTimes = new float[0]; s.m_framesWide = 1; s.m_framesHigh = 1;
+		});
+		Frames(1, 0.1f);
+		Material ribbonMat = ribbon.material;
+		Assert.Equal(1f, ribbonMat.GetVector("_Fade").x, 3);
+
+		for (int i = 1; i <= 2; i++)
+		{
+			ribbon.transform.position = new Vector3(i, 0, 0);
+			Frames(1, 0.1f);
+		}
+		Assert.Equal(0f, ribbonMat.GetVector("_Fade").x);
+
+		Frames(11, 0.1f);
+		Assert.Equal(1f, ribbonMat.GetVector("_Fade").x, 3);
+
+		smoke.Blaze(1);
+		Frames(6, 0.1f);
+		Assert.Equal(1.8f, tip.material.GetVector("_EmissionColor").x, 3);
+		Assert.False(ribbon.enabled);
+	}
+
+	// ENV-17: a trigger entry plays the legacy animation, the exit stops it when set to.
+	[Fact]
+	public void AnimationTriggerPlaysOnEnterAndStopsOnExit()
+	{
+		var animGo = new GameObject("anim");
+		var animation = animGo.AddComponent<Animation>();
+		var clip = new AnimationClip { name = "swing" };
+		animation.clip = clip;
+		animation.AddClip(clip, "swing");
+		var trigger = new GameObject("trigger");
+		trigger.AddComponent<BoxCollider>();
+		Place<WH_AnimationTrigger>(trigger, t => { t.m_animation = animation; t.m_stopOnExit = true; });
+		Frames(1);
+		Assert.False(animation.IsPlaying("swing"));
+
+		PlayerLoop.SendMessage(trigger, "OnTriggerEnter", new object[] { null });
+		Assert.True(animation.IsPlaying("swing"));
+		PlayerLoop.SendMessage(trigger, "OnTriggerExit", new object[] { null });
+		Assert.False(animation.IsPlaying("swing"));
+	}
+
+	// ENV-19: the activator shows or hides all its objects on a change of Activated and flips one
+	// object once for ToggleIndividual, also when keyed through the property table.
+	[Fact]
+	public void ActivatorsFollowTheirKeyedFlags()
+	{
+		var objects = new[] { new GameObject("o0"), new GameObject("o1") };
+		var activator = Place<T_D7474AB8>(new GameObject("act"), a => { a.m_activated = true; a.m_allowToggleIndividuals = true; a.m_objectsToActivate = objects; });
+		Frames(1);
+		Assert.True(objects.All(o => o.activeSelf));
+
+		T_65A0379D.SetAttributeInt(activator, 3611773624, 3773216852, 1);
+		Frames(2);
+		Assert.True(objects[0].activeSelf);
+		Assert.False(objects[1].activeSelf);
+
+		T_65A0379D.SetAttributeBool(activator, 3611773624, 2855582558, false);
+		Frames(1);
+		Assert.True(objects.All(o => !o.activeSelf));
+		Assert.Equal(-1, activator.ToggleIndividual);
+	}
+
+	// ENV-21: a real-time light whose culling mask leaves out a required layer is reported once per
+	// tick of the check box.
+	[Fact]
+	public void LightLayerCheckWarnsOncePerTick()
+	{
+		var light = new GameObject("lamp").AddComponent<Light>();
+		light.cullingMask = 1 << LayerMask.NameToLayer("Default");
+		var ok = new GameObject("ok").AddComponent<Light>();
+		var check = Place<T_2EF6CA18>(new GameObject("check"));
+		Frames(1);
+		check.m_checkLights = true;
+		Frames(2);
+		Assert.Single(PlayerLoop.Log, l => l.Contains("Warning, light lamp excludes some invalid light layers"));
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("light ok "));
+		Assert.False(check.m_checkLights);
+	}
+
+	// LVL-11: each level piece appends its lightmaps after the ones already added and renumbers its
+	// renderers into the combined array.
+	[Fact]
+	public void LevelPiecesCombineTheirLightmaps()
+	{
+		LightmapManager.Singleton.Reset();
+		var first = new GameObject("piece1");
+		Place<LevelLightmaps>(first, l => l.m_textures = new Texture2D[2]);
+		Frames(1);
+		var second = new GameObject("piece2");
+		var child = new GameObject("tile");
+		child.transform.SetParent(second.transform);
+		var tile = child.AddComponent<MeshRenderer>();
+		tile.lightmapIndex = 1;
+		Place<LevelLightmaps>(second, l => l.m_textures = new Texture2D[3]);
+		Frames(1);
+
+		Assert.Equal(5, LightmapSettings.lightmaps.Length);
+		Assert.Equal(3, tile.lightmapIndex);
+	}
+}
