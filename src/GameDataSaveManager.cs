@@ -1832,6 +1832,12 @@ public class GameDataSaveManager
                 yield return null;
             }
 
+            // The read may still be running after the yield; EndRead waits for it, as EndWrite
+            // does for a save, so the buffer is complete before it is checked.
+            if (result != null)
+            {
+                current.fileStream.EndRead(result);
+            }
             // The stream is closed on both paths before completion is handled.
             current.fileStream.Close();
             if (current.success)

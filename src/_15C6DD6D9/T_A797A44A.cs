@@ -36,9 +36,7 @@ namespace _15C6DD6D9 {
 				if( StopAll ) {
 					T_A6E913D1.Instance.m_rumbleManager.ClearAllRumbles(FadeOutTime);
 				} else {
-					// PulsePauseDuration is passed in both pulse slots; PulseDuration is not read
-					// here.
-					T_A6E913D1.Instance.m_rumbleManager.CreateRumble( Duration, LeftMotorStrength, RightMotorStrength, FadeOutTime, FadeInTime, Pulse, PulsePauseDuration, PulsePauseDuration, Continuous );
+					T_A6E913D1.Instance.m_rumbleManager.CreateRumble( Duration, LeftMotorStrength, RightMotorStrength, FadeOutTime, FadeInTime, Pulse, PulsePauseDuration, PulseDuration, Continuous );
 				}
 			}
 		}

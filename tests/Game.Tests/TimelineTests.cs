@@ -290,4 +290,30 @@ public class TimelineTests : EngineTest
 		probes.TimeChanged(Info(seq, 0.9f, 1f));
 		Assert.All(skin, s => Assert.Equal(UnityEngine.Rendering.LightProbeUsage.Off, s.lightProbeUsage));
 	}
+
+	// TL-7
+	[Fact]
+	public void SequenceTakesItsBoundsFromItsStartAndEndMarkers()
+	{
+		T_58A5E6E2 seq = Sequence("seq", 0f);
+		var director = new T_4B84CB26 { nodeName = "director" };
+		seq.m_children.Add(director);
+		var start = new T_687B366D { owner = director, mode = seq, startTime = 0.5f };
+		seq.timelineEventsPerSceneObject[director] = new List<T_198FE454>
+		{
+			start,
+			new T_58D8C982 { owner = director, mode = seq, startTime = 3f },
+			new TimelineEvent { owner = director, mode = seq, startTime = 1f, duration = 5f },
+		};
+		Project(seq);
+		Assert.Equal(0.5f, seq.sequenceStartTime);
+		seq.PostLoadLate();
+		Assert.Equal(0.5f, seq.sequenceStartTime);
+		Assert.Equal(3f, seq.sequenceEndTime);
+		Assert.Equal(6f, seq.sequenceMaxTime);
+		Assert.Equal(-1f, seq.sequenceContinuousEndTime);
+		start.startTime = 0.25f;
+		start.PropertyChanged("startTime");
+		Assert.Equal(0.25f, seq.sequenceStartTime);
+	}
 }

@@ -1,7 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
+using XInputDotNetPure;
 using Xunit;
 using Xunit.Abstractions;
 
@@ -13,24 +13,13 @@ public class ZzExploreMine : EngineTest
 	[Fact]
 	public void Explore()
 	{
+		GamePad.SetStateForTest(PlayerIndex.One, true);
 		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
 		Debug.logger.logEnabled = true;
-		Frames(3);
-		PlayerLoop.Log.Clear();
-		T_4374D5FF.WriteNumber("vol", 0.5f);
-		T_4374D5FF.WriteNumber("SubtitleSize", 2);
-		T_4374D5FF.WriteNumber("USE_VIBRATION", 0);
-		T_4374D5FF.WriteString("KeyBind_Forward", "113");
-		try { T_4374D5FF.PrefsInitializedOnLoad(); } catch (Exception e) { m_out.WriteLine("EXC " + e); }
-		m_out.WriteLine("sub " + T_2F0DA2D9.SubtitleSize + " rumble disabled " + gm.m_rumbleManager.Disable + " fwd " + string.Join(",", gm.m_inputManager.GetKeyBinding(eGameInput.kMovementYPositive).m_key));
-		try { T_4374D5FF.RestoreDefaults(); } catch (Exception e) { m_out.WriteLine("EXC " + e); }
-		m_out.WriteLine("after restore: vol " + T_4374D5FF.HasNumberKey("vol") + " sub " + T_4374D5FF.ReadNumber("SubtitleSize", -1) + " " + T_2F0DA2D9.SubtitleSize + " fwd " + T_4374D5FF.ReadString("KeyBind_Forward"));
-		string json = System.Text.Encoding.ASCII.GetString(T_4374D5FF.WriteToBuffer());
-		m_out.WriteLine(json.Substring(0, Math.Min(400, json.Length)));
-		T_4374D5FF.Save();
-		Frames(5);
-		foreach (var l in PlayerLoop.Log.Take(60)) m_out.WriteLine(l.Length > 300 ? l.Substring(0, 300) : l);
-		foreach (var f in Directory.GetFiles(Application.persistentDataPath, "*", SearchOption.AllDirectories)) m_out.WriteLine(f);
-		m_out.WriteLine("screen " + Screen.width + "x" + Screen.height + " fs " + Screen.fullScreen + " fps " + Application.targetFrameRate + " q " + Opt_GraphicsPrefs.Video.GetQualityLevel());
+		var rumble = new _15C6DD6D9.T_A797A44A { Duration = 5f, LeftMotorStrength = 0.6f, RightMotorStrength = 0.6f, Pulse = true, PulseDuration = 0.5f, PulsePauseDuration = 0.25f };
+		rumble.Started();
+		for (int i = 0; i < 8; i++) { Frames(1, 0.125f); GamePad.GetVibrationForTest(PlayerIndex.One, out float l, out _); m_out.WriteLine(i + " " + l + " paused " + gm.m_rumbleManager.PauseRumbles + " dis " + gm.m_rumbleManager.Disable); }
+		foreach (var l in PlayerLoop.Log.Where(x => !x.Contains("main timeline")).Take(40)) m_out.WriteLine(l.Length > 300 ? l.Substring(0, 300) : l);
+		GamePad.SetStateForTest(PlayerIndex.One, false);
 	}
 }
