@@ -358,6 +358,8 @@ public class GameDataBackupManager
 
 	protected virtual IEnumerator SaveBackup_CR(int in_slot)
 	{
+		// Yields first, so SaveBackup has stored this coroutine before the end below clears it.
+		yield return null;
 		List<TitleValues> backupSlotValues = GetSaveEntriesForSlot(in_slot);
 		while (backupSlotValues.Count >= _MaxNumBackups)
 		{

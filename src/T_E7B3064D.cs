@@ -177,12 +177,18 @@ public class T_E7B3064D : MonoBehaviour
 
 	/// <summary>
 	/// Puts the window on top of the stack, activates it and calls its OnOpen. A window already
-	/// open is left as it is.
+	/// open keeps its place in the stack and only has OnOpen called again.
 	/// </summary>
 	public void OpenWindow(T_D25B278 window, bool overlay = false)
 	{
-		if (window == null || m_openWindows.Contains(window))
+		if (window == null)
 		{
+			return;
+		}
+		if (m_openWindows.Contains(window))
+		{
+			window.OnOpen();
+			UpdateAcceptingInput();
 			return;
 		}
 		m_openWindows.Add(window);

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -282,5 +285,77 @@ public class EnvironmentTests2 : EngineTest
 
 		Assert.Equal(5, LightmapSettings.lightmaps.Length);
 		Assert.Equal(3, tile.lightmapIndex);
+	}
+
+	// ENV-1: every flicker interval both lights take one new intensity in range and the one colour.
+	[Fact]
+	public void LightsFlickerTogether()
+	{
+		var lights = new[] { new GameObject("l0").AddComponent<Light>(), new GameObject("l1").AddComponent<Light>() };
+		Place<LightFlicker>(new GameObject("flicker"), f =>
+		{
+			f.m_lights = lights; f.m_colors = new[] { Color.red };
+			f.m_intensityMinMax = new Vector2(0.5f, 1f); f.m_flickerDelayMinMax = new Vector2(0.1f, 0.2f);
+		});
+		Frames(1, 0f);
+		Frames(3, 0.1f);
+		Assert.InRange(lights[0].intensity, 0.5f, 1f);
+		Assert.NotEqual(1f, lights[0].intensity);
+		Assert.Equal(lights[0].intensity, lights[1].intensity);
+		Assert.Equal(Color.red, lights[1].color);
+	}
+
+	// Beat data as the light show reads it: floats, the track count, then each track's value count
+	// and its start, duration pairs; loaded from a bundle as a TextAsset of raw bytes.
+	private TextAsset BeatAsset(params float[][] tracks)
+	{
+		var data = new MemoryStream();
+		var writer = new BinaryWriter(data);
+		writer.Write((float)tracks.Length);
+		foreach (float[] track in tracks)
+		{
+			writer.Write((float)track.Length);
+			foreach (float v in track) writer.Write(v);
+		}
+		string path = Path.Combine(m_root, "beats.bytes");
+		Directory.CreateDirectory(m_root);
+		using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+		using (var entry = zip.CreateEntry("song0.bytes").Open())
+			entry.Write(data.ToArray(), 0, (int)data.Length);
+		return AssetBundle.LoadFromFile(path).LoadAsset("song0") as TextAsset;
+	}
+
+	// ENV-3 and ENV-2: the light show switches a fixture group on for its beat and off after it;
+	// the fixtures fade their light and glow colour in over the fade time and back out.
+	[Fact]
+	public void LightShowFadesFixturesOnTheBeat()
+	{
+		var lamp = new GameObject("lamp").AddComponent<Light>();
+		lamp.intensity = 2f;
+		var fixtureGo = new GameObject("fixture");
+		var fixture = Place<T_64ABAC5C>(fixtureGo, f => { f.m_mainLight = lamp; f.m_fadeTime = 0.2f; });
+		var set = Place<T_96B990D4>(new GameObject("set"), g => g.m_lights = new[] { fixture });
+		var all = Place<T_96B990D4>(new GameObject("all"), g => g.m_lights = new[] { fixture });
+		var show = Place<T_3C522AE5>(new GameObject("show"), s => { s.m_beatAssets = new[] { BeatAsset(new[] { 0.5f, 0.5f }) }; s.m_sets = new[] { set }; s.m_allLights = all; });
+		Frames(1, 0f);
+		Assert.False(fixtureGo.activeSelf);
+		Assert.Equal(0f, lamp.intensity);
+
+		show.StartSong(0);
+		Frames(8, 0.1f);
+		Assert.True(fixtureGo.activeSelf);
+		Assert.Equal(2f, lamp.intensity, 3);
+
+		Frames(6, 0.1f);
+		Assert.False(fixtureGo.activeSelf);
+		Assert.Equal(0f, lamp.intensity, 3);
+	}
+
+	[Fact]
+	public void LightShowWithoutBeatsReportsIt()
+	{
+		Place<T_3C522AE5>(new GameObject("show"));
+		Frames(1);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("LightShowManager.Start() - no beat assets."));
 	}
 }

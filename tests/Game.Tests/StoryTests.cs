@@ -14,13 +14,18 @@ internal static class StoryWorld
 {
 	public static T_A6E913D1 Boot()
 	{
-		// A game master of an earlier test is gone, but its handler on this static event is not.
+		// The UI-loaded handlers and the UI bundle manager live for the one run of a process; a
+		// fresh run starts without those of earlier tests' game masters.
 		T_E7B3064D.s_uiSceneLoaded = null;
+		T_1A8A2194.s_bundleManager = null;
 		var gm = new GameObject("GameMaster");
 		gm.SetActive(false);
 		T_A6E913D1 master = gm.AddComponent<T_A6E913D1>();
 		master.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
+		// The boot scene's game master also carries the timeline manager.
+		gm.AddComponent<T_14474339>();
 		gm.SetActive(true);
+		T_14474339.PurgeTimeChangedEventsFromAll();
 		return master;
 	}
 
@@ -38,20 +43,108 @@ internal static class StoryWorld
 		return T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
 	}
 
-	// A scene project whose graph holds the nodes, each with its mode object under the project, put
-	// through the load call a loaded project gets.
-	public static T_8BE82202 Project(params T_F21F6473[] nodes)
+	// A scene project whose graph holds the nodes, each with its mode object under the project, and
+	// the other objects as its children, put through the load call a loaded project gets.
+	public static T_8BE82202 Project(params T_C03E2C0[] contents)
 	{
 		var project = new T_8BE82202 { nodeName = "e1_s01" };
-		var graph = new T_645A627 { nodeName = "graph", graphNodes = nodes.ToList(), graphEntry = nodes.FirstOrDefault() };
-		project.m_children.Add(graph);
-		foreach (var node in nodes)
+		List<T_F21F6473> nodes = contents.OfType<T_F21F6473>().ToList();
+		project.m_children.Add(new T_645A627 { nodeName = "graph", graphNodes = nodes, graphEntry = nodes.FirstOrDefault() });
+		foreach (T_C03E2C0 item in contents)
 		{
+			var node = item as T_F21F6473;
+			if (node == null)
+			{
+				project.m_children.Add(item);
+				continue;
+			}
 			if (node.modeObject == null) node.modeObject = new T_F53DDC15 { nodeName = node.nodeName + "_mode" };
 			project.m_children.Add(node.modeObject);
 		}
 		project.PostLoad(null);
 		return project;
+	}
+
+	private static T Child<T>(Component parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	// One direction's button as the dialog prefab carries it, with a short chosen tween.
+	private static T_B611E532 ChoiceButton(Component menu, eInteractMenu direction)
+	{
+		var go = new GameObject(direction.ToString());
+		go.transform.SetParent(menu.transform, false);
+		var chosen = Child<T_4609CBAE>(go.transform, "chosen");
+		var tween = chosen.gameObject.AddComponent<TweenAlpha>();
+		tween.duration = 0.2f;
+		chosen.m_tweens = new UITweener[] { tween };
+		var fade = Child<T_2C4BC087>(go.transform, "fade");
+		fade.m_tween = fade.gameObject.AddComponent<TweenAlpha>();
+		return EngineTestPlace<T_B611E532>(go, b =>
+		{
+			b.m_joyButton = direction;
+			b.m_label = Child<T_A243E23D>(go.transform, "label");
+			b.m_controllerBtn = Child<UISprite>(go.transform, "key");
+			b.m_controllerBtnAnim = Child<UISpriteAnimation>(go.transform, "keyAnim");
+			b.m_chosenTween = chosen;
+			b.m_fadeOutTween = fade;
+		});
+	}
+
+	private static UIChoiceMenu ChoiceMenu(Component window, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(window.transform, false);
+		T_B611E532[] buttons = new[] { eInteractMenu.kUp, eInteractMenu.kRight, eInteractMenu.kDown, eInteractMenu.kLeft }.Select(d => ChoiceButton(go.transform, d)).ToArray();
+		return EngineTestPlace<UIChoiceMenu>(go, m => m.m_choices = buttons);
+	}
+
+	// The dialog window as the UI bundle instantiates it: it registers itself by name.
+	public static DialogWindow Dialog(int backtalkVersion = 1)
+	{
+		var go = new GameObject("DialogWindow(Clone)");
+		go.AddComponent<UIPanel>();
+		return EngineTestPlace<DialogWindow>(go, w =>
+		{
+			w.m_choiceUI = ChoiceMenu(w, "choices");
+			w.m_btChoiceUI = ChoiceMenu(w, "backtalkChoices");
+			w.m_btParent = new GameObject("backtalk");
+			w.m_btParent.transform.SetParent(w.transform, false);
+			w.m_btTimer = Child<UISlider>(w, "meter");
+			w.m_btTimerSprite = Child<UISprite>(w, "timer");
+			w.m_btTarget = Child<UISlider>(w, "target");
+			w.m_btPoints = Child<UILabel>(w, "points");
+			w.m_btPointsLost = Child<UILabel>(w, "pointsLost");
+			w.m_fadingWidget = Child<UIWidget>(w, "fade");
+			w.m_btVersion = backtalkVersion;
+		});
+	}
+
+	// As a scene would: the component's fields are set before its Awake runs.
+	private static T EngineTestPlace<T>(GameObject go, System.Action<T> setup) where T : Component
+	{
+		bool active = go.activeSelf;
+		go.SetActive(false);
+		T component = go.AddComponent<T>();
+		setup(component);
+		go.SetActive(active);
+		return component;
+	}
+
+	public static T_5B75ACD9 Choice(string text, T_F21F6473 leadsTo, T_5B75ACD9.eChoicePositions position, STConditionalBase conditional = null)
+	{
+		return new T_5B75ACD9 { nodeName = text, text = text, graphObject = leadsTo, preferredChoice = position, conditional = conditional };
+	}
+
+	// A dialog-choice node whose choices are children of its mode object.
+	public static T_74A043F9 DialogNode(string name, params T_5B75ACD9[] choices)
+	{
+		var mode = new T_A6A72625 { nodeName = name + "_choice" };
+		mode.m_children.AddRange(choices);
+		return new T_74A043F9 { nodeName = name, dialogChoice = mode };
 	}
 
 	public static T_7808CA07 Connect(T_F21F6473 from, T_F21F6473 to, STConditionalBase conditional = null)
@@ -259,5 +352,235 @@ public class StoryTests : EngineTest
 		Place<TagComponent>(new GameObject("desk2"), t => t.m_friendlyName = "desk");
 		Assert.Same(deskTag, tags.GetTag(receiver, waiting, "desk"));
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("TagManager.GetRawTag() - Multiple active tags found for the name:desk"));
+	}
+
+	// STORY-2: a cutscene node plays its sequence from the start; the sequence's command runs as
+	// the timeline passes it, and its end marker leaves the node.
+	[Fact]
+	public void CutsceneNodePlaysItsSequenceAndLeavesAtItsEnd()
+	{
+		GameStateModel model = StoryWorld.State(("x", 0));
+		var crate = new T_8F250E48 { nodeName = "crate" };
+		var seq = new T_58A5E6E2 { nodeName = "seq", sequenceEndTime = 2f, timelineEventsPerSceneObject = new Dictionary<T_4B84CB26, List<T_198FE454>>() };
+		var command = new T_728B452F { owner = crate, mode = seq, startTime = 1f, executable = new STModifyValueCommand { variable = "x", opVal = 1 } };
+		var end = new T_58D8C982 { owner = crate, mode = seq, startTime = 2f };
+		seq.timelineEventsPerSceneObject[crate] = new List<T_198FE454> { command, end };
+		var cutscene = new T_F45060BF { nodeName = "cutscene", sequence = seq };
+		var after = new StepNode("after");
+		StoryWorld.Connect(cutscene, after);
+		// As a finished level load does, the first scene is made the active project.
+		StoryWorld.Project(cutscene, after, crate).SetActiveProject(null);
+		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
+
+		m_graph.JumpToModeObject(seq);
+		Assert.Same(cutscene, m_graph.CurrentGraphNode);
+		Assert.Equal(eGameMode.kCutscene, m_master.m_gameModeManager.CurrentMode);
+		Frames(3, 0.5f);
+		Assert.Equal(1, model.GetVal("x"));
+		Assert.Same(cutscene, m_graph.CurrentGraphNode);
+		Frames(3, 0.5f);
+		Assert.Same(after, m_graph.CurrentGraphNode);
+		Assert.Equal(1, model.GetVal("x"));
+	}
+
+	// STORY-3: a dialog-choice node offers its choices on the dialog window; the one picked leads
+	// on once its chosen tween has played, and its conditional is spent on leaving.
+	[Fact]
+	public void DialogChoiceNodeFollowsThePickedChoice()
+	{
+		StoryWorld.State();
+		DialogWindow window = StoryWorld.Dialog();
+		var stay = new StepNode("stay");
+		var go = new StepNode("go");
+		var once = new STSingleUseConditional { flag = "asked" };
+		T_74A043F9 ask = StoryWorld.DialogNode("ask",
+			StoryWorld.Choice("Stay", stay, T_5B75ACD9.eChoicePositions.kLeft),
+			StoryWorld.Choice("Go", go, T_5B75ACD9.eChoicePositions.kRight, once));
+		StoryWorld.Project(ask, stay, go);
+
+		m_graph.JumpToModeObject(ask.dialogChoice);
+		Assert.Same(ask, m_graph.CurrentGraphNode);
+		Assert.Equal(eGameMode.kDialog, m_master.m_gameModeManager.CurrentMode);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("DialogWindow"));
+		Assert.Equal("Go", window.m_choiceUI.m_choices[(int)eInteractMenu.kRight].m_label.text);
+		Assert.Equal("Stay", window.m_choiceUI.m_choices[(int)eInteractMenu.kLeft].m_label.text);
+		Assert.False(window.m_choiceUI.m_choices[(int)eInteractMenu.kUp].enabled);
+
+		window.m_choiceUI.MakeChoice(eInteractMenu.kRight);
+		Frames(1);
+		Assert.Same(ask, m_graph.CurrentGraphNode);
+		Frames(5);
+		Assert.Same(go, m_graph.CurrentGraphNode);
+		Assert.True(m_master.m_gameStateManager.GetCurrentModel().GetFlag("asked"));
+
+		// With its only choice spent, the node is refused and the graph leaves by the fallback.
+		var later = new StepNode("later");
+		T_74A043F9 again = StoryWorld.DialogNode("again", StoryWorld.Choice("Go", go, T_5B75ACD9.eChoicePositions.kRight, once));
+		again.dialogChoice.fallbackGraphObject = later;
+		StoryWorld.Project(again, later);
+		m_graph.JumpToModeObject(again.dialogChoice);
+		Assert.Same(later, m_graph.CurrentGraphNode);
+	}
+
+	// STORY-4: with no scene project after it in a loaded level, a level exit ends the level: at an
+	// episode's end the episode is recorded finished and the end-of-episode window opens; with no
+	// loadable next level play stops behind the pause window over black. A project jump whose key
+	// names no loaded project is reported and the graph stays.
+	[Fact]
+	public void LevelExitEndsTheLevelWhenNoSceneProjectFollows()
+	{
+		StoryWorld.State();
+		var endWindow = StoryWindow("EndOfEpisodeWindow");
+		var pauseWindow = StoryWindow("PauseWindow");
+		var exit = new Game.SceneNodes.LevelExitNode { nodeName = "exit", EndOfEpisode = true };
+		var before = new StepNode("before") { m_exit = true };
+		StoryWorld.Connect(before, exit);
+		StoryWorld.Project(before, exit);
+		m_graph.JumpToModeObject(before.modeObject);
+		Frames(1);
+		Assert.Same(exit, m_graph.CurrentGraphNode);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(endWindow));
+		Assert.Equal(m_master.m_gameDataManager.currentEpisodeNumber, m_master.m_gameStateManager.GetFloatValue("f_episodesCompleted", -1f));
+
+		var last = new Game.SceneNodes.LevelExitNode { nodeName = "last", NextLevelKey = "E9_S99" };
+		StoryWorld.Project(last);
+		m_graph.JumpToModeObject(last.modeObject);
+		Assert.True(m_master.m_overrideBlackScreen);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(pauseWindow));
+		Assert.Equal(TimelineGamePlayState.Stop, T_14474339.GetTimeline().PlayState);
+
+		var jump = new Game.SceneNodes.ProjectJumpNode { nodeName = "jump", ProjectNameKey = "e1_s02" };
+		m_graph.m_continuousPlayMode = false;
+		StoryWorld.Project(jump);
+		m_graph.JumpToModeObject(jump.modeObject);
+		Assert.Same(jump, m_graph.CurrentGraphNode);
+		Assert.False(jump.ShouldExit());
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Could not find project in level bundle matching key: e1_s02"));
+	}
+
+	private static T_7D0B406F StoryWindow(string name)
+	{
+		var go = new GameObject(name + "(Clone)");
+		go.AddComponent<UIPanel>();
+		return go.AddComponent<T_7D0B406F>();
+	}
+
+	private static T_216EE4F2 Entry(string name, params Game.SceneAction[] actions)
+	{
+		var entry = new T_216EE4F2 { nodeName = name };
+		entry.m_children.AddRange(actions);
+		entry.PostLoad(null);
+		return entry;
+	}
+
+	private static T_E4069C34 SetValue(string variable, int value)
+	{
+		return new T_E4069C34 { executable = new STModifyValueCommand { variable = variable, opVal = value } };
+	}
+
+	// STORY-10: triggering an entry object runs its actions in order, each when the one before it
+	// is complete; a run of conditional actions takes only the first branch that passes.
+	[Fact]
+	public void EntryObjectRunsItsActionsInTurn()
+	{
+		GameStateModel model = StoryWorld.State(("x", 0), ("y", 0), ("z", 0));
+		var ifX = new ConditionalActionFixture("x", 1);
+		var orElse = new Game.ConditionalAction { conditional = new STConditionalBase { prev = ifX.conditional } };
+		ifX.conditional.next = orElse.conditional;
+		ifX.m_children.Add(SetValue("y", 1));
+		orElse.m_children.Add(SetValue("y", 2));
+		T_216EE4F2 entry = Entry("beat", new T_754F058A { timeDelay = 1f }, ifX, orElse, SetValue("z", 1));
+		bool finished = false;
+		entry.m_callback = () => finished = true;
+
+		Assert.True(entry.Trigger());
+		Frames(3, 0.25f);
+		Assert.Equal(0, model.GetVal("z"));
+		Assert.True(entry.isActive);
+		Frames(3, 0.25f);
+		Assert.Equal(2, model.GetVal("y"));
+		Assert.Equal(1, model.GetVal("z"));
+		Assert.True(finished);
+		Assert.True(entry.Finished);
+		Assert.False(entry.isActive);
+	}
+
+	private class ConditionalActionFixture : Game.ConditionalAction
+	{
+		public ConditionalActionFixture(string variable, int atLeast)
+		{
+			conditional = new STConditionalCommand { leftVariable = variable, thisOp = STConditionalCommand.eCompareOp.kGE, rightVal = atLeast };
+		}
+	}
+
+	// STORY-11: one priority ambient runs at a time: a plain request made meanwhile waits until it
+	// finishes, and a cancelling request stops it.
+	[Fact]
+	public void PriorityAmbientHoldsBackOthersUntilItFinishes()
+	{
+		GameStateModel model = StoryWorld.State(("a", 0), ("b", 0));
+		AmbientPlaybackManager ambients = m_master.m_ambientManager;
+		T_216EE4F2 first = Entry("first", new T_754F058A { timeDelay = 1f }, SetValue("a", 1));
+		T_216EE4F2 second = Entry("second", SetValue("b", 1));
+
+		ambients.HandleGenericEntryObject(first, true);
+		ambients.HandleGenericEntryObject(second);
+		Assert.Same(first, ambients.CurrentPriorityAmbient);
+		Frames(2, 0.25f);
+		Assert.Equal(0, model.GetVal("b"));
+		Frames(4, 0.25f);
+		Assert.Equal(1, model.GetVal("a"));
+		Assert.Equal(1, model.GetVal("b"));
+		Assert.Null(ambients.CurrentPriorityAmbient);
+		Assert.False(ambients.RunningPriorityAmbient);
+
+		T_216EE4F2 slow = Entry("slow", new T_754F058A { timeDelay = 5f }, SetValue("a", 2));
+		T_216EE4F2 urgent = Entry("urgent", SetValue("b", 2));
+		ambients.HandleGenericEntryObject(slow, true);
+		Frames(1);
+		ambients.HandleGenericEntryObject(urgent, true);
+		Assert.False(slow.isActive);
+		Frames(30, 0.25f);
+		Assert.Equal(1, model.GetVal("a"));
+		Assert.Equal(2, model.GetVal("b"));
+	}
+
+	// A sequence whose scene object carries the given markers, and whose end marker is at end.
+	private static T_58A5E6E2 Sequence(string name, float end, T_8F250E48 owner, params T_198FE454[] markers)
+	{
+		var seq = new T_58A5E6E2 { nodeName = name, sequenceEndTime = end, timelineEventsPerSceneObject = new Dictionary<T_4B84CB26, List<T_198FE454>>() };
+		var events = new List<T_198FE454>();
+		foreach (T_198FE454 marker in markers)
+		{
+			marker.owner = owner;
+			marker.mode = seq;
+			events.Add(marker);
+		}
+		events.Add(new T_58D8C982 { owner = owner, mode = seq, startTime = end });
+		seq.timelineEventsPerSceneObject[owner] = events;
+		return seq;
+	}
+
+	// STORY-12: a zen moment replays its sequence and leaves after the set number of loops.
+	[Fact]
+	public void ZenMomentLoopsItsSequenceThenLeaves()
+	{
+		GameStateModel model = StoryWorld.State(("plays", 0));
+		var bench = new T_8F250E48 { nodeName = "bench" };
+		T_58A5E6E2 seq = Sequence("zen", 1f, bench, new T_728B452F { startTime = 0.5f, executable = new STModifyValueCommand { variable = "plays", thisOp = STModifyValueCommand.eValueOp.kAdd, opVal = 1 } });
+		var zen = new JALVEVIA._14FDF87F1.T_20C23D { nodeName = "zen", sequence = seq, numLoops = 2 };
+		var after = new StepNode("after");
+		StoryWorld.Connect(zen, after);
+		StoryWorld.Project(zen, after, bench).SetActiveProject(null);
+		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
+
+		m_graph.JumpToModeObject(seq);
+		Frames(3, 0.25f);
+		Assert.Equal(1, model.GetVal("plays"));
+		Frames(4, 0.25f);
+		Assert.Same(zen, m_graph.CurrentGraphNode);
+		Frames(8, 0.25f);
+		Assert.Same(after, m_graph.CurrentGraphNode);
+		Assert.Equal(2, model.GetVal("plays"));
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -60,5 +62,81 @@ public class UtilTests : EngineTest
 		Frames(1, 0.2f);
 		index = (index + 1) % 4;
 		Assert.Equal(cycle[index], go.transform.localPosition);
+	}
+
+	private static T_A6E913D1 Boot()
+	{
+		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Debug.logger.logEnabled = true;
+		return gm;
+	}
+
+	// UTIL-3
+	[Fact]
+	public void WeightedShuffleDrawsEachResultAsOftenAsItsCountBeforeRefilling()
+	{
+		var shuffle = new WH_WeightedShuffle();
+		MethodInfo pick = typeof(WH_WeightedShuffle).GetMethod("pickRandomResult", BindingFlags.NonPublic | BindingFlags.Instance);
+		shuffle.Init(new[] { 2, 1 });
+		for (int round = 0; round < 3; round++)
+		{
+			var drawn = new List<int>();
+			for (int i = 0; i < 3; i++) drawn.Add((int)pick.Invoke(shuffle, null));
+			drawn.Sort();
+			Assert.Equal(new[] { 0, 0, 1 }, drawn);
+		}
+		shuffle.Init(new[] { 0 });
+		var error = Assert.Throws<TargetInvocationException>(() => pick.Invoke(shuffle, null));
+		Assert.IsType<IndexOutOfRangeException>(error.InnerException);
+	}
+
+	// Named events: a story command fires a name with its argument to every callback registered
+	// under it; a destroyed listener has removed itself.
+	[Fact]
+	public void StoryCommandEventsReachTheListenersRegisteredUnderTheirName()
+	{
+		Boot();
+		var lampA = new GameObject("lampA");
+		lampA.AddComponent<Light>();
+		lampA.AddComponent<T_29D26423>();
+		var lampB = new GameObject("lampB");
+		lampB.AddComponent<Light>().enabled = false;
+		lampB.AddComponent<T_29D26423>();
+		Frames(1);
+		var toggle = new STGeneralCommand { flags = new List<string> { "toggle", "lights" } };
+		toggle.Do(null);
+		Assert.False(lampA.GetComponent<Light>().enabled);
+		Assert.True(lampB.GetComponent<Light>().enabled);
+		new STGeneralCommand { flags = new List<string> { "toggle", "doors" } }.Do(null);
+		new STGeneralCommand { flags = new List<string> { "lights" } }.Do(null);
+		Assert.False(lampA.GetComponent<Light>().enabled);
+
+		UnityEngine.Object.Destroy(lampA);
+		Frames(1);
+		toggle.Do(null);
+		Assert.False(lampB.GetComponent<Light>().enabled);
+	}
+
+	// UTIL-7
+	[Fact]
+	public void BoneListIsRefreshedFromTheRigOnlyWhenItChanged()
+	{
+		var rig = new GameObject("Root");
+		var hips = new GameObject("Hips");
+		hips.transform.SetParent(rig.transform);
+		var spine = new GameObject("Spine");
+		spine.transform.SetParent(hips.transform);
+		var bones = rig.AddComponent<T_FBE2EFC2>();
+		bones.UpdateBoneList(true);
+		Assert.Equal(new[] { "Hips", "Spine" }, bones.m_boneList);
+		Assert.Equal("Root/Hips/Spine", T_FBE2EFC2.GetFullTransformPath(spine.transform));
+		Assert.Equal(3, T_FBE2EFC2.GetTransformDepth(spine.transform));
+
+		List<string> kept = bones.m_boneList;
+		bones.UpdateBoneList(true);
+		Assert.Same(kept, bones.m_boneList);
+		UnityEngine.Object.DestroyImmediate(hips);
+		bones.UpdateBoneList(true);
+		Assert.Same(kept, bones.m_boneList);
 	}
 }

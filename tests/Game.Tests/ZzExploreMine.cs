@@ -13,6 +13,9 @@ public class ZzExploreMine : EngineTest
 	[Fact]
 	public void Explore()
 	{
+		var gm0 = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		PlayerLoop.Reset(); PlayerLoop.SetRoot(m_root);
 		GamePad.SetStateForTest(PlayerIndex.One, true);
 		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
 		Debug.logger.logEnabled = true;

@@ -133,6 +133,11 @@ namespace UnityEngine
 			s_loaded.Remove(this);
 			m_destroyed = true;
 		}
+
+		public static void UnloadAllAssetBundles(bool unloadAllObjects)
+		{
+			foreach (AssetBundle bundle in s_loaded.ToArray()) bundle.Unload(unloadAllObjects);
+		}
 	}
 
 	public class AssetBundleCreateRequest : AsyncOperation

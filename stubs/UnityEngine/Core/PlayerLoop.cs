@@ -45,6 +45,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			SceneManagement.SceneManager.Reset();
+			AssetBundle.UnloadAllAssetBundles(true);
 		}
 
 		public static void Frame() { Frame(1f / 60f); }
