@@ -73,7 +73,8 @@ public class FarewellData
 	}
 
 	/// <summary>
-	/// Replaces the live model's bonus episode data with the loaded one. Null changes nothing.
+	/// Replaces the live model's bonus episode data with the loaded one. The episode's state is set
+	/// only if the model lists the episode. Null changes nothing.
 	/// </summary>
 	public static void ApplyToGameState(FarewellData data)
 	{
@@ -92,9 +93,6 @@ public class FarewellData
 			}
 		}
 		model.SetE4CurrentCheckpoint(data.e4Checkpoint);
-		if (model.HasEpisodeForName(EpisodePlaythroughModel.GetNameFromNumber(4)))
-		{
-			model.SetEpisodeStateByNumber(4, data.episodeState);
-		}
+		model.SetEpisodeStateByNumber(4, data.episodeState);
 	}
 }

@@ -1957,11 +1957,6 @@ public class GameStateModel : _169E4A3E.T_78CE2E9C
             newModel.currentScene = curSceneName;
         }
 
-        if (onCheckpointGets != null)
-        {
-            onCheckpointGets();
-        }
-
         if (IsInE4())
         {
             SetE4CurrentCheckpoint(newModel);
@@ -1969,6 +1964,12 @@ public class GameStateModel : _169E4A3E.T_78CE2E9C
         else
         {
             SetCurrentCheckpoint(newModel);
+        }
+
+        // Called once the checkpoint is in the model, so a save it starts writes the checkpoint.
+        if (onCheckpointGets != null)
+        {
+            onCheckpointGets();
         }
         int checkpointNum = _15C6DD6D9.T_DEAA561E.GetCheckpointNumber(selectedCheckpoint);
         // The elapsed time is truncated to whole seconds. For example, 12.9 is logged as 12.

@@ -38,6 +38,8 @@ public class T_E745DA90 : T_A67E7A0
 
     public void LateUpdate()
     {
+        PrintSeqInfo();
+        PrintActorInfo();
     }
 
     public void PrintSeqInfo()

@@ -17,13 +17,16 @@ public static class Program
 		PlayerLoop.LogWritten += (line, type) => { if (!Debug.logger.logEnabled) Console.WriteLine(type == LogType.Log ? line : type + ": " + line); };
 
 		// The boot scene: one GameMaster object, its fields as the scene sets them before Awake, with
-		// the timeline manager (nothing else creates it) and the asset config. The config's encoded
+		// the components that nothing in the game creates (timeline manager, keyboard source, mouse
+		// manager) and the asset config. The config's encoded
 		// block is scene data the repo does not hold, so it falls back to its own defaults; its build
 		// check stays in force and quits the game when they do not validate.
 		var gameMaster = new GameObject("GameMaster");
 		gameMaster.SetActive(false);
 		gameMaster.AddComponent<T_A6E913D1>().m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
 		gameMaster.AddComponent<T_14474339>();
+		gameMaster.AddComponent<T_7642E9D5>();
+		gameMaster.AddComponent<MouseManager>();
 		gameMaster.AddComponent<T_3DD59789>();
 		gameMaster.SetActive(true);
 

@@ -13,7 +13,10 @@ namespace _169E4A3E
         [NonSerialized]
         public T_C03E2C0 parent;
 
-        public List<T_C03E2C0> m_children = new List<T_C03E2C0>();
+        /// <summary>
+        /// Read with the data, unlike the parent, which the load calls set.
+        /// </summary>
+        public List<T_C03E2C0> m_children { get; set; } = new List<T_C03E2C0>();
 
         public override void PostCreate()
         {

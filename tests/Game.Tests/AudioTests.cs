@@ -352,6 +352,33 @@ public class AudioTests : EngineTest
 		Assert.Contains("The game variable for quiet is empty.", PlayerLoop.Log);
 	}
 
+	// AUD-8: a voice-over marker opens the burner phone and plays its line from the monologue
+	// sheet, handing the voice to the subtitle window.
+	[Fact]
+	public void VoiceOverMarkerPlaysItsLineWithSubtitles()
+	{
+		Bank(CriAudioManager.MONOLOGUE, "vo01");
+		Boot();
+		var subtitles = Place<T_2F0DA2D9>(new GameObject("SubtitleWindow"), w =>
+		{
+			w.m_speech = new GameObject("Speech").AddComponent<T_A243E23D>();
+			w.m_speechBG = new GameObject("SpeechBG").AddComponent<UISprite>();
+			w.m_skipSprite = new GameObject("Skip").AddComponent<UISprite>();
+			w.m_skipLabel = new GameObject("SkipLabel").AddComponent<T_A243E23D>();
+			w.m_cantSkip = new GameObject("CantSkip");
+		});
+		var marker = new LB.TimelineMarkers.T_2D986866 { voClip = new DialogNodes.DialogLineNode { nodeName = "vo01", dialogText = "Where are you?" } };
+		marker.Started();
+		CriAtomExPlayback line = Playing("vo01").Single();
+		Assert.EndsWith("Monologue", line.acb.acbPath.Replace(".acb", string.Empty));
+		Assert.NotNull(subtitles.GetCurrentVoice());
+		// The burner phone is asked to open (its window is UI content not built here).
+		Assert.Contains("WindowManager.OpenWindow: no window named BurnerSMSWindow", PlayerLoop.Log);
+		LB.TimelineMarkers.T_2D986866.Stop();
+		Frames(5);
+		Assert.Empty(Playing("vo01"));
+	}
+
 	// AUD-9: an audio object of a story beat plays its clip on the dialogue sheet until the voice
 	// is done; pausing lets go of the voice, so it then counts as complete.
 	[Fact]

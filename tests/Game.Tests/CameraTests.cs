@@ -270,4 +270,54 @@ public class CameraTests : EngineTest
 		Frames(1);
 		Assert.Equal(40f, slave.fieldOfView);
 	}
+
+	// The follow camera of free roam, following the main character standing at the origin.
+	private static T_884A92DB FollowCamera(out T_C3DD66D9 character)
+	{
+		character = new GameObject("Max").AddComponent<T_C3DD66D9>();
+		T_A6E913D1.Instance.SetMainCharacter(character);
+		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		return new GameObject("FollowCamera").AddComponent<T_884A92DB>();
+	}
+
+	// CAM-1: the follow camera registers with the GameMaster and settles behind its character,
+	// looking at it.
+	[Fact]
+	public void FollowCameraSettlesBehindItsCharacter()
+	{
+		Camera main = MainCamera();
+		StoryTeller();
+		T_C3DD66D9 max;
+		T_884A92DB follow = FollowCamera(out max);
+		Frames(3);
+		Assert.Same(follow, T_A6E913D1.Instance.m_followCamera);
+		Assert.True(follow.transform.position.z < -0.5f);
+		Assert.InRange(follow.transform.position.x, -1f, 1f);
+		Assert.True(Vector3.Dot(follow.transform.forward, Vector3.forward) > 0.5f);
+		Assert.Equal(follow.transform.position, main.transform.position);
+
+		follow.enabled = false;
+		Assert.Contains(PlayerLoop.Log, l => l.StartsWith("Something has disabled the Follow Camera"));
+	}
+
+	// CAM-2: pointing the driving follow camera at a point turns the main camera to it and calls
+	// back once there.
+	[Fact]
+	public void FollowCameraPointsAtATarget()
+	{
+		Camera main = MainCamera();
+		StoryTeller();
+		T_C3DD66D9 max;
+		T_884A92DB follow = FollowCamera(out max);
+		Frames(3);
+		var driven = new CameraTimelineObject();
+		driven.InitValues();
+		follow.SetDrivenCam(driven);
+		bool arrived = false;
+		Vector3 target = follow.transform.position + new Vector3(10f, 0f, 0f);
+		follow.PointAt(target, () => arrived = true);
+		Frames(30);
+		Assert.True(arrived);
+		Assert.True(Vector3.Angle(main.transform.forward, target - main.transform.position) < 2f);
+	}
 }

@@ -358,4 +358,57 @@ public class EnvironmentTests2 : EngineTest
 		Frames(1);
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("LightShowManager.Start() - no beat assets."));
 	}
+
+	// ENV-16: a scene project hands its location's environments to the manager when it post-loads;
+	// activating one shows only it, its animator takes the normalized time set on the current one
+	// at its next late update, and pausing stops it.
+	[Fact]
+	public void LoopingEnvironmentsSwitchAndTakeTheirTime()
+	{
+		// Scene objects register with the GameMaster's mode manager; the UI bundle manager lives
+		// for the process, so a new boot starts without its bundles.
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		var root = new GameObject("location");
+		LoopingEnvironmentController Environment(string name)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(root.transform);
+			go.AddComponent<Animator>();
+			var controller = go.AddComponent<LoopingEnvironmentController>();
+			go.AddComponent<EnvironmentCamera>().m_environmentName = name;
+			go.GetComponent<EnvironmentCamera>().m_primaryControl = controller;
+			return controller;
+		}
+		var rain = Environment("rain");
+		var sun = Environment("sun");
+		rain.gameObject.SetActive(false);
+		var location = new _15C6DD6D9.T_23E75CD1 { nodeName = "loc", Instance = root };
+		var scene = new _15C6DD6D9.T_8BE82202 { nodeName = "scene" };
+		scene.m_children.Add(location);
+		location.parent = scene;
+		scene.PostLoadLate();
+		location.Enable(true, null);
+		Frames(1);
+
+		new _15C6DD6D9.T_CA572B05 { envName = "rain" }.Started();
+		Assert.True(rain.gameObject.activeSelf);
+		Assert.False(sun.gameObject.activeSelf);
+
+		Assert.True(WH_LoopEnvironmentManager.SetNTimeOnCurrent(0.5f));
+		Frames(1);
+		Assert.Equal(0.5f, rain.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime);
+		WH_LoopEnvironmentManager.PauseActiveEnvironment();
+		Assert.Equal(0f, rain.GetComponent<Animator>().speed);
+
+		Assert.False(WH_LoopEnvironmentManager.ActivateEnvironment("snow"));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Attempted to activate Looping Environment Activator that does not exist: snow"));
+		WH_LoopEnvironmentManager.TurnOffAllEnvironments();
+		Assert.False(WH_LoopEnvironmentManager.SetNTimeOnCurrent(0.2f));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Attempted to set normalized time on Looping Environment that Doesn't Exist"));
+	}
 }

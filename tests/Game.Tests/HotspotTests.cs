@@ -104,4 +104,83 @@ public class HotspotTests : EngineTest
 		Frames(1);
 		Assert.Equal(m_manager.m_objectJitter, m_effect.m_outlineJitter);
 	}
+
+	private static void BootGameMaster()
+	{
+		// The UI bundle manager lives for the process: a new boot starts without its bundles.
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+	}
+
+	private static _15C6DD6D9.T_6160F3EF Verb(string name, int position)
+	{
+		return new _15C6DD6D9.T_6160F3EF { nodeName = name, verbPosition = position, localizationKey = "VERB_" + name.ToUpperInvariant() };
+	}
+
+	private static T_244D769F HotspotObject(params _169E4A3E.T_C03E2C0[] children)
+	{
+		var hotspot = new T_244D769F { nodeName = "old_barn door" };
+		foreach (var child in children)
+		{
+			hotspot.m_children.Add(child);
+			child.parent = hotspot;
+		}
+		return hotspot;
+	}
+
+	// HOT-1 and HOT-2: attaching a scene hotspot to its story object offers the verbs that are
+	// available now (depth first, only into conditionals that hold), each in its own slot, and
+	// turns the trigger collider on.
+	[Fact]
+	public void HotspotOffersTheVerbsAvailableNow()
+	{
+		BootGameMaster();
+		var a = Verb("look", 0);
+		var b = Verb("take", 1);
+		var c = Verb("open", 0);
+		var condition = new _15C6DD6D9.T_9C3E8EFE { active = true };
+		condition.m_children.Add(b);
+		b.parent = condition;
+		var hotspotObj = HotspotObject(a, condition, c);
+		var go = new GameObject("door");
+		var collider = go.AddComponent<BoxCollider>();
+		var hotspot = Place<ST_Hotspot>(go);
+		Frames(1);
+		Assert.False(collider.enabled);
+
+		hotspot.AttachToHotspotObject(hotspotObj);
+		Assert.Equal(new[] { "Look", "Open" }, hotspot.m_activeVerbs.ConvertAll(v => v.nodeName));
+		Assert.Equal(new[] { 0, 1 }, hotspot.m_activeVerbs.ConvertAll(v => v.verbPosition));
+		Assert.True(collider.enabled);
+	}
+
+	// More than four verbs cannot be placed: the hotspot offers none and says why.
+	[Fact]
+	public void HotspotRefusesMoreVerbsThanSlots()
+	{
+		BootGameMaster();
+		var hotspot = Place<ST_Hotspot>(new GameObject("crowded"));
+		Frames(1);
+		hotspot.AttachToHotspotObject(HotspotObject(Verb("a", 0), Verb("b", 1), Verb("c", 2), Verb("d", 3), Verb("e", 0)));
+		Assert.Empty(hotspot.m_activeVerbs);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Too many active verbs have been assigned to hotspot: old_barn door"));
+	}
+
+	// HOT-7: the leave prompt is refused when more than one verb is active, with the reason logged.
+	[Fact]
+	public void InteractToLeaveNeedsExactlyOneVerb()
+	{
+		BootGameMaster();
+		var go = new GameObject("exit");
+		var hotspot = Place<ST_Hotspot>(go);
+		Place<T_72121E22>(go);
+		Frames(1);
+		hotspot.AttachToHotspotObject(HotspotObject(Verb("leave", 0), Verb("look", 1)));
+		PlayerLoop.SendMessage(go, "OnTriggerEnter", new object[] { null });
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("InteractToLeave: Trigger entered, but more than one verb is active"));
+	}
 }

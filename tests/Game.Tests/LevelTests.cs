@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using _169E4A3E;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 
@@ -190,5 +191,76 @@ public class LevelTests : EngineTest
 		Assert.Same(group, separate.parent);
 		Assert.Same(project, separate.m_owningProject);
 		Assert.False(project.ReplaceSeparate(new T_C03E2C0 { uniqueId = "other" }, null));
+	}
+
+	// LVL-3: a level can load when both its bundles are on disk, or else from its project file; a
+	// bundle that a mounted DLC package provides is named by that package's folder.
+	[Fact]
+	public void LevelBundleInfoFindsItsFilesAndDlcPackages()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("ep1.bytes"), ("a.txt", "a"));
+		var both = new LevelBundleInfo("ep1.bytes", "ep1_loc.bytes", true);
+		bool bundleFound, locFound;
+		Assert.False(both.BundleExists(out bundleFound, out locFound));
+		Assert.False(both.CanLoad());
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("ep1_loc.bytes"), ("b.txt", "b"));
+		Assert.True(both.BundleExists(out bundleFound, out locFound));
+		Assert.True(both.CanLoad());
+
+		string project = WriteProject(Application.streamingAssetsPath, "proto", "{}");
+		var prototype = new LevelBundleInfo("none.bytes", "none_loc.bytes", project, true);
+		Assert.True(prototype.CanLoad());
+		Assert.Equal(project, prototype.Name);
+
+		string dlcFolder = Path.Combine(m_root, "dlc2");
+		SteamApps.SetInstalledForTest(new AppId_t(777), true, dlcFolder);
+		try
+		{
+			var manifest = new GameObject("Manifest");
+			manifest.AddComponent<DLCManifest>();
+			gm.m_dlcManager.AddRegisteredFilename("ep2.bytes", new SteamUGCManager.SteamDLCMountData(manifest, "manifest", new AppId_t(777), dlcFolder));
+			var dlc = new LevelBundleInfo("ep2.bytes", "ep2_loc.bytes", true);
+			Assert.Equal(dlcFolder + "\\ep2.bytes", dlc.GetBundleFilename(false, true));
+			Assert.Equal("ep2_loc.bytes", dlc.GetBundleFilename(true, true));
+		}
+		finally
+		{
+			SteamApps.SetInstalledForTest(new AppId_t(777), false);
+		}
+	}
+
+	// LVL-6: a UI bundle is loaded once and reported to its caller when loaded; loading another in
+	// its place unloads it first.
+	[Fact]
+	public void UiBundlesLoadAndSwap()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/chloeui.bytes"), ("readme.txt", "chloe"));
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/maxui.bytes"), ("readme.txt", "max"));
+		var manager = T_1A8A2194.Instance;
+		int loaded = 0;
+		manager.LoadBundle("chloeui", "", () => loaded++);
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("chloeui"));
+		Frames(4);
+		Assert.Equal(1, loaded);
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("chloeui"));
+
+		manager.LoadBundle("chloeui", "", () => loaded++);
+		Assert.Equal(2, loaded);
+		manager.LoadBundle("maxui", "chloeui", null);
+		Frames(4);
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("chloeui"));
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("maxui"));
 	}
 }

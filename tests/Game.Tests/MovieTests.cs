@@ -145,6 +145,43 @@ public class MovieTests : EngineTest
 		Assert.NotEqual(eGameMode.kVideo, m_gameMaster.m_gameModeManager.CurrentMode);
 	}
 
+	// MOV-4: back-to-back cutscene nodes play as one queue from the movie window, and the last
+	// one exits when the queue has played.
+	[Fact]
+	public void CutsceneNodesPlayTheirMoviesAsOneQueue()
+	{
+		Boot("Intro", "Outro");
+		m_gameMaster.m_graphManager.m_continuousPlayMode = true;
+		MovieHandler();
+		var intro = new JALVEVIA._14FDF87F1.T_D7ACC84B { videoFile = "Intro", fadeInTime = -1f, fadeOutTime = 0f };
+		var outro = new JALVEVIA._14FDF87F1.T_D7ACC84B { videoFile = "Outro.usm", fadeInTime = 0f, fadeOutTime = 0f };
+		var after = new _169E4A3E._165972D5F.T_F21F6473();
+		intro.AddOutputConnection(new _169E4A3E._165972D5F.T_7808CA07 { to = outro });
+		outro.AddOutputConnection(new _169E4A3E._165972D5F.T_7808CA07 { to = after });
+		Assert.Equal("Intro.usm", intro.videoFile);
+		Assert.Equal(0f, intro.fadeInTime);
+
+		intro.Enter(null);
+		Assert.True(intro.ShouldExit());
+		Assert.False(T_E7B3064D.Singleton.IsWindowOpen("MovieWindow"));
+		outro.Enter(intro);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("MovieWindow"));
+		Assert.False(outro.ShouldExit());
+
+		var files = new List<string>();
+		for (int i = 0; i < 60 && !outro.ShouldExit(); i++)
+		{
+			Frames(1);
+			foreach (CriManaMovieMaterial player in T_8693D483.Current().GetComponentsInChildren<CriManaMovieMaterial>())
+			{
+				string file = Path.GetFileName(player.player.currentFile ?? string.Empty);
+				if (file.Length > 0 && !files.Contains(file)) files.Add(file);
+			}
+		}
+		Assert.True(outro.ShouldExit());
+		Assert.Equal(new[] { "Intro.usm", "Outro.usm" }, files);
+	}
+
 	// MOV-5: a movie texture on a scene renderer plays with the main timeline; Alt+V stops it.
 	[Fact]
 	public void MovieTextureFollowsTheTimelineAndStopsOnAltV()

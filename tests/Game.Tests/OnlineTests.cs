@@ -129,4 +129,35 @@ public class OnlineTests : EngineTest
 		SteamUserStats.GetAchievement("CompleteEps123", out achieved);
 		Assert.False(achieved);
 	}
+
+	// ONL-2: a backtalk result is logged as one "backtalk" event with its values, and reaches the
+	// online service.
+	[Fact]
+	public void BacktalkResultReachesTheService()
+	{
+		Boot();
+		AnalyticsOnlineSuite.LogBacktalk("bt1", 3, 2, true, 12f);
+		Frames(5);
+		Metric metric = null;
+		foreach (Metric m in OnlineSuite.Service.Metrics)
+		{
+			if (m.Name == "backtalk") metric = m;
+		}
+		Assert.NotNull(metric);
+		Assert.Equal("bt1", metric.Properties["s_backtalksequence"]);
+		Assert.Equal(3.0, metric.Properties["i32_attempt"]);
+	}
+
+	// ONL-4: episodes after the third use the third episode's choice table.
+	[Fact]
+	public void LaterEpisodesUseTheThirdEpisodesChoices()
+	{
+		var gm = Boot();
+		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { episodeNumber = 3 };
+		var third = ChoiceDescriptions.GetCurrentMajorChoicesDict();
+		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { episodeNumber = 5 };
+		Assert.Same(third, ChoiceDescriptions.GetCurrentMajorChoicesDict());
+		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { episodeNumber = 1 };
+		Assert.NotSame(third, ChoiceDescriptions.GetCurrentMajorChoicesDict());
+	}
 }

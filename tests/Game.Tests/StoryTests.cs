@@ -583,4 +583,127 @@ public class StoryTests : EngineTest
 		Assert.Same(after, m_graph.CurrentGraphNode);
 		Assert.Equal(2, model.GetVal("plays"));
 	}
+
+	// STORY-13: a story project exported as encoded JSON is read with its tree: the graph is the
+	// project's child, its entry pointer finds the node, and the node knows its graph. Binary
+	// projects start with the PBL signature and carry base-128 numbers and field headers.
+	[Fact]
+	public void StoryProjectIsReadWithItsGraph()
+	{
+		string json = "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"story\",\"uniqueId\":\"story13\",\"m_children\":[" +
+			"{\"$type\":\"_169E4A3E._165972D5F.T_645A627\",\"nodeName\":\"graph\",\"uniqueId\":\"graph13\",\"graphEntry\":\"start13\",\"graphNodes\":[" +
+			"{\"$type\":\"_15C6DD6D9._14FDF87F1.T_9C232202\",\"nodeName\":\"start\",\"uniqueId\":\"start13\"}]}]}";
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		string path = System.IO.Path.Combine(Application.streamingAssetsPath, "story.et.bytes");
+		System.IO.Directory.CreateDirectory(Application.streamingAssetsPath);
+		System.IO.File.WriteAllBytes(path, bytes);
+
+		T_1C4E8E29 project = GameDataManager.LoadDataProject(path);
+		var graph = Assert.IsType<T_645A627>(Assert.Single(project.m_children));
+		Assert.Same(project, graph.parent);
+		T_F21F6473 start = Assert.Single(graph.graphNodes);
+		Assert.IsType<T_9C232202>(start);
+		Assert.Same(start, graph.graphEntry);
+		Assert.Same(graph, start.containingGraph);
+		Assert.True(project.m_isDataProject);
+
+		Assert.True(_13CE7116D.T_D5BEB1FC.IsProtoData(new byte[] { 80, 66, 76, 170 }));
+		Assert.False(_13CE7116D.T_D5BEB1FC.IsProtoData(System.Text.Encoding.UTF8.GetBytes("{ }")));
+		var reader = new _13CE7116D.T_D5BEB1FC(new byte[] { 80, 66, 76, 170, 0xAC, 0x02, 0x03, 0x1A });
+		Assert.True(reader.isValid);
+		Assert.Equal(300, reader.ReadVarInt());
+		Assert.Equal(-2, reader.ReadVarIntZ());
+		reader.ReadHeaderOrZero(out int field, out _13CE7116D.WireType wire);
+		Assert.Equal(3, field);
+		Assert.Equal(2, (int)wire);
+	}
+
+	// In continuous play nodes that ask to be skipped (a cutscene without a sequence does) are
+	// passed over and told so, and a node with nowhere to go is reported.
+	[Fact]
+	public void GraphPassesSkippedNodes()
+	{
+		var a = new StepNode("a") { m_exit = true };
+		var skipped = new StepNode("skipped") { m_skip = true };
+		var empty = new T_F45060BF { nodeName = "empty" };
+		var c = new StepNode("c") { m_exit = true };
+		StoryWorld.Connect(a, skipped);
+		StoryWorld.Connect(skipped, empty);
+		StoryWorld.Connect(empty, c);
+		StoryWorld.Project(a, skipped, empty, c);
+
+		m_graph.JumpToModeObject(a.modeObject);
+		Frames(1);
+		Assert.Same(c, m_graph.CurrentGraphNode);
+		Assert.Equal(1, skipped.m_skipped);
+		Assert.Equal(0, skipped.m_entered);
+		Assert.Equal(new T_F21F6473[] { a, c }, m_graph.m_visitedGraphObjects);
+
+		Frames(1);
+		Assert.Same(c, m_graph.CurrentGraphNode);
+		Assert.Contains("Error in GraphManager.GoToNextNode - could not find a valid next node in the graph.", PlayerLoop.Log);
+	}
+
+	// A node leaves by its first connection whose conditional passes; looking ahead spends nothing,
+	// leaving spends the conditional of the connection taken.
+	[Fact]
+	public void NodeLeavesByItsFirstPassingConnection()
+	{
+		GameStateModel model = StoryWorld.State(("x", 1));
+		var a = new StepNode("a");
+		var gated = new StepNode("gated");
+		var once = new StepNode("once");
+		var otherwise = new StepNode("otherwise");
+		StoryWorld.Connect(a, gated, new STConditionalCommand { leftVariable = "x", thisOp = STConditionalCommand.eCompareOp.kGE, rightVal = 2 });
+		StoryWorld.Connect(a, once, new STSingleUseConditional { flag = "took_once" });
+		StoryWorld.Connect(a, otherwise);
+
+		Assert.Same(once, a.GetNext(false));
+		Assert.Same(once, a.GetNext());
+		Assert.Same(once, a.GetNext(true));
+		Assert.Same(otherwise, a.GetNext(false));
+		model.SetValue("x", 2);
+		Assert.Same(gated, a.GetNext(false));
+	}
+
+	// A skipped cutscene still runs the commands its sequence carries.
+	[Fact]
+	public void SkippedCutsceneStillRunsItsCommands()
+	{
+		GameStateModel model = StoryWorld.State(("x", 0));
+		var crate = new T_8F250E48 { nodeName = "crate" };
+		T_58A5E6E2 seq = Sequence("skipped", 0f, crate, new T_728B452F { startTime = 0f, executable = new STModifyValueCommand { variable = "x", opVal = 7 } });
+		var a = new StepNode("a") { m_exit = true };
+		var cutscene = new T_F45060BF { nodeName = "cutscene", sequence = seq };
+		var after = new StepNode("after");
+		StoryWorld.Connect(a, cutscene);
+		StoryWorld.Connect(cutscene, after);
+		StoryWorld.Project(a, cutscene, after, crate);
+
+		m_graph.JumpToModeObject(a.modeObject);
+		Frames(1);
+		Assert.Same(after, m_graph.CurrentGraphNode);
+		Assert.Equal(7, model.GetVal("x"));
+	}
+
+	// A choice from another node is not taken, and a picked choice that leads nowhere is reported.
+	[Fact]
+	public void DialogNodeTakesOnlyItsOwnChoices()
+	{
+		StoryWorld.State();
+		StoryWorld.Dialog();
+		var stay = new StepNode("stay");
+		T_5B75ACD9 dangling = StoryWorld.Choice("Wait", null, T_5B75ACD9.eChoicePositions.kUp);
+		T_74A043F9 ask = StoryWorld.DialogNode("ask", StoryWorld.Choice("Stay", stay, T_5B75ACD9.eChoicePositions.kUp), dangling);
+		StoryWorld.Project(ask, stay);
+		m_graph.JumpToModeObject(ask.dialogChoice);
+
+		ask.m_choiceMade = StoryWorld.Choice("Elsewhere", stay, T_5B75ACD9.eChoicePositions.kUp);
+		Assert.False(ask.ShouldExit());
+		ask.m_choiceMade = dangling;
+		Assert.True(ask.ShouldExit());
+		Assert.Null(ask.GetNext(true));
+		Assert.Contains(PlayerLoop.Log, l => l.StartsWith("Error in DialogChoiceGraphObject.GetNext() - invalid choice or output connection"));
+	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -66,6 +67,9 @@ public class UtilTests : EngineTest
 
 	private static T_A6E913D1 Boot()
 	{
+		// The UI-loaded handlers and the UI bundle manager live for one run of a process.
+		T_E7B3064D.s_uiSceneLoaded = null;
+		T_1A8A2194.s_bundleManager = null;
 		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
 		Debug.logger.logEnabled = true;
 		return gm;
@@ -138,5 +142,89 @@ public class UtilTests : EngineTest
 		UnityEngine.Object.DestroyImmediate(hips);
 		bones.UpdateBoneList(true);
 		Assert.Same(kept, bones.m_boneList);
+	}
+
+	private static T_A243E23D Label(string name)
+	{
+		return new GameObject(name).AddComponent<T_A243E23D>();
+	}
+
+	// UTIL-4
+	[Fact]
+	public void DebugWindowListsStoryVariablesFiltersAndEditsThem()
+	{
+		T_A6E913D1 gm = Boot();
+		Frames(1);
+		GameStateModel model = StoryWorld.State(("E1_S01_door", 1), ("E2_S04_lamp", 2));
+		var windowObject = new GameObject("DebugWindow");
+		windowObject.SetActive(false);
+		var window = windowObject.AddComponent<T_84399BD6>();
+		window.m_stateNameLabel = Label("name");
+		window.m_stateValueLabel = Label("value");
+		window.m_stateInitialLabel = Label("initial");
+		window.m_stateSearchLabel = new GameObject("search").AddComponent<T_B8EBF>();
+		window.m_stateValueGrid = new GameObject("grid").AddComponent<UIGrid>();
+		window.m_stateScrollView = new GameObject("scroll").AddComponent<UIDraggablePanel>();
+		window.m_timelineNameLabel = Label("timelines");
+		window.m_timelineTimeLabel = Label("time");
+		window.m_timelineSpriteHighlight = new GameObject("highlight").AddComponent<UISprite>();
+		window.m_mainCharWarning = new GameObject("warning").AddComponent<UISprite>();
+		window.m_mainCharWarningTween = window.m_mainCharWarning.gameObject.AddComponent<TweenAlpha>();
+		window.m_timelineValueGrid = new GameObject("timelineGrid").AddComponent<UIGrid>();
+		window.m_timelineScrollView = new GameObject("timelineScroll").AddComponent<UIDraggablePanel>();
+		windowObject.SetActive(true);
+		window.OnOpen();
+
+		Assert.Equal(new[] { "E1_S01_door", "E2_S04_lamp" }, window.m_currentEntriesDictionary.Keys.OrderBy(k => k));
+		Assert.Equal("1", window.m_currentEntriesDictionary["E1_S01_door"].inputValue.value);
+		window.ShowEntriesForEpiScene(2, 4);
+		Assert.Equal("E2_S04_", window.m_stateSearchLabel.value);
+		Assert.False(window.m_currentEntriesDictionary["E1_S01_door"].entry.activeSelf);
+		Assert.True(window.m_currentEntriesDictionary["E2_S04_lamp"].entry.activeSelf);
+		window.UpdateVisibleStateLabels("door");
+		Assert.True(window.m_currentEntriesDictionary["E1_S01_door"].entry.activeSelf);
+		window.ShowEntriesForEpisode(0);
+		Assert.True(window.m_currentEntriesDictionary["E2_S04_lamp"].entry.activeSelf);
+
+		T_B8EBF input = window.m_currentEntriesDictionary["E1_S01_door"].inputValue;
+		input.value = "5";
+		input.Submit();
+		Assert.Equal(5, model.GetVal("E1_S01_door"));
+		window.SetVariableHandler("E1_S01_door", "lots");
+		Assert.Equal(5, model.GetVal("E1_S01_door"));
+		model.SetValue("E2_S04_lamp", 7);
+		Assert.Equal("7", window.m_currentEntriesDictionary["E2_S04_lamp"].inputValue.value);
+	}
+
+	// UTIL-5
+	[Fact]
+	public void SceneInfoWindowPrintsTheTimeAndEachActorsEventsSinceTheLastPrint()
+	{
+		T_A6E913D1 gm = Boot();
+		gm.gameObject.AddComponent<T_14474339>();
+		var ui = Place<T_E7B3064D>(new GameObject("UIRoot"));
+		var window = Place<T_E745DA90>(new GameObject("STInfoWindow"), w =>
+		{
+			w.m_seqInfo = new GameObject("seq").AddComponent<UILabel>();
+			w.m_actorInfo = new GameObject("actors").AddComponent<UILabel>();
+			w.m_scrollView = new GameObject("scroll").AddComponent<UIDraggablePanel>();
+		});
+		ui.OpenWindow("STInfoWindow", false);
+		Assert.Same(window, T_E745DA90.Instance);
+		var max = new Actors.ActorInstance { nodeName = "max" };
+		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
+		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
+		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = null });
+		Frames(1);
+		Assert.Equal("max:\n\t\t- Events: T_A797A44A T_A797A44A \n\t\t- Anims: (none)\n", window.m_actorInfo.text);
+		Assert.EndsWith("00h:00m:00s:000ms", window.m_seqInfo.text);
+		Frames(1);
+		Assert.Equal("max:\n\t\t- Events: (none)\n\t\t- Anims: (none)\n", window.m_actorInfo.text);
+
+		ui.CloseWindow("STInfoWindow");
+		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
+		ui.OpenWindow("STInfoWindow", false);
+		Frames(1);
+		Assert.DoesNotContain("T_A797A44A", window.m_actorInfo.text);
 	}
 }

@@ -1,0 +1,428 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using _15C6DD6D9;
+using static UiWorld;
+
+public class JournalTests : EngineTest
+{
+	public JournalTests()
+	{
+		FreshProcess();
+		CriWare.Reset();
+		DiaryTab.s_journalData.Clear();
+		T_FA42AEAB.s_charBioData.Clear();
+		T_6BD5080F.s_smsByContact.Clear();
+	}
+
+	public override void Dispose()
+	{
+		DiaryTab.s_journalData.Clear();
+		T_FA42AEAB.s_charBioData.Clear();
+		T_6BD5080F.s_smsByContact.Clear();
+		base.Dispose();
+		CriWare.Reset();
+		FreshProcess();
+	}
+
+	// The audio the journal plays through: a global bank with the journal's cues, CRI started and
+	// the audio manager, as the boot scene holds them.
+	private static void Audio()
+	{
+		string folder = Path.Combine(Application.streamingAssetsPath, "Audio", "PC", "Global");
+		Directory.CreateDirectory(folder);
+		File.WriteAllBytes(Path.Combine(folder, CriAudioManager.GLOBAL_AUDIO + ".acb"), new byte[] { 0 });
+		foreach (string cue in new[] { "UI_Diary_Open", "UI_Diary_Close", "UI_Page", "SMS_Open", "SMS_Close", "PauseMusic", "SMS_Write", "SMS_Receive", "SMS_Send" })
+		{
+			CriAtomExAcb.Declare(CriAudioManager.GLOBAL_AUDIO + ".acb", new CriAtomEx.CueInfo { name = cue, length = 10000, type = CriAtomEx.CueType.Polyphonic });
+		}
+		new GameObject("CriWareInitializer").AddComponent<CriWareInitializer>().Initialize();
+		new GameObject("AudioManager").AddComponent<CriAudioManager>();
+	}
+
+	private static int Played(string cue)
+	{
+		return CriAtomExPlayback.Playing().Count(p => p.cueName == cue);
+	}
+
+	// A journal tab with its sprites, an empty selection list and the page holder.
+	private static T Tab<T>(string name, Action<T> setup = null) where T : T_87122939
+	{
+		return Place<T>(new GameObject(name), t =>
+		{
+			t.m_activeSprite = Child<UISprite>(t, "active");
+			t.m_inactiveSprite = Child<UISprite>(t, "inactive");
+			t.m_unreadSprite = Child<UISprite>(t, "unread");
+			t.m_selection = Menu(t, 0);
+			t.m_specific = new GameObject("specific");
+			t.m_specific.transform.SetParent(t.transform, false);
+			setup?.Invoke(t);
+		});
+	}
+
+	// The journal window with the diary, the given tabs 1 to 4 (plain tabs where none is given).
+	private static T_7F8868E Journal(params T_87122939[] others)
+	{
+		var tabs = new List<T_87122939> { Tab<DiaryTab>("diary", d => d.m_pageNum = Child<UILabel>(d, "pageNum")) };
+		for (int i = 1; i < 5; i++)
+		{
+			tabs.Add(i <= others.Length && others[i - 1] != null ? others[i - 1] : Tab<T_87122939>("tab" + i));
+		}
+		var journal = Window<T_7F8868E>("JournalWindow", w =>
+		{
+			w.m_tabs = tabs.ToArray();
+			w.m_options = Bar(w, 5);
+			w.m_tabLeftSprite = Child<UISprite>(w, "left");
+			w.m_tabRightSprite = Child<UISprite>(w, "right");
+		});
+		foreach (T_87122939 tab in tabs)
+		{
+			tab.m_window = journal;
+		}
+		return journal;
+	}
+
+	// A diary page of the UI bundle, with one label, and its entry as the diary data holds it.
+	private static T_32AFC3D1 Page(string name, int day)
+	{
+		var node = new T_6483A877 { nodeName = name, day = day };
+		DiaryTab.s_journalData.Add(name, node);
+		var page = new GameObject(name + "(Clone)").AddComponent<T_32AFC3D1>();
+		page.m_labels = new[] { Label(page, "text") };
+		return page;
+	}
+
+	// JRN-1
+	[Fact]
+	public void TheJournalPausesTheGameAndSwitchesTabs()
+	{
+		var gm = Boot(false);
+		StoryWorld.State();
+		Audio();
+		var journal = Journal();
+		journal.AddPage(Page("p1", 0));
+		((DiaryTab)journal.m_tabs[0]).PagesAdded();
+		Frames(1);
+
+		gm.m_dawnUI.OpenJournal();
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(journal));
+		Assert.True(gm.Paused);
+		Assert.True(journal.m_tabs[0].gameObject.activeSelf && journal.m_tabs[0].m_activeSprite.gameObject.activeSelf);
+		Assert.Equal(1, Played("UI_Diary_Open"));
+
+		journal.NextTab();
+		Assert.False(journal.m_tabs[0].gameObject.activeSelf);
+		Assert.True(journal.m_tabs[1].gameObject.activeSelf && journal.m_tabs[1].m_activeSprite.gameObject.activeSelf);
+		Assert.True(journal.m_tabs[0].m_inactiveSprite.gameObject.activeSelf);
+
+		journal.SMSTabClicked();
+		Assert.True(journal.m_tabs[4].gameObject.activeSelf);
+		Assert.Equal(1, Played("SMS_Open"));
+		journal.NextTab();
+		Assert.True(journal.m_tabs[0].gameObject.activeSelf);
+		Assert.Equal(1, Played("SMS_Close"));
+
+		journal.ExitPressed();
+		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(journal));
+		Assert.False(gm.Paused);
+	}
+
+	[Fact]
+	public void AnInaccessibleTabIsSkippedAndTheJournalOpensOnTheRequestedPage()
+	{
+		var gm = Boot(false);
+		StoryWorld.State();
+		Audio();
+		var journal = Journal();
+		journal.AddPage(Page("p1", 0));
+		journal.AddPage(Page("p2", 0));
+		((DiaryTab)journal.m_tabs[0]).PagesAdded();
+		gm.m_gameStateManager.GetCurrentModel().SetFlag(T_7F8868E.c_smsDisabledVariable, true);
+		Frames(1);
+
+		gm.m_dawnUI.OpenJournal("P2");
+		Assert.True(journal.m_tabs[0].m_specific.transform.Find("p2").gameObject.activeSelf);
+		Assert.False(journal.m_tabs[0].m_specific.transform.Find("p1").gameObject.activeSelf);
+		journal.ActivateTab(eJournalTab.kLocations);
+		journal.NextTab();
+		Assert.True(journal.m_tabs[0].gameObject.activeSelf);
+		Assert.False(journal.m_tabs[4].gameObject.activeSelf);
+		journal.PreviousTab();
+		Assert.True(journal.m_tabs[3].gameObject.activeSelf);
+	}
+
+	// JRN-2
+	[Fact]
+	public void TheDiaryShowsOnlyUnlockedPagesAndPagesThroughThem()
+	{
+		var gm = Boot(false);
+		var model = StoryWorld.State();
+		Audio();
+		var journal = Journal();
+		var diary = (DiaryTab)journal.m_tabs[0];
+		foreach (string name in new[] { "p1", "p2", "p3" })
+		{
+			journal.AddPage(Page(name, 1));
+		}
+		diary.PagesAdded();
+		Frames(1);
+
+		DiaryTab.JournalPageUnlocked("P2");
+		Assert.True(model.GetFlag("Show_Pagep2"));
+		diary.UpdatePageCount();
+		diary.UpdateUnread();
+		Assert.True(diary.m_unreadSprite.gameObject.activeSelf);
+
+		gm.m_dawnUI.OpenJournal();
+		Transform pages = diary.m_specific.transform;
+		Assert.True(pages.Find("p2").gameObject.activeSelf);
+		Assert.Equal("DIARYTAB_CODE_PAGE 1/1", diary.m_pageNum.text);
+		Assert.True(model.GetFlag("Seen_Pagep2"));
+
+		DiaryTab.JournalPageUnlocked("p3");
+		diary.OpenToTab();
+		journal.NextPressed();
+		Assert.True(pages.Find("p3").gameObject.activeSelf);
+		Assert.False(pages.Find("p2").gameObject.activeSelf);
+		Assert.Equal("DIARYTAB_CODE_PAGE 2/2", diary.m_pageNum.text);
+		journal.NextPressed();
+		Assert.True(pages.Find("p2").gameObject.activeSelf);
+		Assert.False(pages.Find("p1").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void APageFillsItsLabelsInOrderFromItsEntrysTexts()
+	{
+		var page = new GameObject("page").AddComponent<T_32AFC3D1>();
+		page.m_labels = new[] { Label(page, "a"), Label(page, "b") };
+		page.Setup(new T_6483A877 { nodeName = "p1" });
+		Assert.False(page.Initialized);
+		page.TextTriggered("Dear diary", "JOURNAL_P1_A");
+		Assert.False(page.Initialized);
+		page.TextTriggered("Today...", "JOURNAL_P1_B");
+		page.TextTriggered("ignored", "JOURNAL_P1_C");
+		Assert.True(page.Initialized);
+		Assert.Equal(new[] { "Dear diary", "Today..." }, page.m_labels.Select(l => l.text));
+		Assert.Equal("JOURNAL_P1_B", page.m_labels[1].textKey);
+		page.ResetPage();
+		Assert.False(page.Initialized);
+		page.Setup(page.Data);
+		Assert.Equal(string.Empty, page.m_labels[0].text);
+	}
+
+	// JRN-6
+	[Fact]
+	public void TheSmsTabListsContactsWithTheirUnreadCountsFromItsPool()
+	{
+		Boot(false);
+		StoryWorld.State();
+		Audio();
+		foreach (var (contact, name) in new[] { ("Chloe", "c1"), ("Chloe", "c2"), ("Rachel", "r1"), ("Frank", "f1") })
+		{
+			var sms = new T_BFD9C065 { nodeName = name, contact = contact };
+			if (!T_6BD5080F.s_smsByContact.ContainsKey(contact.ToLowerInvariant()))
+			{
+				T_6BD5080F.s_smsByContact.Add(contact.ToLowerInvariant(), new Dictionary<string, T_BFD9C065>());
+			}
+			T_6BD5080F.s_smsByContact[contact.ToLowerInvariant()].Add(name, sms);
+			sms.ShouldShow = contact != "Frank";
+			sms.Seen = contact == "Rachel";
+		}
+		var tab = Tab<T_6BD5080F>("sms", t =>
+		{
+			t.m_contact = Place<T_EF99895D>(new GameObject("contact"), c =>
+			{
+				c.m_button = Button(c, "button");
+				c.m_name = Label(c, "name");
+				c.m_unreadCount = Label(c, "unread");
+			});
+			t.m_contactGrid = Child<UIGrid>(t, "grid");
+			t.m_contactScrollView = Child<UIPanel>(t, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
+			t.m_message = Place<JournalSMSEntry>(new GameObject("message"), m => m.m_tween = TweenGroup(m, "tween", 0.2f));
+			t.m_messageTable = Child<UITable>(t, "messages");
+			t.m_messageScrollView = Child<UIPanel>(t, "messagesView").gameObject.AddComponent<UIDraggablePanel>();
+			t.m_arrowUp = Child<PanelInputHandler>(t, "up");
+			t.m_arrowDown = Child<PanelInputHandler>(t, "down");
+		});
+		var journal = Journal(null, null, null, tab);
+		Frames(1);
+
+		journal.OpenWindow();
+		journal.SMSTabClicked();
+		var rows = tab.m_contactGrid.GetComponentsInChildren<T_EF99895D>();
+		Assert.Equal(2, rows.Length);
+		var chloe = rows.Single(r => r.m_name.textKey == "Chloe");
+		Assert.Equal("2", chloe.m_unreadCount.text);
+		Assert.True(chloe.m_unreadCount.gameObject.activeSelf);
+		Assert.False(rows.Single(r => r.m_name.textKey == "Rachel").m_unreadCount.gameObject.activeSelf);
+		Assert.Equal("New00", chloe.name);
+		Assert.Equal(2, tab.m_selection.m_buttons.Count);
+		Assert.Same(chloe.m_button, tab.m_selection.m_buttons[0]);
+		Assert.True(tab.m_unreadSprite.gameObject.activeSelf);
+
+		tab.SetupSelection();
+		Assert.Equal(2, tab.m_contactGrid.GetComponentsInChildren<T_EF99895D>().Length);
+	}
+
+	// JRN-10
+	[Fact]
+	public void JournalEntriesKeepTheirShownAndSeenFlagsUnderTheirKindsPrefix()
+	{
+		Boot(false);
+		var model = StoryWorld.State();
+		var entry = new T_BA92A050 { nodeName = "Diary5" };
+		entry.ShouldShow = true;
+		entry.Seen = true;
+		Assert.True(model.GetFlag("Show_Diary5") && model.GetFlag("Seen_Diary5"));
+		var sms = new T_BFD9C065 { nodeName = "Diary5", contact = "chloe" };
+		Assert.False(sms.ShouldShow);
+		sms.ShouldShow = true;
+		Assert.True(model.GetFlag("Show_SMSDiary5"));
+		Assert.True(new T_6468FA9D { nodeName = "Chloe" }.SeenSaveName == "Seen_BioChloe");
+		Assert.True(new T_6483A877 { nodeName = "p9", dreamScene = "e2_dream" }.ShouldShow);
+		Assert.False(new T_BA92A050 { nodeName = "Diary6" }.ShouldShow);
+	}
+
+	// JRN-11
+	[Fact]
+	public void TheChosenGraffitiIsPlacedAndShownOnItsJournalPage()
+	{
+		var gm = Boot(false);
+		StoryWorld.State(("graf_photo", 2));
+		gm.m_gameStateManager.SetFloatValue("GRAF_1", 1f);
+		var images = new List<Material> { new Material(Shader.Find("Unlit/A")), new Material(Shader.Find("Unlit/B")), new Material(Shader.Find("Unlit/C")) };
+		var graffiti = Place<T_DD71DED9>(new GameObject("graffiti"), g => { g.variableName = "graf_1"; g.graffitiImages = images; g.m_graffitiOffsets = new List<Vector3> { Vector3.zero, Vector3.zero, Vector3.zero }; });
+		Frames(1);
+		var renderer = graffiti.GetComponent<MeshRenderer>();
+		Assert.True(renderer.enabled);
+		Assert.Same(images[1], renderer.sharedMaterial);
+		graffiti.UpdateGraffitiFromIndex(-1);
+		Assert.False(renderer.enabled);
+
+		var variant = Place<T_3E9A2103>(new GameObject("variant"), v =>
+		{
+			v.m_variable = "graf_photo";
+			v.m_graffiti = Enumerable.Range(0, 3).Select(i => new GameObject("g" + i)).ToArray();
+			v.m_paper = Child<UITexture>(v, "paper");
+		});
+		var page = Place<T_EEF48696>(new GameObject("graffitiPage"), p => p.m_graffiti = new[] { variant });
+		page.Setup();
+		Assert.Equal(new[] { false, false, true }, variant.m_graffiti.Select(g => g.activeSelf));
+		Assert.True(variant.m_paper.gameObject.activeSelf);
+	}
+
+	// JRN-3
+	[Fact]
+	public void ABioShowsOnceTheStoryUnlocksItAndIsMarkedSeenWhenRead()
+	{
+		Boot();
+		var model = StoryWorld.State();
+		Audio();
+		T_FA42AEAB.CharBioUnlocked("Chloe");
+		T_FA42AEAB.s_charBioData.Add("chloe", new T_6468FA9D { nodeName = "Chloe" });
+		T_FA42AEAB.s_charBioData.Add("frank", new T_6468FA9D { nodeName = "Frank" });
+		var people = Tab<T_FA42AEAB>("people", t =>
+		{
+			var names = new GameObject("names");
+			names.transform.SetParent(t.transform, false);
+			var buttons = new List<T_9E2FDFCF>();
+			foreach (string name in new[] { "Chloe", "Frank" })
+			{
+				var button = Child<T_72D90E56>(names.transform, name);
+				button.m_name = name;
+				button.m_image = Child<UITexture>(button, "image");
+				button.m_locked = new GameObject("locked");
+				button.m_unread = Child<UISprite>(button, "unread");
+				buttons.Add(button);
+			}
+			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
+		});
+		var journal = Journal(people);
+		var chloePage = new GameObject("chloebiopage").AddComponent<T_32AFC3D1>();
+		chloePage.m_labels = new[] { Label(chloePage, "text") };
+		chloePage.m_bioPage = true;
+		journal.AddPage(chloePage);
+		Frames(12);
+		Assert.False(T_FA42AEAB.s_charBioData["chloe"].ShouldShow);
+
+		T_FA42AEAB.CharBioUnlocked("CHLOE");
+		Assert.True(model.GetFlag("Show_BioChloe"));
+		journal.OpenWindow();
+		journal.PeopleTabClicked();
+		var chloe = (T_72D90E56)people.m_selection.m_buttons[0];
+		Assert.True(chloe.m_unread.gameObject.activeSelf);
+		Assert.True(chloe.m_image.gameObject.activeSelf && !people.m_selection.m_buttons[1].enabled);
+		people.m_selection.SelectedButton = chloe;
+		people.SelectInSelection();
+		Assert.True(chloePage.gameObject.activeSelf);
+		Assert.True(model.GetFlag("Seen_BioChloe"));
+		Assert.False(model.GetFlag("Seen_BioFrank"));
+	}
+
+	// JRN-9
+	[Fact]
+	public void TheTreasureMapShowsThePathWalkedAndStepsBackALayerAtATime()
+	{
+		var gm = Boot(false);
+		var model = StoryWorld.State();
+		T_2CD30DA2.s_posterData.Clear();
+		T_E7B3AC18[] locations = null;
+		var map = Window<T_2FD302B0>("TreasureMapWindow", w =>
+		{
+			locations = Enumerable.Range(0, 4).Select(i =>
+			{
+				var location = Child<T_E7B3AC18>(w, "location" + i);
+				location.m_location = (T_2FD302B0.eFarewellLocation)i;
+				location.m_map = w;
+				location.m_path = new GameObject("path" + i);
+				location.m_currentMarker = new GameObject("current" + i);
+				location.m_highlight = new GameObject("highlight" + i);
+				location.m_posterIcon = new GameObject("posters" + i);
+				location.m_unlockTween = TweenGroup(location, "unlock", 0.5f);
+				return location;
+			}).ToArray();
+			w.m_locations = locations;
+			var menu = new GameObject("locations");
+			menu.transform.SetParent(w.transform, false);
+			w.m_buttons = Place<T_51AF6A60>(menu, m => m.m_buttons = locations.Cast<T_9E2FDFCF>().ToList());
+			w.m_posters = Tab<T_724A327F>("posters", p =>
+			{
+				p.m_readParent = new GameObject("read");
+				p.m_texture = Child<UITexture>(p, "texture");
+				p.m_readLabel = Label(p, "readLabel");
+			});
+			w.m_options = Bar(w, 8);
+			w.m_photos = Place<T_EEF48696>(new GameObject("photos"), p => p.m_graffiti = new T_3E9A2103[0]);
+		});
+		Frames(1);
+
+		map.OpenWindow();
+		Assert.True(gm.Paused);
+		Assert.True(locations.All(l => l.m_path.activeSelf));
+		Assert.True(model.GetFlag("Journal_SeenMap"));
+		map.ExitPressed();
+		Assert.False(gm.Paused);
+
+		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { location = JALVEVIA.T_D81BBCF4.eLocation.Backyard };
+		map.OpenWindow();
+		Assert.Equal(new[] { true, true, true, false }, locations.Select(l => l.m_path.activeSelf));
+		Assert.Equal(new[] { false, false, true, false }, locations.Select(l => l.m_currentMarker.activeSelf));
+		Assert.Equal(2f, gm.m_gameStateManager.GetFloatValue("Journal_LastMapLoc", 0f));
+		Assert.True(locations[2].m_unlockTween.m_tweens[0].enabled);
+		Assert.DoesNotContain(locations, l => l.m_posterIcon.activeSelf);
+
+		map.PostersPressed();
+		Assert.False(map.m_photos.gameObject.activeSelf);
+		Assert.True(locations.All(l => l.enabled && !l.m_highlight.activeSelf));
+		map.m_buttons.SelectedButton = locations[1];
+		map.Back();
+		Assert.True(map.m_photos.gameObject.activeSelf);
+		Assert.True(locations[2].m_currentMarker.activeSelf);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(map));
+		map.Back();
+		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(map));
+	}
+}
