@@ -15,6 +15,11 @@ public class T_D5646611
 
 	protected bool m_enabled = true;
 
+	public T_4B84CB26 BoundDataObject
+	{
+		get { return m_boundData; }
+	}
+
 	public void BoundData(T_4B84CB26 data)
 	{
 		m_boundData = data;

@@ -17,8 +17,9 @@ public static class Program
 		PlayerLoop.LogWritten += (line, type) => { if (!Debug.logger.logEnabled) Console.WriteLine(type == LogType.Log ? line : type + ": " + line); };
 
 		// The boot scene: one GameMaster object, its fields as the scene sets them before Awake, with
-		// the components that nothing in the game creates (timeline manager, keyboard source, mouse
-		// manager) and the asset config. The config's encoded
+		// the components that nothing in the game creates and that it reaches for (timeline manager,
+		// keyboard source, mouse manager, Steam start-up, the loading-screen client) and the asset
+		// config. The config's encoded
 		// block is scene data the repo does not hold, so it falls back to its own defaults; its build
 		// check stays in force and quits the game when they do not validate.
 		var gameMaster = new GameObject("GameMaster");
@@ -27,6 +28,8 @@ public static class Program
 		gameMaster.AddComponent<T_14474339>();
 		gameMaster.AddComponent<T_7642E9D5>();
 		gameMaster.AddComponent<MouseManager>();
+		gameMaster.AddComponent<T_BED54664>();
+		gameMaster.AddComponent<PrototyperClient>();
 		gameMaster.AddComponent<T_3DD59789>();
 		gameMaster.SetActive(true);
 

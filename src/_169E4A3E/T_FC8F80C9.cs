@@ -75,7 +75,7 @@ namespace _169E4A3E
                 T_78CE2E9C target = GetRegisteredObject(fixup.m_objectId);
                 if (target == null)
                 {
-                    _1A25B0A83.T_EF48DC26.WarningMsg(string.Format("ObjectRegistry.FixupPointers: no object registered for id {0}", fixup.m_objectId));
+                    _1A25B0A83.T_EF48DC26.WarningMsg(string.Format("T_FC8F80C9.FixupPointers: no object registered for id {0}", fixup.m_objectId));
                     continue;
                 }
                 try
@@ -105,7 +105,7 @@ namespace _169E4A3E
                 }
                 catch (Exception ex)
                 {
-                    _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("ObjectRegistry.FixupPointers: could not set the pointer to {0}: {1}", fixup.m_objectId, ex.Message));
+                    _1A25B0A83.T_EF48DC26.ErrorMsg(string.Format("T_FC8F80C9.FixupPointers: could not set the pointer to {0}: {1}", fixup.m_objectId, ex.Message));
                 }
             }
         }

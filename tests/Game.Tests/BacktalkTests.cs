@@ -149,7 +149,7 @@ public class BacktalkTests : EngineTest
 		Assert.NotNull(m_ask.m_choiceMade);
 		Frames(1, 0.1f);
 		Assert.Same(m_retort, m_graph.CurrentGraphNode);
-		Assert.Equal(-1, (int)Mathf.Sign(m_window.m_btTarget.value - m_backtalk.CurrentPercent));
+		Assert.True(m_window.m_btTarget.value < m_backtalk.CurrentPercent);
 	}
 
 	private static T Child<T>(Component parent, string name) where T : Component

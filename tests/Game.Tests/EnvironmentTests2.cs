@@ -411,4 +411,29 @@ public class EnvironmentTests2 : EngineTest
 		Assert.False(WH_LoopEnvironmentManager.SetNTimeOnCurrent(0.2f));
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("Attempted to set normalized time on Looping Environment that Doesn't Exist"));
 	}
+
+	// ENV-4: the story's "toggle lights" event flips the light, and each state is logged so a
+	// checkpoint can put it back.
+	[Fact]
+	public void ToggleLightsEventFlipsAndLogsTheLight()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		var lampGo = new GameObject("lamp");
+		var lamp = lampGo.AddComponent<Light>();
+		Place<T_29D26423>(lampGo);
+		Frames(2);
+		CheckpointEventLogger.PerformCheckpoint();
+
+		gm.m_eventManager.FireCallbacks("toggle", " LIGHTS ");
+		Assert.False(lamp.enabled);
+		gm.m_eventManager.FireCallbacks("toggle", "doors");
+		Assert.False(lamp.enabled);
+
+		CheckpointEventLogger.LoadLastCheckpoint();
+		Assert.True(lamp.enabled);
+	}
 }

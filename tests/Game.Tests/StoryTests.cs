@@ -361,10 +361,7 @@ public class StoryTests : EngineTest
 	{
 		GameStateModel model = StoryWorld.State(("x", 0));
 		var crate = new T_8F250E48 { nodeName = "crate" };
-		var seq = new T_58A5E6E2 { nodeName = "seq", sequenceEndTime = 2f, timelineEventsPerSceneObject = new Dictionary<T_4B84CB26, List<T_198FE454>>() };
-		var command = new T_728B452F { owner = crate, mode = seq, startTime = 1f, executable = new STModifyValueCommand { variable = "x", opVal = 1 } };
-		var end = new T_58D8C982 { owner = crate, mode = seq, startTime = 2f };
-		seq.timelineEventsPerSceneObject[crate] = new List<T_198FE454> { command, end };
+		T_58A5E6E2 seq = Sequence("seq", 2f, crate, new T_728B452F { startTime = 1f, executable = new STModifyValueCommand { variable = "x", opVal = 1 } });
 		var cutscene = new T_F45060BF { nodeName = "cutscene", sequence = seq };
 		var after = new StepNode("after");
 		StoryWorld.Connect(cutscene, after);
@@ -484,7 +481,7 @@ public class StoryTests : EngineTest
 	public void EntryObjectRunsItsActionsInTurn()
 	{
 		GameStateModel model = StoryWorld.State(("x", 0), ("y", 0), ("z", 0));
-		var ifX = new ConditionalActionFixture("x", 1);
+		var ifX = new Game.ConditionalAction { conditional = new STConditionalCommand { leftVariable = "x", thisOp = STConditionalCommand.eCompareOp.kGE, rightVal = 1 } };
 		var orElse = new Game.ConditionalAction { conditional = new STConditionalBase { prev = ifX.conditional } };
 		ifX.conditional.next = orElse.conditional;
 		ifX.m_children.Add(SetValue("y", 1));
@@ -503,14 +500,6 @@ public class StoryTests : EngineTest
 		Assert.True(finished);
 		Assert.True(entry.Finished);
 		Assert.False(entry.isActive);
-	}
-
-	private class ConditionalActionFixture : Game.ConditionalAction
-	{
-		public ConditionalActionFixture(string variable, int atLeast)
-		{
-			conditional = new STConditionalCommand { leftVariable = variable, thisOp = STConditionalCommand.eCompareOp.kGE, rightVal = atLeast };
-		}
 	}
 
 	// STORY-11: one priority ambient runs at a time: a plain request made meanwhile waits until it

@@ -227,4 +227,36 @@ public class UtilTests : EngineTest
 		Frames(1);
 		Assert.DoesNotContain("T_A797A44A", window.m_actorInfo.text);
 	}
+
+	[Fact]
+	public void ScaleGizmoDragScalesTheBoundSceneObject()
+	{
+		var camera = new GameObject("camera").AddComponent<Camera>();
+		camera.tag = "MainCamera";
+		new GameObject("keyboard").AddComponent<T_7642E9D5>();
+		var parts = new MeshFilter[4];
+		for (int i = 0; i < 4; i++)
+		{
+			parts[i] = new GameObject("part" + i).AddComponent<MeshFilter>();
+			parts[i].gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Gizmo"));
+		}
+		var gizmoObject = new GameObject("gizmo");
+		gizmoObject.transform.position = new Vector3(0, 0, 10);
+		T_EAA6F03B gizmo = Place<T_EAA6F03B>(gizmoObject, g => { g.m_axisParts = parts; g.m_selectedMaterial = new Material(Shader.Find("Selected")); });
+		Frames(1);
+		var sceneObject = new _169E4A3E.T_4B84CB26();
+		var editor = new T_FF17406A();
+		editor.BoundData(sceneObject);
+		editor.Bind(sceneObject);
+		gizmo.BindToScale(sceneObject);
+		SmoothMousePosition.Position = Vector3.zero;
+		SmoothMousePosition.Update(1f);
+		gizmo.MouseDown(0);
+		SmoothMousePosition.Position = new Vector3(40, 0, 0);
+		SmoothMousePosition.Update(1f);
+		gizmo.MouseDrag(0);
+		gizmo.MouseUp();
+		// Free drags scale every axis by a quarter of the horizontal pixels.
+		Assert.Equal(new Vector3(11, 11, 11), sceneObject.localScale);
+	}
 }
