@@ -17,7 +17,7 @@ public class BacktalkTests : EngineTest
 	// The argument: its node, the choice node after it, the end node and where the end leads.
 	private Narrative.Flow.CustomizationNode m_start;
 	private T_74A043F9 m_ask;
-	private StepNode m_retort;
+	private T_F21F6473 m_retort;
 	private T_4A9FCA5A m_end;
 	private StepNode m_won;
 	private StepNode m_lost;
@@ -38,7 +38,7 @@ public class BacktalkTests : EngineTest
 		return choice;
 	}
 
-	private void Argument(int version, T_C86EEDC7 rules)
+	private T_8BE82202 Argument(int version, T_C86EEDC7 rules, T_F21F6473 retort = null, T_C03E2C0 sceneObject = null)
 	{
 		m_window = StoryWorld.Dialog(version);
 		m_won = new StepNode("bt_succeed");
@@ -47,20 +47,35 @@ public class BacktalkTests : EngineTest
 		// Loading sorts the end node's connections into its success and fail lists by name.
 		m_end.outputConnections.Add(new T_7808CA07 { to = m_lost });
 		m_end.outputConnections.Add(new T_7808CA07 { to = m_won });
-		m_retort = new StepNode("retort");
+		m_retort = retort ?? new StepNode("retort");
 		m_ask = StoryWorld.DialogNode("ask", Answer("Playground", m_retort, T_5B75ACD9.eChoicePositions.kUp, 1f), Answer("Whatever", m_retort, T_5B75ACD9.eChoicePositions.kDown, -0.5f));
 		rules.nodeName = "biker";
 		rules.Opponent = "biker";
 		rules.BacktalkEnd = m_end;
 		m_start = new Narrative.Flow.CustomizationNode { nodeName = "backtalk", backtalk = rules };
 		StoryWorld.Connect(m_start, m_ask);
-		StoryWorld.Project(m_start, m_ask, m_retort, m_end, m_won, m_lost);
+		if (sceneObject == null)
+		{
+			return StoryWorld.Project(m_start, m_ask, m_retort, m_end, m_won, m_lost);
+		}
+		return StoryWorld.Project(m_start, m_ask, m_retort, m_end, m_won, m_lost, sceneObject);
 	}
 
-	// A voiced line as the timeline plays it: the backtalk meter moves over its length.
-	private static T_6C80F463 Line(float seconds)
+	// The answer's retort: a cutscene whose voiced line the meter follows, with what voices need
+	// in the boot scene (CRI started, the audio manager, a camera to listen, subtitles).
+	private T_F45060BF VoicedRetort(T_8F250E48 speaker, float lineSeconds)
 	{
-		return new T_6C80F463 { wav = new DialogNodes.PrerecordedDialogLineNode { duration = seconds } };
+		string folder = System.IO.Path.Combine(Application.streamingAssetsPath, "Audio", "PC", "Global");
+		System.IO.Directory.CreateDirectory(folder);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, CriAudioManager.DIALOGUE + ".acb"), new byte[] { 0 });
+		CriAtomExAcb.Declare(CriAudioManager.DIALOGUE + ".acb", new CriAtomEx.CueInfo { name = "retort01", length = (int)(lineSeconds * 1000f), type = CriAtomEx.CueType.Polyphonic });
+		Subtitles(false);
+		StoryWorld.Audio();
+
+		var seq = new T_58A5E6E2 { nodeName = "retort", sequenceEndTime = 3f, timelineEventsPerSceneObject = new Dictionary<T_4B84CB26, List<T_198FE454>>() };
+		var line = new T_6C80F463 { owner = speaker, mode = seq, duration = lineSeconds, wav = new DialogNodes.PrerecordedDialogLineNode { nodeName = "retort01", duration = lineSeconds, waveFile = new Projects.ReferencedAsset() } };
+		seq.timelineEventsPerSceneObject[speaker] = new List<T_198FE454> { line, new T_58D8C982 { owner = speaker, mode = seq, startTime = 3f } };
+		return new T_F45060BF { nodeName = "retort", sequence = seq };
 	}
 
 	// BT-1: in an argument the meter drains on its own; a good answer sets a target above it that
@@ -69,7 +84,11 @@ public class BacktalkTests : EngineTest
 	[Fact]
 	public void GoodAnswerDrivesTheMeterToSuccess()
 	{
-		Argument(1, new T_C86EEDC7 { StartValue = 0.5f, SucceedValue = 1f, DrainRate = 0.1f });
+		var biker = new T_8F250E48 { nodeName = "biker" };
+		T_8BE82202 scene = Argument(1, new T_C86EEDC7 { StartValue = 0.5f, SucceedValue = 1f, DrainRate = 0.1f }, VoicedRetort(biker, 2f), biker);
+		StoryWorld.Connect(m_retort, m_end);
+		scene.SetActiveProject(null);
+		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
 		m_graph.JumpToModeObject(m_start.modeObject);
 		Assert.Same(m_start, m_backtalk.CurrentBTNode);
 		Assert.True(m_backtalk.BacktalkRunning);
@@ -84,9 +103,8 @@ public class BacktalkTests : EngineTest
 		Assert.Same(m_ask.dialogChoice.m_choices[0], m_ask.m_choiceMade);
 		Frames(1, 0.5f);
 		Assert.Same(m_retort, m_graph.CurrentGraphNode);
-		Assert.Equal(0.4f, m_backtalk.CurrentValue, 3);
-		m_backtalk.SetStepAmount(Line(2f));
-		Frames(2, 0.5f);
+		Assert.Equal(0.55f, m_backtalk.CurrentValue, 3);
+		Frames(1, 0.5f);
 		Assert.Equal(0.7f, m_backtalk.CurrentValue, 3);
 		Assert.True(m_backtalk.BacktalkRunning);
 		Frames(3, 0.5f);
@@ -95,6 +113,9 @@ public class BacktalkTests : EngineTest
 		Assert.False(m_window.m_btParent.activeSelf);
 		Assert.True(m_end.m_succeeded);
 		Assert.Equal(1f, m_master.m_gameStateManager.GetFloatValue("biker", 0f));
+		Frames(4, 0.5f);
+		Assert.Same(m_won, m_graph.CurrentGraphNode);
+		Assert.False(m_backtalk.InBacktalk);
 	}
 
 	// Version 3 loses a point each time the choice timer runs out once the choices have shown, and
@@ -166,11 +187,14 @@ public class BacktalkTests : EngineTest
 		return Place(go, setup);
 	}
 
-	// The backtalk tutorial window with the subtitle window it reads the spoken line from.
-	private static TutorialWindow Tutorial()
+	// The main camera and the subtitle window the voiced lines show in.
+	private static void Subtitles(bool withCamera = true)
 	{
-		var camera = new GameObject("camera") { tag = "MainCamera" };
-		camera.AddComponent<Camera>();
+		if (withCamera)
+		{
+			var camera = new GameObject("camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+		}
 		Window<T_2F0DA2D9>("SubtitleWindow", w =>
 		{
 			w.m_speech = Child<T_A243E23D>(w, "speech");
@@ -179,6 +203,12 @@ public class BacktalkTests : EngineTest
 			w.m_skipLabel = Child<T_A243E23D>(w, "skipLabel");
 			w.m_cantSkip = new GameObject("cantSkip");
 		});
+	}
+
+	// The backtalk tutorial window with the subtitle window it reads the spoken line from.
+	private static TutorialWindow Tutorial()
+	{
+		Subtitles();
 		return Window<TutorialWindow>("BTTutorialWindow", w =>
 		{
 			w.m_topLabel = Child<T_A243E23D>(w, "top");

@@ -60,8 +60,12 @@ public class SaveStateTests : EngineTest
 		T_A6E913D1 gm = gameMaster.AddComponent<T_A6E913D1>();
 		gm.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
 		gameMaster.AddComponent<T_14474339>();
+		gameMaster.AddComponent<T_7642E9D5>();
+		gameMaster.AddComponent<MouseManager>();
+		gameMaster.AddComponent<T_BED54664>();
+		gameMaster.AddComponent<PrototyperClient>();
+		gameMaster.AddComponent<T_3DD59789>();
 		gameMaster.SetActive(true);
-		new GameObject("StoryTellerClient").AddComponent<PrototyperClient>();
 		Frames(2);
 		return gm;
 	}
@@ -565,5 +569,49 @@ public class SaveStateTests : EngineTest
 		Assert.Equal(RST_MainMenuSavesMenu.eSaveSetupState.kUnInitialized, RST_MainMenuSavesMenu.s_savesSetup);
 		Frames(25);
 		Assert.Equal(RST_MainMenuSavesMenu.eSaveSetupState.kInitialized, RST_MainMenuSavesMenu.s_savesSetup);
+	}
+
+	// A file without the marker is a bare hash and a plain payload; one shorter than a hash is
+	// corrupt.
+	[Fact]
+	public void AnUnmarkedSaveLoadsAndATruncatedOneIsReported()
+	{
+		T_A6E913D1 gm = StartGameWithSaves();
+		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
+		model.SetValue("x", 3);
+		byte[] payload = model.WriteToBuffer();
+		Directory.CreateDirectory(SlotFolder(gm, "SLOT_01"));
+		File.WriteAllBytes(Path.Combine(SlotFolder(gm, "SLOT_01"), "Header.Save"), new byte[0]);
+		File.WriteAllBytes(Path.Combine(SlotFolder(gm, "SLOT_01"), "Data.Save"), MD5.HashData(payload).Concat(payload).ToArray());
+		model.SetValue("x", 1);
+		Assert.True(gm.m_saveManager.LoadFromSlot(1));
+		Frames(3);
+		Assert.Equal(3, model.GetVal("x"));
+
+		File.WriteAllBytes(Path.Combine(SlotFolder(gm, "SLOT_01"), "Data.Save"), new byte[] { 1, 2, 3 });
+		Assert.True(gm.m_saveManager.LoadFromSlot(1));
+		Frames(3);
+		Assert.Contains("GameDataSaveManager.CheckAndUnHashArray: Data passed was smaller than its expected hash", PlayerLoop.Log);
+		Assert.Equal(3, model.GetVal("x"));
+		Assert.Null(GameStateModel.ReadFromBuffer(Encoding.ASCII.GetBytes("{\"variables\":")));
+		Assert.Contains("GameStateModel: Could not Deserialize Data: ", PlayerLoop.Log);
+	}
+
+	[Fact]
+	public void ACheckpointOfAnotherSceneIsDroppedInsteadOfRestored()
+	{
+		T_A6E913D1 gm = StartGameWithSaves();
+		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { nodeName = "E1" };
+		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E1_S01" };
+		gm.m_gameDataManager.currentOutfitObject = new JALVEVIA.T_50C082ED { nameKey = "OUTFIT" };
+		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
+		model.SetValue("x", 4);
+		gm.m_gameStateManager.CheckpointCurrentModel("E1_S01_A", "node1", false);
+		Frames(5);
+		model.SetValue("x", 8);
+		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E1_S02" };
+		gm.m_gameStateManager.LoadLastCheckpoint();
+		Assert.Equal(8, model.GetVal("x"));
+		Assert.False(model.HasCurrentCheckpoint());
 	}
 }

@@ -29,6 +29,16 @@ internal static class StoryWorld
 		return master;
 	}
 
+	// CRI started (the prefab Resources/Audio/CriAudio_Init does that in the game) and the audio
+	// manager, listening through the main camera.
+	public static CriAudioManager Audio()
+	{
+		var camera = new GameObject("camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		new GameObject("CriWareInitializer").AddComponent<CriWareInitializer>().Initialize();
+		return new GameObject("AudioManager").AddComponent<CriAudioManager>();
+	}
+
 	// Binds a story state with the given variables, as the initial story data does.
 	public static GameStateModel State(params (string name, int value)[] variables)
 	{
@@ -694,5 +704,30 @@ public class StoryTests : EngineTest
 		Assert.True(ask.ShouldExit());
 		Assert.Null(ask.GetNext(true));
 		Assert.Contains(PlayerLoop.Log, l => l.StartsWith("Error in DialogChoiceGraphObject.GetNext() - invalid choice or output connection"));
+	}
+
+	// Restoring a checkpoint walks the saved path at once: each cutscene's sequence is run through
+	// to its end, where only commands flagged "room" run (the story state comes from the
+	// checkpoint), and the path becomes the visit history.
+	[Fact]
+	public void SavedPathIsTraversedAtOnce()
+	{
+		GameStateModel model = StoryWorld.State(("x", 0));
+		StoryWorld.Audio();
+		string room = null;
+		m_master.m_eventManager.RegisterCallback("room", args => room = args);
+		var crate = new T_8F250E48 { nodeName = "crate" };
+		T_58A5E6E2 seq = Sequence("walk", 2f, crate,
+			new T_728B452F { startTime = 0.5f, executable = new STModifyValueCommand { variable = "x", opVal = 3 } },
+			new T_728B452F { startTime = 1f, executable = new STGeneralCommand { flags = new List<string> { "room", "lights", "on" } } });
+		var cutscene = new T_F45060BF { nodeName = "cutscene", sequence = seq };
+		var roam = new T_BBB6DDD9 { nodeName = "roam" };
+		StoryWorld.Project(cutscene, roam, crate).SetActiveProject(null);
+
+		m_graph.TraverseImmediatelyAlongPath(new List<T_F21F6473> { cutscene, roam });
+		Assert.Equal("lights on", room);
+		Assert.Equal(0, model.GetVal("x"));
+		Assert.Equal(new T_F21F6473[] { cutscene, roam }, m_graph.m_visitedGraphObjects);
+		Assert.False(m_graph.TraversalSkipping);
 	}
 }
