@@ -38,6 +38,8 @@ public class BacktalkTests : EngineTest
 		return choice;
 	}
 
+	// An argument in a scene project: the backtalk node, the choice node with a good and a bad
+	// answer that both lead to the retort, and the end node with its success and fail branches.
 	private T_8BE82202 Argument(int version, T_C86EEDC7 rules, T_F21F6473 retort = null, T_C03E2C0 sceneObject = null)
 	{
 		m_window = StoryWorld.Dialog(version);
@@ -54,11 +56,9 @@ public class BacktalkTests : EngineTest
 		rules.BacktalkEnd = m_end;
 		m_start = new Narrative.Flow.CustomizationNode { nodeName = "backtalk", backtalk = rules };
 		StoryWorld.Connect(m_start, m_ask);
-		if (sceneObject == null)
-		{
-			return StoryWorld.Project(m_start, m_ask, m_retort, m_end, m_won, m_lost);
-		}
-		return StoryWorld.Project(m_start, m_ask, m_retort, m_end, m_won, m_lost, sceneObject);
+		var contents = new List<T_C03E2C0> { m_start, m_ask, m_retort, m_end, m_won, m_lost };
+		if (sceneObject != null) contents.Add(sceneObject);
+		return StoryWorld.Project(contents.ToArray());
 	}
 
 	// The answer's retort: a cutscene whose voiced line the meter follows, with what voices need
@@ -79,8 +79,9 @@ public class BacktalkTests : EngineTest
 	}
 
 	// BT-1: in an argument the meter drains on its own; a good answer sets a target above it that
-	// the meter climbs to over the voiced line, and reaching the succeed value ends the argument
-	// won while the game stays in backtalk until the graph reaches the end node.
+	// the meter climbs to over the retort's voiced line, and reaching the succeed value ends the
+	// argument won. The game stays in backtalk until the graph reaches the end node, which leads on
+	// by the success branch.
 	[Fact]
 	public void GoodAnswerDrivesTheMeterToSuccess()
 	{
