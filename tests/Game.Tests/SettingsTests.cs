@@ -40,12 +40,7 @@ public class SettingsTests : EngineTest
 
 	private static T_A6E913D1 Boot()
 	{
-		// The UI-loaded handlers and the UI bundle manager live for one run of a process.
-		T_E7B3064D.s_uiSceneLoaded = null;
-		T_1A8A2194.s_bundleManager = null;
-		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
-		Debug.logger.logEnabled = true;
-		return gm;
+		return BootGameMaster();
 	}
 
 	private static MenuOptionSelector Selector(string name, int count)
