@@ -36,7 +36,7 @@ public static class T_531F2DD3
 	}
 
 	/// <summary>
-	/// "CHLOE PRICE" and "chloe price" both give "Chloe Price".
+	/// "JANE DOE" and "jane doe" both give "Jane Doe".
 	/// </summary>
 	public static string ToTitleCase(string text)
 	{

@@ -53,7 +53,7 @@ public class AudioTests : EngineTest
 	// The player's character, made the GameMaster's main character.
 	private T_C3DD66D9 MainCharacter()
 	{
-		var character = new GameObject("Max").AddComponent<T_C3DD66D9>();
+		var character = new GameObject("Player").AddComponent<T_C3DD66D9>();
 		m_gameMaster.SetMainCharacter(character);
 		return character;
 	}

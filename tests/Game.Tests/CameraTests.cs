@@ -274,7 +274,7 @@ public class CameraTests : EngineTest
 	// The follow camera of free roam, following the main character standing at the origin.
 	private static T_884A92DB FollowCamera(out T_C3DD66D9 character)
 	{
-		character = new GameObject("Max").AddComponent<T_C3DD66D9>();
+		character = new GameObject("Player").AddComponent<T_C3DD66D9>();
 		T_A6E913D1.Instance.SetMainCharacter(character);
 		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
 		return new GameObject("FollowCamera").AddComponent<T_884A92DB>();

@@ -56,8 +56,8 @@ public class CharacterTests : EngineTest
 		var head = new GameObject("head").AddComponent<SkinnedMeshRenderer>();
 		head.materials = new[] { new Material(Shader.Find("Custom/Hair")), new Material(Shader.Find("Custom/LISCharacterCrying")) };
 		var eyes = new GameObject("eyes").AddComponent<SkinnedMeshRenderer>();
-		eyes.materials = new[] { new Material(Shader.Find("Dawn/LISRedEyeShader")) };
-		var tears = Place<T_74D0D8D7>(new GameObject("chloe"), t => { t.m_head = head; t.m_eyes = eyes; });
+		eyes.materials = new[] { new Material(Shader.Find("Custom/RedEyeShader")) };
+		var tears = Place<T_74D0D8D7>(new GameObject("character"), t => { t.m_head = head; t.m_eyes = eyes; });
 		tears.m_tearFade = 0.5f;
 		tears.m_wetFade = 0.25f;
 		tears.m_redFade = 0.2f;
@@ -78,16 +78,16 @@ public class CharacterTests : EngineTest
 	[Fact]
 	public void EmotionEventsShareTheFaceBudgetAndSetTheStrongestPoses()
 	{
-		var chloe = new GameObject("chloe");
+		var lead = new GameObject("character");
 		var face = new GameObject("Face_Root");
-		face.transform.SetParent(chloe.transform);
-		chloe.AddComponent<T_FBE2EFC2>().m_faceRoot = face.transform;
-		var animation = chloe.AddComponent<Animation>();
+		face.transform.SetParent(lead.transform);
+		lead.AddComponent<T_FBE2EFC2>().m_faceRoot = face.transform;
+		var animation = lead.AddComponent<Animation>();
 		var poses = new EmotionPoseAnimationSet { poseAnimations = new[] { new PoseAnimation { poseAnim = Clip("E_Smile") }, new PoseAnimation { poseAnim = Clip("E_Frown") } } };
-		var actor = new Actor { nodeName = "chloe" };
+		var actor = new Actor { nodeName = "lead" };
 		actor.m_children.Add(poses);
 		var anims = new List<AnimInfo>();
-		var handler = new T_F181330C(ref anims, chloe, animation, actor);
+		var handler = new T_F181330C(ref anims, lead, animation, actor);
 		Assert.Equal(new[] { "E_Smile", "E_Frown" }, anims.ConvertAll(a => a.m_name));
 
 		var happy = new ActorEmotionEvent { startTime = 0f, duration = 2f, crossFade = 0.5f, blend = 0.8f, emotionWeight = new List<float> { 1f, 0.5f } };
@@ -101,10 +101,10 @@ public class CharacterTests : EngineTest
 		Assert.Equal(0.4f, anims[0].m_weight, 4);
 
 		var broken = new EmotionPoseAnimationSet { poseAnimations = new[] { new PoseAnimation { nodeName = "pout", poseAnim = new AnimationNode { clipName = "E_Pout" } } } };
-		var other = new Actor { nodeName = "max" };
+		var other = new Actor { nodeName = "bob" };
 		other.m_children.Add(broken);
 		var noFace = new List<AnimInfo>();
-		var mute = new T_F181330C(ref noFace, chloe, animation, other);
+		var mute = new T_F181330C(ref noFace, lead, animation, other);
 		Assert.Contains(PlayerLoop.Log, l => l.StartsWith("A Face Pose doesn't have a clip") && l.EndsWith("pout"));
 		Assert.Equal(1f, mute.HandleEmotionEvent(ref noFace, happy, 1f, 1f));
 	}

@@ -37,11 +37,11 @@ public class EyeTrackingTests : EngineTest
 		Debug.logger.logEnabled = true;
 		new GameObject("Timelines").AddComponent<T_14474339>();
 		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
-		var max = new GameObject("Max").AddComponent<T_C3DD66D9>();
+		var bob = new GameObject("Bob").AddComponent<T_C3DD66D9>();
 		head = new GameObject("HeadParent").transform;
-		head.SetParent(max.transform);
-		max.gameObject.AddComponent<CharacterAddons.ThirdPersonCharacterAddon>().headParentXform = head;
-		T_A6E913D1.Instance.SetMainCharacter(max);
+		head.SetParent(bob.transform);
+		bob.gameObject.AddComponent<CharacterAddons.ThirdPersonCharacterAddon>().headParentXform = head;
+		T_A6E913D1.Instance.SetMainCharacter(bob);
 		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
 		T_884A92DB follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
 		Frames(3);

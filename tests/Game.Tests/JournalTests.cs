@@ -220,7 +220,7 @@ public class JournalTests : EngineTest
 		Boot(false);
 		StoryWorld.State();
 		Audio();
-		foreach (var (contact, name) in new[] { ("Chloe", "c1"), ("Chloe", "c2"), ("Rachel", "r1"), ("Frank", "f1") })
+		foreach (var (contact, name) in new[] { ("Ann", "c1"), ("Ann", "c2"), ("Cara", "r1"), ("Dan", "f1") })
 		{
 			var sms = new T_BFD9C065 { nodeName = name, contact = contact };
 			if (!T_6BD5080F.s_smsByContact.ContainsKey(contact.ToLowerInvariant()))
@@ -228,8 +228,8 @@ public class JournalTests : EngineTest
 				T_6BD5080F.s_smsByContact.Add(contact.ToLowerInvariant(), new Dictionary<string, T_BFD9C065>());
 			}
 			T_6BD5080F.s_smsByContact[contact.ToLowerInvariant()].Add(name, sms);
-			sms.ShouldShow = contact != "Frank";
-			sms.Seen = contact == "Rachel";
+			sms.ShouldShow = contact != "Dan";
+			sms.Seen = contact == "Cara";
 		}
 		var tab = Tab<T_6BD5080F>("sms", t =>
 		{
@@ -254,13 +254,13 @@ public class JournalTests : EngineTest
 		journal.SMSTabClicked();
 		var rows = tab.m_contactGrid.GetComponentsInChildren<T_EF99895D>();
 		Assert.Equal(2, rows.Length);
-		var chloe = rows.Single(r => r.m_name.textKey == "Chloe");
-		Assert.Equal("2", chloe.m_unreadCount.text);
-		Assert.True(chloe.m_unreadCount.gameObject.activeSelf);
-		Assert.False(rows.Single(r => r.m_name.textKey == "Rachel").m_unreadCount.gameObject.activeSelf);
-		Assert.Equal("New00", chloe.name);
+		var ann = rows.Single(r => r.m_name.textKey == "Ann");
+		Assert.Equal("2", ann.m_unreadCount.text);
+		Assert.True(ann.m_unreadCount.gameObject.activeSelf);
+		Assert.False(rows.Single(r => r.m_name.textKey == "Cara").m_unreadCount.gameObject.activeSelf);
+		Assert.Equal("New00", ann.name);
 		Assert.Equal(2, tab.m_selection.m_buttons.Count);
-		Assert.Same(chloe.m_button, tab.m_selection.m_buttons[0]);
+		Assert.Same(ann.m_button, tab.m_selection.m_buttons[0]);
 		Assert.True(tab.m_unreadSprite.gameObject.activeSelf);
 
 		tab.SetupSelection();
@@ -277,11 +277,11 @@ public class JournalTests : EngineTest
 		entry.ShouldShow = true;
 		entry.Seen = true;
 		Assert.True(model.GetFlag("Show_Diary5") && model.GetFlag("Seen_Diary5"));
-		var sms = new T_BFD9C065 { nodeName = "Diary5", contact = "chloe" };
+		var sms = new T_BFD9C065 { nodeName = "Diary5", contact = "ann" };
 		Assert.False(sms.ShouldShow);
 		sms.ShouldShow = true;
 		Assert.True(model.GetFlag("Show_SMSDiary5"));
-		Assert.True(new T_6468FA9D { nodeName = "Chloe" }.SeenSaveName == "Seen_BioChloe");
+		Assert.True(new T_6468FA9D { nodeName = "Ann" }.SeenSaveName == "Seen_BioAnn");
 		Assert.True(new T_6483A877 { nodeName = "p9", dreamScene = "e2_dream" }.ShouldShow);
 		Assert.False(new T_BA92A050 { nodeName = "Diary6" }.ShouldShow);
 	}
@@ -321,15 +321,15 @@ public class JournalTests : EngineTest
 		Boot();
 		var model = StoryWorld.State();
 		Audio();
-		T_FA42AEAB.CharBioUnlocked("Chloe");
-		T_FA42AEAB.s_charBioData.Add("chloe", new T_6468FA9D { nodeName = "Chloe" });
-		T_FA42AEAB.s_charBioData.Add("frank", new T_6468FA9D { nodeName = "Frank" });
+		T_FA42AEAB.CharBioUnlocked("Ann");
+		T_FA42AEAB.s_charBioData.Add("ann", new T_6468FA9D { nodeName = "Ann" });
+		T_FA42AEAB.s_charBioData.Add("dan", new T_6468FA9D { nodeName = "Dan" });
 		var people = Tab<T_FA42AEAB>("people", t =>
 		{
 			var names = new GameObject("names");
 			names.transform.SetParent(t.transform, false);
 			var buttons = new List<T_9E2FDFCF>();
-			foreach (string name in new[] { "Chloe", "Frank" })
+			foreach (string name in new[] { "Ann", "Dan" })
 			{
 				var button = Child<T_72D90E56>(names.transform, name);
 				button.m_name = name;
@@ -341,24 +341,24 @@ public class JournalTests : EngineTest
 			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
 		});
 		var journal = Journal(people);
-		var chloePage = new GameObject("chloebiopage").AddComponent<T_32AFC3D1>();
-		chloePage.m_labels = new[] { Label(chloePage, "text") };
-		chloePage.m_bioPage = true;
-		journal.AddPage(chloePage);
+		var annPage = new GameObject("annbiopage").AddComponent<T_32AFC3D1>();
+		annPage.m_labels = new[] { Label(annPage, "text") };
+		annPage.m_bioPage = true;
+		journal.AddPage(annPage);
 		Frames(12);
-		Assert.False(T_FA42AEAB.s_charBioData["chloe"].ShouldShow);
+		Assert.False(T_FA42AEAB.s_charBioData["ann"].ShouldShow);
 
-		T_FA42AEAB.CharBioUnlocked("CHLOE");
-		Assert.True(model.GetFlag("Show_BioChloe"));
+		T_FA42AEAB.CharBioUnlocked("ANN");
+		Assert.True(model.GetFlag("Show_BioAnn"));
 		journal.OpenWindow();
 		journal.PeopleTabClicked();
-		var chloe = (T_72D90E56)people.m_selection.m_buttons[0];
-		Assert.True(chloe.m_unread.gameObject.activeSelf);
-		Assert.True(chloe.m_image.gameObject.activeSelf && !people.m_selection.m_buttons[1].enabled);
-		people.m_selection.SelectedButton = chloe;
+		var ann = (T_72D90E56)people.m_selection.m_buttons[0];
+		Assert.True(ann.m_unread.gameObject.activeSelf);
+		Assert.True(ann.m_image.gameObject.activeSelf && !people.m_selection.m_buttons[1].enabled);
+		people.m_selection.SelectedButton = ann;
 		people.SelectInSelection();
-		Assert.True(chloePage.gameObject.activeSelf);
-		Assert.True(model.GetFlag("Seen_BioChloe"));
+		Assert.True(annPage.gameObject.activeSelf);
+		Assert.True(model.GetFlag("Seen_BioAnn"));
 		Assert.False(model.GetFlag("Seen_BioFrank"));
 	}
 

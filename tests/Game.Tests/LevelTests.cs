@@ -246,21 +246,21 @@ public class LevelTests : EngineTest
 		}
 		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
 		Frames(2);
-		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/chloeui.bytes"), ("readme.txt", "chloe"));
-		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/maxui.bytes"), ("readme.txt", "max"));
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/annui.bytes"), ("readme.txt", "ann"));
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/bobui.bytes"), ("readme.txt", "bob"));
 		var manager = T_1A8A2194.Instance;
 		int loaded = 0;
-		manager.LoadBundle("chloeui", "", () => loaded++);
-		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("chloeui"));
+		manager.LoadBundle("annui", "", () => loaded++);
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("annui"));
 		Frames(4);
 		Assert.Equal(1, loaded);
-		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("chloeui"));
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("annui"));
 
-		manager.LoadBundle("chloeui", "", () => loaded++);
+		manager.LoadBundle("annui", "", () => loaded++);
 		Assert.Equal(2, loaded);
-		manager.LoadBundle("maxui", "chloeui", null);
+		manager.LoadBundle("bobui", "annui", null);
 		Frames(4);
-		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("chloeui"));
-		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("maxui"));
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("annui"));
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("bobui"));
 	}
 }

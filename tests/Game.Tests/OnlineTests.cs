@@ -57,7 +57,7 @@ public class OnlineTests : EngineTest
 		panel.Setup();
 		Assert.False(linked.activeSelf);
 
-		input.value = "max@example.com";
+		input.value = "bob@example.com";
 		panel.AcceptPressed();
 		Frames(4);
 

@@ -19,8 +19,8 @@ public class SaveStateTests : EngineTest
 	protected string StoryJson(int initialX = 2)
 	{
 		return "{\"variables\":[{\"nodeName\":\"x\",\"uniqueId\":\"var-x" + m_id + "\",\"initialValue\":" + initialX + "}]," +
-			"\"items\":[{\"nodeName\":\"key\",\"uniqueId\":\"item-key" + m_id + "\",\"initalOwnedBy\":\"char-max" + m_id + "\"}]," +
-			"\"characters\":[{\"nodeName\":\"Max\",\"uniqueId\":\"char-max" + m_id + "\"},{\"nodeName\":\"Chloe\",\"uniqueId\":\"char-chloe" + m_id + "\"}]}";
+			"\"items\":[{\"nodeName\":\"key\",\"uniqueId\":\"item-key" + m_id + "\",\"initalOwnedBy\":\"char-bob" + m_id + "\"}]," +
+			"\"characters\":[{\"nodeName\":\"Bob\",\"uniqueId\":\"char-bob" + m_id + "\"},{\"nodeName\":\"Ann\",\"uniqueId\":\"char-ann" + m_id + "\"}]}";
 	}
 
 	// The story data file the game reads at start, XOR-encoded by the game's own codec.
@@ -118,7 +118,7 @@ public class SaveStateTests : EngineTest
 		graph.PostLoad(null);
 		T_FC8F80C9.FixupPointers();
 		Assert.Same(graph.characters[0], graph.items[0].initalOwnedBy);
-		Assert.Same(graph.characters[0], graph.characterDictionary["max"]);
+		Assert.Same(graph.characters[0], graph.characterDictionary["bob"]);
 		Assert.Same(graph.variables[0], T_FC8F80C9.GetRegisteredObject("var-x" + m_id));
 	}
 
@@ -130,7 +130,7 @@ public class SaveStateTests : EngineTest
 		T_FC8F80C9.FixupPointers();
 		string json = T_637DB83B.SerializeObject(graph, T_30B8C6F6.eSerializeFormat.kStreamlined);
 		Assert.Contains("\"$type\":\"Core.StoryData.ExportedStoryGraph\"", json);
-		Assert.Contains("\"initalOwnedBy\":\"char-max" + m_id + "\"", json);
+		Assert.Contains("\"initalOwnedBy\":\"char-bob" + m_id + "\"", json);
 		Assert.DoesNotContain("characterDictionary", json);
 		ExportedStoryGraph copy = T_637DB83B.DeserializeJsonObject(json) as ExportedStoryGraph;
 		Assert.Equal(2, copy.variables[0].initialValue);
@@ -360,24 +360,24 @@ public class SaveStateTests : EngineTest
 		model.LockOutPropertyChanges();
 		model.AddValue("x", 2);
 		model.AddValue("x", 2);
-		model.Give("key", "Chloe");
+		model.Give("key", "Ann");
 		model.SetFlag("door_open", true);
 		Assert.Equal(9, model.GetVal("x"));
 		Assert.Equal(5, model.variables[0].currentValue);
-		Assert.Equal("Chloe", model.GetOwner("key"));
-		Assert.Equal("Max", model.items[0].CurrentOwner());
+		Assert.Equal("Ann", model.GetOwner("key"));
+		Assert.Equal("Bob", model.items[0].CurrentOwner());
 		Assert.True(model.GetFlag("door_open"));
 		Assert.Empty(model.flags);
 		model.UnLockPropertyChanges();
 		Assert.Equal(9, model.variables[0].currentValue);
-		Assert.Equal("Chloe", model.items[0].CurrentOwner());
+		Assert.Equal("Ann", model.items[0].CurrentOwner());
 		Assert.Equal(new[] { "door_open" }, model.flags);
 
 		model.AddMajorChoice("SAVED_KATE");
 		GameStateModel copy = GameStateModel.ReadFromBuffer(model.WriteToBuffer());
 		Assert.Equal(9, copy.variables[0].currentValue);
 		Assert.Same(model.variables[0].storyVariable, copy.variables[0].storyVariable);
-		Assert.Equal("Chloe", copy.items[0].CurrentOwner());
+		Assert.Equal("Ann", copy.items[0].CurrentOwner());
 		Assert.Equal(new[] { "door_open" }, copy.flags);
 		Assert.Equal(new[] { "SAVED_KATE" }, copy.majorChoiceVariables);
 	}

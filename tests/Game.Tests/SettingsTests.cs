@@ -67,20 +67,20 @@ public class SettingsTests : EngineTest
 	public void PrefsStoreKeepsNumbersAndStringsAndWritesThemAsJson()
 	{
 		T_4374D5FF.WriteNumber("vol", 0.5f);
-		T_4374D5FF.WriteString("name", "max");
+		T_4374D5FF.WriteString("name", "bob");
 		Assert.Equal(0.5f, T_4374D5FF.ReadNumber("vol"));
-		Assert.Equal("max", T_4374D5FF.ReadString("name"));
+		Assert.Equal("bob", T_4374D5FF.ReadString("name"));
 		Assert.Equal(2f, T_4374D5FF.ReadNumber("missing", 2f));
 		string json = System.Text.Encoding.ASCII.GetString(T_4374D5FF.WriteToBuffer());
 		Assert.Contains("\"vol\":0.5", json);
-		Assert.Contains("\"name\":\"max\"", json);
+		Assert.Contains("\"name\":\"bob\"", json);
 		Assert.True(T_4374D5FF.RemoveNumber("vol"));
 		Assert.False(T_4374D5FF.HasNumberKey("vol"));
 		T_4374D5FF.Save();
 		Assert.Contains("IdolPrefs can't save because gamemaster or savemanager is null", PlayerLoop.Log);
 
 		T_4374D5FF.m_currentPrefs = null;
-		T_4374D5FF.WriteString("name", "chloe");
+		T_4374D5FF.WriteString("name", "ann");
 		Assert.Equal("", T_4374D5FF.ReadString("name"));
 		Assert.Contains("IdolPrefs.WriteString: Cannot write string, prefs have not been initialized", PlayerLoop.Log);
 		Assert.Contains("IdolPrefs.ReadString: Cannot read string, prefs have not been initialized", PlayerLoop.Log);

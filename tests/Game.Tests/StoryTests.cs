@@ -224,7 +224,7 @@ public class StoryTests : EngineTest
 	[Fact]
 	public void StoryCommandsChangeTheStoryState()
 	{
-		var max = new StoryCharacter { nodeName = "max" };
+		var max = new StoryCharacter { nodeName = "bob" };
 		var story = new ExportedStoryGraph();
 		story.characters.Add(max);
 		story.items.Add(new StoryItem { nodeName = "photo" });
@@ -237,8 +237,8 @@ public class StoryTests : EngineTest
 		Assert.Equal(-2, model.GetVal("trust"));
 		states.ExecuteCommand(new STSetObjectiveCommand { textKey = "OBJ_X" });
 		Assert.Equal("OBJ_X", model.GetCurrentObjective());
-		states.ExecuteCommand(new STItemCommand { thisOp = STItemCommand.eItemOp.kGive, giveObject = "photo", giveTarget = "max" });
-		Assert.Equal("max", model.GetOwner("photo"));
+		states.ExecuteCommand(new STItemCommand { thisOp = STItemCommand.eItemOp.kGive, giveObject = "photo", giveTarget = "bob" });
+		Assert.Equal("bob", model.GetOwner("photo"));
 		states.ExecuteCommand(new STItemCommand { thisOp = STItemCommand.eItemOp.kDrop, giveObject = "photo" });
 		Assert.Equal("", model.GetOwner("photo"));
 
@@ -283,7 +283,7 @@ public class StoryTests : EngineTest
 	[Fact]
 	public void ConditionalsDecideBranches()
 	{
-		var max = new StoryCharacter { nodeName = "max" };
+		var max = new StoryCharacter { nodeName = "bob" };
 		var story = new ExportedStoryGraph();
 		story.characters.Add(max);
 		story.items.Add(new StoryItem { nodeName = "photo", initalOwnedBy = max });
@@ -311,8 +311,8 @@ public class StoryTests : EngineTest
 		states.ConsumeConditional(once);
 		Assert.False(states.EvaluateConditional(once));
 
-		Assert.True(states.EvaluateConditional(new STCheckInventoryCommand { person = "Max", item = "photo" }));
-		Assert.True(states.EvaluateConditional(new STCheckInventoryCommand { person = "chloe", item = "photo", thisOp = STCheckInventoryCommand.eInventoryOp.kDoesntHave }));
+		Assert.True(states.EvaluateConditional(new STCheckInventoryCommand { person = "Bob", item = "photo" }));
+		Assert.True(states.EvaluateConditional(new STCheckInventoryCommand { person = "ann", item = "photo", thisOp = STCheckInventoryCommand.eInventoryOp.kDoesntHave }));
 		Assert.Same(atLeast3, states.EvaluateMultipleConditionals(new STConditionalCommand { leftVariable = "b", rightVal = 0 }, atLeast3));
 	}
 

@@ -206,15 +206,15 @@ public class UtilTests : EngineTest
 		});
 		ui.OpenWindow("STInfoWindow", false);
 		Assert.Same(window, T_E745DA90.Instance);
-		var max = new Actors.ActorInstance { nodeName = "max" };
+		var max = new Actors.ActorInstance { nodeName = "bob" };
 		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
 		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
 		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = null });
 		Frames(1);
-		Assert.Equal("max:\n\t\t- Events: T_A797A44A T_A797A44A \n\t\t- Anims: (none)\n", window.m_actorInfo.text);
+		Assert.Equal("bob:\n\t\t- Events: T_A797A44A T_A797A44A \n\t\t- Anims: (none)\n", window.m_actorInfo.text);
 		Assert.EndsWith("00h:00m:00s:000ms", window.m_seqInfo.text);
 		Frames(1);
-		Assert.Equal("max:\n\t\t- Events: (none)\n\t\t- Anims: (none)\n", window.m_actorInfo.text);
+		Assert.Equal("bob:\n\t\t- Events: (none)\n\t\t- Anims: (none)\n", window.m_actorInfo.text);
 
 		ui.CloseWindow("STInfoWindow");
 		window.AddEvent(new _15C6DD6D9.T_A797A44A { owner = max });
