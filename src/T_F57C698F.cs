@@ -31,7 +31,7 @@ public class T_F57C698F : UnityEngine.MonoBehaviour
         }
     }
 
-    void OnModeChanged(eGameMode prevMode, eGameMode curMode)
+    void OnModeChanged(eGameMode curMode, eGameMode prevMode)
     {
         // Leaving free-roam puts the light back to its captured intensity.
         if (prevMode == eGameMode.kFreeRoam)

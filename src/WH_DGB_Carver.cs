@@ -28,7 +28,7 @@ public class WH_DGB_Carver : MonoBehaviour {
         }
     }
 
-	public void OnModeChange (eGameMode _oldMode, eGameMode _newMode) {
+	public void OnModeChange (eGameMode _newMode, eGameMode _oldMode) {
 
         if (m_obstacleToCarve == null)
             this.enabled = false;

@@ -21,6 +21,7 @@ public class BootTests : EngineTest
 		return master;
 	}
 
+	// BOOT-1
 	[Fact]
 	public void GameMasterCreatesItsManagersAndThereIsOnlyOne()
 	{
@@ -38,6 +39,7 @@ public class BootTests : EngineTest
 		Assert.Same(master, T_A6E913D1.Instance);
 	}
 
+	// BOOT-2
 	[Fact]
 	public void PauseCausesCombineAndOnlyLoadingOrVideoKeepTimeRunning()
 	{
@@ -53,6 +55,7 @@ public class BootTests : EngineTest
 		Assert.False(master.Paused);
 	}
 
+	// BOOT-3
 	[Fact]
 	public void LosingFocusFreesTheCursor()
 	{
@@ -66,6 +69,7 @@ public class BootTests : EngineTest
 		Assert.False(Cursor.visible);
 	}
 
+	// BOOT-6
 	[Fact]
 	public void VersionStringComesFromTheResourcesTextAsset()
 	{
@@ -81,6 +85,7 @@ public class BootTests : EngineTest
 		Assert.Equal("EmptyVersionFile", T_A6E913D1.GetVersionString(true));
 	}
 
+	// BOOT-7
 	[Fact]
 	public void PlayTimeCountsUnpausedSeconds()
 	{
@@ -93,6 +98,7 @@ public class BootTests : EngineTest
 		Assert.Equal(start + 3f, master.m_gameStateManager.GetCurrentModel().GetGameTime());
 	}
 
+	// BOOT-8
 	[Fact]
 	public void AGameMasterUnderWalkTestMarksAWalkTestWorld()
 	{
@@ -135,6 +141,7 @@ public class BootTests : EngineTest
 		return new byte[32].Concat(block).ToArray();
 	}
 
+	// BOOT-10
 	[Fact]
 	public void BuildCheckShowsTheWatermarkAndQuitsOnABadOrExpiredConfig()
 	{
@@ -151,6 +158,7 @@ public class BootTests : EngineTest
 		Assert.True(PlayerLoop.QuitRequested);
 	}
 
+	// BOOT-11
 	[Fact]
 	public void FunctionalityTesterComplainsWithoutAGameMaster()
 	{

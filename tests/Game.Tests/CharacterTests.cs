@@ -179,5 +179,178 @@ public class CharacterTests : EngineTest
 		Assert.ThrowsAny<System.Exception>(() => T_9DCAD687.ApplyToTransformArray(new[] { right }, bones));
 		Assert.Equal(Vector3.zero, bones[0].localPosition);
 	}
-}
 
+	// CHAR-16
+	[Fact]
+	public void MocapObjectEntriesRoundTripTranslateAndRotateThroughTheByteReader()
+	{
+		var entry = new Mocap.FilmObjectEntry { m_objIndex = 7, m_size = 24 };
+		entry.Init(2);
+		Quaternion turn = new Quaternion(0.1f, -0.2f, 0.3f, 0.927362f);
+		Quaternion flip = new Quaternion(-0.8f, 0.2f, 0.1f, 0.556776f);
+		entry.SetTranslate(new Vector3(1.5f, -2.25f, 0.01f), 0);
+		entry.SetRotate(turn, 0);
+		entry.SetTranslate(new Vector3(-10f, 0f, 3f), 1);
+		entry.SetRotate(flip, 1);
+		var stream = new System.IO.MemoryStream();
+		var writer = new System.IO.BinaryWriter(stream);
+		entry.Write(writer);
+		string name = new string('a', 150);
+		writer.Write(name);
+		writer.Write(123456789u);
+
+		var reader = new FileReadBuffer(stream.ToArray());
+		var read = new Mocap.FilmObjectEntry();
+		read.Read(reader);
+		Assert.Equal(7, read.m_objIndex);
+		Assert.Equal(24, read.m_size);
+		Vector3 position = Vector3.zero;
+		Quaternion rotation = Quaternion.identity;
+		read.ReadTranslate(ref position, reader);
+		read.ReadRotate(ref rotation, reader);
+		Assert.Equal(new Vector3(1.5f, -2.25f, 0.01f), position);
+		Assert.Equal(turn.x, rotation.x, 3);
+		Assert.Equal(turn.y, rotation.y, 3);
+		Assert.Equal(turn.z, rotation.z, 3);
+		Assert.Equal(turn.w, rotation.w, 3);
+		read.ReadTranslate(ref position, reader);
+		read.ReadRotate(ref rotation, reader);
+		Assert.Equal(new Vector3(-10f, 0f, 3f), position);
+		Assert.Equal(flip.x, rotation.x, 3);
+		Assert.Equal(flip.y, rotation.y, 3);
+		Assert.Equal(flip.z, rotation.z, 3);
+		Assert.Equal(flip.w, rotation.w, 3);
+		Assert.Equal(name, reader.ReadString());
+		Assert.Equal(123456789u, reader.ReadUInt32());
+		Assert.Equal(reader.Length(), reader.Position());
+
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("out of range"));
+		entry.SetTranslate(new Vector3(11f, 0f, 0f), 0);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Error, a short value is out of range"));
+	}
+
+	// CHAR-12
+	[Fact]
+	public void BakerWritesSixtyFramesOfASkeletonIntoAFrameFileAndAHeaderFile()
+	{
+		var lead = new GameObject("lead");
+		var hips = new GameObject("Hips").transform;
+		hips.SetParent(lead.transform);
+		var spine = new GameObject("Spine").transform;
+		spine.SetParent(hips);
+		var neck = new GameObject("Neck").transform;
+		neck.SetParent(spine);
+		new GameObject("Hair").transform.SetParent(neck);
+		var skeleton = lead.AddComponent<T_FBE2EFC2>();
+		skeleton.m_faceRoot = hips;
+
+		string file = System.IO.Path.Combine(m_root, "bake");
+		System.IO.Directory.CreateDirectory(m_root);
+		var baker = new _18B699770.T_34C28110();
+		baker.StartBakeScene(file);
+		Assert.Equal(0, baker.AddObject(skeleton));
+		baker.StartBakeSequence("take");
+		for (int i = 0; i < 60; i++)
+		{
+			spine.localPosition = new Vector3(0f, i * 0.01f, 0f);
+			baker.BakeFrame();
+		}
+		baker.SaveBakedScene();
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Wrote test baked anim file " + file));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("CreateBakeVersionNumber can only be used when creating an animation bake"));
+
+		byte[] headerBytes = System.IO.File.ReadAllBytes(file + ".bytes");
+		var header = new Mocap.MocapSequenceFileHeader();
+		header.Read(new FileReadBuffer(headerBytes));
+		Assert.Equal(1, header.m_dataVersion);
+		Assert.True(header.m_additiveData);
+		Assert.Equal(1, header.m_numObjects);
+		Assert.Equal(new[] { "take" }, header.m_sequenceIds);
+		Assert.Equal(new[] { 0u }, header.m_sequenceOffsets);
+		string names = System.Text.Encoding.UTF8.GetString(headerBytes);
+		Assert.Contains("Neck", names);
+		Assert.DoesNotContain("Hair", names);
+
+		var frames = new FileReadBuffer(System.IO.File.ReadAllBytes(file + ".str.bytes"));
+		var sequence = new Mocap.MocapChunkedSequenceHeader();
+		sequence.Read(frames);
+		Assert.Equal(60, sequence.m_numFrames);
+		Assert.Equal(1, sequence.m_numChunks);
+		Assert.Equal(386u, sequence.m_headerSize);
+		Assert.Equal(386u + 60 * 46, (uint)frames.Length());
+		frames.Seek((int)sequence.m_frameEntries[10].m_offset, System.IO.SeekOrigin.Begin);
+		var frame = new Mocap.FilmFrameEntry();
+		frame.Read(frames);
+		Assert.Equal(10, frame.frameNum);
+		Assert.Equal(46u, frame.size);
+		var bones = new Mocap.FilmObjectEntry();
+		bones.Read(frames);
+		Vector3 position = Vector3.one;
+		Quaternion rotation = Quaternion.identity;
+		bones.ReadTranslate(ref position, frames);
+		bones.ReadRotate(ref rotation, frames);
+		Assert.Equal(Vector3.zero, position);
+		bones.ReadTranslate(ref position, frames);
+		Assert.Equal(0.1f, position.y, 4);
+	}
+
+	// CHAR-3
+	[Fact]
+	public void WalkZonesSwapWalkAnimsAndMovingNpcsPushTheMainCharacterAway()
+	{
+		T_A6E913D1 gm = BootGameMaster();
+		Frames(2);
+		gm.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+
+		var bobObject = new GameObject("bob");
+		var bobCollider = bobObject.AddComponent<CapsuleCollider>();
+		bobCollider.radius = 0.3f;
+		var obstacle = bobObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+		var bob = Place<T_5B6C65BE>(bobObject, n => { n.m_collider = bobCollider; n.m_obstacle = obstacle; });
+		Frames(3);
+		Assert.True(obstacle.enabled);
+		Assert.False(bobCollider.enabled);
+		for (int i = 0; i < 3; i++)
+		{
+			bobObject.transform.position += new Vector3(0f, 0f, 0.1f);
+			Frames(1);
+		}
+		Assert.False(obstacle.enabled);
+		Assert.True(bobCollider.enabled);
+
+		var leadObject = new GameObject("lead");
+		leadObject.transform.position = new Vector3(0f, 0f, 0.1f);
+		var lead = leadObject.AddComponent<T_C3DD66D9>();
+		Assert.Same(lead, gm.m_mainCharacter);
+		var leadCollider = leadObject.GetComponent<CapsuleCollider>();
+
+		var zone = Place<T_F80B2F8B>(new GameObject("zone"));
+		PlayerLoop.SendMessage(zone.gameObject, "OnTriggerEnter", leadCollider);
+		Assert.Equal(new CharAnimController.eCharMoveAnim[3], lead.m_currentAnims);
+		var walkSet = new GameObject("walkset").AddComponent<CharAnimController>();
+		walkSet.m_clips = new AnimationClip[0];
+		walkSet.m_motionDataAssets = new TextAsset[0];
+		walkSet.m_idleExtras = new AnimationClip[0];
+		walkSet.m_walkExtras = new AnimationClip[0];
+		lead.ChangeAnimSet(new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = walkSet.gameObject } });
+		PlayerLoop.SendMessage(zone.gameObject, "OnTriggerStay", leadCollider);
+		Assert.Equal(new[] { CharAnimController.eCharMoveAnim.kWalkSlow, CharAnimController.eCharMoveAnim.kWalk, CharAnimController.eCharMoveAnim.kWalkFast }, lead.m_currentAnims);
+		PlayerLoop.SendMessage(zone.gameObject, "OnTriggerExit", leadCollider);
+		Assert.Equal(new[] { CharAnimController.eCharMoveAnim.kWalkSlow, CharAnimController.eCharMoveAnim.kWalk, CharAnimController.eCharMoveAnim.kJog }, lead.m_currentAnims);
+
+		PlayerLoop.SendMessage(bobObject, "OnTriggerEnter", leadCollider);
+		Assert.Same(bob, lead.m_nearestChar);
+		Assert.False(lead.m_pushAnim);
+		Assert.Equal(0.3f - 0.8f, leadObject.transform.position.z, 4);
+
+		leadObject.transform.position = new Vector3(0f, 0f, 0.6f);
+		PlayerLoop.SendMessage(bobObject, "OnTriggerStay", leadCollider);
+		Assert.True(lead.m_pushAnim);
+		Assert.Equal(0.6f, leadObject.transform.position.z, 4);
+		PlayerLoop.SendMessage(bobObject, "OnTriggerStay", leadCollider);
+		Assert.DoesNotContain("EnforcePush!", PlayerLoop.Log);
+		Frames(2, 0.06f);
+		PlayerLoop.SendMessage(bobObject, "OnTriggerStay", leadCollider);
+		Assert.Contains("EnforcePush!", PlayerLoop.Log);
+	}
+}

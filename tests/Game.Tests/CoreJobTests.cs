@@ -5,6 +5,7 @@ using Xunit;
 
 public class CoreJobTests : EngineTest
 {
+	// BOOT-9
 	[Fact]
 	public void ModeManagerTracksModesAndCallsBack()
 	{
@@ -24,6 +25,7 @@ public class CoreJobTests : EngineTest
 		Assert.True(modes.ShouldExecuteModeHeader());
 	}
 
+	// SAVE-8
 	[Fact]
 	public void CheckpointLoggerRestoresTheValuesOfTheLastCheckpoint()
 	{
@@ -43,6 +45,7 @@ public class CoreJobTests : EngineTest
 		Assert.Equal(-1, restored);
 	}
 
+	// CHAR-19
 	[Fact]
 	public void DemoRenderContainerAppliesThePoseOnce()
 	{
@@ -57,6 +60,7 @@ public class CoreJobTests : EngineTest
 		Assert.Equal(Vector3.zero, root.localPosition);
 	}
 
+	// UI-26
 	[Fact]
 	public void ReminderCardKeepsItsTextureAndSetsOnlyAlpha()
 	{
@@ -72,6 +76,7 @@ public class CoreJobTests : EngineTest
 		Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.3f), renderer.material.GetColor("_Color"));
 	}
 
+	// INP-5
 	[Fact]
 	public void VirtualJoystickFollowsTheKeysAndCountsTaps()
 	{
@@ -90,6 +95,7 @@ public class CoreJobTests : EngineTest
 		Assert.Equal(Vector2.zero, stick.position);
 	}
 
+	// LVL-11
 	[Fact]
 	public void LightmapPiecesAreCombinedAndRenumbered()
 	{
@@ -114,6 +120,7 @@ public class CoreJobTests : EngineTest
 		Assert.Same(second.m_textures[1], LightmapSettings.lightmaps[3].lightmapLight);
 	}
 
+	// EYE-6
 	[Fact]
 	public void TobiiLinkOpensTheWebsite()
 	{

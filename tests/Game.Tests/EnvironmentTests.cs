@@ -4,6 +4,7 @@ using Xunit;
 
 public class EnvironmentTests : EngineTest
 {
+	// ENV-8
 	[Fact]
 	public void SkyboxBlendFollowsTextureFade()
 	{
@@ -13,6 +14,7 @@ public class EnvironmentTests : EngineTest
 		Assert.Equal(0.3f, RenderSettings.skybox.GetFloat("_Blend"));
 	}
 
+	// ENV-11
 	[Fact]
 	public void WindmillSpinsUpToTheGustSpeed()
 	{
@@ -31,6 +33,7 @@ public class EnvironmentTests : EngineTest
 		Assert.Equal(30f, baseT.localEulerAngles.y, 2);
 	}
 
+	// ENV-12
 	[Fact]
 	public void MotionHelpersMoveTheirObjects()
 	{
@@ -46,6 +49,7 @@ public class EnvironmentTests : EngineTest
 		Assert.Equal(new Vector3(5, 0, 0), follower.transform.localPosition);
 	}
 
+	// ENV-12
 	[Fact]
 	public void CheckpointMoverLoopsAlongItsPoints()
 	{
@@ -59,6 +63,7 @@ public class EnvironmentTests : EngineTest
 		Assert.Equal(2.5f, mover.transform.position.x, 3);
 	}
 
+	// ENV-14
 	[Fact]
 	public void ParticleTriggersAreAddedToTheClipAndDriveTheSystem()
 	{
@@ -75,6 +80,7 @@ public class EnvironmentTests : EngineTest
 		Assert.False(particles.isPlaying);
 	}
 
+	// ENV-15
 	[Fact]
 	public void MagicParticleSetterPushesOverridesToSharedMaterials()
 	{

@@ -436,4 +436,124 @@ public class EnvironmentTests2 : EngineTest
 		CheckpointEventLogger.LoadLastCheckpoint();
 		Assert.True(lamp.enabled);
 	}
+
+	// ENV-6: a mirror makes its reflection camera and render texture on Awake and binds the texture
+	// to its material; around each render of that camera the camera sits at the main camera's
+	// position reflected in the mirror plane (y = 0, offset by the clip offset).
+	[Fact]
+	public void MirrorRendersFromTheReflectedCamera()
+	{
+		MainCamera(new Vector3(0f, 5f, 0f));
+		var quad = new GameObject("mirror");
+		var renderer = WithMaterial(quad);
+		renderer.sharedMaterial.SetTexture("_ReflectionTex", null);
+		var mirror = Place<T_55EA835B>(quad, m => m.m_objectsToDisable = new GameObject[0]);
+
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Mirror CreateMirrorObjects"));
+		var setup = quad.GetComponentInChildren<T_84937E2E>();
+		var camera = setup.GetComponent<Camera>();
+		Assert.NotNull(camera.targetTexture);
+		Assert.Same(camera.targetTexture, renderer.sharedMaterial.GetTexture("_ReflectionTex"));
+
+		PlayerLoop.SendMessage(setup.gameObject, "OnPreCull");
+		PlayerLoop.SendMessage(setup.gameObject, "OnPreRender");
+		Assert.Equal(-4.86f, camera.transform.position.y, 3);
+		Assert.True(GL.invertCulling);
+		PlayerLoop.SendMessage(setup.gameObject, "OnPostRender");
+		Assert.False(GL.invertCulling);
+	}
+
+	// ENV-9: a full swarm wanders inside its cylinder; once the main character faces it from close
+	// by, the particles head for the flee point.
+	[Fact]
+	public void SwarmWandersAndFleesWhenFaced()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		var go = new GameObject("swarm");
+		var system = go.AddComponent<ParticleSystem>();
+		system.maxParticles = 4;
+		system.SetParticles(new ParticleSystem.Particle[4], 4);
+		var fleePoint = new GameObject("flee").transform;
+		fleePoint.position = new Vector3(0f, 0f, 10f);
+		go.AddComponent<T_B773E862>().m_fleePoint = fleePoint;
+
+		Frames(50);
+		var particles = new ParticleSystem.Particle[4];
+		system.GetParticles(particles);
+		Assert.Contains(particles, p => p.position != Vector3.zero);
+		Assert.All(particles, p => Assert.True(new Vector2(p.position.x, p.position.z).magnitude <= 1.01f && Mathf.Abs(p.position.y) <= 0.51f));
+
+		var character = new GameObject("Player").AddComponent<T_C3DD66D9>();
+		character.transform.position = new Vector3(0f, 0f, -1f);
+		T_A6E913D1.Instance.SetMainCharacter(character);
+		Frames(150);
+		system.GetParticles(particles);
+		Assert.All(particles, p => Assert.True(p.position.z > 8.9f));
+	}
+
+	// ENV-18: leaving free roam turns carving off for one frame, then on with a tiny move threshold
+	// for a frame, then 100.
+	[Fact]
+	public void CarverRecarvesOnModeChange()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		var go = new GameObject("obstacle");
+		var obstacle = go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+		obstacle.carving = true;
+		go.AddComponent<WH_DGB_Carver>();
+		Frames(1);
+		gm.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		Frames(1);
+		Assert.True(obstacle.carving);
+
+		gm.m_gameModeManager.SetMode(eGameMode.kCutscene);
+		Assert.False(obstacle.carving);
+		Frames(1);
+		Assert.True(obstacle.carving);
+		Assert.Equal(0.01f, obstacle.carvingMoveThreshold);
+		Frames(1);
+		Assert.Equal(100f, obstacle.carvingMoveThreshold);
+	}
+
+	// ENV-20: the "evaluate" event with argument material swaps slot 2 when every listed variable
+	// is set and puts the slot's default back once one reads 0.
+	[Fact]
+	public void MaterialSwapFollowsStoryVariables()
+	{
+		if (T_1A8A2194.Instance != null)
+		{
+			T_1A8A2194.Instance.UnloadAll();
+		}
+		var gm = Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		Frames(2);
+		var go = new GameObject("body");
+		var renderer = go.AddComponent<MeshRenderer>();
+		renderer.materials = new[] { new Material(Shader.Find("Test")) { name = "base0" }, new Material(Shader.Find("Test")) { name = "base1" }, new Material(Shader.Find("Test")) { name = "base2" } };
+		var swap = new Material(Shader.Find("Test")) { name = "swap" };
+		Place<T_F5604BA3>(go, s =>
+		{
+			s.m_meshToChange = renderer;
+			s.m_extraMaterials = new[] { new T_F5604BA3.T_235E4610 { m_variables = new[] { "a", "b" }, m_material = swap, m_materialIdx = 2 } };
+		});
+		Frames(1);
+		GameStateModel model = StoryWorld.State(("a", 1), ("b", 1));
+
+		gm.m_eventManager.FireCallbacks("evaluate", " Material ");
+		Assert.StartsWith("swap", renderer.materials[2].name);
+		model.SetValue("b", 0);
+		gm.m_eventManager.FireCallbacks("evaluate", "lights");
+		Assert.StartsWith("swap", renderer.materials[2].name);
+		gm.m_eventManager.FireCallbacks("evaluate", "material");
+		Assert.StartsWith("base2", renderer.materials[2].name);
+	}
 }

@@ -21,6 +21,7 @@ public class EyeTrackingTests : EngineTest
 	public override void Dispose()
 	{
 		TobiiHost.ConnectForTest(false);
+		T_F8FE3E1C.RemoveAllTriggers();
 		base.Dispose();
 	}
 
@@ -197,5 +198,113 @@ public class EyeTrackingTests : EngineTest
 		Assert.Equal(32, Marshal.SizeOf<Tobii.GameIntegration.HeadPose>());
 		Assert.Equal(8, (int)Marshal.OffsetOf<Tobii.GameIntegration.GazePoint>("X"));
 		Assert.Equal(20, (int)Marshal.OffsetOf<Tobii.GameIntegration.HeadPose>("Position"));
+	}
+
+	// The free-roam window as its prefab builds it: the interact popup with one choice, the name
+	// label template of the hotspots' pool, and its notifications.
+	private static T_F8FE3E1C FreeRoamWindow()
+	{
+		var atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "Point_Arrow_Line_Quarter_Circle_01", width = 64, height = 64 });
+		var window = UiWorld.Window<T_F8FE3E1C>("FreeRoamWindow", w =>
+		{
+			System.Func<string, T_2C4BC087> fade = name =>
+			{
+				var tween = UiWorld.Child<UISprite>(w, name).gameObject.AddComponent<TweenAlpha>();
+				tween.enabled = false;
+				var resetter = tween.gameObject.AddComponent<T_2C4BC087>();
+				resetter.m_tween = tween;
+				return resetter;
+			};
+			var popup = UiWorld.Child<Transform>(w, "Interact");
+			var choice = Place<T_B611E532>(new GameObject("Choice"), c =>
+			{
+				c.m_label = UiWorld.Label(w, "ChoiceLabel");
+				c.m_controllerBtn = UiWorld.Child<UISprite>(w, "ChoiceKey");
+				c.m_controllerBtnAnim = c.m_controllerBtn.gameObject.AddComponent<UISpriteAnimation>();
+				c.m_chosenTween = UiWorld.TweenGroup(w, "Chosen", 0.2f);
+				c.m_fadeOutTween = fade("ChoiceFade");
+			});
+			var menu = Place<UIChoiceMenu>(new GameObject("Choices"), m => m.m_choices = new[] { choice });
+			menu.transform.SetParent(popup, false);
+			w.m_interactUI = Place<UIChoiceHotSpot>(popup.gameObject, u =>
+			{
+				u.m_choiceUI = menu;
+				u.m_anchor = popup.gameObject.AddComponent<WorldAnchor>();
+				u.m_arrow = UiWorld.Child<UISprite>(popup, "Arrow");
+				u.m_arrow.atlas = atlas;
+				u.m_arrowAnim = u.m_arrow.gameObject.AddComponent<UISpriteAnimation>();
+				u.m_circleAnim = UiWorld.Child<UISpriteAnimation>(popup, "Circle");
+			});
+			var names = UiWorld.Child<Transform>(w, "Names");
+			w.m_nameUI = Place<ChoiceWidget>(new GameObject("Name"), n =>
+			{
+				n.transform.SetParent(names, false);
+				n.m_widget = n.gameObject.AddComponent<UISprite>();
+				n.m_anchor = n.gameObject.AddComponent<WorldAnchor>();
+				n.m_name = UiWorld.Label(n, "Label");
+				n.m_nameJitter = UiWorld.Child<T_46F34931>(n, "Jitter");
+				n.m_arrow = UiWorld.Child<UISprite>(n, "Arrow");
+				n.m_arrow.atlas = atlas;
+				n.m_arrowAnim = n.m_arrow.gameObject.AddComponent<UISpriteAnimation>();
+				n.m_tweenResetter = fade("NameFade");
+			});
+			w.m_smsNotification = UiWorld.TweenGroup(w, "Sms", 0.2f);
+			w.m_graffitiAlertNotification = UiWorld.TweenGroup(w, "Graffiti", 0.2f);
+			w.m_burnerSMS = UiWorld.TweenGroup(w, "Burner", 0.2f);
+			w.m_smsButton = UiWorld.Child<UISprite>(w, "SmsKey");
+			w.m_graffitiButton = UiWorld.Child<UISprite>(w, "GraffitiKey");
+			w.m_burnerButton = UiWorld.Child<UISprite>(w, "BurnerKey");
+			w.m_smsSender = UiWorld.Label(w, "Sender");
+			w.m_smsJournal = UiWorld.Label(w, "SmsJournal");
+			w.m_graffitiJournal = UiWorld.Label(w, "GraffitiJournal");
+			w.m_smsTables = new[] { UiWorld.Child<UITable>(w, "SmsTable0"), UiWorld.Child<UITable>(w, "SmsTable1") };
+			w.m_graffitiTable = UiWorld.Child<UITable>(w, "GraffitiTable");
+			w.m_burnerTable = UiWorld.Child<UITable>(w, "BurnerTable");
+			w.m_interactToLeave = UiWorld.Child<T_C68D7AA3>(w, "Leave");
+			w.m_interactToLeave.m_label = UiWorld.Label(w, "LeaveLabel");
+		});
+		return window;
+	}
+
+	private static ST_Hotspot Hotspot(string name, Vector3 position)
+	{
+		var go = new GameObject(name, typeof(BoxCollider), typeof(TagComponent));
+		go.transform.position = position;
+		return Place<ST_Hotspot>(go, h => { h.m_pointAt = go; h.m_interactDistanceOverride = 50f; });
+	}
+
+	// EYE-2: with world interaction on, the hotspot the player looks at gets the interact popup,
+	// after the gaze has dwelt on it; without a fresh gaze point the one ahead of the camera does.
+	[Fact]
+	public void GazePicksTheHotspotToInteractWith()
+	{
+		Transform head;
+		T_884A92DB follow = FreeRoam(out head);
+		new GameObject("UICamera3D", typeof(Camera)).AddComponent<T_D4EA31BB>();
+		Camera.main.gameObject.AddComponent<ExtendedViewFirstPerson>();
+		Opt_GraphicsPrefs.EyeTracking.SetEyetrackingEnabled(1);
+		Opt_GraphicsPrefs.EyeTracking.SetWorldInteractionEnabled(1);
+		TobiiHost.ConnectForTest(true);
+		T_F8FE3E1C window = FreeRoamWindow();
+		window.OpenWindow();
+		Frames(2);
+		Vector3 ahead = follow.transform.position + follow.transform.forward * 6f;
+		ST_Hotspot front = Hotspot("Front", ahead);
+		ST_Hotspot side = Hotspot("Side", ahead + follow.transform.right * 2f);
+		Frames(1);
+		T_F8FE3E1C.AddTrigger(front);
+		T_F8FE3E1C.AddTrigger(side);
+
+		Vector3 gaze = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(side.transform.position));
+		for (int i = 0; i < 10; i++)
+		{
+			TobiiHost.FeedForTest(gaze, Vector3.zero, Quaternion.identity);
+			Frames(1);
+		}
+		Assert.Same(side, window.m_interactUI.hotSpotObj);
+
+		Frames(15);
+		Assert.Same(front, window.m_interactUI.hotSpotObj);
 	}
 }

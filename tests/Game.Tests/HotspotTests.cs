@@ -183,4 +183,173 @@ public class HotspotTests : EngineTest
 		PlayerLoop.SendMessage(go, "OnTriggerEnter", new object[] { null });
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("InteractToLeave: Trigger entered, but more than one verb is active"));
 	}
+	// HOT-8: the main character walking into a boundary turns the follow camera back the way it
+	// came and blocks interaction; other bodies, and later entries, do nothing.
+	[Fact]
+	public void BoundaryTurnsThePlayerBack()
+	{
+		BootGameMaster();
+		var player = new GameObject("Player");
+		player.AddComponent<CapsuleCollider>();
+		var character = player.AddComponent<T_C3DD66D9>();
+		T_A6E913D1.Instance.SetMainCharacter(character);
+		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		var follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
+		var boundary = new GameObject("boundary");
+		var wall = boundary.AddComponent<BoxCollider>();
+		Place<T_3BE79CFB>(boundary);
+		Frames(2);
+		Assert.True(wall.isTrigger);
+
+		var crate = new GameObject("crate").AddComponent<BoxCollider>();
+		PlayerLoop.SendMessage(boundary, "OnTriggerEnter", new object[] { crate });
+		Assert.False(character.m_boundaryAnim);
+		Assert.False(follow.m_isInteractionBlocked);
+
+		player.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		PlayerLoop.SendMessage(boundary, "OnTriggerEnter", new object[] { player.GetComponent<Collider>() });
+		Assert.True(character.m_boundaryAnim);
+		Assert.True(follow.m_isInteractionBlocked);
+		Assert.True(Vector3.Distance(Vector3.left, follow.centeredAimDirection) < 1e-4f);
+
+		follow.m_isInteractionBlocked = false;
+		PlayerLoop.SendMessage(boundary, "OnTriggerEnter", new object[] { player.GetComponent<Collider>() });
+		Assert.False(follow.m_isInteractionBlocked);
+	}
+
+	// A verb button of the popup prefab.
+	private static T_B611E532 ChoiceButton(Transform menu, eInteractMenu direction)
+	{
+		var go = new GameObject(direction.ToString());
+		go.transform.SetParent(menu, false);
+		var chosen = new GameObject("chosen").AddComponent<T_4609CBAE>();
+		chosen.transform.SetParent(go.transform, false);
+		chosen.m_tweens = new UITweener[] { chosen.gameObject.AddComponent<TweenAlpha>() };
+		var fade = new GameObject("fade").AddComponent<T_2C4BC087>();
+		fade.transform.SetParent(go.transform, false);
+		fade.m_tween = fade.gameObject.AddComponent<TweenAlpha>();
+		return Place<T_B611E532>(go, b =>
+		{
+			b.m_joyButton = direction;
+			b.m_label = go.AddComponent<T_A243E23D>();
+			b.m_controllerBtn = new GameObject("key").AddComponent<UISprite>();
+			b.m_controllerBtnAnim = b.m_controllerBtn.gameObject.AddComponent<UISpriteAnimation>();
+			b.m_chosenTween = chosen;
+			b.m_fadeOutTween = fade;
+		});
+	}
+
+	// HOT-5: the verb popup fills one button per active verb in its slot, places itself off the
+	// arrow's end, and shows only while its anchor is in front of the camera; a choice made
+	// interacts with the hotspot.
+	[Fact]
+	public void VerbPopupFollowsItsHotspot()
+	{
+		BootGameMaster();
+		var pointAt = new GameObject("pointAt");
+		pointAt.transform.position = new Vector3(0, 0, 5);
+		var hotspot = Place<ST_Hotspot>(new GameObject("door"), h => h.m_pointAt = pointAt);
+		var popupGo = new GameObject("interactUI");
+		var menuGo = new GameObject("choices");
+		menuGo.transform.SetParent(popupGo.transform, false);
+		var buttons = new T_B611E532[4];
+		for (int i = 0; i < 4; i++)
+		{
+			buttons[i] = ChoiceButton(menuGo.transform, (eInteractMenu)i);
+		}
+		var menu = Place<UIChoiceMenu>(menuGo, m => m.m_choices = buttons);
+		var atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+		atlas.spriteList.Add(new UISpriteData { name = "Point_Arrow_Line_Quarter_Circle_01", width = 100, height = 50 });
+		var arrow = new GameObject("arrow").AddComponent<UISprite>();
+		arrow.atlas = atlas;
+		var popup = Place<UIChoiceHotSpot>(popupGo, p =>
+		{
+			p.m_anchor = popupGo.AddComponent<WorldAnchor>();
+			p.m_choiceUI = menu;
+			p.m_arrow = arrow;
+			p.m_arrowAnim = arrow.gameObject.AddComponent<UISpriteAnimation>();
+			p.m_circleAnim = new GameObject("circle").AddComponent<UISpriteAnimation>();
+		});
+		Frames(1);
+		hotspot.AttachToHotspotObject(HotspotObject(Verb("look", 0), Verb("take", 1)));
+
+		popup.SetHotspot(hotspot);
+		Assert.Same(hotspot, popup.hotSpotObj);
+		Assert.Same(pointAt, popup.m_anchor.m_anchorObj);
+		Assert.Equal("Look", buttons[0].m_label.text);
+		Assert.Equal("Take", buttons[1].m_label.text);
+		Assert.True(buttons[1].enabled);
+		Assert.False(buttons[2].enabled);
+		Assert.Equal(-1f, arrow.transform.localScale.x);
+		Assert.Equal(136f, menu.transform.localPosition.x, 3);
+		Assert.Equal(-90.6f, menu.transform.localPosition.y, 3);
+
+		Assert.True(popup.CheckOnScreen());
+		Assert.True(arrow.gameObject.activeSelf);
+		pointAt.transform.position = new Vector3(0, 0, -5);
+		Assert.False(popup.CheckOnScreen());
+		Assert.False(arrow.gameObject.activeSelf);
+		Assert.False(menu.gameObject.activeSelf);
+	}
+	private static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
+	}
+
+	// HOT-4: the open free-roam HUD shows a graffiti alert with the journal key in early episodes;
+	// a burner message shows while the HUD takes input, and once hidden with its pending flag
+	// cleared it does not come back, whereas a plain hide does.
+	[Fact]
+	public void FreeRoamHudShowsItsNotifications()
+	{
+		BootGameMaster();
+		T_F8FE3E1C.s_hideUI = false;
+		var go = new GameObject("FreeRoamWindow");
+		var menu = Child<UIChoiceMenu>(go, "choices");
+		menu.m_choices = new T_B611E532[0];
+		var window = Place<T_F8FE3E1C>(go, w =>
+		{
+			w.m_isOpen = true;
+			w.m_nameUI = Child<ChoiceWidget>(new GameObject("names"), "name");
+			w.m_interactUI = Place<UIChoiceHotSpot>(menu.gameObject, p => { p.m_choiceUI = menu; p.m_anchor = menu.gameObject.AddComponent<WorldAnchor>(); });
+			w.m_smsNotification = Child<T_4609CBAE>(go, "sms");
+			w.m_smsButton = Child<UISprite>(go, "smsKey");
+			w.m_smsSender = Child<T_A243E23D>(go, "sender");
+			w.m_smsJournal = Child<T_A243E23D>(go, "smsJournal");
+			w.m_smsTables = new[] { Child<UITable>(go, "smsTable0"), Child<UITable>(go, "smsTable1") };
+			w.m_graffitiAlertNotification = Child<T_4609CBAE>(go, "graffiti");
+			w.m_graffitiButton = Child<UISprite>(go, "graffitiKey");
+			w.m_graffitiJournal = Child<T_A243E23D>(go, "graffitiJournal");
+			w.m_graffitiTable = Child<UITable>(go, "graffitiTable");
+			w.m_burnerSMS = Child<T_4609CBAE>(go, "burner");
+			w.m_burnerButton = Child<UISprite>(go, "burnerKey");
+			w.m_burnerTable = Child<UITable>(go, "burnerTable");
+			w.m_interactToLeave = Child<T_C68D7AA3>(go, "leave");
+		});
+		try
+		{
+			Assert.False(window.m_graffitiAlertNotification.gameObject.activeSelf);
+			window.ShowGraffitiAlertNotification();
+			Assert.True(window.m_graffitiAlertNotification.gameObject.activeSelf);
+			Assert.Equal("GLOBAL_CODE_JOURNAL", window.m_graffitiJournal.textKey);
+
+			window._113C1A8F5 = true;
+			window.ShowBurnerNotification();
+			Assert.True(window.m_burnerSMS.gameObject.activeSelf);
+			window.HideBurner(false);
+			window.CheckBurnerSMS();
+			Assert.True(window.m_burnerSMS.gameObject.activeSelf);
+			window.HideBurner(true);
+			window.CheckBurnerSMS();
+			Assert.False(window.m_burnerSMS.gameObject.activeSelf);
+		}
+		finally
+		{
+			// The name pool is static: later tests start without one, as before this HUD woke.
+			typeof(T_F8FE3E1C).GetField("s_namePool", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			T_F8FE3E1C.s_namePoolReady = false;
+		}
+	}
 }

@@ -160,4 +160,43 @@ public class OnlineTests : EngineTest
 		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { episodeNumber = 1 };
 		Assert.NotSame(third, ChoiceDescriptions.GetCurrentMajorChoicesDict());
 	}
+	// ONL-3: the main menu's news ticker shows the info-cast the service returns for the current
+	// language, and the text is cached in the model per locale.
+	[Fact]
+	public void NewsTickerShowsAndCachesTheInfoCast()
+	{
+		var gm = Boot();
+		// The model as a fresh state leaves it (the repo holds no initial data to load).
+		gm.m_gameStateManager.GetCurrentModel().ResetToInitial();
+		OnlineSuite.Service.SetInfocast("en", "News!\n");
+		DawnWelsalor.GetScrollText(true);
+		Frames(5);
+		Assert.Equal("News!", MainMenu.ScrollingText);
+		Assert.Equal("News!", gm.m_gameStateManager.GetCurrentModel().GetInfoCastValue("en", string.Empty));
+	}
+
+	// ONL-7: the signed-in Steam user is the valid user and their friends list is built; with user
+	// functions blocked there is no valid user and the friends list is left alone.
+	[Fact]
+	public void SignedInSteamUserIsValidAndGetsFriends()
+	{
+		Boot();
+		Assert.True(T_745393DF.IsInitialized);
+		Assert.True(T_745393DF.HasValidUser());
+		// The user manager started once for the process, maybe before Steam ran: read the user again.
+		T_745393DF.s_currentUser.CreateFromCurrentUser();
+		Assert.Equal("Player", T_745393DF.s_currentUser.m_abstractedUserName);
+		T_745393DF.s_currentUser.m_hasFriends = false;
+		T_745393DF.UpdateFriendsList();
+		Assert.True(T_745393DF.s_currentUser.m_hasFriends);
+		Assert.False(T_745393DF.s_updatingFriendsList);
+
+		T_745393DF.m_userFuncBlocked = true;
+		T_745393DF.s_currentUser.m_hasFriends = false;
+		T_745393DF.UpdateFriendsList();
+		Assert.False(T_745393DF.HasValidUser());
+		Assert.False(T_745393DF.s_currentUser.m_hasFriends);
+		Assert.True(T_745393DF.s_updatingFriendsList);
+		T_745393DF.m_userFuncBlocked = false;
+	}
 }

@@ -782,4 +782,37 @@ public class UiTests : EngineTest
 		Assert.Same(queue, second.transform.parent);
 		Assert.Equal(Vector3.zero, second.transform.localPosition);
 	}
+
+	// UI-22
+	[Fact]
+	public void TheTutorialShowsItsHintAfterTheLessonDelayAndWalkingMovesOnToTheCamera()
+	{
+		var gm = Boot(false);
+		Place<T_7642E9D5>(new GameObject("keyboard"));
+		var tutorial = Window<T_64B68373>("TutorialWindow", w =>
+		{
+			w.m_tutorialUI = Place<ControlsController>(new GameObject("hint"), c => c.m_uiButtonLabel = Child<UILabel>(c, "label"));
+			w.m_tutorialUI.transform.SetParent(w.transform, false);
+			var fade = Child<UISprite>(w, "fade").gameObject.AddComponent<TweenAlpha>();
+			fade.enabled = false;
+			w.m_tweenReseter = fade.gameObject.AddComponent<T_2C4BC087>();
+			w.m_tweenReseter.m_tween = fade;
+			w.m_walkTimer = 1f;
+		});
+		gm.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		Frames(1);
+		tutorial.OpenWindow();
+		tutorial.SetTutorial(T_64B68373.eCurrentLesson.kWalk, T_64B68373.eCurrentEpisode.kE1);
+		Frames(5);
+		Assert.False(tutorial.m_tutorialUI.gameObject.activeSelf);
+		Frames(7);
+		Assert.True(tutorial.m_tutorialUI.gameObject.activeSelf);
+		Assert.Equal("Use [W][A][S][D] to walk", tutorial.m_tutorialUI.m_uiButtonLabel.text);
+
+		PlayerLoop.PressKey(KeyCode.W);
+		Frames(2);
+		PlayerLoop.ReleaseKey(KeyCode.W);
+		Assert.Equal(T_64B68373.eCurrentLesson.kCamera, tutorial.m_currentLesson);
+		Assert.True(tutorial.m_walkInputPressed);
+	}
 }

@@ -223,6 +223,7 @@ public class UtilTests : EngineTest
 		Assert.DoesNotContain("T_A797A44A", window.m_actorInfo.text);
 	}
 
+	// UTIL-6
 	[Fact]
 	public void ScaleGizmoDragScalesTheBoundSceneObject()
 	{
