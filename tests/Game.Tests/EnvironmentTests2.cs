@@ -474,6 +474,7 @@ public class EnvironmentTests2 : EngineTest
 		}
 		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
 		Frames(2);
+		UnityEngine.Random.InitState(7);
 		var go = new GameObject("swarm");
 		var system = go.AddComponent<ParticleSystem>();
 		system.maxParticles = 4;

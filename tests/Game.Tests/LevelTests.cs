@@ -240,11 +240,7 @@ public class LevelTests : EngineTest
 	[Fact]
 	public void UiBundlesLoadAndSwap()
 	{
-		if (T_1A8A2194.Instance != null)
-		{
-			T_1A8A2194.Instance.UnloadAll();
-		}
-		Place<T_A6E913D1>(new GameObject("GameMaster"), g => g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame);
+		BootGameMaster();
 		Frames(2);
 		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/annui.bytes"), ("readme.txt", "ann"));
 		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/bobui.bytes"), ("readme.txt", "bob"));
