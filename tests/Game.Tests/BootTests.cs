@@ -69,6 +69,70 @@ public class BootTests : EngineTest
 		Assert.False(Cursor.visible);
 	}
 
+	// The game data file as the exporter writes the data project (XOR-encoded by the game's own
+	// codec), holding the given episodes and outfits, and an empty folder for each outfit's bundle.
+	private static void WriteGameData(params string[] children)
+	{
+		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		Directory.CreateDirectory(folder);
+		byte[] bytes = Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" + string.Join(",", children) + "]}");
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "Bundles", "hoodie.bytes"));
+	}
+
+	private const string kEpisodeOne = "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"nameKey\":\"EPISODE_ONE\"}";
+	private const string kHoodie = "{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie\"}";
+
+	// BOOT-4
+	[Fact]
+	public void RestartReloadsTheCheckpointBehindTheLoadingScreen()
+	{
+		WriteGameData(kEpisodeOne, kHoodie);
+		T_A6E913D1 master = Boot(go => go.AddComponent<PrototyperClient>());
+		StoryWorld.Audio();
+		StoryWorld.Dialog();
+		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		master.m_followCamera = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
+		new GameObject("highlight").AddComponent<T_4679B25C>();
+		master.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { loadLevel = new LevelBundleInfo("e1_s01") };
+		master.m_graphManager.m_continuousPlayMode = false;
+		master.PauseGame(true, T_A6E913D1.ePauseCause.kJournal, false);
+
+		master.Restart();
+		Assert.True(master.m_RestartingFromCheckpoint);
+		Assert.True(loading.m_isOpen);
+		Frames(20);
+		Assert.Equal("hoodie.bytes", master.m_gameDataManager.currentCharacterAsset.bundleName);
+		Assert.False(master.m_RestartingFromCheckpoint);
+		Assert.False(loading.m_isOpen);
+		Assert.False(master.Paused);
+		Assert.True(master.m_graphManager.m_continuousPlayMode);
+	}
+
+	// BOOT-5
+	[Fact]
+	public void ReturningToTheMenuClosesTheWindowsAndLeavesJukeboxMode()
+	{
+		WriteGameData(kEpisodeOne, kHoodie);
+		T_A6E913D1 master = Boot(go => go.AddComponent<PrototyperClient>());
+		StoryWorld.Audio();
+		StoryWorld.Dialog();
+		var transition = UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
+		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		Frames(1);
+		loading.ShowLoading();
+		master.m_dawnUI.UpdateFade(1f, Color.black);
+		master.m_gameModeManager.zenJukeboxMode = true;
+		master.m_gameModeManager.collectableMode = true;
+
+		master.ReturnToSpecificMenu(T_A6E913D1.eReturnToMenuOptions.kEpisodeSelect);
+		Assert.False(master.m_gameModeManager.zenJukeboxMode || master.m_gameModeManager.collectableMode);
+		Assert.False(loading.m_isOpen);
+		Assert.False(transition.m_isOpen);
+		Assert.Null(T_E7B3064D.Singleton.CurrentWindow);
+	}
+
 	// BOOT-6
 	[Fact]
 	public void VersionStringComesFromTheResourcesTextAsset()
