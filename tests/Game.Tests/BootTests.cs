@@ -7,9 +7,12 @@ using Xunit;
 
 public class BootTests : EngineTest
 {
-	// The boot scene as examples/Player builds it: GameMaster with the timeline manager.
+	// The boot scene as examples/Player builds it: GameMaster with the timeline manager, in a
+	// process without earlier tests' UI-loaded handlers and UI bundle manager.
 	private static T_A6E913D1 Boot(Action<GameObject> addToScene = null)
 	{
+		T_E7B3064D.s_uiSceneLoaded = null;
+		T_1A8A2194.s_bundleManager = null;
 		var go = new GameObject("GameMaster");
 		go.SetActive(false);
 		T_A6E913D1 master = go.AddComponent<T_A6E913D1>();
