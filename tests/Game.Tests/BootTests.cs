@@ -134,6 +134,18 @@ public class BootTests : EngineTest
 		Assert.False(loading.m_isOpen);
 		Assert.False(transition.m_isOpen);
 		Assert.Null(T_E7B3064D.Singleton.CurrentWindow);
+
+		// Back to the title: the main menu window starts over at its title screen.
+		MainMenuWindow main = UiTests.MainMenuWindowOf();
+		Frames(1);
+		main.OpenWindow();
+		main.m_continued = true;
+		main.m_title.SetActive(false);
+		master.ReturnToSpecificMenu(T_A6E913D1.eReturnToMenuOptions.kIIS, false);
+		Assert.False(main.m_continued);
+		Assert.True(main.m_title.activeSelf && main.m_titleImage.activeSelf);
+		Assert.False(main.m_mainMenu.gameObject.activeSelf);
+		Assert.Equal(eGameMode.kMainMenu, master.m_gameModeManager.CurrentMode);
 	}
 
 	// BOOT-6

@@ -815,4 +815,160 @@ public class UiTests : EngineTest
 		Assert.Equal(T_64B68373.eCurrentLesson.kCamera, tutorial.m_currentLesson);
 		Assert.True(tutorial.m_walkInputPressed);
 	}
+
+	// The game data file as the exporter writes the data project: two episodes and one video
+	// (the key art bundle it asks for is content the repo does not hold).
+	private static void WriteExtrasGameData(bool videoAvailable)
+	{
+		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		Directory.CreateDirectory(folder);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}," +
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"episodeNumber\":2}," +
+			"{\"$type\":\"JALVEVIA.T_217E2223\",\"nodeName\":\"Video1\",\"nameKey\":\"EXTRAS_VIDEO_1\",\"descriptionKey\":\"EXTRAS_VIDEO_1_DESC\",\"keyArt\":\"UI/video1\",\"keyArtSmall\":\"UI/video1\",\"available\":" + (videoAvailable ? "true" : "false") + "}]}");
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+	}
+
+	// The main menu window of the UI bundle with its menu controller.
+	internal static MainMenuWindow MainMenuWindowOf()
+	{
+		return Window<MainMenuWindow>("MainMenuWindow", w =>
+		{
+			w.m_titleImage = new GameObject("titleImage");
+			w.m_title = new GameObject("title");
+			w.m_titleProfileSwitcher = new GameObject("profileSwitcher");
+			w.m_profileLabel = Label(w, "profile");
+			w.m_titleContinue = Button(w, "continue");
+			w.m_titleProfileSwitcherButton = Button(w, "switcher");
+			var menu = new GameObject("mainMenu");
+			menu.transform.SetParent(w.transform, false);
+			w.m_mainMenu = Place<MainMenu>(menu, m =>
+			{
+				m.m_window = w;
+				m.m_scrollingPanel = Child<UIPanel>(m, "scrolling");
+				m.m_scrollingLabel = Label(m.m_scrollingPanel, "news");
+				m.m_scrollingTween = m.m_scrollingLabel.gameObject.AddComponent<TweenPosition>();
+				m.m_scrollingTween.enabled = false;
+				m.m_scrollingTweenReset = m.m_scrollingLabel.gameObject.AddComponent<T_2C4BC087>();
+				m.m_scrollingTweenReset.m_tween = m.m_scrollingTween;
+				m.m_versionLabel = Child<UILabel>(m, "version");
+				m.m_profileLabel = Label(m, "profile");
+				m.m_saveSlotLabel = Child<UILabel>(m, "slot");
+				m.m_topRightTable = Child<UITable>(m, "topRight");
+				m.m_buttons = Menu(m, 4);
+				m.m_exitButton = Button(m, "exit");
+				m.m_seAccountUI = Child<OnlineAccountUI>(m, "account");
+				m.m_options = Bar(m, 5);
+			});
+		});
+	}
+
+	// The extras window of the UI bundle: its four buttons, the credits list and the videos page
+	// with two video buttons.
+	private static T_94254EC4 ExtrasWindowOf()
+	{
+		return Window<T_94254EC4>("ExtrasWindow", w =>
+		{
+			w.m_buttons = Menu(w, 4);
+			w.m_videosButton = w.m_buttons.m_buttons[0];
+			w.m_choicesButton = w.m_buttons.m_buttons[1];
+			w.m_jukeboxButton = w.m_buttons.m_buttons[2];
+			w.m_creditsButton = w.m_buttons.m_buttons[3];
+			w.m_credits = Menu(w, 3);
+			w.m_videos = Child<T_C308F774>(w, "videos");
+			var list = new GameObject("videoList");
+			list.transform.SetParent(w.m_videos.transform, false);
+			var buttons = new List<T_9E2FDFCF>();
+			for (int i = 0; i < 2; i++)
+			{
+				var button = Child<T_719FBC8E>(list.transform, "video" + i);
+				button.m_label = Label(button, "label");
+				button.m_comingSoonTitle = Label(button, "title");
+				button.m_buttonKeyArt = Child<UITexture>(button, "keyArt");
+				button.m_comingSoon = new GameObject("comingSoon");
+				button.m_playable = new GameObject("playable");
+				button.m_frameAnim = Child<UISpriteAnimation>(button, "frame");
+				button.m_videoParent = w.m_videos;
+				buttons.Add(button);
+			}
+			w.m_videos.m_buttons = Place<T_51AF6A60>(list, m => m.m_buttons = buttons);
+			w.m_videos.m_previewDescription = Label(w.m_videos, "description");
+		});
+	}
+
+	// UI-12
+	[Fact]
+	public void ExtrasShowTheVideosAndBackLeavesVideosThenCreditsThenReturnsToTheMainMenu()
+	{
+		WriteExtrasGameData(true);
+		var gm = Boot(false);
+		var main = MainMenuWindowOf();
+		var extras = ExtrasWindowOf();
+		Frames(1);
+		// The model as a fresh state leaves it (the repo holds no initial data), with episode 1 played.
+		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
+		model.ResetToInitial();
+		model.AddEpisode("E1");
+		model.SetEpisodeStateByName("E1", EpisodePlaythroughModel.eEpisodePlayState.kFinished);
+		var windows = T_E7B3064D.Singleton;
+		main.OpenWindow();
+		main.OpenMainMenu();
+		main.m_mainMenu.OpenExtras();
+		Assert.Same(extras, windows.CurrentWindow);
+		Assert.False(main.m_mainMenu.m_buttons.gameObject.activeSelf);
+		Assert.True(extras.m_buttons.gameObject.activeSelf);
+		Assert.False(extras.m_videosButton.gameObject.activeSelf);
+		Assert.True(extras.m_choicesButton.gameObject.activeSelf);
+
+		extras.VideosPressed();
+		var videoButtons = extras.m_videos.m_buttons.m_buttons.Cast<T_719FBC8E>().ToList();
+		Assert.True(extras.m_videos.gameObject.activeSelf);
+		Assert.False(extras.m_buttons.gameObject.activeSelf);
+		Assert.Equal("EXTRAS_VIDEO_1", videoButtons[0].m_label.text);
+		Assert.True(videoButtons[0].m_playable.activeSelf);
+		Assert.False(videoButtons[1].gameObject.activeSelf);
+		Assert.Equal("EXTRAS_VIDEO_1_DESC", extras.m_videos.m_previewDescription.textKey);
+
+		extras.Back();
+		Assert.False(extras.m_videos.gameObject.activeSelf);
+		Assert.True(extras.m_buttons.gameObject.activeSelf);
+		Assert.Same(extras, windows.CurrentWindow);
+
+		extras.CreditsPressed();
+		Assert.True(extras.m_credits.gameObject.activeSelf && !extras.m_buttons.gameObject.activeSelf);
+		// Episode 2 names no product the user owns and episode 3 is not in the data: both hidden.
+		Assert.True(extras.m_credits.m_buttons[0].gameObject.activeSelf);
+		Assert.False(extras.m_credits.m_buttons[1].gameObject.activeSelf || extras.m_credits.m_buttons[2].gameObject.activeSelf);
+		extras.Back();
+		Assert.False(extras.m_credits.gameObject.activeSelf);
+		Assert.True(extras.m_buttons.gameObject.activeSelf);
+		Assert.True(windows.IsWindowOpen(extras));
+
+		extras.Back();
+		Assert.False(windows.IsWindowOpen(extras));
+		Assert.Same(main, windows.CurrentWindow);
+		Assert.True(main.m_mainMenu.m_buttons.gameObject.activeSelf && main.m_titleImage.activeSelf);
+		Assert.True(main.AcceptingInput);
+	}
+
+	// Without a video that can be watched the videos page stays shut and a popup says so.
+	[Fact]
+	public void ExtrasWithoutAWatchableVideoShowAPopupInsteadOfTheVideosPage()
+	{
+		WriteExtrasGameData(false);
+		Boot(false);
+		var popup = Popup();
+		var main = MainMenuWindowOf();
+		var extras = ExtrasWindowOf();
+		Frames(1);
+		main.OpenWindow();
+		main.m_mainMenu.OpenExtras();
+		Assert.False(extras.m_choicesButton.gameObject.activeSelf);
+		extras.VideosPressed();
+		Assert.True(T_7240AD8F.Singleton.IsModalActive());
+		Assert.Equal("EXTRAS_CODE_NOVIDEOSMSG", popup.m_message.text);
+		Assert.False(extras.m_videos.gameObject.activeSelf);
+		Assert.True(extras.m_buttons.gameObject.activeSelf);
+	}
 }
