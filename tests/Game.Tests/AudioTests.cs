@@ -438,4 +438,78 @@ public class AudioTests : EngineTest
 		Assert.True(debug == null);
 		Assert.Contains("Audio Debug is not enabled. Set AUDIO_DEBUG in unity player settings", PlayerLoop.Log);
 	}
+
+	// The main menu as the menu window's prefab holds it: the news ticker, the version, profile and
+	// save-slot labels, the menu buttons, the account page and the five-prompt option bar.
+	private static MainMenu MainMenuPage()
+	{
+		var page = new GameObject("MainMenu");
+		page.SetActive(false);
+		MainMenu menu = page.AddComponent<MainMenu>();
+		menu.m_scrollingPanel = UiWorld.Child<UIPanel>(menu, "News");
+		menu.m_scrollingLabel = UiWorld.Label(menu.m_scrollingPanel, "NewsLabel");
+		menu.m_scrollingTween = menu.m_scrollingLabel.gameObject.AddComponent<TweenPosition>();
+		menu.m_scrollingTweenReset = menu.m_scrollingLabel.gameObject.AddComponent<T_2C4BC087>();
+		menu.m_scrollingTweenReset.m_tween = menu.m_scrollingTween;
+		menu.m_versionLabel = UiWorld.Child<UILabel>(menu, "Version");
+		menu.m_profileLabel = UiWorld.Label(menu, "Profile");
+		menu.m_saveSlotLabel = UiWorld.Child<UILabel>(menu, "SaveSlot");
+		menu.m_topRightTable = UiWorld.Child<UITable>(menu, "TopRight");
+		menu.m_buttons = UiWorld.Menu(menu, 3);
+		menu.m_exitButton = UiWorld.Button(menu, "Exit");
+		menu.m_seAccountUI = UiWorld.Child<OnlineAccountUI>(menu, "Account");
+		menu.m_options = UiWorld.Bar(menu, 5);
+		menu.m_window = UiWorld.Window<MainMenuWindow>("MainMenuWindow", w =>
+		{
+			w.m_titleImage = new GameObject("TitleImage");
+			w.m_titleContinue = UiWorld.Button(w, "Continue");
+			w.m_mainMenu = menu;
+		});
+		page.SetActive(true);
+		return menu;
+	}
+
+	// AUD-11: once the UI has loaded, the menu's sounds are set up: the hover, select and back
+	// sounds follow the chosen set, and showing the main menu fades in the music of the current
+	// episode's menu once.
+	[Fact]
+	public void MainMenuFadesInTheEpisodesMenuMusic()
+	{
+		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		Directory.CreateDirectory(folder);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"initialMenu\":\"menu2\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_224FE4D7\",\"nodeName\":\"E2_Menu\",\"uniqueId\":\"menu2\"}]}," +
+			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie.bytes\"}]}");
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		Bank(CriAudioManager.GLOBAL_AUDIO, "Ep1MenuMusic", "Ep2MenuMusic", "MenuAmb", "E2MenuAmb");
+		var camera = new GameObject("Main Camera", typeof(Camera));
+		camera.tag = "MainCamera";
+		UiWorld.FreshProcess();
+		T_408CFC35.s_menuMusicToken = null; // a fresh process: no menu music of an earlier test
+		T_408CFC35.s_menuMusicTokenID = 0;
+		UiWorld.Boot();
+		new GameObject("CriWareInitializer").AddComponent<CriWareInitializer>().Initialize();
+		new GameObject("AudioManager").AddComponent<CriAudioManager>();
+		StoryWorld.State();
+		Frames(12);
+
+		T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kSMS);
+		Assert.Equal("SMS_Switch", T_408CFC35.GetCurrentHoverSound().ClipName);
+		T_408CFC35.SetCurrentMenuSounds(T_408CFC35.eMenuSounds.kMenu);
+		Assert.Equal("Select", T_408CFC35.GetCurrentSelectSound().ClipName);
+		Assert.Equal("Ep2MenuMusic", T_408CFC35.GetCurrentMenuMusic().ClipName);
+
+		MainMenu menu = MainMenuPage();
+		menu.Setup();
+		uint music = T_408CFC35.s_menuMusicTokenID;
+		Assert.NotNull(T_408CFC35.s_menuMusicToken.GetVoice(music));
+		Frames(1, 0.15f);
+		Assert.Equal(0.5f, Assert.Single(Playing("Ep2MenuMusic")).volume, 2);
+
+		menu.Setup();
+		Assert.Equal(music, T_408CFC35.s_menuMusicTokenID);
+		Assert.Single(Playing("Ep2MenuMusic"));
+	}
 }

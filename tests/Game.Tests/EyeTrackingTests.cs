@@ -307,4 +307,86 @@ public class EyeTrackingTests : EngineTest
 		Frames(15);
 		Assert.Same(front, window.m_interactUI.hotSpotObj);
 	}
+
+	// The wardrobe window as its prefab builds it: the select, back and done buttons and the hover
+	// label that names the highlighted outfit.
+	private static CustomizationWindow WardrobeWindow()
+	{
+		return UiWorld.Window<CustomizationWindow>("CustomizationWindow", w =>
+		{
+			w.m_backButton = UiWorld.Button(w, "Back");
+			w.m_selectButton = UiWorld.Button(w, "Select");
+			w.m_doneButton = UiWorld.Button(w, "Done");
+			w.m_buttonTable = UiWorld.Child<UITable>(w, "Buttons");
+			w.m_hoverEffect = Place<HoverEffect>(new GameObject("Hover"), h =>
+			{
+				h.transform.SetParent(w.transform, false);
+				h.m_anchor = h.gameObject.AddComponent<WorldAnchor>();
+				h.m_label = UiWorld.Label(h, "Label");
+				h.m_background = UiWorld.Child<UISprite>(h, "Background");
+			});
+		});
+	}
+
+	// EYE-3: the wardrobe's graph node hands its container to the window, which highlights the
+	// outfit the player looks at even while the camera faces another one.
+	[Fact]
+	public void GazeHighlightsTheOutfitLookedAt()
+	{
+		// The game data: an episode and two outfits the player owns.
+		string folder = System.IO.Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		System.IO.Directory.CreateDirectory(folder);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}," +
+			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"variableValue\":1}," +
+			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Punk\",\"nameKey\":\"OUTFIT_PUNK\",\"variableValue\":2}]}");
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "GameData.et.bytes"), bytes);
+		Transform head;
+		FreeRoam(out head);
+		StoryWorld.State();
+		Camera.main.gameObject.AddComponent<ExtendedViewFirstPerson>();
+		Opt_GraphicsPrefs.EyeTracking.SetEyetrackingEnabled(1);
+		Opt_GraphicsPrefs.EyeTracking.SetWorldInteractionEnabled(1);
+		TobiiHost.ConnectForTest(true);
+		CustomizationWindow window = WardrobeWindow();
+		window.OpenWindow();
+
+		// The wardrobe hotspot carries the container; outfit 1 lies ahead of the camera, outfit 0
+		// far to its left.
+		Transform view = Camera.main.transform;
+		var wardrobeObject = new GameObject("Wardrobe", typeof(BoxCollider));
+		wardrobeObject.transform.position = view.position + view.forward * 6f;
+		Place<TagComponent>(wardrobeObject, t => t.m_friendlyName = "Wardrobe");
+		ST_Hotspot wardrobe = Place<ST_Hotspot>(wardrobeObject, h => h.m_pointAt = wardrobeObject);
+		CustomizationContainer container = wardrobeObject.AddComponent<CustomizationContainer>();
+		container.m_charTransformObj = new GameObject("Character");
+		var outfits = new CustomizationObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			int value = i + 1;
+			outfits[i] = Place<CustomizationObject>(new GameObject("Outfit" + i), o => { o.m_outfitVariable = value; o.m_AnchorObj = o.gameObject; });
+			outfits[i].transform.SetParent(wardrobe.transform, false);
+			outfits[i].transform.position = wardrobe.transform.position - view.right * 6f * (1 - i);
+		}
+		var freeLook = new CameraTimelineObject();
+		freeLook.InitValues();
+		var node = new JALVEVIA._14FDF87F1.T_425E4DF5 { nodeName = "wardrobe", Hotspot = new T_244D769F { stHotspot = wardrobe }, FreeLookCam = freeLook };
+		StoryWorld.Project(node);
+		T_A6E913D1.Instance.m_graphManager.JumpToModeObject(node.modeObject);
+		Frames(2);
+		Vector3 facing = view.forward;
+		Assert.True(outfits[1].m_isSelected);
+
+		Vector3 gaze = Camera.main.ScreenToViewportPoint(Camera.main.WorldToScreenPoint(outfits[0].transform.position));
+		for (int i = 0; i < 2; i++)
+		{
+			TobiiHost.FeedForTest(gaze, Vector3.zero, Quaternion.identity);
+			Frames(1);
+		}
+		Assert.True(outfits[0].m_isSelected);
+		Assert.False(outfits[1].m_isSelected);
+		Assert.Equal("OUTFIT_HOODIE", window.m_hoverEffect.m_label.text);
+		Assert.Equal(facing, view.forward);
+	}
 }
