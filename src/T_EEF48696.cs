@@ -10,6 +10,7 @@ public class T_EEF48696 : MonoBehaviour
 
 	public void Setup()
 	{
+		gameObject.SetActive(true);
 		for (int i = 0; i < m_graffiti.Length; i++)
 		{
 			m_graffiti[i].Setup();

@@ -16,6 +16,8 @@ public class JournalTests : EngineTest
 		DiaryTab.s_journalData.Clear();
 		T_FA42AEAB.s_charBioData.Clear();
 		T_6BD5080F.s_smsByContact.Clear();
+		T_2CD30DA2.s_posterData.Clear();
+		SMSWindow.s_newSMS = null;
 	}
 
 	public override void Dispose()
@@ -23,6 +25,8 @@ public class JournalTests : EngineTest
 		DiaryTab.s_journalData.Clear();
 		T_FA42AEAB.s_charBioData.Clear();
 		T_6BD5080F.s_smsByContact.Clear();
+		T_2CD30DA2.s_posterData.Clear();
+		SMSWindow.s_newSMS = null;
 		base.Dispose();
 		CriWare.Reset();
 		FreshProcess();
@@ -77,11 +81,11 @@ public class JournalTests : EngineTest
 			w.m_options = Bar(w, 5);
 			w.m_tabLeftSprite = Child<UISprite>(w, "left");
 			w.m_tabRightSprite = Child<UISprite>(w, "right");
+			foreach (T_87122939 tab in tabs)
+			{
+				tab.m_window = w;
+			}
 		});
-		foreach (T_87122939 tab in tabs)
-		{
-			tab.m_window = journal;
-		}
 		return journal;
 	}
 
@@ -424,5 +428,320 @@ public class JournalTests : EngineTest
 		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(map));
 		map.Back();
 		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(map));
+	}
+
+	// A data file as the exporter writes it: JSON, XOR-encoded with the game's own file code.
+	private static void WriteData(string file, string json)
+	{
+		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		Directory.CreateDirectory(folder);
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		File.WriteAllBytes(Path.Combine(folder, file), bytes);
+	}
+
+	// The game data with episodes E1..En, numbered 1..n.
+	private static void WriteEpisodes(int count)
+	{
+		WriteData("GameData.et.bytes", "{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
+			string.Join(",", Enumerable.Range(1, count).Select(i => "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E" + i + "\",\"episodeNumber\":" + i + "}")) + "]}");
+	}
+
+	// A poster art bundle (a folder the engine stand-in loads) holding the poster's texture.
+	private static string WritePosterBundle(string texture)
+	{
+		string dir = Path.Combine(Application.streamingAssetsPath, "Bundles", "Posters", texture.ToLowerInvariant() + ".bytes");
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, texture + ".png"), texture);
+		return dir;
+	}
+
+	// A poster entry as the poster data holds it, with the text its read-out triggers.
+	private static T_76D7E5BB Poster(string name, string texture, string text)
+	{
+		var poster = new T_76D7E5BB { nodeName = name, textureName = texture };
+		var line = new T_8B65263E { actionText = text, parent = poster };
+		poster.m_children.Add(line);
+		T_2CD30DA2.s_posterData.Add(name.ToLowerInvariant(), poster);
+		return poster;
+	}
+
+	// JRN-4
+	[Fact]
+	public void TheLocationsTabPagesThroughThePostersSeenThereAndUnloadsTheirArt()
+	{
+		Boot(false);
+		StoryWorld.State();
+		Audio();
+		Poster("lostcat", "Cat", "Lost cat").SetShouldShowAtLocation("Old Mill", true);
+		Poster("band", "Band", "Band tonight").SetShouldShowAtLocation("Old Mill", true);
+		Poster("fair", "Fair", "Fair").SetShouldShowAtLocation("Junkyard", true);
+		string cat = WritePosterBundle("Cat");
+		WritePosterBundle("Band");
+		var locations = Tab<T_724A327F>("locations", t =>
+		{
+			var names = new GameObject("names");
+			names.transform.SetParent(t.transform, false);
+			var buttons = new List<T_9E2FDFCF>();
+			foreach (string name in new[] { "Old Mill", "Dorms" })
+			{
+				var button = Child<T_72D90E56>(names.transform, name);
+				button.m_name = name;
+				button.m_image = Child<UITexture>(button, "image");
+				button.m_locked = new GameObject("locked");
+				button.m_unread = Child<UISprite>(button, "unread");
+				buttons.Add(button);
+			}
+			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
+			t.m_readParent = new GameObject("read");
+			t.m_texture = Child<UITexture>(t, "texture");
+			t.m_readLabel = Label(t, "readLabel");
+		});
+		var journal = Journal(null, null, locations);
+		Frames(1);
+
+		journal.OpenWindow();
+		journal.LocationTabClicked();
+		// Only a location with a poster seen there opens; the first one is selected.
+		var mill = locations.m_selection.m_buttons[0];
+		Assert.True(mill.enabled);
+		Assert.False(locations.m_selection.m_buttons[1].enabled);
+		locations.SelectInSelection();
+		Frames(4);
+		Assert.True(locations.m_specific.activeSelf);
+		Assert.Equal("Lost cat", locations.m_readLabel.text);
+		// The poster's art bundle is held: the engine refuses a second load of it.
+		Assert.Null(AssetBundle.LoadFromFile(cat));
+
+		journal.NextPressed();
+		Assert.Equal("Band tonight", locations.m_readLabel.text);
+		Assert.False(journal.m_options.m_buttons[1].gameObject.activeSelf);
+		int pages = Played("UI_Page");
+		journal.NextPressed();
+		Assert.Equal("Band tonight", locations.m_readLabel.text);
+		Assert.Equal(pages, Played("UI_Page"));
+		locations.SelectInSpecific();
+		Assert.True(locations.m_readParent.activeSelf);
+
+		// Leaving unloads the posters' bundles; a bundle arriving late for a cleared page is unloaded.
+		journal.ExitPressed();
+		AssetBundle late = AssetBundle.LoadFromFile(cat);
+		Assert.NotNull(late);
+		locations.PosterArtLoaded(late, new T_2CD30DA2.T_67A69C3C());
+		Assert.True(late == null);
+	}
+
+	// JRN-5
+	[Fact]
+	public void TheRecapTabHasAPagePerEpisodeReachedAndPagingWraps()
+	{
+		WriteEpisodes(3);
+		var gm = Boot(false);
+		Audio();
+		var recap = Tab<T_8571341C>("recap", t =>
+		{
+			var names = new GameObject("episodes");
+			names.transform.SetParent(t.transform, false);
+			var buttons = new List<T_9E2FDFCF>();
+			for (int i = 1; i <= 3; i++)
+			{
+				var button = Child<T_72D90E56>(names.transform, "E" + i);
+				button.m_image = Child<UITexture>(button, "image");
+				button.m_locked = new GameObject("locked");
+				buttons.Add(button);
+			}
+			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
+			t.m_pages = Enumerable.Range(1, 3).Select(i => Place<T_EEF48696>(new GameObject("page" + i))).ToArray();
+		});
+		var journal = Journal(null, recap);
+		Frames(1);
+		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
+		model.ResetToInitial();
+		model.AddEpisode("E1", EpisodePlaythroughModel.eEpisodePlayState.kFinished);
+		model.AddEpisode("E2", EpisodePlaythroughModel.eEpisodePlayState.kInProgress);
+
+		journal.OpenWindow();
+		journal.GraffitiTabClicked();
+		var buttons = recap.m_selection.m_buttons;
+		Assert.Equal(new[] { true, true, false }, buttons.Select(b => b.gameObject.activeSelf));
+		recap.SelectInSelection();
+		Assert.Equal(new[] { true, false, false }, recap.m_pages.Select(p => p.gameObject.activeSelf));
+		journal.NextPressed();
+		Assert.Equal(new[] { false, true, false }, recap.m_pages.Select(p => p.gameObject.activeSelf));
+		journal.NextPressed();
+		Assert.Equal(new[] { true, false, false }, recap.m_pages.Select(p => p.gameObject.activeSelf));
+		journal.PreviousPressed();
+		Assert.Equal(new[] { false, true, false }, recap.m_pages.Select(p => p.gameObject.activeSelf));
+	}
+
+	// JRN-8
+	[Fact]
+	public void ThePosterViewerShowsTheModesPostersReadsThemAndLetsTheGraphGoOn()
+	{
+		WriteEpisodes(1);
+		string poster = "{\"$type\":\"_15C6DD6D9.T_76D7E5BB\",\"nodeName\":\"{0}\",\"textureName\":\"{1}\",\"m_children\":[{\"$type\":\"_15C6DD6D9.T_8B65263E\",\"actionText\":\"{2}\"}]}";
+		WriteData("Posters.et.bytes", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"Posters\",\"m_children\":[" +
+			poster.Replace("{0}", "LostCat").Replace("{1}", "Cat").Replace("{2}", "Lost cat") + "," + poster.Replace("{0}", "Band").Replace("{1}", "Band").Replace("{2}", "Band tonight") + "]}");
+		string cat = WritePosterBundle("Cat");
+		WritePosterBundle("Band");
+		var gm = Boot();
+		StoryWorld.State();
+		Audio();
+		new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		var window = Window<T_2CD30DA2>("PosterWindow", w =>
+		{
+			w.m_displayImage = Child<UITexture>(w, "image");
+			w.m_displayText = Label(w, "text");
+			w.m_readParent = new GameObject("read");
+			w.m_nextArrow = Child<UISprite>(w, "next");
+			w.m_previousArrow = Child<UISprite>(w, "previous");
+			w.m_options = Bar(w, 4);
+		});
+		Frames(12);
+		var node = new _15C6DD6D9._14FDF87F1.T_292E8302 { nodeName = "posters", posters = new T_951AB390 { nodeName = "wall", posters = new List<string> { " lostcat\r\n", "BAND" } } };
+		var after = new StepNode("after");
+		StoryWorld.Connect(node, after);
+		StoryWorld.Project(node, after);
+
+		gm.m_graphManager.JumpToModeObject(node.modeObject);
+		Frames(3);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(window));
+		Assert.True(gm.Paused);
+		Assert.Equal("Lost cat", window.m_displayText.text);
+		Assert.True(window.m_nextArrow.gameObject.activeSelf && !window.m_previousArrow.gameObject.activeSelf);
+		Assert.Null(AssetBundle.LoadFromFile(cat));
+
+		window.NextPanel();
+		Assert.Equal("Band tonight", window.m_displayText.text);
+		Assert.True(!window.m_nextArrow.gameObject.activeSelf && window.m_previousArrow.gameObject.activeSelf);
+		window.ReadPressed();
+		Assert.True(window.m_readParent.activeSelf);
+		Assert.False(window.m_options.m_buttons[2].gameObject.activeSelf);
+		window.BackPressed();
+		Assert.False(window.m_readParent.activeSelf);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(window));
+
+		window.BackPressed();
+		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(window));
+		Assert.True(node.m_posterClosed);
+		Assert.NotNull(AssetBundle.LoadFromFile(cat));
+		Frames(1);
+		Assert.Same(after, gm.m_graphManager.CurrentGraphNode);
+		Assert.False(gm.Paused);
+	}
+
+	// A burner SMS of the given contact, shown, with its lines as children, as the scene project holds it.
+	private static T_BFD9C065 Burner(string name, params (string sender, string content)[] lines)
+	{
+		var sms = new T_BFD9C065 { nodeName = name, contact = "Damon" };
+		foreach (var (sender, content) in lines)
+		{
+			sms.m_children.Add(new Game.SMSMessageAction { sender = sender, content = content, parent = sms });
+		}
+		if (!T_6BD5080F.s_smsByContact.ContainsKey("damon"))
+		{
+			T_6BD5080F.s_smsByContact.Add("damon", new Dictionary<string, T_BFD9C065>());
+		}
+		T_6BD5080F.s_smsByContact["damon"].Add(name, sms);
+		sms.ShouldShow = true;
+		return sms;
+	}
+
+	// JRN-7
+	[Fact]
+	public void TheBurnerPhoneListsItsThreadInOrderAndRevealsANewMessageWithTypingSound()
+	{
+		WriteEpisodes(1);
+		var gm = Boot();
+		StoryWorld.State();
+		Audio();
+		new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		Journal();
+		var phone = Window<SMSWindow>("BurnerSMSWindow", w =>
+		{
+			w.m_arrowUp = Child<PanelInputHandler>(w, "up");
+			w.m_arrowDown = Child<PanelInputHandler>(w, "down");
+			w.m_options = Bar(w, 3);
+			w.m_contactMenu = Menu(w, 0);
+			w.m_contact = Place<T_EF99895D>(new GameObject("contact"), c =>
+			{
+				c.m_button = Button(c, "button");
+				c.m_name = Label(c, "name");
+				c.m_unreadCount = Label(c, "unread");
+			});
+			w.m_contactGrid = Child<UIGrid>(w, "grid");
+			w.m_contactScrollView = Child<UIPanel>(w, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
+			w.m_messagesParent = new GameObject("messages");
+			w.m_message = Place<JournalSMSEntry>(new GameObject("message"), m =>
+			{
+				m.m_contactPic = Child<UISprite>(m, "pic");
+				m.m_contactName = Label(m, "name");
+				m.m_messageLabel = Label(m, "text");
+				m.m_timeStamp = Label(m, "time");
+				m.m_background = Child<UISprite>(m, "background");
+				m.m_backgroundLine = Child<UISprite>(m, "line");
+				m.m_tween = TweenGroup(m, "tween", 0.2f);
+			});
+			w.m_messageTable = Child<UITable>(w, "table");
+			w.m_messageScrollView = Child<UIPanel>(w, "messagesView").gameObject.AddComponent<UIDraggablePanel>();
+		});
+		Frames(12);
+		Burner("b1", ("Damon", "Where are you"));
+		Burner("b2", ("Damon", "Answer me"));
+		var state = gm.m_gameStateManager;
+		state.SetFloatValue("BurnerSMSOrder_b1", 1);
+		state.SetFloatValue("BurnerSMSOrder_b2", 0);
+		var windows = T_E7B3064D.Singleton;
+		Func<string[]> rows = () => phone.m_messageTable.GetComponentsInChildren<JournalSMSEntry>().OrderBy(r => r.name).Select(r => r.m_messageLabel.text).ToArray();
+
+		state.SetFloatValue("BurnerSMSIndex", 0);
+		gm.m_dawnUI.OpenBurnerSMS();
+		Assert.True(gm.Paused);
+		Assert.False(phone.m_options.m_buttons[1].gameObject.activeSelf);
+		phone.ExitPressed();
+		Assert.True(windows.IsWindowOpen(phone));
+		windows.CloseWindow("BurnerSMSWindow");
+
+		state.SetFloatValue("BurnerSMSIndex", 2);
+		gm.m_dawnUI.OpenBurnerSMS();
+		Assert.True(phone.m_options.m_buttons[1].gameObject.activeSelf);
+		Assert.Equal("Damon", phone.m_contactGrid.GetComponentInChildren<T_EF99895D>().m_name.textKey);
+		phone.SelectPressed();
+		Assert.Equal(new[] { "Answer me", "Where are you" }, rows());
+		Assert.True(T_6BD5080F.s_smsByContact["damon"]["b1"].Seen);
+		phone.ExitPressed();
+		Assert.False(windows.IsWindowOpen(phone));
+
+		// A new SMS opens on its thread: its first line at once, each later one after typing dots, the
+		// typing sound running only while the player's own line is typed.
+		SMSWindow.s_newSMS = Burner("b3", ("Damon", "Now"), ("Chloe", "Coming"), ("Damon", "Outside"));
+		state.SetFloatValue("BurnerSMSOrder_b3", 2);
+		state.SetFloatValue("BurnerSMSIndex", 3);
+		gm.m_dawnUI.OpenBurnerSMS();
+		Assert.Equal(new[] { "Answer me", "Where are you", "Now" }, rows());
+		var typing = CriAtomExPlayback.Playing().Single(p => p.cueName == "SMS_Write");
+		Frames(7);
+		Assert.Equal(new[] { "Answer me", "Where are you", "Now", "." }, rows());
+		Assert.False(typing.IsPaused());
+		Frames(30);
+		Assert.Equal(new[] { "Answer me", "Where are you", "Now", "Coming", "." }, rows());
+		Assert.True(typing.IsPaused());
+		Assert.Equal(1, Played("SMS_Send"));
+		Frames(30);
+		Assert.Equal("Outside", rows().Last());
+		Assert.Equal(0, Played("SMS_Write"));
+		Assert.Equal(1, Played("SMS_Receive"));
+
+		var switcher = Window<T_E9B1E86A>("BurnerWindow", w =>
+		{
+			w.m_smsPlaceholder = new GameObject("sms");
+			w.m_journalPlaceholder = new GameObject("journal");
+			w.m_activeMenu = T_E9B1E86A.eMenus.kSMS;
+		});
+		Frames(1);
+		switcher.OpenWindow();
+		Assert.True(switcher.m_smsPlaceholder.activeSelf && !switcher.m_journalPlaceholder.activeSelf);
+		switcher.AdvanceMenu();
+		Assert.True(switcher.m_journalPlaceholder.activeSelf && !switcher.m_smsPlaceholder.activeSelf);
 	}
 }
