@@ -33,7 +33,7 @@ namespace UnityEngine
 	{
 		public static string graphicsDeviceName { get { return "Null Device"; } }
 		public static int graphicsMemorySize { get { return 0; } }
-		public static int graphicsShaderLevel { get { return 50; } }
+		public static int graphicsShaderLevel { get; set; } = 50;
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 		public static string processorType { get { return Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? RuntimeInformation.ProcessArchitecture.ToString(); } }
 	}
