@@ -44,6 +44,7 @@ namespace _169E4A3E
                     if (m_children[i] != null)
                     {
                         m_children[i].parent = this;
+                        m_children[i].m_owningProject = (this is T_1C4E8E29) ? this : m_owningProject;
                         m_children[i].PostLoad(parentTransform);
                     }
                 }

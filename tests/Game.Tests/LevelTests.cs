@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using _15C6DD6D9;
 using _169E4A3E;
 using Steamworks;
 using UnityEngine;
@@ -258,5 +259,300 @@ public class LevelTests : EngineTest
 		Frames(4);
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("annui"));
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("bobui"));
+	}
+
+	// LVL-12: the level's scene settings reach the quality settings and its main light each frame
+	// (per-cascade widths in percent become cumulative fractions), its features reach the render
+	// settings, and duplicate tag names in the scene are renamed apart with a warning.
+	[Fact]
+	public void LevelSceneAppliesItsRenderSettingsAndRenamesDuplicateTags()
+	{
+		var light = new GameObject("sun").AddComponent<Light>();
+		var scene = Place<IMScene>(new GameObject("IMScene"), s =>
+		{
+			s.m_mainDirectionalLight = light;
+			s.m_shadowDistance = 50f;
+			s.m_shadowCascades = 4;
+			s.m_cascade4Split = new Vector3(10f, 20f, 30f);
+		});
+		Frames(1);
+		Assert.Equal(50f, QualitySettings.shadowDistance);
+		Assert.Equal(4, QualitySettings.shadowCascades);
+		Assert.Equal(0.6f, QualitySettings.shadowCascade4Split.z, 4);
+		Assert.Equal(0.3f, QualitySettings.shadowCascade4Split.y, 4);
+		Assert.Equal(GraphicsQualitySettings.s_imGraphicsSettings.m_mainDirectionalshadowQuality, light.shadowResolution);
+
+		var features = new GameObject("features").AddComponent<ST_Features>();
+		features.m_fog = true;
+		features.m_fogColor = Color.red;
+		features.ApplySettings();
+		Assert.True(RenderSettings.fog);
+		Assert.Equal(Color.red, RenderSettings.fogColor);
+
+		new GameObject("door").AddComponent<TagComponent>().m_friendlyName = "door";
+		new GameObject("door2").AddComponent<TagComponent>().m_friendlyName = "door";
+		scene.UpdateTagDictionary();
+		Assert.Equal(new[] { "door", "door-01" }, scene.m_tagsNames.OrderBy(n => n).ToArray());
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Warning in IMScene.UpdateTagDictionary(), found 1 tags with identical names."));
+		QualitySettings.shadowDistance = 150f;
+		QualitySettings.shadowCascade4Split = new Vector3(0.06666667f, 0.2f, 0.46666667f);
+		RenderSettings.fog = false;
+		RenderSettings.fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+	}
+
+	private const string kHoodie = "{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"bundleName\":\"hoodie\"}";
+
+	// The boot scene's GameMaster, with the timeline manager and the prototyper client, over the
+	// given game data (by default one episode and the outfit a level switch puts on).
+	private static T_A6E913D1 BootForLevels(params string[] gameData)
+	{
+		BootTests.WriteGameData(gameData.Length > 0 ? gameData : new[] { "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}", kHoodie });
+		T_E7B3064D.s_uiSceneLoaded = null;
+		T_1A8A2194.s_bundleManager = null;
+		var go = new GameObject("GameMaster");
+		go.SetActive(false);
+		T_A6E913D1 master = go.AddComponent<T_A6E913D1>();
+		master.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
+		go.AddComponent<T_14474339>();
+		go.AddComponent<PrototyperClient>();
+		go.SetActive(true);
+		T_14474339.PurgeTimeChangedEventsFromAll();
+		Frames(1);
+		return master;
+	}
+
+	// A scene project as the exporter writes it: it refers to another project, and its graph
+	// enters at one node whose mode object sits under the project.
+	private static string SceneProjectJson(string name, string referencedProject)
+	{
+		string id = Guid.NewGuid().ToString("N");
+		return "{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"P" + id + "\"," +
+			"\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + referencedProject + "\"}],\"m_children\":[" +
+			"{\"$type\":\"_169E4A3E._165972D5F.T_645A627\",\"nodeName\":\"graph\",\"uniqueId\":\"G" + id + "\",\"graphEntry\":\"N" + id + "\"," +
+			"\"graphNodes\":[{\"nodeName\":\"start\",\"uniqueId\":\"N" + id + "\",\"modeObject\":\"M" + id + "\"}]}," +
+			"{\"$type\":\"_169E4A3E.T_F53DDC15\",\"nodeName\":\"start_mode\",\"uniqueId\":\"M" + id + "\"}]}";
+	}
+
+	// LVL-1: a prototype level loads behind the loading screen, its scene project becomes the
+	// active one, the graph enters at its entry node, the timelines pose one frame and pause, and
+	// the caller is told when the switch is done.
+	[Fact]
+	public void SwitchToLevelLoadsEntersAndReportsThePrototypeLevel()
+	{
+		T_A6E913D1 master = BootForLevels();
+		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
+		string global = WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + Guid.NewGuid().ToString("N") + "\"}");
+		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(folder, "e1_s01", SceneProjectJson("e1_s01", global)), true);
+		int finished = 0;
+		master.m_levelManager.SwitchToLevel(level, true, () => finished++, false);
+		Assert.True(master.m_levelManager.LoadInProgress);
+		Frames(1);
+		Assert.True(loading.m_isOpen);
+		Frames(40);
+
+		Assert.Equal(1, finished);
+		Assert.False(master.m_levelManager.LoadInProgress);
+		Assert.Same(level, master.m_levelManager.CurrentLoadedLevel);
+		T_8BE82202 scene = master.m_levelManager.GetFirstLoadedScene();
+		Assert.Equal("e1_s01", scene.nodeName);
+		Assert.True(scene.IsActiveProject);
+		Assert.Same(scene.SceneGraph.graphEntry, master.m_graphManager.CurrentGraphNode);
+		// Posed (played a frame, paused), then started for real.
+		int entered = PlayerLoop.Log.IndexOf("Entering scene graph entry point start in project e1_s01");
+		int posed = PlayerLoop.Log.IndexOf("Started playing Main_Timeline");
+		int paused = PlayerLoop.Log.IndexOf("Paused Main_Timeline");
+		Assert.True(entered >= 0 && posed > entered && paused > posed);
+		Assert.True(PlayerLoop.Log.LastIndexOf("Started playing Main_Timeline") > paused);
+		Assert.False(loading.m_isOpen);
+	}
+
+	// A level with no data of its own ends the switch with an error, without telling the caller.
+	[Fact]
+	public void SwitchToLevelWithoutSceneProjectsStopsWithAnError()
+	{
+		T_A6E913D1 master = BootForLevels();
+		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		var level = new LevelBundleInfo("e1_s09.bytes", "e1_s09_loc.bytes", Path.Combine(Application.streamingAssetsPath, "none.et.bytes"), true);
+		int finished = 0;
+		master.m_levelManager.SwitchToLevel(level, true, () => finished++, false);
+		Frames(20);
+
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Game data not found for " + level.Name));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Error in LevelManager.CR_SwitchToLevel - loaded project doesn't have a scene project."));
+		Assert.Equal(0, finished);
+		Assert.Same(level, master.m_levelManager.CurrentLoadedLevel);
+	}
+
+	// LVL-9: making a scene project active disables the other projects of the level and enables
+	// this one with only the given mode among its modes; asking again changes nothing.
+	[Fact]
+	public void SetActiveProjectEnablesOneProjectAndOneMode()
+	{
+		T_A6E913D1 master = BootForLevels();
+		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		var level = new LevelBundleInfo("e1_s02.bytes", "e1_s02_loc.bytes", Path.Combine(Application.streamingAssetsPath, "none.et.bytes"), true);
+		master.m_levelManager.SwitchToLevel(level, false, null, true);
+		Frames(10);
+		var modeA = new T_F53DDC15 { nodeName = "a" };
+		var modeX = new T_F53DDC15 { nodeName = "x" };
+		var modeY = new T_F53DDC15 { nodeName = "y" };
+		var prop = new T_4B84CB26 { nodeName = "prop" };
+		var p1 = new T_8BE82202 { nodeName = "P1" };
+		p1.m_children.Add(modeA);
+		var p2 = new T_8BE82202 { nodeName = "P2" };
+		p2.m_children.AddRange(new T_C03E2C0[] { modeX, modeY, prop });
+		foreach (T_8BE82202 project in new[] { p1, p2 })
+		{
+			project.PostLoad(null);
+			project.PostLoadLate();
+			level.m_sceneProjects.Add(project);
+		}
+		p1.SetActiveProject(modeA);
+		Assert.True(modeA.Enabled);
+
+		p2.SetActiveProject(modeX);
+		Assert.Same(p2, T_8BE82202.ActiveProject);
+		Assert.False(p1.IsActiveProject);
+		Assert.False(modeA.Enabled);
+		Assert.True(modeX.Enabled && prop.Enabled);
+		Assert.False(modeY.Enabled);
+		p2.SetActiveProject(modeY);
+		Assert.True(modeX.Enabled);
+		Assert.False(modeY.Enabled);
+	}
+
+	// LVL-8: the game data file gives the episode catalogue, the first episode current, and each
+	// scene's level with its bundle names and language sheets; key art dropped before its bundle
+	// arrives is ignored when it does.
+	[Fact]
+	public void GameDataListsEpisodesAndTheirLevels()
+	{
+		T_A6E913D1 master = BootForLevels(
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"keyArt\":\"UI/Art/e1key\",\"m_children\":[" +
+				"{\"$type\":\"JALVEVIA.T_D81BBCF4\",\"nodeName\":\"E1_S01\",\"m_children\":[{\"$type\":\"JALVEVIA.T_D14C8E7\",\"nodeName\":\"e1_s01_sheet\"}]}]}",
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\"}",
+			kHoodie);
+		GameDataManager data = master.m_gameDataManager;
+		data.currentEpisode.UnloadKeyArt();
+		Frames(3);
+
+		Assert.True(data.AreEpisodesLoaded);
+		Assert.Equal(new[] { "E1", "E2" }, data.episodes.Select(e => e.nodeName).ToArray());
+		Assert.Same(data.episodes[0], data.currentEpisode);
+		Assert.Equal(2, data.episodes[1].episodeNumber);
+		LevelBundleInfo level = data.GetLevel("e1_s01");
+		Assert.Equal("E1_S01.bytes", level.BundleFilename);
+		Assert.Equal("E1_S01_loc.bytes", level.BundleLocFilename);
+		Assert.Equal(new[] { "e1_s01_sheet" }, level.m_localizationSheets);
+		data.SetCurrentScene("E1_s01");
+		Assert.Same(level, data.currentScene.loadLevel);
+		Assert.Contains("Episode key art marked for unload before it finished loading. Ignoring it.", PlayerLoop.Log);
+	}
+
+	// LVL-10: a location takes the one root of its loaded scene as its instance and that scene's
+	// camera as its own; enabling it makes the scene active with its camera on, disabling hands
+	// back the first scene and turns the camera off. A post stack without a profile is reported.
+	[Fact]
+	public void LocationUsesItsSceneAndCamera()
+	{
+		BootForLevels();
+		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("loc_overlook", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+		Frames(1);
+		var scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName("loc_overlook");
+		var root = new GameObject("overlook");
+		var camera = UiWorld.Child<Camera>(root.transform, "camera");
+		camera.gameObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
+		UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(root, scene);
+		var location = new T_23E75CD1 { location = new T_D26D92C7 { m_sceneAsset = new Projects.ReferencedAsset { m_bundleGuidName = "Scenes/loc_overlook.unity" } } };
+
+		location.PostLoadLate();
+		Assert.Same(root, location.Instance);
+		Assert.Same(camera, location.LocationMainCamera);
+		Assert.Equal(0.01f, camera.nearClipPlane);
+		Assert.Contains("Error in LocationInstance.ApplyStoryTellerCameraSettings - could not find PostProcessingBehaviour on main camera.", PlayerLoop.Log);
+
+		location.Enable(true);
+		Assert.True(UnityEngine.SceneManagement.SceneManager.GetActiveScene() == scene);
+		Assert.True(camera.gameObject.activeSelf);
+		location.Enable(false);
+		Assert.True(UnityEngine.SceneManagement.SceneManager.GetActiveScene() == UnityEngine.SceneManagement.SceneManager.GetSceneAt(0));
+		Assert.False(camera.gameObject.activeSelf);
+	}
+
+	// LVL-2: the menu level's bundle brings its scene in; with no level loaded the menu shows at
+	// once through its own camera, and hiding it hands the view back to the game camera. A menu
+	// scene that isn't loaded can't be unloaded.
+	[Fact]
+	public void MenuLevelLoadsItsSceneAndSwapsCameras()
+	{
+		T_A6E913D1 master = BootForLevels();
+		var gameCamera = new GameObject("GameCamera") { tag = "MainCamera" }.AddComponent<Camera>();
+		WriteBundle(Path.Combine(Application.streamingAssetsPath, "Bundles", "menu_e1.bytes"), ("Assets/Scenes/menu_e1.unity", "scene"));
+		GameObject menuRoot = null;
+		Camera menuCamera = null;
+		// What the scene file holds: one root with the level settings and the menu camera.
+		Action<UnityEngine.SceneManagement.Scene, UnityEngine.SceneManagement.LoadSceneMode> fill = (scene, mode) =>
+		{
+			menuRoot = new GameObject("menu");
+			menuRoot.AddComponent<IMScene>();
+			menuCamera = UiWorld.Child<Camera>(menuRoot.transform, "menuCamera");
+			UnityEngine.SceneManagement.SceneManager.MoveGameObjectToScene(menuRoot, scene);
+		};
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += fill;
+		try
+		{
+			master.m_levelManager.LoadMenuLevel(new JALVEVIA.T_224FE4D7 { nodeName = "menu_e1" });
+			Frames(5);
+		}
+		finally
+		{
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= fill;
+		}
+
+		Assert.Equal("menu_e1", master.m_levelManager.MenuScene);
+		Assert.True(menuRoot.activeSelf);
+		Assert.Equal("menu_e1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Same(menuCamera, Camera.main);
+		Assert.False(gameCamera.enabled);
+
+		master.m_levelManager.ShowMenuLevel(false);
+		Assert.False(menuRoot.activeSelf);
+		Assert.True(gameCamera.enabled);
+		Assert.Same(gameCamera, Camera.main);
+
+		new MenuLevel { bundleObject = new T_A657315E(), sceneName = "menu_e9" }.UnloadScene();
+		Assert.Contains("Error in MenuLevel.UnloadScene - unable to find scene to unload: menu_e9", PlayerLoop.Log);
+	}
+
+	// A cancel asked for during a level switch stops it before the level is entered, and is used
+	// up by that switch: the next one runs through.
+	[Fact]
+	public void CancelledLevelSwitchStopsBeforeEnteringTheLevel()
+	{
+		T_A6E913D1 master = BootForLevels();
+		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
+		string global = WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + Guid.NewGuid().ToString("N") + "\"}");
+		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(folder, "e1_s01", SceneProjectJson("e1_s01", global)), true);
+		int finished = 0;
+		master.m_levelManager.CancelCurrentLoadIfPossible();
+		master.m_levelManager.SwitchToLevel(level, false, () => finished++, true);
+		Frames(1);
+		master.m_levelManager.CancelCurrentLoadIfPossible();
+		Frames(40);
+
+		Assert.False(master.m_levelManager.LoadInProgress);
+		Assert.Equal(0, finished);
+		Assert.False(master.m_levelManager.GetFirstLoadedScene().IsActiveProject);
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.StartsWith("Entering scene graph entry point"));
+
+		// Switching on unloads the level first, behind the transition fade.
+		UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
+		var next = new LevelBundleInfo("e1_s02.bytes", "e1_s02_loc.bytes", WriteProject(folder, "e1_s02", SceneProjectJson("e1_s02", global)), true);
+		master.m_levelManager.SwitchToLevel(next, false, () => finished++, true);
+		Frames(40);
+		Assert.Equal(1, finished);
+		Assert.Equal("e1_s02", T_8BE82202.ActiveProject.nodeName);
 	}
 }

@@ -30,6 +30,7 @@ namespace _169E4A3E._165972D5F
                     if (graphNodes[i] != null)
                     {
                         graphNodes[i].containingGraph = this;
+                        graphNodes[i].m_owningProject = m_owningProject;
                         if (m_children == null || !m_children.Contains(graphNodes[i]))
                         {
                             graphNodes[i].PostLoad(parentTransform);
