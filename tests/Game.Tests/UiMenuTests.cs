@@ -9,11 +9,14 @@ using static UiWorld;
 
 public class UiMenuTests : EngineTest
 {
-	// A fresh process has no online account signed in (earlier tests' Steam sessions signed one in).
+	// A fresh process has no online account signed in (earlier tests' Steam sessions signed one in)
+	// and has not started the user manager (earlier tests' game masters started it without Steam).
 	public UiMenuTests()
 	{
 		FreshProcess();
 		AuthenticationManager.Instance.PlayerAccount = null;
+		typeof(T_745393DF).GetField("s_IdolUserManagerInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		T_745393DF.s_currentUser = T_745393DF.s_prevUser = null;
 	}
 
 	public override void Dispose()
@@ -213,9 +216,9 @@ public class UiMenuTests : EngineTest
 		UnityEngine.Object.Destroy(steam.gameObject);
 		Frames(3);
 		Assert.Equal(T_4CC5666A.NetworkState.Offline, gm.m_networkManager.CurrentNetworkState);
-		// Going offline puts the disconnected notice in the ticker and a popup, and hides the
-		// account button.
-		Assert.Equal("CHOICES_CODE_DISCONNECTED", main.m_mainMenu.m_scrollingLabel.text);
+		// Going offline shows the disconnected popup, hides the account button and, once the user
+		// manager's menu update has run, puts the default notice in the ticker.
+		Assert.Equal("INFOCAST_DEFAULT", main.m_mainMenu.m_scrollingLabel.text);
 		Assert.Equal("CHOICES_CODE_DISCONNECTED", popup.m_message.text);
 		Assert.False(main.m_mainMenu.m_seAccountBtn.gameObject.activeSelf);
 		popup.YesPressed();
