@@ -21,7 +21,7 @@ public class AudioTests : EngineTest
 
 	// A bank StreamingAssets/Audio/PC/Global/<category>.acb holding the given cues (the file name
 	// is the category the manager files it under).
-	private static void Bank(string category, params string[] cues)
+	internal static void Bank(string category, params string[] cues)
 	{
 		string folder = Path.Combine(Application.streamingAssetsPath, "Audio", "PC", "Global");
 		Directory.CreateDirectory(folder);

@@ -42,7 +42,7 @@ public class MovieTests : EngineTest
 
 	// The movie quad of the movie window's prefab: a widget with the movie renderer and the
 	// foreground fade quad under it.
-	private static MovieWindow MovieWindowObject()
+	internal static MovieWindow MovieWindowObject()
 	{
 		var windowObject = new GameObject("MovieWindow");
 		windowObject.SetActive(false);
