@@ -352,4 +352,81 @@ public class HotspotTests : EngineTest
 			T_F8FE3E1C.s_namePoolReady = false;
 		}
 	}
+
+	// A scene hotspot as a level scene holds it: trigger collider, tag and hotspot component.
+	private static ST_Hotspot SceneHotspot(string tag)
+	{
+		var go = new GameObject(tag);
+		go.AddComponent<BoxCollider>();
+		Place<TagComponent>(go, t => t.m_friendlyName = tag);
+		return Place<ST_Hotspot>(go);
+	}
+
+	// A free-roam mode whose hotspot objects name the scene hotspots by tag.
+	private static _15C6DD6D9.T_A0855345 Freeroam(params string[] tags)
+	{
+		var freeroam = new _15C6DD6D9.T_A0855345 { nodeName = "roam_mode" };
+		foreach (string tag in tags)
+		{
+			var hotspot = new T_244D769F { nodeName = tag, tagReference = tag };
+			freeroam.m_children.Add(hotspot);
+			hotspot.parent = freeroam;
+		}
+		return freeroam;
+	}
+
+	// HOT-3: entering free roam links its hotspot objects to the scene hotspots of the same tag (a
+	// second object with a tag already linked is refused), and hands the follow camera the mode's
+	// camera and lock; leaving takes both back and unlinks the hotspots.
+	[Fact]
+	public void FreeRoamLinksItsTaggedHotspotsAndDrivesTheFollowCamera()
+	{
+		T_A6E913D1 master = StoryWorld.Boot();
+		StoryWorld.State();
+		var client = new GameObject("StoryTeller", typeof(Camera)).AddComponent<PrototyperClient>();
+		client.gameObject.AddComponent<T_9D30EC99>();
+		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
+		var follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
+		ST_Hotspot door = SceneHotspot("door");
+		ST_Hotspot desk = SceneHotspot("desk");
+		Frames(1);
+		var camera = new _15C6DD6D9.CameraTimelineObject { nodeName = "FreeroamCamera" };
+		_15C6DD6D9.T_A0855345 freeroam = Freeroam("door", "desk", "door");
+		freeroam.isFreeLook = true;
+		freeroam.lockTypeEnum = _15C6DD6D9.T_A0855345.eLockType.kPoint;
+		freeroam.freeroamCamera = camera;
+		var roam = new _15C6DD6D9._14FDF87F1.T_BBB6DDD9 { nodeName = "roam", freeroamObject = freeroam };
+		// Loaded as a level loads its scene projects, then made the active project.
+		_15C6DD6D9.T_8BE82202 project = StoryWorld.Project(roam, camera);
+		project.PostLoadLate();
+		project.SetActiveProject(freeroam);
+
+		master.m_graphManager.JumpToModeObject(freeroam);
+		Assert.Equal(eGameMode.kFreeRoam, master.m_gameModeManager.CurrentMode);
+		Assert.Equal(new[] { door, desk }, freeroam.GetAssociatedSTHotspots());
+		Assert.Same(freeroam.m_children[0], door.m_hotspotObj);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Duplicate tag linked: door"));
+		Assert.True(follow.m_isPointLocked);
+		Assert.Same(camera, follow.m_camera);
+		Assert.Same(camera, client.camMgr.activeCamera);
+
+		freeroam.Enable(false);
+		Assert.Null(follow.m_camera);
+		Assert.False(follow.IsLocked);
+		Assert.Empty(freeroam.GetAssociatedSTHotspots());
+		Assert.Null(door.m_hotspotObj);
+	}
+
+	// Without a follow camera, entering free roam reports it.
+	[Fact]
+	public void FreeRoamWithoutFollowCameraReportsIt()
+	{
+		StoryWorld.Boot();
+		StoryWorld.State();
+		_15C6DD6D9.T_A0855345 freeroam = Freeroam("door");
+		StoryWorld.Project(new _15C6DD6D9._14FDF87F1.T_BBB6DDD9 { nodeName = "roam", freeroamObject = freeroam });
+
+		freeroam.Activate();
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Error in FreeroamObject.Enable(), tried to enable a freeroam but there is no instance of FollowCamera"));
+	}
 }

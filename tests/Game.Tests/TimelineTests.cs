@@ -5,6 +5,7 @@ using Xunit;
 using _15C6DD6D9;
 using _169E4A3E;
 using _169E4A3E._157877B0D;
+using LB.TimelineMarkers;
 
 public class TimelineTests : EngineTest
 {
@@ -315,5 +316,165 @@ public class TimelineTests : EngineTest
 		start.startTime = 0.25f;
 		start.PropertyChanged("startTime");
 		Assert.Equal(0.25f, seq.sequenceStartTime);
+	}
+	// TL-8: a command marker runs its command as the time crosses it, except during a continuous
+	// run, whose part before the continuous end point has been passed already.
+	[Fact]
+	public void CommandMarkerRunsItsCommandUnlessTheContinuousRunPassedIt()
+	{
+		GameStateModel model = StoryWorld.State(("x", 0));
+		T_58A5E6E2 seq = Sequence("seq", 5f);
+		var set = new T_728B452F { mode = seq, startTime = 1f, executable = new STModifyValueCommand { variable = "x", opVal = 1 } };
+		set.TimeChanged(Info(seq, 0.5f, 0.9f));
+		Assert.Equal(0, model.GetVal("x"));
+		set.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.Equal(1, model.GetVal("x"));
+
+		model.SetValue("x", 0);
+		seq.sequenceContinuousEndTime = 2f;
+		seq.BeginContinuous();
+		set.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.Equal(0, model.GetVal("x"));
+	}
+
+	// A checkpoint marker saves the story state under its name at the current graph node, and
+	// crossing it again keeps the first save.
+	[Fact]
+	public void CheckpointMarkerSavesItsCheckpointOnce()
+	{
+		StoryWorld.State(("x", 0));
+		T_A6E913D1.Instance.m_gameDataManager.currentOutfitObject = new JALVEVIA.T_50C082ED { nameKey = "OUTFIT" };
+		var beat = new StepNode("beat");
+		StoryWorld.Project(beat);
+		T_A6E913D1.Instance.m_graphManager.JumpToModeObject(beat.modeObject);
+		T_58A5E6E2 seq = Sequence("seq", 5f);
+		var checkpoint = new T_15BE0465 { mode = seq, startTime = 1f, identifier = "E1_S01_A" };
+		checkpoint.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.True(T_A6E913D1.Instance.m_gameStateManager.CurrentModelHasCheckpoint("E1_S01_A"));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Checkpointing Game: E1_S01_A"));
+
+		checkpoint.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("already has checkpoint data matching the identifier E1_S01_A"));
+	}
+
+	// TL-9: on the main timeline the latest camera marker started takes the scene camera, with the
+	// audio listener on the camera or (by default) the character; a behaviour marker starts its
+	// sequence's timeline, which a later camera marker or entering free roam ends.
+	[Fact]
+	public void CameraAndBehaviourMarkersFollowTheMainTimeline()
+	{
+		StoryWorld.Audio();
+		// The StoryTeller base camera with its client (camera manager) and orbit control.
+		var client = new GameObject("StoryTeller", typeof(Camera)).AddComponent<PrototyperClient>();
+		client.gameObject.AddComponent<T_9D30EC99>();
+		var director = new T_91B65A8C { nodeName = "director" };
+		var camA = new CameraTimelineObject { nodeName = "camA" };
+		var camB = new CameraTimelineObject { nodeName = "camB" };
+		T_58A5E6E2 idle = Sequence("idle", 5f);
+		T_58A5E6E2 fidget = Sequence("fidget", 5f);
+		T_58A5E6E2 seq = Sequence("seq", 10f);
+		seq.timelineEventsPerSceneObject[director] = new List<T_198FE454>
+		{
+			new T_934A6E80 { owner = director, mode = seq, startTime = 0f, cam = camA, listenerType = T_934A6E80.ListenerMode.Camera },
+			new T_B33477CE { owner = director, mode = seq, startTime = 1f, sequence = idle },
+			new T_934A6E80 { owner = director, mode = seq, startTime = 2f, cam = camB },
+			new T_B33477CE { owner = director, mode = seq, startTime = 3f, sequence = fidget },
+		};
+		StoryWorld.Project(seq, idle, fidget, director, camA, camB).SetActiveProject(seq);
+		T_A6E913D1.Instance.m_graphManager.JumpToModeObject(seq);
+		T_156BDACC main = T_14474339.GetTimeline();
+
+		main.SetTime(0.5f);
+		Assert.Same(camA, client.camMgr.activeCamera);
+		Assert.Equal(CriAudioManager.eCameraMode.Camera, CriAudioManager.Singleton.cameraMode);
+		main.SetTime(1.5f);
+		Assert.NotSame(main, T_14474339.GetTimeline(idle));
+		main.SetTime(2.5f);
+		Assert.Same(camB, client.camMgr.activeCamera);
+		Assert.Equal(CriAudioManager.eCameraMode.Character, CriAudioManager.Singleton.cameraMode);
+		Assert.Same(main, T_14474339.GetTimeline(idle));
+
+		main.SetTime(3.5f);
+		Assert.NotSame(main, T_14474339.GetTimeline(fidget));
+		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		Assert.Same(main, T_14474339.GetTimeline(fidget));
+	}
+
+	private static T_2C4BC087 Fade(Component window, string name)
+	{
+		var fade = UiWorld.Child<T_2C4BC087>(window, name);
+		fade.m_tween = fade.gameObject.AddComponent<TweenAlpha>();
+		return fade;
+	}
+
+	// TL-10: a presentation marker fades the game logo in on the overlay window over its duration;
+	// the wardrobe marker shows the wardrobe's hidden UI again.
+	[Fact]
+	public void PresentationMarkersDriveTheOverlayAndWardrobeWindows()
+	{
+		var overlay = UiWorld.Window<T_94BAC810>("ImageOverlayWindow", w =>
+		{
+			w.m_consequences = Fade(w, "consequences");
+			w.m_endCard = Fade(w, "endCard");
+			w.m_gameLogo = Fade(w, "gameLogo");
+			w.m_introDaltalorLogo = Fade(w, "daltalor");
+			w.m_introIdolLogo = Fade(w, "idol");
+			w.m_introE3IdolLogo = Fade(w, "e3Idol");
+			w.m_introGameLogo = Fade(w, "introLogo");
+			w.m_episodeTitle = UiWorld.Label(w, "title");
+		});
+		var wardrobe = UiWorld.Window<CustomizationWindow>("CustomizationWindow", w =>
+		{
+			w.m_backButton = UiWorld.Button(w, "back");
+			w.m_selectButton = UiWorld.Button(w, "select");
+			w.m_doneButton = UiWorld.Button(w, "done");
+			w.m_buttonTable = UiWorld.Child<UITable>(w, "buttons");
+			w.m_hoverEffect = UiWorld.Child<HoverEffect>(w, "hover");
+		});
+		T_58A5E6E2 seq = Sequence("seq", 5f);
+		var logo = new T_D957619D { mode = seq, startTime = 1f, action = T_D957619D.eOverlayAction.kLogoIn, actionDuration = 1f };
+		logo.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Overlay Information Marker reached: kLogoIn - 1"));
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("ImageOverlayWindow"));
+		Assert.True(overlay.m_gameLogo.m_playForward);
+		Assert.Equal(1f, overlay.m_gameLogo.m_tween.duration);
+
+		Assert.False(wardrobe.m_hoverEffect.gameObject.activeSelf);
+		new T_D99F44CE { mode = seq, startTime = 1f }.TimeChanged(Info(seq, 0.9f, 1f));
+		Assert.True(wardrobe.m_hoverEffect.gameObject.activeSelf);
+	}
+
+	// TL-14: a particle effect spawned for an owner follows the named bone under the owner's
+	// instance, plays with the timeline, pauses with it and, once its time is over, stops and is
+	// hidden.
+	[Fact]
+	public void ParticleEffectFollowsItsBoneAndPlaysWithTheTimeline()
+	{
+		var max = new T_8F250E48 { nodeName = "max" };
+		T_58A5E6E2 seq = Sequence("seq", 5f);
+		Project(seq, max);
+		var arm = new GameObject("Arm");
+		arm.transform.SetParent(max.Instance.transform);
+		var hand = new GameObject("Hand");
+		hand.transform.SetParent(arm.transform);
+		hand.transform.position = new Vector3(1f, 2f, 3f);
+		var prefab = new GameObject("sparks").AddComponent<ParticleSystem>();
+		var sparks = new ParticleEffectEvent { owner = max, mode = seq, startTime = 1f, duration = 1f, killParticlesAtEnd = true, attachmentPoint = "Hand", localScale = Vector3.one, localRotation = Quaternion.identity };
+		sparks.ParticlesModel = new T_42DA86BF { m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab.gameObject } };
+		seq.timelineEventsPerSceneObject[max] = new List<T_198FE454> { sparks };
+		ParticleSystem system = System.Array.Find(Object.FindObjectsOfType<ParticleSystem>(), p => p != prefab);
+
+		max.TimeChanged(Info(seq, 0.9f, 1.1f));
+		Assert.True(system.isPlaying);
+		Assert.Equal(new Vector3(1f, 2f, 3f), system.transform.localPosition);
+
+		T_156BDACC.TimelineInfo paused = Info(seq, 1.1f, 1.2f);
+		paused.PlayState = TimelineGamePlayState.Pause;
+		max.TimeChanged(paused);
+		Assert.True(system.isPaused);
+
+		max.TimeChanged(Info(seq, 2f, 2.5f));
+		Assert.False(system.isPlaying || system.isPaused);
+		Assert.False(system.gameObject.activeSelf);
 	}
 }
