@@ -74,7 +74,7 @@ public class BootTests : EngineTest
 
 	// The game data file as the exporter writes the data project (XOR-encoded by the game's own
 	// codec), holding the given episodes and outfits, and an empty folder for each outfit's bundle.
-	private static void WriteGameData(params string[] children)
+	internal static void WriteGameData(params string[] children)
 	{
 		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
 		Directory.CreateDirectory(folder);

@@ -14,7 +14,7 @@ public class CameraTests : EngineTest
 		T_421B9CDF.ResetAffectedCameras();
 	}
 
-	private static Camera MainCamera()
+	internal static Camera MainCamera()
 	{
 		var go = new GameObject("Main Camera", typeof(Camera));
 		go.tag = "MainCamera";
@@ -24,7 +24,7 @@ public class CameraTests : EngineTest
 
 	// The StoryTeller part of the boot scene: the base camera with its client (camera manager)
 	// and orbit control, the GameMaster, the timeline manager and the UI's fade window.
-	private static PrototyperClient StoryTeller(Camera pip = null)
+	internal static PrototyperClient StoryTeller(Camera pip = null)
 	{
 		var baseCamera = new GameObject("StoryTellerCamera", typeof(Camera));
 		var client = Place<PrototyperClient>(baseCamera, c => c.m_pipCamera = pip);

@@ -353,4 +353,394 @@ public class CharacterTests : EngineTest
 		PlayerLoop.SendMessage(bobObject, "OnTriggerStay", leadCollider);
 		Assert.Contains("EnforcePush!", PlayerLoop.Log);
 	}
+
+	// An anim-set prefab as the bundles hold it: its clips in eCharMoveAnim order.
+	private static GameObject AnimSet(string name, params string[] clips)
+	{
+		var set = new GameObject(name).AddComponent<CharAnimController>();
+		set.m_clips = System.Array.ConvertAll(clips, c => new AnimationClip { name = c, length = 1f });
+		set.m_motionDataAssets = new TextAsset[0];
+		set.m_idleExtras = new AnimationClip[0];
+		set.m_walkExtras = new AnimationClip[0];
+		return set.gameObject;
+	}
+
+	// CHAR-2
+	[Fact]
+	public void AnimSetsBuildTheCharactersMoveStatesAndOnlyActorsTakeThemFromTheTimeline()
+	{
+		BootGameMaster();
+		Frames(2);
+		var lead = new GameObject("lead").AddComponent<T_C3DD66D9>();
+		lead.ChangeAnimSet(new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = AnimSet("walkset", "idle", "slow", "walk") } });
+		Assert.Contains("<color=green>CharController.ChangeAnimSet: changed character animation set to walkset.</color>", PlayerLoop.Log);
+		Assert.True(lead.IsAnimValid(CharAnimController.eCharMoveAnim.kWalk));
+		Assert.False(lead.IsAnimValid(CharAnimController.eCharMoveAnim.kJog));
+		Assert.Equal("walk", lead.m_animation["kWalk"].clip.name);
+		Assert.Equal(WrapMode.Loop, lead.m_animation["kWalk"].wrapMode);
+		Assert.Same(lead.CurrentAnimSet.animSet, lead.GetComponentInChildren<CharAnimController>());
+
+		lead.ChangeAnimSet(new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset() });
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("ChangeAnimSet() - Anim Set is null! Unable to change current Anim Set"));
+		new CharAnimController.stepData(0.5f);
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("CharController StepData: There were too few entries"));
+
+		var prop = new T_B84D0946 { charAnimSet = new T_59B7B63D(), owner = new _169E4A3E.T_4B84CB26 { nodeName = "lamp" } };
+		prop.Started();
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("CharAnimSetEvent.Started(): AnimSets not supported for lamp"));
+
+		// On an actor, the timeline event swaps the set and puts the prop in the socket under Reference.
+		StoryWorld.State();
+		var prefab = new GameObject("max_prefab");
+		prefab.SetActive(false);
+		var hand = new GameObject("Hand").transform;
+		hand.SetParent(new GameObject("Arm").transform);
+		hand.parent.SetParent(new GameObject("Reference").transform);
+		hand.parent.parent.SetParent(prefab.transform);
+		prefab.AddComponent<T_C3DD66D9>();
+		var max = new Actors.ActorInstance { nodeName = "max", actor = new Actor { nodeName = "max", m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab } } };
+		max.PostLoadLate();
+		max.Enable(true);
+		var camera = new _19480244B.T_E1C2C083 { m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("camera_prop") } };
+		var photo = new T_B84D0946 { owner = max, attachSocket = "Hand", attachObject = camera, charAnimSet = new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = AnimSet("photoset", "idle", "slow", "walk") } } };
+		photo.Started();
+		Assert.Equal("photoset", max.m_controller.CurrentAnimSet.animSetPrefab.name);
+		Assert.Equal("Hand", max.m_controller.CurrentAnimSet.socketName);
+		Transform socket = max.Instance.transform.Find("Reference/Arm/Hand");
+		Assert.Equal(1, socket.childCount);
+		Assert.StartsWith("camera_prop", socket.GetChild(0).name);
+	}
+
+	private static string Outfit(string name, int value, bool dlc = false)
+	{
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.streamingAssetsPath, "Bundles", name + ".bytes"));
+		return "{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"" + name + "\",\"nameKey\":\"" + name + "\",\"bundleName\":\"" + name + "\",\"variableValue\":" + value + ",\"dlc\":" + (dlc ? "true" : "false") + "}";
+	}
+
+	// CHAR-17
+	[Fact]
+	public void OutfitSwapsLoadTheOutfitsCharacterBundleAndUnownedDlcFallsBack()
+	{
+		BootTests.WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}",
+			Outfit("hoodie", 0), Outfit("jacket", 1), Outfit("tank", 2), Outfit("deluxe", 3, true));
+		T_A6E913D1 gm = BootGameMaster();
+		Frames(2);
+		StoryWorld.State(("chloe_outfit", 9));
+		GameDataManager data = gm.m_gameDataManager;
+
+		data.SwapOutfits(1);
+		Assert.Equal("jacket.bytes", data.currentCharacterAsset.bundleName);
+		Frames(3);
+		Assert.Equal("jacket.bytes", data.currentCharacterAsset.assetBundle.name);
+		Assert.Equal(1, data.GetCurrentOutfitID());
+
+		data.SwapOutfits(3);
+		Assert.Equal("hoodie", data.currentOutfitObject.bundleName);
+		Assert.Equal("hoodie.bytes", data.currentCharacterAsset.bundleName);
+		Assert.Equal("jacket.bytes", data.stashedCharacterAsset.bundleName);
+
+		data.SwapOutfits(2);
+		Frames(3);
+		data.EnsureCorrectOutfit();
+		Assert.Contains("Didn't find the outfit in question, just using the first one", PlayerLoop.Log);
+		Assert.Equal(0, data.GetCurrentOutfitID());
+	}
+
+	// CHAR-4
+	[Fact]
+	public void ActorsPlayTheirTimelineClipsAtTheSequenceTimeAndSwapVariationsOnTheActorEvent()
+	{
+		T_A6E913D1 gm = BootGameMaster();
+		gm.gameObject.AddComponent<T_14474339>();
+		Frames(2);
+		GameStateModel model = StoryWorld.State(("dressed", 0));
+		var seq = new T_58A5E6E2 { nodeName = "talk", sequenceEndTime = 2f, timelineEventsPerSceneObject = new Dictionary<_169E4A3E.T_4B84CB26, List<_169E4A3E.T_198FE454>>() };
+		var pajamas = new Actors.ActorInstance { nodeName = "lead_pajamas", actor = new Actor { nodeName = "pajamas", m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("pajamas_prefab") } } };
+		var lead = new Actors.ActorInstance { nodeName = "lead", actor = new Actor { nodeName = "jeans", m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("jeans_prefab") } } };
+		lead.m_children.Add(new ActorVariation { conditional = new STConditionalCommand { leftVariable = "dressed", rightVal = 0 }, actor = pajamas });
+		var wave = new T_90901777 { owner = lead, mode = seq, animation = Clip("wave"), track = new _169E4A3E.T_C89750F { index = 5 }, startTime = 0f, duration = 1f, crossFade = 1f, blend = 1f };
+		var shrug = new T_90901777 { owner = lead, mode = seq, animation = new AnimationNode { clipName = "shrug" }, track = new _169E4A3E.T_C89750F { index = 6 }, startTime = 0f, duration = 1f, crossFade = 1f, blend = 1f };
+		seq.timelineEventsPerSceneObject[lead] = new List<_169E4A3E.T_198FE454> { wave, shrug };
+		lead.PostLoadLate();
+		wave.PostLoadLate();
+		shrug.PostLoadLate();
+		lead.Enable(true);
+		Assert.Same(pajamas.actor, lead.EvaluatedActor);
+		Assert.StartsWith("pajamas_prefab", lead.Instance.name);
+
+		lead.TimeChanged(new T_156BDACC.TimelineInfo { PreviousTime = 0.4f, CurrentTime = 0.5f, PlayState = TimelineGamePlayState.Play, OwningSeq = seq });
+		lead.PostTimelineUpdates(0.5f);
+		AnimationState state = lead.m_animation["wave"];
+		Assert.Equal(0.5f, state.time, 4);
+		Assert.Equal(1f, state.weight);
+		Assert.True(state.enabled);
+		Assert.Equal(30 - 5, state.layer);
+		Assert.Contains("Animation clip shrug couldn't be found on the asset lead.", PlayerLoop.Log);
+		Assert.Contains("ActorInstance does not contain an animation named: shrug", PlayerLoop.Log);
+
+		model.SetValue("dressed", 1);
+		gm.m_eventManager.FireCallbacks("Actor", "LEAD");
+		Assert.Same(lead.actor, lead.EvaluatedActor);
+		Assert.StartsWith("jeans_prefab", lead.Instance.name);
+	}
+
+	// CHAR-10
+	[Fact]
+	public void RootMotionWalksPlayFasterToCoverTheWayBetweenTheirMarks()
+	{
+		T_A6E913D1 gm = BootGameMaster();
+		gm.gameObject.AddComponent<T_14474339>();
+		Frames(2);
+		StoryWorld.State();
+		var seq = new T_58A5E6E2 { nodeName = "walk", sequenceEndTime = 2f, timelineEventsPerSceneObject = new Dictionary<_169E4A3E.T_4B84CB26, List<_169E4A3E.T_198FE454>>() };
+		var lead = new Actors.ActorInstance { nodeName = "lead", actor = new Actor { nodeName = "jeans", m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("jeans_prefab") } } };
+		AnimationNode stroll = Clip("stroll");
+		stroll.rootMotionData = new T_EA18063B { transZ = new _169E4A3E.T_AC451CA3 { x = new[] { 0f, 1f }, fx = new[] { 0f, 200f }, fx1 = new[] { 200f, 200f } } };
+		var walk = new T_8E76DC4F { owner = lead, mode = seq, animation = stroll, track = new _169E4A3E.T_C89750F { index = 1 }, startTime = 0f, duration = 1f, crossFade = 1f, blend = 1f,
+			origin = new T_8F250E48 { localPosition = Vector3.zero }, destination = new T_8F250E48 { localPosition = new Vector3(0f, 0f, 4f) } };
+		seq.timelineEventsPerSceneObject[lead] = new List<_169E4A3E.T_198FE454> { walk };
+		lead.PostLoadLate();
+		walk.PostLoadLate();
+		lead.Enable(true);
+
+		lead.TimeChanged(new T_156BDACC.TimelineInfo { PreviousTime = 0.2f, CurrentTime = 0.25f, PlayState = TimelineGamePlayState.Play, OwningSeq = seq });
+		lead.PostTimelineUpdates(0.25f);
+		Assert.Equal(0.5f, lead.m_animation["stroll"].time, 4);
+		Assert.Equal(30f, walk.m_origAnimSpeed);
+
+		var still = new T_8E76DC4F { duration = 1f, origin = walk.origin, destination = walk.destination };
+		Assert.Equal(1f, still._14B09EB8C());
+	}
+
+	private static _16E58E206.T_DFD666E2 Behavior(string name, bool updateOnStart)
+	{
+		var prefab = new GameObject(name + "_prefab");
+		prefab.AddComponent<T_C96F59DF>();
+		return new _16E58E206.T_DFD666E2 { name = name, updateOnStart = updateOnStart, m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab } };
+	}
+
+	// CHAR-9
+	[Fact]
+	public void MarkersTriggerablesAndSetupSequencesSwitchTheActorsBehavior()
+	{
+		T_A6E913D1 gm = BootGameMaster();
+		Frames(2);
+		StoryWorld.State();
+		_16E58E206.T_DFD666E2 idleA = Behavior("idleA", true), idleB = Behavior("idleB", false);
+		var lead = new Actors.ActorInstance { nodeName = "lead", idleBehaviorComponent = idleB, actor = new Actor { nodeName = "jeans", m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("jeans_prefab") } } };
+		lead.PostLoadLate();
+		lead.Enable(true);
+		var setup = new Game.BehaviorSetupSequence();
+		((_169E4A3E.T_C03E2C0)setup).m_children.Add(new T_BAD3EBB2 { target = lead, behavior = idleA });
+		setup.PostLoadLate();
+		Frames(1);
+		T_C96F59DF a = null, b = null;
+		foreach (T_C96F59DF behavior in lead.Instance.GetComponentsInChildren<T_C96F59DF>(true))
+		{
+			if (behavior.name == "idleA") a = behavior;
+			if (behavior.name == "idleB") b = behavior;
+		}
+		Assert.True(a.enabled);
+		Assert.False(b.enabled);
+
+		var playNow = new _16E58E206.T_BB1470A2 { owner = lead, behavior = idleB, noBlendPlayNow = true };
+		playNow.Started();
+		Assert.False(a.enabled);
+		Assert.True(b.enabled);
+
+		var keepForLater = new _16E58E206.T_BB1470A2 { owner = lead, behavior = idleA, setAsDefaultIdle = true };
+		keepForLater.Started();
+		Assert.Same(idleA, lead.idleBehaviorComponent);
+		Assert.True(b.enabled);
+		Assert.True(new T_BAD3EBB2 { target = lead, behavior = idleA }.Trigger());
+		Assert.True(a.enabled);
+		Assert.False(b.enabled);
+
+		lead.SetupActorBehaviorComponent(null);
+		Assert.Contains("ActorInstance.SetupActorBehaviorComponent() behavior to setup is NULL.", PlayerLoop.Log);
+	}
+
+	// A baked take written by the game's own baker (CHAR-12): 20 frames at 60 fps, the spine rising
+	// 0.01 a frame; the header goes to <file>.bytes, the frames to <file>.str.bytes.
+	private string Bake(T_FBE2EFC2 skeleton, Transform spine, string sequenceId)
+	{
+		string file = System.IO.Path.Combine(m_root, "bake");
+		System.IO.Directory.CreateDirectory(m_root);
+		var baker = new _18B699770.T_34C28110();
+		baker.StartBakeScene(file);
+		baker.AddObject(skeleton);
+		baker.StartBakeSequence(sequenceId);
+		for (int i = 0; i < 20; i++)
+		{
+			spine.localPosition = new Vector3(0f, i * 0.01f, 0f);
+			baker.BakeFrame();
+		}
+		baker.SaveBakedScene();
+		spine.localPosition = Vector3.zero;
+		return file;
+	}
+
+	// CHAR-13
+	[Fact]
+	public void BakedAnimationFromTheLevelBundleMovesTheActorsBonesBySequenceTime()
+	{
+		T_A6E913D1 gm = BootGameMaster();
+		gm.gameObject.AddComponent<T_14474339>();
+		Frames(2);
+		StoryWorld.State();
+		var prefab = new GameObject("lead_prefab");
+		var hips = new GameObject("Hips").transform;
+		hips.SetParent(prefab.transform);
+		new GameObject("Spine").transform.SetParent(hips);
+		prefab.AddComponent<T_FBE2EFC2>().m_faceRoot = hips;
+		var lead = new Actors.ActorInstance { nodeName = "lead", uniqueId = "lead13", actor = new Actor { nodeName = "jeans", m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab } } };
+		var seq = new T_58A5E6E2 { nodeName = "take", uniqueId = "take13", sequenceEndTime = 3f, timelineEventsPerSceneObject = new Dictionary<_169E4A3E.T_4B84CB26, List<_169E4A3E.T_198FE454>>() };
+		// Read from a project file, both would be registered by their ids as they are read.
+		_169E4A3E.T_FC8F80C9.RegisterObject(lead);
+		_169E4A3E.T_FC8F80C9.RegisterObject(seq);
+		var scene = new T_8BE82202 { nodeName = "e1_s01" };
+		scene.m_children.Add(lead);
+		scene.m_children.Add(seq);
+		scene.PostLoad(null);
+		scene.PostLoadLate();
+		scene.SetActiveProject(null);
+		Transform spine = lead.Skeleton.m_faceRoot.Find("Spine");
+
+		string file = Bake(lead.Skeleton, spine, "take13");
+
+		var baked = _18B699770.T_BDBD722F.LoadFromBytes(System.IO.File.ReadAllBytes(file + ".bytes"), System.IO.File.ReadAllBytes(file + ".str.bytes"));
+		scene.m_bakedAnimDataProvider = baked;
+		Assert.True(baked._189D14797(scene));
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("could not fixup object"));
+		gm.m_graphManager.currentMode = seq;
+		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
+		// Halfway between frames 10 and 11: the two frames are blended.
+		Frames(1, 10.5f / 60f);
+		Assert.Equal(0.105f, spine.localPosition.y, 4);
+
+		Assert.Null(_18B699770.T_BDBD722F.LoadFromBytes(new byte[3], new byte[0]));
+		Assert.Contains("Error in BundledBakedAnimData.LoadFromBytes - unable to create BundledBakedAnimData from binary", PlayerLoop.Log);
+	}
+
+	// A lone skeleton, as the CHAR-12 test bakes it.
+	private static T_FBE2EFC2 Skeleton(out Transform spine)
+	{
+		var hips = new GameObject("Hips").transform;
+		hips.SetParent(new GameObject("lead").transform);
+		spine = new GameObject("Spine").transform;
+		spine.SetParent(hips);
+		var skeleton = hips.parent.gameObject.AddComponent<T_FBE2EFC2>();
+		skeleton.m_faceRoot = hips;
+		return skeleton;
+	}
+
+	// CHAR-14
+	[Fact]
+	public void BakedAnimationStreamsHeaderTablesThenChunksIntoItsSequenceSlots()
+	{
+		Transform spine;
+		string file = Bake(Skeleton(out spine), spine, "take14") + ".str.bytes";
+		var stream = new _18B699770.T_6BE98BF();
+		stream.Init();
+		Mocap.SequenceInfo take = stream.ActivateSequence(file);
+		Assert.Same(take, stream.ActivateSequence(file));
+		Assert.Equal(-1f, stream.SetSequenceTime(0f));
+		stream.Update();
+		Assert.Equal(-1f, stream.SetSequenceTime(0f));
+		stream.Update();
+		Assert.Equal(20, take.m_sequenceHeader.m_numFrames);
+		stream.Update();
+		Assert.Equal(1, take.m_sequenceHeader.m_numChunks);
+		Mocap.MocapChunkedSequenceHeader tables = take.m_sequenceHeader;
+		Assert.Equal(tables.m_headerSize + 10 * tables.m_largestFrame, tables.m_frameEntries[10].m_offset);
+		Assert.Contains("Load Chunk", PlayerLoop.Log);
+		stream.Update();
+		Assert.Equal((20 - 1 - 6) / 60f, stream.SetSequenceTime(0.1f), 5);
+		Assert.Equal(0f, stream.SetSequenceTime(5f), 5);
+
+		Assert.NotNull(stream.LoadSequence(file + ".a"));
+		Assert.NotNull(stream.LoadSequence(file + ".b"));
+		Assert.Null(stream.LoadSequence(file + ".c"));
+		Assert.DoesNotContain("Error with file load", PlayerLoop.Log);
+		stream.Update();
+		stream.Update();
+		Assert.Contains("Error with file load", PlayerLoop.Log);
+	}
+
+	// CHAR-15: the test player reads the whole take and steps through (and between) its frames
+	// until past the last one; a file that isn't there is reported.
+	[Fact]
+	public void BakedAnimationTestPlayerLoadsAWholeTakeAndStepsThroughItsFrames()
+	{
+		Transform spine;
+		T_FBE2EFC2 skeleton = Skeleton(out spine);
+		string file = Bake(skeleton, spine, "take15") + ".str.bytes";
+		var player = Place<_18B699770.T_38770746>(new GameObject("player"));
+		player.AddObject(skeleton);
+		player.ActivateSequence(file + ".missing");
+		Assert.Contains("Error opening file " + file + ".missing", PlayerLoop.Log);
+
+		player.ActivateSequence(file);
+		Frames(50, 1f / 120f);
+		Assert.DoesNotContain("Error with file load", PlayerLoop.Log);
+	}
+
+	// Root motion as the anim set's motion-data text asset holds it: forward metresPerSecond (the
+	// curves are in centimetres) over a one-second clip.
+	private static TextAsset Forward(float metresPerSecond)
+	{
+		var curve = new _169E4A3E.T_AC451CA3 { x = new[] { 0f, 1f }, fx = new[] { 0f, metresPerSecond * 100f }, fx1 = new[] { metresPerSecond * 100f, metresPerSecond * 100f } };
+		return new TextAsset(_169E4A3E.T_637DB83B.SerializeObject(new T_EA18063B { transZ = curve }, default(T_30B8C6F6.eSerializeFormat)));
+	}
+
+	// CHAR-1
+	[Fact]
+	public void PlayerWalksAlongTheCameraForwardAndJogsWithTheJogKey()
+	{
+		CameraTests.MainCamera();
+		CameraTests.StoryTeller();
+		Place<T_7642E9D5>(new GameObject("keyboard"));
+		GameObject set = AnimSet("defaultset", "idle", "slow", "walk", "jog", "boundary", "fast");
+		set.GetComponent<CharAnimController>().m_motionDataAssets = new[] { null, Forward(0.5f), Forward(1f), Forward(3f) };
+		var lead = Place<T_C3DD66D9>(new GameObject("lead"), c => c.m_DefaultAnimSet = set.GetComponent<CharAnimController>());
+		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
+		var follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
+		Frames(3);
+		Assert.Equal(Vector3.zero, lead.transform.position);
+		Assert.Equal(1f, lead.m_animation["kIdle"].weight);
+
+		PlayerLoop.PressKey(KeyCode.W);
+		Frames(10);
+		Vector3 walked = lead.transform.position;
+		Assert.True(Vector3.Angle(Vector3.ProjectOnPlane(follow.transform.forward, Vector3.up), walked) < 1f);
+		Assert.InRange(walked.magnitude, 0.5f, 1f);
+		Assert.Equal(1f, lead.m_animation["kWalk"].weight);
+		Assert.Equal(0f, lead.m_animation["kIdle"].weight);
+
+		PlayerLoop.PressKey(KeyCode.LeftShift);
+		Frames(10);
+		Assert.InRange((lead.transform.position - walked).magnitude, 2f, 3f);
+		Assert.Equal(1f, lead.m_animation["kJog"].weight);
+		Assert.Equal(0f, lead.m_animation["kWalk"].weight);
+
+		T_A6E913D1.Instance.PauseGame(true, T_A6E913D1.ePauseCause.kJournal, false);
+		Vector3 paused = lead.transform.position;
+		Frames(5);
+		Assert.Equal(paused, lead.transform.position);
+		Assert.Equal(0f, lead.m_animation["kJog"].speed);
+		T_A6E913D1.Instance.PauseGame(false, T_A6E913D1.ePauseCause.kNone, false);
+
+		PlayerLoop.ReleaseKey(KeyCode.LeftShift);
+		PlayerLoop.ReleaseKey(KeyCode.W);
+		Frames(10);
+		Assert.Equal(1f, lead.m_animation["kIdle"].weight);
+		Assert.Equal(0f, lead.m_animation["kJog"].weight);
+		Vector3 stopped = lead.transform.position;
+		Frames(3);
+		Assert.Equal(stopped, lead.transform.position);
+
+		T_A6E913D1.Instance.m_followCamera = null;
+		Frames(1);
+		Assert.Contains("CharController running without a follow camera", PlayerLoop.Log);
+	}
 }
