@@ -11,6 +11,8 @@ public class UiGameTests : EngineTest
 	public UiGameTests()
 	{
 		FreshProcess();
+		// No notice is showing in a fresh process (an earlier test's may have outlived its window).
+		typeof(T_859A152B).GetField("s_message", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, string.Empty);
 		CriWare.Reset();
 		T_4374D5FF.m_currentPrefs = new T_4374D5FF();
 	}
