@@ -56,6 +56,7 @@ namespace _169E4A3E
 
         public virtual void Unload()
         {
+            T_FC8F80C9.UnregisterObject(this);
         }
 
         public virtual void PropertyChanged(string propertyName)

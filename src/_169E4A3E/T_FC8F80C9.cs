@@ -56,6 +56,18 @@ namespace _169E4A3E
             s_registeredObjects[obj.uniqueId] = obj;
         }
 
+        /// <summary>
+        /// An unloaded object gives up its id, unless another object was registered under it since.
+        /// </summary>
+        public static void UnregisterObject(T_78CE2E9C obj)
+        {
+            T_78CE2E9C registered;
+            if (obj != null && !string.IsNullOrEmpty(obj.uniqueId) && s_registeredObjects.TryGetValue(obj.uniqueId, out registered) && registered == obj)
+            {
+                s_registeredObjects.Remove(obj.uniqueId);
+            }
+        }
+
         public static void AddPendingFixup(T_475238DB fixup)
         {
             s_pendingFixups.Add(fixup);

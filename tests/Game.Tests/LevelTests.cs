@@ -526,7 +526,7 @@ public class LevelTests : EngineTest
 	}
 
 	// A cancel asked for during a level switch stops it before the level is entered, and is used
-	// up by that switch: the next one runs through.
+	// up by that switch: the next one, to the same level, runs through on the project read again.
 	[Fact]
 	public void CancelledLevelSwitchStopsBeforeEnteringTheLevel()
 	{
@@ -549,10 +549,12 @@ public class LevelTests : EngineTest
 
 		// Switching on unloads the level first, behind the transition fade.
 		UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
-		var next = new LevelBundleInfo("e1_s02.bytes", "e1_s02_loc.bytes", WriteProject(folder, "e1_s02", SceneProjectJson("e1_s02", global)), true);
-		master.m_levelManager.SwitchToLevel(next, false, () => finished++, true);
+		var again = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", level.ProjectFilename, true);
+		master.m_levelManager.SwitchToLevel(again, false, () => finished++, true);
 		Frames(40);
 		Assert.Equal(1, finished);
-		Assert.Equal("e1_s02", T_8BE82202.ActiveProject.nodeName);
+		T_8BE82202 scene = master.m_levelManager.GetFirstLoadedScene();
+		Assert.Same(scene, T_8BE82202.ActiveProject);
+		Assert.Same(scene.SceneGraph.graphNodes[0], master.m_graphManager.CurrentGraphNode);
 	}
 }

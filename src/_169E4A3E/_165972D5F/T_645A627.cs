@@ -40,6 +40,21 @@ namespace _169E4A3E._165972D5F
             }
         }
 
+        public override void Unload()
+        {
+            base.Unload();
+            if (graphNodes != null)
+            {
+                for (int i = 0; i < graphNodes.Count; i++)
+                {
+                    if (graphNodes[i] != null && (m_children == null || !m_children.Contains(graphNodes[i])))
+                    {
+                        graphNodes[i].Unload();
+                    }
+                }
+            }
+        }
+
         public override void PostLoadLate()
         {
             base.PostLoadLate();
