@@ -11,7 +11,7 @@ using Xunit;
 public class LevelTests : EngineTest
 {
 	// An asset bundle as the engine stand-in reads it: a zip archive of plain files.
-	private static void WriteBundle(string path, params (string name, string text)[] files)
+	internal static void WriteBundle(string path, params (string name, string text)[] files)
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
 		using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
@@ -27,7 +27,7 @@ public class LevelTests : EngineTest
 	}
 
 	// A project file as the exporter writes it: JSON, XOR-encoded with the game's own file code.
-	private static string WriteProject(string folder, string name, string json)
+	internal static string WriteProject(string folder, string name, string json)
 	{
 		string path = Path.Combine(folder, name + ".et.bytes");
 		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
@@ -323,7 +323,7 @@ public class LevelTests : EngineTest
 
 	// A scene project as the exporter writes it: it refers to another project, and its graph
 	// enters at one node whose mode object sits under the project.
-	private static string SceneProjectJson(string name, string referencedProject)
+	internal static string SceneProjectJson(string name, string referencedProject)
 	{
 		string id = Guid.NewGuid().ToString("N");
 		return "{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"P" + id + "\"," +

@@ -83,24 +83,40 @@ public class UiGameTests : EngineTest
 		Assert.Equal(0f, window.m_panel.alpha);
 	}
 
+	// The boot scene's GameMaster with the timeline manager and the prototyper client a level
+	// switch uses, and the loading window it shows.
+	private static T_A6E913D1 BootForLevel(bool withUiBundles)
+	{
+		var gm = Boot(withUiBundles);
+		gm.gameObject.AddComponent<T_14474339>();
+		gm.gameObject.AddComponent<PrototyperClient>();
+		T_14474339.PurgeTimeChangedEventsFromAll();
+		Window<TelltaleLoadingWindow>("LoadingWindow");
+		return gm;
+	}
+
 	// UI-20: the inventory art bundle Bundles/Inventory/<texture>.bytes is written here as a folder
-	// bundle; the level bundles are content the repo does not hold, so the level manager is given a
-	// loaded level in their place.
+	// bundle, and the level is a prototype scene project written as the exporter writes it.
 	[Fact]
 	public void AnItemGivenToThePlayableCharacterGetsASlotAndItsArtWhichGoWhenItIsTaken()
 	{
 		string art = Path.Combine(Application.streamingAssetsPath, "Bundles", "Inventory", "photo_art.bytes");
 		Directory.CreateDirectory(art);
 		File.WriteAllText(Path.Combine(art, "photo_art.txt"), "art");
-		var gm = Boot(false);
+		WriteGameData(1);
+		var gm = BootForLevel(false);
 		StoryWorld.Audio();
 		var story = new Core.StoryData.ExportedStoryGraph();
 		story.characters.Add(new Core.StoryData.StoryCharacter { nodeName = "chloe", objectName = "Chloe" });
 		story.characters.Add(new Core.StoryData.StoryCharacter { nodeName = "david", objectName = "David" });
 		story.items.Add(new Core.StoryData.StoryItem { nodeName = "photo", textureName = "photo_art" });
 		StoryWorld.State(story);
-		typeof(T_91FF9D92).GetField("m_currentLoadedLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-			.SetValue(gm.m_levelManager, new LevelBundleInfo("e1_level.bytes", "e1_level_loc.bytes", true));
+		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
+		string global = LevelTests.WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + System.Guid.NewGuid().ToString("N") + "\"}");
+		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", LevelTests.WriteProject(folder, "e1_s01", LevelTests.SceneProjectJson("e1_s01", global)), true);
+		gm.m_levelManager.SwitchToLevel(level);
+		Frames(40);
+		Assert.False(gm.m_levelManager.LoadInProgress);
 		var window = Window<InventorySlotWindow>("InventoryWindow", w =>
 		{
 			w.m_grid = Child<UIGrid>(w, "grid");
@@ -169,17 +185,23 @@ public class UiGameTests : EngineTest
 		return window;
 	}
 
-	// UI-23: the jukebox level bundle (zenjuke_price_house.bytes) is content the repo does not
-	// hold, so its load never finishes here; the level manager's finished callback is run as it
-	// would run it.
+	// UI-23: the jukebox level's bundles (zenjuke_price_house.bytes and its _loc) are written here
+	// as the level loader reads them: the level bundle's manifest names one scene project.
 	[Fact]
 	public void TheZenPlaylistKeepsItsOrderAndTheJukeboxPlaysItInThatOrder()
 	{
 		WriteGameData(1, "songA", "songB");
 		AudioTests.Bank("E1Mixtape", "songA", "songB");
-		var gm = Boot();
+		LevelTests.WriteBundle(T_317B260D.GetStreamingBundleLoc(ZenLevelJukeboxWindow.c_jukeboxLevelName), ("stManifest.txt", "zenjuke.json"), ("zenjuke.json", LevelTests.SceneProjectJson("zenjuke", "")));
+		LevelTests.WriteBundle(T_317B260D.GetStreamingBundleLoc(ZenLevelJukeboxWindow.c_jukeboxLevelNameLoc));
+		var gm = BootForLevel(true);
 		StoryWorld.Audio();
 		Place<T_7642E9D5>(new GameObject("keyboard"));
+		// The UI bundle's windows that leaving goes through.
+		UiTests.MainMenuWindowOf();
+		UiTests.ExtrasWindowOf();
+		Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = Child<UISprite>(w, "fade"));
+		StoryWorld.Dialog();
 		var window = ZenJukeboxWindowOf();
 		Frames(12);
 		window.OpenWindow();
@@ -202,10 +224,9 @@ public class UiGameTests : EngineTest
 		Assert.False(playlist.gameObject.activeSelf);
 		Assert.Equal("songB,songA", T_4374D5FF.ReadString("ZenPlaylist"));
 		Assert.True(gm.m_gameModeManager.zenJukeboxMode);
-		Frames(3);
 		// The finished load starts the sounds again and then calls back.
-		CriAudioManager.Singleton.startAllSounds();
-		window.LevelSwitchComplete();
+		Frames(40);
+		Assert.Equal("zenjuke", gm.m_levelManager.GetFirstLoadedScene().nodeName);
 		Assert.True(gm.m_zenJukebox.isPlaying);
 		Assert.Equal(new[] { "songB" }, CriAtomExPlayback.Playing().Select(p => p.cueName));
 
@@ -215,13 +236,20 @@ public class UiGameTests : EngineTest
 		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("UserInformWindow"));
 		Assert.Equal("[SPACE] VERB_LEAVE", T_E7B3064D.Singleton.GetWindow<T_859A152B>("UserInformWindow").m_displayLabel.text);
 
-		// The leave input dismisses the prompt (leaving itself waits for the loaded level).
+		// The leave input unloads the level and goes back through the extras menu to the jukebox.
 		PlayerLoop.PressKey(KeyCode.Space);
 		Frames(1);
 		PlayerLoop.ReleaseKey(KeyCode.Space);
 		Frames(12);
 		Assert.False(T_E7B3064D.Singleton.IsWindowOpen("UserInformWindow"));
 		Assert.False(T_859A152B.InformMessageRunning());
+		Assert.False(gm.m_gameModeManager.zenJukeboxMode);
+		Assert.False(gm.m_zenJukebox.isPlaying);
+		Assert.Empty(CriAtomExPlayback.Playing());
+		Assert.Null(gm.m_levelManager.CurrentLoadedLevel);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("ExtrasWindow"));
+		Assert.Same(window, T_E7B3064D.Singleton.CurrentWindow);
+		Assert.True(playlist.gameObject.activeSelf);
 
 		// The stored order is what a new visit starts from.
 		playlist.Init();

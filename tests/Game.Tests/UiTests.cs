@@ -866,7 +866,7 @@ public class UiTests : EngineTest
 
 	// The extras window of the UI bundle: its four buttons, the credits list and the videos page
 	// with two video buttons.
-	private static T_94254EC4 ExtrasWindowOf()
+	internal static T_94254EC4 ExtrasWindowOf()
 	{
 		return Window<T_94254EC4>("ExtrasWindow", w =>
 		{
