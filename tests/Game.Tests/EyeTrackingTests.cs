@@ -1,6 +1,9 @@
 using System.Runtime.InteropServices;
 using _15C6DD6D9;
+using _15C6DD6D9._14FDF87F1;
+using _169E4A3E;
 using Tobii.Gaming.Internal;
+using OSuite;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +24,11 @@ public class EyeTrackingTests : EngineTest
 	public override void Dispose()
 	{
 		TobiiHost.ConnectForTest(false);
+		// The wardrobe's bonus outfit state lives for the process.
+		CustomizationWindow.s_DLCOutfitSelect = false;
+		CustomizationWindow.s_DLCChoiceValue = 3;
+		CustomizationWindow.s_DLCOutfitValue = int.MinValue;
+		CustomizationWindow.s_returnedFromDLC = false;
 		T_F8FE3E1C.RemoveAllTriggers();
 		base.Dispose();
 	}
@@ -328,20 +336,66 @@ public class EyeTrackingTests : EngineTest
 		});
 	}
 
+	// The game data: an episode and the outfits the player owns, named OUTFIT_<NAME>, with values
+	// from 1 on.
+	private static void WriteOutfits(params string[] names)
+	{
+		string folder = System.IO.Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
+		System.IO.Directory.CreateDirectory(folder);
+		var outfits = new System.Text.StringBuilder();
+		for (int i = 0; i < names.Length; i++)
+		{
+			outfits.Append(",{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"" + names[i] + "\",\"nameKey\":\"OUTFIT_" + names[i].ToUpper() +
+				"\",\"bundleName\":\"" + names[i].ToLower() + "\",\"variableValue\":" + (i + 1) + "}");
+		}
+		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}" + outfits + "]}");
+		T_3EF937CB.DecryptByteInPlace(bytes);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "GameData.et.bytes"), bytes);
+	}
+
+	// The wardrobe hotspot 6 ahead of the camera carries the container, whose character faces the
+	// camera's way; outfit i (value i + 1) lies offsets[i] along the camera's right axis.
+	private static JALVEVIA._14FDF87F1.T_425E4DF5 Wardrobe(float[] offsets, out CustomizationObject[] outfits)
+	{
+		Transform view = Camera.main.transform;
+		var wardrobeObject = new GameObject("Wardrobe", typeof(BoxCollider));
+		wardrobeObject.transform.position = view.position + view.forward * 6f;
+		Place<TagComponent>(wardrobeObject, t => t.m_friendlyName = "Wardrobe");
+		ST_Hotspot wardrobe = Place<ST_Hotspot>(wardrobeObject, h => h.m_pointAt = wardrobeObject);
+		CustomizationContainer container = wardrobeObject.AddComponent<CustomizationContainer>();
+		container.m_charTransformObj = new GameObject("Character");
+		container.m_charTransformObj.transform.rotation = view.rotation;
+		outfits = new CustomizationObject[offsets.Length];
+		for (int i = 0; i < offsets.Length; i++)
+		{
+			int value = i + 1;
+			outfits[i] = Place<CustomizationObject>(new GameObject("Outfit" + i), o => { o.m_outfitVariable = value; o.m_AnchorObj = o.gameObject; });
+			outfits[i].transform.SetParent(wardrobe.transform, false);
+			outfits[i].transform.position = wardrobe.transform.position + view.right * offsets[i];
+		}
+		var freeLook = new CameraTimelineObject();
+		freeLook.InitValues();
+		return new JALVEVIA._14FDF87F1.T_425E4DF5 { nodeName = "wardrobe", Hotspot = new T_244D769F { stHotspot = wardrobe }, FreeLookCam = freeLook };
+	}
+
+	// The wardrobe node, entered through the graph of a project that also holds the other nodes,
+	// hands the container to the window.
+	private static void Enter(JALVEVIA._14FDF87F1.T_425E4DF5 node, params T_C03E2C0[] others)
+	{
+		var contents = new System.Collections.Generic.List<T_C03E2C0> { node };
+		contents.AddRange(others);
+		StoryWorld.Project(contents.ToArray());
+		T_A6E913D1.Instance.m_graphManager.JumpToModeObject(node.modeObject);
+		Frames(2);
+	}
+
 	// EYE-3: the wardrobe's graph node hands its container to the window, which highlights the
 	// outfit the player looks at even while the camera faces another one.
 	[Fact]
 	public void GazeHighlightsTheOutfitLookedAt()
 	{
-		// The game data: an episode and two outfits the player owns.
-		string folder = System.IO.Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		System.IO.Directory.CreateDirectory(folder);
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}," +
-			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"variableValue\":1}," +
-			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Punk\",\"nameKey\":\"OUTFIT_PUNK\",\"variableValue\":2}]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteOutfits("Hoodie", "Punk");
 		Transform head;
 		FreeRoam(out head);
 		StoryWorld.State();
@@ -352,29 +406,10 @@ public class EyeTrackingTests : EngineTest
 		CustomizationWindow window = WardrobeWindow();
 		window.OpenWindow();
 
-		// The wardrobe hotspot carries the container; outfit 1 lies ahead of the camera, outfit 0
-		// far to its left.
+		// Outfit 1 lies ahead of the camera, outfit 0 far to its left.
 		Transform view = Camera.main.transform;
-		var wardrobeObject = new GameObject("Wardrobe", typeof(BoxCollider));
-		wardrobeObject.transform.position = view.position + view.forward * 6f;
-		Place<TagComponent>(wardrobeObject, t => t.m_friendlyName = "Wardrobe");
-		ST_Hotspot wardrobe = Place<ST_Hotspot>(wardrobeObject, h => h.m_pointAt = wardrobeObject);
-		CustomizationContainer container = wardrobeObject.AddComponent<CustomizationContainer>();
-		container.m_charTransformObj = new GameObject("Character");
-		var outfits = new CustomizationObject[2];
-		for (int i = 0; i < 2; i++)
-		{
-			int value = i + 1;
-			outfits[i] = Place<CustomizationObject>(new GameObject("Outfit" + i), o => { o.m_outfitVariable = value; o.m_AnchorObj = o.gameObject; });
-			outfits[i].transform.SetParent(wardrobe.transform, false);
-			outfits[i].transform.position = wardrobe.transform.position - view.right * 6f * (1 - i);
-		}
-		var freeLook = new CameraTimelineObject();
-		freeLook.InitValues();
-		var node = new JALVEVIA._14FDF87F1.T_425E4DF5 { nodeName = "wardrobe", Hotspot = new T_244D769F { stHotspot = wardrobe }, FreeLookCam = freeLook };
-		StoryWorld.Project(node);
-		T_A6E913D1.Instance.m_graphManager.JumpToModeObject(node.modeObject);
-		Frames(2);
+		CustomizationObject[] outfits;
+		Enter(Wardrobe(new[] { -6f, 0f }, out outfits));
 		Vector3 facing = view.forward;
 		Assert.True(outfits[1].m_isSelected);
 
@@ -388,5 +423,83 @@ public class EyeTrackingTests : EngineTest
 		Assert.False(outfits[1].m_isSelected);
 		Assert.Equal("OUTFIT_HOODIE", window.m_hoverEffect.m_label.text);
 		Assert.Equal(facing, view.forward);
+	}
+
+	// UI-21: the window lists the outfits left to right along the character's right axis and
+	// highlights the one ahead of the camera; picking it plays the changing sequence and swaps the
+	// outfit, and closing the wardrobe logs the outfit to the online service.
+	[Fact]
+	public void WardrobeListsOutfitsLeftToRightAndLogsThePick()
+	{
+		WriteOutfits("Hoodie", "Punk", "Jacket");
+		// Steam runs and signs the player in to the online service, which takes the analytics.
+		OnlineSuite.Service = new LocalService();
+		T_745393DF.m_userFuncBlocked = false;
+		new GameObject("steam").AddComponent<T_BED54664>();
+		Transform head;
+		FreeRoam(out head);
+		// The graph plays on by itself, as the hotspot's interaction leaves it.
+		T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
+		StoryWorld.State();
+		CustomizationWindow window = WardrobeWindow();
+		window.OpenWindow();
+
+		// The camera looks at x = 1; the outfits are found in the order x = 0, 1, -1.
+		var changing = new T_F45060BF { nodeName = "changing", sequence = new T_58A5E6E2 { nodeName = "Changing", sequenceEndTime = 5f } };
+		CustomizationObject[] outfits;
+		JALVEVIA._14FDF87F1.T_425E4DF5 node = Wardrobe(new[] { -1f, 0f, -2f }, out outfits);
+		node.sequenceChanging = changing;
+		Enter(node, changing);
+		var listed = (System.Collections.Generic.List<CustomizationObject>)typeof(CustomizationWindow)
+			.GetField("CustomizableNodes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window);
+		Assert.Equal(new[] { outfits[2], outfits[0], outfits[1] }, listed);
+		Assert.True(listed[2].m_isSelected);
+
+		window.OnSelect();
+		Frames(1);
+		Assert.Same(changing, T_A6E913D1.Instance.m_graphManager.CurrentGraphNode);
+		Assert.Equal(2, T_A6E913D1.Instance.m_gameDataManager.GetCurrentOutfitID());
+		window.DoChangeOutfit();
+		window.OnDone(false);
+		Frames(3);
+		Metric metric = null;
+		foreach (Metric m in OnlineSuite.Service.Metrics)
+		{
+			if (m.Name == "customize") metric = m;
+		}
+		Assert.Equal("OUTFIT_PUNK", metric.Properties["s_outfit"]);
+	}
+
+	// UI-21: a bonus outfit whose dialog choice index the node has no slot for is left out of the
+	// list; a bonus outfit with an open choice is named by the bonus group and, when picked, hands
+	// the graph to its dialog choice while the camera waits.
+	[Fact]
+	public void BonusOutfitPickGoesToItsDialogChoice()
+	{
+		WriteOutfits("Hoodie", "Punk", "Jacket");
+		Transform head;
+		T_884A92DB follow = FreeRoam(out head);
+		T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode = true;
+		StoryWorld.State();
+		CustomizationWindow window = WardrobeWindow();
+		window.OpenWindow();
+
+		// Ahead of the camera a bonus outfit with no choice slot (index 3), a little to its left
+		// one with the first slot.
+		CustomizationObject[] outfits;
+		JALVEVIA._14FDF87F1.T_425E4DF5 node = Wardrobe(new[] { 0f, -0.5f, 2f }, out outfits);
+		outfits[0].isDLCItem = true;
+		outfits[0].DLCDialogChoiceObjectIndex = 3;
+		outfits[1].isDLCItem = true;
+		var bonus = StoryWorld.DialogNode("bonus", StoryWorld.Choice("Take", null, T_5B75ACD9.eChoicePositions.kLeft));
+		node.DLCDialogChoice01 = bonus;
+		Enter(node, bonus);
+		Assert.False(outfits[0].m_isSelected);
+		Assert.True(outfits[1].m_isSelected);
+		Assert.Equal(CustomizationWindow.c_dlcOutfitGroupNameKey, window.m_hoverEffect.m_label.text);
+
+		window.OnSelect();
+		Assert.Same(bonus, T_A6E913D1.Instance.m_graphManager.NextNode);
+		Assert.True(follow.m_isInteractionBlocked);
 	}
 }
