@@ -108,7 +108,7 @@ public class UiGameTests : EngineTest
 		StoryWorld.Audio();
 		var story = new Core.StoryData.ExportedStoryGraph();
 		story.characters.Add(new Core.StoryData.StoryCharacter { nodeName = "chloe", objectName = "Chloe" });
-		story.characters.Add(new Core.StoryData.StoryCharacter { nodeName = "david", objectName = "David" });
+		story.characters.Add(new Core.StoryData.StoryCharacter { nodeName = "bob", objectName = "Bob" });
 		story.items.Add(new Core.StoryData.StoryItem { nodeName = "photo", textureName = "photo_art" });
 		StoryWorld.State(story);
 		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
@@ -133,7 +133,7 @@ public class UiGameTests : EngineTest
 		Assert.Equal(1f, window.m_inventoryTextures[0].alpha);
 		Assert.False(window.m_inventoryTextures[1].gameObject.activeSelf);
 
-		gm.m_gameStateManager.ExecuteCommand(new STItemCommand { thisOp = STItemCommand.eItemOp.kGive, giveObject = "photo", giveTarget = "david" });
+		gm.m_gameStateManager.ExecuteCommand(new STItemCommand { thisOp = STItemCommand.eItemOp.kGive, giveObject = "photo", giveTarget = "bob" });
 		Assert.False(window.m_inventoryTextures[0].gameObject.activeSelf);
 		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(window));
 		// The art bundle was unloaded, so it can be loaded again.
@@ -185,7 +185,7 @@ public class UiGameTests : EngineTest
 		return window;
 	}
 
-	// UI-23: the jukebox level's bundles (zenjuke_price_house.bytes and its _loc) are written here
+	// UI-23: the jukebox level's bundles (the level the window names, and its _loc) are written here
 	// as the level loader reads them: the level bundle's manifest names one scene project.
 	[Fact]
 	public void TheZenPlaylistKeepsItsOrderAndTheJukeboxPlaysItInThatOrder()
