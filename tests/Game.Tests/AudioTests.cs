@@ -475,14 +475,9 @@ public class AudioTests : EngineTest
 	[Fact]
 	public void MainMenuFadesInTheEpisodesMenuMusic()
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"initialMenu\":\"menu2\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_224FE4D7\",\"nodeName\":\"E2_Menu\",\"uniqueId\":\"menu2\"}]}," +
-			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie.bytes\"}]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"initialMenu\":\"menu2\",\"m_children\":[" +
+			"{\"$type\":\"JALVEVIA.T_224FE4D7\",\"nodeName\":\"E2_Menu\",\"uniqueId\":\"menu2\"}]}",
+			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie.bytes\"}");
 		Bank(CriAudioManager.GLOBAL_AUDIO, "Ep1MenuMusic", "Ep2MenuMusic", "MenuAmb", "E2MenuAmb");
 		var camera = new GameObject("Main Camera", typeof(Camera));
 		camera.tag = "MainCamera";

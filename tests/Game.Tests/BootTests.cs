@@ -11,15 +11,11 @@ public class BootTests : EngineTest
 	// process without earlier tests' UI-loaded handlers and UI bundle manager.
 	private static T_A6E913D1 Boot(Action<GameObject> addToScene = null)
 	{
-		T_E7B3064D.s_uiSceneLoaded = null;
-		T_1A8A2194.s_bundleManager = null;
-		var go = new GameObject("GameMaster");
-		go.SetActive(false);
-		T_A6E913D1 master = go.AddComponent<T_A6E913D1>();
-		master.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
-		go.AddComponent<T_14474339>();
-		addToScene?.Invoke(go);
-		go.SetActive(true);
+		T_A6E913D1 master = BootGameMaster(go =>
+		{
+			go.AddComponent<T_14474339>();
+			addToScene?.Invoke(go);
+		});
 		Frames(1);
 		return master;
 	}
@@ -72,15 +68,10 @@ public class BootTests : EngineTest
 		Assert.False(Cursor.visible);
 	}
 
-	// The game data file as the exporter writes the data project (XOR-encoded by the game's own
-	// codec), holding the given episodes and outfits, and an empty folder for each outfit's bundle.
-	internal static void WriteGameData(params string[] children)
+	// The game data with one episode and an outfit, and the outfit's bundle as an empty folder.
+	internal static void WriteGameDataWithOutfitBundle(params string[] children)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" + string.Join(",", children) + "]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData(children);
 		Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "Bundles", "hoodie.bytes"));
 	}
 
@@ -91,7 +82,7 @@ public class BootTests : EngineTest
 	[Fact]
 	public void RestartReloadsTheCheckpointBehindTheLoadingScreen()
 	{
-		WriteGameData(kEpisodeOne, kHoodie);
+		WriteGameDataWithOutfitBundle(kEpisodeOne, kHoodie);
 		T_A6E913D1 master = Boot(go => go.AddComponent<PrototyperClient>());
 		StoryWorld.Audio();
 		StoryWorld.Dialog();
@@ -117,7 +108,7 @@ public class BootTests : EngineTest
 	[Fact]
 	public void ReturningToTheMenuClosesTheWindowsAndLeavesJukeboxMode()
 	{
-		WriteGameData(kEpisodeOne, kHoodie);
+		WriteGameDataWithOutfitBundle(kEpisodeOne, kHoodie);
 		T_A6E913D1 master = Boot(go => go.AddComponent<PrototyperClient>());
 		StoryWorld.Audio();
 		StoryWorld.Dialog();

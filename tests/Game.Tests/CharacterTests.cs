@@ -421,7 +421,7 @@ public class CharacterTests : EngineTest
 	[Fact]
 	public void OutfitSwapsLoadTheOutfitsCharacterBundleAndUnownedDlcFallsBack()
 	{
-		BootTests.WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}",
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}",
 			Outfit("hoodie", 0), Outfit("jacket", 1), Outfit("tank", 2), Outfit("deluxe", 3, true));
 		T_A6E913D1 gm = BootGameMaster();
 		Frames(2);

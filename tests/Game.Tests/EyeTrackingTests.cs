@@ -340,18 +340,13 @@ public class EyeTrackingTests : EngineTest
 	// from 1 on.
 	private static void WriteOutfits(params string[] names)
 	{
-		string folder = System.IO.Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		System.IO.Directory.CreateDirectory(folder);
 		var outfits = new System.Text.StringBuilder();
 		for (int i = 0; i < names.Length; i++)
 		{
 			outfits.Append(",{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"" + names[i] + "\",\"nameKey\":\"OUTFIT_" + names[i].ToUpper() +
 				"\",\"bundleName\":\"" + names[i].ToLower() + "\",\"variableValue\":" + (i + 1) + "}");
 		}
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}" + outfits + "]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}" + outfits);
 	}
 
 	// The wardrobe hotspot 6 ahead of the camera carries the container, whose character faces the

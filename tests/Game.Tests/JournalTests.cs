@@ -433,18 +433,13 @@ public class JournalTests : EngineTest
 	// A data file as the exporter writes it: JSON, XOR-encoded with the game's own file code.
 	private static void WriteData(string file, string json)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, file), bytes);
+		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts", file), json);
 	}
 
 	// The game data with episodes E1..En, numbered 1..n.
 	private static void WriteEpisodes(int count)
 	{
-		WriteData("GameData.et.bytes", "{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			string.Join(",", Enumerable.Range(1, count).Select(i => "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E" + i + "\",\"episodeNumber\":" + i + "}")) + "]}");
+		WriteGameData(Enumerable.Range(1, count).Select(i => "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E" + i + "\",\"episodeNumber\":" + i + "}").ToArray());
 	}
 
 	// A poster art bundle (a folder the engine stand-in loads) holding the poster's texture.

@@ -29,12 +29,7 @@ public class LevelTests : EngineTest
 	// A project file as the exporter writes it: JSON, XOR-encoded with the game's own file code.
 	internal static string WriteProject(string folder, string name, string json)
 	{
-		string path = Path.Combine(folder, name + ".et.bytes");
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		Directory.CreateDirectory(folder);
-		File.WriteAllBytes(path, bytes);
-		return path;
+		return WriteEncoded(Path.Combine(folder, name + ".et.bytes"), json);
 	}
 
 	private static T_317B260D NewAssetLoader()
@@ -306,16 +301,12 @@ public class LevelTests : EngineTest
 	// given game data (by default one episode and the outfit a level switch puts on).
 	private static T_A6E913D1 BootForLevels(params string[] gameData)
 	{
-		BootTests.WriteGameData(gameData.Length > 0 ? gameData : new[] { "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}", kHoodie });
-		T_E7B3064D.s_uiSceneLoaded = null;
-		T_1A8A2194.s_bundleManager = null;
-		var go = new GameObject("GameMaster");
-		go.SetActive(false);
-		T_A6E913D1 master = go.AddComponent<T_A6E913D1>();
-		master.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
-		go.AddComponent<T_14474339>();
-		go.AddComponent<PrototyperClient>();
-		go.SetActive(true);
+		BootTests.WriteGameDataWithOutfitBundle(gameData.Length > 0 ? gameData : new[] { "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}", kHoodie });
+		T_A6E913D1 master = BootGameMaster(go =>
+		{
+			go.AddComponent<T_14474339>();
+			go.AddComponent<PrototyperClient>();
+		});
 		T_14474339.PurgeTimeChangedEventsFromAll();
 		Frames(1);
 		return master;

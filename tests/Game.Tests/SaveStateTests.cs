@@ -26,11 +26,7 @@ public class SaveStateTests : EngineTest
 	// The story data file the game reads at start, XOR-encoded by the game's own codec.
 	protected void WriteInitialData(string json)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = Encoding.UTF8.GetBytes(json);
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "InitialData.et.bytes"), bytes);
+		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "InitialData.et.bytes"), json);
 	}
 
 	// The boot scene as the Player builds it. The process-wide state a fresh start would have is
@@ -470,16 +466,11 @@ public class SaveStateTests : EngineTest
 	}
 
 	// The game data file: two episodes and an outfit, as the exporter writes the data project.
-	private void WriteGameData()
+	private static void WriteTwoEpisodesAndAnOutfit()
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"nameKey\":\"EPISODE_ONE\"}," +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"nameKey\":\"EPISODE_TWO\"}," +
-			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie.bytes\"}]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"nameKey\":\"EPISODE_ONE\"}",
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"nameKey\":\"EPISODE_TWO\"}",
+			"{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie.bytes\"}");
 	}
 
 	private static T_A243E23D Label(Transform parent, string name)
@@ -545,7 +536,7 @@ public class SaveStateTests : EngineTest
 	[Fact]
 	public void TheSavesMenuListsTheSlotsAndErasesOne()
 	{
-		WriteGameData();
+		WriteTwoEpisodesAndAnOutfit();
 		T_A6E913D1 gm = StartGameWithSaves();
 		RST_MainMenuSavesMenu menu = SavesMenu();
 		menu.Setup();

@@ -14,17 +14,8 @@ internal static class StoryWorld
 {
 	public static T_A6E913D1 Boot()
 	{
-		// The UI-loaded handlers and the UI bundle manager live for the one run of a process; a
-		// fresh run starts without those of earlier tests' game masters.
-		T_E7B3064D.s_uiSceneLoaded = null;
-		T_1A8A2194.s_bundleManager = null;
-		var gm = new GameObject("GameMaster");
-		gm.SetActive(false);
-		T_A6E913D1 master = gm.AddComponent<T_A6E913D1>();
-		master.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
 		// The boot scene's game master also carries the timeline manager.
-		gm.AddComponent<T_14474339>();
-		gm.SetActive(true);
+		T_A6E913D1 master = EngineTest.BootGameMaster(go => go.AddComponent<T_14474339>());
 		T_14474339.PurgeTimeChangedEventsFromAll();
 		return master;
 	}
@@ -93,7 +84,7 @@ internal static class StoryWorld
 		chosen.m_tweens = new UITweener[] { tween };
 		var fade = Child<T_2C4BC087>(go.transform, "fade");
 		fade.m_tween = fade.gameObject.AddComponent<TweenAlpha>();
-		return EngineTestPlace<T_B611E532>(go, b =>
+		return EngineTest.Place<T_B611E532>(go, b =>
 		{
 			b.m_joyButton = direction;
 			b.m_label = Child<T_A243E23D>(go.transform, "label");
@@ -109,7 +100,7 @@ internal static class StoryWorld
 		var go = new GameObject(name);
 		go.transform.SetParent(window.transform, false);
 		T_B611E532[] buttons = new[] { eInteractMenu.kUp, eInteractMenu.kRight, eInteractMenu.kDown, eInteractMenu.kLeft }.Select(d => ChoiceButton(go.transform, d)).ToArray();
-		return EngineTestPlace<UIChoiceMenu>(go, m => m.m_choices = buttons);
+		return EngineTest.Place<UIChoiceMenu>(go, m => m.m_choices = buttons);
 	}
 
 	// The dialog window as the UI bundle instantiates it: it registers itself by name.
@@ -117,7 +108,7 @@ internal static class StoryWorld
 	{
 		var go = new GameObject("DialogWindow(Clone)");
 		go.AddComponent<UIPanel>();
-		return EngineTestPlace<DialogWindow>(go, w =>
+		return EngineTest.Place<DialogWindow>(go, w =>
 		{
 			w.m_choiceUI = ChoiceMenu(w, "choices");
 			w.m_btChoiceUI = ChoiceMenu(w, "backtalkChoices");
@@ -131,17 +122,6 @@ internal static class StoryWorld
 			w.m_fadingWidget = Child<UIWidget>(w, "fade");
 			w.m_btVersion = backtalkVersion;
 		});
-	}
-
-	// As a scene would: the component's fields are set before its Awake runs.
-	private static T EngineTestPlace<T>(GameObject go, System.Action<T> setup) where T : Component
-	{
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		T component = go.AddComponent<T>();
-		setup(component);
-		go.SetActive(active);
-		return component;
 	}
 
 	public static T_5B75ACD9 Choice(string text, T_F21F6473 leadsTo, T_5B75ACD9.eChoicePositions position, STConditionalBase conditional = null)
@@ -592,11 +572,7 @@ public class StoryTests : EngineTest
 		string json = "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"story\",\"uniqueId\":\"story13\",\"m_children\":[" +
 			"{\"$type\":\"_169E4A3E._165972D5F.T_645A627\",\"nodeName\":\"graph\",\"uniqueId\":\"graph13\",\"graphEntry\":\"start13\",\"graphNodes\":[" +
 			"{\"$type\":\"_15C6DD6D9._14FDF87F1.T_9C232202\",\"nodeName\":\"start\",\"uniqueId\":\"start13\"}]}]}";
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(json);
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		string path = System.IO.Path.Combine(Application.streamingAssetsPath, "story.et.bytes");
-		System.IO.Directory.CreateDirectory(Application.streamingAssetsPath);
-		System.IO.File.WriteAllBytes(path, bytes);
+		string path = EngineTest.WriteEncoded(System.IO.Path.Combine(Application.streamingAssetsPath, "story.et.bytes"), json);
 
 		T_1C4E8E29 project = GameDataManager.LoadDataProject(path);
 		var graph = Assert.IsType<T_645A627>(Assert.Single(project.m_children));

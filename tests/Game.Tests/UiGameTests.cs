@@ -144,13 +144,9 @@ public class UiGameTests : EngineTest
 	// mixtape songs of episode 1.
 	private static void WriteGameData(int episodes, params string[] songs)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
 		IEnumerable<string> children = Enumerable.Range(1, episodes).Select(e => "{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E" + e + "\",\"nameKey\":\"EPISODE_" + e + "\",\"episodeNumber\":" + e + "}")
 			.Concat(songs.Select(song => "{\"$type\":\"JALVEVIA.T_FDC26BEF\",\"nodeName\":\"" + song + "\",\"cueName\":\"" + song + "\",\"sheetName\":\"E1Mixtape\",\"songName\":\"" + song + "\"}"));
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" + string.Join(",", children) + "]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		EngineTest.WriteGameData(children.ToArray());
 	}
 
 	// The zen jukebox window of the UI bundle: the playlist editor with its song button template

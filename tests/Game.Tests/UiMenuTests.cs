@@ -28,14 +28,9 @@ public class UiMenuTests : EngineTest
 
 	// The game data file as the exporter writes the data project, holding the given episodes and
 	// one outfit.
-	private static void WriteGameData(params string[] episodes)
+	private static void WriteEpisodesAndAnOutfit(params string[] episodes)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" + string.Join(",", episodes) +
-			",{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie\"}]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData(episodes.Append("{\"$type\":\"JALVEVIA.T_50C082ED\",\"nodeName\":\"Hoodie\",\"nameKey\":\"OUTFIT_HOODIE\",\"bundleName\":\"hoodie\"}").ToArray());
 	}
 
 	// An episode node with its scene nodes (each scene names its level bundle after itself).
@@ -157,7 +152,7 @@ public class UiMenuTests : EngineTest
 	[Fact]
 	public void TheTitleScreenContinuesToTheMainMenuAndWarnsOfALowShaderLevel()
 	{
-		WriteGameData(Episode("E1", "E1_S01"));
+		WriteEpisodesAndAnOutfit(Episode("E1", "E1_S01"));
 		Boot(false);
 		var popup = Popup();
 		var main = UiTests.MainMenuWindowOf();
@@ -195,7 +190,7 @@ public class UiMenuTests : EngineTest
 	{
 		// Steam runs and signs in to the online service: the menu's server check finds the server
 		// and the account button shows.
-		WriteGameData(Episode("E1", "E1_S01"));
+		WriteEpisodesAndAnOutfit(Episode("E1", "E1_S01"));
 		OnlineSuite.Service = new LocalService();
 		T_745393DF.m_userFuncBlocked = false;
 		var steam = Place<T_BED54664>(new GameObject("steam"));
@@ -234,7 +229,7 @@ public class UiMenuTests : EngineTest
 	[Fact]
 	public void TheEpisodePickerShowsPagesOfThreeAndContinuesFromTheCheckpointScene()
 	{
-		WriteGameData(Episode("E1", "E1_S01", "E1_S02"), Episode("E2", "E2_S01"), Episode("E3", "E3_S01"), Episode("E4", "E4_S01"));
+		WriteEpisodesAndAnOutfit(Episode("E1", "E1_S01", "E1_S02"), Episode("E2", "E2_S01"), Episode("E3", "E3_S01"), Episode("E4", "E4_S01"));
 		WriteLevelBundles("E1_S02");
 		var gm = BootMenus(out var main, out var select, out var popup);
 		GameStateModel model = Progress(gm, ("E1", EpisodePlaythroughModel.eEpisodePlayState.kInProgress), ("E2", EpisodePlaythroughModel.eEpisodePlayState.kUnfinished),
@@ -284,7 +279,7 @@ public class UiMenuTests : EngineTest
 	[Fact]
 	public void CollectorModeShowsTheSceneCardsScrollsThemAndStartsTheChosenScene()
 	{
-		WriteGameData(Episode("E1", "E1_S01", "E1_S02", "E1_S03", "E1_S04", "E1_S05"));
+		WriteEpisodesAndAnOutfit(Episode("E1", "E1_S01", "E1_S02", "E1_S03", "E1_S04", "E1_S05"));
 		WriteLevelBundles("E1_S03");
 		var gm = BootMenus(out var main, out var select, out var popup);
 		Progress(gm, ("E1", EpisodePlaythroughModel.eEpisodePlayState.kFinished));
@@ -336,12 +331,9 @@ public class UiMenuTests : EngineTest
 	{
 		// The story's initial data: a graffiti variable of scene E1_S01 and a trust value.
 		string id = Guid.NewGuid().ToString("N");
-		byte[] initial = System.Text.Encoding.UTF8.GetBytes("{\"variables\":[{\"nodeName\":\"e1_s01_g1\",\"uniqueId\":\"var-g" + id + "\",\"initialValue\":0}," +
+		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "InitialData.et.bytes"), "{\"variables\":[{\"nodeName\":\"e1_s01_g1\",\"uniqueId\":\"var-g" + id + "\",\"initialValue\":0}," +
 			"{\"nodeName\":\"trust\",\"uniqueId\":\"var-t" + id + "\",\"initialValue\":1}]}");
-		T_3EF937CB.DecryptByteInPlace(initial);
-		Directory.CreateDirectory(Path.Combine(Application.streamingAssetsPath, "Data"));
-		File.WriteAllBytes(Path.Combine(Application.streamingAssetsPath, "Data", "InitialData.et.bytes"), initial);
-		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"nameKey\":\"E1_NAME\",\"m_children\":[{\"$type\":\"JALVEVIA.T_D81BBCF4\",\"nodeName\":\"E1_S01\"," +
+		WriteEpisodesAndAnOutfit("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"nameKey\":\"E1_NAME\",\"m_children\":[{\"$type\":\"JALVEVIA.T_D81BBCF4\",\"nodeName\":\"E1_S01\"," +
 			"\"m_children\":[{\"$type\":\"JALVEVIA.T_AE1BC6DD\",\"nodeName\":\"E1_S01_G1\"}]}]}", Episode("E2", "E2_S01"));
 		WriteLevelBundles("E1_S01");
 		var gm = BootMenus(out var main, out var select, out var popup);

@@ -4,23 +4,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static EngineTest;
 using static UiWorld;
 
 // What the UI and journal tests share: the booted GameMaster and windows and widgets built in code
 // as the UI bundles would hold them.
 internal static class UiWorld
 {
-	// As a scene would: the component's fields are set before its Awake runs.
-	public static T Place<T>(GameObject go, Action<T> setup = null) where T : Component
-	{
-		bool active = go.activeSelf;
-		go.SetActive(false);
-		T component = go.AddComponent<T>();
-		setup?.Invoke(component);
-		go.SetActive(active);
-		return component;
-	}
-
 	// The GameMaster as the boot scene carries it; with the three UI bundles the UI layer loads
 	// present (empty folders: windows are created in code and register themselves by name).
 	public static T_A6E913D1 Boot(bool withUiBundles = true)
@@ -820,14 +810,9 @@ public class UiTests : EngineTest
 	// (the key art bundle it asks for is content the repo does not hold).
 	private static void WriteExtrasGameData(bool videoAvailable)
 	{
-		string folder = Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts");
-		Directory.CreateDirectory(folder);
-		byte[] bytes = System.Text.Encoding.UTF8.GetBytes("{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"GameData\",\"m_children\":[" +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}," +
-			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"episodeNumber\":2}," +
-			"{\"$type\":\"JALVEVIA.T_217E2223\",\"nodeName\":\"Video1\",\"nameKey\":\"EXTRAS_VIDEO_1\",\"descriptionKey\":\"EXTRAS_VIDEO_1_DESC\",\"keyArt\":\"UI/video1\",\"keyArtSmall\":\"UI/video1\",\"available\":" + (videoAvailable ? "true" : "false") + "}]}");
-		T_3EF937CB.DecryptByteInPlace(bytes);
-		File.WriteAllBytes(Path.Combine(folder, "GameData.et.bytes"), bytes);
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\",\"episodeNumber\":1}",
+			"{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E2\",\"episodeNumber\":2}",
+			"{\"$type\":\"JALVEVIA.T_217E2223\",\"nodeName\":\"Video1\",\"nameKey\":\"EXTRAS_VIDEO_1\",\"descriptionKey\":\"EXTRAS_VIDEO_1_DESC\",\"keyArt\":\"UI/video1\",\"keyArtSmall\":\"UI/video1\",\"available\":" + (videoAvailable ? "true" : "false") + "}");
 	}
 
 	// The main menu window of the UI bundle with its menu controller.
