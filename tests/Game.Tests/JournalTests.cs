@@ -318,6 +318,24 @@ public class JournalTests : EngineTest
 		Assert.True(variant.m_paper.gameObject.activeSelf);
 	}
 
+	// A tab's list of names: one button each, with its image, lock and unread marks.
+	private static T_51AF6A60 Selection(Component tab, params string[] names)
+	{
+		var list = new GameObject("names");
+		list.transform.SetParent(tab.transform, false);
+		var buttons = new List<T_9E2FDFCF>();
+		foreach (string name in names)
+		{
+			var button = Child<T_72D90E56>(list.transform, name);
+			button.m_name = name;
+			button.m_image = Child<UITexture>(button, "image");
+			button.m_locked = new GameObject("locked");
+			button.m_unread = Child<UISprite>(button, "unread");
+			buttons.Add(button);
+		}
+		return Place<T_51AF6A60>(list, m => m.m_buttons = buttons);
+	}
+
 	// JRN-3
 	[Fact]
 	public void ABioShowsOnceTheStoryUnlocksItAndIsMarkedSeenWhenRead()
@@ -328,22 +346,7 @@ public class JournalTests : EngineTest
 		T_FA42AEAB.CharBioUnlocked("Ann");
 		T_FA42AEAB.s_charBioData.Add("ann", new T_6468FA9D { nodeName = "Ann" });
 		T_FA42AEAB.s_charBioData.Add("dan", new T_6468FA9D { nodeName = "Dan" });
-		var people = Tab<T_FA42AEAB>("people", t =>
-		{
-			var names = new GameObject("names");
-			names.transform.SetParent(t.transform, false);
-			var buttons = new List<T_9E2FDFCF>();
-			foreach (string name in new[] { "Ann", "Dan" })
-			{
-				var button = Child<T_72D90E56>(names.transform, name);
-				button.m_name = name;
-				button.m_image = Child<UITexture>(button, "image");
-				button.m_locked = new GameObject("locked");
-				button.m_unread = Child<UISprite>(button, "unread");
-				buttons.Add(button);
-			}
-			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
-		});
+		var people = Tab<T_FA42AEAB>("people", t => t.m_selection = Selection(t, "Ann", "Dan"));
 		var journal = Journal(people);
 		var annPage = new GameObject("annbiopage").AddComponent<T_32AFC3D1>();
 		annPage.m_labels = new[] { Label(annPage, "text") };
@@ -475,19 +478,7 @@ public class JournalTests : EngineTest
 		WritePosterBundle("Band");
 		var locations = Tab<T_724A327F>("locations", t =>
 		{
-			var names = new GameObject("names");
-			names.transform.SetParent(t.transform, false);
-			var buttons = new List<T_9E2FDFCF>();
-			foreach (string name in new[] { "Old Mill", "Dorms" })
-			{
-				var button = Child<T_72D90E56>(names.transform, name);
-				button.m_name = name;
-				button.m_image = Child<UITexture>(button, "image");
-				button.m_locked = new GameObject("locked");
-				button.m_unread = Child<UISprite>(button, "unread");
-				buttons.Add(button);
-			}
-			t.m_selection = Place<T_51AF6A60>(names, m => m.m_buttons = buttons);
+			t.m_selection = Selection(t, "Old Mill", "Dorms");
 			t.m_readParent = new GameObject("read");
 			t.m_texture = Child<UITexture>(t, "texture");
 			t.m_readLabel = Label(t, "readLabel");
