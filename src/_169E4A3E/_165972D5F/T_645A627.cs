@@ -43,28 +43,25 @@ namespace _169E4A3E._165972D5F
         public override void Unload()
         {
             base.Unload();
-            if (graphNodes != null)
-            {
-                for (int i = 0; i < graphNodes.Count; i++)
-                {
-                    if (graphNodes[i] != null && (m_children == null || !m_children.Contains(graphNodes[i])))
-                    {
-                        graphNodes[i].Unload();
-                    }
-                }
-            }
+            ForNodesNotChildren(node => node.Unload());
         }
 
         public override void PostLoadLate()
         {
             base.PostLoadLate();
+            ForNodesNotChildren(node => node.PostLoadLate());
+        }
+
+        // Nodes that are also children get their calls from the base class.
+        private void ForNodesNotChildren(System.Action<T_F21F6473> call)
+        {
             if (graphNodes != null)
             {
                 for (int i = 0; i < graphNodes.Count; i++)
                 {
                     if (graphNodes[i] != null && (m_children == null || !m_children.Contains(graphNodes[i])))
                     {
-                        graphNodes[i].PostLoadLate();
+                        call(graphNodes[i]);
                     }
                 }
             }
