@@ -303,7 +303,7 @@ public class AudioTests : EngineTest
 		var empty = new GameObject("empty", typeof(BoxCollider));
 		empty.transform.SetParent(emitter.transform);
 		empty.AddComponent<T_6680E267>();
-		T_C3DD66D9 max = MainCharacter();
+		T_C3DD66D9 lead = MainCharacter();
 		var stranger = new GameObject("stranger", typeof(BoxCollider));
 		Frames(3);
 		Assert.Single(Playing("rain"));
@@ -313,9 +313,9 @@ public class AudioTests : EngineTest
 		Assert.Equal("rain", emitter.m_cueName);
 		Assert.Equal(0f, CriAtomEx.GetGameVariable("weather"));
 
-		PlayerLoop.SendMessage(crossfade, "OnTriggerEnter", max.GetComponent<Collider>());
-		PlayerLoop.SendMessage(variable, "OnTriggerEnter", max.GetComponent<Collider>());
-		PlayerLoop.SendMessage(empty, "OnTriggerEnter", max.GetComponent<Collider>());
+		PlayerLoop.SendMessage(crossfade, "OnTriggerEnter", lead.GetComponent<Collider>());
+		PlayerLoop.SendMessage(variable, "OnTriggerEnter", lead.GetComponent<Collider>());
+		PlayerLoop.SendMessage(empty, "OnTriggerEnter", lead.GetComponent<Collider>());
 		Frames(5);
 		Assert.Equal("wind", emitter.m_cueName);
 		Assert.Single(Playing("wind"));

@@ -287,8 +287,8 @@ public class CameraTests : EngineTest
 	{
 		Camera main = MainCamera();
 		StoryTeller();
-		T_C3DD66D9 max;
-		T_884A92DB follow = FollowCamera(out max);
+		T_C3DD66D9 lead;
+		T_884A92DB follow = FollowCamera(out lead);
 		Frames(3);
 		Assert.Same(follow, T_A6E913D1.Instance.m_followCamera);
 		Assert.True(follow.transform.position.z < -0.5f);
@@ -307,8 +307,8 @@ public class CameraTests : EngineTest
 	{
 		Camera main = MainCamera();
 		StoryTeller();
-		T_C3DD66D9 max;
-		T_884A92DB follow = FollowCamera(out max);
+		T_C3DD66D9 lead;
+		T_884A92DB follow = FollowCamera(out lead);
 		Frames(3);
 		var driven = new CameraTimelineObject();
 		driven.InitValues();

@@ -398,15 +398,15 @@ public class CharacterTests : EngineTest
 		hand.parent.SetParent(new GameObject("Reference").transform);
 		hand.parent.parent.SetParent(prefab.transform);
 		prefab.AddComponent<T_C3DD66D9>();
-		var max = new Actors.ActorInstance { nodeName = "max", actor = new Actor { nodeName = "max", m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab } } };
-		max.PostLoadLate();
-		max.Enable(true);
+		var ann = new Actors.ActorInstance { nodeName = "ann", actor = new Actor { nodeName = "ann", m_prefabAsset = new Projects.ReferencedAsset { m_asset = prefab } } };
+		ann.PostLoadLate();
+		ann.Enable(true);
 		var camera = new _19480244B.T_E1C2C083 { m_prefabAsset = new Projects.ReferencedAsset { m_asset = new GameObject("camera_prop") } };
-		var photo = new T_B84D0946 { owner = max, attachSocket = "Hand", attachObject = camera, charAnimSet = new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = AnimSet("photoset", "idle", "slow", "walk") } } };
+		var photo = new T_B84D0946 { owner = ann, attachSocket = "Hand", attachObject = camera, charAnimSet = new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = AnimSet("photoset", "idle", "slow", "walk") } } };
 		photo.Started();
-		Assert.Equal("photoset", max.m_controller.CurrentAnimSet.animSetPrefab.name);
-		Assert.Equal("Hand", max.m_controller.CurrentAnimSet.socketName);
-		Transform socket = max.Instance.transform.Find("Reference/Arm/Hand");
+		Assert.Equal("photoset", ann.m_controller.CurrentAnimSet.animSetPrefab.name);
+		Assert.Equal("Hand", ann.m_controller.CurrentAnimSet.socketName);
+		Transform socket = ann.Instance.transform.Find("Reference/Arm/Hand");
 		Assert.Equal(1, socket.childCount);
 		Assert.StartsWith("camera_prop", socket.GetChild(0).name);
 	}

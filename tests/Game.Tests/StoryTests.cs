@@ -204,9 +204,9 @@ public class StoryTests : EngineTest
 	[Fact]
 	public void StoryCommandsChangeTheStoryState()
 	{
-		var max = new StoryCharacter { nodeName = "bob" };
+		var lead = new StoryCharacter { nodeName = "bob" };
 		var story = new ExportedStoryGraph();
-		story.characters.Add(max);
+		story.characters.Add(lead);
 		story.items.Add(new StoryItem { nodeName = "photo" });
 		GameStateModel model = StoryWorld.State(story, ("trust", 1));
 		var states = m_master.m_gameStateManager;
@@ -263,10 +263,10 @@ public class StoryTests : EngineTest
 	[Fact]
 	public void ConditionalsDecideBranches()
 	{
-		var max = new StoryCharacter { nodeName = "bob" };
+		var lead = new StoryCharacter { nodeName = "bob" };
 		var story = new ExportedStoryGraph();
-		story.characters.Add(max);
-		story.items.Add(new StoryItem { nodeName = "photo", initalOwnedBy = max });
+		story.characters.Add(lead);
+		story.items.Add(new StoryItem { nodeName = "photo", initalOwnedBy = lead });
 		GameStateModel model = StoryWorld.State(story, ("a", 3), ("b", 5));
 		var states = m_master.m_gameStateManager;
 
