@@ -364,6 +364,8 @@ public class TimelineTests : EngineTest
 	public void CameraAndBehaviourMarkersFollowTheMainTimeline()
 	{
 		StoryWorld.Audio();
+		// A camera switch fades through the transition window of the UI bundle.
+		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
 		// The StoryTeller base camera with its client (camera manager) and orbit control.
 		var client = new GameObject("StoryTeller", typeof(Camera)).AddComponent<PrototyperClient>();
 		client.gameObject.AddComponent<T_9D30EC99>();
