@@ -2446,7 +2446,7 @@ registerCharatcerListener(Transform characterTransform)
 					_1A25B0A83.T_EF48DC26.ErrorMsg("CriAudioManager has failed to register :" + filePath + " as a valid cue sheet: Did you forget to add this category?");
 					// A bank with no category is unloaded straight away, so only categorised
 					// sheets stay loaded.
-					CriAtom.RemoveCueSheet(filePath);
+					CriAtom.RemoveCueSheet(sheetPath);
 				}
 			}
 			else

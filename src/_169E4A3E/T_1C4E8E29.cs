@@ -37,7 +37,7 @@ namespace _169E4A3E
         public List<ReferencedAsset> m_referencedAssets;
 
         [NonSerialized]
-        public List<T_372799F9<T_1C4E8E29>> m_referencedProjectObjects;
+        public List<T_372799F9<T_1C4E8E29>> m_referencedProjectObjects = new List<T_372799F9<T_1C4E8E29>>();
 
         [NonSerialized]
         public int m_loadedReferenceProjects;

@@ -73,12 +73,16 @@ public class AudioTests : EngineTest
 		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
 	}
 
-	// AUD-1: the manager loads the bank found under the platform folder, plays a cue with a token,
-	// pauses, resumes and stops every voice, and reaches CRI's game variables.
+	// AUD-1: the manager loads the bank found under the platform folder (one of no known category
+	// is unloaded again), plays a cue with a token, pauses, resumes and stops every voice, and
+	// reaches CRI's game variables.
 	[Fact]
 	public void ManagerPlaysPausesAndStopsCuesOfItsBanks()
 	{
+		Bank("Stray", "hum");
 		CriAudioManager audio = Boot("rain");
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("Stray as a valid cue sheet: Did you forget to add this category?"));
+		Assert.DoesNotContain(Object.FindObjectOfType<CriAtom>().cueSheets, s => s.acbFile.EndsWith("Stray.acb"));
 		CriAtomEx.DeclareGameVariable("wind", 3);
 		Assert.Equal(10000, audio.getLength("rain", CriAudioManager.GLOBAL_AUDIO));
 		Assert.NotNull(CriAtomListener.activeListener);

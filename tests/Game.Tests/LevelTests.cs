@@ -318,7 +318,7 @@ public class LevelTests : EngineTest
 	{
 		string id = Guid.NewGuid().ToString("N");
 		return "{\"$type\":\"_15C6DD6D9.T_8BE82202\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"P" + id + "\"," +
-			"\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + referencedProject + "\"}],\"m_children\":[" +
+			(referencedProject == null ? "" : "\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + referencedProject + "\"}],") + "\"m_children\":[" +
 			"{\"$type\":\"_169E4A3E._165972D5F.T_645A627\",\"nodeName\":\"graph\",\"uniqueId\":\"G" + id + "\",\"graphEntry\":\"N" + id + "\"," +
 			"\"graphNodes\":[{\"nodeName\":\"start\",\"uniqueId\":\"N" + id + "\",\"modeObject\":\"M" + id + "\"}]}," +
 			"{\"$type\":\"_169E4A3E.T_F53DDC15\",\"nodeName\":\"start_mode\",\"uniqueId\":\"M" + id + "\"}]}";
@@ -332,9 +332,8 @@ public class LevelTests : EngineTest
 	{
 		T_A6E913D1 master = BootForLevels();
 		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
-		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
-		string global = WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + Guid.NewGuid().ToString("N") + "\"}");
-		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(folder, "e1_s01", SceneProjectJson("e1_s01", global)), true);
+		// A scene project that references no other project.
+		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(Path.Combine(Application.streamingAssetsPath, "Projects"), "e1_s01", SceneProjectJson("e1_s01", null)), true);
 		int finished = 0;
 		master.m_levelManager.SwitchToLevel(level, true, () => finished++, false);
 		Assert.True(master.m_levelManager.LoadInProgress);
