@@ -47,6 +47,7 @@ public class BakerRoot : MonoBehaviour {
                 }
             }
         }
+        m_baker.StartBakeSequence("TestBakedAnim");
 
     }
     private void Update() {
@@ -92,9 +93,9 @@ public class BakerRoot : MonoBehaviour {
             _18B699770.T_38770746 player = GetComponent<_18B699770.T_38770746>();
 
             if (m_useStreaming == false) {
-                player.ActivateSequence("J:/tmp/TestBakedAnim.bin");
+                player.ActivateSequence("J:/tmp/TestBakedAnim.str.bytes");
             } else {
-                m_streamPlayer.ActivateSequence("J:/tmp/TestBakedAnim.str.bin");
+                m_streamPlayer.ActivateSequence("J:/tmp/TestBakedAnim.str.bytes");
                 m_frame = 0;
             }
             m_state = State.kTesting;

@@ -229,7 +229,8 @@ public class CharacterTests : EngineTest
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("Error, a short value is out of range"));
 	}
 
-	// CHAR-12
+	// CHAR-12: the bake tool poses its skeletons frame by frame for its seconds at 60 fps, bakes
+	// each frame, writes the header and frame files under its fixed path, then replays the take.
 	[Fact]
 	public void BakerWritesSixtyFramesOfASkeletonIntoAFrameFileAndAHeaderFile()
 	{
@@ -243,20 +244,31 @@ public class CharacterTests : EngineTest
 		new GameObject("Hair").transform.SetParent(neck);
 		var skeleton = lead.AddComponent<T_FBE2EFC2>();
 		skeleton.m_faceRoot = hips;
+		lead.AddComponent<Animation>().AddClip(new AnimationClip { length = 2f }, "idle");
 
-		string file = System.IO.Path.Combine(m_root, "bake");
-		System.IO.Directory.CreateDirectory(m_root);
-		var baker = new _18B699770.T_34C28110();
-		baker.StartBakeScene(file);
-		Assert.Equal(0, baker.AddObject(skeleton));
-		baker.StartBakeSequence("take");
-		for (int i = 0; i < 60; i++)
+		// The tool writes to J:/tmp/TestBakedAnim, a folder relative to the working one here.
+		string cwd = System.IO.Directory.GetCurrentDirectory();
+		System.IO.Directory.CreateDirectory(System.IO.Path.Combine(m_root, "J:", "tmp"));
+		System.IO.Directory.SetCurrentDirectory(m_root);
+		try
 		{
-			spine.localPosition = new Vector3(0f, i * 0.01f, 0f);
-			baker.BakeFrame();
+			var tool = new GameObject("baker");
+			tool.AddComponent<_18B699770.T_38770746>();
+			Place<BakerRoot>(tool, b => { b.m_skeletons = new[] { skeleton }; b.m_secondsToBake = 1; });
+			for (int i = 0; i < 64; i++)
+			{
+				spine.localPosition = new Vector3(0f, i * 0.01f, 0f);
+				Frames(1, 1f / 60f);
+			}
+			Assert.Equal(0f, lead.GetComponent<Animation>()["idle"].speed);
+			Assert.Contains(PlayerLoop.Log, l => l.Contains("Wrote test baked anim file J:/tmp/TestBakedAnim"));
+			Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("Error opening file") || l.Contains("Error with file load"));
 		}
-		baker.SaveBakedScene();
-		Assert.Contains(PlayerLoop.Log, l => l.Contains("Wrote test baked anim file " + file));
+		finally
+		{
+			System.IO.Directory.SetCurrentDirectory(cwd);
+		}
+		string file = System.IO.Path.Combine(m_root, "J:", "tmp", "TestBakedAnim");
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("CreateBakeVersionNumber can only be used when creating an animation bake"));
 
 		byte[] headerBytes = System.IO.File.ReadAllBytes(file + ".bytes");
@@ -265,7 +277,7 @@ public class CharacterTests : EngineTest
 		Assert.Equal(1, header.m_dataVersion);
 		Assert.True(header.m_additiveData);
 		Assert.Equal(1, header.m_numObjects);
-		Assert.Equal(new[] { "take" }, header.m_sequenceIds);
+		Assert.Equal(new[] { "TestBakedAnim" }, header.m_sequenceIds);
 		Assert.Equal(new[] { 0u }, header.m_sequenceOffsets);
 		string names = System.Text.Encoding.UTF8.GetString(headerBytes);
 		Assert.Contains("Neck", names);
