@@ -18,7 +18,8 @@ public static class Program
 
 		// The boot scene: one GameMaster object, its fields as the scene sets them before Awake, with
 		// the components that nothing in the game creates and that it reaches for (timeline manager,
-		// keyboard source, mouse manager, Steam start-up, the loading-screen client) and the asset
+		// keyboard source, mouse manager, Steam start-up, the loading-screen client, the orbit camera
+		// control that a camera object in charge of the main camera feeds) and the asset
 		// config. The config's encoded
 		// block is scene data the repo does not hold, so it falls back to its own defaults; its build
 		// check stays in force and quits the game when they do not validate.
@@ -30,6 +31,7 @@ public static class Program
 		gameMaster.AddComponent<MouseManager>();
 		gameMaster.AddComponent<T_BED54664>();
 		gameMaster.AddComponent<PrototyperClient>();
+		gameMaster.AddComponent<T_9D30EC99>();
 		gameMaster.AddComponent<T_3DD59789>();
 		gameMaster.SetActive(true);
 

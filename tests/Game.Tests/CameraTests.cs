@@ -22,15 +22,12 @@ public class CameraTests : EngineTest
 		return go.GetComponent<Camera>();
 	}
 
-	// The StoryTeller part of the boot scene: the base camera with its client (camera manager)
-	// and orbit control, the GameMaster, the timeline manager and the UI's fade window.
+	// The StoryTeller part of the boot scene: the base camera with its client (camera manager),
+	// the GameMaster with its orbit control, the timeline manager and the UI's fade window.
 	internal static PrototyperClient StoryTeller(Camera pip = null)
 	{
-		var baseCamera = new GameObject("StoryTellerCamera", typeof(Camera));
-		var client = Place<PrototyperClient>(baseCamera, c => c.m_pipCamera = pip);
-		baseCamera.AddComponent<T_9D30EC99>();
-		T_E7B3064D.s_uiSceneLoaded = null; // a fresh process: no handler of an earlier GameMaster
-		new GameObject("GameMaster").AddComponent<T_A6E913D1>();
+		var client = Place<PrototyperClient>(new GameObject("StoryTellerCamera", typeof(Camera)), c => c.m_pipCamera = pip);
+		BootGameMaster();
 		Debug.logger.logEnabled = true;
 		new GameObject("Timelines").AddComponent<T_14474339>();
 		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());

@@ -25,8 +25,8 @@ public abstract class EngineTest : IDisposable
 		for (int i = 0; i < count; i++) PlayerLoop.Frame(deltaTime);
 	}
 
-	// A GameMaster as the boot scene places it, with the other components the scene gives its
-	// object. The UI-loaded handlers and the UI bundle manager live for the whole process, so a fresh
+	// A GameMaster as the boot scene places it, with the orbit camera control and the other
+	// components the scene gives its object. The UI-loaded handlers and the UI bundle manager live for the whole process, so a fresh
 	// boot starts without those of earlier tests' game masters.
 	internal static T_A6E913D1 BootGameMaster(Action<GameObject> addToScene = null)
 	{
@@ -35,6 +35,7 @@ public abstract class EngineTest : IDisposable
 		return Place<T_A6E913D1>(new GameObject("GameMaster"), g =>
 		{
 			g.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
+			g.gameObject.AddComponent<T_9D30EC99>();
 			addToScene?.Invoke(g.gameObject);
 		});
 	}

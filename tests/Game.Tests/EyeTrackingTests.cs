@@ -40,9 +40,8 @@ public class EyeTrackingTests : EngineTest
 	{
 		var camera = new GameObject("Main Camera", typeof(Camera));
 		camera.tag = "MainCamera";
-		Place<PrototyperClient>(new GameObject("StoryTellerCamera", typeof(Camera))).gameObject.AddComponent<T_9D30EC99>();
-		T_E7B3064D.s_uiSceneLoaded = null; // a fresh process: no handler of an earlier GameMaster
-		new GameObject("GameMaster").AddComponent<T_A6E913D1>();
+		Place<PrototyperClient>(new GameObject("StoryTellerCamera", typeof(Camera)));
+		BootGameMaster();
 		Debug.logger.logEnabled = true;
 		new GameObject("Timelines").AddComponent<T_14474339>();
 		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());

@@ -384,7 +384,6 @@ public class HotspotTests : EngineTest
 		T_A6E913D1 master = StoryWorld.Boot();
 		StoryWorld.State();
 		var client = new GameObject("StoryTeller", typeof(Camera)).AddComponent<PrototyperClient>();
-		client.gameObject.AddComponent<T_9D30EC99>();
 		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
 		var follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
 		ST_Hotspot door = SceneHotspot("door");

@@ -366,9 +366,8 @@ public class TimelineTests : EngineTest
 		StoryWorld.Audio();
 		// A camera switch fades through the transition window of the UI bundle.
 		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
-		// The StoryTeller base camera with its client (camera manager) and orbit control.
+		// The StoryTeller base camera with its client (camera manager).
 		var client = new GameObject("StoryTeller", typeof(Camera)).AddComponent<PrototyperClient>();
-		client.gameObject.AddComponent<T_9D30EC99>();
 		var director = new T_91B65A8C { nodeName = "director" };
 		var camA = new CameraTimelineObject { nodeName = "camA" };
 		var camB = new CameraTimelineObject { nodeName = "camB" };
