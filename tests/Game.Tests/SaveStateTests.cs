@@ -29,8 +29,9 @@ public class SaveStateTests : EngineTest
 		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "InitialData.et.bytes"), json);
 	}
 
-	// The boot scene as the Player builds it. The process-wide state a fresh start would have is
-	// reset first, since earlier tests ran in this process.
+	// The boot scene as the Player builds it, but without the asset config, whose build check
+	// quits the game (BOOT-10 covers it). The process-wide state a fresh start would have is reset
+	// first, since earlier tests ran in this process.
 	protected T_A6E913D1 StartGame(bool withStory = true)
 	{
 		if (withStory)
@@ -46,23 +47,20 @@ public class SaveStateTests : EngineTest
 		T_4374D5FF.onPrefsInitialized = null;
 		T_4374D5FF.s_prefsInitialized = false;
 		RST_MainMenuSavesMenu.s_savesSetup = RST_MainMenuSavesMenu.eSaveSetupState.kUnInitialized;
-		// The UI bundle manager lives as long as the process; a new one must request the UI again.
-		T_1A8A2194.s_bundleManager = null;
-		// So do the backup managers, whose coroutines ended with the last test's GameMaster.
+		// The backup managers live as long as the process; their coroutines ended with the last
+		// test's GameMaster.
 		typeof(GameDataBackupManager).GetField("_sInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		typeof(FarewellBackupManager).GetField("s_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		var gameMaster = new GameObject("GameMaster");
-		gameMaster.SetActive(false);
-		T_A6E913D1 gm = gameMaster.AddComponent<T_A6E913D1>();
-		gm.m_buildTarget = T_A6E913D1.eBuildTarget.kStandaloneGame;
-		gameMaster.AddComponent<T_14474339>();
-		gameMaster.AddComponent<T_7642E9D5>();
-		gameMaster.AddComponent<MouseManager>();
-		gameMaster.AddComponent<T_BED54664>();
-		gameMaster.AddComponent<PrototyperClient>();
-		gameMaster.AddComponent<T_3DD59789>();
-		gameMaster.SetActive(true);
+		T_A6E913D1 gm = BootGameMaster(g =>
+		{
+			g.AddComponent<T_14474339>();
+			g.AddComponent<T_7642E9D5>();
+			g.AddComponent<MouseManager>();
+			g.AddComponent<T_BED54664>();
+			g.AddComponent<PrototyperClient>();
+		});
 		Frames(2);
+		Assert.False(PlayerLoop.QuitRequested);
 		return gm;
 	}
 
