@@ -89,11 +89,23 @@ public class JournalTests : EngineTest
 		return journal;
 	}
 
-	// A diary page of the UI bundle, with one label, and its entry as the diary data holds it.
-	private static T_32AFC3D1 Page(string name, int day)
+	// A data file as the exporter writes it: a data project holding the given objects, JSON,
+	// XOR-encoded with the game's own file code.
+	private static void WriteData(string file, params string[] children)
 	{
-		var node = new T_6483A877 { nodeName = name, day = day };
-		DiaryTab.s_journalData.Add(name, node);
+		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts", file),
+			"{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"m_children\":[" + string.Join(",", children) + "]}");
+	}
+
+	// The diary data the diary tab reads: an entry of the given day for each page.
+	private static void WriteDiary(int day, params string[] pages)
+	{
+		WriteData("Journals.et.bytes", pages.Select(p => "{\"$type\":\"_15C6DD6D9.T_6483A877\",\"nodeName\":\"" + p + "\",\"day\":" + day + "}").ToArray());
+	}
+
+	// A diary page of the UI bundle, with one label.
+	private static T_32AFC3D1 Page(string name)
+	{
 		var page = new GameObject(name + "(Clone)").AddComponent<T_32AFC3D1>();
 		page.m_labels = new[] { Label(page, "text") };
 		return page;
@@ -106,8 +118,9 @@ public class JournalTests : EngineTest
 		var gm = Boot(false);
 		StoryWorld.State();
 		Audio();
+		WriteDiary(0, "p1");
 		var journal = Journal();
-		journal.AddPage(Page("p1", 0));
+		journal.AddPage(Page("p1"));
 		((DiaryTab)journal.m_tabs[0]).PagesAdded();
 		Frames(1);
 
@@ -140,9 +153,10 @@ public class JournalTests : EngineTest
 		var gm = Boot(false);
 		StoryWorld.State();
 		Audio();
+		WriteDiary(0, "p1", "p2");
 		var journal = Journal();
-		journal.AddPage(Page("p1", 0));
-		journal.AddPage(Page("p2", 0));
+		journal.AddPage(Page("p1"));
+		journal.AddPage(Page("p2"));
 		((DiaryTab)journal.m_tabs[0]).PagesAdded();
 		gm.m_gameStateManager.GetCurrentModel().SetFlag(T_7F8868E.c_smsDisabledVariable, true);
 		Frames(1);
@@ -165,11 +179,12 @@ public class JournalTests : EngineTest
 		var gm = Boot(false);
 		var model = StoryWorld.State();
 		Audio();
+		WriteDiary(1, "p1", "p2", "p3");
 		var journal = Journal();
 		var diary = (DiaryTab)journal.m_tabs[0];
 		foreach (string name in new[] { "p1", "p2", "p3" })
 		{
-			journal.AddPage(Page(name, 1));
+			journal.AddPage(Page(name));
 		}
 		diary.PagesAdded();
 		Frames(1);
@@ -224,17 +239,8 @@ public class JournalTests : EngineTest
 		Boot(false);
 		StoryWorld.State();
 		Audio();
-		foreach (var (contact, name) in new[] { ("Ann", "c1"), ("Ann", "c2"), ("Cara", "r1"), ("Dan", "f1") })
-		{
-			var sms = new T_BFD9C065 { nodeName = name, contact = contact };
-			if (!T_6BD5080F.s_smsByContact.ContainsKey(contact.ToLowerInvariant()))
-			{
-				T_6BD5080F.s_smsByContact.Add(contact.ToLowerInvariant(), new Dictionary<string, T_BFD9C065>());
-			}
-			T_6BD5080F.s_smsByContact[contact.ToLowerInvariant()].Add(name, sms);
-			sms.ShouldShow = contact != "Dan";
-			sms.Seen = contact == "Cara";
-		}
+		WriteData("SMS.et.bytes", new[] { ("Ann", "c1"), ("Ann", "c2"), ("Cara", "r1"), ("Dan", "f1") }
+			.Select(m => "{\"$type\":\"_15C6DD6D9.T_BFD9C065\",\"nodeName\":\"" + m.Item2 + "\",\"contact\":\"" + m.Item1 + "\"}").ToArray());
 		var tab = Tab<T_6BD5080F>("sms", t =>
 		{
 			t.m_contact = Place<T_EF99895D>(new GameObject("contact"), c =>
@@ -252,6 +258,11 @@ public class JournalTests : EngineTest
 			t.m_arrowDown = Child<PanelInputHandler>(t, "down");
 		});
 		var journal = Journal(null, null, null, tab);
+		foreach (T_BFD9C065 sms in T_6BD5080F.s_smsByContact.Values.SelectMany(c => c.Values))
+		{
+			sms.ShouldShow = sms.contact != "Dan";
+			sms.Seen = sms.contact == "Cara";
+		}
 		Frames(1);
 
 		journal.OpenWindow();
@@ -344,8 +355,7 @@ public class JournalTests : EngineTest
 		var model = StoryWorld.State();
 		Audio();
 		T_FA42AEAB.CharBioUnlocked("Ann");
-		T_FA42AEAB.s_charBioData.Add("ann", new T_6468FA9D { nodeName = "Ann" });
-		T_FA42AEAB.s_charBioData.Add("dan", new T_6468FA9D { nodeName = "Dan" });
+		WriteData("CharacterBios.et.bytes", "{\"$type\":\"_15C6DD6D9.T_6468FA9D\",\"nodeName\":\"Ann\"}", "{\"$type\":\"_15C6DD6D9.T_6468FA9D\",\"nodeName\":\"Dan\"}");
 		var people = Tab<T_FA42AEAB>("people", t => t.m_selection = Selection(t, "Ann", "Dan"));
 		var journal = Journal(people);
 		var annPage = new GameObject("annbiopage").AddComponent<T_32AFC3D1>();
@@ -433,12 +443,6 @@ public class JournalTests : EngineTest
 		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(map));
 	}
 
-	// A data file as the exporter writes it: JSON, XOR-encoded with the game's own file code.
-	private static void WriteData(string file, string json)
-	{
-		WriteEncoded(Path.Combine(Application.streamingAssetsPath, "Data", "DataScripts", file), json);
-	}
-
 	// The game data with episodes E1..En, numbered 1..n.
 	private static void WriteEpisodes(int count)
 	{
@@ -455,13 +459,9 @@ public class JournalTests : EngineTest
 	}
 
 	// A poster entry as the poster data holds it, with the text its read-out triggers.
-	private static T_76D7E5BB Poster(string name, string texture, string text)
+	private static string Poster(string name, string texture, string text)
 	{
-		var poster = new T_76D7E5BB { nodeName = name, textureName = texture };
-		var line = new T_8B65263E { actionText = text, parent = poster };
-		poster.m_children.Add(line);
-		T_2CD30DA2.s_posterData.Add(name.ToLowerInvariant(), poster);
-		return poster;
+		return "{\"$type\":\"_15C6DD6D9.T_76D7E5BB\",\"nodeName\":\"" + name + "\",\"textureName\":\"" + texture + "\",\"m_children\":[{\"$type\":\"_15C6DD6D9.T_8B65263E\",\"actionText\":\"" + text + "\"}]}";
 	}
 
 	// JRN-4
@@ -471,9 +471,12 @@ public class JournalTests : EngineTest
 		Boot(false);
 		StoryWorld.State();
 		Audio();
-		Poster("lostcat", "Cat", "Lost cat").SetShouldShowAtLocation("Old Mill", true);
-		Poster("band", "Band", "Band tonight").SetShouldShowAtLocation("Old Mill", true);
-		Poster("fair", "Fair", "Fair").SetShouldShowAtLocation("Junkyard", true);
+		// The poster window of the UI scene reads the poster data.
+		WriteData("Posters.et.bytes", Poster("lostcat", "Cat", "Lost cat"), Poster("band", "Band", "Band tonight"), Poster("fair", "Fair", "Fair"));
+		Window<T_2CD30DA2>("PosterWindow");
+		T_2CD30DA2.s_posterData["lostcat"].SetShouldShowAtLocation("Old Mill", true);
+		T_2CD30DA2.s_posterData["band"].SetShouldShowAtLocation("Old Mill", true);
+		T_2CD30DA2.s_posterData["fair"].SetShouldShowAtLocation("Junkyard", true);
 		string cat = WritePosterBundle("Cat");
 		WritePosterBundle("Band");
 		var locations = Tab<T_724A327F>("locations", t =>
@@ -565,9 +568,7 @@ public class JournalTests : EngineTest
 	public void ThePosterViewerShowsTheModesPostersReadsThemAndLetsTheGraphGoOn()
 	{
 		WriteEpisodes(1);
-		string poster = "{\"$type\":\"_15C6DD6D9.T_76D7E5BB\",\"nodeName\":\"{0}\",\"textureName\":\"{1}\",\"m_children\":[{\"$type\":\"_15C6DD6D9.T_8B65263E\",\"actionText\":\"{2}\"}]}";
-		WriteData("Posters.et.bytes", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"Posters\",\"m_children\":[" +
-			poster.Replace("{0}", "LostCat").Replace("{1}", "Cat").Replace("{2}", "Lost cat") + "," + poster.Replace("{0}", "Band").Replace("{1}", "Band").Replace("{2}", "Band tonight") + "]}");
+		WriteData("Posters.et.bytes", Poster("LostCat", "Cat", "Lost cat"), Poster("Band", "Band", "Band tonight"));
 		string cat = WritePosterBundle("Cat");
 		WritePosterBundle("Band");
 		var gm = Boot();
