@@ -12,11 +12,8 @@ public class TimelineTests : EngineTest
 	public TimelineTests()
 	{
 		// The boot scene's GameMaster object carries the timeline manager.
-		var master = new GameObject("GameMaster");
-		master.AddComponent<T_A6E913D1>();
-		master.AddComponent<T_14474339>();
+		StoryWorld.Boot();
 		Debug.logger.logEnabled = true;
-		T_14474339.PurgeTimeChangedEventsFromAll();
 	}
 
 	// A loaded scene project: its nodes created under it, made the active project.
