@@ -26,8 +26,8 @@ public abstract class EngineTest : IDisposable
 	}
 
 	// A GameMaster as the boot scene places it, with the orbit camera control and the other
-	// components the scene gives its object. The UI-loaded handlers and the UI bundle manager live for the whole process, so a fresh
-	// boot starts without those of earlier tests' game masters.
+	// components the scene gives its object. The UI-loaded handlers and the UI bundle manager live
+	// for the whole process, so a fresh boot starts without those of earlier tests' game masters.
 	internal static T_A6E913D1 BootGameMaster(Action<GameObject> addToScene = null)
 	{
 		T_E7B3064D.s_uiSceneLoaded = null;

@@ -40,11 +40,7 @@ public class EyeTrackingTests : EngineTest
 	{
 		var camera = new GameObject("Main Camera", typeof(Camera));
 		camera.tag = "MainCamera";
-		Place<PrototyperClient>(new GameObject("StoryTellerCamera", typeof(Camera)));
-		BootGameMaster();
-		Debug.logger.logEnabled = true;
-		new GameObject("Timelines").AddComponent<T_14474339>();
-		Place<T_9A8C5124>(new GameObject("TransitionWindow"), w => w.m_fade = new GameObject("Fade").AddComponent<UISprite>());
+		CameraTests.StoryTeller();
 		var bob = new GameObject("Bob").AddComponent<T_C3DD66D9>();
 		head = new GameObject("HeadParent").transform;
 		head.SetParent(bob.transform);
