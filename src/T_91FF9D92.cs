@@ -94,6 +94,8 @@ public class T_91FF9D92
 		//interface
 		public void StartPreloadLevel (LevelBundleInfo level)
 		{
+				m_preloadedLevel = level;
+				BeginLoadLevel (level);
 		}
 
 

@@ -515,6 +515,46 @@ public class LevelTests : EngineTest
 		Assert.Contains("Error in MenuLevel.UnloadScene - unable to find scene to unload: menu_e9", PlayerLoop.Log);
 	}
 
+	// LVL-2: a level preloaded while another plays loads without being entered; switching to it
+	// enters it, and a switch to another level than the preloaded one reports the preload.
+	[Fact]
+	public void PreloadedLevelLoadsInTheBackgroundAndIsEnteredBySwitchingToIt()
+	{
+		T_A6E913D1 master = BootForLevels();
+		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		// The level that plays is unloaded behind the transition fade.
+		UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
+		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
+		LevelBundleInfo Level(string name) => new LevelBundleInfo(name + ".bytes", name + "_loc.bytes", WriteProject(folder, name, SceneProjectJson(name, null)), true);
+		LevelBundleInfo first = Level("e1_s01"), next = Level("e1_s02");
+		master.m_levelManager.SwitchToLevel(first, true, null, false);
+		Frames(40);
+		master.m_levelManager.StartPreloadLevel(next);
+		Frames(10);
+		Assert.Same(next, master.m_levelManager.PreloadLevel);
+		Assert.Equal(LevelBundleInfo.eLoadState.kLoaded, next.m_currentLoadState);
+		Assert.Same(first, master.m_levelManager.CurrentLoadedLevel);
+		Assert.DoesNotContain("Entering scene graph entry point start in project e1_s02", PlayerLoop.Log);
+
+		master.m_levelManager.SwitchToLevel(next, true, null, false);
+		Frames(40);
+		Assert.Same(next, master.m_levelManager.CurrentLoadedLevel);
+		Assert.Null(master.m_levelManager.PreloadLevel);
+		Assert.True(master.m_levelManager.GetFirstLoadedScene().IsActiveProject);
+		Assert.Contains("Entering scene graph entry point start in project e1_s02", PlayerLoop.Log);
+		Assert.Single(PlayerLoop.Log, l => l.StartsWith("Loading Specified") && l.EndsWith("e1_s02.et.bytes"));
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("was preloaded"));
+
+		LevelBundleInfo preloaded = Level("e1_s03"), other = Level("e1_s04");
+		master.m_levelManager.StartPreloadLevel(preloaded);
+		Frames(10);
+		master.m_levelManager.SwitchToLevel(other, true, null, false);
+		Frames(40);
+		Assert.Contains("Error in LevelManager.CR_SwitchToLevel - Loading into a level (" + other.Name + ") when a different level (" + preloaded.Name + ") was preloaded ", PlayerLoop.Log);
+		Assert.Null(master.m_levelManager.PreloadLevel);
+		Assert.Equal("e1_s04", master.m_levelManager.GetFirstLoadedScene().nodeName);
+	}
+
 	// A cancel asked for during a level switch stops it before the level is entered, and is used
 	// up by that switch: the next one, to the same level, runs through on the project read again.
 	[Fact]
