@@ -61,6 +61,7 @@ public class T_7240AD8F : MonoBehaviour
 		GameObject camera3D = new GameObject("UICamera3D");
 		camera3D.transform.SetParent(transform, false);
 		s_uiCamera3D = camera3D.AddComponent<Camera>();
+		camera3D.AddComponent<T_D4EA31BB>();
 
 		T_E7B3064D windowManager = gameObject.AddComponent<T_E7B3064D>();
 		windowManager.m_mouseCursor = new GameObject("MouseCursor");

@@ -284,7 +284,6 @@ public class EyeTrackingTests : EngineTest
 	{
 		Transform head;
 		T_884A92DB follow = FreeRoam(out head);
-		new GameObject("UICamera3D", typeof(Camera)).AddComponent<T_D4EA31BB>();
 		Camera.main.gameObject.AddComponent<ExtendedViewFirstPerson>();
 		Opt_GraphicsPrefs.EyeTracking.SetEyetrackingEnabled(1);
 		Opt_GraphicsPrefs.EyeTracking.SetWorldInteractionEnabled(1);
