@@ -232,6 +232,17 @@ public class JournalTests : EngineTest
 		Assert.Equal(string.Empty, page.m_labels[0].text);
 	}
 
+	// The contact entry the SMS tab and the SMS window copy for each contact.
+	private static T_EF99895D Contact()
+	{
+		return Place<T_EF99895D>(new GameObject("contact"), c =>
+		{
+			c.m_button = Button(c, "button");
+			c.m_name = Label(c, "name");
+			c.m_unreadCount = Label(c, "unread");
+		});
+	}
+
 	// JRN-6
 	[Fact]
 	public void TheSmsTabListsContactsWithTheirUnreadCountsFromItsPool()
@@ -243,12 +254,7 @@ public class JournalTests : EngineTest
 			.Select(m => "{\"$type\":\"_15C6DD6D9.T_BFD9C065\",\"nodeName\":\"" + m.Item2 + "\",\"contact\":\"" + m.Item1 + "\"}").ToArray());
 		var tab = Tab<T_6BD5080F>("sms", t =>
 		{
-			t.m_contact = Place<T_EF99895D>(new GameObject("contact"), c =>
-			{
-				c.m_button = Button(c, "button");
-				c.m_name = Label(c, "name");
-				c.m_unreadCount = Label(c, "unread");
-			});
+			t.m_contact = Contact();
 			t.m_contactGrid = Child<UIGrid>(t, "grid");
 			t.m_contactScrollView = Child<UIPanel>(t, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
 			t.m_message = Place<JournalSMSEntry>(new GameObject("message"), m => m.m_tween = TweenGroup(m, "tween", 0.2f));
@@ -650,12 +656,7 @@ public class JournalTests : EngineTest
 			w.m_arrowDown = Child<PanelInputHandler>(w, "down");
 			w.m_options = Bar(w, 3);
 			w.m_contactMenu = Menu(w, 0);
-			w.m_contact = Place<T_EF99895D>(new GameObject("contact"), c =>
-			{
-				c.m_button = Button(c, "button");
-				c.m_name = Label(c, "name");
-				c.m_unreadCount = Label(c, "unread");
-			});
+			w.m_contact = Contact();
 			w.m_contactGrid = Child<UIGrid>(w, "grid");
 			w.m_contactScrollView = Child<UIPanel>(w, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
 			w.m_messagesParent = new GameObject("messages");

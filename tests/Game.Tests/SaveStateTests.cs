@@ -74,6 +74,16 @@ public class SaveStateTests : EngineTest
 		return gm;
 	}
 
+	// StartGameWithSaves, in the first scene of episode 1 with an outfit on.
+	private T_A6E913D1 StartGameInTheFirstScene()
+	{
+		T_A6E913D1 gm = StartGameWithSaves();
+		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { nodeName = "E1" };
+		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E1_S01" };
+		gm.m_gameDataManager.currentOutfitObject = new JALVEVIA.T_50C082ED { nameKey = "OUTFIT" };
+		return gm;
+	}
+
 	// The popup window of the UI scene, which the repo does not hold.
 	protected static T_B64E1BAE ModalPopup()
 	{
@@ -380,10 +390,7 @@ public class SaveStateTests : EngineTest
 	[Fact]
 	public void ACheckpointRestoresTheStateItWasTakenIn()
 	{
-		T_A6E913D1 gm = StartGameWithSaves();
-		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { nodeName = "E1" };
-		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E1_S01" };
-		gm.m_gameDataManager.currentOutfitObject = new JALVEVIA.T_50C082ED { nameKey = "OUTFIT" };
+		T_A6E913D1 gm = StartGameInTheFirstScene();
 		Core.StoryData.GameStateManager manager = gm.m_gameStateManager;
 		GameStateModel model = manager.GetCurrentModel();
 		model.SetValue("x", 4);
@@ -589,10 +596,7 @@ public class SaveStateTests : EngineTest
 	[Fact]
 	public void ACheckpointOfAnotherSceneIsDroppedInsteadOfRestored()
 	{
-		T_A6E913D1 gm = StartGameWithSaves();
-		gm.m_gameDataManager.currentEpisode = new JALVEVIA.T_3502BF5D { nodeName = "E1" };
-		gm.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E1_S01" };
-		gm.m_gameDataManager.currentOutfitObject = new JALVEVIA.T_50C082ED { nameKey = "OUTFIT" };
+		T_A6E913D1 gm = StartGameInTheFirstScene();
 		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
 		model.SetValue("x", 4);
 		gm.m_gameStateManager.CheckpointCurrentModel("E1_S01_A", "node1", false);
