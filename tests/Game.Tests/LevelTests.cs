@@ -324,6 +324,13 @@ public class LevelTests : EngineTest
 			"{\"$type\":\"_169E4A3E.T_F53DDC15\",\"nodeName\":\"start_mode\",\"uniqueId\":\"M" + id + "\"}]}";
 	}
 
+	// A prototype level whose scene project file is written under StreamingAssets/Projects.
+	internal static LevelBundleInfo PrototypeLevel(string name, string referencedProject = null)
+	{
+		string project = WriteProject(Path.Combine(Application.streamingAssetsPath, "Projects"), name, SceneProjectJson(name, referencedProject));
+		return new LevelBundleInfo(name + ".bytes", name + "_loc.bytes", project, true);
+	}
+
 	// LVL-1: a prototype level loads behind the loading screen, its scene project becomes the
 	// active one, the graph enters at its entry node, the timelines pose one frame and pause, and
 	// the caller is told when the switch is done.
@@ -333,7 +340,7 @@ public class LevelTests : EngineTest
 		T_A6E913D1 master = BootForLevels();
 		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
 		// A scene project that references no other project.
-		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(Path.Combine(Application.streamingAssetsPath, "Projects"), "e1_s01", SceneProjectJson("e1_s01", null)), true);
+		var level = PrototypeLevel("e1_s01");
 		int finished = 0;
 		master.m_levelManager.SwitchToLevel(level, true, () => finished++, false);
 		Assert.True(master.m_levelManager.LoadInProgress);
@@ -524,9 +531,7 @@ public class LevelTests : EngineTest
 		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
 		// The level that plays is unloaded behind the transition fade.
 		UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
-		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
-		LevelBundleInfo Level(string name) => new LevelBundleInfo(name + ".bytes", name + "_loc.bytes", WriteProject(folder, name, SceneProjectJson(name, null)), true);
-		LevelBundleInfo first = Level("e1_s01"), next = Level("e1_s02");
+		LevelBundleInfo first = PrototypeLevel("e1_s01"), next = PrototypeLevel("e1_s02");
 		master.m_levelManager.SwitchToLevel(first, true, null, false);
 		Frames(40);
 		master.m_levelManager.StartPreloadLevel(next);
@@ -545,7 +550,7 @@ public class LevelTests : EngineTest
 		Assert.Single(PlayerLoop.Log, l => l.StartsWith("Loading Specified") && l.EndsWith("e1_s02.et.bytes"));
 		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("was preloaded"));
 
-		LevelBundleInfo preloaded = Level("e1_s03"), other = Level("e1_s04");
+		LevelBundleInfo preloaded = PrototypeLevel("e1_s03"), other = PrototypeLevel("e1_s04");
 		master.m_levelManager.StartPreloadLevel(preloaded);
 		Frames(10);
 		master.m_levelManager.SwitchToLevel(other, true, null, false);
@@ -564,7 +569,7 @@ public class LevelTests : EngineTest
 		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
 		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
 		string global = WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + Guid.NewGuid().ToString("N") + "\"}");
-		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", WriteProject(folder, "e1_s01", SceneProjectJson("e1_s01", global)), true);
+		var level = PrototypeLevel("e1_s01", global);
 		int finished = 0;
 		master.m_levelManager.CancelCurrentLoadIfPossible();
 		master.m_levelManager.SwitchToLevel(level, false, () => finished++, true);

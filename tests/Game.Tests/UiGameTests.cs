@@ -113,7 +113,7 @@ public class UiGameTests : EngineTest
 		StoryWorld.State(story);
 		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
 		string global = LevelTests.WriteProject(folder, "global", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"global\",\"uniqueId\":\"g" + System.Guid.NewGuid().ToString("N") + "\"}");
-		var level = new LevelBundleInfo("e1_s01.bytes", "e1_s01_loc.bytes", LevelTests.WriteProject(folder, "e1_s01", LevelTests.SceneProjectJson("e1_s01", global)), true);
+		var level = LevelTests.PrototypeLevel("e1_s01", global);
 		gm.m_levelManager.SwitchToLevel(level);
 		Frames(40);
 		Assert.False(gm.m_levelManager.LoadInProgress);
