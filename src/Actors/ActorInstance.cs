@@ -722,6 +722,7 @@ namespace Actors
                 // handles. PostTimeChange and LateTimeChanged then move the lowest value into the
                 // blend weight.
                 m_emotionBlendWeight = (m_lookAtBlendWeight = 1f);
+                m_emotionMinWeight = (m_lookAtMinWeight = 1f);
                 ResetAllAnimations();
                 // Look-at and emotion flags are only cleared when time actually moved. A repeat
                 // evaluation at the same time keeps them.
@@ -995,9 +996,9 @@ namespace Actors
                     // block start moves down by one because the removed entry was in front of it.
                     m_libraryStartIndex--;
                     m_anims.Insert(m_libraryStartIndex, animInfo);
-                    // This starts at index - 1 because the removal shifted every later entry down
+                    // This starts at index because the removal shifted every later entry down
                     // by one.
-                    for (int i = index - 1; i < m_anims.Count; i++)
+                    for (int i = index; i < m_anims.Count; i++)
                     {
                         m_animIndexByName[m_anims[i].m_name] = i;
                     }
@@ -1800,6 +1801,7 @@ namespace Actors
                         if (animSetInfo.IsValid() && animSetInfo.socketName != null)
                         {
                             animSetInfo.socketTransform = FindDeepChild(Instance.transform.FindChild("Reference"), animSetInfo.socketName);
+                            m_controller.SetupAnimSet(animSetInfo);
                         }
                         m_controller.EvaluateMaterialSwap();
                     }
