@@ -63,6 +63,10 @@ public class AmbientPlaybackManager
 
 		if (play_canceling_current_priority)
 		{
+			if (_mPreviousPriorityAmbient != null)
+			{
+				StopPriorityAmbient();
+			}
 			_mRestoreTriggersMode = mode;
 		}
 
@@ -85,6 +89,10 @@ public class AmbientPlaybackManager
 
 		if (play_canceling_current_priority == true)
 		{
+			if (_mPreviousPriorityAmbient != null)
+			{
+				StopPriorityAmbient();
+			}
 			// A null mode here makes the priority finish callback resume all entries instead of
 			// one mode.
 			_mRestoreTriggersMode = mode;
