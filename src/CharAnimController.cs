@@ -244,7 +244,9 @@ public class CharAnimController : MonoBehaviour{
 				// masked to the spine hierarchy. With head and face animation the layers move up
 				// by 2, so the base sits at 2 and extras at 3.
 				state.blendMode = AnimationBlendMode.Additive;
-				state.AddMixingTransform(spine);
+				if(spine != null) {
+					state.AddMixingTransform(spine);
+				}
 			}
 		}
 
@@ -259,7 +261,9 @@ public class CharAnimController : MonoBehaviour{
 					state.layer += 2;
 				}
 				state.blendMode = AnimationBlendMode.Additive;
-				state.AddMixingTransform(neck);
+				if(neck != null) {
+					state.AddMixingTransform(neck);
+				}
 			}
 		}
 	}
