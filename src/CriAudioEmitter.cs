@@ -310,10 +310,15 @@ public class CriAudioEmitter : MonoBehaviour
 
 	public bool PlayCriSound(bool resume = false, float fadeTime = -1f, long startTime = 0L)
 	{
-		// Only a resume call clears a hold set by StopCriSound(holdStopped: true).
+		// A resume call, or CriAudioManager.startAllSounds, clears a hold set by
+		// StopCriSound(holdStopped: true).
 		if (m_stopRequested && resume)
 		{
 			m_stopRequested = false;
+		}
+		if (m_stopRequested)
+		{
+			return false;
 		}
 		if (CriAudioManager.Singleton != null && !string.IsNullOrEmpty(m_cueName))
 		{
@@ -523,6 +528,11 @@ public class CriAudioEmitter : MonoBehaviour
 		}
 	}
 
+	public void ReleaseHold()
+	{
+		m_stopRequested = false;
+	}
+
 	public bool contains(CriSoundInstance voice)
 	{
 		if (m_token2D != null && m_token2D.GetVoice(m_soundId2D) != null && m_token2D.GetVoice(m_soundId2D) == voice)
@@ -646,7 +656,7 @@ public class CriAudioEmitter : MonoBehaviour
 
 	public void firstBlock()
 	{
-		if (m_token3D != null)
+		if (m_token3D != null && m_token3D.GetVoice(m_soundId3D) != null)
 		{
 			m_blockIndex = 0;
 			m_token3D.GetVoice(m_soundId3D).playback.SetNextBlockIndex(m_blockIndex);

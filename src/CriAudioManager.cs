@@ -890,6 +890,15 @@ registerCharatcerListener(Transform characterTransform)
     public void startAllSounds()
     {
         m_soundsDisabled = false;
+
+		// StopAllSounds held every emitter; they may play again.
+		if (CriAudioEmitter.s_emitters != null)
+		{
+			for (int index = 0; index < CriAudioEmitter.s_emitters.Count; ++index)
+			{
+				CriAudioEmitter.s_emitters[index].ReleaseHold();
+			}
+		}
     }
 
 	private void 
