@@ -454,6 +454,7 @@ public class CriAudioManager : MonoBehaviour
 
 		StopAllSounds(true);
 
+		if (m_activeVoices != null)
 		for (int i = m_activeVoices.Count - 1; i >= 0; i--)
 		{
 			FreeAudioVoice(m_activeVoices[i]);
