@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using CriMana;
@@ -370,10 +371,10 @@ public class CriMovieManager : MonoBehaviour {
 		if (OnMovieFinished != null) {
 			OnMovieFinished();
 		}
-		Reset();
-		if (m_audioHandle != null) {
+		if (m_audioHandle != null && m_audioHandle.GetVoice(m_audioId) != null) {
 			m_audioHandle.GetVoice(m_audioId).Stop(m_audioId);
 		}
+		Reset();
 		if (CriAudioManager.Singleton) {
 			CriAudioManager.Singleton.UnpauseAllSounds();
 		}
@@ -555,10 +556,10 @@ public class CriMovieManager : MonoBehaviour {
 		if (setMode == Player.SetMode.Append) {
 		}
 		else if (setMode == Player.SetMode.New && m_freePlayers != null && m_freePlayers.Count != 0) {
-			if (m_movieQueue == null || m_movieQueue.Count == 0) {
+			if (m_movieQueue == null || m_movieQueue.Count <= m_preparedPlayers.Count) {
 				return false;
 			}
-			return PreparePlayer(m_freePlayers.Dequeue(), m_movieQueue.Peek());
+			return PreparePlayer(m_freePlayers.Dequeue(), m_movieQueue.ElementAt(m_preparedPlayers.Count));
 		}
 		return false;
 	}
