@@ -77,6 +77,7 @@ public class CriSoundInstance : ScriptableObject
     private long m_lastTime;
     private float m_targetVolume;
     private ePlayStatus m_playStatus;
+    private ePlayStatus m_statusBeforePause = ePlayStatus.kWaiting;
     private const float kFadeInTime = 0.3f;
     private const float kFadeOutTime = 0.3f;
     private float m_fadeProgress = 1.0f;
@@ -285,6 +286,8 @@ public class CriSoundInstance : ScriptableObject
         if (isValid(token) == true && PlayState != ePlayStatus.kStopping)
         {
             AudioSource.Pause(true);
+            if (m_playStatus != ePlayStatus.kPaused)
+                m_statusBeforePause = m_playStatus;
             m_playStatus = ePlayStatus.kPaused;
         }
     }
@@ -309,7 +312,11 @@ public class CriSoundInstance : ScriptableObject
                 AudioSource.Pause(false);
             }
 
-            if (m_playStatus != ePlayStatus.kStopping)
+            if (m_playStatus == ePlayStatus.kPaused && m_statusBeforePause == ePlayStatus.kStarting)
+            {
+                m_playStatus = ePlayStatus.kStarting;
+            }
+            else if (m_playStatus != ePlayStatus.kStopping)
             {
                 m_playStatus = ePlayStatus.kPlaying;
             }
@@ -722,7 +729,8 @@ public class CriSoundInstance : ScriptableObject
             }
         }
         // Runs even when the token is invalid, and reads the source again.
-        AudioSource.player.UpdateAll();
+        if (AudioSource)
+            AudioSource.player.UpdateAll();
     }
 
     public void SetSelectorLabel(string selector, string label)
