@@ -417,7 +417,7 @@ public class GameDataManager
 			{
 				flag = false;
 			}
-			if (string.IsNullOrEmpty(outfit.bundleName))
+			else if (string.IsNullOrEmpty(outfit.bundleName))
 			{
 				flag = false;
 			}
@@ -439,7 +439,7 @@ public class GameDataManager
 					val = Mathf.Max(val, text.LastIndexOf("/"));
 					text = text.Substring(val + 1);
 				}
-				if (text.Equals(outfit.bundleName + T_317B260D.BUNDLE_POSTFIX))
+				if (outfit != null && text.Equals(outfit.bundleName + T_317B260D.BUNDLE_POSTFIX))
 				{
 					if (currentCharacterAsset.assetBundle != null)
 					{

@@ -146,7 +146,10 @@ public class SaveStateTests : EngineTest
 	[Fact]
 	public void ASlotIsSavedAsAHashedScrambledFileAndLoadsBack()
 	{
+		// The game data holds no outfit, so the save data finds no saved outfit and still loads.
+		WriteGameData("{\"$type\":\"JALVEVIA.T_3502BF5D\",\"nodeName\":\"E1\"}");
 		T_A6E913D1 gm = StartGameWithSaves();
+		Assert.Equal(GameDataManager.eLoadedState.kCriticalDataLoaded, gm.m_gameDataManager.m_loadedState);
 		GameStateModel model = gm.m_gameStateManager.GetCurrentModel();
 		model.SetValue("x", 7);
 		bool saved = false;
