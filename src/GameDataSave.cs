@@ -104,10 +104,11 @@ public class GameDataSave : T_78CE2E9C
             {
                 this.cachedEpisodes = new List<EpisodePlaythroughModel.eEpisodePlayState>();
             }
+            this.cachedEpisodes.Clear();
             for (int i = 0; i < episodePlaythroughModels.Count; i++)
             {
-                // Insert puts new entries in front of whatever cachedEpisodes already holds, so a
-                // reused list keeps older values after the new ones.
+                // cachedEpisodes is emptied first, so Insert fills it with the current states
+                // only.
                 this.cachedEpisodes.Insert(i, episodePlaythroughModels[i].episodeState);
             }
 
