@@ -184,9 +184,10 @@ public class InputManager{
         return eInputState.kNone;
     }
     public Vector3 GetMousePosition() {
-        // The cache starts at (-1,-1,-1), which Unity never reports, so the first call always
-        // takes Unity's position. After that, Unity's value wins whenever it moves.
-        if (m_lastMousePosition != Input.mousePosition) {
+        // The cache starts at (-1,-1,-1), which Unity never reports, so the first call takes
+        // Unity's position unless Unity reports the origin while the fallback is present. After
+        // that, Unity's value wins whenever it moves.
+        if ((m_lastMousePosition != Input.mousePosition) && ((Input.mousePosition != Vector3.zero) || (T_C9B30F6A<MouseManager>.Instance == null))) {
             m_lastMousePosition = Input.mousePosition;
         } else if ((Input.mousePosition == Vector3.zero) && (T_C9B30F6A<MouseManager>.Instance != null)) {
             if (m_lastMousePosition != (Vector3)T_C9B30F6A<MouseManager>.Instance.GetMousePosition()) {
