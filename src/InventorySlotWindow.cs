@@ -184,6 +184,12 @@ public class InventorySlotWindow : T_D25B278
 			return true;
 		}
 		
+		if (!inventory.Contains(item))
+		{
+			_bundle.Unload(true);
+			return true;
+		}
+		
 		item.m_bundle.assetBundle = _bundle;
 		item.m_texture = item.m_bundle.assetBundle.LoadAsset(item.TextureName, typeof(Texture2D)) as Texture2D;
 		
