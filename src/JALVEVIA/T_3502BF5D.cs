@@ -90,7 +90,8 @@ namespace JALVEVIA
 
 		public void LoadKeyArt()
 		{
-			// Only the large key art record gates a repeat call. Each record is created before its
+			// The large key art record gates a repeat call; the small record also gates its own
+			// load. Each record is created before its
 			// load is requested, so the callback can tell a live load from one dropped by
 			// UnloadKeyArt.
 			if (m_keyArtBundle == null)
@@ -111,7 +112,7 @@ namespace JALVEVIA
 					SimpleBundleLoader.LoadDLCBundle(m_keyArtBundle.bundleName, EpKeyArtLoaded, null);
 				}
 
-				if (!string.IsNullOrEmpty(keyArtSmall))
+				if (m_keyArtSmallBundle == null && !string.IsNullOrEmpty(keyArtSmall))
 				{
 					m_keyArtSmallBundle = new T_A657315E();
 					m_keyArtSmallBundle.bundleName = keyArtSmall + T_317B260D.BUNDLE_POSTFIX;
