@@ -155,7 +155,7 @@ public class MainMenuNextEpisode : MonoBehaviour
 			}
 			
 		}
-		else if(!nextEpisodeOwned)
+		else if(nextEpisodeReleased && !nextEpisodeOwned)
 		{
 			m_state = eNextEpisodeMenuState.kDoesNotHaveEpisodeState;
 		}

@@ -337,13 +337,13 @@ public class UiGameTests : EngineTest
 		Assert.False(windows.IsWindowOpen("MovieWindow"));
 		Assert.Equal(eGameMode.kNone, gm.m_gameModeManager.CurrentMode);
 
-		// Episode 2 names no product the user owns: no start, the trailer and buy buttons stay
-		// hidden as the page keeps them, the episode menu is offered.
+		// Episode 2 names no product the store knows, so it is not released: no start, the
+		// trailer and buy buttons stay hidden as the page keeps them, the episode menu is offered.
 		MainMenuNextEpisode page = window.m_nextEpisode;
 		Assert.True(page.gameObject.activeSelf);
 		Assert.Equal("E2", page.m_nextEpisode.nodeName);
-		Assert.Equal(MainMenuNextEpisode.eNextEpisodeMenuState.kDoesNotHaveEpisodeState, page.m_state);
-		Assert.Equal("NEXT_EPISODE_CODE_SUB_DOES_NOT_HAVE_EPISODE", page.m_episodeSubLabel.textKey);
+		Assert.Equal(MainMenuNextEpisode.eNextEpisodeMenuState.kEpNotReleasedState, page.m_state);
+		Assert.Equal("NEXT_EPISODE_CODE_SUB_EPISODE_NOT_RELEASED", page.m_episodeSubLabel.textKey);
 		Assert.Equal(new[] { false, false, false, true }, new[] { 0, 3, 4, 6 }.Select(b => page.m_buttonMenu.m_buttons[b].gameObject.activeSelf));
 		window.DownloadPressed();
 		Assert.Contains("TODO: Download", PlayerLoop.Log);
