@@ -165,6 +165,7 @@ public class MenuLevel
 			{
 				s_gameCamera.enabled = true;
 				s_gameCamera.gameObject.tag = "MainCamera";
+				MainCameraUtility.main = s_gameCamera;
 			}
 			// Hiding the menu always hands the active scene back to "StoryTellerEntry".
 			Scene entryScene = SceneManager.GetSceneByName("StoryTellerEntry");
