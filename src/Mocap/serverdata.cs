@@ -44,7 +44,7 @@ namespace Mocap
 	    public void Unload()
 	    {
 	        // Each chunk is unloaded directly rather than through m_mocapData.ReleaseChunk, which
-	        // SetTime uses. m_loadedChunkIndex is not reset here.
+	        // SetTime uses. m_loadedChunkIndex is reset so the next load starts from the first chunk.
 	        for(int i = 0; i < m_loadedChunks.Length; i++)
 	        {
 	            if (m_loadedChunks[i] != null)
@@ -55,6 +55,7 @@ namespace Mocap
 	        }
 	        m_fileName = string.Empty;
 	        m_state = State.kAvailable;
+	        m_loadedChunkIndex = -1;
 	    }
 	
 	    public float SetTime(float time) //pass seconds
@@ -432,10 +433,8 @@ namespace Mocap
 			{
 				uint size = frames[i].size;
 				FrameEntry frameEntry = new FrameEntry();
-				// The frame is tagged with the current chunk before the split check runs. If this
-				// frame overflows the chunk, the entry keeps the old chunk index while its bytes
-				// start the new chunk.
-				frameEntry.m_chunkIndex = (ushort)(m_chunkEntries.size - 1);
+				// The frame is tagged with its chunk after the split check runs, so a frame that
+				// overflows the chunk takes the index of the new chunk that holds its bytes.
 				frameEntry.m_offset = offset;
 	            m_frameEntries.Add(frameEntry);
 	            if (size > m_largestFrame)
@@ -456,6 +455,7 @@ namespace Mocap
 	                m_chunkEntries.Add(chunkEntry);
 	            }
 	
+	            frameEntry.m_chunkIndex = (ushort)(m_chunkEntries.size - 1);
 	            chunkEntry.m_chunkSize += size;
 	            offset += size;
 	        }

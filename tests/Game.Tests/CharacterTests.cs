@@ -670,6 +670,14 @@ public class CharacterTests : EngineTest
 		Assert.Equal((20 - 1 - 6) / 60f, stream.SetSequenceTime(0.1f), 5);
 		Assert.Equal(0f, stream.SetSequenceTime(5f), 5);
 
+		// Another take activated into the freed slot loads its chunks from the first one again.
+		System.IO.File.Copy(file, file + ".again");
+		Assert.Same(take, stream.ActivateSequence(file + ".again"));
+		stream.Update();
+		stream.Update();
+		stream.Update();
+		Assert.Equal(2, PlayerLoop.Log.FindAll(l => l.Contains("Load Chunk")).Count);
+
 		Assert.NotNull(stream.LoadSequence(file + ".a"));
 		Assert.NotNull(stream.LoadSequence(file + ".b"));
 		Assert.Null(stream.LoadSequence(file + ".c"));
