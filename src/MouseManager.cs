@@ -246,9 +246,9 @@ public class MouseManager : T_C9B30F6A< MouseManager >
             OnMouseChanged(button, mode, m_mouseState.m_mouseModes[(int)button]);
         }
         m_mouseState.m_mouseModes[(int)button] = mode;
-        // Hold time is cleared on entering Hold, so it holds no meaning while a button stays in
-        // Hold.
-        if (mode == eMouseMode.kHold)
+        // Hold time is cleared on entering Hold or Up, so it holds no meaning while a button stays in
+        // Hold and never carries over into the next press.
+        if (mode == eMouseMode.kHold || mode == eMouseMode.kUp)
         {
             m_mouseState.m_holdDurations[(int)button] = 0;
         }
