@@ -161,14 +161,19 @@ public class OLSGameConfig : IGameConfig
 		return T_A6E913D1.GetVersionString(false);
 	}
 
+	private static string StripDpf(string name)
+	{
+		return name.EndsWith(".dpf", StringComparison.Ordinal) ? name.Substring(0, name.Length - 4) : name;
+	}
+
 	public string Zone()
 	{
 		if ((UnityEngine.Object)T_A6E913D1.Instance != (UnityEngine.Object)null && T_A6E913D1.Instance.m_levelManager != null && (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel != null && T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects != null) && T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects.Count > 0)
 		{
 			if (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.isStandalone)
-				return T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[0].nodeName.TrimEnd(".dpf".ToCharArray());
+				return StripDpf(T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[0].nodeName);
 			else if (T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[0] != null)
-				return Path.GetFileNameWithoutExtension(T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[0].nodeName.TrimEnd(".dpf".ToCharArray()));
+				return Path.GetFileNameWithoutExtension(StripDpf(T_A6E913D1.Instance.m_levelManager.CurrentLoadedLevel.m_sceneProjects[0].nodeName));
 		}
 		// Any missing link in the chain, or an empty project list, reports the main menu.
 		return "MainMenu";
