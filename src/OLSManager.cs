@@ -354,11 +354,17 @@ public class OLSManager : MonoBehaviour
         int cnt = 0;
 		// The check is inclusive, so maxAttempts 4 allows up to 5 tries, each waiting 30 seconds.
 		while (!s_semLinked && cnt <= maxAttempts) {
-			// Once reachable, only a ping is sent. The link itself is retried through
-			// CheckLinkStatus when the ping succeeds.
+			// Once reachable, a ping is sent first. The link itself is retried when the ping
+			// succeeds.
 			if (s_onlineReachable) {
 				SvcOp pingOp = new SvcOp ("os_Ping", delegate(ResponseContext response) {
+					bool wasReachable = s_onlineReachable;
 					HandleSEMResponse (response, true);
+					if (wasReachable && s_onlineReachable && !s_semLinked) {
+						SEMAccount.LinkUser (AuthenticationManager.Instance.PlayerAccount.GetUID (), delegate(ResponseContext linkResponse) {
+							HandleSEMResponse (linkResponse);
+						});
+					}
 				});
 				pingOp.Execute ();
 			} else {
