@@ -1416,7 +1416,7 @@ public class Opt_GraphicsPrefs
 			string result = string.Empty;
 
 			int intTemp = 0;
-			for (int i = 0; i < binding.m_key.Count - 1; ++i)
+			for (int i = 0; binding != null && i < binding.m_key.Count - 1; ++i)
 			{
 				intTemp = (int)binding.m_key[ i ];
 				result += intTemp.ToString() + ",";
