@@ -269,7 +269,7 @@ public class ProjectManager : IManagedSingleton
             bool hasCallback = callback != null;
             if (hasCallback)
             {
-                callback(loadedProject, loadParams.m_param);
+                callback(((loadParams.m_parent != null) ? loadParams.m_parent : loadedProject) as T_1C4E8E29, loadParams.m_param);
             }
             return true;
         }

@@ -135,6 +135,28 @@ public class LevelTests : EngineTest
 		Assert.Same(reported, ProjectManager.Singleton.m_loadedProjects[a.Replace("\\", "/")]);
 	}
 
+	// LVL-7: two projects in flight together that reference the same project each report once.
+	[Fact]
+	public void ProjectsSharingAReferenceEachReportOnce()
+	{
+		NewAssetLoader();
+		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
+		string id = Guid.NewGuid().ToString("N");
+		string b = WriteProject(folder, "B", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"B\",\"uniqueId\":\"B" + id + "\"}").Replace("\\", "/");
+		int calls1 = 0, calls2 = 0;
+		foreach (string name in new[] { "A1", "A2" })
+		{
+			string a = WriteProject(folder, name, "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"" + name + id + "\"," +
+				"\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + b + "\"}]}");
+			var pointer = new T_372799F9<T_1C4E8E29>();
+			ProjectManager.LoadProject(a.Replace("\\", "/"), (p, param) => { if (p.nodeName == "A1") calls1++; else if (p.nodeName == "A2") calls2++; }, ref pointer, null, null, true);
+		}
+		Frames(10);
+
+		Assert.Equal(1, calls1);
+		Assert.Equal(1, calls2);
+	}
+
 	// A project already loaded is handed out again at once, with one more reference on its asset.
 	[Fact]
 	public void LoadedProjectIsSharedWithAnotherReference()
