@@ -345,6 +345,10 @@ public class SMSWindow : T_D25B278
         if( m_activeMessagesRoutine != null )
         {
             StopCoroutine( m_activeMessagesRoutine );
+            if( T_A6E913D1.Instance.Paused )
+            {
+                Time.timeScale = 0.0f;
+            }
         }
 
         if(m_typingSound != null && m_typingSound.GetVoice( m_typingPlayingId ) != null)

@@ -720,6 +720,18 @@ public class JournalTests : EngineTest
 		Assert.Equal(0, Played("SMS_Write"));
 		Assert.Equal(1, Played("SMS_Receive"));
 
+		// Back while a new SMS is still being revealed leaves the game paused.
+		windows.CloseWindow("BurnerSMSWindow");
+		SMSWindow.s_newSMS = Burner("b4", ("Damon", "Hurry"), ("Damon", "Up"));
+		state.SetFloatValue("BurnerSMSOrder_b4", 3);
+		state.SetFloatValue("BurnerSMSIndex", 4);
+		gm.m_dawnUI.OpenBurnerSMS();
+		Frames(7);
+		Assert.Equal(".", rows().Last());
+		phone.BackInSpecific();
+		Assert.True(gm.Paused);
+		Assert.Equal(0f, Time.timeScale);
+
 		var switcher = Window<T_E9B1E86A>("BurnerWindow", w =>
 		{
 			w.m_smsPlaceholder = new GameObject("sms");
