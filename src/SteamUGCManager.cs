@@ -86,6 +86,10 @@ public class SteamUGCManager : T_4A7785DA
 					if (fileList[j].Contains("manifest"))
 					{
 						AssetBundle tBundle = AssetBundle.LoadFromFile(fileList[j]);
+						if (tBundle == null)
+						{
+							continue;
+						}
 						GameObject aManifestObj = tBundle.LoadAsset<GameObject>("Manifest");
 						if (aManifestObj != null)
 						{
