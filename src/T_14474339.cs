@@ -340,7 +340,7 @@ public class T_14474339 : MonoBehaviour
 		}
 		if (continuous)
 		{
-			s_continuousTimeline = timeline;
+			continuousTimeline = timeline;
 			s_continuousTimeline.StartTimeline(sequence, TimelineGamePlayState.Play, false, startTime);
 		}
 		else
