@@ -212,9 +212,10 @@ public class T_244D769F : T_C03E2C0
 			}
 		}
 
-		// The interaction is counted on every path that gets past the freeroam check, even when
-		// nothing runs.
-		T_745393DF.AddInteractToNumInteractions();
+		// When requested, the interaction is counted on every path that gets past the freeroam
+		// check, even when nothing runs.
+		if (incrementNumInteractions)
+			T_745393DF.AddInteractToNumInteractions();
 	}
 
 	/// <summary>
