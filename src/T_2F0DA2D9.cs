@@ -407,9 +407,8 @@ public class T_2F0DA2D9 : T_A67E7A0
 			// shown whole.
 			if (m_currentText != null && vector.x > (float)(m_speech.width * 2))
 			{
-				// A new voice is split fresh. Repeating the same sheet only reactivates the chunks
-				// already built. textKey and textSheet are cleared so localization does not
-				// overwrite the chunk text.
+				// The text is split fresh each time, whether the sheet is new or repeated. textKey and
+				// textSheet are cleared so localization does not overwrite the chunk text.
 				if (m_currentVoice != voiceSheet)
 				{
 					m_currentVoice = voiceSheet;
@@ -422,6 +421,9 @@ public class T_2F0DA2D9 : T_A67E7A0
 				{
 					m_currentVoice = voiceSheet;
 					m_currentVoiceID = voiceID;
+					m_speech.textKey = string.Empty;
+					m_speech.textSheet = string.Empty;
+					SplitIntoLines(m_currentText, CurrentClip, vector);
 					m_isSplit = true;
 				}
 			}
@@ -621,14 +623,13 @@ public class T_2F0DA2D9 : T_A67E7A0
 			}
 		}
 		// A very short trailing chunk (under 5 characters, or under 3 for Chinese) is merged into
-		// the previous one. This indexes Count - 2, so it assumes at least two chunks exist; with
-		// a single short line that index is -1 and throws.
-		if (T_A7F32A9D.s_language != LanguageCode.ZH_HANS && m_lines[m_lines.Count - 1].Length < 5)
+		// the previous one. This indexes Count - 2, so it only runs when at least two chunks exist.
+		if (m_lines.Count > 1 && T_A7F32A9D.s_language != LanguageCode.ZH_HANS && m_lines[m_lines.Count - 1].Length < 5)
 		{
 			m_lines[m_lines.Count - 2] += m_lines[m_lines.Count - 1];
 			m_lines.RemoveAt(m_lines.Count - 1);
 		}
-		else if (m_lines[m_lines.Count - 1].Length < 3)
+		else if (m_lines.Count > 1 && m_lines[m_lines.Count - 1].Length < 3)
 		{
 			m_lines[m_lines.Count - 2] += m_lines[m_lines.Count - 1];
 			m_lines.RemoveAt(m_lines.Count - 1);
