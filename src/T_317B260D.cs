@@ -420,7 +420,7 @@ public class T_317B260D : MonoBehaviour
                     retAsset = InstantiateLoadedAsset(queueObj, ab, assetName);
                     // A bundle with a main asset gets an instance of it created, and its scenes
                     // are not loaded.
-                    if (retAsset.m_assetBundle.mainAsset != null)
+                    if (retAsset.m_assetBundle != null && retAsset.m_assetBundle.mainAsset != null)
                     {
                         retAsset.m_instantiated = (GameObject)Instantiate(retAsset.m_assetBundle.mainAsset);
                     }
@@ -524,7 +524,7 @@ public class T_317B260D : MonoBehaviour
                 }
 
                 // Push asset to dictionary
-                if (retAsset != null)
+                if (retAsset != null && !isProtoBuf)
                 {
                     // Add throws if the key already exists, for example when the same name was
                     // queued twice before the first request finished.

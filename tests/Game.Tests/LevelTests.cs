@@ -61,6 +61,22 @@ public class LevelTests : EngineTest
 		loader.Unload(first);
 		Assert.Null(first.m_assetBundle);
 		Assert.Equal(string.Empty, first.m_assetPathStr);
+
+		// A bundle file that is no archive is handed over without a bundle and the queue goes on;
+		// so does a protobuf bundle asked for twice, which is read again rather than cached.
+		File.WriteAllText(T_317B260D.GetStreamingBundleLoc("Ui/Broken.bytes"), "not an archive");
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("Data/story.pbl.bytes"), ("story.txt", "story"));
+		AssetData broken = null, after = null;
+		int stories = 0;
+		loader.LoadAsset("Ui/Broken.bytes", (a, p) => { broken = a; return true; }, null);
+		loader.LoadAsset("Data/story.pbl.bytes", (a, p) => { stories++; return true; }, null);
+		loader.LoadAsset("Data/story.pbl.bytes", (a, p) => { stories++; return true; }, null);
+		loader.LoadAsset("Ui/Menu.bytes", (a, p) => { after = a; return false; }, null);
+		Frames(20);
+		Assert.NotNull(broken);
+		Assert.Null(broken.m_assetBundle);
+		Assert.Equal(2, stories);
+		Assert.Equal("menu", (after.m_assetBundle.LoadAsset("MenuWindow") as TextAsset).text);
 	}
 
 	// A named file is read as it is (.et.bytes decoded), a missing one is reported with a null
