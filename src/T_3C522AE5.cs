@@ -14,6 +14,7 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
     public bool m_loop;
     private float m_time;
     private float m_maxSongTime;
+    private float[] m_songTimes;
     public static float s_deltaLightTime = 1.0f / 60.0f;
 
     public int ActiveSongIndex
@@ -46,6 +47,9 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
 
         int count = (int)reader.ReadFloat();
 
+        // The song length kept is the latest end over all tracks of this data.
+        m_maxSongTime = 0;
+
         for (int i = 0; i < count; ++i)
         {
             T_B479CAF0 beatData = new T_B479CAF0();
@@ -54,10 +58,6 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
 
             int pulseCount = (int)reader.ReadFloat();
             beatData.m_pulses = new System.Collections.Generic.List<float>(pulseCount);
-
-            // Reset per track, so the song length kept is from the last track only, not the
-            // longest.
-            m_maxSongTime = 0;
 
             float lastPulse = 0;
 
@@ -117,6 +117,7 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
         if (m_beatAssets != null)
         {
             m_lightsa = new System.Collections.Generic.List<T_B479CAF0>[m_beatAssets.Length];
+            m_songTimes = new float[m_beatAssets.Length];
             for (int i = 0; i < m_lightsa.Length; ++i)
             {
                 System.Collections.Generic.List<T_B479CAF0> list = new System.Collections.Generic.List<T_B479CAF0>();
@@ -125,6 +126,7 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
                 if (m_beatAssets[i] != null)
                 {
                     Read(list, m_beatAssets[i].bytes);
+                    m_songTimes[i] = m_maxSongTime;
 
                     for (int j = 0; j < list.Count; ++j)
                     {
@@ -170,9 +172,9 @@ public class T_3C522AE5 : UnityEngine.MonoBehaviour
             m_time += s_deltaLightTime;
             if (m_loop)
             {
-                // With looping the song restarts once time passes the last track's end; otherwise
+                // With looping the song restarts once time passes the song's end; otherwise
                 // the tracks stay off after their end.
-                if (m_time > m_maxSongTime)
+                if (m_time > m_songTimes[m_activeSongIndex])
                 {
                     StartSong(m_activeSongIndex);
                 }
