@@ -315,8 +315,8 @@ public class T_4145FB7E : MonoBehaviour
 		JALVEVIA.T_D81BBCF4 scene = null;
 		if (episode != null)
 		{
-			// levels is assumed non-null here, unlike in PlayPressed.
-			if (episode.levels.Count > 0)
+			// A null levels list is treated like an empty one, as in PlayPressed.
+			if (episode.levels != null && episode.levels.Count > 0)
 			{
 				scene = episode.levels[0];
 			}
