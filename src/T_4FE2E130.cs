@@ -200,7 +200,8 @@ public class T_4FE2E130 : MonoBehaviour {
 			ribbonTime = 0;
 			ribbonFade = 0;
 
-			m_ribbonRenderer.enabled = true;
+			if(null != m_ribbonRenderer)
+				m_ribbonRenderer.enabled = true;
 		}
 		else if(state == KeyedState.kStartDrag && ribbonState == RibbonState.kPlaying)
 		{
@@ -252,8 +253,9 @@ public class T_4FE2E130 : MonoBehaviour {
 				ribbonFade = 0;
 				
 				ribbonState = RibbonState.kStopped;
-				// This assumes a ribbon renderer whenever the ribbon reaches the stopped state.
-				m_ribbonRenderer.enabled = false;
+				// Hides the ribbon renderer, if one is assigned, once the ribbon reaches the stopped state.
+				if(null != m_ribbonRenderer)
+					m_ribbonRenderer.enabled = false;
 			}
 		}
 
@@ -380,7 +382,7 @@ public class T_4FE2E130 : MonoBehaviour {
 	    // update animation
 	    animFrame += m_animSpeed * Time.deltaTime;
 	    // prevent from going past our loop-- I would use Repeat() but that wouldn't work neatly with ints
-	    while(animFrame >= totalFrames)
+	    while(totalFrames > 0 && animFrame >= totalFrames)
 	        animFrame -= totalFrames;
 
 	}

@@ -207,6 +207,23 @@ public class EnvironmentTests2 : EngineTest
 		Assert.False(ribbon.enabled);
 	}
 
+	// ENV-13: with no ribbon renderer and no sprite-sheet frames the smoke still updates and fades.
+	[Fact]
+	public void SmokeWithoutARibbonRendererOrSpriteFramesStillUpdatesAndFades()
+	{
+		MainCamera(new Vector3(0, 0, -10));
+		var tip = WithMaterial(new GameObject("tip"));
+		var smoke = Place<T_4FE2E130>(new GameObject("cig"), s => { s.m_cigRenderer = tip; s.m_blazeTimes = new float[0]; });
+		Frames(2, 0.1f);
+		smoke.Blaze(1);
+		Frames(6, 0.1f);
+		Assert.Equal(1.8f, tip.material.GetVector("_EmissionColor").x, 3);
+		smoke.Blaze(2);
+		Frames(6, 0.1f);
+		Assert.Equal(0.5f, tip.material.GetVector("_EmissionColor").x, 3);
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("NullReferenceException"));
+	}
+
 	// ENV-17: a trigger entry plays the legacy animation, the exit stops it when set to.
 	[Fact]
 	public void AnimationTriggerPlaysOnEnterAndStopsOnExit()
