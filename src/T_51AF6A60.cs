@@ -106,6 +106,8 @@ public class T_51AF6A60 : MonoBehaviour
 			int select = 0;
 			bool isDifferent = false;
 
+			m_buttons.RemoveAll(b => b == null);
+
 			// Walks backwards so that RemoveAt does not skip entries. Null slots are removed here.
 			for (int i = m_buttons.Count - 1; i >= 0; --i)
 			{
@@ -562,6 +564,10 @@ public class T_51AF6A60 : MonoBehaviour
 			if (button == SelectedButton)
 			{
 				m_currentIndex = -1;
+			}
+			else if (m_buttons.IndexOf(button) < m_currentIndex)
+			{
+				m_currentIndex--;
 			}
 
 			if (clearHighlight)
