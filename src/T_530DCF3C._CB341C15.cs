@@ -64,8 +64,8 @@ public class MenuButtonBar : MonoBehaviour
 
   public bool IsHidden()
   {
-    // Returns ShouldShow as it stands, so it is true while the bar is meant to be visible.
-    return this.ShouldShow;
+    // Returns the inverse of ShouldShow, so it is true while the bar is meant to be hidden.
+    return !this.ShouldShow;
   }
 
   public void SetControlType()
