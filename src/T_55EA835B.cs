@@ -174,6 +174,16 @@ public class T_55EA835B : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (m_renderTexture != null)
+		{
+			m_renderTexture.Release();
+			Destroy(m_renderTexture);
+			m_renderTexture = null;
+		}
+	}
+
 	void UpdateCameraModes( Camera src, Camera dest ) 
 	{
 		if ( dest == null )

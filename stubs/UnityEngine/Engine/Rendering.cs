@@ -91,6 +91,7 @@ namespace UnityEngine
 		public int antiAliasing { get; set; } = 1;
 		public bool isPowerOfTwo { get; set; }
 		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	// Nothing is decoded: playing only flips the flag.
