@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using _1A25B0A83;
 /// <summary>
@@ -50,7 +51,7 @@ public class T_6A572427 : MonoBehaviour
             if (m_emitter != null)
             {
                 float num = 0f;
-                bool flag = float.TryParse(array[2], out num);
+                bool flag = float.TryParse(array[2], NumberStyles.Float, CultureInfo.InvariantCulture, out num);
                 if (flag && array[1].Equals(m_emitter.m_cueName, StringComparison.OrdinalIgnoreCase))
                 {
                     // The emitter's volume is clamped to 0..1 and only changed when the cue
@@ -61,7 +62,7 @@ public class T_6A572427 : MonoBehaviour
             else
             {
                 float num2 = 0f;
-                bool flag2 = float.TryParse(array[2], out num2);
+                bool flag2 = float.TryParse(array[2], NumberStyles.Float, CultureInfo.InvariantCulture, out num2);
                 if (flag2 && CriAudioManager.Singleton)
                 {
                     // With no emitter the named sound's volume is set through the singleton, and
