@@ -21,8 +21,8 @@ public class T_70B836DB : UnityEngine.MonoBehaviour
     void Update()
     {
 
-        // Settings are captured once; re-enabling keeps the override only because the cached
-        // reference skips this block.
+        // Settings are captured after each enable; OnDisable clears the cached reference so
+        // this block runs again.
         if (m_sunSafts == null && m_flareSource!=null)
         {
             m_sunSafts = MainCameraUtility.main.gameObject.GetComponent<UnityStandardAssets.ImageEffects.SunShafts>();
@@ -51,6 +51,7 @@ public class T_70B836DB : UnityEngine.MonoBehaviour
             m_sunSafts.sunTransform = m_savedSunTransform;
             m_sunSafts.sunColor = m_savedSunColor;
             m_sunSafts.sunThreshold = m_savedSunThreshold;
+            m_sunSafts = null;
         }
     }
 }
