@@ -99,6 +99,7 @@ public class T_7F8868E : T_7D0B406F
         m_holdTimer.Reset();
         m_smsTime = 0f;
         m_openTime = 0f;
+        m_smsVisited = m_currentTab == 4;
 
         // A forced SMS open skips the open sound and consumes the flag, but marks SMS as visited
         // so its time is counted and logged.
