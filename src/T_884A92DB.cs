@@ -1232,7 +1232,7 @@ public class T_884A92DB : MonoBehaviour
 		{
 			Vector3 cornerStart = origin + -base.transform.right * m_iCornerDetectRadius;
 			Vector3 cornerEnd = cameraPos + -base.transform.right * m_iCornerDetectRadius;
-			if (!Physics.Linecast(origin, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f && Physics.Linecast(cornerStart, cornerEnd, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f)
+			if (!Physics.Linecast(origin, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && Physics.Linecast(cornerStart, cornerEnd, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f)
 			{
 				float leftCornerDistance = hit.distance;
 				if (Physics.Linecast(cornerEnd, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && Vector3.Distance(cornerEnd, cornerStart) - hit.distance - leftCornerDistance > m_iCornerMinThickness && 90f - Vector3.Angle(((Component)Character).transform.forward, -base.transform.right) > m_iCornerMinMoveAngle && (m_cornerDistance == 0f || m_cornerDistance > leftCornerDistance))
@@ -1242,7 +1242,7 @@ public class T_884A92DB : MonoBehaviour
 			}
 			cornerStart = origin + base.transform.right * m_iCornerDetectRadius;
 			cornerEnd = cameraPos + base.transform.right * m_iCornerDetectRadius;
-			if (!Physics.Linecast(origin, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f && Physics.Linecast(cornerStart, cornerEnd, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f)
+			if (!Physics.Linecast(origin, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && Physics.Linecast(cornerStart, cornerEnd, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && hit.distance > 0f)
 			{
 				float rightCornerDistance = hit.distance;
 				if (Physics.Linecast(cornerEnd, cornerStart, out hit, 1 << LayerMask.NameToLayer(m_cameraCollisionLayer)) && Vector3.Distance(cornerEnd, cornerStart) - hit.distance - rightCornerDistance > m_iCornerMinThickness && 90f - Vector3.Angle(((Component)Character).transform.forward, base.transform.right) > m_iCornerMinMoveAngle && (m_cornerDistance == 0f || m_cornerDistance > rightCornerDistance))
