@@ -235,8 +235,13 @@ public class T_91FF9D92
 
 				if (level.m_sceneProjects == null || level.m_sceneProjects.Count == 0) {
 						T_EF48DC26.ErrorMsg ("Error in LevelManager.CR_SwitchToLevel - loaded project doesn't have a scene project.");
-						// Stops without clearing m_loadRoutine or hiding the loading screen, and
+						// Stops after clearing m_loadRoutine and hiding the loading screen, and
 						// onFinished is not invoked.
+						if (!keepLoadingScreen) {
+								PrototyperClient.s_instance.HideLoading ();
+						}
+						m_loadRoutine = null;
+						ConsumeCancelRequest ();
 						yield break;
 				}
 		
@@ -310,7 +315,9 @@ public class T_91FF9D92
 										m_originalActiveState.Add (animObject.Instance != null ? animObject.Instance.gameObject.activeSelf : false);
 										m_originalEnabledState.Add (animObject.m_controller.enabled);
 										//activate temporarily to preload the subscene actors
-										animObject.Instance.SetActive (true);
+										if (animObject.Instance != null) {
+												animObject.Instance.SetActive (true);
+										}
 										animObject.m_controller.enabled = true;
 										// Yields once per object, so each temporarily activated
 										// actor gets a frame to preload before the next one.
@@ -705,7 +712,7 @@ public class T_91FF9D92
 				// -1. GetFirstLoadedScene depends on this order.
 				level.m_sceneProjects.Sort (delegate(_15C6DD6D9.T_8BE82202 X, _15C6DD6D9.T_8BE82202 Y) {
 						if (Y.overrideStartIndex == -1) {
-								return -1;
+								return X.overrideStartIndex == -1 ? 0 : -1;
 						}
 						if (X.overrideStartIndex == -1) {
 								return 1;

@@ -407,7 +407,7 @@ public class LevelTests : EngineTest
 	public void SwitchToLevelWithoutSceneProjectsStopsWithAnError()
 	{
 		T_A6E913D1 master = BootForLevels();
-		UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
+		var loading = UiWorld.Window<TelltaleLoadingWindow>("LoadingWindow");
 		var level = new LevelBundleInfo("e1_s09.bytes", "e1_s09_loc.bytes", Path.Combine(Application.streamingAssetsPath, "none.et.bytes"), true);
 		int finished = 0;
 		master.m_levelManager.SwitchToLevel(level, true, () => finished++, false);
@@ -417,6 +417,17 @@ public class LevelTests : EngineTest
 		Assert.Contains(PlayerLoop.Log, l => l.Contains("Error in LevelManager.CR_SwitchToLevel - loaded project doesn't have a scene project."));
 		Assert.Equal(0, finished);
 		Assert.Same(level, master.m_levelManager.CurrentLoadedLevel);
+		Assert.False(master.m_levelManager.LoadInProgress);
+		Assert.False(loading.m_isOpen);
+
+		// The failed switch leaves the manager free: a later switch to a good level goes through.
+		UiWorld.Window<T_9A8C5124>("TransitionWindow", w => w.m_fade = new GameObject("fade").AddComponent<UISprite>());
+		var good = PrototypeLevel("e1_s01");
+		master.m_levelManager.SwitchToLevel(good, true, () => finished++, false);
+		Frames(40);
+		Assert.Equal(1, finished);
+		Assert.Same(good, master.m_levelManager.CurrentLoadedLevel);
+		Assert.False(loading.m_isOpen);
 	}
 
 	// LVL-9: making a scene project active disables the other projects of the level and enables
