@@ -91,16 +91,16 @@ public class T_9D6BD594 : MonoBehaviour
         string[] array = eventArgs.Split(s_separators, StringSplitOptions.RemoveEmptyEntries);
         if (array.Length > 2 && array[0].Equals(m_emitter.m_cueName, StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(array[1]) && m_emitter != null)
         {
-            // An invalid or non-positive duration leaves the current blend running and its old
-            // values dropped.
-            m_duration = 0f;
-            m_elapsedTime = 0f;
-            m_targetBlend = 0f;
-            m_startBlend = m_emitter.m_spatialBlend;
+            // An invalid or non-positive duration leaves the current blend running with its old
+            // values.
             // The duration is read from the second token.
-            bool flag = float.TryParse(array[1], out m_duration);
-            if (flag && m_duration > 0f)
+            float duration;
+            bool flag = float.TryParse(array[1], out duration);
+            if (flag && duration > 0f)
             {
+                m_duration = duration;
+                m_elapsedTime = 0f;
+                m_startBlend = m_emitter.m_spatialBlend;
                 // If the target fails to parse, TryParse leaves 0, so the fade goes to fully 2D.
                 flag = float.TryParse(array[2], out m_targetBlend);
                 m_isBlending = true;
