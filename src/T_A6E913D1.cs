@@ -872,10 +872,11 @@ public class T_A6E913D1 : MonoBehaviour
         CriAudioManager.Singleton.StopAllSounds(true);
         m_gameDataManager.SwapOutfits(m_gameStateManager.GetCurrentModel().GetVal("chloe_outfit"), true);
         // A restart that is already waiting is cancelled. The else branch below is never reached,
-        // because the field is not cleared after StopCoroutine.
+        // because the field is cleared after StopCoroutine.
         if(m_RestartWaitCoroutine != null)
         {
             StopCoroutine(m_RestartWaitCoroutine);
+            m_RestartWaitCoroutine = null;
             _1A25B0A83.T_EF48DC26.WarningMsg("GameMaster.Restart: The restart process was somehow restarted while waiting for another restart");
         }
         if(m_RestartWaitCoroutine == null)

@@ -102,6 +102,18 @@ public class BootTests : EngineTest
 		Assert.False(loading.m_isOpen);
 		Assert.False(master.Paused);
 		Assert.True(master.m_graphManager.m_continuousPlayMode);
+
+		// A restart asked for while another waits replaces it and still completes; after that, a
+		// restart is not taken for one made while waiting.
+		master.Restart();
+		master.Restart();
+		Assert.Single(PlayerLoop.Log, l => l.Contains("restarted while waiting"));
+		Assert.True(loading.m_isOpen);
+		Frames(20);
+		Assert.False(master.m_RestartingFromCheckpoint);
+		Assert.False(loading.m_isOpen);
+		master.Restart();
+		Assert.Single(PlayerLoop.Log, l => l.Contains("restarted while waiting"));
 	}
 
 	// BOOT-5
