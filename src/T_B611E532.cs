@@ -236,7 +236,7 @@ public class T_B611E532 : T_9E2FDFCF
 			m_waitingForChoice = false;
 			if (m_waitRoutine != null && m_waitRoutine.Current != null)
 			{
-				StopCoroutine(m_waitRoutine);
+				T_E7B3064D.Singleton.StopCoroutine(m_waitRoutine);
 			}
 			base.Highlight(false, true, false);
 			if (m_jitter != null)
@@ -269,9 +269,10 @@ public class T_B611E532 : T_9E2FDFCF
 
 	public override void ResetTweens()
 	{
+		m_waitingForChoice = false;
 		if (m_waitRoutine != null && m_waitRoutine.Current != null)
 		{
-			StopCoroutine(m_waitRoutine);
+			T_E7B3064D.Singleton.StopCoroutine(m_waitRoutine);
 			m_waitRoutine = null;
 		}
 		m_chosenTween.ResetTweens(false);
