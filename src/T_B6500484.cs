@@ -86,8 +86,8 @@ public class T_B6500484 : T_A67E7A0 {
             this.m_longestTweens.Add(longestActivateTween);
         }
 
-        // The search is not reset here, so an outro shorter than the longest intro leaves the
-        // intro tween as the one that gets the callback.
+        // The outro search starts fresh, so the callback goes on the longest outro tween.
+        longestActivateTween = null;
         for (int i = 0; i < this.m_majorChoiceTweenOuts.Length; i++) {
             this.m_majorChoiceTweenOuts[i].EnableTweens(false);
             for (int j = 0; j < this.m_majorChoiceTweenOuts[i].m_tweens.Length; j++) {
