@@ -102,7 +102,7 @@ public class T_DD71DED9 : MonoBehaviour
 
     /// <summary>
     /// Index meaning depends on m_usePreviousSaveForGraffitiAtStart: one-based when true,
-    /// zero-based otherwise. Only the lower bound is checked before indexing.
+    /// zero-based otherwise. Both bounds are checked before indexing.
     /// </summary>
     public void ActivateSavedGraffiti(int currentGraffitiIndex)
     {
@@ -110,14 +110,14 @@ public class T_DD71DED9 : MonoBehaviour
 
         if (m_usePreviousSaveForGraffitiAtStart)
         {
-            if (currentGraffitiIndex - 1 >= 0 && graffitiImages != null && graffitiImages.Count > 0)
+            if (currentGraffitiIndex - 1 >= 0 && graffitiImages != null && graffitiImages.Count > currentGraffitiIndex - 1)
             {
                 currentGraffitiImage = graffitiImages[currentGraffitiIndex - 1];
             }
         }
         else
         {
-            if (currentGraffitiIndex >= 0 && graffitiImages != null && graffitiImages.Count > 0)
+            if (currentGraffitiIndex >= 0 && graffitiImages != null && graffitiImages.Count > currentGraffitiIndex)
             {
                 currentGraffitiImage = graffitiImages[currentGraffitiIndex];
             }
@@ -127,9 +127,8 @@ public class T_DD71DED9 : MonoBehaviour
         {
             m_meshRenderer.material = currentGraffitiImage;
             m_meshRenderer.enabled = true;
-            // Offset lookup uses the raw argument, so in one-based mode offset slot n pairs with
-            // image n-1.
-            ChangePositionWithOffset(currentGraffitiIndex);
+            // Offset lookup uses the zero-based image index in both modes.
+            ChangePositionWithOffset(m_usePreviousSaveForGraffitiAtStart ? currentGraffitiIndex - 1 : currentGraffitiIndex);
         }
     }
 
