@@ -148,6 +148,7 @@ public class T_E44544F2 : MonoBehaviour
                 else
                 {
                     Vector3 vector4 = m_motionData.GetPositionAtTime(m_currentTime);
+                    m_characterController.Move(vector4 - m_currentPosition);
                     m_currentPosition = vector4;
                     Vector3 vector5 = m_motionData.GetRotationAtTime(m_currentTime);
                     // Only the change in euler since the last frame is applied, multiplied onto

@@ -45,6 +45,8 @@ namespace UnityEngine
 	public class CharacterController : Collider
 	{
 		internal override bool Box(out Vector3 c, out Vector3 s) { c = Vector3.zero; s = new Vector3(1f, 2f, 1f); return true; }
+		// Moves by the given offset; the stand-in does not stop at colliders.
+		public void Move(Vector3 motion) { transform.position += motion; }
 	}
 
 	public class MeshCollider : Collider
