@@ -103,6 +103,7 @@ public class T_E7AEA2C5 : T_7D0B406F
 		{
 			m_buttons.m_buttons[2].gameObject.SetActive(value: false);
 			m_buttons.m_buttons[1].gameObject.SetActive(value: false);
+			m_buttons.m_buttons[3].gameObject.SetActive(value: true);
 		}
 		else
 		{
