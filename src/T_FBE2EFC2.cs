@@ -12,6 +12,7 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
     public List<string> m_boneList = new List<string>();
 
     private Transform[] m_bakedBones;
+    private Transform[] m_bakedBodyBones;
 
     public void ProcessAssetModification()
     {
@@ -53,7 +54,7 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
     public Transform[] GetBakedBones(ushort bakeType)
     {
         // if the bones haven't been baked yet and this character has a face root
-        if (m_bakedBones == null && m_faceRoot != null)
+        if ((bakeType == 0 ? m_bakedBones : m_bakedBodyBones) == null && m_faceRoot != null)
         {
             // facial bones
             if (bakeType == 0)
@@ -119,11 +120,14 @@ public class T_FBE2EFC2 : MonoBehaviour, ST_IAssetModificationProcessable
                     }
                 }
 
-                // The result is cached on the first call, so later calls return it whatever
-                // bakeType they pass.
-                m_bakedBones = bones.ToArray();
+                // The body result is cached apart from the facial one, so each bakeType keeps
+                // its own set.
+                m_bakedBodyBones = bones.ToArray();
             }
         }
+
+        if (bakeType != 0)
+            return m_bakedBodyBones ?? (m_bakedBodyBones = new Transform[0]);
 
         // guarantee that we still return an array so all modules can do bone searches on it
         if (m_bakedBones == null)
