@@ -52,7 +52,7 @@ public class T_FD3AF1C2 : MonoBehaviour
                 for (int i = 0; i < t_tag.Count; ++i)
                 {
                     T_FD3AF1C2 highlight = t_tag[i].GetComponent<T_FD3AF1C2>();
-                    if (highlight != null)
+                    if (highlight != null && highlight != this)
                     {
                         highlight.Trigger(b);
                     }
