@@ -167,6 +167,7 @@ public class TelescopeController : MonoBehaviour
 			}
 			case REQUEST_EVENT_RESET:
 				this.StopMoveTelescope(true);
+				this.StopSFXForMovingTelescope();
 				return;
 			case REQUEST_EVENT_CONTROL:
 				// "ST" hands control to the story and "User" to the player, compared
@@ -229,6 +230,7 @@ public class TelescopeController : MonoBehaviour
 				this.m_bottle.transform.localRotation = Quaternion.Euler(localEulerAngles);
 			}
 			this.StopMoveTelescope(false);
+			this.StopSFXForMovingTelescope();
 			return;
 		}
 		this.m_moveElapsedTime -= Time.deltaTime;
@@ -254,6 +256,10 @@ public class TelescopeController : MonoBehaviour
 
 	private void StopMoveTelescope(bool resetToIdle = false)
 	{
+		if (this.m_lockPlayerInput && this.m_freeRoamWindow != null)
+		{
+			this.m_freeRoamWindow.AcceptingInput = true;
+		}
 		this.m_lockPlayerInput = false;
 		// Clearing the lock here is what lets player input and new events take over again.
 		this.m_moveElapsedTime = (this.m_moveDuration = 0f);

@@ -195,5 +195,25 @@ public class PuzzleTests : EngineTest
 		Assert.Equal(344f, scope.transform.localEulerAngles.z, 1);
 		m_master.m_eventManager.FireCallbacks("telescopepuzzleenabled", "false");
 		Assert.False(puzzle.gameObject.activeSelf);
+
+		// Under player control, a turn the story starts after this frame's input was read is
+		// cancelled next frame by the idle keys, and the free-roam window takes input again.
+		var roam = new GameObject("FreeRoamWindow");
+		roam.SetActive(false);
+		T_F8FE3E1C window = roam.AddComponent<T_F8FE3E1C>();
+		T_E7B3064D.Singleton.RegisterWindow(window);
+		window.AcceptingInput = true;
+		m_master.m_eventManager.FireCallbacks("telescope", "control User");
+		m_master.StartCoroutine(RotateAfterInput());
+		Frames(1);
+		Assert.False(window.AcceptingInput);
+		Frames(1);
+		Assert.True(window.AcceptingInput);
+
+		System.Collections.IEnumerator RotateAfterInput()
+		{
+			yield return null;
+			m_master.m_eventManager.FireCallbacks("telescope", "rotate 45 2");
+		}
 	}
 }
