@@ -456,8 +456,9 @@ public class TutorialWindow : T_D25B278 {
 
 		// This measures the part of the matched line after the highlighted word, used to step back
 		// from the line's right edge. If the callout text is not on final_line, IndexOf returns -1
-		// and the measure covers the line from its first character plus the callout's length.
-		var finalLinePreCalloutSize = source.CalculatePrintedSize(final_line.Substring(final_line.IndexOf(callout.text) + callout.text.Length));
+		// and nothing after the word is measured.
+		int calloutIndex = final_line.IndexOf(callout.text);
+		var finalLinePreCalloutSize = source.CalculatePrintedSize(calloutIndex < 0 ? string.Empty : final_line.Substring(calloutIndex + callout.text.Length));
 
 		callout.UpdateIdolNguiText();
 		// Measured with the source label's settings so the callout width matches the word as
