@@ -163,11 +163,10 @@ public class WH_AnimationInitializer_RandomTime : MonoBehaviour
             }
 
         }
-        else if (m_delayBetweenLoops != 0)
+        else if (m_delayBetweenLoops != 0 || m_useRandomDelay)
         {
 
-            // These checks only run when m_delayBetweenLoops is non-zero, even when
-            // m_useRandomDelay is set.
+            // These checks run when m_delayBetweenLoops is non-zero or m_useRandomDelay is set.
             if (m_animator != null)
             {
 
