@@ -177,7 +177,7 @@ public class WH_AnimationTrigger : MonoBehaviour
     void resumeAnimation()
 	{
         // Plays from the start only when stopped; a clip already running is left alone.
-        if (m_animation != null && m_animationStarted && !m_animation.IsPlaying(m_animationName))
+        if (m_animation != null && !m_animation.IsPlaying(m_animationName))
         {
             playAnnimation();
         }
