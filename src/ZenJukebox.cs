@@ -139,8 +139,9 @@ public class ZenJukebox
 			{
 				AnalyticsOnlineSuite.LogZenJukebox(m_songs[m_songIndex].songName, (int)m_songTimer.ElapsedMilliseconds);
 			}
-			// Reset stops the stopwatch as well, so a song after a successful one is not timed.
+			// Reset stops the stopwatch as well, so it is started again for the next song.
 			m_songTimer.Reset();
+			m_songTimer.Start();
 		}
 		else
 		{
