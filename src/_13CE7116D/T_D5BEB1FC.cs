@@ -204,9 +204,11 @@ namespace _13CE7116D
 				m_pos += 8;
 				return true;
 			case WireType.kVarLen:
-				// Skips the length prefix plus the payload and one more byte, so a prefix of 5
-				// advances past 6 bytes after the prefix.
-				m_pos += (int)ReadVarInt() + 1;
+				// Skips the length prefix plus the payload, so a prefix of 5 advances past 5 bytes
+				// after the prefix. The length is read before m_pos is, so that the prefix, of
+				// one byte or more, is passed over too.
+				int length = (int)ReadVarInt();
+				m_pos += length;
 				return true;
 			default:
 				T_EF48DC26.ErrorMsg("Error, invalid wiretype for SkipProperty");
@@ -218,8 +220,7 @@ namespace _13CE7116D
 
 		public void SkipObject(int size)
 		{
-			// Moves past size bytes plus one extra byte, which matches the variable-length case in
-			// SkipProperty.
+			// Moves past size bytes plus one extra byte.
 			m_pos += size + 1;
 		}
 

@@ -276,6 +276,7 @@ public class SaveStateTests : EngineTest
 		List<byte> data = new List<byte> { 80, 66, 76, 170 };
 		WriteVarint(data, 100);
 		WriteHeader(data, 7, 0); WriteVarint(data, 1);   // a field the schema does not know
+		WriteHeader(data, 8, 4); WriteString(data, new string('j', 200));   // another, with a two-byte length
 		WriteHeader(data, 1, 4); WriteString(data, "E2");
 		WriteHeader(data, 2, 4); WriteVarint(data, 3); WriteVarint(data, 2); WriteVarint(data, 2); WriteVarint(data, 3);
 		WriteHeader(data, 3, 4); WriteVarint(data, 5); WriteVarint(data, 1); WriteVarint(data, 3); WriteVarint(data, 10); WriteVarint(data, 12); WriteVarint(data, 4040);
