@@ -126,9 +126,9 @@ namespace _15C6DD6D9
                 }
                 if (!this.m_playParamsCreated)
                 {
-                    // Sheet_Name is checked rather than the defaulted sheetName, so an empty sheet
-                    // never builds params. The log texts don't match the conditions they report.
-                    if (string.IsNullOrEmpty(this.Sheet_Name))
+                    // The defaulted sheetName is checked, so an empty sheet still builds params.
+                    // The log texts don't match the conditions they report.
+                    if (string.IsNullOrEmpty(sheetName))
                     {
                         Debug.Log("wav is null");
                     }
