@@ -288,7 +288,10 @@ namespace _15C6DD6D9
 					break;
 					
 				case "active":
-					SetLocationSceneActive(active);
+					if(null != Instance)
+					{
+						SetLocationSceneActive(active);
+					}
 					break;
 			}
 		}
