@@ -56,7 +56,7 @@ namespace _15C6DD6D9 {
 			float value = 0;
 
 			// if it doesn't have a root motion, then this will be null
-			if( animation == null || animation.rootMotionData == null ) { throw new System.NullReferenceException("animation or animation.rootMotionData is null"); }
+			if( animation == null || animation.rootMotionData == null ) { return 0; }
 			_169E4A3E.T_AC451CA3 transform = null;
 			switch( axis ) {
 			case Axis.AXIS_X:
