@@ -50,6 +50,8 @@ namespace _15C6DD6D9
             // This assumes the owner is a T_4B84CB26. Any other owner makes go null, and the next
             // line throws.
             T_4B84CB26 go = owner as T_4B84CB26;
+            if (go.Instance != null && go.Instance.transform.parent != null)
+                nextPos = go.Instance.transform.parent.InverseTransformPoint(nextPos);
             go.SetAttribute("localPosition", nextPos, -1);
             if(rotateToTangent && go.Instance != null)
             {
