@@ -380,7 +380,7 @@ public class T_A0855345 : _169E4A3E.T_F53DDC15
     /// </summary>
     private float _EvaluateCurveVelocity(T_AC451CA3 curve, float time)
     {
-      if (curve == null && (double) time > 0.0099999997764825821)
+      if (curve == null)
         return 0.0f;
       float[] numArray = new float[2];
       numArray[0] = curve.EvaluateCurve(time - 0.01f);
