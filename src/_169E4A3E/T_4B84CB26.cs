@@ -597,13 +597,16 @@ T_4B84CB26
 
         /// <summary>
         /// Makes sure the mode has a list for this object before adding to it. The event is added
-        /// to the current mode's list, not to timelineEvent.mode, so those can differ.
+        /// to timelineEvent.mode's list, or to the current mode's list when it has no mode.
         /// </summary>
         public void AddEvent(T_198FE454 timelineEvent) {
             if (timelineEvent.mode != null && timelineEvent.mode.timelineEventsPerSceneObject != null && !timelineEvent.mode.timelineEventsPerSceneObject.ContainsKey(this))
                 timelineEvent.mode.timelineEventsPerSceneObject.Add(this, new List<T_198FE454>());
 
-            timelineEvents.Add(timelineEvent);
+            if (timelineEvent.mode != null && timelineEvent.mode.timelineEventsPerSceneObject != null)
+                timelineEvent.mode.timelineEventsPerSceneObject[this].Add(timelineEvent);
+            else if (timelineEvents != null)
+                timelineEvents.Add(timelineEvent);
         }
 
     public void RemoveEvent(T_198FE454 timelineEvent) {
