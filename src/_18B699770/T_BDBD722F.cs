@@ -216,7 +216,7 @@ namespace _18B699770
 
         private T_FBE2EFC2  GetSkeleton( int objectIndex )
         {
-            if (m_objects != null && objectIndex >= 0 && objectIndex < m_objects.Count)
+            if (m_objects != null && objectIndex >= 0 && objectIndex < m_objects.Count && m_objects[objectIndex] != null)
             {
                 return m_objects[objectIndex].Skeleton;
             }
@@ -272,15 +272,22 @@ namespace _18B699770
                     {
                         T_EF48DC26.ErrorMsg("Error in StoryTellerAnimBaker.SingleFrame - baked bones count (" + bones.Length + ") doesn't match data bones count (" + boneCount + ")");
                     }
-                    // When the counts mismatch, only the overlap is read, so any remaining bones'
-                    // data is not consumed. The next motion entry therefore begins wherever the
-                    // reader stopped.
-                    for (int boneIndex = 0; boneIndex < boneCount && boneIndex < bones.Length; ++boneIndex)
+                    // When the counts mismatch, all of the entry's bone data is read but only the
+                    // overlap is applied, so the next motion entry begins at its own start.
+                    for (int boneIndex = 0; boneIndex < boneCount; ++boneIndex)
                     {
                         m_motionEntry.ReadTranslate(ref position, m_dataReader);
                         m_motionEntry.ReadRotate(ref rotation, m_dataReader);
-                        applyBone(bones[boneIndex], position, rotation);
+                        if (boneIndex < bones.Length)
+                        {
+                            applyBone(bones[boneIndex], position, rotation);
+                        }
                     }
+                }
+                else
+                {
+                    // An object with no skeleton still has its bone data skipped.
+                    m_dataReader.Seek(m_motionEntry.m_size - Mocap.FilmObjectEntry.c_structSize, SeekOrigin.Current);
                 }
             }
         }

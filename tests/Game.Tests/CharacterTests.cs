@@ -574,12 +574,13 @@ public class CharacterTests : EngineTest
 
 	// A baked take written by the game's own baker (CHAR-12): 20 frames at 60 fps, the spine rising
 	// 0.01 a frame; the header goes to <file>.bytes, the frames to <file>.str.bytes.
-	private string Bake(T_FBE2EFC2 skeleton, Transform spine, string sequenceId)
+	private string Bake(T_FBE2EFC2 skeleton, Transform spine, string sequenceId, T_FBE2EFC2 before = null)
 	{
 		string file = System.IO.Path.Combine(m_root, "bake");
 		System.IO.Directory.CreateDirectory(m_root);
 		var baker = new _18B699770.T_34C28110();
 		baker.StartBakeScene(file);
+		if (before != null) baker.AddObject(before);
 		baker.AddObject(skeleton);
 		baker.StartBakeSequence(sequenceId);
 		for (int i = 0; i < 20; i++)
@@ -628,6 +629,20 @@ public class CharacterTests : EngineTest
 		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
 		// Halfway between frames 10 and 11: the two frames are blended.
 		Frames(1, 10.5f / 60f);
+		Assert.Equal(0.105f, spine.localPosition.y, 4);
+
+		// A take whose first object is not in the scene: its bones are skipped and the lead's posed.
+		Transform otherSpine;
+		T_FBE2EFC2 stranger = Skeleton(out otherSpine);
+		otherSpine.localPosition = new Vector3(0f, 5f, 0f);
+		file = Bake(lead.Skeleton, spine, "take13", stranger);
+		baked = _18B699770.T_BDBD722F.LoadFromBytes(System.IO.File.ReadAllBytes(file + ".bytes"), System.IO.File.ReadAllBytes(file + ".str.bytes"));
+		scene.m_bakedAnimDataProvider = baked;
+		Assert.True(baked._189D14797(scene));
+		Assert.Contains(PlayerLoop.Log, l => l.Contains("could not fixup object"));
+		T_14474339.UpdateTimelines(TimelineGamePlayState.Play, 0f, true);
+		Frames(1, 10.5f / 60f);
+		Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("NullReferenceException"));
 		Assert.Equal(0.105f, spine.localPosition.y, 4);
 
 		Assert.Null(_18B699770.T_BDBD722F.LoadFromBytes(new byte[3], new byte[0]));
