@@ -22,7 +22,7 @@ namespace _1A25B0A83
 		{
 			// Wraps the text in a rich-text color tag so these lines stand out in a console that
 			// renders markup.
-			T_EE003B9D.Log(string.Concat("<color=#0000f000>", message, "</color>"));
+			T_EE003B9D.Log(string.Concat("<color=#0000f0ff>", message, "</color>"));
 		}
 
 		void IOutput._1260ACCFA(string message, bool flag)

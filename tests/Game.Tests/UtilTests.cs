@@ -40,7 +40,7 @@ public class UtilTests : EngineTest
 		output._1B86EC22A("busy");
 		output._182DD07DA();
 		output._1E42CA95D();
-		Assert.Equal(new[] { "broken", "careful", "plain", "<color=#0000f000>bright</color>", "Dialog: Title", "Dialog: Body", "Info: facts", "Status: busy" }, PlayerLoop.Log);
+		Assert.Equal(new[] { "broken", "careful", "plain", "<color=#0000f0ff>bright</color>", "Dialog: Title", "Dialog: Body", "Info: facts", "Status: busy" }, PlayerLoop.Log);
 		Assert.Equal(3, errors);
 	}
 
