@@ -51,9 +51,9 @@ public class TelescopePuzzle : MonoBehaviour
       // Angles of 180 or more are moved into the range -180 to 180; with a target of 0, a z of 350
       // gives 10 rather than 350.
       if (localEulerAngles.z >= 180.0f)
-        num2 = Mathf.Abs(localEulerAngles.z - 360f - this.m_targetZRotation);
+        num2 = Mathf.Abs(Mathf.DeltaAngle(this.m_targetZRotation, localEulerAngles.z - 360f));
       else
-        num2 = Mathf.Abs(localEulerAngles.z - this.m_targetZRotation);
+        num2 = Mathf.Abs(Mathf.DeltaAngle(this.m_targetZRotation, localEulerAngles.z));
       GameStateModel currentModel = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel();
       if (currentModel != null)
         currentModel.SetValue(this.m_lensAngleVariable, (int) Mathf.Floor(num2), false);
