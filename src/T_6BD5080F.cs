@@ -360,6 +360,10 @@ public class T_6BD5080F : T_87122939
 		if (_activeMessagesRoutine != null)
 		{
 			this.StopCoroutine(_activeMessagesRoutine);
+			if (T_A6E913D1.Instance.Paused)
+			{
+				Time.timeScale = 0f;
+			}
 		}
 		
 		if (_typingSoundGroup != null && _typingSoundGroup.GetVoice(_typingSoundId) != null)
