@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using _1A25B0A83;
 
 /// <summary>
@@ -119,7 +120,7 @@ public class T_6FCAC35B : MonoBehaviour
                         if (tokens.Length > 3)
                         {
                             float fade;
-                            if (float.TryParse(tokens[3], out fade))
+                            if (float.TryParse(tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out fade))
                             {
                                 // A fade of -1 cuts straight to the sound, which is also used when
                                 // the fade text does not parse.
@@ -142,7 +143,7 @@ public class T_6FCAC35B : MonoBehaviour
                         if (tokens.Length > 3)
                         {
                             float fade;
-                            if (float.TryParse(tokens[3], out fade))
+                            if (float.TryParse(tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out fade))
                             {
                                 emitter.StopCriSound(false, fade);
                             }
@@ -162,7 +163,7 @@ public class T_6FCAC35B : MonoBehaviour
                         if (tokens.Length > 3)
                         {
                             float volume;
-                            if (float.TryParse(tokens[3], out volume))
+                            if (float.TryParse(tokens[3], NumberStyles.Float, CultureInfo.InvariantCulture, out volume))
                             {
                                 // Clamped so that 1.5 becomes 1 and -0.2 becomes 0.
                                 volume = Mathf.Clamp(volume, 0, 1);

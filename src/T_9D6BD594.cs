@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using _1A25B0A83;
 /// <summary>
@@ -95,14 +96,14 @@ public class T_9D6BD594 : MonoBehaviour
             // values.
             // The duration is read from the second token.
             float duration;
-            bool flag = float.TryParse(array[1], out duration);
+            bool flag = float.TryParse(array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out duration);
             if (flag && duration > 0f)
             {
                 m_duration = duration;
                 m_elapsedTime = 0f;
                 m_startBlend = m_emitter.m_spatialBlend;
                 // If the target fails to parse, TryParse leaves 0, so the fade goes to fully 2D.
-                flag = float.TryParse(array[2], out m_targetBlend);
+                flag = float.TryParse(array[2], NumberStyles.Float, CultureInfo.InvariantCulture, out m_targetBlend);
                 m_isBlending = true;
                 enabled = true;
             }

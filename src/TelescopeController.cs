@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -107,12 +108,12 @@ public class TelescopeController : MonoBehaviour
 				if (i < array.Length - 1)
 				{
 					i++;
-					float.TryParse(array[i], out angle);
+					float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out angle);
 				}
 				if (i < array.Length - 1)
 				{
 					i++;
-					if (float.TryParse(array[i], out time))
+					if (float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out time))
 					{
 						flag = true;
 					}
@@ -137,12 +138,12 @@ public class TelescopeController : MonoBehaviour
 				if (i < array.Length - 1)
 				{
 					i++;
-					float.TryParse(array[i], out angle);
+					float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out angle);
 				}
 				if (i < array.Length - 1)
 				{
 					i++;
-					if (float.TryParse(array[i], out time))
+					if (float.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out time))
 					{
 						flag = true;
 					}
