@@ -149,26 +149,18 @@ public class LevelTests : EngineTest
 		Assert.Equal("ep1", reported.localizationSheet);
 		Assert.Equal("B", reported.m_referencedProjectObjects[0].m_ptr.nodeName);
 		Assert.Same(reported, ProjectManager.Singleton.m_loadedProjects[a.Replace("\\", "/")]);
-	}
 
-	// LVL-7: two projects in flight together that reference the same project each report once.
-	[Fact]
-	public void ProjectsSharingAReferenceEachReportOnce()
-	{
-		NewAssetLoader();
-		string folder = Path.Combine(Application.streamingAssetsPath, "Projects");
-		string id = Guid.NewGuid().ToString("N");
-		string b = WriteProject(folder, "B", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"B\",\"uniqueId\":\"B" + id + "\"}").Replace("\\", "/");
+		// Two projects in flight together that reference the same project each report once.
+		string c = WriteProject(folder, "C", "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"C\",\"uniqueId\":\"C" + id + "\"}").Replace("\\", "/");
 		int calls1 = 0, calls2 = 0;
 		foreach (string name in new[] { "A1", "A2" })
 		{
-			string a = WriteProject(folder, name, "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"" + name + id + "\"," +
-				"\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + b + "\"}]}");
-			var pointer = new T_372799F9<T_1C4E8E29>();
-			ProjectManager.LoadProject(a.Replace("\\", "/"), (p, param) => { if (p.nodeName == "A1") calls1++; else if (p.nodeName == "A2") calls2++; }, ref pointer, null, null, true);
+			string parent = WriteProject(folder, name, "{\"$type\":\"_169E4A3E.T_1C4E8E29\",\"nodeName\":\"" + name + "\",\"uniqueId\":\"" + name + id + "\"," +
+				"\"m_referencedProjects\":[{\"bundleFile\":\"\",\"exportFile\":\"" + c + "\"}]}");
+			var parentPointer = new T_372799F9<T_1C4E8E29>();
+			ProjectManager.LoadProject(parent.Replace("\\", "/"), (p, param) => { if (p.nodeName == "A1") calls1++; else if (p.nodeName == "A2") calls2++; }, ref parentPointer, null, null, true);
 		}
 		Frames(10);
-
 		Assert.Equal(1, calls1);
 		Assert.Equal(1, calls2);
 	}
