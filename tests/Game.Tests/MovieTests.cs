@@ -180,6 +180,11 @@ public class MovieTests : EngineTest
 		}
 		Assert.True(outro.ShouldExit());
 		Assert.Equal(new[] { "Intro.usm", "Outro.usm" }, files);
+
+		// Without continuous play a single cutscene still plays its movie.
+		m_gameMaster.m_graphManager.m_continuousPlayMode = false;
+		outro.Enter(intro);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen("MovieWindow"));
 	}
 
 	// MOV-5: a movie texture on a scene renderer plays with the main timeline; Alt+V stops it.

@@ -255,10 +255,11 @@ namespace JALVEVIA._14FDF87F1
             else
             {
                 // In continuous play, skippable nodes are consumed until a cutscene, which joins
-                // the batch, or a playable node, which triggers playback.
-                while (T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode)
+                // the batch, or a playable node, which triggers playback. Otherwise playback
+                // starts at once.
+                while (true)
                 {
-                    if (next != null && next.SkipNode())
+                    if (T_A6E913D1.Instance.m_graphManager.m_continuousPlayMode && next != null && next.SkipNode())
                     {
                         next.OnNodeSkipped();
                         next = next.GetNext(true);
