@@ -197,8 +197,9 @@ public class T_6025074F : T_7D0B406F {
 
     if (m_isScrolling == true) {
       // Loading is asynchronous: until the bundle callback has built the credits, scrolling waits
-      // here rather than closing on an empty active queue.
-      if (m_creditsLoaded == false) {
+      // here rather than closing on an empty active queue. A load that built none has dropped the
+      // bundle info, so the empty queue below closes the window.
+      if (m_creditsLoaded == false && m_bundleInfo != null) {
         return;
       }
       // A credit is only activated while a pooled panel is free, so at most 20 panels are on
@@ -368,6 +369,7 @@ public class T_6025074F : T_7D0B406F {
   protected bool OnCreditsBundleLoaded(AssetBundle bundle,
       object userData) {
     if (bundle == null) {
+      UnloadCredits();
       return false;
     }
     m_bundleInfo.assetBundle = bundle;
@@ -394,6 +396,9 @@ public class T_6025074F : T_7D0B406F {
 
     if (m_creditsRoot != null) {
       m_creditsLoaded = BuildCredits(m_creditsRoot);
+    }
+    if (m_creditsLoaded == false) {
+      UnloadCredits();
     }
 
   // This returns true even when no credits were built; m_creditsLoaded is what records success.
@@ -615,7 +620,9 @@ public class T_6025074F : T_7D0B406F {
     }
     // Sounds are unpaused before OnDoneScrolling fires so listeners resume with audio running
     // again.
-    CriAudioManager.Singleton.UnpauseAllSounds();
+    if (CriAudioManager.Singleton) {
+      CriAudioManager.Singleton.UnpauseAllSounds();
+    }
     if (OnDoneScrolling != null) {
       OnDoneScrolling();
     }

@@ -347,5 +347,17 @@ public class UiGameTests : EngineTest
 		Assert.Equal(new[] { false, false, false, true }, new[] { 0, 3, 4, 6 }.Select(b => page.m_buttonMenu.m_buttons[b].gameObject.activeSelf));
 		window.DownloadPressed();
 		Assert.Contains("TODO: Download", PlayerLoop.Log);
+
+		// Credits whose bundle holds none close as missing ones do, the latter with no audio manager too.
+		var credits = windows.GetWindow<T_6025074F>("CreditsWindow");
+		credits.m_UIQueue = null; // the stand-in loads no panel prefab, so no pool is built
+		LevelTests.WriteBundle(Path.Combine(Application.streamingAssetsPath, "Bundles", "Credits", "ep1credits.dpf_ex.bytes"));
+		credits.Episode1Selected();
+		Frames(2);
+		Assert.False(windows.IsWindowOpen(credits));
+		UnityEngine.Object.Destroy(CriAudioManager.Singleton.gameObject);
+		Frames(1);
+		credits.Episode2Selected();
+		Assert.False(windows.IsWindowOpen(credits));
 	}
 }
