@@ -569,12 +569,16 @@ public class GameDataSaveManager
                     headerEnt.saveableData = _headerCache;
                     headerEnt.slot = _cachedAsyncData.m_slot;
 
-                    if (!_performSaveAtLocation(saveEnt, headerEnt, _cachedAsyncData.m_saveLocation, _cachedAsyncData.m_headerLocation, _cachedAsyncData.m_slot))
+                    bool saved = _performSaveAtLocation(saveEnt, headerEnt, _cachedAsyncData.m_saveLocation, _cachedAsyncData.m_headerLocation, _cachedAsyncData.m_slot);
+                    if (!saved)
                     {
                         Debug.LogError("GameDataSaveManager.HandleAsyncSerialize failed to save out data!");
                     }
                     _cachedAsyncData.m_valid = false;
-                    return;
+                    if (saved)
+                    {
+                        return;
+                    }
                 }
                 catch (System.Exception exc)
                 {

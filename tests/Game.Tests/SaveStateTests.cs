@@ -167,6 +167,12 @@ public class SaveStateTests : EngineTest
 		Frames(3);
 		Assert.True(loaded);
 		Assert.Equal(7, model.GetVal("x"));
+
+		// A slot whose file cannot be opened fails that save alone; the next save is made.
+		Directory.CreateDirectory(Path.Combine(SlotFolder(gm, "SLOT_01"), "Data.Save"));
+		Assert.True(gm.m_saveManager.SaveToSlot(1));
+		Frames(3);
+		Assert.True(gm.m_saveManager.SaveToSlot(0));
 	}
 
 	// SAVE-1 (corrupt branch), SAVE-3
