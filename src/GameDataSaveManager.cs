@@ -298,10 +298,12 @@ public class GameDataSaveManager
             else if (_performFarewellReloadAfterSave)
             {
                 Debug.Log("Performing Retried Farewell Load");
-                LoadFarewell(_retryFarewellSlot);
+                // The flags are cleared before the call, so LoadFarewell does not defer again.
+                int retrySlot = _retryFarewellSlot;
                 _performFarewellReloadAfterSave = false;
                 _performFarewellResaveAfterLoad = false;
                 _retryFarewellSlot = -1;
+                LoadFarewell(retrySlot);
             }
             else if (_performFarewellResaveAfterLoad)
             {

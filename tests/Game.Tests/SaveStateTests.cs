@@ -330,6 +330,12 @@ public class SaveStateTests : EngineTest
 		Frames(5);
 		Assert.Contains("Performing Retried Farewell Save", PlayerLoop.Log);
 		Frames(5);
+		// So is a bonus load.
+		model.RemoveCheckpoint("E4_S01");
+		Assert.True(gm.m_saveManager.SaveToSlot(0));
+		Assert.True(gm.m_saveManager.LoadFarewell(0));
+		Frames(10);
+		Assert.True(model.HasCheckpoint("E4_S01"));
 
 		gm.m_saveManager.TrashFarewell(0);
 		Assert.False(File.Exists(Path.Combine(bonus, "Data.Save")));
