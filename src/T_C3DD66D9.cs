@@ -844,17 +844,17 @@ public class T_C3DD66D9 : MonoBehaviour {
             // !m_invokeIdleAnims below).
             if (m_invokeIdleAnims) {
                 for (int i = 1; i <= 5; ++i) {
-                    if (IsAnimValid((CharAnimController.eCharMoveAnim)i) == false) {
+                    if (IsAnimValid((CharAnimController.eCharMoveAnim)i) == false && i < 5) {
                         continue;
                     }
 
                     // until the first non zero anim is found
-                    if (m_animStates[i].weight > 0.0f) {
+                    if (IsAnimValid((CharAnimController.eCharMoveAnim)i) && m_animStates[i].weight > 0.0f) {
                         break; // leave we are done, we just want to wait for all the walk cycles to reach 0 weight
                     }
                     
-                    // This point is reached only when every valid slot up to 5 has zero weight. An
-                    // invalid slot 5 is skipped by continue, so the reset does not happen.
+                    // This point is reached only when every valid slot up to 5 has zero weight; an
+                    // invalid slot 5 counts as zero.
                     if (i == 5) {
                         m_invokeIdleAnims = false;
                         for (int j = 1; j <= 5; j++) {
@@ -1960,10 +1960,10 @@ public class T_C3DD66D9 : MonoBehaviour {
                 {
                     // The idle weight grows as accumulated time over blendTime, and the outgoing
                     // clip gets the rest. For example, with blendTime 1 and 0.25 s in, idle is
-                    // 0.25 and the outgoing clip is 0.75. m_boundaryBlendTime must be reset before
-                    // the next blend starts.
-                    m_animStates[0].weight = m_boundaryBlendTime / blendTime;
-                    m_animStates[(int)fromAnim].weight = (blendTime - m_boundaryBlendTime) / blendTime;
+                    // 0.25 and the outgoing clip is 0.75. A blendTime of 0 switches to idle at
+                    // once. m_boundaryBlendTime must be reset before the next blend starts.
+                    m_animStates[0].weight = blendTime > 0 ? m_boundaryBlendTime / blendTime : 1f;
+                    m_animStates[(int)fromAnim].weight = blendTime > 0 ? (blendTime - m_boundaryBlendTime) / blendTime : 0f;
 
                     if (m_currentAnimSetInfo.HasProp()) {
                         m_walkExtras[0].weight = m_animStates[0].weight;

@@ -736,7 +736,7 @@ public class CharacterTests : EngineTest
 		CameraTests.StoryTeller();
 		Place<T_7642E9D5>(new GameObject("keyboard"));
 		GameObject set = AnimSet("defaultset", "idle", "slow", "walk", "jog", "boundary", "fast");
-		set.GetComponent<CharAnimController>().m_motionDataAssets = new[] { null, Forward(0.5f), Forward(1f), Forward(3f) };
+		set.GetComponent<CharAnimController>().m_motionDataAssets = new[] { null, Forward(0.5f), Forward(1f), Forward(3f), Forward(0f) };
 		var lead = Place<T_C3DD66D9>(new GameObject("lead"), c => c.m_DefaultAnimSet = set.GetComponent<CharAnimController>());
 		T_A6E913D1.Instance.m_gameModeManager.SetMode(eGameMode.kFreeRoam);
 		var follow = new GameObject("FollowCamera").AddComponent<T_884A92DB>();
@@ -773,6 +773,25 @@ public class CharacterTests : EngineTest
 		Vector3 stopped = lead.transform.position;
 		Frames(3);
 		Assert.Equal(stopped, lead.transform.position);
+
+		// A boundary clip no longer than the blend time hands over to idle at once.
+		lead.m_boundaryAnim = true;
+		Frames(1);
+		Assert.Equal(1f, lead.m_animation["kIdle"].weight);
+		Assert.Equal(0f, lead.m_animation["kBoundary"].weight);
+		Frames(12);
+		Assert.False(lead.m_boundaryAnim);
+
+		// A set with no fast walk (slot 5) walks again after stopping.
+		GameObject plain = AnimSet("plainset", "idle", "slow", "walk", "jog");
+		plain.GetComponent<CharAnimController>().m_motionDataAssets = new[] { null, Forward(0.5f), Forward(1f), Forward(3f) };
+		lead.ChangeAnimSet(new T_59B7B63D { m_prefabAsset = new Projects.ReferencedAsset { m_asset = plain } });
+		Frames(3);
+		stopped = lead.transform.position;
+		PlayerLoop.PressKey(KeyCode.W);
+		Frames(10);
+		PlayerLoop.ReleaseKey(KeyCode.W);
+		Assert.InRange((lead.transform.position - stopped).magnitude, 0.5f, 1f);
 
 		T_A6E913D1.Instance.m_followCamera = null;
 		Frames(1);
