@@ -60,20 +60,25 @@ namespace _15C6DD6D9
         }
 
         /// <summary>
-        /// Pausing frees the token outright, so after Resume IsComplete sees a null token and
-        /// reports done instead of continuing the clip.
+        /// Pausing holds the voice where it is, so after Resume the clip continues and IsComplete
+        /// reports done only once it has played out.
         /// </summary>
         public override void Pause()
         {
+            base.Pause();
             if (m_token != null)
             {
-                CriAudioManager.FreeToken(ref m_token, m_voiceId);
+                CriAudioManager.Singleton.PauseSound(ref m_token, m_voiceId);
             }
         }
 
         public override void Resume()
         {
             base.Resume();
+            if (m_token != null)
+            {
+                CriAudioManager.Singleton.UnpauseSound(ref m_token, m_voiceId);
+            }
         }
 
         public override void Stop()

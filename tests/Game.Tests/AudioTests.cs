@@ -384,7 +384,7 @@ public class AudioTests : EngineTest
 	}
 
 	// AUD-9: an audio object of a story beat plays its clip on the dialogue sheet until the voice
-	// is done; pausing lets go of the voice, so it then counts as complete.
+	// is done; pausing holds the voice, and resuming continues it until it is done.
 	[Fact]
 	public void AudioObjectPlaysItsClipUntilDone()
 	{
@@ -402,7 +402,11 @@ public class AudioTests : EngineTest
 		audioObject.Trigger();
 		Assert.False(audioObject.IsComplete());
 		audioObject.Pause();
+		Assert.True(Playing("line01").Single().IsPaused());
 		audioObject.Resume();
+		Assert.False(Playing("line01").Single().IsPaused());
+		Assert.False(audioObject.IsComplete());
+		CriAtomExPlayback.EndCue("line01");
 		Assert.True(audioObject.IsComplete());
 	}
 
