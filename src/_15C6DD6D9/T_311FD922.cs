@@ -83,6 +83,7 @@ public abstract class T_311FD922 : Game.SceneAction
 
                 //Reset the global that signals EO completion.
                 m_finished = false;
+                _1A2873707 = false;
 
                 //stop the last one, if it's still running.
                 if (m_coroutine != null)

@@ -490,6 +490,16 @@ public class StoryTests : EngineTest
 		Assert.True(finished);
 		Assert.True(entry.Finished);
 		Assert.False(entry.isActive);
+
+		// Triggered again while paused, it starts afresh and runs to its end.
+		finished = false;
+		entry.m_callback = () => finished = true;
+		Assert.True(entry.Trigger());
+		entry.PauseEntryObject();
+		Assert.True(entry.Trigger());
+		Frames(8, 0.25f);
+		Assert.True(finished);
+		Assert.True(entry.Finished);
 	}
 
 	// STORY-11: one priority ambient runs at a time: a plain request made meanwhile waits until it
