@@ -148,6 +148,13 @@ public class PuzzleTests : EngineTest
 		Assert.Equal(2, model.GetVal("buzzes"));
 		Assert.Same(puzzle.hint, m_graph.CurrentGraphNode);
 		Assert.False(m_master.Paused);
+
+		// Leaving the puzzle any other way, here by clearing the graph, closes its window too.
+		m_graph.JumpToModeObject(puzzle.puzzle);
+		Assert.True(T_E7B3064D.Singleton.IsWindowOpen(window));
+		m_graph.Clear();
+		Assert.False(T_E7B3064D.Singleton.IsWindowOpen(window));
+		Assert.False(m_master.Paused);
 	}
 
 	// PUZ-1: holding the telescope on the target at the right angle completes the puzzle: the

@@ -42,11 +42,8 @@ namespace JALVEVIA._14FDF87F1
 
         protected override void _191A4D8E6()
         {
-            // The UI is closed only when the puzzle finished; pause and blur are always lifted.
-            if (m_playNext)
-            {
-                T_A6E913D1.Instance.m_dawnUI.CloseLockPuzzle();
-            }
+            // The UI is closed and pause and blur are lifted however the node is left.
+            T_A6E913D1.Instance.m_dawnUI.CloseLockPuzzle();
             m_playNext = false;
             
             T_A6E913D1.Instance.PauseAndBlur(false, GetPrevious());
