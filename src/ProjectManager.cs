@@ -566,8 +566,7 @@ public class ProjectManager : IManagedSingleton
         {
             project = (m_loadedProjects[path] as T_1C4E8E29);
             // The project is torn down only when this is its last reference, or it has no asset.
-            // Otherwise nothing is released here, since only the project's own Ref raises the
-            // count.
+            // Otherwise only this reference is dropped.
             bool isNotNullAndHasOneReferenceCount = project.m_loadedAsset == null || project.m_loadedAsset.RefCount <= 1;
             if (isNotNullAndHasOneReferenceCount)
             {
@@ -622,6 +621,10 @@ public class ProjectManager : IManagedSingleton
                 }
                 T_11E143C6.DestroyObjects(project);
             }
+            else
+            {
+                project.m_loadedAsset.Unload();
+            }
         }
         // This purge runs on every call, even when nothing was unloaded.
         T_14474339.PurgeTimeChangedEventsFromAll();
@@ -638,9 +641,8 @@ public class ProjectManager : IManagedSingleton
         }
         for (int index = 0; index < keys.Count; index++)
         {
-            // UnloadProject(string) treats these path keys as uniqueIds and looks them up through
-            // FindProjectKey.
-            UnloadProject(keys[index]);
+            // The keys are paths, so they are unloaded by file name.
+            UnloadProjectByFileName(keys[index]);
         }
     }
 

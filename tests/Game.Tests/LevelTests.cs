@@ -181,6 +181,18 @@ public class LevelTests : EngineTest
 		Assert.Same(first.m_ptr, reported);
 		Assert.Same(first.m_ptr, second.m_ptr);
 		Assert.Equal(2, first.m_ptr.m_loadedAsset.RefCount);
+
+		// Each unload drops one reference and the last one unloads the project, as UnloadAll
+		// does (unloading purges the timelines' events).
+		new GameObject("Timelines").AddComponent<T_14474339>();
+		ProjectManager.UnloadProject(reported);
+		Assert.Equal(1, reported.m_loadedAsset.RefCount);
+		ProjectManager.UnloadProject(reported);
+		Assert.False(ProjectManager.Singleton.m_loadedProjects.ContainsKey(path));
+		ProjectManager.LoadProject(path, (p, param) => { }, ref first, null, null, true);
+		Frames(10);
+		ProjectManager.Singleton.UnloadAll();
+		Assert.False(ProjectManager.Singleton.m_loadedProjects.ContainsKey(path));
 	}
 
 	// Referencing an unloaded root project is refused; the project stack cannot pop when empty and
