@@ -155,10 +155,10 @@ public class SimpleBundleLoader : MonoBehaviour
 		if (checkDLC
 			&& T_A6E913D1.Instance.m_dlcManager != null)
 		{
-			String bundleFilepath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(fileLoc);
+			String bundleFilepath = T_A6E913D1.Instance.m_dlcManager.MountPackageFromName(fileName);
 			if (!String.IsNullOrEmpty(bundleFilepath))
 			{
-				fileLoc = bundleFilepath + "//" + fileLoc;
+				fileLoc = bundleFilepath + "//" + fileName;
 				return File.Exists(fileLoc);
 			}
 		}

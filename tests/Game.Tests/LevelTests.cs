@@ -266,6 +266,8 @@ public class LevelTests : EngineTest
 			var dlc = new LevelBundleInfo("ep2.bytes", "ep2_loc.bytes", true);
 			Assert.Equal(dlcFolder + "\\ep2.bytes", dlc.GetBundleFilename(false, true));
 			Assert.Equal("ep2_loc.bytes", dlc.GetBundleFilename(true, true));
+			WriteBundle(Path.Combine(dlcFolder, "ep2.bytes"), ("c.txt", "c"));
+			Assert.True(SimpleBundleLoader.FileExists("ep2.bytes", false, true));
 		}
 		finally
 		{
