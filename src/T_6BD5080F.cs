@@ -29,7 +29,7 @@ public class T_6BD5080F : T_87122939
 	private float _contactScrollStartY;
 	private _15C6DD6D9.T_BFD9C065 _newSMS;
 	public static Dictionary<string, Dictionary<string, _15C6DD6D9.T_BFD9C065>> s_smsByContact = new Dictionary<string, Dictionary<string, _15C6DD6D9.T_BFD9C065>>();
-	private List<string> _dreamScenes = new List<string>();
+	private static List<string> _dreamScenes = new List<string>();
 	// The contact keys in the order of the selection's buttons, the one shown and its index.
 	private List<string> _193A34549 = new List<string>();
 	private string _1F396521E;
@@ -674,6 +674,10 @@ public class T_6BD5080F : T_87122939
 		if (_activeMessagesRoutine != null)
 		{
 			this.StopCoroutine(_activeMessagesRoutine);
+			if (T_A6E913D1.Instance.Paused)
+			{
+				Time.timeScale = 0f;
+			}
 		}
 		
 		if (_typingSoundGroup != null && _typingSoundGroup.GetVoice(_typingSoundId) != null)

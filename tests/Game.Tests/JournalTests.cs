@@ -251,18 +251,31 @@ public class JournalTests : EngineTest
 		StoryWorld.State();
 		Audio();
 		WriteData("SMS.et.bytes", new[] { ("Ann", "c1"), ("Ann", "c2"), ("Cara", "r1"), ("Dan", "f1") }
-			.Select(m => "{\"$type\":\"_15C6DD6D9.T_BFD9C065\",\"nodeName\":\"" + m.Item2 + "\",\"contact\":\"" + m.Item1 + "\"}").ToArray());
-		var tab = Tab<T_6BD5080F>("sms", t =>
+			.Select(m => "{\"$type\":\"_15C6DD6D9.T_BFD9C065\",\"nodeName\":\"" + m.Item2 + "\",\"contact\":\"" + m.Item1 + "\"}")
+			.Append("{\"$type\":\"_15C6DD6D9.T_BFD9C065\",\"nodeName\":\"d1\",\"contact\":\"Eve\",\"dreamScene\":\"E2_Dream\"}").ToArray());
+		Action<T_6BD5080F> smsTab = t =>
 		{
 			t.m_contact = Contact();
 			t.m_contactGrid = Child<UIGrid>(t, "grid");
 			t.m_contactScrollView = Child<UIPanel>(t, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
-			t.m_message = Place<JournalSMSEntry>(new GameObject("message"), m => m.m_tween = TweenGroup(m, "tween", 0.2f));
+			t.m_message = Place<JournalSMSEntry>(new GameObject("message"), m =>
+			{
+				m.m_contactPic = Child<UISprite>(m, "pic");
+				m.m_contactName = Label(m, "name");
+				m.m_messageLabel = Label(m, "text");
+				m.m_timeStamp = Label(m, "time");
+				m.m_background = Child<UISprite>(m, "background");
+				m.m_backgroundLine = Child<UISprite>(m, "line");
+				m.m_tween = TweenGroup(m, "tween", 0.2f);
+			});
 			t.m_messageTable = Child<UITable>(t, "messages");
 			t.m_messageScrollView = Child<UIPanel>(t, "messagesView").gameObject.AddComponent<UIDraggablePanel>();
 			t.m_arrowUp = Child<PanelInputHandler>(t, "up");
 			t.m_arrowDown = Child<PanelInputHandler>(t, "down");
-		});
+		};
+		// The menu built again, as on a scene load: the SMS data stays from the first build.
+		Journal(null, null, null, Tab("sms", smsTab));
+		var tab = Tab("sms", smsTab);
 		var journal = Journal(null, null, null, tab);
 		foreach (T_BFD9C065 sms in T_6BD5080F.s_smsByContact.Values.SelectMany(c => c.Values))
 		{
@@ -286,6 +299,25 @@ public class JournalTests : EngineTest
 
 		tab.SetupSelection();
 		Assert.Equal(2, tab.m_contactGrid.GetComponentsInChildren<T_EF99895D>().Length);
+
+		// Leaving the tab while a new SMS is still being revealed leaves the game paused.
+		T_BFD9C065 c1 = T_6BD5080F.s_smsByContact["ann"]["c1"];
+		foreach (string text in new[] { "Hi", "Where are you" })
+		{
+			c1.m_children.Add(new Game.SMSMessageAction { sender = "Ann", content = text, parent = c1 });
+		}
+		c1.ShouldShow = false;
+		T_E7B3064D.Singleton.CloseWindow(journal);
+		journal.SetSMSContact("c1");
+		T_A6E913D1.Instance.m_dawnUI.OpenJournalToSMS();
+		Assert.Equal(1f, Time.timeScale);
+		journal.NextTab();
+		Assert.Equal(0f, Time.timeScale);
+
+		// In a dream scene only that scene's messages are listed.
+		T_A6E913D1.Instance.m_gameDataManager.currentScene = new JALVEVIA.T_D81BBCF4 { nodeName = "E2_Dream" };
+		journal.SMSTabClicked();
+		Assert.Equal(new[] { "Eve" }, tab.m_contactGrid.GetComponentsInChildren<T_EF99895D>().Select(r => r.m_name.textKey));
 	}
 
 	// JRN-10
