@@ -15,8 +15,8 @@ public class DiaryTab : T_87122939 {
 	/// <summary>
 	/// First page per day value (0 to 3); 999 means no page known yet.
 	/// </summary>
-	int[] m_episodeFirstPage = new int[4] { 999, 999, 999, 999 };
-	List<string> m_dreamScenes = new List<string>();
+	static int[] m_episodeFirstPage = new int[4] { 999, 999, 999, 999 };
+	static List<string> m_dreamScenes = new List<string>();
 	/// <summary>
 	/// Day of the entries the diary opened on; indexes m_episodeFirstPage.
 	/// </summary>
@@ -65,8 +65,8 @@ public class DiaryTab : T_87122939 {
 
 	public void LoadData()
 	{
-		// s_journalData is static, so the files are parsed once per session however many tabs run
-		// Init.
+		// s_journalData is static, as are the first pages and dream scenes taken from it, so the
+		// files are parsed once per session however many tabs run Init.
 		if (s_journalData.Count == 0)
 		{
 			string folder = Application.streamingAssetsPath + "/Data/DataScripts/";
@@ -92,9 +92,9 @@ public class DiaryTab : T_87122939 {
 					s_journalData.Add(journalNode.nodeName.ToLowerInvariant(), journalNode);
 					if (journalNode.day >= 0 && journalNode.day < m_episodeFirstPage.Length && i < m_episodeFirstPage[journalNode.day])
 					{
-						// Stores the 1-based count after adding, taking the smallest value seen
-						// for each day.
-						m_episodeFirstPage[journalNode.day] = Mathf.Min(s_journalData.Count, m_episodeFirstPage[journalNode.day]);
+						// Stores the 0-based index of the entry just added, taking the smallest
+						// value seen for each day.
+						m_episodeFirstPage[journalNode.day] = Mathf.Min(s_journalData.Count - 1, m_episodeFirstPage[journalNode.day]);
 					}
 					// Dream scene names are stored lowercased so they match the lowercased current
 					// scene name.

@@ -154,6 +154,8 @@ public class JournalTests : EngineTest
 		StoryWorld.State();
 		Audio();
 		WriteDiary(0, "p1", "p2");
+		// The menu built again, as on a scene load: the diary data stays from the first build.
+		Journal();
 		var journal = Journal();
 		journal.AddPage(Page("p1"));
 		journal.AddPage(Page("p2"));
@@ -161,6 +163,10 @@ public class JournalTests : EngineTest
 		gm.m_gameStateManager.GetCurrentModel().SetFlag(T_7F8868E.c_smsDisabledVariable, true);
 		Frames(1);
 
+		// The first open in an episode shows the episode's first page; later ones the page asked for.
+		gm.m_dawnUI.OpenJournal();
+		Assert.True(journal.m_tabs[0].m_specific.transform.Find("p1").gameObject.activeSelf);
+		T_E7B3064D.Singleton.CloseWindow(journal);
 		gm.m_dawnUI.OpenJournal("P2");
 		Assert.True(journal.m_tabs[0].m_specific.transform.Find("p2").gameObject.activeSelf);
 		Assert.False(journal.m_tabs[0].m_specific.transform.Find("p1").gameObject.activeSelf);
