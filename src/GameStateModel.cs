@@ -829,8 +829,8 @@ public class GameStateModel : _169E4A3E.T_78CE2E9C
             String prevOwner = GetOwner(uppReplaceBuffer);
             // The pickup sound plays only for textured items given to "chloe" or "max" who did not
             // already hold them. It plays even while locked, so the sound comes before the change
-            // is applied. A name that is not a character gives a null myCharacterModel here.
-            if (CriAudioManager.Singleton && !String.IsNullOrEmpty(myItemModel.storyItem.textureName))
+            // is applied. A name that is not a character gives a null myCharacterModel and no sound.
+            if (CriAudioManager.Singleton && !String.IsNullOrEmpty(myItemModel.storyItem.textureName) && myCharacterModel != null)
             {
                 if ((myCharacterModel.objectName.ToLowerInvariant() == "chloe" && "chloe" != prevOwner.ToLowerInvariant()) ||
                         myCharacterModel.objectName.ToLowerInvariant() == "max" && "max" != prevOwner.ToLowerInvariant())

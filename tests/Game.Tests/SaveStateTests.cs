@@ -400,6 +400,12 @@ public class SaveStateTests : EngineTest
 		Assert.Equal("Ann", copy.items[0].CurrentOwner());
 		Assert.Equal(new[] { "door_open" }, copy.flags);
 		Assert.Equal(new[] { "SAVED_KATE" }, copy.majorChoiceVariables);
+
+		// With audio on, a textured item given to a name that is no character loses its owner, as without audio.
+		new GameObject("AudioManager").AddComponent<CriAudioManager>();
+		model.items[0].storyItem.textureName = "key";
+		Assert.Equal("Ann", model.Give("key", "Nobody"));
+		Assert.Equal(string.Empty, model.GetOwner("key"));
 	}
 
 	// SAVE-7
