@@ -219,15 +219,14 @@ namespace _15C6DD6D9
                     var index = m_poseAnimIndices[i];
                     if (index < animations.Count && i < m_sortedWeights.Count)
                     {
-                        var weight = m_emotionWeights[i];
+                        var weight = m_emotionWeights[i] * eventWeight;
                         if (m_sortedWeights[i].m_animIndex >= 0)
                         {
                             weight += m_sortedWeights[i].m_weight;
                         }
-                        // Each pose is capped at 1 before scaling by the event's share; the
-                        // neutral face is always 1.
+                        // Only this event's weight is scaled by its share; each pose's sum is
+                        // capped at 1, and the neutral face is always 1.
                         weight = Mathf.Min(weight, 1f);
-                        weight *= eventWeight;
                         if (index == m_neutralFaceIndex)
                         {
                             weight = 1.0f;

@@ -99,6 +99,13 @@ public class CharacterTests : EngineTest
 		handler.ResetSortedWeightObjects();
 		handler.ProcessWeights(ref anims, T_F181330C.MAX_NUM_ANIMS_ALLOWED);
 		Assert.Equal(0.4f, anims[0].m_weight, 4);
+		// A second event in the same frame adds its share without scaling the first one's.
+		var sad = new ActorEmotionEvent { startTime = 0f, duration = 2f, crossFade = 1f, blend = 0.5f, emotionWeight = new List<float> { 0f, 1f } };
+		handler.HandleEmotionEvent(ref anims, happy, 1f, 1f);
+		handler.HandleEmotionEvent(ref anims, sad, 1f, 1f);
+		handler.ProcessWeights(ref anims, 0);
+		Assert.Equal(0.4f, anims[0].m_weight, 4);
+		Assert.Equal(0.7f, anims[1].m_weight, 4);
 
 		var broken = new EmotionPoseAnimationSet { poseAnimations = new[] { new PoseAnimation { nodeName = "pout", poseAnim = new AnimationNode { clipName = "E_Pout" } } } };
 		var other = new Actor { nodeName = "bob" };
