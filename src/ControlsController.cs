@@ -546,8 +546,7 @@ public class ControlsController : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// Only the scheme handler is removed here. The handler registered with Localization in
-		// Start is not removed in this method.
 		UICamera.onSchemeChange -= RefreshMessage;
+		T_A7F32A9D.UnregisterLanguageChanged(RefreshMessage);
 	}
 }

@@ -366,6 +366,14 @@ public class UiTests : EngineTest
 		hint.SetMessage(T_64B68373.eCurrentLesson.kCamera, T_64B68373.eCurrentEpisode.kE1);
 		Assert.Equal("Use [XR] to move camera", hint.m_uiButtonLabel.text);
 		Assert.Equal("Mouse_Left_Click_04", T_408CFC35.GetSpriteName(KeyCode.Mouse0));
+
+		// Once destroyed, the hint no longer follows a language change.
+		UILabel label = hint.m_uiButtonLabel;
+		UnityEngine.Object.Destroy(hint.gameObject);
+		Frames(1);
+		label.text = string.Empty;
+		Assert.True(T_A7F32A9D.TrySetLanguage(T_A7F32A9D.s_language));
+		Assert.Equal(string.Empty, label.text);
 	}
 
 	// UI-4
