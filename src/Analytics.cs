@@ -136,7 +136,7 @@ public class DawnWelsalor : Welsalor
         {
             string infoCastValue;
             // These three languages are stored under region-tagged keys; every other language uses
-            // the enum name as the key.
+            // the lowercased enum name, as CacheScrollText stores it.
             if (languageCode == LanguageCode.PT)
             {
                 infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue("pt-BR", string.Empty);
@@ -151,7 +151,7 @@ public class DawnWelsalor : Welsalor
             }
             else
             {
-                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(languageCode.ToString(), string.Empty);
+                infoCastValue = T_A6E913D1.Instance.m_gameStateManager.GetCurrentModel().GetInfoCastValue(languageCode.ToString().ToLower(), string.Empty);
             }
             
             if (string.IsNullOrEmpty(infoCastValue))

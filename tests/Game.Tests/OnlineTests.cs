@@ -173,6 +173,13 @@ public class OnlineTests : EngineTest
 		Frames(5);
 		Assert.Equal("News!", MainMenu.ScrollingText);
 		Assert.Equal("News!", gm.m_gameStateManager.GetCurrentModel().GetInfoCastValue("en", string.Empty));
+
+		// Without the service the ticker shows the cached text.
+		OnlineSuite.Service.Online = false;
+		OnlineSuite.Instance.Initialize(null, null, null);
+		MainMenu.ScrollingText = string.Empty;
+		DawnWelsalor.GetScrollText(true);
+		Assert.Equal("News!", MainMenu.ScrollingText);
 	}
 
 	// ONL-7: the signed-in Steam user is the valid user and their friends list is built; with user
