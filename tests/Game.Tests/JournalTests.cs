@@ -249,6 +249,21 @@ public class JournalTests : EngineTest
 		});
 	}
 
+	// The message entry the SMS tab and the SMS window copy for each message.
+	private static JournalSMSEntry Message()
+	{
+		return Place<JournalSMSEntry>(new GameObject("message"), m =>
+		{
+			m.m_contactPic = Child<UISprite>(m, "pic");
+			m.m_contactName = Label(m, "name");
+			m.m_messageLabel = Label(m, "text");
+			m.m_timeStamp = Label(m, "time");
+			m.m_background = Child<UISprite>(m, "background");
+			m.m_backgroundLine = Child<UISprite>(m, "line");
+			m.m_tween = TweenGroup(m, "tween", 0.2f);
+		});
+	}
+
 	// JRN-6
 	[Fact]
 	public void TheSmsTabListsContactsWithTheirUnreadCountsFromItsPool()
@@ -264,16 +279,7 @@ public class JournalTests : EngineTest
 			t.m_contact = Contact();
 			t.m_contactGrid = Child<UIGrid>(t, "grid");
 			t.m_contactScrollView = Child<UIPanel>(t, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
-			t.m_message = Place<JournalSMSEntry>(new GameObject("message"), m =>
-			{
-				m.m_contactPic = Child<UISprite>(m, "pic");
-				m.m_contactName = Label(m, "name");
-				m.m_messageLabel = Label(m, "text");
-				m.m_timeStamp = Label(m, "time");
-				m.m_background = Child<UISprite>(m, "background");
-				m.m_backgroundLine = Child<UISprite>(m, "line");
-				m.m_tween = TweenGroup(m, "tween", 0.2f);
-			});
+			t.m_message = Message();
 			t.m_messageTable = Child<UITable>(t, "messages");
 			t.m_messageScrollView = Child<UIPanel>(t, "messagesView").gameObject.AddComponent<UIDraggablePanel>();
 			t.m_arrowUp = Child<PanelInputHandler>(t, "up");
@@ -698,16 +704,7 @@ public class JournalTests : EngineTest
 			w.m_contactGrid = Child<UIGrid>(w, "grid");
 			w.m_contactScrollView = Child<UIPanel>(w, "contactsView").gameObject.AddComponent<UIDraggablePanel>();
 			w.m_messagesParent = new GameObject("messages");
-			w.m_message = Place<JournalSMSEntry>(new GameObject("message"), m =>
-			{
-				m.m_contactPic = Child<UISprite>(m, "pic");
-				m.m_contactName = Label(m, "name");
-				m.m_messageLabel = Label(m, "text");
-				m.m_timeStamp = Label(m, "time");
-				m.m_background = Child<UISprite>(m, "background");
-				m.m_backgroundLine = Child<UISprite>(m, "line");
-				m.m_tween = TweenGroup(m, "tween", 0.2f);
-			});
+			w.m_message = Message();
 			w.m_messageTable = Child<UITable>(w, "table");
 			w.m_messageScrollView = Child<UIPanel>(w, "messagesView").gameObject.AddComponent<UIDraggablePanel>();
 		});
