@@ -8,6 +8,11 @@ public class T_F8FE3E1C : T_A67E7A0
 {
 	private void RestoreFollowCamera()
 	{
+		// Only a pose that Update saved this frame is put back.
+		if (MainCameraUtility.main == null || T_A6E913D1.Instance.m_followCamera == null)
+		{
+			return;
+		}
 		T_A6E913D1.Instance.m_followCamera.gameObject.transform.rotation = m_savedCameraRotation;
 		T_A6E913D1.Instance.m_followCamera.gameObject.transform.position = m_savedCameraPosition;
 	}

@@ -330,6 +330,9 @@ public class HotspotTests : EngineTest
 		});
 		try
 		{
+			// With no follow camera there is no saved pose to put back.
+			Frames(1);
+			Assert.DoesNotContain(PlayerLoop.Log, l => l.Contains("RestoreFollowCamera"));
 			Assert.False(window.m_graffitiAlertNotification.gameObject.activeSelf);
 			window.ShowGraffitiAlertNotification();
 			Assert.True(window.m_graffitiAlertNotification.gameObject.activeSelf);
