@@ -102,8 +102,13 @@ public class T_1A8A2194
                 if(m_uiBundles[i].m_bundleObj != null && m_uiBundles[i].m_bundleObj.bundleName.ToLowerInvariant().Equals(_bundle.ToLowerInvariant()))
                 {
                     // A bundle that is already loading or loaded is not requested again. The
-                    // callback runs at once, even when the earlier load has not finished.
+                    // callback runs at once if it has loaded, else with the earlier load's callback.
                     bReload = true;
+                    if (m_uiBundles[i].Status != T_38C1FF37.eUIBundleStatus.kLoaded)
+                    {
+                        m_uiBundles[i].m_loadedCB += _loadedCB;
+                        _loadedCB = null;
+                    }
                     break;
                 }
             }
@@ -137,13 +142,14 @@ public class T_1A8A2194
         T_38C1FF37 uiBundle = _userData as T_38C1FF37;
         if (uiBundle == null || uiBundle.m_bundleObj == null || !m_uiBundles.Contains(uiBundle))
         {
-            // Returning true even for a stale record or a failed load means the record stays
-            // listed with its status unchanged. For a stale record, the completion callback never
-            // fires.
+            // Returning true for a stale record leaves it unlisted with its status unchanged, and
+            // its completion callback never fires.
             return true;
         }
         if(_bundle == null)
         {
+            // A failed load is unlisted, so a later request loads the bundle again.
+            m_uiBundles.Remove(uiBundle);
             return true;
         }
         uiBundle.m_bundleObj.assetBundle = _bundle;

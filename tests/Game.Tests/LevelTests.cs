@@ -288,16 +288,27 @@ public class LevelTests : EngineTest
 		int loaded = 0;
 		manager.LoadBundle("annui", "", () => loaded++);
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("annui"));
+		// A second request while it loads is told once it has loaded.
+		manager.LoadBundle("annui", "", () => loaded++);
+		Assert.Equal(0, loaded);
 		Frames(4);
-		Assert.Equal(1, loaded);
+		Assert.Equal(2, loaded);
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("annui"));
 
 		manager.LoadBundle("annui", "", () => loaded++);
-		Assert.Equal(2, loaded);
+		Assert.Equal(3, loaded);
 		manager.LoadBundle("bobui", "annui", null);
 		Frames(4);
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kNone, manager.BundleStatus("annui"));
 		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("bobui"));
+
+		// A bundle that failed to load is loaded when it is asked for again.
+		manager.LoadBundle("calui", "", null);
+		Frames(4);
+		WriteBundle(T_317B260D.GetStreamingBundleLoc("UI/calui.bytes"), ("readme.txt", "cal"));
+		manager.LoadBundle("calui", "", null);
+		Frames(4);
+		Assert.Equal(T_1A8A2194.T_38C1FF37.eUIBundleStatus.kLoaded, manager.BundleStatus("calui"));
 	}
 
 	// LVL-12: the level's scene settings reach the quality settings and its main light each frame
