@@ -379,17 +379,19 @@ public abstract class T_311FD922 : Game.SceneAction
 				T_A6E913D1.Instance.m_ambientManager.RemoveFromTriggerOnFinished(this);
 
 				// The callback runs once and is then cleared, so a later Trigger needs a new
-				// callback.
-				if (m_callback != null)
-				{
-					m_callback();
-				}
+				// callback. It runs last, so a Trigger from it starts a run of its own.
+				Action callback = m_callback;
 
 				m_callback = null;
 
 				m_coroutine = null;
 
 				m_finished = true;
+
+				if (callback != null)
+				{
+					callback();
+				}
 
 				yield break;
 			}

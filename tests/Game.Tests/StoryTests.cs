@@ -500,6 +500,15 @@ public class StoryTests : EngineTest
 		Frames(8, 0.25f);
 		Assert.True(finished);
 		Assert.True(entry.Finished);
+
+		// Triggered again from its own callback, the new run is not taken as finished.
+		entry.m_callback = () => entry.Trigger();
+		Assert.True(entry.Trigger());
+		Frames(6, 0.25f);
+		Assert.False(entry.Finished);
+		Assert.True(entry.isActive);
+		Frames(6, 0.25f);
+		Assert.True(entry.Finished);
 	}
 
 	// STORY-11: one priority ambient runs at a time: a plain request made meanwhile waits until it
