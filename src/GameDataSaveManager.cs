@@ -507,10 +507,7 @@ public class GameDataSaveManager
                 _saveableDataCache = header.stateModel.WriteToBuffer();
                 _headerCache = header.WriteToBuffer();
 
-                _headerCache = _getHashedArray(_headerCache);
-
-                // The async callback hashes m_headerData again, so on this path the header bytes
-                // given to the callback are already hashed once.
+                // The async callback hashes m_headerData, so only the blocking path hashes here.
                 if (AsyncSerializer.Serialize(header.stateModel, HandleAsyncSerialize, false))
                 {
                     m_waitingForSaveCallback = true;
@@ -521,7 +518,8 @@ public class GameDataSaveManager
                 else
                 {
                     _1A25B0A83.T_EF48DC26.WarningMsg("SaveToLocation could not serialize asynchronously and is performing a blocking serialization");
-                    _saveableDataCache = header.stateModel.WriteToBuffer();
+                    _saveableDataCache = _getHashedArray(header.stateModel.WriteToBuffer());
+                    _headerCache = _getHashedArray(_headerCache);
                 }
             }
         }

@@ -168,6 +168,11 @@ public class SaveStateTests : EngineTest
 		Assert.True(loaded);
 		Assert.Equal(7, model.GetVal("x"));
 
+		// A save to a named folder writes the same format.
+		Assert.True(gm.m_saveManager.SaveToLocation("Named"));
+		Frames(5);
+		Assert.Contains("\"$type\":\"GameDataSave\"", ReadSaveFile(Path.Combine(SlotFolder(gm, "Named"), "Header.Save")));
+
 		// A slot whose file cannot be opened fails that save alone; the next save is made.
 		Directory.CreateDirectory(Path.Combine(SlotFolder(gm, "SLOT_01"), "Data.Save"));
 		Assert.True(gm.m_saveManager.SaveToSlot(1));
