@@ -428,6 +428,10 @@ public class CharacterTests : EngineTest
 		Transform socket = ann.Instance.transform.Find("Reference/Arm/Hand");
 		Assert.Equal(1, socket.childCount);
 		Assert.StartsWith("camera_prop", socket.GetChild(0).name);
+		// Swapped in again, the prop in the socket is replaced.
+		photo.Started();
+		Frames(1);
+		Assert.Equal(1, socket.childCount);
 	}
 
 	private static string Outfit(string name, int value, bool dlc = false)
