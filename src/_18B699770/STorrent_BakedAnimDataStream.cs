@@ -214,10 +214,11 @@ namespace _18B699770
                         break;
                     case CriFsLoader.Status.Loading:
                         break;
-                    // On a load error the state is not changed, so the same status is polled again
-                    // on every later Update.
+                    // On a load error the sequence's slot is freed and the next read can start.
                     default:
                         T_EF48DC26.Msg("Error with file load");
+                        m_headerSequence.Unload();
+                        _1DF039324 = State.kIdle;
                         break;
                 }
             }
@@ -238,6 +239,8 @@ namespace _18B699770
                         break;
                     default:
                         T_EF48DC26.Msg("Error with file load");
+                        m_headerSequence.Unload();
+                        _1DF039324 = State.kIdle;
                         break;
                 }
             }

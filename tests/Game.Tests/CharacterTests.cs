@@ -711,6 +711,8 @@ public class CharacterTests : EngineTest
 		stream.Update();
 		stream.Update();
 		Assert.Contains("Error with file load", PlayerLoop.Log);
+		// A file that can't be read frees its slot.
+		Assert.NotNull(stream.LoadSequence(file + ".c"));
 	}
 
 	// CHAR-15: the test player reads the whole take and steps through (and between) its frames
