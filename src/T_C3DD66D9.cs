@@ -385,25 +385,19 @@ public class T_C3DD66D9 : MonoBehaviour {
         }
 
         private void SetupAttachObject (_19480244B.T_E1C2C083 attachObject, Transform socket) {
-            // An attach object needs both a prefab and a socket. Any previous attach object is
-            // destroyed, also when either is missing.
+            //Destroy previously loaded object
+            if (m_animSetAttachObject != null) {
+                Destroy(m_animSetAttachObject);
+            }
+            // An attach object needs both a prefab and a socket.
             if (attachObject != null && socket != null) {
                 m_currentAnimSetInfo.attachObjectPrefab = attachObject;
                 m_currentAnimSetInfo.socketName = socket.name;
-
-                if (m_animSetAttachObject != null) {
-                    Destroy(m_animSetAttachObject);
-                }
 
                 m_animSetAttachObject = Instantiate(attachObject.m_prefabAsset.m_asset, socket) as GameObject;
                 m_animSetAttachObject.transform.localPosition = Vector3.zero;
                 m_animSetAttachObject.transform.localRotation = Quaternion.identity;
                 m_animSetAttachObject.transform.localScale = Vector3.one;
-            } else {
-                //Destroy previously loaded object
-                if (m_animSetAttachObject != null) {
-                    Destroy(m_animSetAttachObject);
-                }
             }
         }
 
